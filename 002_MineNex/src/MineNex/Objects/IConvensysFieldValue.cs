@@ -1,0 +1,9 @@
+namespace MineNex.Objects
+{
+    public interface IConvensysFieldValue
+    {
+        string GetStringValue();
+
+        string Name { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using MarketManager.Core.Locale;
+using MarketManager.Core.System;
+using Raldator.Analytics.Options.Settlement;
+
+namespace MarketManager.Data.DataLinking.Settlement
+{
+    /// <summary>
+    /// Unknown is first, so it is the value of an unset SettlementStatus.
+    /// </summary>
+    public enum SettlementStatus
+    {
+        Unknown,
+
+        Calculating,
+
+        WrongDateTime,
+
+        MissingData
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Xml.Serialization;
+using GALSATO.MarketServer.Core;
+using GALSATO.MarketServer.Core.MSAInterop;
+
+namespace MarketManager.Data.MasterData
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services",
+        "4.6.1586.0")]
+    public delegate void Ent_ActiveCompletedEventHandler(Object sender,
+        Ent_ActiveCompletedEventArgs e);
+}

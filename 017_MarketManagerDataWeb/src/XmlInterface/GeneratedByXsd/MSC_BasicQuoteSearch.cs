@@ -1,0 +1,89 @@
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+public partial class MSC_BasicQuoteSearch : BlockListType, IFinder {
+    
+    private SearchTypeCount[] typecountField;
+    
+    private MSC_BasicQuoteSearchElement[] elementField;
+    
+    private IdentifierData[] underlyingField;
+    
+        /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("typecount")]
+    public SearchTypeCount[] typecount {
+        get {
+            return this.typecountField;
+        }
+        set {
+            this.typecountField = value;
+        }
+    }
+    
+        /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("element")]
+    public MSC_BasicQuoteSearchElement[] element {
+        get {
+            return this.elementField;
+        }
+        set {
+            this.elementField = value;
+        }
+    }
+    
+        /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("underlying")]
+    public IdentifierData[] underlying {
+        get {
+            return this.underlyingField;
+        }
+        set {
+            this.underlyingField = value;
+        }
+    }
+
+        // ___________ IFinder members
+        //
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public IFinderElement[] Elements
+        {
+            get
+            {
+                IFinderElement[] returnArray = null;
+                if (this.element == null)
+                {
+                    returnArray = new IFinderElement[] { };
+                }
+                else
+                {
+                    returnArray = new IFinderElement[this.element.Length];
+                    for (int i = 0; i < this.element.Length; i++)
+                    {
+                        returnArray[i] = this.element[i];
+                    }
+                }
+                return returnArray;
+            }
+        }
+
+        public int Total
+        {
+            get
+            {
+                int total;
+                if (int.TryParse(base.total, out total))
+                    return total;
+                else
+                    return -1;
+            }
+        }
+
+
+    }
+}

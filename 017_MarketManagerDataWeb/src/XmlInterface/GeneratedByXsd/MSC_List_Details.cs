@@ -1,0 +1,37 @@
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    using System.Xml.Serialization;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+public partial class MSC_List_Details : BlockListType {
+    
+    private string nameField;
+    
+    private MSC_ListDetailElement[] elementField;
+    
+        /// <remarks/>
+    public string name {
+        get {
+            return this.nameField;
+        }
+        set {
+            this.nameField = value;
+        }
+    }
+    
+        /// <remarks/>
+    [System.Xml.Serialization.XmlElementAttribute("element")]
+    public MSC_ListDetailElement[] element {
+        get {
+            return this.elementField;
+        }
+        set {
+            this.elementField = value;
+        }
+    }
+}
+}

@@ -1,0 +1,31 @@
+#pragma warning disable 1591
+
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd
+{
+    using System.Xml.Serialization;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class MSC_MatrixMetadata : BlockType
+    {
+
+        private ChildNode rootField;
+
+        public ChildNode root
+        {
+            get
+            {
+                return this.rootField;
+            }
+            set
+            {
+                this.rootField = value;
+            }
+        }
+    }
+
+}
+
+#pragma warning restore 1591

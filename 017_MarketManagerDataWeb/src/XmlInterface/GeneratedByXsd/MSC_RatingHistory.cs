@@ -1,0 +1,60 @@
+#pragma warning disable 1591
+
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd
+{
+    using System.Xml.Serialization;
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class MSC_RatingHistory : BlockType
+    {
+
+        private InstrumentData instrumentdataField;
+
+        private QuoteData quotedataField;
+
+        private RatingHistory[] historyField;
+
+        public InstrumentData instrumentdata
+        {
+            get
+            {
+                return this.instrumentdataField;
+            }
+            set
+            {
+                this.instrumentdataField = value;
+            }
+        }
+
+        public QuoteData quotedata
+        {
+            get
+            {
+                return this.quotedataField;
+            }
+            set
+            {
+                this.quotedataField = value;
+            }
+        }
+
+        [System.Xml.Serialization.XmlElementAttribute("history")]
+        public RatingHistory[] history
+        {
+            get
+            {
+                return this.historyField;
+            }
+            set
+            {
+                this.historyField = value;
+            }
+        }
+    }
+
+}
+
+#pragma warning restore 1591

@@ -1,0 +1,9 @@
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+public partial class OPT_Matrix : MatrixType {
+}
+}

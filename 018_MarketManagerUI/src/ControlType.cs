@@ -1,0 +1,183 @@
+using System;
+
+namespace MarketManager.Ui
+{
+	public delegate void ClickEventHandler(object sender, Infragistics.Win.UIElementEventArgs e);
+
+	///<summary>
+	///Enthält alle möglichen ControlTypes.
+	/// </summary>
+	//ACHTUNG: Wird ein ControlType nicht mehr benutzt und darf nicht mehr freigeschaltet werden, so markieren diesen als Obsolet um ihn
+	//beim laden der RssSequence auf keinen Fall mehr zu laden und tauschen
+
+	public enum ControlType
+    {
+        Unknown,
+        ArbitrageList,
+        HistoricalData,
+        FastInput,
+        Pridanor, //Realtimedienstmeldungen
+        News,
+        News_Main_Index,
+        NewsSearch,
+        UserNews,
+        AllFields,
+        TopFlop,
+        InternetBrowser,
+        FullQuote, //QuoteDetail,
+        VisualQuote, //QuoteVisual,
+        GalsatoPages, //GalsatoPageView,
+        TimesAndSales, //QuoteTimeSales,
+        VerticalQuote, //QuoteVertical,
+        VerticalTicker, //QuoteVerticalTicker,
+        HorizontalTicker, //QuoteHorizontalTicker,
+
+        FeriTrust, //FeriTrustTicker,
+        TheScreener,
+        TheScreenerPdf,
+        JCF, //QuoteJointCallAndRevenue,
+        QuotePanel, //QuotePanel,
+        QuoteIndex, //QuoteSmallIndex,
+        QuoteList, //QuoteList,
+        OptionMatrix,
+
+        Search, //IndexBasicData,
+        QuickSearch, //IndexQuickSearch,
+        BELRELORCertificateSearch, //IndexBELRELORCertificate,
+        SearchBookmark,
+
+        EquitySearch, //EquityBasicData,
+        WarrantSearch, //WarrantBasicData,
+        BondSearch, //BondBasicData,
+        FondSearch,
+        JCFSearch, //WarrantOpenInterest
+        OptionSearch,//OptionAndWarrantSearch,
+        CertificateSearch,//CertificateBasicData,
+        AnalysisSearch,
+        CommonSearch,
+        MSCBasicSearch,// Searchresult MSC Rates and Prices                                                                         
+
+        MSCFinderGroups,
+        Portfolio,
+
+        PortfolioManager,
+        InterestCalculator,
+        CrossrateCalculator,
+        BrokenDateCalculator,
+        OptionsCalculator,
+        BondCalculator,
+        WarrantCalculator,
+        InterestRates,
+        FundsTopPerformer,
+        ExchangeCalendar,
+        SearchResultGrid,
+        Derivate, //Suchergebnis zur Derivate-Suche
+        HistoricalChart, //Historische Charts
+        IntradayChart, //Intraday Charts
+        DZIndexPage,
+        ValordataBrowser,
+        FondsAdvisor,
+        PerformanceCalculator,
+        Alert,
+        Breeze,
+        Worksheet,
+        Workspace,
+        ContactForm,
+
+        BELRELORCertificateMatrix, //BELRELORCertificateMatrix
+
+        CertificateMatrix,
+        WarrantMatrix,
+        WarrantMatrixStrikeMaturityCall,
+        WarrantMatrixStrikeMaturityPut,
+
+        CertificateMatrixNewIssue, //Neue Emittenten
+        WarrantMatrixNewIssue, //Neue Emittenten
+        MarketMap, //Marketmap Control
+        GalsatoDzCmsPdfViewer, //Anzeige von PDFs einer Search Query Url
+
+        PlatowLetter,
+
+        FaqBrowser,
+        FirstStepsBrowser,
+        ServiceTeamGisBrowser,
+        ServiceTeamBELRELORBrowser,
+        /// <summary>
+        /// Kept in place as obsolete so the numbering of later values does not shift.
+        /// </summary>
+        [Obsolete]
+        Deprecated_FinancialGlossaryBrowser,
+        HelpBrowser,
+        AdminBrowser,
+        HintsAndTricksBrowser,
+
+        ValordataInstrumentBrowser,
+
+        Reuters, //Reuters Browser musste gebreaked werde, da nicht für Auswertung notwendig
+        /// <summary>
+        /// Alias with the same value as Reuters; parsing either name gives the same type and
+        /// ToString may return either name.
+        /// </summary>
+        ReutersQuotePage = Reuters, //Reuters Browser musste gebreaked werde, da nicht für Auswertung notwendig
+
+        /// <summary>
+        /// Later values follow the alias, so this is Reuters plus one.
+        /// </summary>
+        CertificateMatrixNewIssueDz, //and Holding the Old name
+        CertificateMatrixNewIssueBelrelor, //New
+
+        ServiceTeamGalsatoBrowser,
+
+        DZCertificateMatrix,
+        Vwap,
+        CrossrateMatrix,
+        CorrelationMatrix,
+        TimeAndSalesVertical, //QuoteTimeSalesVertical,
+        GalsatoPdfDisplayControl,
+
+        FactSheetPdf,
+        TopFlopIndex,
+        TopInstruments,
+        AlternativeInstruments,
+        GisPortal,
+        AnalogInstruments,
+        DzFocusProduct,
+        BrowserDzFocusCommodity,
+        BrowserDzTopics,
+        FutureSearch,
+        MostViewedInstruments,
+        LeverageProductsSearch,
+        CorporateActionMatrix,
+        MacroeconomicCalendar,
+        OctopusSettlement,
+        OctopusBlockTrades,
+        OctopusVolumeInformation,
+        IssuerRatingsSearch,
+        HtmlPage,
+        // FinancePortal Search
+        GisFinderSearch,
+        CapitalMarketFavorites,
+        CdsSearch,
+        DZResearchSearch,
+        DevControlTheme,
+        ReutersRatingBrowser,
+        SwapCalculator,
+        PortfolioTransaction,
+        LeverageProductMatrix,
+
+        // FinancePortal
+        SpreadCalculator,
+        BenchmarkBondSpreads,
+        BondSpreadAnalysis,
+        CommodityForwardSpreads,
+        GarveliaResearchSearch,
+        // FinancePortal
+        WatchList,
+
+        // Kettengrafik
+        ChainChart,
+
+        // ServiceTeam
+        ServiceTeamBrowser
+    }
+}

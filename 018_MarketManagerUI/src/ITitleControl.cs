@@ -1,0 +1,10 @@
+namespace MarketManager.Ui
+{
+    public interface ITitleControl
+    {
+        /// <summary>
+        /// Text used as window title.
+        /// </summary>
+        string Title { get; }
+    }
+}

@@ -1,0 +1,16 @@
+#region Using Directives
+
+using MarketManager.Ui.Win;
+
+#endregion
+
+namespace MarketManager.Ui.Look.Controls
+{
+	public interface IConfigDialogControlAppearanceDelegate : IConfigDialogControl
+	{
+		/// <summary>
+		/// Write-only; the dialog hands over the callback used to apply appearance changes.
+		/// </summary>
+		ThemeDialog.RemoteApplyAppearanceDelegate RemoteApplyAppearanceCallback { set; }
+	}
+}

@@ -1,0 +1,12 @@
+namespace MarketManager.Ui
+{
+    /// <summary>
+    /// Target section of a report object on the printed page.
+    /// </summary>
+    public enum ReportSection
+    {
+        RepeatingHeader,    // Header, der bei jedem Seitenumbruch wiederholt wird
+        NoRepeatingHeader,  // Header, der nicht bei jedem Seitenumbruch wiederholt wird
+        Detail
+    }
+}

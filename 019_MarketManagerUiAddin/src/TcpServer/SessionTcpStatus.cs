@@ -1,0 +1,35 @@
+using MarketManager.Ui.Addin.VBA;
+using Galsato.DataAnalyticsXL.Logging;
+using INTERFACEINFO = MarketManager.Ui.Addin.ComAdvanced.INTERFACEINFO;
+
+namespace MarketManager.Ui.Addin.TcpServer
+{
+	using Helpers;
+	#region Using Directives
+	using System.Net.Sockets;
+	using System.Runtime.Remoting;
+	using System.Windows.Forms;
+
+	using Galsato.DataAnalyticsXL.Data;
+	using Galsato.DataAnalyticsXL.UI;
+	using Galsato.DataAnalyticsXL.UI.Data;
+	using Galsato.DataAnalyticsXL.Data.Web.Data;
+	using Raldator.DataCore.RequestData.ProtoBuf.Session;
+	using MarketManager.Ui.Addin.Properties;
+	using MarketManager.Data;
+
+	#endregion Using Directives
+	
+	/// <summary>
+	/// Connection state of the TCP session. Default is listed last, so the numeric values of the
+	/// other states do not depend on it.
+	/// </summary>
+	public enum SessionTcpStatus
+	{
+		Login,
+		Reconnect,
+		Disconnect,
+		InvalidCredentials,
+		Default
+	}
+}

@@ -1,0 +1,15 @@
+using Infragistics.Win.UltraWinDock;
+using Xceed.Grid;
+using Xceed.Grid.Editors;
+
+using MarketManager.Ui.Quotelist;
+
+namespace MarketManager.Ui.Frame.Quotes
+    {
+    /// <summary>
+    /// Empty class with no members.
+    /// </summary>
+    class QuoteWindow
+        {
+        }
+    }

@@ -1,0 +1,38 @@
+using Raldator.Gdi;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Matrix.BaseComponents;
+
+namespace MarketManager.Ui.Matrix.CellViewers
+{
+    public class SortableHeaderCellViewer : ImageOrTextCellViewer
+    {
+        public SortableHeaderCellViewer(Painters painters):base(painters, ImageOrTextMode.TextAndImage, new TextOptions(TextAlignment.CenterCenter, true, false))
+        {
+        }
+
+        protected internal override PainterOptions GetOptions(MarketManager.Ui.Matrix.BaseComponents.MatrixCell cell)
+        {
+            return new PainterOptions(PainterFont.Arial_9_Bold, PainterColors.ID_Back_Gray);
+        }
+
+        /// <summary>
+        /// Sort icons appear only on header cells of sortable columns; otherwise no image is drawn.
+        /// </summary>
+        protected override ImageId GetImageId(MatrixCell cell)
+        {
+	        if (((cell as HeaderManagerCell) != null) && ((cell as HeaderManagerCell).ColumnTo.ColumnProperty.AllowSorting))
+	        {
+		        switch ((cell as HeaderManagerCell).ColumnTo.ColumnProperty.SortDirection)
+		        {
+			        case SortDirection.None:
+				        return ImageId.HEADER_SORT_NO;
+			        case SortDirection.Ascending:
+				        return ImageId.HEADER_SORT_ASCENDING;
+			        case SortDirection.Descending:
+				        return ImageId.HEADER_SORT_DESCENDING;
+		        }
+	        }
+            return ImageId.Invalid;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.ComponentModel;
+using MarketManager.Data;
+using MarketManager.Core.Serialize;
+using MarketManager.Ui.Quotelist.Serialize;
+using MarketManager.Ui.Quotelist.Columns;
+
+namespace MarketManager.Ui.Quotelist
+{
+    /// <summary>
+    /// Saved settings of an arbitrage panel, holding the instrument next to the quote table data.
+    /// </summary>
+    public class ArbitrageTableElement : QuoteTableElement, ISerializableProperties
+    {
+        private string instrument;
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string Instrument
+        {
+            get { return instrument; }
+            set { instrument = value; }
+        }
+
+        public ArbitrageTableElement() : base()
+        {            
+        }
+
+        #region ISerializableProperties Members
+
+        public void OnDeserializationCompleted()
+        {
+
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using MarketManager.Ui.Matrix.ControlsForDesigner;
+
+namespace MarketManager.Ui.Quotelist.Grid
+{
+	/// <summary>
+	/// Table control of the quotelist
+	/// </summary>
+	public class QuoteTable : TableGridControl
+	{
+
+		/// <summary>
+		/// Adds nothing to TableGridControl; it exists as a distinct type for the quotelist.
+		/// </summary>
+		public QuoteTable()
+		{
+		}
+	}
+
+
+}

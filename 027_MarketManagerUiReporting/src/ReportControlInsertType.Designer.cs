@@ -1,0 +1,29 @@
+namespace MarketManager.Ui.Reporting
+{
+	/// <summary>
+	/// Auflistung der Positionen neuer Reportelemente.
+	/// </summary>
+	public enum ReportControlInsertType
+	{
+		/// <summary>
+		/// Rechts von der letzten Position.
+		/// </summary>
+		ToRight = 0,
+		/// <summary>
+		/// Unter der letzte Position.
+		/// </summary>
+		ToBottom = 1,
+		/// <summary>
+		/// An einer explizit angegebenen Position.
+		/// </summary>
+		ExplicitLocation = 2,
+		/// <summary>
+		/// Rechts beginnend
+		/// </summary>
+		ToRightFitToPage = 3,
+		/// <summary>
+		/// Unter der letzten Position
+		/// </summary>
+		ToBottomFitToPage = 4
+	}
+}

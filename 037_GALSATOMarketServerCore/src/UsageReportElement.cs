@@ -1,0 +1,10 @@
+namespace GALSATO.MarketServer.Core
+{
+    /// <summary>
+    /// Empty class.
+    /// </summary>
+    class UsageReportElement
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace GALSATO.MarketServer.Core
+{
+	/// <summary>
+	/// Values are numbered explicitly; keep them fixed so sender and receiver agree.
+	/// </summary>
+	public enum enumCompressionAlgorithm
+	{
+		None	= 0,	// not compressed
+		Xceed	= 1,	// Xceed compression
+		ZLib	= 2		// ZLib compression
+	}
+}

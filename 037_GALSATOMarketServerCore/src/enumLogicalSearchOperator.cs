@@ -1,0 +1,13 @@
+namespace GALSATO.MarketServer.Core
+{
+	/// <summary>
+	/// Operators used to combine search terms.
+	/// </summary>
+	public enum enumLogicalSearchOperator
+	{
+		and = 0,
+		or,
+		not,
+		andNot
+	}
+}

@@ -1,0 +1,11 @@
+namespace GALSATO.MarketServer.Core
+{
+	/// <summary>
+	/// Whether permissions are checked by the client or by the server.
+	/// </summary>
+	public enum enumPermissioningMode
+	{
+		PermissioningMode_Client,
+		PermissioningMode_Server
+	}
+}
