@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Raldator.Analytics.Common;
 
 namespace Raldator.Analytics.Bonds
 {

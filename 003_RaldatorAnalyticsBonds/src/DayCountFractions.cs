@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Raldator.Analytics.Common;
 
 namespace Raldator.Analytics.Bonds
 {

@@ -184,7 +184,7 @@ namespace Raldator.Analytics.Options {
             // None, leaves fairValue untouched and reports failure.
             if (this.optionType == OptionType.Call) {
                 switch (doubleBarrierOptionType) {
-                    case DoubleBarrierOptionType.UpAndOut_DownAndOut:
+                    case DoubleBarrierOptionType.UpAndOutDownAndOut:
                         return this.CalculateUpAndOutDownAndOutCallFairValue();
                     default:
                         break;
@@ -192,7 +192,7 @@ namespace Raldator.Analytics.Options {
             }
             else if (optionType == OptionType.Put) {
                 switch (doubleBarrierOptionType) {
-                    case DoubleBarrierOptionType.UpAndOut_DownAndOut:
+                    case DoubleBarrierOptionType.UpAndOutDownAndOut:
                         return this.CalculateUpAndOutDownAndOutPutFairValue();
                     default:
                         break;

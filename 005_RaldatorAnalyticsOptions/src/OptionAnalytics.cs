@@ -1,6 +1,4 @@
 using System;
-using Raldator.Analytics.Common;
-using Raldator.Analytics.TimeSeries;
 
 namespace Raldator.Analytics.Options
 {
