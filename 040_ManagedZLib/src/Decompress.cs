@@ -10,6 +10,11 @@ namespace ManagedZLib
     {
         CompressionStream pStream;
 
+        public Decompress(Stream input) : base(new CompressionStream(input, CompressionOptions.Decompress))
+        {
+            pStream = (CompressionStream)BaseStream;
+        }
+
         public uint CRC
         {
             get
