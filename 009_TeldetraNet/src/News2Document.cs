@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Lucene.Net.Documents;
+using Lucene.Net.Index;
 
 namespace Teldetra.Net
 {
@@ -69,10 +70,10 @@ namespace Teldetra.Net
                                    Field.Store store,
                                    Field.Index index)
         {
-            var d = new Field(name, value, store, index);
             // Keyword fields only need to match or not, so dropping frequencies and positions
             // keeps the index small; phrase queries on these fields cannot work.
-            d.SetOmitTermFreqAndPositions(true);
+            var d = new Field(name, value, new FieldType(Lucene.Net.Documents.Field.TranslateFieldType(store, index,
+                Lucene.Net.Documents.Field.TermVector.NO)) { IndexOptions = IndexOptions.DOCS_ONLY });
             return d;
         }
 

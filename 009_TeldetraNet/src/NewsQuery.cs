@@ -3,7 +3,7 @@ namespace Teldetra.Net
     using System;
     using Analysis;
     using Lucene.Net.Index;
-    using Lucene.Net.QueryParsers;
+    using Lucene.Net.QueryParsers.Classic;
     using Lucene.Net.Search;
 
     public class NewsQuery
@@ -14,7 +14,7 @@ namespace Teldetra.Net
             /// By default a record matches if any unprefixed term matches; WithAndOperator requires
             /// all of them.
             /// </summary>
-            private QueryParser.Operator _operator = QueryParser.Operator.OR;
+            private Operator _operator = Operator.OR;
             private string[] _fields = DefaultFields;
             private DateTime? _from;
             private DateTime? _to;
@@ -47,7 +47,7 @@ namespace Teldetra.Net
 
             public Builder WithAndOperator()
             {
-                _operator = QueryParser.Operator.AND;
+                _operator = Operator.AND;
                 return this;
             }
 
@@ -56,8 +56,8 @@ namespace Teldetra.Net
             {
                 // Terms without a field prefix are searched in every field of _fields, the
                 // headline, text and teaser by default.
-                var parser = new MultiFieldQueryParser(Lucene.Net.Util.Version.LUCENE_29, _fields, NewsAnalyzer.CreateNewsAnalyzer());
-                parser.SetDefaultOperator(_operator);
+                var parser = new MultiFieldQueryParser(Lucene.Net.Util.LuceneVersion.LUCENE_48, _fields, NewsAnalyzer.CreateNewsAnalyzer());
+                parser.DefaultOperator = _operator;
                 // Parse throws ParseException on malformed query syntax.
                 return new NewsQuery(parser.Parse(query), _from, _to);
             }

@@ -310,7 +310,7 @@ namespace Teldetra.Net
             EnsureSearcher();
             // One hit is enough to answer yes or no, so at most one result is requested.
             var hits = _searcher.Search(newsQuery, 1);
-            return (hits.totalHits > 0);
+            return (hits.TotalHits > 0);
         }
 
         internal IndexReader IndexReader
@@ -318,7 +318,7 @@ namespace Teldetra.Net
             get
             {
                 // Throws NullReferenceException until Matches has created the searcher.
-                return _searcher.GetIndexReader();
+                return _searcher.IndexReader;
             }
         }
 
@@ -336,17 +336,18 @@ namespace Teldetra.Net
         {
             var ramDirectory = new RAMDirectory();
             // The create flag starts a fresh index; field text beyond 16000 terms is not indexed.
-            var indexWriter = new IndexWriter(ramDirectory, Analysis.NewsAnalyzer.CreateNewsAnalyzer(), true, MaxFieldLength);
+            var indexWriter = new IndexWriter(ramDirectory, new IndexWriterConfig(Lucene.Net.Util.LuceneVersion.LUCENE_48,
+                new Lucene.Net.Analysis.Miscellaneous.LimitTokenCountAnalyzer(Analysis.NewsAnalyzer.CreateNewsAnalyzer(), MaxFieldLength)) { OpenMode = OpenMode.CREATE });
 
             // create single record index
             indexWriter.AddDocument(News2Document.Convert(this));
             // Closing commits the document; a searcher opened before this would see an empty
             // index.
-            indexWriter.Close();
+            indexWriter.Dispose();
 
-            return new IndexSearcher(ramDirectory, true);
+            return new IndexSearcher(DirectoryReader.Open(ramDirectory));
         }
 
-        private static readonly IndexWriter.MaxFieldLength MaxFieldLength = new IndexWriter.MaxFieldLength(16000);
+        private static readonly int MaxFieldLength = 16000;
     }
 }

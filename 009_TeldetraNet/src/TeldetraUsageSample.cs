@@ -10,14 +10,13 @@ namespace Teldetra.Net
     {
         public static void Main(string[] args) 
 		{
-            // new DateTime() is DateTime.MinValue, so this upper limit excludes every record dated
-            // later.
             NewsQuery newsQuery = NewsQuery.CreateBuilder().
-                WithFrom(new DateTime(2010, 9, 1)).WithTo(new DateTime()).
+                WithFrom(new DateTime(2010, 9, 1)).WithTo(DateTime.Now).
                 Build("+daimler +" + News2Document.FieldSymbol + ":710000.ETR");
 
-            // An empty string is not valid XML, so LoadXml throws here.
-            NewsRecord record = NewsRecord.Create("");
+            NewsRecord record = NewsRecord.Create("<element><date>2010-09-15T10:00:00</date><provider>dpa</provider>" +
+                "<language>de</language><headline>Daimler steigert Absatz</headline><wkns><wkn>710000.ETR</wkn></wkns></element>");
+            Console.WriteLine("{0} matches \"{1}\": {2}", newsQuery, record.Headline, newsQuery.Matches(record));
         }
     }
 }

@@ -1,14 +1,17 @@
 using Lucene.Net.Analysis;
+using Lucene.Net.Analysis.Core;
+using Lucene.Net.Util;
 
 namespace Teldetra.Net.Analysis
 {
     internal class GardavexSimpleAnalyzer : Analyzer
     {
-        public override TokenStream TokenStream(string fieldName, System.IO.TextReader reader)
+        protected override TokenStreamComponents CreateComponents(string fieldName, System.IO.TextReader reader)
         {
             // The whole field value becomes one lowercased token, so matches are exact and
             // case-insensitive rather than by word.
-            return new LowerCaseFilter(new KeywordTokenizer(reader));
+            var source = new KeywordTokenizer(reader);
+            return new TokenStreamComponents(source, new LowerCaseFilter(LuceneVersion.LUCENE_48, source));
         }
     }
 }
