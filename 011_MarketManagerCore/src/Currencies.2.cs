@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using MarketManager.Core.Xml;
-using MarketManager.Core.Xml.Schemes.Currencies;
+using static MarketManager.Core.Xml.Schemes.Currencies;
 
 namespace MarketManager.Core
 {

@@ -3,6 +3,7 @@ using System.IO;
 using MarketManager.Core.Util.MscDataCore;
 using MarketManager.Core.Util.Text;
 using MarketManager.Core.Xml;
+using Schemes = MarketManager.Core.Xml.Schemes;
 
 namespace MarketManager.Core
 {

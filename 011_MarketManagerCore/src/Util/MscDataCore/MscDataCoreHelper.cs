@@ -15,7 +15,8 @@ namespace MarketManager.Core.Util.MscDataCore
         private static IMscDataCoreHelper helper = null;
 
         /// <summary>
-        /// The plug-in is looked for only on Windows NT, next to this assembly; when it is not
+        /// The plug-in is looked for only on Windows NT and under Mono (which emulates the registry),
+        /// next to this assembly; when it is not
         /// found, the search runs again on every access.
         /// </summary>
         private static IMscDataCoreHelper Helper
@@ -26,13 +27,13 @@ namespace MarketManager.Core.Util.MscDataCore
                 {
                     string assemblyFile = null;
 
-                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT || Type.GetType("Mono.Runtime") != null)
                     {
                         assemblyFile = Assembly.GetExecutingAssembly().CodeBase;
 
                         if (assemblyFile.StartsWith("file:"))
                         {
-                            assemblyFile = assemblyFile.Substring(8);
+                            assemblyFile = new Uri(assemblyFile).LocalPath;
                         }
 
                         assemblyFile = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(assemblyFile), "MarketManager.Core.WinReg.dll");

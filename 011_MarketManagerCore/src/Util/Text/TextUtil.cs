@@ -1,6 +1,6 @@
 namespace MarketManager.Core.Util.Text
 {
-   public class TextUtil
+   public static class TextUtil
    {
       /// <summary>
       /// XOR each character in the string with 12.
@@ -25,7 +25,7 @@ namespace MarketManager.Core.Util.Text
       /// </summary>
       /// <param name="password">The password to encrypt.</param>
       /// <returns>The encrypted password.</returns>
-      public static string EncryptPassword(string password)
+      public static string EncryptPassword(this string password)
       {
          return XOr12String(password);
       }
@@ -35,7 +35,7 @@ namespace MarketManager.Core.Util.Text
       /// </summary>
       /// <param name="password">The password to decrypt.</param>
       /// <returns>The decrypted password.</returns>
-      public static string DecryptPassword(string password)
+      public static string DecryptPassword(this string password)
       {
          return XOr12String(password);
       }

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.IO;
+
+namespace MarketManager.Core
+{
+    /// <summary>
+    /// The texts of the current culture, from Translations/Translations_&lt;culture&gt;.xml beside
+    /// the program; a key without a text is returned as it is.
+    /// </summary>
+    public class Translations : ITranslations
+    {
+        private Dictionary<string, string> texts = new Dictionary<string, string>();
+
+        public Translations()
+        {
+            string fileName = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Translations, false),
+                "Translations_" + AppUtils.Settings.CultureString + ".xml");
+
+            if (!SettingsBase.ReadFile(fileName, texts))
+            {
+                AppUtils.messages.Add("Translations: " + fileName);
+                AppUtils.Logger.Info("Translations: Datei '" + fileName + "' konnte nicht gelesen werden.");
+            }
+        }
+
+        public string this[string key]
+        {
+            get
+            {
+                string text;
+                return key != null && texts.TryGetValue(key, out text) ? text : key;
+            }
+        }
+    }
+}
