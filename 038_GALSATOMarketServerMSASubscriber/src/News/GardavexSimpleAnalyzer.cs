@@ -1,5 +1,7 @@
 using System.IO;
 using Lucene.Net.Analysis;
+using Lucene.Net.Analysis.Core;
+using Lucene.Net.Util;
 
 namespace GALSATO.MarketServer.MSASubscriber.News
 {
@@ -9,9 +11,10 @@ namespace GALSATO.MarketServer.MSASubscriber.News
   /// </summary>
   internal class GardavexSimpleAnalyzer : Analyzer
   {
-    public override TokenStream TokenStream(string fieldName, TextReader reader)
+    protected override TokenStreamComponents CreateComponents(string fieldName, TextReader reader)
     {
-      return new LowerCaseFilter(new KeywordTokenizer(reader));
+      var source = new KeywordTokenizer(reader);
+      return new TokenStreamComponents(source, new LowerCaseFilter(LuceneVersion.LUCENE_48, source));
     }
 
 

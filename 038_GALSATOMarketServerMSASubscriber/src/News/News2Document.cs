@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Lucene.Net.Documents;
+using Lucene.Net.Index;
 
 namespace GALSATO.MarketServer.MSASubscriber.News
 {
@@ -77,8 +78,8 @@ namespace GALSATO.MarketServer.MSASubscriber.News
     /// </summary>
     private static Field Field(string name, string value, Field.Store store, Field.Index index)
     {
-      var result = new Field(name, value, store, index);
-      result.SetOmitTermFreqAndPositions(true);
+      var result = new Field(name, value, new FieldType(Lucene.Net.Documents.Field.TranslateFieldType(store, index,
+        Lucene.Net.Documents.Field.TermVector.NO)) { IndexOptions = IndexOptions.DOCS_ONLY });
       return result;
     }
 

@@ -1,8 +1,8 @@
 using System;
-using Lucene.Net.Highlight;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.Search.Highlight;
+using Lucene.Net.QueryParsers.Classic;
 using Lucene.Net.Search;
-using Version = Lucene.Net.Util.Version;
+using Version = Lucene.Net.Util.LuceneVersion;
 
 namespace GALSATO.MarketServer.MSASubscriber.News
 {
@@ -32,7 +32,7 @@ namespace GALSATO.MarketServer.MSASubscriber.News
     public class Builder
     {
       private string[] _fields = DefaultFields;
-      private QueryParser.Operator _operator = QueryParser.Operator.OR;
+      private Operator _operator = Operator.OR;
       private DateTime? _from;
       private DateTime? _to;
 
@@ -57,7 +57,7 @@ namespace GALSATO.MarketServer.MSASubscriber.News
 
       public Builder WithAndOperator()
       {
-        _operator = QueryParser.Operator.AND;
+        _operator = Operator.AND;
         return this;
       }
 
@@ -71,8 +71,8 @@ namespace GALSATO.MarketServer.MSASubscriber.News
       /// </summary>
       public NewsQuery Build(string query)
       {
-        var p = new MultiFieldQueryParser(Version.LUCENE_29, _fields, NewsAnalyzer.CreateNewsAnalyzer());
-        p.SetDefaultOperator(_operator);
+        var p = new MultiFieldQueryParser(Version.LUCENE_48, _fields, NewsAnalyzer.CreateNewsAnalyzer());
+        p.DefaultOperator = _operator;
         return new NewsQuery(p.Parse(query), _from, _to);
       }
     }
@@ -98,7 +98,7 @@ namespace GALSATO.MarketServer.MSASubscriber.News
       return _match = IsMatching();
     }
 
-    public IQueryTermHighlighter GetHighlighter(Formatter f)
+    public IQueryTermHighlighter GetHighlighter(IFormatter f)
     {
       EnsureMatch();
       return new QueryTermHighlighter(Query, _record, f);

@@ -21,7 +21,7 @@ namespace GALSATO.MarketServer.MSASubscriber.News
     /// <summary>
     /// Only the first 16000 tokens of a field are indexed; terms beyond that never match.
     /// </summary>
-    private static readonly IndexWriter.MaxFieldLength MaxFieldLength = new IndexWriter.MaxFieldLength(16000);
+    private static readonly int MaxFieldLength = 16000;
 
     /// <summary>
     /// Tries the push, response and bare element roots in turn; returns null when none is found.
@@ -200,7 +200,7 @@ namespace GALSATO.MarketServer.MSASubscriber.News
       EnsureSearcher();
 
       // Only existence matters, so a single hit is requested.
-      return _searcher.Search(newsQuery, 1).totalHits > 0;
+      return _searcher.Search(newsQuery, 1).TotalHits > 0;
     }
 
     /// <summary>
@@ -208,7 +208,7 @@ namespace GALSATO.MarketServer.MSASubscriber.News
     /// </summary>
     internal IndexReader IndexReader
     {
-      get { return _searcher.GetIndexReader(); }
+      get { return _searcher.IndexReader; }
     }
 
     private void EnsureSearcher()
@@ -224,12 +224,13 @@ namespace GALSATO.MarketServer.MSASubscriber.News
     {
       var d = new RAMDirectory();
 
-      var w = new IndexWriter(d, NewsAnalyzer.CreateNewsAnalyzer(), true, MaxFieldLength);
+      var w = new IndexWriter(d, new IndexWriterConfig(Lucene.Net.Util.LuceneVersion.LUCENE_48,
+        new Lucene.Net.Analysis.Miscellaneous.LimitTokenCountAnalyzer(NewsAnalyzer.CreateNewsAnalyzer(), MaxFieldLength)) { OpenMode = OpenMode.CREATE });
 
       w.AddDocument(News2Document.Convert(this));
-      w.Close();
+      w.Dispose();
 
-      return new IndexSearcher(d, true);
+      return new IndexSearcher(DirectoryReader.Open(d));
     }
   }
 }

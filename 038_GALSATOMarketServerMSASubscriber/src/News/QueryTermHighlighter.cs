@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using Lucene.Net.Analysis;
-using Lucene.Net.Highlight;
+using Lucene.Net.Search.Highlight;
 using Lucene.Net.Search;
 using Lucene.Net.Store;
 using Directory = Lucene.Net.Store.Directory;
@@ -12,9 +12,9 @@ namespace GALSATO.MarketServer.MSASubscriber.News
   {
     private readonly Query _query;
     private readonly NewsRecord _record;
-    private readonly Formatter _formatter;
+    private readonly IFormatter _formatter;
 
-    internal QueryTermHighlighter(Query query, NewsRecord record, Formatter formatter)
+    internal QueryTermHighlighter(Query query, NewsRecord record, IFormatter formatter)
     {
       _query = query;
       _record = record;
@@ -45,11 +45,11 @@ namespace GALSATO.MarketServer.MSASubscriber.News
     {
       var hl = new Highlighter(_formatter, new QueryScorer(_query, field));
 
-      hl.SetTextFragmenter(new SimpleFragmenter());
+      hl.TextFragmenter = new SimpleFragmenter();
 
       try
       {
-        var stream = TokenSources.GetTokenStream(_record.IndexReader, 0, field);
+        var stream = TokenSources.GetTokenStreamWithOffsets(_record.IndexReader, 0, field);
         // Up to 2000 fragments are joined with no separator, so short texts come back whole with
         // marks.
         return hl.GetBestFragments(stream, text, 2000, "");
