@@ -1,6 +1,5 @@
 using System.IO.Compression;
 using log4net;
-using MarketServerCore;
 
 namespace GALSATO.MarketServer.Core
 {

@@ -380,9 +380,9 @@ namespace GALSATO.MarketServer.Core
 
         void ProcessExchangeUnsubscribe(WatchListEntry wle)
         {
-            string strCacheRequestType = wle.OriginalRequest.Header.GetField(Tags.RequestType);
-            string strCacheExchange = wle.OriginalRequest.Header.GetField(Tags.Exchange);
-            string strCacheSecurityType = wle.OriginalRequest.Header.GetField(Tags.SecurityType);
+            string strCacheRequestType = wle.OriginalRequest.Header.GetField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE);
+            string strCacheExchange = wle.OriginalRequest.Header.GetField(MTProtocol.VMT_FID_EXCHANGE);
+            string strCacheSecurityType = wle.OriginalRequest.Header.GetField(MTProtocol.VMT_FID_SECTYPE_LIST);
 
             // LookupSelector requests are skipped here, matching the skip in
             // ProcessExchangeSubscribe.
@@ -485,9 +485,9 @@ namespace GALSATO.MarketServer.Core
         void ProcessExchangeSubscribe(WatchListEntry wleNewRequest)
         {
 
-            string strRequestType = wleNewRequest.OriginalRequest.Header.GetField(Tags.RequestType);
-            string strExchange = wleNewRequest.OriginalRequest.Header.GetField(Tags.Exchange);
-            string strSecurityList = wleNewRequest.OriginalRequest.Header.GetField(Tags.SecurityType);
+            string strRequestType = wleNewRequest.OriginalRequest.Header.GetField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE);
+            string strExchange = wleNewRequest.OriginalRequest.Header.GetField(MTProtocol.VMT_FID_EXCHANGE);
+            string strSecurityList = wleNewRequest.OriginalRequest.Header.GetField(MTProtocol.VMT_FID_SECTYPE_LIST);
 
             if (wleNewRequest.OriginalRequest.Request == "LookupSelector")
             {
@@ -530,7 +530,7 @@ namespace GALSATO.MarketServer.Core
         {
 
 
-            string strExchange = msUpdate.Header.GetField(Tags.Exchange);
+            string strExchange = msUpdate.Header.GetField(MTProtocol.VMT_FID_EXCHANGE);
             ExchangeRequestTable rt = m_listExchangeRequests[strExchange];
 
             int nMatches = 0;
@@ -641,7 +641,7 @@ namespace GALSATO.MarketServer.Core
 
             // send back broadcast caches for this exchange
 
-            string strSecurityTypeList = wleNewRequest.OriginalRequest.Header.GetField(Tags.SecurityType);
+            string strSecurityTypeList = wleNewRequest.OriginalRequest.Header.GetField(MTProtocol.VMT_FID_SECTYPE_LIST);
 
             // Up to 1024 security types in range 0..255 are kept from the new request's list.
             int[] nSecTypes = new int[1024];

@@ -127,11 +127,11 @@ namespace GALSATO.MarketServer.Core
 
 			MarketTalkBuilder mtb = new MarketTalkBuilder();
 
-			mtb.AddField(MarketFieldId.MarketServer_Version, 4);
-			mtb.AddField(MarketFieldId.Name, mt.Request);
-			mtb.AddField(MarketFieldId.DataRequestType, hcdataRq);
-			mtb.AddField(MarketFieldId.MarketServer_Request, hcSts);
-			mtb.AddField(MarketFieldId.MarketServer_HeaderFree, strStatus);	// Diagostic Message
+			mtb.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 4);
+			mtb.AddField(MTProtocol.VMT_FID_OBJECTNAME, mt.Request);
+			mtb.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, hcdataRq);
+			mtb.AddField(MTProtocol.VMT_FID_DATA_STATUS, hcSts);
+			mtb.AddField(MTProtocol.VMT_FID_TEXT, strStatus);	// Diagostic Message
 
 			ParseMessageBytes(mtb.DataBytes, 0, mtb.DataLength);
 
@@ -144,23 +144,23 @@ namespace GALSATO.MarketServer.Core
 
 			MarketTalkBuilder mtb = new MarketTalkBuilder();
 
-			mtb.AddField(MarketFieldId.MarketServer_Version, 4);
-			mtb.AddField(MarketFieldId.ServiceID, uServiceID.ToString());
-			mtb.AddField(MarketFieldId.Name, strObjectName);
+			mtb.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 4);
+			mtb.AddField(MTProtocol.VMT_FID_SERVICEID, uServiceID.ToString());
+			mtb.AddField(MTProtocol.VMT_FID_OBJECTNAME, strObjectName);
 			// Passes the data request type through as the raw character without converting it.
-			mtb.AddField(MarketFieldId.DataRequestType, ucDataRequestType);	// Must work with tick only requests from WMD
-			mtb.AddField(MarketFieldId.MarketServer_Request, hcSts);
-			mtb.AddField(MarketFieldId.MarketServer_HeaderFree, strStatusMsg);	// Diagostic Message
+			mtb.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, ucDataRequestType);	// Must work with tick only requests from WMD
+			mtb.AddField(MTProtocol.VMT_FID_DATA_STATUS, hcSts);
+			mtb.AddField(MTProtocol.VMT_FID_TEXT, strStatusMsg);	// Diagostic Message
 
 			// Echo is added only when it is non-empty, and Permission only when perm is not null.
 			if ((strEcho != null) && (strEcho != ""))
 			{
-				mtb.AddField(MarketFieldId.Echo, strEcho);
+				mtb.AddField(MTProtocol.VMT_FID_USERDATA, strEcho);
 			}
 
 			if (perm != null)
 			{
-				mtb.AddField(MarketFieldId.Permission, perm.AsString());
+				mtb.AddField(MTProtocol.VMT_FID_PERMISSION, perm.AsString());
 			}
 
 			ParseMessageBytes(mtb.DataBytes, 0, mtb.DataLength);
@@ -175,8 +175,8 @@ namespace GALSATO.MarketServer.Core
 
 			if (this.Header != null)
 			{
-				strStatus = this.Header.GetField(MarketFieldId.MarketServer_Request);
-				strDiagnostic = this.Header.GetField(MarketFieldId.MarketServer_HeaderFree);
+				strStatus = this.Header.GetField(MTProtocol.VMT_FID_DATA_STATUS);
+				strDiagnostic = this.Header.GetField(MTProtocol.VMT_FID_TEXT);
 			}
 
 			enumRequestStatus st;
@@ -196,7 +196,7 @@ namespace GALSATO.MarketServer.Core
 			{
 				// NewName is read only for Rename. Header is assumed non-null here; it can only be
 				// null when status is absent, and then st is InternalError, not Rename.
-				this.NewName = this.Header.GetField(MarketFieldId.NewName);
+				this.NewName = this.Header.GetField(MTProtocol.VMT_FID_NEWNAME);
 			}
 
 			this.Status = st;

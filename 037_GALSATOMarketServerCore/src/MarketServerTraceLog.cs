@@ -1134,23 +1134,23 @@ namespace GALSATO.MarketServer.Core
 
                 switch (mt.MessageType)
                 {
-                    case MarketTalk.MSG_LOGON_REQUEST: strCommand = "VMT_MSG_LOGON_REQUEST"; break;
-                    case MarketTalk.MSG_LOGOFF_REQUEST: strCommand = "VMT_MSG_LOGOFF_REQUEST"; break;
-                    case MarketTalk.MSG_DATA_REQUEST: strCommand = "VMT_MSG_DATA_REQUEST"; break;
-                    case MarketTalk.MSG_RELEASE_REQUEST: strCommand = "VMT_MSG_RELEASE_REQUEST"; break;
-                    case MarketTalk.MSG_HEARTBEAT_REQUEST: strCommand = "VMT_MSG_HEARTBEAT_REQUEST"; break;
-                    case MarketTalk.MSG_CONTRIB_REQUEST: strCommand = "VMT_MSG_CONTRIB_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_LOGON_REQUEST: strCommand = "VMT_MSG_LOGON_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_LOGOFF_REQUEST: strCommand = "VMT_MSG_LOGOFF_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_DATA_REQUEST: strCommand = "VMT_MSG_DATA_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_RELEASE_REQUEST: strCommand = "VMT_MSG_RELEASE_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_HEARTBEAT_REQUEST: strCommand = "VMT_MSG_HEARTBEAT_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_CONTRIB_REQUEST: strCommand = "VMT_MSG_CONTRIB_REQUEST"; break;
 
-                    case MarketTalk.MSG_LOGON_RESPONSE: strCommand = "VMT_MSG_LOGON_RESPONSE"; break;
-                    case MarketTalk.MSG_LOGOFF_RESPONSE: strCommand = "VMT_MSG_LOGOFF_RESPONSE"; break;
-                    case MarketTalk.MSG_DATA_RESPONSE: strCommand = "VMT_MSG_DATA_RESPONSE"; break;
-                    case MarketTalk.MSG_DATA_STATUS_RESPONSE: strCommand = "VMT_MSG_DATA_STATUS_RESPONSE"; break;
-                    case MarketTalk.MSG_RELEASE_RESPONSE: strCommand = "VMT_MSG_RELEASE_RESPONSE"; break;
-                    case MarketTalk.MSG_HEARTBEAT_RESPONSE: strCommand = "VMT_MSG_HEARTBEAT_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_LOGON_RESPONSE: strCommand = "VMT_MSG_LOGON_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_LOGOFF_RESPONSE: strCommand = "VMT_MSG_LOGOFF_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_DATA_RESPONSE: strCommand = "VMT_MSG_DATA_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_DATA_STATUS_RESPONSE: strCommand = "VMT_MSG_DATA_STATUS_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_RELEASE_RESPONSE: strCommand = "VMT_MSG_RELEASE_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_HEARTBEAT_RESPONSE: strCommand = "VMT_MSG_HEARTBEAT_RESPONSE"; break;
 
-                    case MarketTalk.MSG_SERVICE_STATUS: strCommand = "VMT_MSG_SERVICE_STATUS"; break;
-                    case MarketTalk.MSG_REJECT: strCommand = "VMT_MSG_REJECT"; break;
-                    case MarketTalk.MSG_BROADCAST: strCommand = "VMT_MSG_BROADCAST"; break;
+                    case MTProtocol.VMT_MSG_SERVICE_STATUS: strCommand = "VMT_MSG_SERVICE_STATUS"; break;
+                    case MTProtocol.VMT_MSG_REJECT: strCommand = "VMT_MSG_REJECT"; break;
+                    case MTProtocol.VMT_MSG_BROADCAST: strCommand = "VMT_MSG_BROADCAST"; break;
                 }
 
                 if (fReceived)

@@ -165,7 +165,7 @@ namespace GALSATO.MarketServer.Core
 			// requests and releases are refused.
 			if (m_fCacheActive == true)	
 			{
-				throw new MarketServerException("function not supported", (int )enumMarketServerErrorCodes.MS_FUNCTION_NOT_SUPPORTED );
+				throw new MarketServerException("function not supported", MTProtocol.MS_STS_NOTIMPLEMENTED );
 			}
 			return SubscribeData(this, msRequest);
 		}
@@ -182,7 +182,7 @@ namespace GALSATO.MarketServer.Core
 		{
 			if (m_fCacheActive == true)	
 			{
-				throw new MarketServerException("function not supported", (int )enumMarketServerErrorCodes.MS_FUNCTION_NOT_SUPPORTED );
+				throw new MarketServerException("function not supported", MTProtocol.MS_STS_NOTIMPLEMENTED );
 			}
 			return UnsubscribeData(this, requestID);
 		}
@@ -202,11 +202,11 @@ namespace GALSATO.MarketServer.Core
 			// MS_INVALID_RID even when the publisher is gone.
 			if (msRequest == null || msRequest.Request == "")
 			{
-				throw new MarketServerException("Invalid request specified", (int )enumMarketServerErrorCodes.MS_INVALID_RID );
+				throw new MarketServerException("Invalid request specified", MTProtocol.MS_STS_PARAMSERROR );
 			}
 			if (m_MyDataServicePublisher == null)
 			{
-				throw new MarketServerException("MarketServer API Not Available", (int )enumMarketServerErrorCodes.MS_NO_API_DATA );
+				throw new MarketServerException("MarketServer API Not Available", MTProtocol.MS_STS_NOTAVAILABLE );
 			}
 			//let our MarketService method do the work
 			MarketServerRequestID requestID = null;
@@ -258,14 +258,14 @@ namespace GALSATO.MarketServer.Core
 
 			if (m_MyDataServicePublisher == null)
 			{
-				throw new MarketServerException("MarketServer API Not Available", (int )enumMarketServerErrorCodes.MS_NO_API_DATA );
+				throw new MarketServerException("MarketServer API Not Available", MTProtocol.MS_STS_NOTAVAILABLE );
 			}
 
 			// A null ID is logged and then thrown, so a release never fails silently.
 			if (requestID == null)
 			{
 				this.log.Error("Release Error : invalid rid specified : rid is null", null, Component.Api);
-				throw new MarketServerException("Release Error : invalid rid specified : rid is null", (int )enumMarketServerErrorCodes.MS_INVALID_RID );
+				throw new MarketServerException("Release Error : invalid rid specified : rid is null", MTProtocol.MS_STS_PARAMSERROR );
 			}
 
 			if (LoggerFactory.Configuration.IsLoggingEnabled(Component.Api, Severity.DEBUG))
@@ -300,14 +300,14 @@ namespace GALSATO.MarketServer.Core
 
 			if (m_MyDataServicePublisher == null)
 			{
-				throw new MarketServerException("MarketServer API Not Available", (int )enumMarketServerErrorCodes.MS_NO_API_DATA );
+				throw new MarketServerException("MarketServer API Not Available", MTProtocol.MS_STS_NOTAVAILABLE );
 			}
 
 			// The log and exception text say "Release" even though this is the contribute path.
 			if (requestID == null)
 			{
 				this.log.Error("Release Error : invalid rid specified : rid is null", null, Component.Api);
-				throw new MarketServerException("Release Error : invalid rid specified : rid is null", (int )enumMarketServerErrorCodes.MS_INVALID_RID );
+				throw new MarketServerException("Release Error : invalid rid specified : rid is null", MTProtocol.MS_STS_PARAMSERROR );
 			}
 
 			log.Debug("galsatoMarketServer:API: Contribution: " + requestID.UniqueKey + ", rid:" + requestID.RequestID, Component.None);

@@ -259,7 +259,7 @@ namespace GALSATO.MarketServer.Core
 
             switch (msUpdate.MessageType)
             {
-               case VMTConstants.VMT_MSG_HEARTBEAT_REQUEST:
+               case MTProtocol.VMT_MSG_HEARTBEAT_REQUEST:
                   ProcessHeartbeatRequestMessage(msUpdate);
                   
                   if (OnMessageParsed != null)
@@ -268,7 +268,7 @@ namespace GALSATO.MarketServer.Core
                   }
                   
                   break;
-               case VMTConstants.VMT_MSG_HEARTBEAT_RESPONSE:
+               case MTProtocol.VMT_MSG_HEARTBEAT_RESPONSE:
                   ProcessHeartbeatResponseMessage(msUpdate);
 
                   if (OnMessageParsed != null)
@@ -305,8 +305,8 @@ namespace GALSATO.MarketServer.Core
       /// </summary>
       private void ProcessHeartbeatRequestMessage(MarketTalk msUpdate)
       {
-         string strTimestamp = msUpdate.Header.GetField(VMTConstants.VMTFIELD_HEARTBEAT_TIMESTAMP);
-         string strRequest = msUpdate.Header.GetField(VMTConstants.VMTFIELD_REQUEST);
+         string strTimestamp = msUpdate.Header.GetField(MTProtocol.VMT_FID_HB_REQUEST_TIMESTAMP);
+         string strRequest = msUpdate.Header.GetField(MTProtocol.VMT_FID_REQUEST_ID);
 
          if (LoggerFactory.Configuration.IsLoggingEnabled(Component.Api, Severity.DEBUG))
          {
@@ -321,8 +321,8 @@ namespace GALSATO.MarketServer.Core
       }
       private void ProcessHeartbeatResponseMessage(MarketTalk msUpdate)
       {
-         string strTimestamp = msUpdate.Header.GetField(VMTConstants.VMTFIELD_HEARTBEAT_RECVTIMESTAMP);
-         string strSendTimestamp = msUpdate.Header.GetField(VMTConstants.VMTFIELD_HEARTBEAT_TIMESTAMP);
+         string strTimestamp = msUpdate.Header.GetField(MTProtocol.VMT_FID_HB_RESPONSE_TIMESTAMP);
+         string strSendTimestamp = msUpdate.Header.GetField(MTProtocol.VMT_FID_HB_REQUEST_TIMESTAMP);
 
          // Cleared before parsing, so a malformed timestamp still counts as a heartbeat answer.
          m_fWaitingForHeartbeatResponse = false;
@@ -1075,7 +1075,7 @@ namespace GALSATO.MarketServer.Core
 
          // Logon messages are always sent uncompressed, even when compression is on. The peer can
          // then read the logon before the compressed stream starts.
-         if (mtHeader.MessageType != VMTConstants.VMT_MSG_LOGON && CompressionAlgorithm != enumCompressionAlgorithm.None)
+         if (mtHeader.MessageType != MTProtocol.VMT_MSG_LOGON_REQUEST && CompressionAlgorithm != enumCompressionAlgorithm.None)
          {
             fSuccess = WriteCompressedDataToEndPoint(mtHeader, mtBody);
          }
@@ -1109,7 +1109,7 @@ namespace GALSATO.MarketServer.Core
          bool fSuccess = false;
 
          // Logon messages are always sent uncompressed, even when compression is on.
-         if (mt.MessageType != VMTConstants.VMT_MSG_LOGON && CompressionAlgorithm != enumCompressionAlgorithm.None)
+         if (mt.MessageType != MTProtocol.VMT_MSG_LOGON_REQUEST && CompressionAlgorithm != enumCompressionAlgorithm.None)
          {
             fSuccess = WriteCompressedDataToEndPoint(mt.Header, mt.Body);
          }

@@ -212,7 +212,7 @@ namespace GALSATO.MarketServer.Core
 			{
 				// Heartbeat messages are handled here first and are then still passed on to
 				// subscribers like any other message.
-				case (int)VMT.PARSE_MSG_HEARTBEAT_REQUEST :
+				case MTProtocol.VMT_MSG_HEARTBEAT_REQUEST :
 					ProcessHeartbeatRequestMessage       ( msUpdate);
 					if( OnMessageParsed != null )
 					{
@@ -220,7 +220,7 @@ namespace GALSATO.MarketServer.Core
 					}
 					break;						    
 				
-				case (int)VMT.PARSE_MSG_HEARTBEAT_RESPONSE :
+				case MTProtocol.VMT_MSG_HEARTBEAT_RESPONSE :
 					ProcessHeartbeatResponseMessage      ( msUpdate);
 					if( OnMessageParsed != null )
 					{
@@ -256,8 +256,8 @@ namespace GALSATO.MarketServer.Core
 		//---------------------------------------------------------------------------------------
 		private void ProcessHeartbeatRequestMessage( MarketTalk msUpdate)
 		{
-			string strTimestamp				= msUpdate.Header.GetField( FID_VENDORDEFINED.MT_SENDINGTIME );
-			string strRequestID				= msUpdate.Header.GetField( FID_VENDORDEFINED.MT_REQUEST     );
+			string strTimestamp				= msUpdate.Header.GetField( MTProtocol.VMT_FID_HB_REQUEST_TIMESTAMP );
+			string strRequestID				= msUpdate.Header.GetField( MTProtocol.VMT_FID_REQUEST_ID     );
 					   
 			if( MarketServerCore.TraceLog.Options.DebugAPI)
 			{
@@ -273,8 +273,8 @@ namespace GALSATO.MarketServer.Core
 		//---------------------------------------------------------------------------------------
 		private void ProcessHeartbeatResponseMessage( MarketTalk msUpdate)
 		{
-			string strRequestIDTimestamp				= msUpdate.Header.GetField( FID_VENDORDEFINED.MT_SENDINGTIME );
-            string strTimestamp                     = msUpdate.Header.GetField(FID_VENDORDEFINED.MT_TIMESTAMP);
+			string strRequestIDTimestamp				= msUpdate.Header.GetField( MTProtocol.VMT_FID_HB_REQUEST_TIMESTAMP );
+            string strTimestamp                     = msUpdate.Header.GetField(MTProtocol.VMT_FID_HB_RESPONSE_TIMESTAMP);
 			
 			// The flag is cleared before the timestamp is parsed, so even a reply that cannot be
 			// parsed counts as a sign of life.

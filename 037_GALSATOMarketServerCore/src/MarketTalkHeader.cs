@@ -180,21 +180,21 @@ namespace GALSATO.MarketServer.Core
             StringBuilder str = new StringBuilder(128);
 
 
-            str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_MESSAGE_TYPE, RECORD_DELIM, MessageType.ToString());
+            str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_MESSAGE_TYPE, RECORD_DELIM, MessageType.ToString());
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_request) > 0)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_NAME, RECORD_DELIM, Request);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_OBJECTNAME, RECORD_DELIM, Request);
             }
 
             if (GlobalPermission != null)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_PERMISSIONS, RECORD_DELIM, fVersion2 ? GlobalPermission.AsStringV2() : GlobalPermission.AsString());
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_PERMISSION, RECORD_DELIM, fVersion2 ? GlobalPermission.AsStringV2() : GlobalPermission.AsString());
             }
 
             if (RequestID != 0)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_ID, RECORD_DELIM, RequestID.ToString());
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_REQUEST_ID, RECORD_DELIM, RequestID.ToString());
             }
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_sectype) > 0)
@@ -203,20 +203,20 @@ namespace GALSATO.MarketServer.Core
                 {                    
                     if (SecurityType == 17)
                     {
-                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, RECORD_DELIM, "8");
+                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SECURITYTYPE, RECORD_DELIM, "8");
                     }
                     else if (SecurityType == 18)
                     {
-                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, RECORD_DELIM, "1");
+                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SECURITYTYPE, RECORD_DELIM, "1");
                     }
                     else
                     {
-                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, RECORD_DELIM, SecurityType.ToString());
+                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SECURITYTYPE, RECORD_DELIM, SecurityType.ToString());
                     }
                 }
                 else
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, RECORD_DELIM, SecurityType.ToString());
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SECURITYTYPE, RECORD_DELIM, SecurityType.ToString());
                 }
             }
 
@@ -224,15 +224,15 @@ namespace GALSATO.MarketServer.Core
             {
                 if ( DataRequestType == enumDataRequestType.Recap )
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, RECORD_DELIM, 'R');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'R');
                 }
                 else if (DataRequestType == enumDataRequestType.RecapAndUpdates)
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, RECORD_DELIM, 'U');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'U');
                 }
                 else // Execute
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, RECORD_DELIM, 'X');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'X');
                     
                     // Execute responses are always recaps
                     fieldsinuse |= HeaderFieldsInUse.inuse_dataresponsetype;
@@ -246,11 +246,11 @@ namespace GALSATO.MarketServer.Core
             {
                 if (DataResponseType == enumDataResponseType.Recap)
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE, RECORD_DELIM, 'R');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_RESPONSE_TYPE, RECORD_DELIM, 'R');
                 }
                 else
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE, RECORD_DELIM, 'U');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_RESPONSE_TYPE, RECORD_DELIM, 'U');
                 }
 
             }
@@ -267,17 +267,17 @@ namespace GALSATO.MarketServer.Core
                     strResponseFlags += 'C';
                 }
 
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_FLAGS, RECORD_DELIM, strResponseFlags);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_RESPONSE_FLAG, RECORD_DELIM, strResponseFlags);
             }
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_serviceid) > 0)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SERVICE_ID, RECORD_DELIM, ServiceID);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SERVICEID, RECORD_DELIM, ServiceID);
             }
 
             if (!String.IsNullOrEmpty(UserData))
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_USER_DATA, RECORD_DELIM, UserData);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_USERDATA, RECORD_DELIM, UserData);
             }
 
             byte[] bRet = MarketServerCore.MarketServerEncoding.GetBytes(str.ToString());
@@ -321,21 +321,21 @@ namespace GALSATO.MarketServer.Core
         {
             StringBuilder str = new StringBuilder();
 
-            str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_MESSAGE_TYPE, RECORD_DELIM, MessageType.ToString());
+            str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_MESSAGE_TYPE, RECORD_DELIM, MessageType.ToString());
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_request) > 0)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_NAME, RECORD_DELIM, Request);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_OBJECTNAME, RECORD_DELIM, Request);
             }
 
             if (GlobalPermission != null)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_PERMISSIONS, RECORD_DELIM, GlobalPermission.AsString());
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_PERMISSION, RECORD_DELIM, GlobalPermission.AsString());
             }
 
             if (RequestID != 0)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_ID, RECORD_DELIM, RequestID);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_REQUEST_ID, RECORD_DELIM, RequestID);
             }
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_sectype) > 0)
@@ -344,20 +344,20 @@ namespace GALSATO.MarketServer.Core
                 {
                     if (SecurityType == 17)
                     {
-                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, RECORD_DELIM, "8");
+                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SECURITYTYPE, RECORD_DELIM, "8");
                     }
                     else if (SecurityType == 18)
                     {
-                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, RECORD_DELIM, "1");
+                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SECURITYTYPE, RECORD_DELIM, "1");
                     }
                     else
                     {
-                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, RECORD_DELIM, SecurityType.ToString());
+                        str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SECURITYTYPE, RECORD_DELIM, SecurityType.ToString());
                     }
                 }
                 else
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, RECORD_DELIM, SecurityType.ToString());
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SECURITYTYPE, RECORD_DELIM, SecurityType.ToString());
                 }
             }
 
@@ -365,11 +365,11 @@ namespace GALSATO.MarketServer.Core
             {
                 if (DataRequestType == enumDataRequestType.Recap)
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, RECORD_DELIM, 'R');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'R');
                 }
                 else if (DataRequestType == enumDataRequestType.Execute)
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, RECORD_DELIM, 'X');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'X');
                     
                     // Execute responses are always recaps
                     fieldsinuse |= HeaderFieldsInUse.inuse_dataresponsetype;
@@ -378,7 +378,7 @@ namespace GALSATO.MarketServer.Core
                 }
                 else
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, RECORD_DELIM, 'U');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'U');
                 }
             }
 
@@ -387,11 +387,11 @@ namespace GALSATO.MarketServer.Core
             {
                 if (DataResponseType == enumDataResponseType.Recap)
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE, RECORD_DELIM, 'R');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_RESPONSE_TYPE, RECORD_DELIM, 'R');
                 }
                 else
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE, RECORD_DELIM, 'U');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_RESPONSE_TYPE, RECORD_DELIM, 'U');
                 }
 
             }
@@ -408,17 +408,17 @@ namespace GALSATO.MarketServer.Core
                     strResponseFlags += 'C';
                 }
 
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_FLAGS, RECORD_DELIM, strResponseFlags);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_RESPONSE_FLAG, RECORD_DELIM, strResponseFlags);
             }
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_serviceid) > 0)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_SERVICE_ID, RECORD_DELIM, ServiceID);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_SERVICEID, RECORD_DELIM, ServiceID);
             }
 
             if (!String.IsNullOrEmpty(UserData))
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MarketTalkUtils.MARKET_SERVER_HEADER_USER_DATA, RECORD_DELIM, UserData);
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_USERDATA, RECORD_DELIM, UserData);
             }
 
             int DatalenTotal = str.Length;
@@ -539,35 +539,35 @@ namespace GALSATO.MarketServer.Core
             {
                 switch (nFieldID)
                 {
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_MESSAGE_TYPE:
+                    case MTProtocol.VMT_FID_MESSAGE_TYPE:
 
                         MessageType = Convert.ToInt32(strData);
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_NAME:
+                    case MTProtocol.VMT_FID_OBJECTNAME:
                         Request = strData;
                         fieldsinuse |= HeaderFieldsInUse.inuse_request;
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_USER_DATA:
+                    case MTProtocol.VMT_FID_USERDATA:
                         UserData = strData;
                         fieldsinuse |= HeaderFieldsInUse.inuse_userdata;
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_SERVICE_ID:
+                    case MTProtocol.VMT_FID_SERVICEID:
                         ServiceID = Convert.ToUInt32(strData);
                         fieldsinuse |= HeaderFieldsInUse.inuse_serviceid;
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_PERMISSIONS:
+                    case MTProtocol.VMT_FID_PERMISSION:
                         GlobalPermission = new galsatoPermission(strData);
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE:
+                    case MTProtocol.VMT_FID_SECURITYTYPE:
                         SecurityType = Convert.ToUInt16(strData);
                         fieldsinuse |= HeaderFieldsInUse.inuse_sectype;
                         break;
 
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_ID:
+                    case MTProtocol.VMT_FID_REQUEST_ID:
                         RequestID = Convert.ToUInt32(strData);                        
                         break;
 
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE:
+                    case MTProtocol.VMT_FID_DATA_REQUEST_TYPE:
                         fieldsinuse |= HeaderFieldsInUse.inuse_datarequesttype;
                         switch (strData[0])
                         {
@@ -584,7 +584,7 @@ namespace GALSATO.MarketServer.Core
                         }
                         break;
 
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_FLAGS:
+                    case MTProtocol.VMT_FID_DATA_RESPONSE_FLAG:
                         fieldsinuse |= HeaderFieldsInUse.inuse_responseflags;
                         for( int i = 0; i < strData.Length; i++ )
                         {
@@ -605,7 +605,7 @@ namespace GALSATO.MarketServer.Core
                         }
                         break;
 
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE:
+                    case MTProtocol.VMT_FID_DATA_RESPONSE_TYPE:
                         fieldsinuse |= HeaderFieldsInUse.inuse_dataresponsetype;
                         switch (strData[0])
                         {
@@ -648,29 +648,29 @@ namespace GALSATO.MarketServer.Core
             {
                 switch (nFieldID)
                 {
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_MESSAGE_TYPE:
+                    case MTProtocol.VMT_FID_MESSAGE_TYPE:
                         MessageType = MarketServerCore.ConvertToInt(pData, nLen);
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_NAME:
+                    case MTProtocol.VMT_FID_OBJECTNAME:
                         Request = new String((sbyte*) pData, 0, nLen);
                         fieldsinuse |= HeaderFieldsInUse.inuse_request;
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_ID:
+                    case MTProtocol.VMT_FID_REQUEST_ID:
                         RequestID = MarketServerCore.ConvertToUInt(pData, nLen);
                         fieldsinuse |= HeaderFieldsInUse.inuse_requestid;
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_SERVICE_ID:
+                    case MTProtocol.VMT_FID_SERVICEID:
                         ServiceID = MarketServerCore.ConvertToUInt(pData, nLen);
                         fieldsinuse |= HeaderFieldsInUse.inuse_serviceid;
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_PERMISSIONS:
+                    case MTProtocol.VMT_FID_PERMISSION:
                         GlobalPermission = new galsatoPermission(new String((sbyte*) pData, 0, nLen));
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE:
+                    case MTProtocol.VMT_FID_SECURITYTYPE:
                         SecurityType = (ushort)MarketServerCore.ConvertToUInt(pData, nLen); ;
                         fieldsinuse |= HeaderFieldsInUse.inuse_sectype;
                         break;
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE:
+                    case MTProtocol.VMT_FID_DATA_REQUEST_TYPE:
                         fieldsinuse |= HeaderFieldsInUse.inuse_datarequesttype;
                         switch ((char) *pData)
                         {
@@ -687,7 +687,7 @@ namespace GALSATO.MarketServer.Core
                         }
                         break;
 
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_FLAGS:
+                    case MTProtocol.VMT_FID_DATA_RESPONSE_FLAG:
                         fieldsinuse |= HeaderFieldsInUse.inuse_responseflags;
                         while (pData <= pLast)
                         {
@@ -708,7 +708,7 @@ namespace GALSATO.MarketServer.Core
                         }
                         break;
 
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE:
+                    case MTProtocol.VMT_FID_DATA_RESPONSE_TYPE:
                         fieldsinuse |= HeaderFieldsInUse.inuse_dataresponsetype;
                         switch ((char)*pData)
                         {
@@ -721,7 +721,7 @@ namespace GALSATO.MarketServer.Core
                         }
                         break;
 
-                    case MarketTalkUtils.MARKET_SERVER_HEADER_USER_DATA:
+                    case MTProtocol.VMT_FID_USERDATA:
                         UserData = new String((sbyte*) pData, 0, nLen);
                         break;
                     
@@ -777,60 +777,60 @@ namespace GALSATO.MarketServer.Core
             string sFieldId = "";
             string sFieldData = "";
 
-            strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_MESSAGE_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_MESSAGE_TYPE.ToString()), MessageType.ToString());
+            strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_MESSAGE_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_MESSAGE_TYPE.ToString()), MessageType.ToString());
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_request) == HeaderFieldsInUse.inuse_request)
             {
-                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_NAME, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_NAME.ToString()), Request);
+                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_OBJECTNAME, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_OBJECTNAME.ToString()), Request);
             }
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_datarequesttype) == HeaderFieldsInUse.inuse_datarequesttype)
             {
                 if (DataRequestType == enumDataRequestType.RecapAndUpdates)
                 {
-                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE.ToString()), "RECAPANDUPDATES");
+                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_DATA_REQUEST_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_DATA_REQUEST_TYPE.ToString()), "RECAPANDUPDATES");
                 }
                 else if (DataRequestType == enumDataRequestType.Execute)
                 {
-                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE.ToString()), "EXECUTE");
+                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_DATA_REQUEST_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_DATA_REQUEST_TYPE.ToString()), "EXECUTE");
                 }
                 else
                 {
-                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_DATA_REQUEST_TYPE.ToString()), "RECAP");
+                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_DATA_REQUEST_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_DATA_REQUEST_TYPE.ToString()), "RECAP");
                 }
             }
 
             if (GlobalPermission != null)
             {
-                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_PERMISSIONS, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_PERMISSIONS.ToString()), GlobalPermission.AsString());
+                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_PERMISSION, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_PERMISSION.ToString()), GlobalPermission.AsString());
             }
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_sectype) > 0)
             {
-                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_SECURITY_TYPE.ToString()), SecurityType.ToString());
+                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_SECURITYTYPE, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_SECURITYTYPE.ToString()), SecurityType.ToString());
             }
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_dataresponsetype) > 0)
             {
                 if (DataResponseType == enumDataResponseType.Update)
                 {
-                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE.ToString()), "UPDATE");
+                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_DATA_RESPONSE_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_DATA_RESPONSE_TYPE.ToString()), "UPDATE");
                 }
                 else
                 {
-                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_TYPE.ToString()), "RECAP");
+                    strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_DATA_RESPONSE_TYPE, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_DATA_RESPONSE_TYPE.ToString()), "RECAP");
                 }
             }
 
 
             if (RequestID != 0)
             {
-                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_ID, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_REQUEST_ID.ToString()), RequestID);
+                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_REQUEST_ID, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_REQUEST_ID.ToString()), RequestID);
             }
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_responseflags) > 0)
             {
-                strDump.AppendFormat("[{0,2}]{1,30} : ", MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_FLAGS, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_RESPONSE_FLAGS.ToString()));
+                strDump.AppendFormat("[{0,2}]{1,30} : ", MTProtocol.VMT_FID_DATA_RESPONSE_FLAG, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_DATA_RESPONSE_FLAG.ToString()));
                 if (m_fResponseComplete)
                 {
                     strDump.AppendFormat("RESPONE_COMPLETE");
@@ -847,12 +847,12 @@ namespace GALSATO.MarketServer.Core
 
             if ((fieldsinuse & HeaderFieldsInUse.inuse_serviceid) > 0)
             {
-                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_SERVICE_ID, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_SERVICE_ID.ToString()), ServiceID);
+                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_SERVICEID, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_SERVICEID.ToString()), ServiceID);
             }
 
             if (!String.IsNullOrEmpty(UserData))
             {
-                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MarketTalkUtils.MARKET_SERVER_HEADER_USER_DATA, MarketTalkUtils.MarketServerHeaderFieldName(MarketTalkUtils.MARKET_SERVER_HEADER_USER_DATA.ToString()), UserData);
+                strDump.AppendFormat("[{0,2}]{1,30} : {2}\r", MTProtocol.VMT_FID_USERDATA, MarketTalkUtils.MarketServerHeaderFieldName(MTProtocol.VMT_FID_USERDATA.ToString()), UserData);
             }
 
             FieldDataSetIterator fdsi = new FieldDataSetIterator();
@@ -1104,6 +1104,58 @@ namespace GALSATO.MarketServer.Core
                 return false;
             }
 
+            return true;
+        }
+
+        /// <summary>
+        /// Next field as its id (text or number) and the offset and length of its data in the
+        /// data set, so that a caller can copy or overwrite the value in place.
+        /// </summary>
+        public bool GetNextField(ref String strFieldID, ref int nDataIdx, ref int nDataLen)
+        {
+            int nIdStart = 0, nIdLen = 0;
+            if (!NextFieldPosition(ref nIdStart, ref nIdLen, ref nDataIdx, ref nDataLen))
+                return false;
+            strFieldID = MarketServerCore.MarketServerEncoding.GetString(m_fds.Data, nIdStart, nIdLen);
+            return true;
+        }
+
+        public bool GetNextField(ref int nFieldID, ref int nDataIdx, ref int nDataLen)
+        {
+            int nIdStart = 0, nIdLen = 0;
+            if (!NextFieldPosition(ref nIdStart, ref nIdLen, ref nDataIdx, ref nDataLen))
+                return false;
+            unsafe
+            {
+                fixed (byte* p = &m_fds.Data[nIdStart])
+                {
+                    nFieldID = MarketServerCore.ConvertToInt(p, nIdLen);
+                }
+            }
+            return true;
+        }
+
+        private bool NextFieldPosition(ref int nIdStart, ref int nIdLen, ref int nDataIdx, ref int nDataLen)
+        {
+            if (m_fds == null || m_nByteIdx >= m_fds.DataLength)
+                return false;
+            int iFieldIDStart = MarketServerCore.MyIndexOf(m_fds.Data, (byte)FIELD_DELIM, m_nByteIdx, m_fds.DataLength - m_nByteIdx);
+            if (iFieldIDStart == -1)
+                return false;
+            int iFieldIDEnd = MarketServerCore.MyIndexOf(m_fds.Data, (byte)RECORD_DELIM, iFieldIDStart, m_fds.DataLength - iFieldIDStart);
+            if (iFieldIDEnd == -1)
+                return false;
+            int iFieldDataEnd = iFieldIDEnd + 1;
+            while (iFieldDataEnd < m_fds.DataLength && m_fds.Data[iFieldDataEnd] != FIELD_DELIM
+                   && m_fds.Data[iFieldDataEnd] != GROUP_DELIM && m_fds.Data[iFieldDataEnd] != '\x0e')
+            {
+                iFieldDataEnd++;
+            }
+            nIdStart = iFieldIDStart + 1;
+            nIdLen = iFieldIDEnd - iFieldIDStart - 1;
+            nDataIdx = iFieldIDEnd + 1;
+            nDataLen = iFieldDataEnd - iFieldIDEnd - 1;
+            m_nByteIdx = iFieldDataEnd;
             return true;
         }
 

@@ -27,7 +27,7 @@ namespace GALSATO.MarketServer.Core
          MarketTalkBuilder mb = new MarketTalkBuilder();
          // Field 1 carries the message type as a single character and is always the first field
          // added.
-         mb.AddField(1, (char) enumMTMessageType.LOGON_REQUEST);
+         mb.AddField(1, MTProtocol.VMT_MSG_LOGON_REQUEST);
          mb.AddField(3, msCredentials.User);
          mb.AddField(4, msCredentials.Password);
 
@@ -38,7 +38,7 @@ namespace GALSATO.MarketServer.Core
          }
          if (fUseCompression)
          {
-            mb.AddField(82, (char) enumCompressionAlgorithm.ZLIB);
+            mb.AddField(82, MTProtocol.VMT_LOGON_REQUEST_FLAG_COMPRESSION_ZLIB);
          }
          if (strAppVersion != null)
          {
@@ -55,7 +55,7 @@ namespace GALSATO.MarketServer.Core
       {
          // Build message and return the markettalk
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.LOGON_REQUEST);
+         mb.AddField(1, MTProtocol.VMT_MSG_LOGON_REQUEST);
          mb.AddField(3, strUser);
          // only add password field if existing, otherwise proxy -> service will time out.
          if (strPassword != "")
@@ -68,7 +68,7 @@ namespace GALSATO.MarketServer.Core
          }
          if (fUseCompression)
          {
-            mb.AddField(82, (char) enumCompressionAlgorithm.ZLIB);
+            mb.AddField(82, MTProtocol.VMT_LOGON_REQUEST_FLAG_COMPRESSION_ZLIB);
          }
          if (strAppVersion != null)
          {
@@ -83,7 +83,7 @@ namespace GALSATO.MarketServer.Core
       public static MarketTalk BuildLogoffRequest(MarketServerCredentials msCredentials)
       {
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.LOGOFF_REQUEST);
+         mb.AddField(1, MTProtocol.VMT_MSG_LOGOFF_REQUEST);
          mb.AddField(3, msCredentials.User);
 
          return new MarketTalk(mb);
@@ -95,7 +95,7 @@ namespace GALSATO.MarketServer.Core
       public static MarketTalk BuildLogonResponse(string strUser, char ucStatus, string strMessage, string strServiceTable)
       {
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.LOGON_RESPONSE);
+         mb.AddField(1, MTProtocol.VMT_MSG_LOGON_RESPONSE);
          mb.AddField(3, strUser);
          // Field 77 holds the logon status, where the logoff response uses field 83 for its
          // status.
@@ -115,7 +115,7 @@ namespace GALSATO.MarketServer.Core
       public static MarketTalk BuildLogoffResponse(string strUser, char ucStatus, string strMessage)
       {
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.LOGOFF_RESPONSE);
+         mb.AddField(1, MTProtocol.VMT_MSG_LOGOFF_RESPONSE);
          mb.AddField(3, strUser);
          mb.AddField(83, ucStatus);
          mb.AddField(31, strMessage);
@@ -135,7 +135,7 @@ namespace GALSATO.MarketServer.Core
          char cDataRequestType = MarketTalkUtils.EnumToMarketServerDataRequest(RequestType);
          char cDataResponseType = MarketTalkUtils.EnumToMarketServerDataResponse(ResponseType);
 
-         mb.AddField(1, (char) enumMTMessageType.DATA_CONTRIBUTION);
+         mb.AddField(1, MTProtocol.VMT_MSG_CONTRIB_REQUEST);
          mb.AddField(11, uServiceID.ToString());
          mb.AddField(8, strObjectName);
          mb.AddField(73, cDataRequestType);
@@ -164,7 +164,7 @@ namespace GALSATO.MarketServer.Core
          char cDataResponseType = MarketTalkUtils.EnumToMarketServerDataResponse(ResponseType);
 
 
-         mb.AddField(1, (char) enumMTMessageType.DATA_RESPONSE);
+         mb.AddField(1, MTProtocol.VMT_MSG_DATA_RESPONSE);
          mb.AddField(11, uServiceID.ToString());
          mb.AddField(8, strObjectName);
          mb.AddField(73, cDataRequestType);
@@ -195,7 +195,7 @@ namespace GALSATO.MarketServer.Core
          char ucDataRequestType, string strStatusMsg, string strUserData, uint uRequestID)
       {
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.DATA_STATUS);
+         mb.AddField(1, MTProtocol.VMT_MSG_DATA_STATUS_RESPONSE);
          mb.AddField(11, uServiceID.ToString());
          mb.AddField(8, strObjectName);
          mb.AddField(73, ucDataRequestType);
@@ -229,7 +229,7 @@ namespace GALSATO.MarketServer.Core
          char ucDataRequestType, string strStatusMsg, string strUserData, uint uRequestID)
       {
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.DATA_STATUS);
+         mb.AddField(1, MTProtocol.VMT_MSG_DATA_STATUS_RESPONSE);
          mb.AddField(11, uServiceID.ToString());
          mb.AddField(8, strObjectName);
          mb.AddField(10, perm.AsString());
@@ -257,7 +257,7 @@ namespace GALSATO.MarketServer.Core
          char cStatus, char ucDataRequestType, string strStatusMsg, string strUserData, uint uRequestID)
       {
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.RELEASE_RESPONSE);
+         mb.AddField(1, MTProtocol.VMT_MSG_RELEASE_RESPONSE);
          mb.AddField(11, uServiceID.ToString());
          mb.AddField(8, strObjectName);
          mb.AddField(73, ucDataRequestType);
@@ -293,7 +293,7 @@ namespace GALSATO.MarketServer.Core
             time.ToLongTimeString(),
             time.Millisecond);
 
-         mb.AddField(1, (char) enumMTMessageType.HEARTBEAT_RESPONSE);
+         mb.AddField(1, MTProtocol.VMT_MSG_HEARTBEAT_RESPONSE);
          // The request ID is echoed only when the caller supplies one.
          if (!string.IsNullOrEmpty(strRequestID))
          {
@@ -316,7 +316,7 @@ namespace GALSATO.MarketServer.Core
             time.ToShortDateString(),
             time.ToLongTimeString(),
             time.Millisecond);
-         mb.AddField(1, (char) enumMTMessageType.HEARTBEAT_REQUEST);
+         mb.AddField(1, MTProtocol.VMT_MSG_HEARTBEAT_REQUEST);
          mb.AddField(2, strRequestID);
          mb.AddField(33, reportTime);
          return new MarketTalk(mb);
@@ -325,7 +325,7 @@ namespace GALSATO.MarketServer.Core
       public static MarketTalk BuildReleaseRequestMessage(MarketServerRequestID rid, int nServiceID)
       {
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.RELEASE_REQUEST);
+         mb.AddField(1, MTProtocol.VMT_MSG_RELEASE_REQUEST);
          // The request name from the request ID goes into field 8.
          mb.AddField(8, rid.Request);
          if (rid.RequestID != 0)
@@ -367,7 +367,7 @@ namespace GALSATO.MarketServer.Core
          enumDataRequestType drt, uint uRequestID)
       {
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.RELEASE_REQUEST);
+         mb.AddField(1, MTProtocol.VMT_MSG_RELEASE_REQUEST);
          mb.AddField(8, strRequest);
          if (uRequestID != 0)
          {
@@ -393,7 +393,7 @@ namespace GALSATO.MarketServer.Core
          enumDataRequestType drt, uint uRequestID)
       {
          var markettalkBuilder_value = new MarketTalkBuilder();
-         markettalkBuilder_value.AddField(1, ((char) enumMTMessageType.RELEASE_REQUEST));
+         markettalkBuilder_value.AddField(1, (MTProtocol.VMT_MSG_RELEASE_REQUEST));
          markettalkBuilder_value.AddField(8, strRequest);
          markettalkBuilder_value.AddField(11, nServiceID);
          switch (drt)
@@ -425,7 +425,7 @@ namespace GALSATO.MarketServer.Core
          int nSourceID, enumDataRequestType drt, uint uRequestID)
       {
          var markettalkBuilder_value = new MarketTalkBuilder();
-         markettalkBuilder_value.AddField(1, ((char) enumMTMessageType.RELEASE_REQUEST));
+         markettalkBuilder_value.AddField(1, (MTProtocol.VMT_MSG_RELEASE_REQUEST));
          markettalkBuilder_value.AddField(8, strRequest);
          if (((strUserData != null) 
                      && (strUserData != "")))
@@ -477,7 +477,7 @@ namespace GALSATO.MarketServer.Core
          }
 
          MarketTalkBuilder mb = new MarketTalkBuilder();
-         mb.AddField(1, (char) enumMTMessageType.SERVICE_STATUS);
+         mb.AddField(1, MTProtocol.VMT_MSG_SERVICE_STATUS);
          mb.AddField(11, ms.ServiceID.ToString());
          mb.AddField(26, ms.GetName());
          // The service type goes out as its lower-case enum name.

@@ -35,7 +35,7 @@ namespace GALSATO.MarketServer.Core
                 i += mtHeader.RenderTo(abDest, i, nDestLength, m_fV2Client); //start rendering message size in at byte 1
 
                 //V2Mod - BEGIN
-                if (m_fV2Client && mtHeader.MessageType == MarketTalkType.Response)
+                if (m_fV2Client && mtHeader.MessageType == MTProtocol.VMT_MSG_DATA_RESPONSE)
                 {
                     // Only V2 clients get news and search responses reshaped; V1 clients receive
                     // the body unchanged.

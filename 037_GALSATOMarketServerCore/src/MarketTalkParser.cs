@@ -140,11 +140,11 @@ namespace GALSATO.MarketServer.Core
             // of discarded bytes, or else breaks.
             while (ulParsed < m_uBytesInReceiveBuffer)
             {
-               if (m_bytesReceiveBuffer[ulParsed] != (byte) enumMTMessageDelimiter.STX)
+               if (m_bytesReceiveBuffer[ulParsed] != ASCII.bASCII_STX)
                {
                   // Data that doesn't start with STX is searched for a later STX before the ETX is
                   // looked for.
-                  int nstx = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, (byte) enumMTMessageDelimiter.STX,
+                  int nstx = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, ASCII.bASCII_STX,
                      (int) ulParsed, (int) (m_uBytesInReceiveBuffer - ulParsed));
                   UInt32 uBytesToDisgard = 0;
 
@@ -175,7 +175,7 @@ namespace GALSATO.MarketServer.Core
                }
                // If no ETX is found at or after ulParsed, the loop stops and the partial frame
                // stays buffered until more bytes arrive.
-               int nIndex = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, (byte) enumMTMessageDelimiter.ETX, (int) ulParsed,
+               int nIndex = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, ASCII.bASCII_ETX, (int) ulParsed,
                   (int) (m_uBytesInReceiveBuffer - ulParsed));
 
                if (nIndex == -1)
@@ -187,10 +187,10 @@ namespace GALSATO.MarketServer.Core
 
                // Bytes in front of the STX, or an ETX with no STX ahead of it, are discarded
                // instead of being treated as a message.
-               if (m_bytesReceiveBuffer[ulParsed] != (byte) enumMTMessageDelimiter.STX)
+               if (m_bytesReceiveBuffer[ulParsed] != ASCII.bASCII_STX)
                {
                   // We have an error - either ETX before STX or no start
-                  int nstx = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, (byte) enumMTMessageDelimiter.STX,
+                  int nstx = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, ASCII.bASCII_STX,
                      (int) ulParsed, (int) (nIndex - ulParsed));
                   UInt32 uBytesToDisgard = 0;
 
@@ -410,7 +410,7 @@ namespace GALSATO.MarketServer.Core
       /// </summary>
       private bool ValidateMessage(byte[] bytes, int nStart, int nMessageLen)
       {
-         if (bytes[nStart] != (byte) enumMTMessageDelimiter.STX)
+         if (bytes[nStart] != ASCII.bASCII_STX)
          {
             log.Error(Name + ": Protocol Violation : STX not detected : bytes in buffer " +
                       m_uBytesInReceiveBuffer,
@@ -418,7 +418,7 @@ namespace GALSATO.MarketServer.Core
 
             return false;
          }
-         if (bytes[nStart + nMessageLen - 1] != (byte) enumMTMessageDelimiter.ETX)
+         if (bytes[nStart + nMessageLen - 1] != ASCII.bASCII_ETX)
          {
             log.Error(Name + ":Protocol Violation : STX not detected : bytes in buffer " +
                       m_uBytesInReceiveBuffer,

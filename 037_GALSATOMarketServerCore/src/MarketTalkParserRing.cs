@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Linq;
 
 using GALSATO.MarketServer.Core.Logging;
@@ -143,15 +142,15 @@ namespace GALSATO.MarketServer.Core
                 while (uiParsedBytes < m_uBytesInReceiveBuffer)
                 {
                     // Find the position of ETX (last MarkTalk char)
-                    int iEndMarkTalk = m_bytesReceiveBuffer.MyIndexOf(MarketServerCore.ETX, (int)uiParsedBytes, (int)(m_uBytesInReceiveBuffer - uiParsedBytes));
+                    int iEndMarkTalk = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, ASCII.bASCII_ETX, (int)uiParsedBytes, (int)(m_uBytesInReceiveBuffer - uiParsedBytes));
                     if (iEndMarkTalk == -1)     // Could not find ETX - buffer contains incomplete message
                         break;
                     // In this parser, junk is discarded only up to the next STX that lies before
                     // the found ETX. If there is no such STX, everything through that ETX is
                     // dropped.
-                    if (m_bytesReceiveBuffer[uiParsedBytes] != MarketServerCore.STX)
+                    if (m_bytesReceiveBuffer[uiParsedBytes] != ASCII.bASCII_STX)
                     {
-                        var iStartMarkTalk = m_bytesReceiveBuffer.MyIndexOf(MarketServerCore.STX, (int)uiParsedBytes, (int)(iEndMarkTalk - uiParsedBytes));
+                        var iStartMarkTalk = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, ASCII.bASCII_STX, (int)uiParsedBytes, (int)(iEndMarkTalk - uiParsedBytes));
                         uint uDiscardLen = 0;
                         if (iStartMarkTalk == -1)
                         {
@@ -318,13 +317,13 @@ namespace GALSATO.MarketServer.Core
                 while (uiParsedBytes < m_uBytesInReceiveBuffer)
                 {
                     // Find the position of ETX (last MarkTalk char)
-                    int iEndMarkTalk = m_bytesReceiveBuffer.MyIndexOf(MarketServerCore.ETX, (int)uiParsedBytes, (int)(m_uBytesInReceiveBuffer - uiParsedBytes));
+                    int iEndMarkTalk = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, ASCII.bASCII_ETX, (int)uiParsedBytes, (int)(m_uBytesInReceiveBuffer - uiParsedBytes));
                     if (iEndMarkTalk == -1)     // Could not find ETX - buffer contains incomplete message
                         break;
                     // if the first char is not STX
                     // we have to save the bytes from begining till the endof message 
                     // till we find an STX
-                    var iStartMarkTalk = m_bytesReceiveBuffer.MyIndexOf(MarketServerCore.STX, (int)uiParsedBytes, (int)(m_uBytesInReceiveBuffer - uiParsedBytes));
+                    var iStartMarkTalk = MarketServerCore.MyIndexOf(m_bytesReceiveBuffer, ASCII.bASCII_STX, (int)uiParsedBytes, (int)(m_uBytesInReceiveBuffer - uiParsedBytes));
                     uint uDiscardLen = 0;
                     if (iStartMarkTalk == -1)
                     {
@@ -512,7 +511,7 @@ namespace GALSATO.MarketServer.Core
                 if (RemainingBytes <= MinBytesForMessage)
                     break;
                 // Skip bytes until the next STX. Every skipped byte is counted as an error byte.
-                while (uiParsedBytes < this.m_nBytesInCompressedBuffer && m_CompressedMessageBuffer[uiParsedBytes] != MarketServerCore.STX)
+                while (uiParsedBytes < this.m_nBytesInCompressedBuffer && m_CompressedMessageBuffer[uiParsedBytes] != ASCII.bASCII_STX)
                 {
                     uErrorBytes++;
                     uiParsedBytes += 1;
@@ -559,7 +558,7 @@ namespace GALSATO.MarketServer.Core
 
                 // After resyncing, this byte may still be an STX without a marker. In that case,
                 // advance one byte and rescan rather than read a length from it.
-                if (m_CompressedMessageBuffer[uiParsedBytes] != (char)MarketServerCore.STX || m_CompressedMessageBuffer[uiParsedBytes + 1] != 1)
+                if (m_CompressedMessageBuffer[uiParsedBytes] != (char)ASCII.bASCII_STX || m_CompressedMessageBuffer[uiParsedBytes + 1] != 1)
                 {
                     MarketServerCore.TraceLog.Write(enumTraceLogComponent.Parser, enumTraceLogType.err, enumTraceLogLevel.Medium, "{0} Invalid Message Header detected, discarding bytes", this.Name);
                     uiParsedBytes += 1;
@@ -676,7 +675,7 @@ namespace GALSATO.MarketServer.Core
 
                 if (uiEndOfMessageIndex > 0 && BytesNotParsed > 0)
                 {
-                    if (this.m_CompressedMessageBuffer[uiEndOfMessageIndex + 1] != MarketServerCore.STX)
+                    if (this.m_CompressedMessageBuffer[uiEndOfMessageIndex + 1] != ASCII.bASCII_STX)
                         MarketServerCore.TraceLog.Write(enumTraceLogComponent.Parser, enumTraceLogType.err, enumTraceLogLevel.Medium, "{0} ParseCompressedMessages : Moving block not starting with STX", this.Name);
 
                     Array.Copy(this.m_CompressedMessageBuffer, uiEndOfMessageIndex + 1, this.m_CompressedMessageBuffer, 0, BytesNotParsed);

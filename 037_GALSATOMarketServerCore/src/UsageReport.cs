@@ -338,7 +338,7 @@ namespace GALSATO.MarketServer.Core
         /// </summary>
         public bool MidnightReset()
         {
-            m_startDate = MarketServerCore.TimeServer.TimeNow;
+            m_startDate = TimeServer.TimeNow;
             m_endDate = m_startDate;
 
             m_usEventCount = 0;

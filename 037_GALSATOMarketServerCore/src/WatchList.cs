@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text;
 using System.Collections.Generic;
 using GALSATO.MarketServer.Core;
-using GALSATO.MarketServer.Core.Managers;
 using GALSATO.MarketServer.Core.Logging;
 
 namespace GALSATO.MarketServer.Core

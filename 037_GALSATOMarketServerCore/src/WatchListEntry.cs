@@ -688,7 +688,7 @@ namespace GALSATO.MarketServer.Core
             StringBuilder sb = new StringBuilder();
 
             // The source attribute is the core's user name, not the subscriber's.
-            sb.AppendFormat("<fielddata symbol = \"{0}\" source= \"{1}\"><header>", this.OriginalRequest == null ? "n/a" : this.OriginalRequest.Request, this.MarketServerCore.Credentials.User);
+            sb.AppendFormat("<fielddata symbol = \"{0}\" source= \"{1}\"><header>", this.OriginalRequest == null ? "n/a" : this.OriginalRequest.Request, MarketServerCore.Credentials.User);
 
             sb.Append("</header><meta>");
             sb.AppendFormat("<usagecount>{0}</usagecount>", (this.m_Subscribers == null ? 0 : this.m_Subscribers.Count));

@@ -328,7 +328,7 @@ namespace GALSATO.MarketServer.Core {
 	    {
 	      // Returns the inner publisher's message pump result; callers poll this to drain queued
 	      // events.
-	      return m_MyDataPublisher.MessagePump();
+	      return m_MyDataPublisher.MessagePump(0);
 	    }
 
 			/// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using MarketServerCore;
 
 
 namespace GALSATO.MarketServer.Core
@@ -34,7 +33,7 @@ namespace GALSATO.MarketServer.Core
 
         public galsatoSelectorPermission(string strPermission)
         {
-            byte[] abSrc = MarketServerEncoding.GetBytes(strPermission);
+            byte[] abSrc = MarketServerCore.MarketServerEncoding.GetBytes(strPermission);
             ParseSelectorString(abSrc, 0, abSrc.Length);
         }
 
@@ -77,8 +76,8 @@ namespace GALSATO.MarketServer.Core
             //
             // A comma yields selector 0 with quality 0; otherwise the format A[:B] is parsed.
 
-            byte* pColonLocation = MarketServerCore.MarketServerCore.MyIndexOf(pSrc, (byte)':', nLen);
-            byte* pCommaLocation = MarketServerCore.MarketServerCore.MyIndexOf(pSrc, (byte)',', nLen);
+            byte* pColonLocation = MarketServerCore.MyIndexOf(pSrc, (byte)':', nLen);
+            byte* pCommaLocation = MarketServerCore.MyIndexOf(pSrc, (byte)',', nLen);
 
             // A comma anywhere takes priority over a colon and yields 0:0.
             if (pCommaLocation != null)
@@ -90,12 +89,12 @@ namespace GALSATO.MarketServer.Core
             {
                 // The divisions by 1 leave the pointer difference unchanged; the result is the
                 // byte offset of the colon.
-                Selector = MarketServerCore.MarketServerCore.ConvertToUInt(pSrc, (int)((pColonLocation - pSrc) / 1));
-                Quality = (ushort)MarketServerCore.MarketServerCore.ConvertToUInt(pColonLocation + 1, (int)(nLen - (((pColonLocation - pSrc) / 1) + 1)));
+                Selector = MarketServerCore.ConvertToUInt(pSrc, (int)((pColonLocation - pSrc) / 1));
+                Quality = (ushort)MarketServerCore.ConvertToUInt(pColonLocation + 1, (int)(nLen - (((pColonLocation - pSrc) / 1) + 1)));
             }
             else
             {
-                Selector = (ushort) MarketServerCore.MarketServerCore.ConvertToUInt(pSrc, nLen);
+                Selector = (ushort) MarketServerCore.ConvertToUInt(pSrc, nLen);
             }
             
         }
@@ -111,7 +110,7 @@ namespace GALSATO.MarketServer.Core
             Selector = 0;
             Quality = PERMISSIONS_DATAQUALITY_REALTIME;
 
-            int nIdxOfColon = MarketServerCore.MarketServerCore.MyIndexOf(abSrc, (byte)':', nStartIdx, nLen);
+            int nIdxOfColon = MarketServerCore.MyIndexOf(abSrc, (byte)':', nStartIdx, nLen);
 
             if (nIdxOfColon != -1)
             {

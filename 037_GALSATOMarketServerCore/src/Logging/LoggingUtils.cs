@@ -6,7 +6,6 @@ using System.IO;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
-using Fastloader;
 
 namespace GALSATO.MarketServer.Core.Logging
 {
@@ -380,22 +379,22 @@ namespace GALSATO.MarketServer.Core.Logging
                 string msgName = "MESSAGE:UNKNOWN";
                 // Type codes not listed here are logged as MESSAGE:UNKNOWN.
                 switch ( mt.MessageType ) {
-                    case (int) MarketTalkMessageTypes.VMT_MSG_LOGON_REQUEST:  			 msgName = "VMT_MSG_LOGON_REQUEST"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_LOGOFF_REQUEST:  			 msgName = "VMT_MSG_LOGOFF_REQUEST"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_DATA_REQUEST:  			 msgName = "VMT_MSG_DATA_REQUEST"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_RELEASE_REQUEST:  		 msgName = "VMT_MSG_RELEASE_REQUEST"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_HEARTBEAT_REQUEST:		 msgName = "VMT_MSG_HEARTBEAT_REQUEST"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_CONTRIB_REQUEST:			 msgName = "VMT_MSG_CONTRIB_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_LOGON_REQUEST:  			 msgName = "VMT_MSG_LOGON_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_LOGOFF_REQUEST:  			 msgName = "VMT_MSG_LOGOFF_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_DATA_REQUEST:  			 msgName = "VMT_MSG_DATA_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_RELEASE_REQUEST:  		 msgName = "VMT_MSG_RELEASE_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_HEARTBEAT_REQUEST:		 msgName = "VMT_MSG_HEARTBEAT_REQUEST"; break;
+                    case MTProtocol.VMT_MSG_CONTRIB_REQUEST:			 msgName = "VMT_MSG_CONTRIB_REQUEST"; break;
 
-                    case (int) MarketTalkMessageTypes.VMT_MSG_LOGON_RESPONSE:			 msgName = "VMT_MSG_LOGON_RESPONSE"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_LOGOFF_RESPONSE:			 msgName = "VMT_MSG_LOGOFF_RESPONSE"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_DATA_RESPONSE:			 msgName = "VMT_MSG_DATA_RESPONSE"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_DATA_STATUS_RESPONSE:		 msgName = "VMT_MSG_DATA_STATUS_RESPONSE"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_RELEASE_RESPONSE:			 msgName = "VMT_MSG_RELEASE_RESPONSE"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_HEARTBEAT_RESPONSE:		 msgName = "VMT_MSG_HEARTBEAT_RESPONSE"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_SERVICE_STATUS:			 msgName = "VMT_MSG_SERVICE_STATUS"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_REJECT:					 msgName = "VMT_MSG_REJECT"; break;
-                    case (int) MarketTalkMessageTypes.VMT_MSG_BROADCAST:				 msgName = "VMT_MSG_BROADCAST"; break;
+                    case MTProtocol.VMT_MSG_LOGON_RESPONSE:			 msgName = "VMT_MSG_LOGON_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_LOGOFF_RESPONSE:			 msgName = "VMT_MSG_LOGOFF_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_DATA_RESPONSE:			 msgName = "VMT_MSG_DATA_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_DATA_STATUS_RESPONSE:		 msgName = "VMT_MSG_DATA_STATUS_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_RELEASE_RESPONSE:			 msgName = "VMT_MSG_RELEASE_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_HEARTBEAT_RESPONSE:		 msgName = "VMT_MSG_HEARTBEAT_RESPONSE"; break;
+                    case MTProtocol.VMT_MSG_SERVICE_STATUS:			 msgName = "VMT_MSG_SERVICE_STATUS"; break;
+                    case MTProtocol.VMT_MSG_REJECT:					 msgName = "VMT_MSG_REJECT"; break;
+                    case MTProtocol.VMT_MSG_BROADCAST:				 msgName = "VMT_MSG_BROADCAST"; break;
                 }
 
                 if ( inboundDirection ) {
