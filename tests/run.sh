@@ -16,7 +16,7 @@ python3 - "$xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
 try:
     a = ET.parse(sys.argv[1]).getroot().find("assembly")
-    print(f"{a.get('passed')} passed, {int(a.get('failed')) + int(a.get('errors', 0))} failed, {a.get('skipped')} skipped")
+    print(f"{a.get('passed')} passed, {int(a.get('failed')) + int(a.get('errors', 0))} failed")
 except Exception as e:
     print("0 passed, 1 failed (no test results: %s)" % e)
     sys.exit(1)

@@ -1,0 +1,60 @@
+using System;
+using Raldator.Analytics.Options;
+using Xunit;
+
+namespace MarketManager.Tests.Analytics
+{
+    public class OptionAnalyticsTests
+    {
+        static readonly DateTime Today = new DateTime(2021, 1, 1), InOneYear = new DateTime(2022, 1, 1);
+
+        static OptionAnalytics AtTheMoneyCall()
+        {
+            OptionAnalytics call = new OptionAnalytics();
+            call.OptionType = OptionType.Call;
+            call.UnderlyingPrice = 100;
+            call.StrikePrice = 100;
+            call.RiskFreeInterest = 5;
+            call.SubscriptionRatio = 1;
+            call.CalculationDate = Today;
+            call.MaturityDate = InOneYear;
+            return call;
+        }
+
+        [Fact]
+        public void BlackScholesCallAndImpliedVolatilityBack()
+        {
+            // S = K = 100, 5 % a year (r = ln 1.05), sigma 20 %, T = 365/365:
+            // d1 = (0.048790 + 0.02) / 0.2 = 0.343951, d2 = 0.143951, C = 100 N(d1) - 100/1.05 N(d2) = 10.386279
+            OptionAnalytics call = AtTheMoneyCall();
+            call.Volatility = 20;
+            Assert.Equal(10.386279, call.FairValue, 4);
+
+            OptionAnalytics market = AtTheMoneyCall();
+            market.OptionPrice = 10.386279;
+            Assert.Equal(20.0, market.ImpliedVolatility, 2);
+            Assert.Equal(VolatilityCalculationResult.Success, market.VolatilityCalculationResult);
+        }
+
+        [Fact]
+        public void CurrencyOptionIsGarmanKohlhagenWithSimpleRates()
+        {
+            // as 013's currency-option fields set it: spot 1.10, strike 1.10, domestic 3 %, foreign 1 %,
+            // sigma 10 %, one year: d1 = (0.02 + 0.005) / 0.1 = 0.25, d2 = 0.15,
+            // call = 1.10 e^-0.01 N(0.25) - 1.10 e^-0.03 N(0.15) = 0.054638, put = 0.033073
+            CurrencyOptionAnalytics fx = new CurrencyOptionAnalytics();
+            fx.ExerciseType = ExerciseType.European;
+            fx.CalculationDate = Today;
+            fx.MaturityDate = InOneYear;
+            fx.RiskFreeInterest = 3;
+            fx.RiskFreeInterestForeignCountry = 1;
+            fx.UnderlyingPrice = 1.10;
+            fx.StrikePrice = 1.10;
+            fx.Volatility = 10;
+            fx.OptionType = OptionType.Call;
+            Assert.Equal(0.054638, fx.FairValue, 5);
+            fx.OptionType = OptionType.Put;
+            Assert.Equal(0.033073, fx.FairValue, 5);
+        }
+    }
+}
