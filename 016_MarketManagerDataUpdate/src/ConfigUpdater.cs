@@ -6,7 +6,6 @@ using MarketManager.Data.Update.UpdateService;
 using System.Diagnostics;
 using System.IO;
 using System.Xml.Serialization;
-using MarketManager.Core.AppUtils;
 using MarketManager.Core;
 using MarketManager.Data.Update.Util;
 
@@ -98,7 +97,7 @@ namespace MarketManager.Data.Update
                         AppUtils.Logger.Info("ConfigUpdater: could not deserialize config file: " + fileName);
                     }
 
-                    this.Proxy = UrlManager.GetProxy("DEFAULT");
+                    this.Proxy = AppUtils.UrlManager.GetProxy("DEFAULT");
                     // This line, not the branches above, decides m_canUpdate on the normal path:
                     // it needs a deserialized configuration with a non-empty Mandator.
                     this.m_canUpdate = configuration != null && !string.IsNullOrEmpty(configuration.Mandator);

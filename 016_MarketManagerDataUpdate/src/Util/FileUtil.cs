@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
-using MarketManager.Core.AppUtils;
+using MarketManager.Core;
 using MarketManager.Data.Update.UpdateService;
 
 namespace MarketManager.Data.Update.Util
