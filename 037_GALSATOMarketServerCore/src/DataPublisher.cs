@@ -111,7 +111,8 @@ namespace GALSATO.MarketServer.Core
         }
 
 
-        public enum enumBalanceMode { LoadBalance = 0, Failover, Router };
+        public enum enumBalanceMode { LoadBalance = 0, Failover, Router,
+            BALANCEMODE_FAILOVER = Failover, BALANCEMODE_ROUNDROBIN = LoadBalance, BALANCEMODE_ROUND_ROBIN_SINGE_SERVICE = Router };
 
         public DataPublisher(string strName, uint usServiceID, MarketServerParameterSet msOperatingParameters, DataServicePublisher pub, 
             int nDefaultLoadFactor, enumEventMode eventMode, bool fCacheActive, enumServiceType st)

@@ -87,6 +87,9 @@ namespace GALSATO.MarketServer.Core
 		public const int VMT_MSG_SERVICE_STATUS = 61;
 		public const int VMT_MSG_REJECT = 62;
 		public const int VMT_MSG_BROADCAST = 63;
+		// Server-initiated connection control, answered by no data (MarketServerProvider ignores them).
+		public const int VMT_MSG_DISCONNECT = 64;
+		public const int VMT_MSG_RESET_QUEUE = 65;
 
 		//
 		// ***** VMTXXX CORRESPONDING FIELD IDs *****

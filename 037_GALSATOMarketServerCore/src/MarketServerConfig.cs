@@ -29,7 +29,8 @@ namespace GALSATO.MarketServer.Core
         public enum enumOperatingMode
         {
             operatingmodeServer,
-            operatingmodeClient
+            operatingmodeClient,
+        	LOADFACTORED
         }
 
         private ILog log = LoggerFactory.GetLogger("MSConfig");

@@ -11,6 +11,7 @@ namespace GALSATO.MarketServer.Core
 		Selector,
 		SelectorList,
 		Rule,
-		String
+		String,
+		SELECTOR = Selector
 	}
 }

@@ -20,7 +20,8 @@ namespace GALSATO.MarketServer.Core
             err,
             wrn,
             ftl,
-            prm
+            prm,
+        	Info = inf, Warning = wrn, Error = err
         }
 
         public enum _SystemEventType
@@ -40,7 +41,20 @@ namespace GALSATO.MarketServer.Core
             Session_Rejected,
             SessionManager_Temporary_Unreachable,
             Message_System,
-            Message_User
+            Message_User,
+        	// names the callers use for the same events, and the ones with no counterpart
+        	MSAPI_SYSTEMEVENT_Logon_OK = Logon_Accepted, ProviderOnLine = Logon_Accepted,
+        	MSAPI_SYSTEMEVENT_Logon_FailedNotPermissioned = Logon_NotPermissioned, ErrorNotPermissioned = Logon_NotPermissioned,
+        	MSAPI_SYSTEMEVENT_Logon_FailedResourceExceeded = Logon_ResourceExceeded,
+        	WarningNotPermissioned = Logon_SerialNumberInvalid,
+        	ProviderLost = Provider_Disconnected,
+        	MSAPI_SYSTEMEVENT_Logon_SessionAccepted = Session_Accepted, SessionManager_Accepted = Session_Accepted,
+        	MSAPI_SYSTEMEVENT_Logon_SessionToBeConfirmed = Session_Confirm,
+        	MSAPI_SYSTEMEVENT_Logon_SessionRejected = Session_Rejected, SessionManager_Rejected = Session_Rejected, SYSTEM_EVT_SESSIONREJECT = Session_Rejected, Reject = Session_Rejected,
+        	MSAPI_SYSTEMEVENT_SessionServer_Failover = SessionManager_Temporary_Unreachable, SessionManager_Connection_Lost = SessionManager_Temporary_Unreachable,
+        	ProviderLogonRejected,
+        	MSAPI_SYSTEMEVENT_Logon_FailedWrongPass = ProviderLogonRejected,
+        	SessionManager_Timeout
         }
     }
 }

@@ -24,14 +24,16 @@ namespace GALSATO.MarketServer.Core
         {
             UsageReport_NotDefined,
             UsageReport_UserRequest,
-            UsageReport_Statistic
+            UsageReport_Statistic,
+        	SUBSCRIBER = UsageReport_UserRequest
         }
 
         public enum enumUsageReportStatus
         {
             partial,
             partial_finalized,
-            finalized
+            finalized,
+        	COMMITTED = finalized
         }
 
 

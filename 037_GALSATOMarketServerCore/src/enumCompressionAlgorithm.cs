@@ -7,6 +7,7 @@ namespace GALSATO.MarketServer.Core
 	{
 		None	= 0,	// not compressed
 		Xceed	= 1,	// Xceed compression
-		ZLib	= 2		// ZLib compression
+		ZLib	= 2,	// ZLib compression
+		Lzo1x_1	= ZLib	// the provider's name for the compression it asks for at logon ('Z': zlib)
 	}
 }

@@ -15,6 +15,7 @@ namespace GALSATO.MarketServer.Core
 		PartialRecap = 3,
 
 		// .. explicit functionality
-		Correction = 4
+		Correction = 4,
+		Snapshot = Recap, UPDATE = Update
 	}
 }

@@ -19,6 +19,7 @@ namespace GALSATO.MarketServer.Core
 		/// See the note above: in this mode the thread must be started before first use.
 		/// </summary>
 		EventMode = 0,
-		PollMode = 1
+		PollMode = 1,
+		EventModeHighFrequency = EventMode, MODE_ASYNCHRONOUS = EventMode
 	}
 }

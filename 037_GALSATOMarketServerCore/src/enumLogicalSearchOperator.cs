@@ -8,6 +8,7 @@ namespace GALSATO.MarketServer.Core
 		and = 0,
 		or,
 		not,
-		andNot
+		andNot,
+		And = and, AND = and, Or = or, OR = or, Not = not, NOT = not, AndNot = andNot
 	}
 }

@@ -10,5 +10,6 @@ namespace GALSATO.MarketServer.Core
 		NotPermissionedForMode = 2,
 		NotPermissionedForQuality = 3,
 		NotKnown = 4,
+		PERMISSION_ALLOWED = Permissioned, permission_Permissioned = Permissioned
 	}
 }

@@ -6,6 +6,7 @@ namespace GALSATO.MarketServer.Core
 	public enum enumPermissioningMode
 	{
 		PermissioningMode_Client,
-		PermissioningMode_Server
+		PermissioningMode_Server,
+		Legacy = PermissioningMode_Client
 	}
 }

@@ -39,6 +39,17 @@ namespace GALSATO.MarketServer.Core
 		
 		Session_Accepted,
 		Session_Rejected,
-		Session_Confirm
+		Session_Confirm,
+
+		// names the callers use for the same statuses
+		GALSATO_STATUS_OK = Ok,
+		GALSATO_STATUS_REQUEST_ACCEPTED = QueryAccepted,
+		GALSATO_STATUS_IN_PROGRESS = QueryInProgress,
+		GALSATO_STATUS_REQUEST_INVALID = InvalidRequest,
+		GALSATO_STATUS_REQUEST_FAILED = InternalError,
+		GALSATO_STATUS_REQUEST_REFUSED = AlreadyRequested,
+		ReasonAlreadyRequested = AlreadyRequested,
+		ReasonServiceOutage = ServiceOutage,
+		ReasonNoInstrumentsMatched = NotFound
 	}
 }

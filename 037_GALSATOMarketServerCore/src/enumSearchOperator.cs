@@ -14,7 +14,11 @@ namespace GALSATO.MarketServer.Core
 		@lessThan,
 		greaterThanEq,
 		lessThanEq,
-		between
+		between,
+		// names the callers use, joined by the wire token they send (MTProtocol/Utility)
+		Contains = contains, CONTAINS = contains, Similar = like, Between = beginswith, Unequal = near,
+		Equality = equals, Equals = equals, EQUAL = equals, Greater = greaterThan, Lower = lessThan,
+		GreaterOrEqual = greaterThanEq, LowerOrEqual = lessThanEq
 	}
 
 }

@@ -16,7 +16,18 @@ namespace GALSATO.MarketServer.Core
 		Config = 7,
 		Contrib = 8,
 		Exchange = 9,
-		Generic = 10
+		Generic = 10,
+		// names the callers use for the same service types
+		SVC_UNDEFINED = Unknown, Undefined = Unknown, UndefinedSubscriber = Unknown, Invalid = Unknown, MST_UNKNOWN = Unknown,
+		SVC_PRICE = Price, Stock = Price,
+		SVC_NEWS = News, MST_NEWS = News, NewsXML = News, NewsFlash = News,
+		HTTP = Http,
+		SVC_PDL = Page, PDL = Page, PdL = Page, WebUIPage = Page, StaticData = Page,
+		SVC_CLIENT_NOTIFY = ClientNotify, Notify = ClientNotify,
+		SVC_CONFIG = Config, MarketServerConfiguration = Config,
+		SVC_CONTRIB = Contrib, Contributions = Contrib,
+		SVC_EXCHANGE = Exchange, ExchangeSubscribe = Exchange,
+		Trade = 11
 	}
 
 }

@@ -14,6 +14,7 @@ namespace GALSATO.MarketServer.Core
 		/// OutProcess is the stated default although InProcess is zero.
 		/// </summary>
 		InProcess = 0,
-		OutProcess = 1
+		OutProcess = 1,
+		MT_MULTITHREADED = OutProcess
 	};
 }

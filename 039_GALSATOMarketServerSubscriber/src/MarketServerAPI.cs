@@ -97,8 +97,8 @@ namespace GALSATO.MarketServer.Subscriber
 		//======================================================================        
 		public void GetVersion( out int nMajorVersion, out int nMinorVersion, out string strVersionString )
 		{
-			nMajorVersion	= MarketServerVersion.MajorVersion;
-			nMinorVersion	= MarketServerVersion.MinorVersion;
+			nMajorVersion	= (int)MarketServerVersion.MajorVersion;
+			nMinorVersion	= (int)MarketServerVersion.MinorVersion;
             strVersionString= MarketServerVersion.VersionString;
 		}
 
@@ -115,7 +115,7 @@ namespace GALSATO.MarketServer.Subscriber
 			if (msConfig == null || msCredentials == null)
 			{
 				log.Error("Start(): Both credentials and config is null!");
-				return MarketTalk.PROTOTALK_ERR_SYSTEM;
+				return MTProtocol.MS_STS_INTERNALERROR;
 			}
 
 			m_strClientApp			= strClientApplication;
@@ -131,7 +131,7 @@ namespace GALSATO.MarketServer.Subscriber
 			string strApiVersion = MarketServerVersion.VersionString;
 
 			if (msConfig==null || msCredentials==null )
-				return MarketTalk.PROTOTALK_ERR_SYSTEM;
+				return MTProtocol.MS_STS_INTERNALERROR;
 
 			// Critical for correct Negative LoadFactor operation
 			if (msConfig.LoadFactor == -1)
@@ -175,7 +175,7 @@ namespace GALSATO.MarketServer.Subscriber
 					// Stop returns at once here because m_fInitialised is still false, so nothing
 					// started so far, including the core, is torn down before the throw.
 					Stop();
-					MarketServerException ex = new MarketServerException("galsato market server API:Start:Invalid serial for user " + m_Credentials.User, MarketTalk.PROTOTALK_ERR_INVALIDSERIAL); 
+					MarketServerException ex = new MarketServerException("galsato market server API:Start:Invalid serial for user " + m_Credentials.User, MTProtocol.MS_STS_INVALIDPASSWORD); 
 					throw ex;
 				}
 			}
@@ -209,7 +209,7 @@ namespace GALSATO.MarketServer.Subscriber
 			// Usage reporting support
 			InitialiseUsageReporting();
 
-			return MarketTalk.PROTOTALK_ERR_SUCCESS;
+			return MTProtocol.MS_STS_OK;
 		}
 
 		private void InitialiseSystem()
@@ -237,7 +237,7 @@ namespace GALSATO.MarketServer.Subscriber
 			fResult = m_ProviderManager.Initialise( this, m_Config, m_Credentials );
 			if ( fResult==false )
 			{
-				MarketServerException ex = new MarketServerException("MarketServerAPI:Start:ProviderConfig:Please check configuration", MarketTalk.PROTOTALK_ERR_CONFIG); 
+				MarketServerException ex = new MarketServerException("MarketServerAPI:Start:ProviderConfig:Please check configuration", MTProtocol.MS_STS_CONFIGERROR); 
 				throw ex;
 			}
 
@@ -245,7 +245,7 @@ namespace GALSATO.MarketServer.Subscriber
 			fResult = CreateMarketServices();
 			if ( fResult==false )
 			{
-				MarketServerException ex = new MarketServerException("MarketServerAPI:Start:MarketServices:Please check configuration", MarketTalk.PROTOTALK_ERR_CONFIG); 
+				MarketServerException ex = new MarketServerException("MarketServerAPI:Start:MarketServices:Please check configuration", MTProtocol.MS_STS_CONFIGERROR); 
 				throw ex;
 			}
 
@@ -358,7 +358,7 @@ namespace GALSATO.MarketServer.Subscriber
 				fResult = SetupServiceRouting(newMarketService, nodelistProviderService);
 				if (fResult==false)
 				{
-					MarketServerException ex = new MarketServerException("MarketService [" + newMarketService.Name + "]: Invalid ProviderService. Check configuration", MarketTalk.PROTOTALK_ERR_CONFIG); 
+					MarketServerException ex = new MarketServerException("MarketService [" + newMarketService.Name + "]: Invalid ProviderService. Check configuration", MTProtocol.MS_STS_CONFIGERROR); 
 					throw ex;
 				}
 
@@ -466,7 +466,7 @@ namespace GALSATO.MarketServer.Subscriber
 
 			XmlNode namenode = xmlMarketServiceConfig.Attributes.GetNamedItem("name");
 			if (namenode == null)
-				throw new MarketServerException("MarketService: Name not specified. Check configuration", MarketTalk.PROTOTALK_ERR_CONFIG); ;
+				throw new MarketServerException("MarketService: Name not specified. Check configuration", MTProtocol.MS_STS_CONFIGERROR); ;
 
 			// get service name
 			strServiceName = namenode.Value;
@@ -515,12 +515,12 @@ namespace GALSATO.MarketServer.Subscriber
 
 			// check to see if already exists
 			if (MarketServiceByName(strServiceName) != null)
-				throw new MarketServerException("MarketService: [" + strServiceName + "] Multiple Definitions. Check configuration", MarketTalk.PROTOTALK_ERR_CONFIG);
+				throw new MarketServerException("MarketService: [" + strServiceName + "] Multiple Definitions. Check configuration", MTProtocol.MS_STS_CONFIGERROR);
 
 			// get service type
 			XmlNode typenode = xmlMarketServiceConfig.Attributes.GetNamedItem("type");
 			if (typenode == null)
-				throw new MarketServerException("MarketService: Type incorrectly specified for [" + strServiceName + "]. Check configuration", MarketTalk.PROTOTALK_ERR_CONFIG);
+				throw new MarketServerException("MarketService: Type incorrectly specified for [" + strServiceName + "]. Check configuration", MTProtocol.MS_STS_CONFIGERROR);
 
 			string strType = typenode.Value.ToUpper();
 			switch (strType)
@@ -665,10 +665,10 @@ namespace GALSATO.MarketServer.Subscriber
 		{
 			log.Debug("MarketServerPublisher:Contribute Usage Report : " + strRequest ) ;
 			MarketTalkBuilder mtBuilder = new MarketTalkBuilder();
-			mtBuilder.AddField(FID.PROTOTAG, MarketTalk.PROTOTALK_REQUEST_USER_CONTRIB );
-			mtBuilder.AddField(FID.DIALOGUE, strRequest);
-			mtBuilder.AddField(FID.SERVICENAME, uServiceID.ToString());
-			mtBuilder.AddField(FID.CHANGETYPE, 'R');
+			mtBuilder.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, MTProtocol.VMT_MSG_CONTRIB_REQUEST );
+			mtBuilder.AddField(MTProtocol.VMT_FID_OBJECTNAME, strRequest);
+			mtBuilder.AddField(MTProtocol.VMT_FID_SERVICEID, uServiceID.ToString());
+			mtBuilder.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, 'R');
 
 			//Build body
 			mtBuilder.StartBody();
@@ -855,7 +855,7 @@ namespace GALSATO.MarketServer.Subscriber
 					log.Error("galsatoMarketServer:API: Failed to commit usage report  : " + we.Message, we);
 					// On a client NAK, the one-shot request under the same key is released.
 					// Otherwise the next tick could not resend the same request.
-					if(we.ErrorCode == MarketTalk.PROTOTALK_NAK_CLIENT_ERROR)
+					if(we.ErrorCode == MTProtocol.MS_STS_ALREADYREQUESTED)
 					{
 						m_MyUsageReport.SetCommittedStatus(false);
 						// release the request to allow next timer callback to commit the data

@@ -452,12 +452,12 @@ namespace GALSATO.MarketServer.Subscriber
 			// Create the provider service
 			//
 
-			MarketServerExternProviderService mse = null;
+			MarketServerExternProviderService msePs = null;
 			
-			mse = new MarketServerExternProviderService(this, eServiceType, Name, nServiceID, msParameterSet);
+			msePs = new MarketServerExternProviderService(this, eServiceType, Name, nServiceID, msParameterSet);
 			// The service is registered before the plugin is asked, so it can already be found by
 			// ID or name while the plugin creates it.
-			AddSubscriberService(mse);
+			AddSubscriberService(msePs);
 			
 			//
 			// Call plugin
@@ -470,11 +470,11 @@ namespace GALSATO.MarketServer.Subscriber
 				log.Warn("ProviderService [" + Name + "] not created successfully");
 				// When the plugin refuses, the registration above is undone so that no service is
 				// left with nothing behind it.
-				RemoveSubscriberService(mse);
+				RemoveSubscriberService(msePs);
 				return null;
 			}
 		
-			return mse;
+			return msePs;
 		}
 
 

@@ -6,7 +6,7 @@ using System.Collections;
 
 using GALSATO.MarketServer.Core;
 using GALSATO.MarketServer.Core.Logging;
-using GALSATO.MarketServer.Core.WorkerThread;
+using static GALSATO.MarketServer.Core.WorkerThread;
 using GALSATO.MarketServer.Core.RequestRouting;
 using LoggingComponent = GALSATO.MarketServer.Core.Logging.Component;
 
@@ -746,7 +746,7 @@ namespace GALSATO.MarketServer.Subscriber
                     log.Error("ContributeData: " + Name + ": invalid publisher group : " + nServiceID.ToString(), null, LoggingComponent.StartupManager);
                     return false;
                 }	
-                mtContribution.Header.SetField(MarketTalkConstants.VMT_HEADER_SERVICEID, nServiceID);
+                mtContribution.Header.SetField(MTProtocol.VMT_FID_SERVICEID, nServiceID);
                 ++m_out_msgs_total; ++m_out_msgs_this_second;
 
                 SendMessageToServer(mtContribution);
@@ -803,43 +803,43 @@ namespace GALSATO.MarketServer.Subscriber
 			//
             switch (mt.MessageType)
             {
-                case MarketTalkConstants.VMT_MSG_DATA_RESPONSE:
+                case MTProtocol.VMT_MSG_DATA_RESPONSE:
                     {
                         ProcessDataResponseMessage(mt);
                         break;
                     }
-                case MarketTalkConstants.VMT_MSG_BROADCAST:
+                case MTProtocol.VMT_MSG_BROADCAST:
                     {
                         ProcessBroadcastMessage(mt);
                         break;
                     }
-                case MarketTalkConstants.VMT_MSG_DATA_STATUS:
+                case MTProtocol.VMT_MSG_DATA_STATUS_RESPONSE:
                     {
                         ProcessDataStatusMessage(mt);
                         break;
                     }
-                case MarketTalkConstants.VMT_MSG_DISCONNECT:
-                case MarketTalkConstants.VMT_MSG_RESET_QUEUE:
+                case MTProtocol.VMT_MSG_DISCONNECT:
+                case MTProtocol.VMT_MSG_RESET_QUEUE:
                     {
                         break;
                     }
-                case MarketTalkConstants.VMT_MSG_LOGON_RESPONSE:
+                case MTProtocol.VMT_MSG_LOGON_RESPONSE:
                     {
                         ProcessLogonResponseMessage(mt);
                         break;
                     }
              
-                case MarketTalkConstants.VMT_MSG_SERVICE_STATUS:
+                case MTProtocol.VMT_MSG_SERVICE_STATUS:
                     {
                         ProcessServiceStatusMessage(mt);
                         break;
                     }
-                case MarketTalkConstants.VMT_MSG_RELEASE_REQUEST:
+                case MTProtocol.VMT_MSG_RELEASE_REQUEST:
                     {
                         ProcessReleaseRequestMessage(mt);
                         break;
                     }
-                case MarketTalkConstants.VMT_MSG_RELEASE_RESPONSE:
+                case MTProtocol.VMT_MSG_RELEASE_RESPONSE:
                     {
                         ProcessReleaseResponseMessage(mt);
                         break;
@@ -867,7 +867,7 @@ namespace GALSATO.MarketServer.Subscriber
         private bool ProcessReleaseResponseMessage(MarketTalk msMessage)
         {
             string strStatus = msMessage.Header.GetField(78);
-            string strStatusMsg = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_STATUSMSG);
+            string strStatusMsg = msMessage.Header.GetField(MTProtocol.VMT_FID_TEXT);
             string strRequest = MarketServerCore.BuildUniqueKey(msMessage.Request, msMessage.DataRequestType);
 
             if (LoggerFactory.Configuration.IsLoggingEnabled(LoggingComponent.MarketServerAPI, Severity.Debug))
@@ -904,13 +904,13 @@ namespace GALSATO.MarketServer.Subscriber
         {
 		    bool	fAvailable = false; 
 		
-		    string	strName       = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_SERVICE_NAME);
+		    string	strName       = msMessage.Header.GetField(MTProtocol.VMT_FID_SERVICE_NAME);
 		    string	strServiceID  = msMessage.ServiceID.ToString();
-		    string	strStatus     = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_OBJECTSTATUS);
-		    string  strStatusMsg = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_STATUSMSG);
-		    string  strType       = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_SERVICE_TYPE);
-		    string  strExchangeTable = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_EXCHANGE_MAP);
-            string  strServiceTable = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_SERVICE_TABLE);
+		    string	strStatus     = msMessage.Header.GetField(MTProtocol.VMT_FID_SERVICE_STATUS);
+		    string  strStatusMsg = msMessage.Header.GetField(MTProtocol.VMT_FID_TEXT);
+		    string  strType       = msMessage.Header.GetField(MTProtocol.VMT_FID_SERVICE_TYPE);
+		    string  strExchangeTable = msMessage.Header.GetField(MTProtocol.VMT_FID_EXCHANGE_TABLE);
+            string  strServiceTable = msMessage.Header.GetField(MTProtocol.VMT_FID_SERVICE_TABLE);
 
             int nServiceID = Convert.ToInt32(strServiceID);
 
@@ -938,17 +938,17 @@ namespace GALSATO.MarketServer.Subscriber
 
             switch(cStatus)
             {
-                case  MarketTalkConstants.VMT_SERVICE_STATUS_AVAILABLE : 
+                case  MTProtocol.VMT_SERVICE_STATUS_AVAILABLE : 
                     {
                         fAvailable = true;
                         break;
                     }
-                case MarketTalkConstants.VMT_SERVICE_STATUS_PENDING :
+                case MTProtocol.VMT_SERVICE_STATUS_PENDING :
                     {
                         fAvailable = false;
                         break;
                     }
-                case MarketTalkConstants.VMT_SERVICE_STATUS_DISABLED:    
+                case MTProtocol.VMT_SERVICE_STATUS_UNAVAILABLE:    
                     {
                         fAvailable = false;
                         break;
@@ -1019,8 +1019,8 @@ namespace GALSATO.MarketServer.Subscriber
 
         private bool ProcessDataStatusMessage(MarketTalk msMessage)
         {
-            string  strMessageType = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_MESSAGE_STATUS);    
-            string  strStatusMsg = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_STATUSMSG);
+            string  strMessageType = msMessage.Header.GetField(MTProtocol.VMT_FID_DATA_STATUS);    
+            string  strStatusMsg = msMessage.Header.GetField(MTProtocol.VMT_FID_TEXT);
             string  strKey = msMessage.UserData;
             string  strRequest = msMessage.Request;
             long    nRequestID = msMessage.RequestID;
@@ -1261,7 +1261,7 @@ namespace GALSATO.MarketServer.Subscriber
 			if(msUpdate.DataResponseType != enumDataResponseType.Snapshot)
 				return 0;
 
-            string strSourceTimestamp = msUpdate.Header.GetField(MarketTalkConstants.VMT_HEADER_ORIGINATING_TIMESTAMP);
+            string strSourceTimestamp = msUpdate.Header.GetField(MTProtocol.VMT_FID_SOURCE_TIMESTAMP);
 			if(strSourceTimestamp != "")
 			{
 				DateTime dtSourceTime = DateTime.Now;
@@ -1328,9 +1328,9 @@ namespace GALSATO.MarketServer.Subscriber
         /// </summary>
         bool ProcessLogonResponseMessage(MarketTalk msMessage)
 		{
-			string strStatus = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_LOGON_STATUS);
-			string strReason = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_STATUSMSG);
-            string strServiceDetails = msMessage.Header.GetField(MarketTalkConstants.VMT_HEADER_SERVICE_TABLE);
+			string strStatus = msMessage.Header.GetField(MTProtocol.VMT_FID_LOGON_STATUS);
+			string strReason = msMessage.Header.GetField(MTProtocol.VMT_FID_TEXT);
+            string strServiceDetails = msMessage.Header.GetField(MTProtocol.VMT_FID_SERVICE_TABLE);
             log.Debug(Name + " : VMT_MSG_LOGON_RESPONSE : " + strStatus + " : " + strReason, LoggingComponent.MarketServerAPI);
 
 
@@ -1500,17 +1500,17 @@ namespace GALSATO.MarketServer.Subscriber
                 XmlNode nodeExchanges = xmlStatus.SelectSingleNode("Exchanges");
                 MarketTalkBuilder mb = new MarketTalkBuilder();
 
-                mb.AddField(MarketTalkConstants.VMT_HEADER_MESSAGETYPE, MarketTalkConstants.VMT_MSG_SERVICE_STATUS);
+                mb.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, MTProtocol.VMT_MSG_SERVICE_STATUS);
                 // The id, name, type, status and message attributes are assumed present; a missing
                 // one throws on InnerText.
-                mb.AddField(MarketTalkConstants.VMT_HEADER_SERVICEID, nodeID.InnerText);
-                mb.AddField(MarketTalkConstants.VMT_HEADER_SERVICE_NAME, nodeName.InnerText);
-                mb.AddField(MarketTalkConstants.VMT_HEADER_SERVICE_TYPE, nodeType.InnerText);
-                mb.AddField(MarketTalkConstants.VMT_HEADER_OBJECTSTATUS, nodeStatus.InnerText);
-                mb.AddField(MarketTalkConstants.VMT_HEADER_STATUSMSG, nodeMessage.InnerText);
+                mb.AddField(MTProtocol.VMT_FID_SERVICEID, nodeID.InnerText);
+                mb.AddField(MTProtocol.VMT_FID_SERVICE_NAME, nodeName.InnerText);
+                mb.AddField(MTProtocol.VMT_FID_SERVICE_TYPE, nodeType.InnerText);
+                mb.AddField(MTProtocol.VMT_FID_SERVICE_STATUS, nodeStatus.InnerText);
+                mb.AddField(MTProtocol.VMT_FID_TEXT, nodeMessage.InnerText);
                 if (nodeExchanges != null)
                 {
-                    mb.AddField(MarketTalkConstants.VMT_HEADER_EXCHANGE_MAP, nodeExchanges.OuterXml);
+                    mb.AddField(MTProtocol.VMT_FID_EXCHANGE_TABLE, nodeExchanges.OuterXml);
                 }
                 ProcessServiceStatusMessage(new MarketTalk(mb));
             }

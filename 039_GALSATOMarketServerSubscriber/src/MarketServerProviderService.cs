@@ -16,7 +16,7 @@ namespace GALSATO.MarketServer.Subscriber {
                 System.Diagnostics.Debug.Assert(nSourceServiceID != -1); // must be valid
                 // Tag the request with the upstream service id before the base call, so the
                 // request forwarded upstream carries it.
-                msRequest.Header.SetField((int)GALSATO.MarketServer.Core.enumMsgHeaderField.SubscriberService, nSourceServiceID);
+                msRequest.Header.SetField(GALSATO.MarketServer.Core.MTProtocol.VMT_FID_SERVICEID, nSourceServiceID);
                 // The caller's credentials are not passed on; the base call always receives null.
                 GALSATO.MarketServer.Core.MarketServerRequestID rid = base.SubscribeData(s, null, msRequest);
                 rid.PublisherGroup = GetPublishGroupID (msRequest);

@@ -11,6 +11,23 @@ namespace GALSATO.MarketServer.Subscriber
     {
         private ILog log = LoggerFactory.GetLogger("TELDETRAProvSvc");
 
+        /// <summary>
+        /// Body field ids of a news story, as the news updates of the MSA subscriber read them.
+        /// </summary>
+        public enum enumNewsField
+        {
+            Time = 2, Date = 3, Headline = 5, Topics = 6, REFERENCES = 7, Body = 9, Priority = 10, NewsID = 11,
+            HLanguage = 40, Provider = 41
+        }
+
+        /// <summary>
+        /// Body field id of an XML news update (MsgField.NewsXML of the MSA subscriber).
+        /// </summary>
+        public enum enumXMLNewsField
+        {
+            NewsXML = 1
+        }
+
         #region Constructors
 
         public TELDETRAProviderService(Provider p, enumServiceType st, string strServiceName,

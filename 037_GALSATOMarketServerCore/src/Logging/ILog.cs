@@ -7,7 +7,14 @@ namespace GALSATO.MarketServer.Core.Logging
 	/// </summary>
 	public enum Component
 	{
-		None, Core, Subscriber, Publisher, Update, Permission, Parser, Api, Admin, System
+		None, Core, Subscriber, Publisher, Update, Permission, Parser, Api, Admin, System,
+		// names the callers use: the same components, or new ones
+		MarketServerAPI = Api, API = Api, SubscriberApi = Api,
+		SUBSCRIBER = Subscriber, MarketServer_Subscriber = Subscriber,
+		PROTOCOL = Parser,
+		Provider, MarketServerProvider = Provider,
+		MSA, Msa = MSA,
+		Contrib, General, GENERIC = General, Server, TraceLogger, Messaging, StartupManager, Shell, MarketServer_Loop, ODBC
 	}
 
 	public enum Severity
@@ -15,7 +22,8 @@ namespace GALSATO.MarketServer.Core.Logging
 		/// <summary>
 		/// Numbered from 1, so a default zero value matches no severity.
 		/// </summary>
-		DEBUG = 1, INFO = 2, WARN = 3, ERROR = 4, FATAL = 5
+		DEBUG = 1, INFO = 2, WARN = 3, ERROR = 4, FATAL = 5,
+		Debug = DEBUG, Info = INFO, NOTICE = INFO, Warn = WARN, Warning = WARN, WARNING = WARN, Error = ERROR, Low = DEBUG
 	}
 
 	/// <summary>
