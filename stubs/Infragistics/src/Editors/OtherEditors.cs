@@ -1,0 +1,274 @@
+// Stand-in for the other editors of Infragistics.Win.UltraWinEditors: UltraCheckEditor (a
+// CheckBox), UltraOptionSet (radio buttons over a ValueList), UltraComboEditor (a ComboBox over a
+// ValueList), UltraPictureBox, and the editor buttons with their event arguments.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    public enum EditCheckStyle { Default, Button }
+
+    public class UltraCheckEditor : UltraControlBase
+    {
+        private readonly CheckBox checkBox = new CheckBox();
+        private readonly Appearance appearance = new Appearance();
+
+        public UltraCheckEditor()
+        {
+            checkBox.Dock = DockStyle.Fill;
+            checkBox.CheckedChanged += delegate { OnCheckedChanged(EventArgs.Empty); };
+            checkBox.Click += delegate { OnClick(EventArgs.Empty); };
+            Controls.Add(checkBox);
+            appearance.Changed += delegate { AppearanceApplier.Apply(checkBox, appearance); };
+        }
+
+        public event EventHandler CheckedChanged;
+
+        public Appearance Appearance
+        {
+            get { return appearance; }
+            set { Misc.UltraLabel.CopyAppearance(value, appearance); AppearanceApplier.Apply(checkBox, appearance); }
+        }
+
+        public Appearance CheckedAppearance { get; set; } = new Appearance();
+
+        public EditCheckStyle Style
+        {
+            get { return checkBox.Appearance == System.Windows.Forms.Appearance.Button ? EditCheckStyle.Button : EditCheckStyle.Default; }
+            set { checkBox.Appearance = value == EditCheckStyle.Button ? System.Windows.Forms.Appearance.Button : System.Windows.Forms.Appearance.Normal; }
+        }
+
+        public bool Checked
+        {
+            get { return checkBox.Checked; }
+            set { checkBox.Checked = value; }
+        }
+
+        public override string Text
+        {
+            get { return checkBox.Text; }
+            set { checkBox.Text = value; }
+        }
+
+        protected virtual void OnCheckedChanged(EventArgs e)
+        {
+            if (CheckedChanged != null)
+            {
+                CheckedChanged(this, e);
+            }
+        }
+    }
+
+    /// <summary>One radio button per item of its value list.</summary>
+    public class UltraOptionSet : UltraControlBase
+    {
+        private readonly ValueList valueList = new ValueList();
+        private readonly Appearance appearance = new Appearance();
+        private ValueListItem checkedItem;
+
+        public UltraOptionSet()
+        {
+            valueList.ValueListItems.Changed += delegate { LayoutButtons(); };
+            appearance.Changed += delegate { AppearanceApplier.Apply(this, appearance); };
+        }
+
+        public event EventHandler ValueChanged;
+
+        public Appearance Appearance
+        {
+            get { return appearance; }
+        }
+
+        public UIElementBorderStyle BorderStyle { get; set; }
+
+        public Point ItemOrigin { get; set; }
+
+        public int ItemSpacingHorizontal { get; set; }
+
+        public int ItemSpacingVertical { get; set; }
+
+        public ValueListItemsCollection Items
+        {
+            get { return valueList.ValueListItems; }
+        }
+
+        public ValueListItem CheckedItem
+        {
+            get { return checkedItem; }
+            set
+            {
+                if (checkedItem == value)
+                {
+                    return;
+                }
+                checkedItem = value;
+                foreach (Control control in Controls)
+                {
+                    RadioButton radio = control as RadioButton;
+                    if (radio != null)
+                    {
+                        radio.Checked = radio.Tag == value;
+                    }
+                }
+                if (ValueChanged != null)
+                {
+                    ValueChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public object Value
+        {
+            get { return checkedItem == null ? null : checkedItem.DataValue; }
+            set
+            {
+                int index = valueList.ValueListItems.IndexOfValue(value);
+                CheckedItem = index < 0 ? null : valueList.ValueListItems[index];
+            }
+        }
+
+        private void LayoutButtons()
+        {
+            Controls.Clear();
+            Point location = ItemOrigin;
+            foreach (ValueListItem item in valueList.ValueListItems)
+            {
+                ValueListItem current = item;
+                RadioButton radio = new RadioButton();
+                radio.Text = item.DisplayText;
+                radio.Tag = item;
+                radio.AutoSize = true;
+                radio.Location = location;
+                radio.Checked = item == checkedItem;
+                radio.CheckedChanged += delegate
+                {
+                    if (radio.Checked)
+                    {
+                        CheckedItem = current;
+                    }
+                };
+                Controls.Add(radio);
+                location.Y += radio.PreferredSize.Height + ItemSpacingVertical;
+            }
+        }
+    }
+
+    /// <summary>A drop-down list over a value list.</summary>
+    public class UltraComboEditor : TextEditorControlBase
+    {
+        public Appearance ItemAppearance { get; set; } = new Appearance();
+    }
+
+    public class UltraPictureBox : UltraControlBase
+    {
+        private Image image;
+
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public Color BorderShadowColor { get; set; }
+
+        public UIElementBorderStyle BorderStyle { get; set; }
+
+        public object Image
+        {
+            get { return image; }
+            set { image = value as Image; Invalidate(); }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (image != null)
+            {
+                e.Graphics.DrawImage(image, (Width - image.Width) / 2, (Height - image.Height) / 2, image.Width, image.Height);
+            }
+        }
+    }
+
+    public abstract class EditorButtonBase
+    {
+        public string Key { get; set; }
+
+        public string Text { get; set; }
+
+        public Appearance Appearance { get; set; } = new Appearance();
+    }
+
+    public class EditorButton : EditorButtonBase
+    {
+        public EditorButton()
+        {
+        }
+
+        public EditorButton(string key)
+        {
+            Key = key;
+        }
+    }
+
+    public class DropDownEditorButton : EditorButtonBase
+    {
+        /// <summary>The control shown in the drop-down.</summary>
+        public Control Control { get; set; }
+    }
+
+    public class SpinEditorButton : EditorButtonBase
+    {
+    }
+
+    public class EditorButtonsCollection : System.Collections.IEnumerable
+    {
+        private readonly System.Collections.Generic.List<EditorButtonBase> list = new System.Collections.Generic.List<EditorButtonBase>();
+
+        internal event EventHandler Changed;
+
+        public int Count
+        {
+            get { return list.Count; }
+        }
+
+        public EditorButtonBase this[int index]
+        {
+            get { return list[index]; }
+        }
+
+        public void Add(EditorButtonBase button)
+        {
+            list.Add(button);
+            if (Changed != null)
+            {
+                Changed(this, EventArgs.Empty);
+            }
+        }
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return list.GetEnumerator();
+        }
+    }
+
+    public delegate void EditorButtonEventHandler(object sender, EditorButtonEventArgs e);
+
+    public class EditorButtonEventArgs : EventArgs
+    {
+        public EditorButtonEventArgs(EditorButtonBase button)
+        {
+            Button = button;
+        }
+
+        public EditorButtonBase Button { get; private set; }
+    }
+
+    public delegate void BeforeEditorButtonDropDownEventHandler(object sender, BeforeEditorButtonDropDownEventArgs e);
+
+    public class BeforeEditorButtonDropDownEventArgs : System.ComponentModel.CancelEventArgs
+    {
+        public BeforeEditorButtonDropDownEventArgs(EditorButtonBase button)
+        {
+            Button = button;
+        }
+
+        public EditorButtonBase Button { get; private set; }
+    }
+}

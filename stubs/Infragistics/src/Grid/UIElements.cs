@@ -1,0 +1,51 @@
+// Stand-in for the element kinds of the grid that the filters look for. They carry no behaviour of their own here.
+namespace Infragistics.Win.UltraWinGrid
+{
+    public class CellUIElement : Infragistics.Win.UIElement
+    {
+        public CellUIElement(Infragistics.Win.UIElement parent)
+            : base(parent)
+        {
+        }
+    }
+
+    public class RowCellAreaUIElement : Infragistics.Win.UIElement
+    {
+        public RowCellAreaUIElement(Infragistics.Win.UIElement parent)
+            : base(parent)
+        {
+        }
+    }
+
+    public class HeaderUIElement : Infragistics.Win.UIElement
+    {
+        public HeaderUIElement(Infragistics.Win.UIElement parent)
+            : base(parent)
+        {
+        }
+    }
+
+    public class SortIndicatorUIElement : Infragistics.Win.UIElement
+    {
+        public SortIndicatorUIElement(Infragistics.Win.UIElement parent)
+            : base(parent)
+        {
+        }
+    }
+
+    public class SiblingRowConnectorUIElement : Infragistics.Win.UIElement
+    {
+        public SiblingRowConnectorUIElement(Infragistics.Win.UIElement parent)
+            : base(parent)
+        {
+        }
+    }
+
+    public class PreRowAreaUIElement : Infragistics.Win.UIElement
+    {
+        public PreRowAreaUIElement(Infragistics.Win.UIElement parent)
+            : base(parent)
+        {
+        }
+    }
+}

@@ -1,0 +1,447 @@
+// Stand-in for the tools of Infragistics.Win.UltraWinToolbars: ButtonTool, StateButtonTool,
+// PopupMenuTool, TextBoxTool, ComboBoxTool, LabelTool, ControlContainerTool and
+// PopupColorPickerTool, each shown as the matching WinForms strip item.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinToolbars
+{
+    public class ButtonTool : ToolBase
+    {
+        public ButtonTool(string key)
+            : base(key)
+        {
+        }
+    }
+
+    public enum StateButtonMenuDisplayStyle { DisplayCheckmark, DisplayToolImage }
+
+    public class StateButtonTool : ToolBase
+    {
+        private bool isChecked;
+
+        public StateButtonTool(string key)
+            : base(key)
+        {
+        }
+
+        public StateButtonMenuDisplayStyle MenuDisplayStyle { get; set; }
+
+        public bool Checked
+        {
+            get { return isChecked; }
+            set
+            {
+                if (isChecked != value)
+                {
+                    isChecked = value;
+                    UpdateItems();
+                }
+            }
+        }
+
+        protected internal override ToolStripItem CreateStripItem(bool inMenu)
+        {
+            ToolStripItem item = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
+            item.Click += delegate
+            {
+                Checked = !Checked;
+                OnToolClick();
+            };
+            return item;
+        }
+
+        protected internal override void UpdateItem(ToolStripItem item, bool inMenu)
+        {
+            base.UpdateItem(item, inMenu);
+            if (item is ToolStripMenuItem)
+            {
+                ((ToolStripMenuItem)item).Checked = isChecked;
+            }
+            else if (item is ToolStripButton)
+            {
+                ((ToolStripButton)item).Checked = isChecked;
+            }
+        }
+    }
+
+    public class LabelTool : ToolBase
+    {
+        public LabelTool(string key)
+            : base(key)
+        {
+        }
+
+        protected internal override ToolStripItem CreateStripItem(bool inMenu)
+        {
+            return new ToolStripLabel();
+        }
+    }
+
+    /// <summary>A tool that opens a drop-down.</summary>
+    public abstract class PopupToolBase : ToolBase
+    {
+        private ToolStripDropDownItem openItem;
+
+        protected PopupToolBase(string key)
+            : base(key)
+        {
+        }
+
+        internal ToolStripDropDownItem OpenItem
+        {
+            get { return openItem; }
+            set { openItem = value; }
+        }
+
+        public void ClosePopup()
+        {
+            if (openItem != null && !openItem.IsDisposed)
+            {
+                openItem.HideDropDown();
+            }
+        }
+    }
+
+    public class PopupMenuTool : PopupToolBase
+    {
+        private ToolsCollection tools;
+        private readonly PopupMenuSettings settings = new PopupMenuSettings();
+
+        public PopupMenuTool(string key)
+            : base(key)
+        {
+            tools = new ToolsCollection(this);
+        }
+
+        public PopupMenuSettings Settings
+        {
+            get { return settings; }
+        }
+
+        public ToolsCollection Tools
+        {
+            get { return tools; }
+        }
+
+        internal override void InitializeInstance(ToolBase rootTool)
+        {
+            // An instance shows the tools of its root menu.
+            tools = ((PopupMenuTool)rootTool).tools;
+        }
+
+        protected internal override ToolStripItem CreateStripItem(bool inMenu)
+        {
+            ToolStripDropDownItem item = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
+            // One placeholder so that the drop-down arrow shows before the menu is filled.
+            item.DropDownItems.Add(new ToolStripSeparator());
+            item.DropDownOpening += delegate
+            {
+                UltraToolbarsManager manager = ManagerOfRoot;
+                if (manager != null && !manager.OnBeforeToolDropdown(this, null))
+                {
+                    return;
+                }
+                OpenItem = item;
+                FillDropDown(item.DropDownItems);
+            };
+            item.DropDownClosed += delegate
+            {
+                UltraToolbarsManager manager = ManagerOfRoot;
+                if (manager != null)
+                {
+                    manager.OnAfterToolCloseup(this);
+                }
+            };
+            return item;
+        }
+
+        /// <summary>Fills a menu with the items of this menu's tools.</summary>
+        internal void FillDropDown(ToolStripItemCollection items)
+        {
+            foreach (ToolStripItem old in new System.Collections.ArrayList(items))
+            {
+                items.Remove(old);
+                old.Dispose();
+            }
+            foreach (ToolBase tool in tools)
+            {
+                if (tool.InstanceProps.IsFirstInGroup && items.Count > 0)
+                {
+                    items.Add(new ToolStripSeparator());
+                }
+                items.Add(tool.CreateItem(true));
+            }
+        }
+    }
+
+    /// <summary>A tool that edits a value in place on the toolbar.</summary>
+    public abstract class EditorToolBase : ToolBase
+    {
+        private ToolStripItem activeItem;
+
+        protected EditorToolBase(string key)
+            : base(key)
+        {
+        }
+
+        public bool CanActivate
+        {
+            get { return SharedProps.Enabled && activeItem != null && !activeItem.IsDisposed; }
+        }
+
+        public bool IsActiveTool { get; set; }
+
+        /// <summary>Setting it puts the focus into the tool's edit box.</summary>
+        public bool IsInEditMode
+        {
+            get { return activeItem is ToolStripControlHost && ((ToolStripControlHost)activeItem).Focused; }
+            set
+            {
+                ToolStripControlHost host = activeItem as ToolStripControlHost;
+                if (value && host != null)
+                {
+                    host.Focus();
+                }
+            }
+        }
+
+        public void BringIntoView()
+        {
+        }
+
+        protected internal override ToolStripItem CreateStripItem(bool inMenu)
+        {
+            activeItem = CreateEditorItem();
+            return activeItem;
+        }
+
+        internal abstract ToolStripItem CreateEditorItem();
+    }
+
+    public abstract class TextEditorToolBase : EditorToolBase
+    {
+        protected TextEditorToolBase(string key)
+            : base(key)
+        {
+        }
+
+        public Appearance EditAppearance { get; set; }
+
+        public CharacterCasing CharacterCasing { get; set; }
+    }
+
+    /// <summary>Marks where the tools of an MDI child are merged in.</summary>
+    public class MdiMergePlaceholderTool : ToolBase
+    {
+        public MdiMergePlaceholderTool(string key)
+            : base(key)
+        {
+        }
+    }
+
+    public class TextBoxTool : TextEditorToolBase
+    {
+        private string text = string.Empty;
+
+        public TextBoxTool(string key)
+            : base(key)
+        {
+        }
+
+        public int MaxLength { get; set; }
+
+        public string Text
+        {
+            get { return text; }
+            set
+            {
+                text = value ?? string.Empty;
+                UpdateItems();
+            }
+        }
+
+        internal override ToolStripItem CreateEditorItem()
+        {
+            ToolStripTextBox item = new ToolStripTextBox();
+            item.CharacterCasing = CharacterCasing;
+            if (MaxLength > 0)
+            {
+                item.MaxLength = MaxLength;
+            }
+            item.TextChanged += delegate
+            {
+                if (text != item.Text)
+                {
+                    text = item.Text;
+                    UltraToolbarsManager manager = ManagerOfRoot;
+                    if (manager != null)
+                    {
+                        manager.OnToolValueChanged(this);
+                    }
+                }
+            };
+            item.KeyDown += delegate(object sender, KeyEventArgs e)
+            {
+                UltraToolbarsManager manager = ManagerOfRoot;
+                if (manager != null)
+                {
+                    manager.OnToolKeyDown(this, e);
+                }
+            };
+            return item;
+        }
+
+        protected internal override void UpdateItem(ToolStripItem item, bool inMenu)
+        {
+            base.UpdateItem(item, inMenu);
+            if (item.Text != text)
+            {
+                item.Text = text;
+            }
+        }
+    }
+
+    public class ComboBoxTool : TextEditorToolBase
+    {
+        private ValueList valueList = new ValueList();
+        private int selectedIndex = -1;
+
+        public ComboBoxTool(string key)
+            : base(key)
+        {
+        }
+
+        public DropDownStyle DropDownStyle { get; set; }
+
+        public ValueList ValueList
+        {
+            get { return valueList; }
+            set { valueList = value ?? new ValueList(); UpdateItems(); }
+        }
+
+        public int SelectedIndex
+        {
+            get { return selectedIndex; }
+            set
+            {
+                selectedIndex = value;
+                UpdateItems();
+            }
+        }
+
+        public object Value
+        {
+            get
+            {
+                return selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count
+                    ? valueList.ValueListItems[selectedIndex].DataValue
+                    : null;
+            }
+            set
+            {
+                SelectedIndex = valueList.ValueListItems.IndexOfValue(value);
+            }
+        }
+
+        public string Text
+        {
+            get
+            {
+                return selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count
+                    ? valueList.ValueListItems[selectedIndex].DisplayText
+                    : string.Empty;
+            }
+        }
+
+        internal override ToolStripItem CreateEditorItem()
+        {
+            ToolStripComboBox item = new ToolStripComboBox();
+            item.DropDownStyle = DropDownStyle == DropDownStyle.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+            item.SelectedIndexChanged += delegate
+            {
+                if (item.SelectedIndex != selectedIndex)
+                {
+                    selectedIndex = item.SelectedIndex;
+                    UltraToolbarsManager manager = ManagerOfRoot;
+                    if (manager != null)
+                    {
+                        manager.OnToolValueChanged(this);
+                    }
+                }
+            };
+            return item;
+        }
+
+        protected internal override void UpdateItem(ToolStripItem item, bool inMenu)
+        {
+            base.UpdateItem(item, inMenu);
+            ToolStripComboBox combo = item as ToolStripComboBox;
+            if (combo == null)
+            {
+                return;
+            }
+            combo.Items.Clear();
+            foreach (ValueListItem listItem in valueList.ValueListItems)
+            {
+                combo.Items.Add(listItem.DisplayText);
+            }
+            combo.SelectedIndex = selectedIndex < combo.Items.Count ? selectedIndex : -1;
+        }
+    }
+
+    public class PopupMenuSettings
+    {
+        public ToolDisplayStyle ToolDisplayStyle { get; set; }
+    }
+
+    public class ControlContainerTool : ToolBase
+    {
+        private Control control;
+
+        public ControlContainerTool(string key)
+            : base(key)
+        {
+        }
+
+        public Control Control
+        {
+            get { return control; }
+            set { control = value; }
+        }
+
+        protected internal override ToolStripItem CreateStripItem(bool inMenu)
+        {
+            return control != null ? (ToolStripItem)new ToolStripControlHost(control) : new ToolStripLabel();
+        }
+    }
+
+    public class PopupColorPickerTool : ToolBase
+    {
+        public PopupColorPickerTool(string key)
+            : base(key)
+        {
+        }
+
+        public Color Color { get; set; }
+
+        protected internal override ToolStripItem CreateStripItem(bool inMenu)
+        {
+            ToolStripItem item = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
+            item.Click += delegate
+            {
+                using (ColorDialog dialog = new ColorDialog())
+                {
+                    dialog.Color = Color;
+                    if (dialog.ShowDialog() == DialogResult.OK)
+                    {
+                        Color = dialog.Color;
+                        OnToolClick();
+                    }
+                }
+            };
+            return item;
+        }
+    }
+}

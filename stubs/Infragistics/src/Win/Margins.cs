@@ -1,0 +1,7 @@
+// Stand-in for Infragistics.Win.Margins.
+namespace Infragistics.Win
+{
+    public class Margins
+    {
+    }
+}

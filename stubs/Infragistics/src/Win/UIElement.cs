@@ -1,0 +1,289 @@
+// Stand-in for Infragistics.Win.UIElement and its drawing hooks: the element tree that the
+// library's controls draw themselves with, and that creation and draw filters look at. The
+// stand-in's controls are WinForms controls that draw themselves, so an element tree is only
+// built where the project's code builds one; the protected virtual members are those the
+// project's classes override.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win
+{
+    public abstract class UIElement
+    {
+        private readonly UIElementsCollection childElements = new UIElementsCollection();
+        private Rectangle rect;
+
+        protected UIElement(UIElement parent)
+        {
+            Parent = parent;
+        }
+
+        public UIElement Parent { get; private set; }
+
+        public Rectangle Rect
+        {
+            get { return rect; }
+            set { rect = value; }
+        }
+
+        public virtual Rectangle RectInsideBorders
+        {
+            get { return rect; }
+        }
+
+        public UIElementsCollection ChildElements
+        {
+            get { return childElements; }
+        }
+
+        public virtual Control Control
+        {
+            get { return Parent != null ? Parent.Control : null; }
+        }
+
+        public virtual object Tag { get; set; }
+
+        public virtual bool Enabled { get; set; } = true;
+
+        public virtual UIElementBorderStyle BorderStyle { get; set; }
+
+        public virtual void DirtyChildElements()
+        {
+        }
+
+        public virtual void Invalidate()
+        {
+            Control control = Control;
+            if (control != null)
+            {
+                control.Invalidate(rect);
+            }
+        }
+
+        public UIElement GetAncestor(Type type)
+        {
+            for (UIElement element = Parent; element != null; element = element.Parent)
+            {
+                if (type.IsInstanceOfType(element))
+                {
+                    return element;
+                }
+            }
+            return null;
+        }
+
+        public UIElement GetDescendant(Type type)
+        {
+            foreach (UIElement child in childElements)
+            {
+                if (type.IsInstanceOfType(child))
+                {
+                    return child;
+                }
+                UIElement found = child.GetDescendant(type);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        public object GetContext(Type type)
+        {
+            for (UIElement element = this; element != null; element = element.Parent)
+            {
+                if (element.Tag != null && (type == null || type.IsInstanceOfType(element.Tag)))
+                {
+                    return element.Tag;
+                }
+            }
+            return null;
+        }
+
+        public object GetContext()
+        {
+            return GetContext(null);
+        }
+
+        public UIElement ElementFromPoint(Point point)
+        {
+            if (!rect.Contains(point))
+            {
+                return null;
+            }
+            foreach (UIElement child in childElements)
+            {
+                UIElement hit = child.ElementFromPoint(point);
+                if (hit != null)
+                {
+                    return hit;
+                }
+            }
+            return this;
+        }
+
+        protected virtual void PositionChildElements()
+        {
+        }
+
+        protected virtual bool DrawTheme(ref UIElementDrawParams drawParams)
+        {
+            return false;
+        }
+
+        protected virtual void DrawBackColor(ref UIElementDrawParams drawParams)
+        {
+            drawParams.DrawBackColor();
+        }
+
+        protected virtual void DrawBorders(ref UIElementDrawParams drawParams)
+        {
+        }
+
+        protected virtual void DrawForeground(ref UIElementDrawParams drawParams)
+        {
+        }
+
+        protected virtual void InitAppearance(ref AppearanceData appearance, ref AppearancePropFlags requestedProps)
+        {
+        }
+
+        protected virtual void OnMouseEnterElement(UIElementEventArgs e)
+        {
+        }
+
+        protected virtual void OnMouseLeaveElement(UIElementEventArgs e)
+        {
+        }
+
+        protected virtual bool OnMouseDown(MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement)
+        {
+            return false;
+        }
+
+        /// <summary>Draws this element and its children onto the given graphics.</summary>
+        public void Draw(Graphics graphics)
+        {
+            UIElementDrawParams drawParams = new UIElementDrawParams(this, graphics);
+            if (!DrawTheme(ref drawParams))
+            {
+                DrawBackColor(ref drawParams);
+                DrawBorders(ref drawParams);
+            }
+            DrawForeground(ref drawParams);
+            foreach (UIElement child in childElements)
+            {
+                child.Draw(graphics);
+            }
+        }
+    }
+
+    public class UIElementsCollection : System.Collections.Generic.List<UIElement>
+    {
+    }
+
+    public delegate void UIElementEventHandler(object sender, UIElementEventArgs e);
+
+    public class UIElementEventArgs : EventArgs
+    {
+        public UIElementEventArgs(UIElement element)
+        {
+            Element = element;
+        }
+
+        public UIElement Element { get; private set; }
+    }
+
+    public delegate void ClickEventHandler(object sender, UIElementEventArgs e);
+
+    /// <summary>The state of one draw of an element: graphics, bounds and appearance.</summary>
+    public struct UIElementDrawParams
+    {
+        private readonly UIElement element;
+        private readonly Graphics graphics;
+        private AppearanceData appearanceData;
+
+        public UIElementDrawParams(UIElement element, Graphics graphics)
+        {
+            this.element = element;
+            this.graphics = graphics;
+            appearanceData = new AppearanceData();
+        }
+
+        public UIElement Element
+        {
+            get { return element; }
+        }
+
+        public Graphics Graphics
+        {
+            get { return graphics; }
+        }
+
+        public AppearanceData AppearanceData
+        {
+            get { return appearanceData; }
+            set { appearanceData = value; }
+        }
+
+        public Rectangle ElementDrawingRect
+        {
+            get { return element != null ? element.Rect : Rectangle.Empty; }
+        }
+
+        public void DrawBackColor()
+        {
+            if (graphics != null && element != null && !appearanceData.BackColor.IsEmpty)
+            {
+                using (Brush brush = new SolidBrush(appearanceData.BackColor))
+                {
+                    graphics.FillRectangle(brush, element.Rect);
+                }
+            }
+        }
+    }
+
+    /// <summary>Resolved colours and alignment of an element while it is drawn.</summary>
+    public struct AppearanceData
+    {
+        public Color BackColor { get; set; }
+        public Color BackColor2 { get; set; }
+        public Color ForeColor { get; set; }
+        public Color BorderColor { get; set; }
+        public Color BorderColor3DBase { get; set; }
+        public Color BackColorDisabled { get; set; }
+        public Color BackColorDisabled2 { get; set; }
+        public Color ForeColorDisabled { get; set; }
+        public Alpha BackColorAlpha { get; set; }
+        public GradientStyle BackGradientStyle { get; set; }
+        public object Image { get; set; }
+        public HAlign TextHAlign { get; set; }
+        public VAlign TextVAlign { get; set; }
+    }
+
+    [Flags]
+    public enum AppearancePropFlags
+    {
+        BackColor = 1,
+        ForeColor = 2,
+        BorderColor = 4,
+        Image = 8,
+        FontData = 16
+    }
+
+    public interface IUIElementCreationFilter
+    {
+        void AfterCreateChildElements(UIElement parent);
+
+        bool BeforeCreateChildElements(UIElement parent);
+    }
+
+    public interface IUIElementDrawFilter
+    {
+        DrawPhase GetPhasesToFilter(ref UIElementDrawParams drawParams);
+
+        bool ApplyFilter(DrawPhase drawPhase, ref UIElementDrawParams drawParams);
+    }
+}
