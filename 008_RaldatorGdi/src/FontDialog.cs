@@ -3,7 +3,6 @@ namespace Raldator.Gdi {
     using System.ComponentModel;
     using Runtime=System.Runtime;
 
-    using Core;
     using System.Windows.Forms;
     using System.Drawing;
     using MarketManager.Core;

@@ -3,7 +3,6 @@ namespace Raldator.Gdi {
     using System.Drawing;
     using System.Runtime.InteropServices;
 
-    using Core;
 
     /// <summary>
     /// Base for native brushes: subclasses set handle, and Dispose deletes it directly rather than

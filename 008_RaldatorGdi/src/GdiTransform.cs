@@ -3,7 +3,6 @@ namespace Raldator.Gdi {
     using System.Drawing;
     using System.Drawing.Drawing2D;
 
-    using Core;
 
     public class GdiTransform {
         //--- Members ---------------------------------

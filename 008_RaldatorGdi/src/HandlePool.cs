@@ -3,7 +3,6 @@ namespace Raldator.Gdi {
     using System.Diagnostics;
     using System.Collections.Generic;
 
-    using Core;
     using MarketManager.Core;
 
     /// <summary>

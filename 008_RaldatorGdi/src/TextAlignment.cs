@@ -2,7 +2,6 @@ namespace Raldator.Gdi {
     using System;
     using System.Drawing;
 
-    using Core;
 
     /// <summary>
     /// Richtet einen Text horizontal und vertikal aus. Dozumentation wie StringAlignment (Gdi+)

@@ -2,7 +2,6 @@ namespace Raldator.Gdi {
     using System;
     using System.Drawing;
 
-    using Core;
 
     public class TextOptions : ICloneable {
         //--- Members ---------------------------------
