@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace MarketManager.Core
@@ -7,7 +8,8 @@ namespace MarketManager.Core
     /// <summary>
     /// The user's settings: defaults from Properties/Settings.xml beside the program, overridden
     /// by the user's Properties/Settings.xml, which Save writes. Also names the directories of the
-    /// application (below applicationPath) and of the user (below userPath).
+    /// application (below applicationPath) and of the user (below userPath, each in the folder of
+    /// its name). Setting or removing a value raises Changed.
     /// </summary>
     public class Settings : SettingsBase
     {
@@ -26,7 +28,40 @@ namespace MarketManager.Core
             Log,
             Cache,
             Workspace,
+            Xml,
+            Images,
+            Manifest,
+            FieldMaps,
+            Settings,
+            Settings_FileDefaults,
+            Portfolio,
+            Worksheetlayout,
+            Layouts,
+            Export,
+            Temp,
+            TempWorkspace,
+            Serialization,
         }
+
+        /// <summary>
+        /// Key names the setting that was set or removed.
+        /// </summary>
+        public class ChangedEventArgs : EventArgs
+        {
+            private readonly string key;
+
+            public ChangedEventArgs(string key)
+            {
+                this.key = key;
+            }
+
+            public string Key
+            {
+                get { return key; }
+            }
+        }
+
+        public event EventHandler<ChangedEventArgs> Changed;
 
         private string applicationPath;
         private string userPath;
@@ -45,7 +80,15 @@ namespace MarketManager.Core
             ReadFile(Path.Combine(GetDirectory(Directory.DefaultProperties, false), settingsFile), defaults);
             ReadFile(Path.Combine(GetDirectory(Directory.UserProperties, false), settingsFile), values);
 
-            userAgents = new UserAgents(GetDirectory(Directory.DefaultProperties, false));
+            userAgents = new UserAgents(this, GetDirectory(Directory.DefaultProperties, false));
+        }
+
+        protected override void OnChanged(string key)
+        {
+            if (Changed != null)
+            {
+                Changed(this, new ChangedEventArgs(key));
+            }
         }
 
         protected override bool TryGetValue(string key, out string value)
@@ -61,6 +104,36 @@ namespace MarketManager.Core
         public string CultureString
         {
             get { return GetString("CULTURE", "de"); }
+        }
+
+        /// <summary>
+        /// A culture chosen in this session, stored as CULTURE when the program ends.
+        /// </summary>
+        public string TempCulture { get; set; }
+
+        public bool TerminalMode
+        {
+            get { return GetBool("TERMINAL_MODE", false); }
+        }
+
+        public NumberFormatInfo NumberFormatInfo
+        {
+            get { return new CultureInfo(CultureString).NumberFormat; }
+        }
+
+        public DateTimeFormatInfo DateTimeFormatInfo
+        {
+            get { return new CultureInfo(CultureString).DateTimeFormat; }
+        }
+
+        public NumberFormatInfo SystemNumberFormatInfo
+        {
+            get { return CultureInfo.CurrentCulture.NumberFormat; }
+        }
+
+        public DateTimeFormatInfo SystemDateTimeFormatInfo
+        {
+            get { return CultureInfo.CurrentCulture.DateTimeFormat; }
         }
 
         public Login Login
@@ -93,14 +166,17 @@ namespace MarketManager.Core
                 case Directory.Application: path = applicationPath; break;
                 case Directory.DefaultProperties: path = Path.Combine(applicationPath, "Properties"); break;
                 case Directory.AllUsers: path = Path.Combine(applicationPath, "Properties"); break;
-                case Directory.Translations: path = Path.Combine(applicationPath, "Translations"); break;
-                case Directory.Databases: path = Path.Combine(applicationPath, "Databases"); break;
-                case Directory.Config: path = Path.Combine(applicationPath, "Config"); break;
+                case Directory.Translations:
+                case Directory.Databases:
+                case Directory.Config:
+                case Directory.Xml:
+                case Directory.Images:
+                case Directory.Manifest:
+                case Directory.FieldMaps: path = Path.Combine(applicationPath, directory.ToString()); break;
                 case Directory.UserProperties: path = Path.Combine(userPath, "Properties"); break;
-                case Directory.Log: path = Path.Combine(userPath, "Log"); break;
-                case Directory.Cache: path = Path.Combine(userPath, "Cache"); break;
-                case Directory.Workspace: path = Path.Combine(userPath, "Workspace"); break;
-                default: path = userPath; break;
+                case Directory.User: path = userPath; break;
+                case Directory.Settings_FileDefaults: path = Path.Combine(userPath, "Settings", "FileDefaults"); break;
+                default: path = Path.Combine(userPath, directory.ToString()); break;
             }
 
             if (create && !System.IO.Directory.Exists(path))

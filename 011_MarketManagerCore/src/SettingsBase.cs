@@ -17,7 +17,23 @@ namespace MarketManager.Core
         public string this[string key]
         {
             get { string value; return TryGetValue(key, out value) ? value : null; }
-            set { values[key] = value; }
+            set
+            {
+                string old = this[key];
+                values[key] = value;
+
+                if (old != value)
+                {
+                    OnChanged(key);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Called after a value was set to a new value or removed.
+        /// </summary>
+        protected virtual void OnChanged(string key)
+        {
         }
 
         protected virtual bool TryGetValue(string key, out string value)
@@ -32,7 +48,13 @@ namespace MarketManager.Core
 
         public bool Remove(string key)
         {
-            return values.Remove(key);
+            if (!values.Remove(key))
+            {
+                return false;
+            }
+
+            OnChanged(key);
+            return true;
         }
 
         public string GetString(string key, string defaultValue)

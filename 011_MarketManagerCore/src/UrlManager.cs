@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 
+using MarketManager.Core.Util.MscDataCore;
 using MarketManager.Core.Web;
 
 namespace MarketManager.Core
@@ -110,6 +111,49 @@ namespace MarketManager.Core
             }
 
             return null;
+        }
+
+        private static bool MscDataCoreIsEnabled
+        {
+            get { bool enabled; return MscDataCoreHelper.GetIsEnabled(out enabled) && enabled; }
+        }
+
+        /// <summary>
+        /// The user's default proxy: the MscDataCore's when that is enabled, else the DEFAULT
+        /// entry of the user's WebProxies.xml. Setting it writes there and reads the proxies anew.
+        /// </summary>
+        public WebProxyDefinition UserDefaultWebProxy
+        {
+            get
+            {
+                WebProxyDefinition definition;
+
+                if (MscDataCoreIsEnabled && MscDataCoreHelper.GetProxy(out definition))
+                {
+                    return definition;
+                }
+
+                return userWebProxies.GetProxyDefinitionByProxyId(WebProxyDict.DefaultId);
+            }
+            set
+            {
+                if (MscDataCoreIsEnabled)
+                {
+                    MscDataCoreHelper.SetProxy(value);
+                }
+                else
+                {
+                    userWebProxies.SetProxyDefinition(value, WebProxyDict.DefaultId);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Outside MscDataCore mode the proxy can always be edited.
+        /// </summary>
+        public bool CanEditUserDefaultWebProxy(bool canEditMscDataCoreSettings)
+        {
+            return MscDataCoreIsEnabled ? canEditMscDataCoreSettings : true;
         }
 
         public void GetUrlAndProxy(string urlId, out string url, out IWebProxy webProxy)

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Xml.Serialization;
 
 namespace MarketManager.Core.Xml
 {
@@ -10,6 +11,11 @@ namespace MarketManager.Core.Xml
     /// </summary>
     public class XmlSerializationHelper
     {
+        public static bool LoadXmlFile(string fileName, DataSet dataSet)
+        {
+            return LoadXmlFile(fileName, dataSet, true);
+        }
+
         public static bool LoadXmlFile(string fileName, DataSet dataSet, bool logErrors)
         {
             return LoadXmlFile(fileName, dataSet, XmlReadMode.IgnoreSchema, logErrors);
@@ -43,6 +49,33 @@ namespace MarketManager.Core.Xml
             }
 
             return false;
+        }
+
+        public static T Deserialize<T>(string xml)
+        {
+            return Deserialize<T>(new StringReader(xml));
+        }
+
+        /// <summary>
+        /// Reads the object and closes the reader.
+        /// </summary>
+        public static T Deserialize<T>(TextReader reader)
+        {
+            using (reader)
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            }
+        }
+
+        /// <summary>
+        /// Writes the object and closes the writer.
+        /// </summary>
+        public static void Serialize(object value, TextWriter writer)
+        {
+            using (writer)
+            {
+                new XmlSerializer(value.GetType()).Serialize(writer, value);
+            }
         }
 
         public static bool SaveXmlFile(string fileName, DataSet dataSet)

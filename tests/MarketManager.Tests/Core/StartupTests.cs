@@ -23,9 +23,13 @@ namespace MarketManager.Tests.Core
             Assert.Equal("http://127.0.0.1:8282/help", AppUtils.UrlManager.GetUrl("HELP"));
             Assert.Contains("Log gestartet.", CoreFolders.Log);
 
+            string changed = null;
+            AppUtils.Settings.Changed += (sender, e) => changed += e.Key + ";";
+            AppUtils.Settings.Add("CHART_UPDATE_INTERVAL", "300");
             AppUtils.Settings.Add("CHART_UPDATE_INTERVAL", "500");
             AppUtils.Settings.Add("CULTURE", "de");
             AppUtils.Settings.Save();
+            Assert.Equal("CHART_UPDATE_INTERVAL;CULTURE;", changed);
 
             // Only the user's values are saved, beside the user's log configuration.
             XElement saved = XElement.Load(Path.Combine(folders.User, "Properties", "Settings.xml"));
