@@ -381,7 +381,7 @@ namespace Raldator.Gdi
                 // definition.
                 if (this.definition.Font == null)
                 {
-                    this.definition.Font = Font.FromLogFont(this.definition.LogFont);
+                    this.definition.Font = GdiGraphics.CreateFont(this.definition.LogFont);
                 }
                 return this.definition.Font;
             }

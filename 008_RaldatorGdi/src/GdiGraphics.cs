@@ -396,32 +396,43 @@ namespace Raldator.Gdi
         }
 
         /// <summary>
-        /// The Font for a GdiFont, made from its LogFont: a negative height is the character
-        /// height in pixels, a positive one the cell height.
+        /// The drawing Font for a GdiFont, kept for every surface.
         /// </summary>
         private static Font GetDrawingFont(GdiFont gdiFont)
         {
             GdiFont.LogFont logFont = gdiFont.InnerLogFont;
-            string key = logFont.FaceName + "|" + logFont.Height + "|" + logFont.Weight + "|" + gdiFont.Style;
+            string key = logFont.FaceName + "|" + logFont.Height + "|" + logFont.Weight + "|" + logFont.Italic + logFont.Underline + logFont.StrikeOut;
             lock (fonts)
             {
                 Font result;
                 if (!fonts.TryGetValue(key, out result))
                 {
-                    FontStyle style = gdiFont.Style | (logFont.Weight >= (int)GdiFont.FontWeight.SemiBold ? FontStyle.Bold : FontStyle.Regular);
-                    using (Font probe = new Font(logFont.FaceName ?? string.Empty, 10f, style, GraphicsUnit.Pixel))
-                    {
-                        float size = Math.Abs(logFont.Height);
-                        if (logFont.Height > 0)
-                        {
-                            FontFamily family = probe.FontFamily;
-                            size = size * family.GetEmHeight(style) / (family.GetCellAscent(style) + family.GetCellDescent(style));
-                        }
-                        result = new Font(probe.FontFamily, size > 0 ? size : SystemFonts.DefaultFont.Height, style, GraphicsUnit.Pixel);
-                    }
+                    result = CreateFont(logFont);
                     fonts.Add(key, result);
                 }
                 return result;
+            }
+        }
+
+        /// <summary>
+        /// A Font made from a LogFont (Mono's Font.FromLogFont takes only its own LOGFONT): a
+        /// negative height is the character height in pixels, a positive one the cell height.
+        /// </summary>
+        internal static Font CreateFont(GdiFont.LogFont logFont)
+        {
+            FontStyle style = (logFont.Weight >= (int)GdiFont.FontWeight.SemiBold ? FontStyle.Bold : FontStyle.Regular)
+                | (logFont.Italic != 0 ? FontStyle.Italic : FontStyle.Regular)
+                | (logFont.Underline != 0 ? FontStyle.Underline : FontStyle.Regular)
+                | (logFont.StrikeOut != 0 ? FontStyle.Strikeout : FontStyle.Regular);
+            using (Font probe = new Font(logFont.FaceName ?? string.Empty, 10f, style, GraphicsUnit.Pixel))
+            {
+                float size = Math.Abs(logFont.Height);
+                if (logFont.Height > 0)
+                {
+                    FontFamily family = probe.FontFamily;
+                    size = size * family.GetEmHeight(style) / (family.GetCellAscent(style) + family.GetCellDescent(style));
+                }
+                return new Font(probe.FontFamily, size > 0 ? size : SystemFonts.DefaultFont.Height, style, GraphicsUnit.Pixel);
             }
         }
 

@@ -87,6 +87,7 @@ namespace MarketManager.Tests.Gdi
                 Assert.True(largeText.Width > shortText.Width);
                 Assert.True(largeText.Height > shortText.Height);
                 Assert.True(graphics.GetTextMetric(large).Height > graphics.GetTextMetric(small).Height);
+                Assert.True(large.Font.Size > small.Font.Size);
             }
         }
 
