@@ -16,6 +16,7 @@ namespace GALSATO.MarketServer.Core
 
 		// .. explicit functionality
 		Correction = 4,
-		Snapshot = Recap, UPDATE = Update
+		Snapshot = Recap, UPDATE = Update,
+		ContributionFast = 5
 	}
 }

@@ -9,6 +9,7 @@ namespace GALSATO.MarketServer.Core
 		or,
 		not,
 		andNot,
-		And = and, AND = and, Or = or, OR = or, Not = not, NOT = not, AndNot = andNot
+		And = and, AND = and, Or = or, OR = or, Not = not, NOT = not, AndNot = andNot,
+		NAND, NOR
 	}
 }

@@ -50,6 +50,36 @@ namespace GALSATO.MarketServer.Core
 		GALSATO_STATUS_REQUEST_REFUSED = AlreadyRequested,
 		ReasonAlreadyRequested = AlreadyRequested,
 		ReasonServiceOutage = ServiceOutage,
-		ReasonNoInstrumentsMatched = NotFound
+		ReasonNoInstrumentsMatched = NotFound,
+		OK = Ok, Available = Ok,
+		OK_INSTRUMENT_AVAILABLE_NO_LONGER = Rename,
+		OK_NUMRECORDS = QueryCompleted, DataComplete = QueryCompleted, Completed = QueryCompleted,
+		ERROR_FATAL_API = InternalError,
+		ERROR_FATAL_NOT_ENTITLED = NoPermission, NotPermissioned = NoPermission, Rejected = NoPermission,
+		ERROR_AUTHENTICATION = NotLoggedOn, ErrorAuthorization = NotLoggedOn, NotConnected = NotLoggedOn,
+		ERROR_BAD_REQUEST = InvalidRequest,
+		ERROR_SERVER_COULD_NOT_COMPLETE_REQUEST = ServiceOutage, NetworkDown = ServiceOutage,
+		NotAvailable = ServiceNotAvaiable,
+		ErrorParameters = InvalidParameters,
+		InProgess = QueryInProgress, PendingRequest = QueryAccepted, Subscribed = Requested,
+		PendingRefresh = Stale, Expired = Delete, NotSubscribed = NotRequested,
+		RequestTimeout = Timeout, TimeOut = Timeout, SaturationPrevention = ResourceExceeded,
+		SessionAccepted = Session_Accepted, SessionRejected = Session_Rejected,
+
+		// statuses the callers name that have no counterpart above
+		OK_CLOSING_CONNECTIONS = 100,
+		OK_NO_STREAMING,
+		OK_LIVE,
+		ERROR_FATAL_REQUEST_TRANSLATION,
+		ERROR_BACKEND_PERMISSIONS,
+		ERROR_BACKEND_AUTH_FAILED,
+		ERROR_WRONG_HTTP_PASSWORD,
+		ERROR_CLIENT_RESET_REQUEST,
+		ERROR_CACHE_RESET_REQUEST,
+		ERROR_CLIENT_COULD_NOT_COMPLETE_REQUEST,
+		DataUpdate,
+		PendingUpdate,
+		SessionDown,
+		SessionRejectedExclusive
 	}
 }

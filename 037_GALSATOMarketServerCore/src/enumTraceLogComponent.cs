@@ -16,6 +16,7 @@ namespace GALSATO.MarketServer.Core
 		Publisher = 7,
 		Subscriber = 8,
 		Application = 9,
-		Updates = 10, 
+		Updates = 10,
+        PublicAPI = Api, News = 11, 
 	}
 }

@@ -9,6 +9,7 @@ namespace GALSATO.MarketServer.Core
 		Low = 1,
 		Medium = 2,
 		High = 3,
-		Highest = 4
+		Highest = 4,
+        Verbose = Lowest, Functional = Medium
 	}
 }

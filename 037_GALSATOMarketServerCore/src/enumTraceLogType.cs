@@ -16,5 +16,6 @@ namespace GALSATO.MarketServer.Core
 		dat = 8,
 		usr = 9,
 		sys = 10,
+        GeneralEvent = inf, Exception = err,
 	}
 }

@@ -10,6 +10,7 @@ namespace GALSATO.MarketServer.Core
 		/// permission rules.
 		/// </summary>
 		Standard = 0,
-		Administrator = 1
+		Administrator = 1,
+		AdminUser = Administrator
 	}
 }

@@ -21,7 +21,7 @@ namespace GALSATO.MarketServer.MSASubscriber
     public override bool PreParseMessageFields()
     {
         m_strRequestID = Header.GetField(42);
-        m_strRequest = Header.GetField(MS_FIELD_REQUEST);
+        m_strRequest = Header.GetField(MTProtocol.VMT_FID_QUERY);
         m_strResponse = Body.GetField("ADMINRESPONSE", "");
 
         return base.PreParseMessageFields();

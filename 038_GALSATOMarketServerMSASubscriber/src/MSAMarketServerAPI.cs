@@ -82,6 +82,9 @@ namespace GALSATO.MarketServer.MSASubscriber
 				case enumServiceType.Contrib:
 					ms = new MSAMarketService_Contrib(this, msType, uServiceID, strServiceName, msParameterSet, fCacheActive);
 					break;
+				case enumServiceType.SymbolSearch:
+					ms = new MSAMarketService_SymbolSearch(this, msType, uServiceID, strServiceName, msParameterSet, fCacheActive);
+					break;
 				case enumServiceType.Exchange:
 					ms = new MSAMarketService_Exchange(this, msType, uServiceID, strServiceName, msParameterSet, fCacheActive);
 					break;

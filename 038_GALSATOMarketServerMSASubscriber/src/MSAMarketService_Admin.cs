@@ -35,9 +35,9 @@ namespace GALSATO.MarketServer.MSASubscriber
             //Setup a new MarketTalk message with the relevant fields:
             MarketTalkBuilder mtb = new MarketTalkBuilder();
 
-            mtb.AddField(MarketTalk.MS_FIELD_ACTION, 33); //tag 1
-            mtb.AddField(MarketTalk.MS_FIELD_DATAREQTYPE, dataRequestType); //tag 73
-            mtb.AddField(MarketTalk.MS_FIELD_USERDATA, strCuserdata); //tag 8
+            mtb.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 33); //tag 1
+            mtb.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, dataRequestType); //tag 73
+            mtb.AddField(MTProtocol.VMT_FID_OBJECTNAME, strCuserdata); //tag 8
             string strXml = String.Format("<admrequest version =\"1.0\"> <source>{0}</source> <destination>{1}</destination> <requestid>{2}</requestid> <request>{3}</request></admrequest>",
                 MarketServerCore.Credentials.User, strDestination, strRequestID, strRequest);
 
@@ -47,7 +47,7 @@ namespace GALSATO.MarketServer.MSASubscriber
                 log.Debug("MSA_Admin:Request ObjectID: " + strCuserdata + ": " + strXml, Component.Subscriber);
             }
             
-            mtb.AddField(MarketTalk.MS_FIELD_REQUEST, strXml); //tag 12
+            mtb.AddField(MTProtocol.VMT_FID_QUERY, strXml); //tag 12
             
             MarketServerRequestID msRequestID = base.Request(new MarketTalk(mtb));
 

@@ -135,7 +135,7 @@ namespace GALSATO.MarketServer.MSASubscriber
             if ((strService == null) || (strInstrument == ""))
             {
                 log.Error("Request : error : invalid request specified.", null, Component.MSA);
-                throw new MarketServerException("Invalid Request Field", MarketServerErrorCode.InvalidServicename);
+                throw new MarketServerException("Invalid Request Field", MTProtocol.MS_STS_PARAMSERROR);
             }
             strInstrument = GALSATO.MarketServer.Core.MarketServerCore.FormatRequest(strInstrument);
             string strRequest = strService + "\\REG\\" + strInstrument;
@@ -190,7 +190,7 @@ namespace GALSATO.MarketServer.MSASubscriber
             if (MarketServerCore.PermissioningSystem.UserType() != enumUserType.AdminUser)
             {
                 log.Warn("RequestUsageReporting(): Denied because not administrator!", Component.MSA);
-                throw new MarketServerException("Not permissioned", MarketServerErrorCode.InvalidPermission);
+                throw new MarketServerException("Not permissioned", MTProtocol.MS_STS_NOTPERMISSIONED);
             }
 
             log.Debug("RequestUsageReporting() ...", Component.MSA);

@@ -45,11 +45,11 @@ namespace GALSATO.MarketServer.MSASubscriber
             MarketTalkBuilder mtb = new MarketTalkBuilder();
 
             //1: We need to subscribe to receive updates:
-            mtb.AddField(MarketTalk.MS_FIELD_ACTION, 33);
-            mtb.AddField(MarketTalk.MS_FIELD_USERDATA, strRequest);
+            mtb.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 33);
+            mtb.AddField(MTProtocol.VMT_FID_OBJECTNAME, strRequest);
             mtb.AddField(47, strExchange);
             mtb.AddField(48, strSecTypeList);
-            mtb.AddField(MarketTalk.MS_FIELD_DATAREQTYPE, 'U');
+            mtb.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, 'U');
 
             MarketServerRequestID mrid = Request(new MarketTalk(mtb));
 
@@ -70,10 +70,10 @@ namespace GALSATO.MarketServer.MSASubscriber
 
             MarketTalkBuilder mtb = new MarketTalkBuilder();
 
-            mtb.AddField(MarketTalk.MS_FIELD_ACTION, 38);
-            mtb.AddField(MarketTalk.MS_FIELD_USERDATA, strRequest);
-            mtb.AddField(MarketTalk.MS_FIELD_REQUEST, nMaxRecapsPerSeconds.ToString());
-            mtb.AddField(MarketTalk.MS_FIELD_DATAREQTYPE, 'R');
+            mtb.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 38);
+            mtb.AddField(MTProtocol.VMT_FID_OBJECTNAME, strRequest);
+            mtb.AddField(MTProtocol.VMT_FID_QUERY, nMaxRecapsPerSeconds.ToString());
+            mtb.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, 'R');
 
             try
             {

@@ -91,7 +91,7 @@ namespace GALSATO.MarketServer.MSASubscriber
 			if ((strService == null) || (strInstrument == ""))
 			{
                 log.Error("Request : error : invalid request specified.", null, Component.MSA);
-                throw new MarketServerException("Invalid Request Field" , MarketServerErrorCode.InvalidServicename);
+                throw new MarketServerException("Invalid Request Field" , MTProtocol.MS_STS_PARAMSERROR);
 			}
 
 			string strRequest= strService + "\\" + strInstrument;

@@ -295,15 +295,15 @@ namespace GALSATO.MarketServer.MSASubscriber
             // build get request message
             MarketTalkBuilder mtFields = new MarketTalkBuilder();
 
-            mtFields.AddField(MarketServerCore.Tag_Service, 33);							// use HTTP service
-            mtFields.AddField(MarketServerCore.Tag_MarketSymbol, strRequest);				// session id
-            mtFields.AddField(MarketServerCore.Tag_UserData, strUserData);					// dummy user data field
-            mtFields.AddField(MarketServerCore.Tag_Function, "GET");						// emulate GET for the time beeing
-            mtFields.AddField(MarketServerCore.Tag_HTTP_URI, strURL);						// real data request uri
-            mtFields.AddField(MarketServerCore.Tag_RequestType, MarketServerConstants.DATAREQUEST_READ);	// One-Way
+            mtFields.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 33);							// use HTTP service
+            mtFields.AddField(MTProtocol.VMT_FID_OBJECTNAME, strRequest);				// session id
+            mtFields.AddField(MTProtocol.VMT_FID_USERDATA, strUserData);					// dummy user data field
+            mtFields.AddField(MTProtocol.VMT_FID_HTTP_VERB, "GET");						// emulate GET for the time beeing
+            mtFields.AddField(MTProtocol.VMT_FID_HTTP_URL, strURL);						// real data request uri
+            mtFields.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, MarketServerConstants.DATAREQUEST_READ);	// One-Way
             // GET is marked as a start-stream request, while POST below sends no data request
             // type.
-            mtFields.AddField(MarketServerCore.Tag_DataRequestType, MarketServerConstants.REQUEST_STARTSTREAM);		// streaming
+            mtFields.AddField(MTProtocol.VMT_FID_DATA_REQUEST_FLAG, MarketServerConstants.REQUEST_STARTSTREAM);		// streaming
 
             return this.Request(new MarketTalk(mtFields));
         }
@@ -324,16 +324,16 @@ namespace GALSATO.MarketServer.MSASubscriber
             // build get request message
             MarketTalkBuilder mtFields = new MarketTalkBuilder();
 
-            mtFields.AddField(MarketServerCore.Tag_Service, 33);							// use HTTP service
-            mtFields.AddField(MarketServerCore.Tag_MarketSymbol, strRequest);				// session id
-            mtFields.AddField(MarketServerCore.Tag_UserData, strUserData);					// dummy user data field
-            mtFields.AddField(MarketServerCore.Tag_Function, "POST");						// emulate POST
-            mtFields.AddField(MarketServerCore.Tag_HTTP_URI, strURL);						// real data request uri
+            mtFields.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 33);							// use HTTP service
+            mtFields.AddField(MTProtocol.VMT_FID_OBJECTNAME, strRequest);				// session id
+            mtFields.AddField(MTProtocol.VMT_FID_USERDATA, strUserData);					// dummy user data field
+            mtFields.AddField(MTProtocol.VMT_FID_HTTP_VERB, "POST");						// emulate POST
+            mtFields.AddField(MTProtocol.VMT_FID_HTTP_URL, strURL);						// real data request uri
             // The post body goes under the same URI tag as the URL, so the message holds two
             // fields with that tag; what the server reads depends on how MarketTalk handles
             // duplicate tags.
-            mtFields.AddField(MarketServerCore.Tag_HTTP_URI, strPostData);					// post data
-            mtFields.AddField(MarketServerCore.Tag_RequestType, MarketServerConstants.DATAREQUEST_READ);	// One-Way
+            mtFields.AddField(MTProtocol.VMT_FID_HTTP_URL, strPostData);					// post data
+            mtFields.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, MarketServerConstants.DATAREQUEST_READ);	// One-Way
 
             return this.Request(new MarketTalk(mtFields));
         }
@@ -400,14 +400,14 @@ namespace GALSATO.MarketServer.MSASubscriber
                     log.Error("Invalid value for drt parameter: " + requestType.ToString(), (System.Exception)null, Component.Server);
                     // The exception carries ERROR_BAD_REQUEST as its code so callers can treat it
                     // like a server-side bad request.
-                    throw new MarketServerException("PageRequest(): Invalid value for requestType parameter", (int)enumRequestStatus.ERROR_BAD_REQUEST);
+                    throw new MarketServerException("PageRequest(): Invalid value for requestType parameter", MTProtocol.MS_STS_PARAMSERROR);
             }
 
             MarketTalkBuilder mtFields = new MarketTalkBuilder();
-            mtFields.AddField(MarketServerCore.Tag_Service, 33);
-            mtFields.AddField(MarketServerCore.Tag_MarketSymbol, strRequest);
-            mtFields.AddField(MarketServerCore.Tag_UserData, strUserData);
-            mtFields.AddField(MarketServerCore.Tag_RequestType, requestTypeChar);
+            mtFields.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 33);
+            mtFields.AddField(MTProtocol.VMT_FID_OBJECTNAME, strRequest);
+            mtFields.AddField(MTProtocol.VMT_FID_USERDATA, strUserData);
+            mtFields.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, requestTypeChar);
 
             MarketServerRequestID requestID = this.Request(new MarketTalk(mtFields));
 
@@ -500,7 +500,7 @@ namespace GALSATO.MarketServer.MSASubscriber
             if (strRequest == null || strRequest == "")
             {
                 log.Error("QuoteRequest(): error : invalid request specified.", (System.Exception)null, Component.Server);
-                throw new MarketServerException("Invalid Request Field", (int)MarketServerStatus.Code.enumInternalReturnCode.ERROR_INVALID_RESPONSE);
+                throw new MarketServerException("Invalid Request Field", MTProtocol.MS_STS_PARAMSERROR);
             }
 
             // uppercase the request
@@ -522,25 +522,25 @@ namespace GALSATO.MarketServer.MSASubscriber
                     break;
                 default:
                     log.Error("QuoteRequest(): Invalid value for requestType", (System.Exception)null, Component.Server);
-                    throw new MarketServerException("QuoteRequest(): Invalid value for requestType", (int)enumRequestStatus.ERROR_BAD_REQUEST);
+                    throw new MarketServerException("QuoteRequest(): Invalid value for requestType", MTProtocol.MS_STS_PARAMSERROR);
             }
 
             MarketTalkBuilder mtFields = new MarketTalkBuilder();
-            mtFields.AddField(MarketServerCore.Tag_Service, 33);
-            mtFields.AddField(MarketServerCore.Tag_MarketSymbol, strRequest);
+            mtFields.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, 33);
+            mtFields.AddField(MTProtocol.VMT_FID_OBJECTNAME, strRequest);
             
             // Missing user data is sent as the literal text "null", so the field is always
             // present; a caller passing "null" can't be told apart from one passing nothing.
             if (strUserData != "" && strUserData != null)
             {
-                mtFields.AddField(MarketServerCore.Tag_UserData, strUserData);
+                mtFields.AddField(MTProtocol.VMT_FID_USERDATA, strUserData);
             }
             else
             {
-                mtFields.AddField(MarketServerCore.Tag_UserData, "null");
+                mtFields.AddField(MTProtocol.VMT_FID_USERDATA, "null");
             }
 
-            mtFields.AddField(MarketServerCore.Tag_RequestType, requestTypeChar);
+            mtFields.AddField(MTProtocol.VMT_FID_DATA_REQUEST_TYPE, requestTypeChar);
 
             MarketServerRequestID requestID = this.Request(new MarketTalk(mtFields));
 

@@ -57,6 +57,7 @@ namespace GALSATO.MarketServer.Subscriber
 		public const string MARKETSERVER_SERVICE_TYPE_CONTRIB		= "CONTRIB";
 		public const string MARKETSERVER_SERVICE_TYPE_EXCHANGE		= "EXCHANGESUBSCRIBE";
 		public const string MARKETSERVER_SERVICE_TYPE_GENERIC		= "GENERIC";
+		public const string MARKETSERVER_SERVICE_TYPE_SYMBOLSEARCH	= "SYMBOLSEARCH";
 
 		public const string MARKETSERVER_OPERATINGPARAM_SUBSCRIBER_APP = "subscriber.api.application";
 
@@ -532,6 +533,7 @@ namespace GALSATO.MarketServer.Subscriber
 				case MARKETSERVER_SERVICE_TYPE_CONFIG:		msType = enumServiceType.SVC_CONFIG;			break;
 				case MARKETSERVER_SERVICE_TYPE_CONTRIB:		msType = enumServiceType.SVC_CONTRIB;			break;
 				case MARKETSERVER_SERVICE_TYPE_CLIENTNOTIFY:msType = enumServiceType.SVC_CLIENT_NOTIFY;		break;
+				case MARKETSERVER_SERVICE_TYPE_SYMBOLSEARCH:msType = enumServiceType.SymbolSearch;		break;
 				// An unknown type, including "GENERIC", is not an error: the service is still
 				// created as SVC_UNDEFINED.
 				default:

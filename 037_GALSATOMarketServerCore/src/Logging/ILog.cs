@@ -23,7 +23,7 @@ namespace GALSATO.MarketServer.Core.Logging
 		/// Numbered from 1, so a default zero value matches no severity.
 		/// </summary>
 		DEBUG = 1, INFO = 2, WARN = 3, ERROR = 4, FATAL = 5,
-		Debug = DEBUG, Info = INFO, NOTICE = INFO, Warn = WARN, Warning = WARN, WARNING = WARN, Error = ERROR, Low = DEBUG
+		Debug = DEBUG, Info = INFO, NOTICE = INFO, Warn = WARN, Warning = WARN, WARNING = WARN, Error = ERROR, Low = DEBUG, Debug0 = DEBUG
 	}
 
 	/// <summary>
