@@ -172,9 +172,18 @@ static Dc *dcs = NULL;
 
 static Dc *dc_state(void *hdc)
 {
-    Dc *d;
+    Dc *d, **last;
+    int count = 0;
     for (d = dcs; d; d = d->next)
         if (d->hdc == hdc) return d;
+    /* A graphics lives for one paint or so: the oldest of more than 64 states is dropped. */
+    for (last = &dcs; *last; last = &(*last)->next)
+        if (++count == 64) {
+            if ((*last)->path) GdipDeletePath((*last)->path);
+            free(*last);
+            *last = NULL;
+            break;
+        }
     d = calloc(1, sizeof(Dc));
     d->hdc = hdc;
     d->mode = 1;
