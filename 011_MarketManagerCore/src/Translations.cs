@@ -31,5 +31,14 @@ namespace MarketManager.Core
                 return key != null && texts.TryGetValue(key, out text) ? text : key;
             }
         }
+
+        /// <summary>
+        /// The text of a key of the search metadata (metadata true) or of the program; both are
+        /// kept in the one file, and a key without a text is returned as it is.
+        /// </summary>
+        public string this[string key, bool metadata]
+        {
+            get { return this[key]; }
+        }
     }
 }
