@@ -3,7 +3,7 @@ using System.IO;
 using System.Net;
 using System.Timers;
 using System.Xml.Serialization;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using Raldator.Common.Data;
 
 namespace MarketManager.Data.Web

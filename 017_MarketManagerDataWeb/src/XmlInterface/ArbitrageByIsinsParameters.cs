@@ -3,7 +3,7 @@ namespace MarketManager.Data.Web.XmlInterface
     using System;
     using System.Collections.Generic;
 
-    using MarketManager.Core.AppUtils;
+    using static MarketManager.Core.AppUtils;
     using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 
     /// <summary>

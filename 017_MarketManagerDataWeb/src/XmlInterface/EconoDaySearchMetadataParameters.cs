@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MarketManager.Data.Common.BusinessData;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 
 namespace MarketManager.Data.Web.XmlInterface {

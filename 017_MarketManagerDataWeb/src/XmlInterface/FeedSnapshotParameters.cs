@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MarketManager.Core;
 using MarketManager.Data.Common;
-using MarketManager.Data.Common.SalesData;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 
 namespace MarketManager.Data.Web.XmlInterface {

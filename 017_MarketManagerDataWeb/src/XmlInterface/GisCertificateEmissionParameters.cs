@@ -1,8 +1,4 @@
-using MarketManager.Core.Common.Base;
-using MarketManager.Data.Common.CentralObjects;
-using MarketManager.Data.Common.Commands;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
-using MarketManager.Data.Web.XmlInterface.Parsers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,4 @@
-using MarketManager.Data.Common.CentralObjects;
-using MarketManager.Data.Common.Commands;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
-using MarketManager.Data.Web.XmlInterface.Parsers;
-using MarketManager.Data.Web.XmlInterface.VhdXmlServices;
 
 namespace MarketManager.Data.Web.XmlInterface
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using MarketManager.Data.Common;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 using Raldator.Common.Data;

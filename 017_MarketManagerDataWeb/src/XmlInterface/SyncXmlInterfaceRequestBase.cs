@@ -1,4 +1,4 @@
-using AsyncWebRequestServer;
+using static MarketManager.Data.Web.AsyncWebRequestServer;
 using MarketManager.Core;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 using System;

@@ -523,7 +523,7 @@ namespace MarketManager.Data.Web.XmlInterface
                 }
 
                 List<DataValue> innerValueMapping = new List<DataValue>();
-                innerValueMapping.Add(DataValue.ClosePrice);
+                innerValueMapping.Add(DataValue.Close);
                 if (!ignoreTradeIdentifier)
                     innerValueMapping.Add(DataValue.TradeIdentifier);
 
@@ -533,7 +533,7 @@ namespace MarketManager.Data.Web.XmlInterface
 
                 this.dataSeries.InnerValueMapping.Add(innerValueMapping.ToArray());
 
-                lastIndex = this.dataSeries.InnerValueMapping[DataValue.ClosePrice];
+                lastIndex = this.dataSeries.InnerValueMapping[DataValue.Close];
 
                 int tradeIdIndex = -1;
                 if (!ignoreTradeIdentifier && AppUtils.TradeIdentifiers != null)
@@ -690,9 +690,9 @@ namespace MarketManager.Data.Web.XmlInterface
             DateTime newReferenceDateTime = referenceDateTime.AddSeconds(1);
 
 
-            int tradeIndex = tradeDataSeries.Find(newReferenceDateTime, TimeStampMatchType.Previous);
-            int bidIndex = bidDataSeries.Find(newReferenceDateTime, TimeStampMatchType.Previous);
-            int askIndex = askDataSeries.Find(newReferenceDateTime, TimeStampMatchType.Previous);
+            int tradeIndex = tradeDataSeries.Find(newReferenceDateTime, TimeStampMatchType.Earlier);
+            int bidIndex = bidDataSeries.Find(newReferenceDateTime, TimeStampMatchType.Earlier);
+            int askIndex = askDataSeries.Find(newReferenceDateTime, TimeStampMatchType.Earlier);
 
             DateTime currTradeDateTime = tradeIndex >= 0 ? tradeDataSeries[tradeIndex].TimeStamp : DateTime.MinValue;
             DateTime currBidDateTime = bidIndex >= 0 ? bidDataSeries[bidIndex].TimeStamp : DateTime.MinValue;

@@ -1,4 +1,4 @@
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using Galsato.Middleware.DataModel;
 
 namespace MarketManager.Data.Web.Middleware.Alerts

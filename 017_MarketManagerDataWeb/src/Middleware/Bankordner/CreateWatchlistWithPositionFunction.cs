@@ -1,5 +1,3 @@
-using MarketManager.Core.Config.Enums;
-using MarketManager.Core.Utils;
 using MarketManager.Data.Web.Middleware;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Galsato.Middleware.DataModel.Navigator;
 using Galsato.Middleware.Common.DataModel.BaseUtil.BaseClasses;
-using MarketManager.Core.Config.Enums;
-using MarketManager.Core.Utils;
 
 namespace MarketManager.Data.Web.Middleware.Bankordner
 {

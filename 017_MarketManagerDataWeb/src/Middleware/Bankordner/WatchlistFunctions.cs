@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Web.Configuration;
 using System.Xml.Serialization;
-using Galsato.Middleware.DataModel.Core;
 using Galsato.Middleware.DataModel.Navigator;
 
 namespace MarketManager.Data.Web.Middleware.Bankordner

@@ -1,6 +1,4 @@
 using Galsato.Middleware.Common.DataModel.BaseUtil.BaseClasses;
-using MarketManager.Core.Config.Enums;
-using MarketManager.Core.Utils;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using Galsato.Middleware.Common.Auth;

@@ -1,4 +1,5 @@
 namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    using MarketManager.Data.Common;
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]

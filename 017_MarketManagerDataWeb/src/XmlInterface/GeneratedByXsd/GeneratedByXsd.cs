@@ -1,4 +1,5 @@
 namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    using MarketManager.Data.Common;
     using System.Xml.Serialization;
     
     

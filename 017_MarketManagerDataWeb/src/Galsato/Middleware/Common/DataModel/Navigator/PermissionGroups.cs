@@ -1,0 +1,9 @@
+namespace Galsato.Middleware.Common.DataModel.Navigator
+{
+    /// <summary>
+    /// Permission or control groups of the bank folder service.
+    /// </summary>
+    public class PermissionGroups
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Galsato.Middleware.DataModel.Alert {
+    
+    /// <summary>
+    /// Values of DataType in the alert service's data model.
+    /// </summary>
+    public enum DataType {
+    }
+}

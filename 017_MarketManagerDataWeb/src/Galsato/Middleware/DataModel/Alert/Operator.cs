@@ -1,0 +1,9 @@
+namespace Galsato.Middleware.DataModel.Alert {
+    
+    /// <summary>
+    /// Values of Operator in the alert service's data model.
+    /// </summary>
+    public enum Operator {
+        Equal
+    }
+}

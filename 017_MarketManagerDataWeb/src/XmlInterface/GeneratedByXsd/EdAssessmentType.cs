@@ -1,0 +1,18 @@
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    
+    /// <summary>
+    /// Element EdAssessmentType of an XML interface answer.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class EdAssessmentType {
+        public string name { get; set; }
+        
+        public string prefix { get; set; }
+        
+        public string suffix { get; set; }
+        
+    }
+}

@@ -1,0 +1,17 @@
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    
+    /// <summary>
+    /// Element MSCMostActiveElement of an XML interface answer.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class MSCMostActiveElement {
+        public string vendor { get; set; }
+        
+        [System.Xml.Serialization.XmlElementAttribute("item")]
+        public IdentifierData[] item { get; set; }
+        
+    }
+}

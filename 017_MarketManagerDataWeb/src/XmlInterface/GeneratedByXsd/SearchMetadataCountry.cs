@@ -1,0 +1,14 @@
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    
+    /// <summary>
+    /// Element SearchMetadataCountry of an XML interface answer.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class SearchMetadataCountry {
+        public string name { get; set; }
+        
+    }
+}

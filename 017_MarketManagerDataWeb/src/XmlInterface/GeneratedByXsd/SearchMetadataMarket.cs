@@ -1,0 +1,16 @@
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    
+    /// <summary>
+    /// Element SearchMetadataMarket of an XML interface answer.
+    /// </summary>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class SearchMetadataMarket {
+        public string vwdsymbol { get; set; }
+        
+        public string name { get; set; }
+        
+    }
+}

@@ -1,0 +1,8 @@
+namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
+    
+    /// <summary>
+    /// Values of Source in the XML interface.
+    /// </summary>
+    public enum Source {
+    }
+}
