@@ -116,6 +116,14 @@ namespace MarketManager.Core
             get { return GetBool("TERMINAL_MODE", false); }
         }
 
+        /// <summary>
+        /// False when the program's application settings fix the value, so the user may not set it.
+        /// </summary>
+        public bool ValueMayBeSet(string key)
+        {
+            return AppUtils.ApplicationSettings.GetString(key, null) == null;
+        }
+
         public NumberFormatInfo NumberFormatInfo
         {
             get { return new CultureInfo(CultureString).NumberFormat; }

@@ -80,6 +80,24 @@ namespace MarketManager.Core
         }
 
         /// <summary>
+        /// A url that the server hands out, moved to the host (scheme, host and port) of the
+        /// primary base url; unchanged without a base url or when it is not absolute.
+        /// </summary>
+        public string TranslateUrlHost(string url)
+        {
+            Uri uri;
+            string baseUrl = GetBaseUrl(false);
+
+            if (string.IsNullOrEmpty(baseUrl) || !Uri.TryCreate(url, UriKind.Absolute, out uri))
+            {
+                return url;
+            }
+
+            Uri host = new Uri(baseUrl);
+            return new UriBuilder(uri) { Scheme = host.Scheme, Host = host.Host, Port = host.Port }.Uri.AbsoluteUri;
+        }
+
+        /// <summary>
         /// Null for an unknown id.
         /// </summary>
         public string GetUrl(string urlId)
