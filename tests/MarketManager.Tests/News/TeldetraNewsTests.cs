@@ -59,8 +59,9 @@ namespace MarketManager.Tests.News
             {
                 Console.SetOut(console);
             }
-            Assert.Equal("+(headline:daimler text:daimler teaser:daimler) +symbol:710000.etr matches \"Daimler steigert Absatz\": True",
-                output.ToString().Trim());
+            // Contains: another test running meanwhile may write to the console too.
+            Assert.Contains("+(headline:daimler text:daimler teaser:daimler) +symbol:710000.etr matches \"Daimler steigert Absatz\": True",
+                output.ToString());
         }
     }
 }
