@@ -4,7 +4,7 @@ using System.Globalization;
 
 using MarketManager.Data;
 using MarketManager.Data.Fields;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Data.Fields
 {
