@@ -31,6 +31,8 @@ namespace Infragistics.Win.UltraWinDock
             : base(parent)
         {
         }
+
+        public DockAreaPane DockAreaPane { get; set; }
     }
 
     public class WindowDockingAreaSplitterUIElement : Infragistics.Win.UIElement

@@ -25,6 +25,10 @@ namespace Infragistics.Win.UltraWinGrid
 
     public enum ViewStyle { SingleBand, MultiBand }
 
+    public enum AllowMultiCellOperation { None }
+
+    public enum AllowRowSummaries { False }
+
     public enum SortIndicator { None, Ascending, Descending, Disabled }
 
     public enum ColumnAutoSizeMode { Default, AllRowsInBand }

@@ -7,6 +7,10 @@ namespace Infragistics.Win.UltraWinGrid
             : base(parent)
         {
         }
+
+        public UltraGridColumn Column { get; set; }
+
+        public object SelectableItem { get; set; }
     }
 
     public class RowCellAreaUIElement : Infragistics.Win.UIElement

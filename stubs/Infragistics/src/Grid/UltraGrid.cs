@@ -1,51 +1,311 @@
-// Stand-in for the grid of Infragistics.Win.UltraWinGrid.
+// Stand-in for the grid of Infragistics.Win.UltraWinGrid: UltraGrid, UltraCombo and UltraDropDown
+// over a shared model. The grid binds to its DataSource (DataTable, DataView, DataSet with
+// DataMember, BindingSource or list), holds one band with its columns and one row per list
+// object, each row with its cells; a cell's value is read from and written to the bound object.
+// The rows show in a WinForms DataGridView.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
 namespace Infragistics.Win.UltraWinGrid
 {
-    public class UltraGrid : UltraControlBase
+    /// <summary>What UltraGrid, UltraCombo and UltraDropDown share: layout, binding, rows.</summary>
+    public abstract class UltraGridBase : UltraControlBase
     {
+        private readonly UltraGridLayout displayLayout;
+        private readonly RowsCollection rows;
+        private object dataSource;
+        private string dataMember = string.Empty;
+        private int updateCount;
+
+        protected UltraGridBase()
+        {
+            displayLayout = new UltraGridLayout(this);
+            rows = new RowsCollection(this);
+        }
+
+        public event InitializeRowEventHandler InitializeRow;
+
+        public UltraGridLayout DisplayLayout
+        {
+            get { return displayLayout; }
+        }
+
+        public RowsCollection Rows
+        {
+            get { return rows; }
+        }
+
+        public object DataSource
+        {
+            get { return dataSource; }
+            set
+            {
+                dataSource = value;
+                DataBind();
+            }
+        }
+
+        public string DataMember
+        {
+            get { return dataMember; }
+            set
+            {
+                dataMember = value ?? string.Empty;
+                DataBind();
+            }
+        }
+
+        public Appearance Appearance { get; } = new Appearance();
+
+        public UIElementBorderStyle BorderStyle
+        {
+            get { return displayLayout.BorderStyle; }
+            set { displayLayout.BorderStyle = value; }
+        }
+
+        public void BeginUpdate()
+        {
+            updateCount++;
+        }
+
+        public void EndUpdate()
+        {
+            if (updateCount > 0 && --updateCount == 0)
+            {
+                RefreshView();
+            }
+        }
+
+        /// <summary>Reads the columns and rows from the data source again.</summary>
+        public void DataBind()
+        {
+            IList list = null;
+            PropertyDescriptorCollection properties = null;
+            if (dataSource != null)
+            {
+                list = ListBindingHelper.GetList(dataSource, dataMember) as IList;
+                properties = ListBindingHelper.GetListItemProperties(dataSource, dataMember, null);
+            }
+            UltraGridBand band = displayLayout.Bands.Count > 0 ? displayLayout.Bands[0] : displayLayout.Bands.Add("Band 0");
+            band.Columns.Bind(properties);
+            rows.Bind(band, list);
+            foreach (UltraGridRow row in rows)
+            {
+                OnInitializeRow(new InitializeRowEventArgs(row, false));
+            }
+            RefreshView();
+        }
+
+        protected virtual void OnInitializeRow(InitializeRowEventArgs e)
+        {
+            if (InitializeRow != null)
+            {
+                InitializeRow(this, e);
+            }
+        }
+
+        internal bool IsUpdating
+        {
+            get { return updateCount > 0; }
+        }
+
+        /// <summary>Shows the model again (columns, rows, values).</summary>
+        internal abstract void RefreshView();
+
+        /// <summary>Shows one changed value again.</summary>
+        internal virtual void RefreshCell(UltraGridCell cell)
+        {
+            RefreshView();
+        }
     }
 
-    public class UltraCombo : UltraControlBase
+    /// <summary>The grid, shown in a DataGridView in virtual mode.</summary>
+    public class UltraGrid : UltraGridBase
     {
-    }
+        private readonly DataGridView view = new DataGridView();
+        private UltraGridRow activeRow;
+        private bool refreshing;
 
-    public class UltraDropDown : UltraControlBase
-    {
-    }
+        public UltraGrid()
+        {
+            view.Dock = DockStyle.Fill;
+            view.VirtualMode = true;
+            view.AllowUserToAddRows = false;
+            view.AllowUserToDeleteRows = false;
+            view.RowHeadersVisible = false;
+            view.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            view.CellValueNeeded += ViewCellValueNeeded;
+            view.CellValuePushed += ViewCellValuePushed;
+            view.CellContentClick += ViewCellContentClick;
+            view.CurrentCellChanged += delegate
+            {
+                if (!refreshing && view.CurrentCell != null)
+                {
+                    ActiveRow = Rows.VisibleRow(view.CurrentCell.RowIndex);
+                }
+            };
+            view.MouseDown += delegate(object sender, MouseEventArgs e) { OnMouseDown(e); };
+            view.MouseUp += delegate(object sender, MouseEventArgs e) { OnMouseUp(e); };
+            view.DoubleClick += delegate { OnDoubleClick(EventArgs.Empty); };
+            view.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
+            Controls.Add(view);
+        }
 
-    public class UltraGridColumn
-    {
-    }
+        public event CellEventHandler ClickCellButton;
 
-    public class UltraGridCell
-    {
-    }
+        public event EventHandler AfterRowActivate;
 
-    public class UltraGridRow
-    {
-    }
+        public UltraGridRow ActiveRow
+        {
+            get { return activeRow; }
+            set
+            {
+                if (activeRow == value)
+                {
+                    return;
+                }
+                activeRow = value;
+                if (AfterRowActivate != null)
+                {
+                    AfterRowActivate(this, EventArgs.Empty);
+                }
+            }
+        }
 
-    public class UltraGridBand
-    {
-    }
+        protected virtual void OnMouseEnterElement(UIElementEventArgs e)
+        {
+        }
 
-    public class ColumnsCollection
-    {
-    }
+        protected virtual void OnMouseLeaveElement(UIElementEventArgs e)
+        {
+        }
 
-    public class ColumnHeader
-    {
-    }
+        internal override void RefreshView()
+        {
+            if (IsUpdating)
+            {
+                return;
+            }
+            refreshing = true;
+            try
+            {
+                view.Rows.Clear();
+                view.Columns.Clear();
+                UltraGridLayout layout = DisplayLayout;
+                if (layout.Bands.Count == 0)
+                {
+                    return;
+                }
+                UltraGridBand band = layout.Bands[0];
+                view.ColumnHeadersVisible = band.ColHeadersVisible;
+                view.RowHeadersVisible = layout.Override.RowSelectors == DefaultableBoolean.True;
+                view.AutoSizeColumnsMode = layout.AutoFitStyle == AutoFitStyle.ResizeAllColumns
+                    ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
+                view.ReadOnly = layout.Override.AllowUpdate == DefaultableBoolean.False
+                    || layout.Override.CellClickAction == CellClickAction.RowSelect;
+                foreach (UltraGridColumn column in band.Columns.VisibleInOrder())
+                {
+                    DataGridViewColumn viewColumn = column.Style == ColumnStyle.Button
+                        ? (DataGridViewColumn)new DataGridViewButtonColumn()
+                        : column.DataType == typeof(bool) ? new DataGridViewCheckBoxColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
+                    viewColumn.Name = column.Key;
+                    viewColumn.HeaderText = column.Header.Caption;
+                    viewColumn.Tag = column;
+                    viewColumn.Width = column.Width > 0 ? column.Width : viewColumn.Width;
+                    if (column.MinWidth > 0)
+                    {
+                        viewColumn.MinimumWidth = column.MinWidth;
+                    }
+                    viewColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
+                    view.Columns.Add(viewColumn);
+                }
+                view.RowCount = Rows.VisibleCount;
+                Color back = layout.Appearance.BackColor;
+                if (!back.IsEmpty)
+                {
+                    view.BackgroundColor = back;
+                }
+            }
+            finally
+            {
+                refreshing = false;
+            }
+        }
 
-    public class CellEventArgs : System.EventArgs
-    {
+        internal override void RefreshCell(UltraGridCell cell)
+        {
+            if (!IsUpdating)
+            {
+                view.Invalidate();
+            }
+        }
+
+        private UltraGridCell CellAt(int rowIndex, int columnIndex)
+        {
+            UltraGridRow row = Rows.VisibleRow(rowIndex);
+            UltraGridColumn column = view.Columns[columnIndex].Tag as UltraGridColumn;
+            return row == null || column == null ? null : row.Cells[column];
+        }
+
+        private void ViewCellValueNeeded(object sender, DataGridViewCellValueEventArgs e)
+        {
+            UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
+            if (cell != null)
+            {
+                e.Value = cell.Column.Style == ColumnStyle.Button ? cell.Text : cell.Value;
+            }
+        }
+
+        private void ViewCellValuePushed(object sender, DataGridViewCellValueEventArgs e)
+        {
+            UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
+            if (cell != null)
+            {
+                cell.Value = e.Value;
+            }
+        }
+
+        private void ViewCellContentClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0 || e.ColumnIndex < 0 || !(view.Columns[e.ColumnIndex] is DataGridViewButtonColumn))
+            {
+                return;
+            }
+            UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
+            if (cell != null && ClickCellButton != null)
+            {
+                ClickCellButton(this, new CellEventArgs(cell));
+            }
+        }
     }
 
     public delegate void CellEventHandler(object sender, CellEventArgs e);
 
-    public class InitializeRowEventArgs : System.EventArgs
+    public class CellEventArgs : EventArgs
     {
+        public CellEventArgs(UltraGridCell cell)
+        {
+            Cell = cell;
+        }
+
+        public UltraGridCell Cell { get; private set; }
     }
 
     public delegate void InitializeRowEventHandler(object sender, InitializeRowEventArgs e);
+
+    public class InitializeRowEventArgs : EventArgs
+    {
+        public InitializeRowEventArgs(UltraGridRow row, bool reInitialize)
+        {
+            Row = row;
+            ReInitialize = reInitialize;
+        }
+
+        public UltraGridRow Row { get; private set; }
+
+        public bool ReInitialize { get; private set; }
+    }
 }

@@ -23,6 +23,8 @@ namespace Infragistics.Win.UltraWinListView
             : base(parent)
         {
         }
+
+        public UltraListViewItem Item { get; set; }
     }
 
     public class UltraListViewColumnHeaderUIElement : Infragistics.Win.UIElement
@@ -31,6 +33,8 @@ namespace Infragistics.Win.UltraWinListView
             : base(parent)
         {
         }
+
+        public UltraListViewColumn Column { get; set; }
     }
 
     public class UltraListViewItemUIElement : Infragistics.Win.UIElement

@@ -156,5 +156,9 @@ namespace Infragistics.Win.UltraWinScrollBar
         public Appearance Appearance { get; } = new Appearance();
 
         public Appearance TrackAppearance { get; } = new Appearance();
+
+        public ScrollBarViewStyle ViewStyle { get; set; }
     }
+
+    public enum ScrollBarViewStyle { Default }
 }

@@ -7,6 +7,12 @@ namespace Infragistics.Win.UltraWinTabs
             : base(parent)
         {
         }
+
+        public object TabItem { get; set; }
+
+        public TabManager TabManager { get; set; }
+
+        public bool Vertical { get; set; }
     }
 
     public class TabGroupUIElement : Infragistics.Win.UIElement

@@ -15,6 +15,8 @@ namespace Infragistics.Win.UltraWinToolbars
             : base(parent)
         {
         }
+
+        public UltraToolbar Toolbar { get; set; }
     }
 
     public class PopupToolUIElement : Infragistics.Win.UIElement
@@ -23,6 +25,8 @@ namespace Infragistics.Win.UltraWinToolbars
             : base(parent)
         {
         }
+
+        public PopupToolBase PopupTool { get; set; }
     }
 
     public class ToolSeparatorUIElement : Infragistics.Win.UIElement

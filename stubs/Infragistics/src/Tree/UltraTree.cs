@@ -1,11 +1,347 @@
-// Stand-in for the tree of Infragistics.Win.UltraWinTree.
+// Stand-in for Infragistics.Win.UltraWinTree: UltraTree with its nodes, shown in a WinForms
+// TreeView. Each node owns the WinForms TreeNode that shows it, so a branch can be built before
+// it is added to the tree.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinScrollBar;
+
 namespace Infragistics.Win.UltraWinTree
 {
+    public enum TipStyleNode { Default, Show, Hide }
+
     public class UltraTree : UltraControlBase
     {
+        private readonly TreeView treeView = new TreeView();
+        private readonly TreeNodesCollection nodes;
+
+        public UltraTree()
+        {
+            nodes = new TreeNodesCollection(null, treeView.Nodes, this);
+            treeView.HideSelection = false;
+            treeView.AfterSelect += delegate
+            {
+                if (AfterSelect != null)
+                {
+                    AfterSelect(this, new SelectEventArgs(SelectedNodes));
+                }
+            };
+            treeView.BeforeExpand += delegate(object sender, TreeViewCancelEventArgs e)
+            {
+                if (BeforeExpand != null)
+                {
+                    CancelableNodeEventArgs args = new CancelableNodeEventArgs((UltraTreeNode)e.Node.Tag);
+                    BeforeExpand(this, args);
+                    e.Cancel = args.Cancel;
+                }
+            };
+            HostInner(treeView);
+        }
+
+        public event AfterNodeSelectEventHandler AfterSelect;
+
+        public event BeforeNodeChangedEventHandler BeforeExpand;
+
+        public Appearance Appearance { get; } = new Appearance();
+
+        public UIElementBorderStyle BorderStyle { get; set; }
+
+        public Color NodeConnectorColor
+        {
+            get { return treeView.LineColor; }
+            set { treeView.LineColor = value; }
+        }
+
+        public Override Override { get; } = new Override();
+
+        public ScrollBarLook ScrollBarLook { get; } = new ScrollBarLook();
+
+        public TreeNodesCollection Nodes
+        {
+            get { return nodes; }
+        }
+
+        public SelectedNodesCollection SelectedNodes
+        {
+            get
+            {
+                SelectedNodesCollection selected = new SelectedNodesCollection();
+                if (treeView.SelectedNode != null)
+                {
+                    selected.Add((UltraTreeNode)treeView.SelectedNode.Tag);
+                }
+                return selected;
+            }
+        }
+
+        public void BeginUpdate()
+        {
+            treeView.BeginUpdate();
+        }
+
+        public void EndUpdate()
+        {
+            treeView.EndUpdate();
+        }
+
+        public void ExpandAll()
+        {
+            treeView.ExpandAll();
+        }
+
+        internal TreeView Inner
+        {
+            get { return treeView; }
+        }
     }
 
     public class UltraTreeNode
     {
+        private readonly TreeNode treeNode = new TreeNode();
+        private readonly TreeNodesCollection nodes;
+        private bool visible = true;
+
+        public UltraTreeNode()
+            : this(null, null)
+        {
+        }
+
+        public UltraTreeNode(string key)
+            : this(key, key)
+        {
+        }
+
+        public UltraTreeNode(string key, string text)
+        {
+            treeNode.Tag = this;
+            Key = key;
+            treeNode.Text = text;
+            nodes = new TreeNodesCollection(this, treeNode.Nodes, null);
+        }
+
+        public string Key { get; set; }
+
+        public string Text
+        {
+            get { return treeNode.Text; }
+            set { treeNode.Text = value; }
+        }
+
+        public object Tag { get; set; }
+
+        public TreeNodesCollection Nodes
+        {
+            get { return nodes; }
+        }
+
+        public UltraTreeNode Parent { get; internal set; }
+
+        internal TreeNodesCollection ParentCollection { get; set; }
+
+        public int Index
+        {
+            get { return ParentCollection == null ? -1 : ParentCollection.IndexOf(this); }
+        }
+
+        public bool Expanded
+        {
+            get { return treeNode.IsExpanded; }
+            set
+            {
+                if (value)
+                {
+                    treeNode.Expand();
+                }
+                else
+                {
+                    treeNode.Collapse();
+                }
+            }
+        }
+
+        public bool Selected
+        {
+            get { return treeNode.IsSelected; }
+            set
+            {
+                if (value && treeNode.TreeView != null)
+                {
+                    treeNode.TreeView.SelectedNode = treeNode;
+                }
+            }
+        }
+
+        /// <summary>A hidden node stays in its collection but is taken out of the shown tree.</summary>
+        public bool Visible
+        {
+            get { return visible; }
+            set
+            {
+                if (visible == value)
+                {
+                    return;
+                }
+                visible = value;
+                if (ParentCollection != null)
+                {
+                    ParentCollection.Show(this, value);
+                }
+            }
+        }
+
+        /// <summary>An element giving the bounds at which the node shows.</summary>
+        public UIElement UIElement
+        {
+            get
+            {
+                NodeTextUIElement element = new NodeTextUIElement(null);
+                element.Rect = treeNode.Bounds;
+                return element;
+            }
+        }
+
+        internal TreeNode TreeNode
+        {
+            get { return treeNode; }
+        }
+    }
+
+    public class TreeNodesCollection : IEnumerable
+    {
+        private readonly UltraTreeNode parent;
+        private readonly TreeNodeCollection inner;
+        private readonly List<UltraTreeNode> list = new List<UltraTreeNode>();
+
+        internal TreeNodesCollection(UltraTreeNode parent, TreeNodeCollection inner, UltraTree tree)
+        {
+            this.parent = parent;
+            this.inner = inner;
+        }
+
+        public int Count
+        {
+            get { return list.Count; }
+        }
+
+        public UltraTreeNode this[int index]
+        {
+            get { return list[index]; }
+        }
+
+        public UltraTreeNode this[string key]
+        {
+            get { return list.Find(n => n.Key == key); }
+        }
+
+        public UltraTreeNode Add(string key)
+        {
+            return Add(key, key);
+        }
+
+        public UltraTreeNode Add(string key, string text)
+        {
+            UltraTreeNode node = new UltraTreeNode(key, text);
+            Add(node);
+            return node;
+        }
+
+        public void Add(UltraTreeNode node)
+        {
+            node.Parent = parent;
+            node.ParentCollection = this;
+            list.Add(node);
+            if (node.Visible)
+            {
+                inner.Add(node.TreeNode);
+            }
+        }
+
+        public void AddRange(UltraTreeNode[] nodes)
+        {
+            foreach (UltraTreeNode node in nodes)
+            {
+                Add(node);
+            }
+        }
+
+        public void Clear()
+        {
+            list.Clear();
+            inner.Clear();
+        }
+
+        public int IndexOf(UltraTreeNode node)
+        {
+            return list.IndexOf(node);
+        }
+
+        /// <summary>Puts a node back into the shown tree at its place among the visible nodes, or takes it out.</summary>
+        internal void Show(UltraTreeNode node, bool visible)
+        {
+            if (!visible)
+            {
+                inner.Remove(node.TreeNode);
+                return;
+            }
+            int position = 0;
+            foreach (UltraTreeNode other in list)
+            {
+                if (other == node)
+                {
+                    break;
+                }
+                if (other.Visible)
+                {
+                    position++;
+                }
+            }
+            inner.Insert(position, node.TreeNode);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return list.ToArray().GetEnumerator();
+        }
+    }
+
+    public class SelectedNodesCollection : List<UltraTreeNode>
+    {
+    }
+
+    public class Override
+    {
+        public TipStyleNode TipStyleNode { get; set; }
+
+        public Appearance LabelEditAppearance { get; } = new Appearance();
+
+        public Appearance SelectedNodeAppearance { get; } = new Appearance();
+
+        public DefaultableBoolean UseEditor { get; set; }
+    }
+
+    public delegate void AfterNodeSelectEventHandler(object sender, SelectEventArgs e);
+
+    public class SelectEventArgs : EventArgs
+    {
+        public SelectEventArgs(SelectedNodesCollection newSelections)
+        {
+            NewSelections = newSelections;
+        }
+
+        public SelectedNodesCollection NewSelections { get; private set; }
+    }
+
+    public delegate void BeforeNodeChangedEventHandler(object sender, CancelableNodeEventArgs e);
+
+    public class CancelableNodeEventArgs : System.ComponentModel.CancelEventArgs
+    {
+        public CancelableNodeEventArgs(UltraTreeNode node)
+        {
+            TreeNode = node;
+        }
+
+        public UltraTreeNode TreeNode { get; private set; }
     }
 }

@@ -44,6 +44,17 @@ namespace Infragistics.Win
 
         public virtual object Tag { get; set; }
 
+        public IToolTipItem ToolTipItem { get; set; }
+
+        public bool IsFullyVisible
+        {
+            get
+            {
+                Control control = Control;
+                return control == null || control.ClientRectangle.Contains(rect);
+            }
+        }
+
         public virtual bool Enabled { get; set; } = true;
 
         public virtual UIElementBorderStyle BorderStyle { get; set; }
@@ -228,6 +239,20 @@ namespace Infragistics.Win
             set { appearanceData = value; }
         }
 
+        /// <summary>The element of the control being drawn (the root of the element tree).</summary>
+        public UIElement ControlElement
+        {
+            get
+            {
+                UIElement root = element;
+                while (root != null && root.Parent != null)
+                {
+                    root = root.Parent;
+                }
+                return root;
+            }
+        }
+
         public Rectangle ElementDrawingRect
         {
             get { return element != null ? element.Rect : Rectangle.Empty; }
@@ -264,13 +289,10 @@ namespace Infragistics.Win
     }
 
     [Flags]
-    public enum AppearancePropFlags
+    public enum AppearancePropFlags : long
     {
         BackColor = 1,
-        ForeColor = 2,
-        BorderColor = 4,
-        Image = 8,
-        FontData = 16
+        ForeColor = 2
     }
 
     public interface IUIElementCreationFilter

@@ -7,6 +7,18 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        /// <summary>The editor drawn by this element.</summary>
+        public EmbeddableEditorBase Editor { get; set; }
+
+        public EmbeddableEditorOwnerBase Owner { get; set; }
+
+        public object OwnerContext { get; set; }
+
+        public bool IsInEditMode
+        {
+            get { return Editor != null && Editor.IsInEditMode; }
+        }
     }
 
     public class EditorWithTextDisplayTextUIElement : UIElement
@@ -23,6 +35,12 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        public Appearance Appearance { get; set; }
+
+        public ScrollButton Direction { get; set; }
+
+        public SpinButtonTypes SpinButtonType { get; set; }
     }
 
     public class TextUIElement : UIElement
@@ -30,6 +48,13 @@ namespace Infragistics.Win
         public TextUIElement(Infragistics.Win.UIElement parent)
             : base(parent)
         {
+        }
+
+        public string Text { get; set; }
+
+        public System.Drawing.Rectangle TextArea
+        {
+            get { return RectInsideBorders; }
         }
     }
 
@@ -79,6 +104,10 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        public ValueListItem ValueListItem { get; set; }
+
+        public bool IsHotTracking { get; set; }
     }
 
     public class ScrollTrackSubAreaUIElement : UIElement
@@ -127,6 +156,15 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        public Appearance Appearance { get; set; }
+
+        public event UIElementEventHandler ElementClick;
+
+        public void Dispose()
+        {
+            ElementClick = null;
+        }
     }
 
     public class CheckMarkImageUIElement : UIElement
@@ -135,6 +173,8 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        public System.Drawing.Image Image { get; set; }
     }
 
     public class ExpansionIndicatorUIElement : UIElement
@@ -159,6 +199,8 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        public System.Windows.Forms.CheckState CheckState { get; set; }
     }
 
     public class CheckEditorCheckBoxUIElement : UIElement
@@ -167,6 +209,8 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        public System.Windows.Forms.CheckState CheckState { get; set; }
     }
 
     public class FlyoutResizeHandleUIElement : UIElement
@@ -215,6 +259,10 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        public System.Windows.Forms.IButtonControl Button { get; set; }
+
+        public bool IsMouseDown { get; set; }
     }
 
     public class UltraFormDockAreaResizeUIElement : UIElement
@@ -223,6 +271,8 @@ namespace Infragistics.Win
             : base(parent)
         {
         }
+
+        public System.Windows.Forms.Border3DSide BorderSides { get; set; }
     }
 
     public class NavigationPaneExpansionButtonUIElement : UIElement
@@ -291,6 +341,12 @@ namespace Infragistics.Win
         public Appearance Appearance { get; set; }
 
         public string Text { get; set; }
+
+        /// <summary>The area inside the button's borders.</summary>
+        public System.Drawing.Rectangle RectInsideButtonBorders
+        {
+            get { return RectInsideBorders; }
+        }
 
         protected virtual bool ButtonClick()
         {

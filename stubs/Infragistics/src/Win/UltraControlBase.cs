@@ -24,6 +24,29 @@ namespace Infragistics.Win
 
         public DefaultableBoolean UseFlatMode { get; set; }
 
+        /// <summary>
+        /// Hosts the WinForms control that takes the input (filling this control) and passes its
+        /// mouse and key events on as this control's own, so overrides and handlers see them.
+        /// </summary>
+        internal void HostInner(Control inner)
+        {
+            inner.Dock = DockStyle.Fill;
+            inner.MouseDown += delegate(object sender, MouseEventArgs e) { OnMouseDown(e); };
+            inner.MouseUp += delegate(object sender, MouseEventArgs e) { OnMouseUp(e); };
+            inner.MouseMove += delegate(object sender, MouseEventArgs e) { OnMouseMove(e); };
+            inner.MouseWheel += delegate(object sender, MouseEventArgs e) { OnMouseWheel(e); };
+            inner.MouseClick += delegate(object sender, MouseEventArgs e) { OnMouseClick(e); };
+            inner.MouseDoubleClick += delegate(object sender, MouseEventArgs e) { OnMouseDoubleClick(e); };
+            inner.Click += delegate { OnClick(System.EventArgs.Empty); };
+            inner.DoubleClick += delegate { OnDoubleClick(System.EventArgs.Empty); };
+            inner.MouseEnter += delegate { OnMouseEnter(System.EventArgs.Empty); };
+            inner.MouseLeave += delegate { OnMouseLeave(System.EventArgs.Empty); };
+            inner.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
+            inner.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
+            inner.KeyPress += delegate(object sender, KeyPressEventArgs e) { OnKeyPress(e); };
+            Controls.Add(inner);
+        }
+
         /// <summary>The back colour as set on the control itself.</summary>
         public System.Drawing.Color BackColorInternal
         {

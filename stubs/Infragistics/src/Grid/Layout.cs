@@ -1,0 +1,152 @@
+// Stand-in for the layout settings of Infragistics.Win.UltraWinGrid: UltraGridLayout (the
+// DisplayLayout of a grid), UltraGridOverride and the group-by box. The view reads the settings
+// it can show (column headers, row selectors, fit, read-only, colours).
+using System.Drawing;
+using Infragistics.Win.UltraWinScrollBar;
+
+namespace Infragistics.Win.UltraWinGrid
+{
+    public class UltraGridLayout
+    {
+        private readonly BandsCollection bands;
+
+        internal UltraGridLayout(UltraGridBase grid)
+        {
+            Grid = grid;
+            bands = new BandsCollection(this);
+        }
+
+        public UltraGridBase Grid { get; private set; }
+
+        public BandsCollection Bands
+        {
+            get { return bands; }
+        }
+
+        /// <summary>Where the designer code puts the bands it made.</summary>
+        public BandsCollection BandsSerializer
+        {
+            get { return bands; }
+        }
+
+        public ViewStyle ViewStyle { get; set; }
+
+        public UltraGridOverride Override { get; } = new UltraGridOverride();
+
+        public GroupByBox GroupByBox { get; } = new GroupByBox();
+
+        public Appearance Appearance { get; } = new Appearance();
+
+        public ScrollBarLook ScrollBarLook { get; } = new ScrollBarLook();
+
+        public UIElementBorderStyle BorderStyle { get; set; }
+
+        public ScrollBounds ScrollBounds { get; set; }
+
+        public ScrollStyle ScrollStyle { get; set; }
+
+        public int MaxRowScrollRegions { get; set; }
+
+        public int MaxColScrollRegions { get; set; }
+
+        public bool CaptionVisible { get; set; }
+
+        public ViewStyleBand ViewStyleBand { get; set; }
+
+        public AutoFitStyle AutoFitStyle { get; set; }
+
+        public TabNavigation TabNavigation { get; set; }
+
+        public Image SortIndicatorAscendingImage { get; set; }
+
+        public Image SortIndicatorDescendingImage { get; set; }
+    }
+
+    public class UltraGridOverride
+    {
+        public CellClickAction CellClickAction { get; set; }
+
+        public HeaderClickAction HeaderClickAction { get; set; }
+
+        public HeaderStyle HeaderStyle { get; set; }
+
+        public int CellPadding { get; set; }
+
+        public DefaultableBoolean RowSelectors { get; set; }
+
+        public UIElementBorderStyle BorderStyleCell { get; set; }
+
+        public UIElementBorderStyle BorderStyleRow { get; set; }
+
+        public SelectType SelectTypeRow { get; set; }
+
+        public SelectType SelectTypeCol { get; set; }
+
+        public SelectType SelectTypeCell { get; set; }
+
+        public AllowAddNew AllowAddNew { get; set; }
+
+        public DefaultableBoolean AllowDelete { get; set; }
+
+        public DefaultableBoolean AllowUpdate { get; set; }
+
+        public DefaultableBoolean AllowRowFiltering { get; set; }
+
+        public AllowColMoving AllowColMoving { get; set; }
+
+        public AllowColSwapping AllowColSwapping { get; set; }
+
+        public ColumnAutoSizeMode ColumnAutoSizeMode { get; set; }
+
+        public UIElementButtonStyle ButtonStyle { get; set; }
+
+        public DefaultableBoolean AllowGroupBy { get; set; }
+
+        public AllowMultiCellOperation AllowMultiCellOperations { get; set; }
+
+        public AllowRowSummaries AllowRowSummaries { get; set; }
+
+        public Appearance ActiveRowCellAppearance { get; } = new Appearance();
+
+        public Appearance HeaderAppearance { get; } = new Appearance();
+
+        public Appearance HotTrackHeaderAppearance { get; } = new Appearance();
+
+        public Appearance RowAppearance { get; } = new Appearance();
+
+        public Appearance RowAlternateAppearance { get; } = new Appearance();
+
+        public Appearance RowSelectorAppearance { get; } = new Appearance();
+
+        public Appearance HotTrackRowSelectorAppearance { get; } = new Appearance();
+
+        public Appearance CellAppearance { get; } = new Appearance();
+
+        public Appearance ActiveRowAppearance { get; } = new Appearance();
+
+        public Appearance ActiveCellAppearance { get; } = new Appearance();
+
+        public Appearance SelectedRowAppearance { get; } = new Appearance();
+
+        public Appearance SelectedCellAppearance { get; } = new Appearance();
+
+        public Appearance GroupByRowAppearance { get; } = new Appearance();
+
+        public Appearance TemplateAddRowAppearance { get; } = new Appearance();
+
+        public Appearance CardAreaAppearance { get; } = new Appearance();
+    }
+
+    public class GroupByBox
+    {
+        public UIElementBorderStyle BorderStyle { get; set; }
+
+        public bool Hidden { get; set; }
+
+        public Appearance Appearance { get; } = new Appearance();
+
+        public Appearance PromptAppearance { get; } = new Appearance();
+
+        public Appearance BandLabelAppearance { get; } = new Appearance();
+    }
+}

@@ -1,0 +1,198 @@
+// Stand-in for the grid combos of Infragistics.Win.UltraWinGrid: UltraCombo (a drop-down list of
+// the bound rows, shown as a WinForms ComboBox with the DisplayMember text of each row; its Value
+// is the ValueMember of the selected row) and UltraDropDown (the rows a grid column picks from).
+using System;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinGrid
+{
+    public class UltraCombo : UltraGridBase
+    {
+        private readonly ComboBox comboBox = new ComboBox();
+        private UltraGridRow selectedRow;
+        private bool refreshing;
+
+        public UltraCombo()
+        {
+            comboBox.Dock = DockStyle.Fill;
+            comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            comboBox.SelectedIndexChanged += delegate
+            {
+                if (!refreshing)
+                {
+                    SelectedRow = comboBox.SelectedIndex < 0 ? null : Rows[comboBox.SelectedIndex];
+                }
+            };
+            comboBox.DropDown += delegate { OnBeforeDropDown(new System.ComponentModel.CancelEventArgs()); };
+            comboBox.DropDownClosed += delegate { OnAfterCloseUp(EventArgs.Empty); };
+            comboBox.TextChanged += delegate { OnTextChanged(EventArgs.Empty); };
+            comboBox.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
+            Controls.Add(comboBox);
+            Height = comboBox.PreferredHeight;
+        }
+
+        public event RowSelectedEventHandler RowSelected;
+
+        public event EventHandler ValueChanged;
+
+        public event System.ComponentModel.CancelEventHandler BeforeDropDown;
+
+        public event EventHandler AfterCloseUp;
+
+        public string DisplayMember { get; set; }
+
+        public string ValueMember { get; set; }
+
+        public DefaultableBoolean AllowNull { get; set; }
+
+        public bool LimitToList { get; set; }
+
+        public Appearance ButtonAppearance { get; } = new Appearance();
+
+        public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
+
+        public EditAreaDisplayStyle EditAreaDisplayStyle { get; set; }
+
+        public int MaxDropDownItems
+        {
+            get { return comboBox.MaxDropDownItems; }
+            set { comboBox.MaxDropDownItems = Math.Max(1, value); }
+        }
+
+        public UltraComboStyle DropDownStyle
+        {
+            get { return comboBox.DropDownStyle == ComboBoxStyle.DropDown ? UltraComboStyle.DropDown : UltraComboStyle.DropDownList; }
+            set { comboBox.DropDownStyle = value == UltraComboStyle.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList; }
+        }
+
+        public bool IsDroppedDown
+        {
+            get { return comboBox.DroppedDown; }
+        }
+
+        public override string Text
+        {
+            get { return comboBox.Text; }
+            set { comboBox.Text = value; }
+        }
+
+        public UltraGridRow SelectedRow
+        {
+            get { return selectedRow; }
+            set
+            {
+                if (selectedRow == value)
+                {
+                    return;
+                }
+                selectedRow = value;
+                refreshing = true;
+                comboBox.SelectedIndex = value == null ? -1 : value.Index;
+                refreshing = false;
+                OnRowSelected(new RowSelectedEventArgs(value));
+                if (ValueChanged != null)
+                {
+                    ValueChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        /// <summary>The ValueMember cell of the selected row; setting it selects the row holding the value.</summary>
+        public object Value
+        {
+            get { return selectedRow == null ? null : MemberValue(selectedRow, ValueMember); }
+            set
+            {
+                UltraGridRow found = null;
+                foreach (UltraGridRow row in Rows)
+                {
+                    if (Equals(MemberValue(row, ValueMember), value) || (value != null && value.Equals(MemberValue(row, ValueMember))))
+                    {
+                        found = row;
+                        break;
+                    }
+                }
+                SelectedRow = found;
+            }
+        }
+
+        public void ToggleDropdown()
+        {
+            comboBox.DroppedDown = !comboBox.DroppedDown;
+        }
+
+        protected virtual void OnRowSelected(RowSelectedEventArgs e)
+        {
+            if (RowSelected != null)
+            {
+                RowSelected(this, e);
+            }
+        }
+
+        protected virtual void OnBeforeDropDown(System.ComponentModel.CancelEventArgs e)
+        {
+            if (BeforeDropDown != null)
+            {
+                BeforeDropDown(this, e);
+            }
+        }
+
+        protected virtual void OnAfterCloseUp(EventArgs e)
+        {
+            if (AfterCloseUp != null)
+            {
+                AfterCloseUp(this, e);
+            }
+        }
+
+        internal override void RefreshView()
+        {
+            refreshing = true;
+            comboBox.Items.Clear();
+            foreach (UltraGridRow row in Rows)
+            {
+                object text = MemberValue(row, DisplayMember);
+                comboBox.Items.Add(text == null ? string.Empty : text.ToString());
+            }
+            if (selectedRow != null && !ReferenceEquals(Rows.Count > selectedRow.Index ? Rows[selectedRow.Index] : null, selectedRow))
+            {
+                selectedRow = null;
+            }
+            comboBox.SelectedIndex = selectedRow == null ? -1 : selectedRow.Index;
+            refreshing = false;
+        }
+
+        /// <summary>The cell of the named column, or the first cell when no column is named.</summary>
+        private static object MemberValue(UltraGridRow row, string member)
+        {
+            if (row.Band.Columns.Count == 0)
+            {
+                return row.ListObject;
+            }
+            return string.IsNullOrEmpty(member) || !row.Band.Columns.Exists(member) ? row.Cells[0].Value : row.Cells[member].Value;
+        }
+    }
+
+    public class UltraDropDown : UltraGridBase
+    {
+        public string DisplayMember { get; set; }
+
+        public string ValueMember { get; set; }
+
+        internal override void RefreshView()
+        {
+        }
+    }
+
+    public delegate void RowSelectedEventHandler(object sender, RowSelectedEventArgs e);
+
+    public class RowSelectedEventArgs : EventArgs
+    {
+        public RowSelectedEventArgs(UltraGridRow row)
+        {
+            Row = row;
+        }
+
+        public UltraGridRow Row { get; private set; }
+    }
+}

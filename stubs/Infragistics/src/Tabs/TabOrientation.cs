@@ -1,0 +1,14 @@
+// Stand-in for the tab enumerations of Infragistics.Win.UltraWinTabs.
+namespace Infragistics.Win.UltraWinTabs
+{
+    public enum TabOrientation { Default, Top, TopLeft }
+}
+
+namespace Infragistics.Win.UltraWinTabs
+{
+    /// <summary>Keeps which tab item of a tab row is selected.</summary>
+    public class TabManager
+    {
+        public object SelectedTabItem { get; set; }
+    }
+}
