@@ -184,6 +184,7 @@ namespace Xceed.Grid
         /// <summary>The value as text, formatted with the format specifier.</summary>
         public string GetDisplayText()
         {
+            var value = Value;
             if (value == null || value is DBNull) return "";
             var formattable = value as IFormattable;
             if (formattable != null && !string.IsNullOrEmpty(FormatSpecifier))
