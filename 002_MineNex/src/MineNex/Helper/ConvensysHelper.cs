@@ -809,7 +809,7 @@ namespace MineNex.Helper
             }
             catch (Exception e)
             {
-                throw new ConvensysHelperException("GetDate() : Invalid date in element '" + element.Name.ToString() + ". " + element.ToString() + ": " + e.Message);
+                throw new PridanorHelperException("GetDate() : Invalid date in element '" + element.Name.ToString() + ". " + element.ToString() + ": " + e.Message);
             }
         }
 
@@ -838,12 +838,12 @@ namespace MineNex.Helper
                 }
                 else
                 {
-                    throw new ConvensysHelperException("GetQuartalValue() : Missing 'nr' attribute in element '" + fDef.Path + "'. " + element.ToString());
+                    throw new PridanorHelperException("GetQuartalValue() : Missing 'nr' attribute in element '" + fDef.Path + "'. " + element.ToString());
                 }
             }
             else
             {
-                throw new ConvensysHelperException("GetQuartalValue() : Missing 'yr' attribute in parent for element '" + fDef.Path + "'. " + element.ToString());
+                throw new PridanorHelperException("GetQuartalValue() : Missing 'yr' attribute in parent for element '" + fDef.Path + "'. " + element.ToString());
             }
 
             return outValue;
@@ -874,7 +874,7 @@ namespace MineNex.Helper
             {
                 if (!fDef.Type.Equals(ElementType.ENUMERATION))
                 {
-                    throw new ConvensysHelperException("GetElementValue() : Missing value for element '" + fDef.Path + "'. " + element.ToString());
+                    throw new PridanorHelperException("GetElementValue() : Missing value for element '" + fDef.Path + "'. " + element.ToString());
                 }
             }
 
