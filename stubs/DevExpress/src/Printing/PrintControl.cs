@@ -11,6 +11,7 @@ namespace DevExpress.XtraPrinting.Control
         private const int Gap = 10;
         private PrintingSystemBase printingSystem;
         private float zoom = 1f;
+        private int shownPageCount;
 
         public PrintControl()
         {
@@ -70,6 +71,7 @@ namespace DevExpress.XtraPrinting.Control
                 return;
             }
             float ppu = PixelsPerUnit;
+            shownPageCount = printingSystem.Pages.Count;
             int width = 0, height = Gap;
             foreach (Page page in printingSystem.Pages)
             {
@@ -84,6 +86,7 @@ namespace DevExpress.XtraPrinting.Control
         {
             base.OnPaint(e);
             if (printingSystem == null) return;
+            if (shownPageCount != printingSystem.Pages.Count) UpdateScrollSize();
             float ppu = PixelsPerUnit;
             int y = Gap + AutoScrollPosition.Y;
             foreach (Page page in printingSystem.Pages)

@@ -404,24 +404,29 @@ namespace DevExpress.XtraPrinting
             }
         }
 
-        /// <summary>Writes the pages as an image to the stream, at the options' resolution.</summary>
+        /// <summary>
+        /// Writes the pages as one image to the stream, at the options' resolution: whole pages one
+        /// under the other (SingleFilePageByPage), or their content without margins as one
+        /// continuous page (SingleFile).
+        /// </summary>
         public void ExportToImage(Stream stream, ImageExportOptions options)
         {
-            using (var bitmap = RenderPages(options.Resolution))
+            using (var bitmap = RenderPages(options.Resolution, options.ExportMode == ImageExportMode.SingleFile))
             {
                 bitmap.Save(stream, options.Format ?? ImageFormat.Png);
             }
         }
 
-        /// <summary>All pages one under the other on one bitmap at the resolution.</summary>
-        internal Bitmap RenderPages(int dpi)
+        /// <summary>All pages (or their content areas) one under the other on one bitmap at the resolution.</summary>
+        internal Bitmap RenderPages(int dpi, bool contentOnly)
         {
             float scale = Math.Max(1, dpi) / 100f;
             int width = 1, height = 0;
             foreach (var page in pages)
             {
-                width = Math.Max(width, (int)Math.Ceiling(page.Size.Width * scale));
-                height += (int)Math.Ceiling(page.Size.Height * scale);
+                var area = contentOnly ? page.ContentArea : new RectangleF(PointF.Empty, page.Size);
+                width = Math.Max(width, (int)Math.Ceiling(area.Width * scale));
+                height += (int)Math.Ceiling(area.Height * scale);
             }
             var bitmap = new Bitmap(width, Math.Max(1, height));
             bitmap.SetResolution(Math.Max(1, dpi), Math.Max(1, dpi));
@@ -432,11 +437,13 @@ namespace DevExpress.XtraPrinting
                 float y = 0;
                 foreach (var page in pages)
                 {
+                    var area = contentOnly ? page.ContentArea : new RectangleF(PointF.Empty, page.Size);
                     var state = graphics.Save();
-                    graphics.TranslateTransform(0, y);
+                    graphics.TranslateTransform(-area.X, y - area.Y);
+                    graphics.IntersectClip(area);
                     DrawPage(graphics, page);
                     graphics.Restore(state);
-                    y += (int)Math.Ceiling(page.Size.Height * scale) / scale;
+                    y += (int)Math.Ceiling(area.Height * scale) / scale;
                 }
             }
             return bitmap;
@@ -520,6 +527,9 @@ namespace DevExpress.XtraPrinting
 
         public SizeF Size { get; private set; }
         public bool Landscape { get; private set; }
+
+        /// <summary>The page less its margins.</summary>
+        internal RectangleF ContentArea { get; set; }
 
         /// <summary>Where the content starts on the page, and its zoom.</summary>
         internal PointF ContentOrigin { get; set; }

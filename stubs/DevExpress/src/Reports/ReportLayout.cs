@@ -97,6 +97,7 @@ namespace DevExpress.XtraReports.UI
             if (page != null) FinishPage();
             page = new Page(report.PrintingSystem, new SizeF(report.PageWidth, report.PageHeight), report.Landscape);
             page.ContentOrigin = new PointF(report.Margins.Left, report.Margins.Top);
+            page.ContentArea = RectangleF.FromLTRB(report.Margins.Left, report.Margins.Top, report.PageWidth - report.Margins.Right, report.PageHeight - report.Margins.Bottom);
             page.ContentScale = scale;
             pages.Add(page);
             cursor = 0;

@@ -18,7 +18,6 @@ namespace DevExpress.XtraReports.UI
         private Margins margins = new Margins(100, 100, 100, 100);
         private PaperKind paperKind = PaperKind.A4;
         private Size paperSize = new Size(827, 1169);
-        private bool documentCreated;
 
         public XtraReport()
         {
@@ -37,14 +36,10 @@ namespace DevExpress.XtraReports.UI
             get { return printingSystem; }
         }
 
-        /// <summary>The laid-out pages; the document is created on first use.</summary>
+        /// <summary>The pages CreateDocument laid out.</summary>
         public PageList Pages
         {
-            get
-            {
-                if (!documentCreated) CreateDocument();
-                return printingSystem.Pages;
-            }
+            get { return printingSystem.Pages; }
         }
 
         /// <summary>The report this one is printed in as a subreport, if any.</summary>
@@ -107,7 +102,6 @@ namespace DevExpress.XtraReports.UI
         /// <summary>Lays the report out into the pages of its printing system.</summary>
         public void CreateDocument()
         {
-            documentCreated = true;
             RaiseBeforePrint();
             var pages = new ReportLayout(this, printingSystem.Document).Build();
             printingSystem.PageSettings.Assign(Margins, PaperKind, Landscape);

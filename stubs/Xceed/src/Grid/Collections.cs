@@ -320,8 +320,11 @@ namespace Xceed.Grid.Collections
             return cells.Find(c => c.FieldName == fieldName);
         }
 
+        /// <summary>Adds a cell; it takes the place of a cell of the same field.</summary>
         public void Add(Cell cell)
         {
+            var old = cell.FieldName == null ? null : Find(cell.FieldName);
+            if (old != null && old != cell) Remove(old);
             cells.Add(cell);
             cell.parentRow = row;
             if (row.GridControl != null && cell.parentColumn == null)
