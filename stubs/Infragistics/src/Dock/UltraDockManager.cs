@@ -65,9 +65,9 @@ namespace Infragistics.Win.UltraWinDock
             get { return controlPanes; }
         }
 
-        public PaneSettings DefaultPaneSettings { get; } = new PaneSettings();
+        public PaneSettings DefaultPaneSettings { get; set; } = new PaneSettings();
 
-        public GroupSettings DefaultGroupSettings { get; } = new GroupSettings();
+        public GroupSettings DefaultGroupSettings { get; set; } = new GroupSettings();
 
         public bool ShowToolTips { get; set; } = true;
 
@@ -162,7 +162,7 @@ namespace Infragistics.Win.UltraWinDock
 
         public object Tag { get; set; }
 
-        public PaneSettings Settings { get; } = new PaneSettings();
+        public PaneSettings Settings { get; set; } = new PaneSettings();
 
         public DockableGroupPane Parent { get; internal set; }
 
@@ -735,15 +735,15 @@ namespace Infragistics.Win.UltraWinDock
 
         public DefaultableBoolean ShowCaption { get; set; }
 
-        public Appearance ActiveCaptionAppearance { get; } = new Appearance();
+        public Appearance ActiveCaptionAppearance { get; set; } = new Appearance();
 
-        public Appearance CaptionAppearance { get; } = new Appearance();
+        public Appearance CaptionAppearance { get; set; } = new Appearance();
 
-        public Appearance PaneAppearance { get; } = new Appearance();
+        public Appearance PaneAppearance { get; set; } = new Appearance();
 
-        public Appearance TabAppearance { get; } = new Appearance();
+        public Appearance TabAppearance { get; set; } = new Appearance();
 
-        public Appearance SelectedTabAppearance { get; } = new Appearance();
+        public Appearance SelectedTabAppearance { get; set; } = new Appearance();
 
         public void ResetActiveCaptionAppearance()
         {

@@ -51,6 +51,7 @@ namespace Infragistics.Win.UltraWinEditors
             foreach (EditorButtonBase button in buttons)
             {
                 EditorButtonBase current = button;
+                button.Clicked = click;
                 Button control = new Button();
                 control.Text = button.Text ?? (button is DropDownEditorButton ? "v" : button is SpinEditorButton ? "+/-" : "...");
                 control.Width = Math.Max(owner.Height, 20);
@@ -79,8 +80,10 @@ namespace Infragistics.Win.UltraWinEditors
             host.AutoSize = false;
             host.Size = button.Control.Size;
             dropDown.Items.Add(host);
+            button.OpenDropDown = dropDown;
             dropDown.Closed += delegate
             {
+                button.OpenDropDown = null;
                 dropDown.Items.Remove(host);
                 closed();
                 dropDown.BeginInvoke(new MethodInvoker(dropDown.Dispose));

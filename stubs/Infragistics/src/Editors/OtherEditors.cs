@@ -188,6 +188,9 @@ namespace Infragistics.Win.UltraWinEditors
 
     public abstract class EditorButtonBase
     {
+        /// <summary>What clicking the button does in the editor that shows it.</summary>
+        internal Action<EditorButtonBase> Clicked { get; set; }
+
         public string Key { get; set; }
 
         public string Text { get; set; }
@@ -201,6 +204,8 @@ namespace Infragistics.Win.UltraWinEditors
         {
         }
 
+        public Appearance PressedAppearance { get; set; } = new Appearance();
+
         public EditorButton(string key)
         {
             Key = key;
@@ -211,6 +216,30 @@ namespace Infragistics.Win.UltraWinEditors
     {
         /// <summary>The control shown in the drop-down.</summary>
         public Control Control { get; set; }
+
+        /// <summary>The open drop-down, while it shows.</summary>
+        internal ToolStripDropDown OpenDropDown { get; set; }
+
+        public bool IsDroppedDown
+        {
+            get { return OpenDropDown != null && OpenDropDown.Visible; }
+        }
+
+        public void DropDown()
+        {
+            if (!IsDroppedDown && Clicked != null)
+            {
+                Clicked(this);
+            }
+        }
+
+        public void CloseUp()
+        {
+            if (OpenDropDown != null)
+            {
+                OpenDropDown.Close();
+            }
+        }
     }
 
     public class SpinEditorButton : EditorButtonBase
@@ -236,6 +265,17 @@ namespace Infragistics.Win.UltraWinEditors
         public void Add(EditorButtonBase button)
         {
             list.Add(button);
+            OnChanged();
+        }
+
+        public void Clear()
+        {
+            list.Clear();
+            OnChanged();
+        }
+
+        private void OnChanged()
+        {
             if (Changed != null)
             {
                 Changed(this, EventArgs.Empty);

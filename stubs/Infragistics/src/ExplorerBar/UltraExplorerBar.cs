@@ -1,11 +1,270 @@
-// Stand-in for the explorer bar of Infragistics.Win.UltraWinExplorerBar.
+// Stand-in for Infragistics.Win.UltraWinExplorerBar: UltraExplorerBar with its groups. Each group
+// is a header button over its container control; in the navigation pane style only the selected
+// group's container shows. The pane can be collapsed to its header buttons.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
 namespace Infragistics.Win.UltraWinExplorerBar
 {
+    public enum UltraExplorerBarViewStyle { Default, Office2007, UltraToolbars, OutlookNavigationPane }
+
+    public enum UltraExplorerBarStyle { Default, OutlookNavigationPane }
+
+    public enum NavigationPaneExpandedState { Expanded, Collapsed }
+
+    public enum GroupStyle { Default, ControlContainer }
+
+    public enum AnimationSpeed { Default, Fastest }
+
+    public enum NavigationPaneExpansionMode { Default, OnButtonClickOrSizeChanged }
+
+    public enum ItemSortType { None }
+
     public class UltraExplorerBar : UltraControlBase
     {
+        private readonly UltraExplorerBarGroupsCollection groups;
+        private UltraExplorerBarGroup selectedGroup;
+        private NavigationPaneExpandedState expandedState;
+
+        public UltraExplorerBar()
+        {
+            groups = new UltraExplorerBarGroupsCollection(this);
+        }
+
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public Appearance NavigationOverflowButtonAreaAppearance { get; set; } = new Appearance();
+
+        public Appearance NavigationSplitterAppearance { get; set; } = new Appearance();
+
+        public bool NavigationOverflowButtonAreaVisible { get; set; } = true;
+
+        public DefaultableBoolean UseLargeGroupHeaderImages { get; set; }
+
+        public UltraExplorerBarViewStyle ViewStyle { get; set; }
+
+        public UltraExplorerBarStyle Style { get; set; }
+
+        public GroupSettings GroupSettings { get; set; } = new GroupSettings();
+
+        public UltraExplorerBarGroupsCollection Groups
+        {
+            get { return groups; }
+        }
+
+        public UltraExplorerBarGroup SelectedGroup
+        {
+            get { return selectedGroup; }
+            set
+            {
+                selectedGroup = value;
+                RefreshGroups();
+            }
+        }
+
+        public NavigationPaneExpandedState NavigationPaneExpandedState
+        {
+            get { return expandedState; }
+            set
+            {
+                if (expandedState == value)
+                {
+                    return;
+                }
+                expandedState = value;
+                RefreshGroups();
+                if (value == NavigationPaneExpandedState.Collapsed)
+                {
+                    OnNavigationPaneCollapsed(EventArgs.Empty);
+                }
+                else
+                {
+                    OnNavigationPaneExpanded(EventArgs.Empty);
+                }
+            }
+        }
+
+        protected virtual void OnNavigationPaneCollapsed(EventArgs e)
+        {
+        }
+
+        protected virtual void OnNavigationPaneExpanded(EventArgs e)
+        {
+        }
+
+        /// <summary>Shows a header button per group, with the selected group's container under it.</summary>
+        internal void RefreshGroups()
+        {
+            SuspendLayout();
+            Controls.Clear();
+            if (selectedGroup == null && groups.Count > 0)
+            {
+                selectedGroup = groups[0];
+            }
+            bool navigation = Style == UltraExplorerBarStyle.OutlookNavigationPane;
+            // Added in reverse: the last docked control sits on top.
+            for (int i = groups.Count - 1; i >= 0; i--)
+            {
+                UltraExplorerBarGroup group = groups[i];
+                if (!group.Visible)
+                {
+                    continue;
+                }
+                bool showContainer = expandedState == NavigationPaneExpandedState.Expanded && (!navigation || group == selectedGroup);
+                if (showContainer && group.Container != null)
+                {
+                    group.Container.Dock = navigation ? DockStyle.Fill : DockStyle.Top;
+                    Controls.Add(group.Container);
+                }
+                Button header = new Button();
+                header.Text = group.Text;
+                header.Dock = navigation && group != selectedGroup ? DockStyle.Bottom : DockStyle.Top;
+                header.FlatStyle = FlatStyle.Flat;
+                header.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+                UltraExplorerBarGroup current = group;
+                header.Click += delegate { SelectedGroup = current; };
+                Controls.Add(header);
+            }
+            ResumeLayout(true);
+        }
     }
 
     public class UltraExplorerBarGroup
     {
+        private UltraExplorerBarContainerControl container;
+        private string text;
+        private bool visible = true;
+
+        public UltraExplorerBarGroup()
+        {
+        }
+
+        public UltraExplorerBarGroup(string text)
+        {
+            this.text = text;
+        }
+
+        public string Key { get; set; }
+
+        public string Text
+        {
+            get { return text; }
+            set { text = value; Refresh(); }
+        }
+
+        public object Tag { get; set; }
+
+        public bool Visible
+        {
+            get { return visible; }
+            set { visible = value; Refresh(); }
+        }
+
+        public UltraExplorerBar ExplorerBar { get; internal set; }
+
+        public GroupSettings Settings { get; set; } = new GroupSettings();
+
+        /// <summary>The control holding the group's content.</summary>
+        public UltraExplorerBarContainerControl Container
+        {
+            get { return container; }
+            set
+            {
+                container = value;
+                Refresh();
+            }
+        }
+
+        private void Refresh()
+        {
+            if (ExplorerBar != null)
+            {
+                ExplorerBar.RefreshGroups();
+            }
+        }
+    }
+
+    public class UltraExplorerBarContainerControl : Panel
+    {
+    }
+
+    public class UltraExplorerBarGroupsCollection : IEnumerable
+    {
+        private readonly UltraExplorerBar owner;
+        private readonly List<UltraExplorerBarGroup> list = new List<UltraExplorerBarGroup>();
+
+        internal UltraExplorerBarGroupsCollection(UltraExplorerBar owner)
+        {
+            this.owner = owner;
+        }
+
+        public int Count
+        {
+            get { return list.Count; }
+        }
+
+        public UltraExplorerBarGroup this[int index]
+        {
+            get { return list[index]; }
+        }
+
+        public UltraExplorerBarGroup Add(string key, string text)
+        {
+            UltraExplorerBarGroup group = new UltraExplorerBarGroup(text);
+            group.Key = key;
+            Add(group);
+            return group;
+        }
+
+        public void Add(UltraExplorerBarGroup group)
+        {
+            group.ExplorerBar = owner;
+            list.Add(group);
+            owner.RefreshGroups();
+        }
+
+        public void AddRange(UltraExplorerBarGroup[] groups)
+        {
+            foreach (UltraExplorerBarGroup group in groups)
+            {
+                group.ExplorerBar = owner;
+                list.Add(group);
+            }
+            owner.RefreshGroups();
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return list.ToArray().GetEnumerator();
+        }
+    }
+
+    /// <summary>The settings of a group, or the defaults of all groups of an explorer bar.</summary>
+    public class GroupSettings
+    {
+        public DefaultableBoolean ShowToolTips { get; set; }
+
+        public GroupAppearances AppearancesLarge { get; set; } = new GroupAppearances();
+
+        public GroupAppearances AppearancesSmall { get; set; } = new GroupAppearances();
+    }
+
+    public class GroupAppearances
+    {
+        public Appearance NavigationPaneExpansionButtonAppearance { get; set; } = new Appearance();
+
+        public Appearance NavigationPaneHeaderAppearance { get; set; } = new Appearance();
+
+        public Appearance NavigationPaneCollapsedGroupAreaAppearance { get; set; } = new Appearance();
+
+        public Appearance HeaderAppearance { get; set; } = new Appearance();
+
+        public Appearance ActiveHeaderAppearance { get; set; } = new Appearance();
+
+        public Appearance SelectedHeaderAppearance { get; set; } = new Appearance();
+
+        public Appearance HeaderHotTrackAppearance { get; set; } = new Appearance();
     }
 }

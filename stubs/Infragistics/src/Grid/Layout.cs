@@ -31,13 +31,13 @@ namespace Infragistics.Win.UltraWinGrid
 
         public ViewStyle ViewStyle { get; set; }
 
-        public UltraGridOverride Override { get; } = new UltraGridOverride();
+        public UltraGridOverride Override { get; set; } = new UltraGridOverride();
 
-        public GroupByBox GroupByBox { get; } = new GroupByBox();
+        public GroupByBox GroupByBox { get; set; } = new GroupByBox();
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public ScrollBarLook ScrollBarLook { get; } = new ScrollBarLook();
+        public ScrollBarLook ScrollBarLook { get; set; } = new ScrollBarLook();
 
         public UIElementBorderStyle BorderStyle { get; set; }
 
@@ -49,7 +49,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public int MaxColScrollRegions { get; set; }
 
-        public bool CaptionVisible { get; set; }
+        public DefaultableBoolean CaptionVisible { get; set; }
 
         public ViewStyleBand ViewStyleBand { get; set; }
 
@@ -106,35 +106,35 @@ namespace Infragistics.Win.UltraWinGrid
 
         public AllowRowSummaries AllowRowSummaries { get; set; }
 
-        public Appearance ActiveRowCellAppearance { get; } = new Appearance();
+        public Appearance ActiveRowCellAppearance { get; set; } = new Appearance();
 
-        public Appearance HeaderAppearance { get; } = new Appearance();
+        public Appearance HeaderAppearance { get; set; } = new Appearance();
 
-        public Appearance HotTrackHeaderAppearance { get; } = new Appearance();
+        public Appearance HotTrackHeaderAppearance { get; set; } = new Appearance();
 
-        public Appearance RowAppearance { get; } = new Appearance();
+        public Appearance RowAppearance { get; set; } = new Appearance();
 
-        public Appearance RowAlternateAppearance { get; } = new Appearance();
+        public Appearance RowAlternateAppearance { get; set; } = new Appearance();
 
-        public Appearance RowSelectorAppearance { get; } = new Appearance();
+        public Appearance RowSelectorAppearance { get; set; } = new Appearance();
 
-        public Appearance HotTrackRowSelectorAppearance { get; } = new Appearance();
+        public Appearance HotTrackRowSelectorAppearance { get; set; } = new Appearance();
 
-        public Appearance CellAppearance { get; } = new Appearance();
+        public Appearance CellAppearance { get; set; } = new Appearance();
 
-        public Appearance ActiveRowAppearance { get; } = new Appearance();
+        public Appearance ActiveRowAppearance { get; set; } = new Appearance();
 
-        public Appearance ActiveCellAppearance { get; } = new Appearance();
+        public Appearance ActiveCellAppearance { get; set; } = new Appearance();
 
-        public Appearance SelectedRowAppearance { get; } = new Appearance();
+        public Appearance SelectedRowAppearance { get; set; } = new Appearance();
 
-        public Appearance SelectedCellAppearance { get; } = new Appearance();
+        public Appearance SelectedCellAppearance { get; set; } = new Appearance();
 
-        public Appearance GroupByRowAppearance { get; } = new Appearance();
+        public Appearance GroupByRowAppearance { get; set; } = new Appearance();
 
-        public Appearance TemplateAddRowAppearance { get; } = new Appearance();
+        public Appearance TemplateAddRowAppearance { get; set; } = new Appearance();
 
-        public Appearance CardAreaAppearance { get; } = new Appearance();
+        public Appearance CardAreaAppearance { get; set; } = new Appearance();
     }
 
     public class GroupByBox
@@ -143,10 +143,10 @@ namespace Infragistics.Win.UltraWinGrid
 
         public bool Hidden { get; set; }
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance PromptAppearance { get; } = new Appearance();
+        public Appearance PromptAppearance { get; set; } = new Appearance();
 
-        public Appearance BandLabelAppearance { get; } = new Appearance();
+        public Appearance BandLabelAppearance { get; set; } = new Appearance();
     }
 }

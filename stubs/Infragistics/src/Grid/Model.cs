@@ -136,9 +136,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         public ButtonDisplayStyle ButtonDisplayStyle { get; set; }
 
-        public Appearance CellAppearance { get; } = new Appearance();
+        public Appearance CellAppearance { get; set; } = new Appearance();
 
-        public Appearance CellButtonAppearance { get; } = new Appearance();
+        public Appearance CellButtonAppearance { get; set; } = new Appearance();
 
         public SortIndicator SortIndicator { get; set; }
 
@@ -185,6 +185,8 @@ namespace Infragistics.Win.UltraWinGrid
         public string Caption { get; set; }
 
         public int VisiblePosition { get; set; } = -1;
+
+        public Appearance Appearance { get; set; } = new Appearance();
     }
 
     public class ColumnsCollection : IEnumerable
@@ -339,9 +341,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         public object Tag { get; set; }
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance CellAppearance { get; } = new Appearance();
+        public Appearance CellAppearance { get; set; } = new Appearance();
 
         internal UltraGridBase Grid
         {
@@ -384,7 +386,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGridColumn Column { get; private set; }
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
         public object Tag { get; set; }
 

@@ -47,7 +47,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public bool LimitToList { get; set; }
 
-        public Appearance ButtonAppearance { get; } = new Appearance();
+        public Appearance ButtonAppearance { get; set; } = new Appearance();
 
         public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
 

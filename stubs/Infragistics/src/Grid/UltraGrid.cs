@@ -58,7 +58,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
         public UIElementBorderStyle BorderStyle
         {
@@ -173,14 +173,6 @@ namespace Infragistics.Win.UltraWinGrid
                     AfterRowActivate(this, EventArgs.Empty);
                 }
             }
-        }
-
-        protected virtual void OnMouseEnterElement(UIElementEventArgs e)
-        {
-        }
-
-        protected virtual void OnMouseLeaveElement(UIElementEventArgs e)
-        {
         }
 
         internal override void RefreshView()

@@ -67,22 +67,22 @@ namespace Infragistics.Win.UltraWinListView
 
         public event ItemActivatedEventHandler ItemActivated;
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance GroupAppearance { get; } = new Appearance();
+        public Appearance GroupAppearance { get; set; } = new Appearance();
 
         public UIElementBorderStyle BorderStyle { get; set; }
 
-        public ScrollBarLook ScrollBarLook { get; } = new ScrollBarLook();
+        public ScrollBarLook ScrollBarLook { get; set; } = new ScrollBarLook();
 
-        public ItemSettings ItemSettings { get; } = new ItemSettings();
+        public ItemSettings ItemSettings { get; set; } = new ItemSettings();
 
         public ViewSettingsDetails ViewSettingsDetails
         {
             get { return viewSettingsDetails; }
         }
 
-        public ViewSettingsList ViewSettingsList { get; } = new ViewSettingsList();
+        public ViewSettingsList ViewSettingsList { get; set; } = new ViewSettingsList();
 
         public bool ShowGroups { get; set; }
 
@@ -103,7 +103,7 @@ namespace Infragistics.Win.UltraWinListView
         }
 
         /// <summary>The columns beside the main column (the stand-in shows none).</summary>
-        public List<object> SubItemColumns { get; } = new List<object>();
+        public List<object> SubItemColumns { get; set; } = new List<object>();
 
         public UltraListViewStyle View
         {
@@ -429,6 +429,16 @@ namespace Infragistics.Win.UltraWinListView
             owner.SetSelected(item, true);
         }
 
+        /// <summary>Selects the item; clearPreviousSelection false keeps the other selected items.</summary>
+        public void Add(UltraListViewItem item, bool clearPreviousSelection)
+        {
+            if (clearPreviousSelection)
+            {
+                Clear();
+            }
+            owner.SetSelected(item, true);
+        }
+
         public void Clear()
         {
             owner.Inner.SelectedItems.Clear();
@@ -447,9 +457,9 @@ namespace Infragistics.Win.UltraWinListView
 
     public class ItemSettings
     {
-        public Appearance ActiveAppearance { get; } = new Appearance();
+        public Appearance ActiveAppearance { get; set; } = new Appearance();
 
-        public Appearance SelectedAppearance { get; } = new Appearance();
+        public Appearance SelectedAppearance { get; set; } = new Appearance();
 
         public bool HideSelection { get; set; }
     }
@@ -482,9 +492,9 @@ namespace Infragistics.Win.UltraWinListView
 
         public UIElementBorderStyle ColumnHeaderBorderStyle { get; set; }
 
-        public Appearance ColumnHeaderAppearance { get; } = new Appearance();
+        public Appearance ColumnHeaderAppearance { get; set; } = new Appearance();
 
-        public Appearance SubItemAppearance { get; } = new Appearance();
+        public Appearance SubItemAppearance { get; set; } = new Appearance();
     }
 
     public class ViewSettingsList

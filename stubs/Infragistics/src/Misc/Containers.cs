@@ -63,7 +63,7 @@ namespace Infragistics.Win.Misc
             get { return clientArea.VerticalScroll; }
         }
 
-        public ScrollBarLook ScrollBarLook { get; } = new ScrollBarLook();
+        public ScrollBarLook ScrollBarLook { get; set; } = new ScrollBarLook();
 
         public void BeginInit()
         {
@@ -124,7 +124,7 @@ namespace Infragistics.Win.Misc
 
     public class UltraSplitter : Splitter
     {
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
         public UIElementButtonStyle ButtonStyle { get; set; }
 

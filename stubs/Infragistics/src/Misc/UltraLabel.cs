@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.Misc
 {
-    public enum TextRenderingMode { Default, GDI, GDIPlus }
-
     public class UltraLabel : UltraControlBase
     {
         private readonly Appearance appearance = new Appearance();
@@ -39,6 +37,13 @@ namespace Infragistics.Win.Misc
         }
 
         public Size ImageSize { get; set; }
+
+        /// <summary>The space between the border and the text, as width and height.</summary>
+        public new Size Padding
+        {
+            get { return new Size(base.Padding.Left, base.Padding.Top); }
+            set { base.Padding = new System.Windows.Forms.Padding(value.Width, value.Height, value.Width, value.Height); }
+        }
 
         public TextRenderingMode TextRenderingMode { get; set; }
 

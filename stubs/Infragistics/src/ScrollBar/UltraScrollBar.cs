@@ -21,9 +21,9 @@ namespace Infragistics.Win.UltraWinScrollBar
 
         public event EventHandler ValueChanged;
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance TrackAppearance { get; } = new Appearance();
+        public Appearance TrackAppearance { get; set; } = new Appearance();
 
         public UIElementButtonStyle ButtonStyle { get; set; }
 
@@ -153,9 +153,9 @@ namespace Infragistics.Win.UltraWinScrollBar
 
     public class ScrollBarLook
     {
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance TrackAppearance { get; } = new Appearance();
+        public Appearance TrackAppearance { get; set; } = new Appearance();
 
         public ScrollBarViewStyle ViewStyle { get; set; }
     }

@@ -1,11 +1,170 @@
-// Stand-in for the status bar of Infragistics.Win.UltraWinStatusBar.
+// Stand-in for Infragistics.Win.UltraWinStatusBar: UltraStatusBar with its panels, shown as a
+// WinForms StatusStrip (text panels as labels, progress panels as progress bars, control panels
+// hosting their control).
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
 namespace Infragistics.Win.UltraWinStatusBar
 {
+    public enum PanelStyle { Text, Progress, ProgressBar, ControlContainer }
+
+    public enum PanelSizingMode { Fixed, Automatic, Spring }
+
     public class UltraStatusBar : UltraControlBase
     {
+        private readonly StatusStrip strip = new StatusStrip();
+        private readonly StatusPanelsCollection panels;
+
+        public UltraStatusBar()
+        {
+            panels = new StatusPanelsCollection(this);
+            strip.SizingGrip = false;
+            HostInner(strip);
+            Dock = DockStyle.Bottom;
+            Height = strip.PreferredSize.Height;
+        }
+
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public Appearance PanelAppearance { get; set; } = new Appearance();
+
+        public StatusPanelsCollection Panels
+        {
+            get { return panels; }
+        }
+
+        /// <summary>Shows the panels again.</summary>
+        internal void RefreshPanels()
+        {
+            strip.Items.Clear();
+            foreach (UltraStatusPanel panel in panels)
+            {
+                strip.Items.Add(panel.CreateItem());
+            }
+        }
     }
 
     public class UltraStatusPanel
     {
+        private string text;
+
+        public UltraStatusPanel()
+        {
+        }
+
+        public string Key { get; set; }
+
+        public string Text
+        {
+            get { return text; }
+            set
+            {
+                text = value;
+                if (Item != null && !(Item is ToolStripProgressBar) && !(Item is ToolStripControlHost))
+                {
+                    Item.Text = value;
+                }
+            }
+        }
+
+        public PanelStyle Style { get; set; }
+
+        public PanelSizingMode SizingMode { get; set; }
+
+        public int Width { get; set; }
+
+        public Control Control { get; set; }
+
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public ProgressBarInfo ProgressBarInfo { get; set; } = new ProgressBarInfo();
+
+        internal ToolStripItem Item { get; private set; }
+
+        internal ToolStripItem CreateItem()
+        {
+            if (Style == PanelStyle.Progress || Style == PanelStyle.ProgressBar)
+            {
+                ToolStripProgressBar bar = new ToolStripProgressBar();
+                bar.Maximum = ProgressBarInfo.Maximum;
+                bar.Value = System.Math.Min(ProgressBarInfo.Value, bar.Maximum);
+                Item = bar;
+            }
+            else if (Style == PanelStyle.ControlContainer && Control != null)
+            {
+                Item = new ToolStripControlHost(Control);
+            }
+            else
+            {
+                ToolStripStatusLabel label = new ToolStripStatusLabel(text);
+                label.Spring = SizingMode == PanelSizingMode.Spring;
+                label.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+                Item = label;
+            }
+            if (Width > 0 && SizingMode != PanelSizingMode.Spring)
+            {
+                Item.AutoSize = SizingMode == PanelSizingMode.Automatic;
+                Item.Width = Width;
+            }
+            return Item;
+        }
+    }
+
+    public class ProgressBarInfo
+    {
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public Appearance FillAppearance { get; set; } = new Appearance();
+
+        public int Maximum { get; set; } = 100;
+
+        public int Value { get; set; }
+    }
+
+    public class StatusPanelsCollection : IEnumerable
+    {
+        private readonly UltraStatusBar owner;
+        private readonly List<UltraStatusPanel> list = new List<UltraStatusPanel>();
+
+        internal StatusPanelsCollection(UltraStatusBar owner)
+        {
+            this.owner = owner;
+        }
+
+        public int Count
+        {
+            get { return list.Count; }
+        }
+
+        public UltraStatusPanel this[int index]
+        {
+            get { return list[index]; }
+        }
+
+        public UltraStatusPanel this[string key]
+        {
+            get { return list.Find(p => p.Key == key); }
+        }
+
+        public UltraStatusPanel Add(string key)
+        {
+            UltraStatusPanel panel = new UltraStatusPanel();
+            panel.Key = key;
+            list.Add(panel);
+            owner.RefreshPanels();
+            return panel;
+        }
+
+        public void AddRange(UltraStatusPanel[] panels)
+        {
+            list.AddRange(panels);
+            owner.RefreshPanels();
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return list.ToArray().GetEnumerator();
+        }
     }
 }

@@ -15,19 +15,19 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public class UltraTabControlBase : UltraControlBase
     {
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance ActiveTabAppearance { get; } = new Appearance();
+        public Appearance ActiveTabAppearance { get; set; } = new Appearance();
 
-        public Appearance SelectedTabAppearance { get; } = new Appearance();
+        public Appearance SelectedTabAppearance { get; set; } = new Appearance();
 
-        public Appearance ClientAreaAppearance { get; } = new Appearance();
+        public Appearance ClientAreaAppearance { get; set; } = new Appearance();
 
-        public Appearance TabHeaderAreaAppearance { get; } = new Appearance();
+        public Appearance TabHeaderAreaAppearance { get; set; } = new Appearance();
 
-        public Appearance ScrollButtonAppearance { get; } = new Appearance();
+        public Appearance ScrollButtonAppearance { get; set; } = new Appearance();
 
-        public Appearance ScrollTrackAppearance { get; } = new Appearance();
+        public Appearance ScrollTrackAppearance { get; set; } = new Appearance();
 
         public DefaultableBoolean ShowTabListButton { get; set; }
 
@@ -282,11 +282,11 @@ namespace Infragistics.Win.UltraWinTabControl
             }
         }
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance ActiveAppearance { get; } = new Appearance();
+        public Appearance ActiveAppearance { get; set; } = new Appearance();
 
-        public Appearance SelectedAppearance { get; } = new Appearance();
+        public Appearance SelectedAppearance { get; set; } = new Appearance();
 
         /// <summary>Fills the requested values of the drawing data from this tab's appearances.</summary>
         public void ResolveAppearance(ref AppearanceData appearanceData, AppearancePropFlags requestedProps)

@@ -10,5 +10,7 @@ namespace Infragistics.Win.UltraWinTabs
     public class TabManager
     {
         public object SelectedTabItem { get; set; }
+
+        public object LastVisibleTabItem { get; set; }
     }
 }

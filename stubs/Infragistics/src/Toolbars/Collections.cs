@@ -208,7 +208,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public bool ShowInToolbarList { get; set; } = true;
 
-        public ToolbarSettings Settings { get; } = new ToolbarSettings();
+        public ToolbarSettings Settings { get; set; } = new ToolbarSettings();
 
         public bool Visible
         {

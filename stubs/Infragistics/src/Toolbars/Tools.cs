@@ -95,6 +95,11 @@ namespace Infragistics.Win.UltraWinToolbars
             set { openItem = value; }
         }
 
+        public bool IsOpen
+        {
+            get { return openItem != null && !openItem.IsDisposed && openItem.DropDown.Visible; }
+        }
+
         public void ClosePopup()
         {
             if (openItem != null && !openItem.IsDisposed)

@@ -45,11 +45,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public event ToolEditErrorEventHandler ToolEditError;
 
-        public ToolbarSettings ToolbarSettings { get; } = new ToolbarSettings();
+        public ToolbarSettings ToolbarSettings { get; set; } = new ToolbarSettings();
 
-        public MenuSettings MenuSettings { get; } = new MenuSettings();
+        public MenuSettings MenuSettings { get; set; } = new MenuSettings();
 
-        public Appearance DockAreaAppearance { get; } = new Appearance();
+        public Appearance DockAreaAppearance { get; set; } = new Appearance();
 
         public System.Drawing.Size ImageSizeLarge { get; set; }
 
@@ -333,27 +333,27 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public ToolDisplayStyle ToolDisplayStyle { get; set; }
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance ToolAppearance { get; } = new Appearance();
+        public Appearance ToolAppearance { get; set; } = new Appearance();
 
-        public Appearance HotTrackAppearance { get; } = new Appearance();
+        public Appearance HotTrackAppearance { get; set; } = new Appearance();
 
-        public Appearance PressedAppearance { get; } = new Appearance();
+        public Appearance PressedAppearance { get; set; } = new Appearance();
     }
 
     /// <summary>Settings of the menus of a manager.</summary>
     public class MenuSettings
     {
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
-        public Appearance ToolAppearance { get; } = new Appearance();
+        public Appearance ToolAppearance { get; set; } = new Appearance();
 
-        public Appearance HotTrackAppearance { get; } = new Appearance();
+        public Appearance HotTrackAppearance { get; set; } = new Appearance();
 
-        public Appearance PressedAppearance { get; } = new Appearance();
+        public Appearance PressedAppearance { get; set; } = new Appearance();
 
-        public Appearance IconAreaAppearance { get; } = new Appearance();
+        public Appearance IconAreaAppearance { get; set; } = new Appearance();
 
         public PopupStyle PopupStyle { get; set; }
     }

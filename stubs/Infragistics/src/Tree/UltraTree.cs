@@ -44,7 +44,7 @@ namespace Infragistics.Win.UltraWinTree
 
         public event BeforeNodeChangedEventHandler BeforeExpand;
 
-        public Appearance Appearance { get; } = new Appearance();
+        public Appearance Appearance { get; set; } = new Appearance();
 
         public UIElementBorderStyle BorderStyle { get; set; }
 
@@ -54,9 +54,9 @@ namespace Infragistics.Win.UltraWinTree
             set { treeView.LineColor = value; }
         }
 
-        public Override Override { get; } = new Override();
+        public Override Override { get; set; } = new Override();
 
-        public ScrollBarLook ScrollBarLook { get; } = new ScrollBarLook();
+        public ScrollBarLook ScrollBarLook { get; set; } = new ScrollBarLook();
 
         public TreeNodesCollection Nodes
         {
@@ -306,6 +306,15 @@ namespace Infragistics.Win.UltraWinTree
         }
     }
 
+    /// <summary>The element that shows a node's text.</summary>
+    public class NodeTextUIElement : UIElement
+    {
+        public NodeTextUIElement(UIElement parent)
+            : base(parent)
+        {
+        }
+    }
+
     public class SelectedNodesCollection : List<UltraTreeNode>
     {
     }
@@ -314,9 +323,9 @@ namespace Infragistics.Win.UltraWinTree
     {
         public TipStyleNode TipStyleNode { get; set; }
 
-        public Appearance LabelEditAppearance { get; } = new Appearance();
+        public Appearance LabelEditAppearance { get; set; } = new Appearance();
 
-        public Appearance SelectedNodeAppearance { get; } = new Appearance();
+        public Appearance SelectedNodeAppearance { get; set; } = new Appearance();
 
         public DefaultableBoolean UseEditor { get; set; }
     }

@@ -37,6 +37,10 @@ namespace Infragistics.Win
         public Alpha BackColorAlpha { get; set; }
         public Alpha BorderAlpha { get; set; }
         public GradientStyle BackGradientStyle { get; set; }
+        public GradientAlignment BackGradientAlignment { get; set; }
+        public System.Windows.Forms.Cursor Cursor { get; set; }
+        public HAlign ImageHAlign { get; set; }
+        public VAlign ImageVAlign { get; set; }
         public BackHatchStyle BackHatchStyle { get; set; }
         public object Image { get; set; }
         public Image ImageBackground { get; set; }

@@ -8,8 +8,6 @@ namespace Infragistics.Win
 {
     public enum EmbeddableEditorArea { Text }
 
-    public enum ScrollButton { Up, Down, Left, Right }
-
     public enum SpinButtonTypes { Initial, Next }
 
     /// <summary>An editor drawn inside a control; the stand-in's editors are WinForms text boxes.</summary>

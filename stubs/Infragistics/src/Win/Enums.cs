@@ -35,13 +35,15 @@ namespace Infragistics.Win
 
     public enum AutoCompleteMode { Default, None, Append, Suggest, SuggestAppend }
 
-    public enum ToolTipDisplayStyle { Default, Standard, BalloonTip, Office2007 }
+    public enum ToolTipDisplayStyle { Default, Standard, BalloonTip, Office2007, WatermarkStyle }
 
     public enum ToolTipImage { Default, None, Info, Warning, Error }
 
     public enum ShowInkButton { Default, Always, Never, WhenInkAvailable }
 
     public enum TextPlacement { Default, LeftOfButton, RightOfButton }
+
+    public enum TextRenderingMode { Default, GDI, GDIPlus, GDI_Plus }
 
     public enum Office2007ColorScheme { Blue, Black, Silver }
 

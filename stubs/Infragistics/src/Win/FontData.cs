@@ -15,6 +15,24 @@ namespace Infragistics.Win
         public DefaultableBoolean Underline { get; set; }
         public DefaultableBoolean Strikeout { get; set; }
 
+        public string BoldAsString
+        {
+            get { return Bold.ToString(); }
+            set { Bold = (DefaultableBoolean)System.Enum.Parse(typeof(DefaultableBoolean), value, true); }
+        }
+
+        public string ItalicAsString
+        {
+            get { return Italic.ToString(); }
+            set { Italic = (DefaultableBoolean)System.Enum.Parse(typeof(DefaultableBoolean), value, true); }
+        }
+
+        public string StrikeoutAsString
+        {
+            get { return Strikeout.ToString(); }
+            set { Strikeout = (DefaultableBoolean)System.Enum.Parse(typeof(DefaultableBoolean), value, true); }
+        }
+
         internal bool HasValues
         {
             get

@@ -1,4 +1,7 @@
-// Stand-in for the tool tip information of Infragistics.Win.
+// Stand-in for the tool tip types of Infragistics.Win: IToolTipItem (what an element gives as its
+// tool tip) and ToolTipInfo (the text, title, colours and font of a tool tip).
+using System.Drawing;
+
 namespace Infragistics.Win
 {
     public interface IToolTipItem
@@ -7,5 +10,16 @@ namespace Infragistics.Win
 
     public class ToolTipInfo
     {
+        public string ToolTipText { get; set; }
+
+        public string Title { get; set; }
+
+        public Color BackColor { get; set; }
+
+        public Color ForeColor { get; set; }
+
+        public Font Font { get; set; }
+
+        public ToolTipDisplayStyle DisplayStyle { get; set; }
     }
 }

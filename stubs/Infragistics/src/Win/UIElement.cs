@@ -118,6 +118,12 @@ namespace Infragistics.Win
             return GetContext(null);
         }
 
+        /// <summary>As GetContext(type); the stand-in's elements always look up their ancestors.</summary>
+        public object GetContext(Type type, bool checkParentElementContexts)
+        {
+            return GetContext(type);
+        }
+
         public UIElement ElementFromPoint(Point point)
         {
             if (!rect.Contains(point))

@@ -38,7 +38,7 @@ namespace Infragistics.Win
 
         public Appearance Appearance { get; set; }
 
-        public ScrollButton Direction { get; set; }
+        public System.Windows.Forms.ScrollButton Direction { get; set; }
 
         public SpinButtonTypes SpinButtonType { get; set; }
     }
@@ -221,30 +221,6 @@ namespace Infragistics.Win
         }
     }
 
-    public class MonthHeaderAreaUIElement : UIElement
-    {
-        public MonthHeaderAreaUIElement(Infragistics.Win.UIElement parent)
-            : base(parent)
-        {
-        }
-    }
-
-    public class DayOfWeekHeaderUIElement : UIElement
-    {
-        public DayOfWeekHeaderUIElement(Infragistics.Win.UIElement parent)
-            : base(parent)
-        {
-        }
-    }
-
-    public class DayUIElement : UIElement
-    {
-        public DayUIElement(Infragistics.Win.UIElement parent)
-            : base(parent)
-        {
-        }
-    }
-
     public class CalendarDropDownButtonUIElement : UIElement
     {
         public CalendarDropDownButtonUIElement(Infragistics.Win.UIElement parent)
@@ -293,13 +269,6 @@ namespace Infragistics.Win
         public bool Pinned { get; set; }
     }
 
-    public class NodeTextUIElement : UIElement
-    {
-        public NodeTextUIElement(Infragistics.Win.UIElement parent)
-            : base(parent)
-        {
-        }
-    }
 }
 
 namespace Infragistics.Win

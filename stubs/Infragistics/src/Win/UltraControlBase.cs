@@ -54,6 +54,15 @@ namespace Infragistics.Win
             set { BackColor = value; }
         }
 
+        /// <summary>Called when the mouse enters an element of the control's element tree.</summary>
+        protected virtual void OnMouseEnterElement(UIElementEventArgs e)
+        {
+        }
+
+        protected virtual void OnMouseLeaveElement(UIElementEventArgs e)
+        {
+        }
+
         public virtual void BeginInit()
         {
             OnBeginInit();

@@ -27,6 +27,8 @@ namespace Infragistics.Win
 
         public string Key { get; set; }
 
+        public Appearance Appearance { get; set; } = new Appearance();
+
         public int SelectedIndex { get; set; } = -1;
 
         public ValueListItem SelectedItem
