@@ -390,6 +390,13 @@ namespace Infragistics.Win.UltraWinGrid
 
         public object Tag { get; set; }
 
+        public int Width
+        {
+            get { return Column.Width; }
+        }
+
+        public int Height { get; set; } = 20;
+
         public object Value
         {
             get

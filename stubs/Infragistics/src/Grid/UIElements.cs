@@ -1,7 +1,18 @@
 // Stand-in for the element kinds of the grid that the filters look for. They carry no behaviour of their own here.
 namespace Infragistics.Win.UltraWinGrid
 {
-    public class CellUIElement : Infragistics.Win.UIElement
+    /// <summary>The element of a cell.</summary>
+    public abstract class CellUIElementBase : Infragistics.Win.UIElement
+    {
+        protected CellUIElementBase(Infragistics.Win.UIElement parent)
+            : base(parent)
+        {
+        }
+
+        public UltraGridCell Cell { get; set; }
+    }
+
+    public class CellUIElement : CellUIElementBase
     {
         public CellUIElement(Infragistics.Win.UIElement parent)
             : base(parent)

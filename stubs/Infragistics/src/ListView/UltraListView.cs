@@ -381,6 +381,12 @@ namespace Infragistics.Win.UltraWinListView
             return list.IndexOf(item);
         }
 
+        /// <summary>The index of the item with the key, or -1.</summary>
+        public int IndexOf(string key)
+        {
+            return list.FindIndex(i => i.Key == key);
+        }
+
         public IEnumerator GetEnumerator()
         {
             return list.ToArray().GetEnumerator();

@@ -1,6 +1,7 @@
-// Stand-in for the containers of Infragistics.Win.Misc: UltraPanel (a scrollable panel whose
-// children sit in its ClientArea), UltraGroupBox, UltraExpandableGroupBox with its panel, and
-// UltraSplitter.
+// Stand-in for the containers of Infragistics.Win.Misc: UltraPanel (a panel whose children sit
+// in its scrollable ClientArea), UltraGroupBox (a frame with a caption holding its children),
+// UltraExpandableGroupBox with its panel, and UltraSplitter (drag it to resize the control docked
+// next to it).
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -8,13 +9,15 @@ using Infragistics.Win.UltraWinScrollBar;
 
 namespace Infragistics.Win.Misc
 {
-    public class UltraPanel : Panel, System.ComponentModel.ISupportInitialize
+    public class UltraPanel : UltraControlBase
     {
-        private readonly UltraPanelClientArea clientArea = new UltraPanelClientArea();
+        private readonly UltraPanelClientArea clientArea;
         private readonly Appearance appearance = new Appearance();
+        private UIElementBorderStyle borderStyle;
 
         public UltraPanel()
         {
+            clientArea = new UltraPanelClientArea(this);
             clientArea.Dock = DockStyle.Fill;
             Controls.Add(clientArea);
             appearance.Changed += delegate { AppearanceApplier.Apply(clientArea, appearance); };
@@ -40,14 +43,19 @@ namespace Infragistics.Win.Misc
             set { UltraLabel.CopyAppearance(value, appearance); AppearanceApplier.Apply(clientArea, appearance); }
         }
 
-        public new UIElementBorderStyle BorderStyle
+        public UIElementBorderStyle BorderStyle
         {
-            get { return base.BorderStyle == System.Windows.Forms.BorderStyle.None ? UIElementBorderStyle.None : UIElementBorderStyle.Solid; }
-            set { base.BorderStyle = value == UIElementBorderStyle.None || value == UIElementBorderStyle.Default ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; }
+            get { return borderStyle; }
+            set
+            {
+                borderStyle = value;
+                clientArea.BorderStyle = value == UIElementBorderStyle.None || value == UIElementBorderStyle.Default
+                    ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+            }
         }
 
         /// <summary>Scrolling happens in the client area, which grows with its children.</summary>
-        public override bool AutoScroll
+        public bool AutoScroll
         {
             get { return clientArea.AutoScroll; }
             set { clientArea.AutoScroll = value; }
@@ -65,27 +73,52 @@ namespace Infragistics.Win.Misc
 
         public ScrollBarLook ScrollBarLook { get; set; } = new ScrollBarLook();
 
-        public void BeginInit()
+        /// <summary>The scroll position that brings a focused child into view (as for a ScrollableControl).</summary>
+        protected virtual Point ScrollToControl(Control activeControl)
         {
+            return clientArea.BaseScrollToControl(activeControl);
         }
 
-        public void EndInit()
+        internal Point OwnerScrollToControl(Control activeControl)
         {
+            return ScrollToControl(activeControl);
         }
     }
 
     public class UltraPanelClientArea : Panel
     {
+        private readonly UltraPanel owner;
+
+        internal UltraPanelClientArea(UltraPanel owner)
+        {
+            this.owner = owner;
+        }
+
+        protected override Point ScrollToControl(Control activeControl)
+        {
+            return owner.OwnerScrollToControl(activeControl);
+        }
+
+        internal Point BaseScrollToControl(Control activeControl)
+        {
+            return base.ScrollToControl(activeControl);
+        }
     }
 
-    public class UltraGroupBox : GroupBox, System.ComponentModel.ISupportInitialize
+    public class UltraGroupBox : UltraControlBase
     {
+        private const int HeaderHeight = 18;
         private readonly Appearance appearance = new Appearance();
+
+        public UltraGroupBox()
+        {
+            appearance.Changed += delegate { Invalidate(); };
+        }
 
         public Appearance Appearance
         {
             get { return appearance; }
-            set { UltraLabel.CopyAppearance(value, appearance); AppearanceApplier.Apply(this, appearance); }
+            set { UltraLabel.CopyAppearance(value, appearance); Invalidate(); }
         }
 
         public Appearance ContentAreaAppearance { get; set; } = new Appearance();
@@ -98,12 +131,42 @@ namespace Infragistics.Win.Misc
 
         public bool UseMnemonic { get; set; }
 
-        public void BeginInit()
+        /// <summary>The children sit below the caption and inside the frame.</summary>
+        public override Rectangle DisplayRectangle
         {
+            get
+            {
+                Rectangle rect = ClientRectangle;
+                return new Rectangle(rect.X + 3, rect.Y + HeaderHeight, Math.Max(0, rect.Width - 6), Math.Max(0, rect.Height - HeaderHeight - 3));
+            }
         }
 
-        public void EndInit()
+        protected override void OnTextChanged(EventArgs e)
         {
+            base.OnTextChanged(e);
+            Invalidate();
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            Rectangle frame = new Rectangle(0, HeaderHeight / 2, Width - 1, Height - HeaderHeight / 2 - 1);
+            Color border = appearance.BorderColor.IsEmpty ? SystemColors.ControlDark : appearance.BorderColor;
+            using (Pen pen = new Pen(border))
+            {
+                e.Graphics.DrawRectangle(pen, frame);
+            }
+            if (!string.IsNullOrEmpty(Text))
+            {
+                Size size = TextRenderer.MeasureText(Text, Font);
+                Rectangle caption = new Rectangle(6, 0, size.Width + 2, HeaderHeight);
+                using (Brush brush = new SolidBrush(BackColor))
+                {
+                    e.Graphics.FillRectangle(brush, caption);
+                }
+                Color fore = HeaderAppearance.ForeColor.IsEmpty ? ForeColor : HeaderAppearance.ForeColor;
+                TextRenderer.DrawText(e.Graphics, Text, Font, caption, fore, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+            }
         }
     }
 
@@ -122,8 +185,18 @@ namespace Infragistics.Win.Misc
     {
     }
 
-    public class UltraSplitter : Splitter
+    public class UltraSplitter : UltraControlBase
     {
+        private Point dragStart;
+        private bool dragging;
+
+        public UltraSplitter()
+        {
+            Dock = DockStyle.Left;
+            Width = 4;
+            Cursor = Cursors.VSplit;
+        }
+
         public Appearance Appearance { get; set; } = new Appearance();
 
         public UIElementButtonStyle ButtonStyle { get; set; }
@@ -132,8 +205,67 @@ namespace Infragistics.Win.Misc
 
         public int RestoreExtent { get; set; }
 
-        public bool UseAppStyling { get; set; }
+        /// <summary>The size the control on the far side keeps at least.</summary>
+        public int MinExtra { get; set; }
 
-        public DefaultableBoolean UseOsThemes { get; set; }
+        protected override void OnDockChanged(EventArgs e)
+        {
+            base.OnDockChanged(e);
+            Cursor = Dock == DockStyle.Top || Dock == DockStyle.Bottom ? Cursors.HSplit : Cursors.VSplit;
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            dragging = e.Button == MouseButtons.Left;
+            dragStart = Control.MousePosition;
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            dragging = false;
+        }
+
+        /// <summary>Moves the edge of the control docked before this splitter with the mouse.</summary>
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            Control target = Target();
+            if (!dragging || target == null)
+            {
+                return;
+            }
+            Point now = Control.MousePosition;
+            int dx = now.X - dragStart.X;
+            int dy = now.Y - dragStart.Y;
+            dragStart = now;
+            switch (Dock)
+            {
+                case DockStyle.Left: target.Width = Math.Max(0, target.Width + dx); break;
+                case DockStyle.Right: target.Width = Math.Max(0, target.Width - dx); break;
+                case DockStyle.Top: target.Height = Math.Max(0, target.Height + dy); break;
+                case DockStyle.Bottom: target.Height = Math.Max(0, target.Height - dy); break;
+            }
+        }
+
+        /// <summary>The control docked to the same edge just before this splitter (it lies next to it).</summary>
+        private Control Target()
+        {
+            if (Parent == null)
+            {
+                return null;
+            }
+            int index = Parent.Controls.GetChildIndex(this);
+            for (int i = index + 1; i < Parent.Controls.Count; i++)
+            {
+                Control control = Parent.Controls[i];
+                if (control.Visible && control.Dock == Dock)
+                {
+                    return control;
+                }
+            }
+            return null;
+        }
     }
 }

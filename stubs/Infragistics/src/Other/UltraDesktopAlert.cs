@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace Infragistics.Win.Misc
 {
-    public class UltraDesktopAlert : Component
+    public class UltraDesktopAlert : UltraComponentControlManagerBase
     {
         public Appearance Appearance { get; set; } = new Appearance();
 

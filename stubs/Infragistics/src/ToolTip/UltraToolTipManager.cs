@@ -62,6 +62,18 @@ namespace Infragistics.Win.UltraWinToolTip
             toolTip.SetToolTip(control, info == null ? null : info.ToolTipText);
         }
 
+        /// <summary>Shows the control's tool tip under the mouse.</summary>
+        public void ShowToolTip(Control control)
+        {
+            ShowToolTip(control, control.PointToClient(Cursor.Position));
+        }
+
+        /// <summary>Shows the control's tool tip at a screen point.</summary>
+        public void ShowToolTip(Control control, Point screenPoint)
+        {
+            ShowToolTip(control, Rectangle.Empty, control.PointToClient(screenPoint));
+        }
+
         /// <summary>Shows the control's tool tip at a point given in control coordinates.</summary>
         public void ShowToolTip(Control control, Rectangle rect, Point point)
         {

@@ -284,13 +284,40 @@ namespace Infragistics.Win.UltraWinToolbars
         }
     }
 
-    /// <summary>The area at one edge of the form that holds the docked toolbars.</summary>
-    public class UltraToolbarsDockArea : Panel
+    /// <summary>The area at one edge of the form that holds the docked toolbars; it is as high (or wide) as they are.</summary>
+    public class UltraToolbarsDockArea : UltraControlBase
     {
-        public UltraToolbarsDockArea()
+        protected override void OnLayout(LayoutEventArgs levent)
         {
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            base.OnLayout(levent);
+            int extent = 0;
+            foreach (Control control in Controls)
+            {
+                if (control.Visible)
+                {
+                    extent += DockedPosition == DockedPosition.Left || DockedPosition == DockedPosition.Right ? control.Width : control.Height;
+                }
+            }
+            if (DockedPosition == DockedPosition.Left || DockedPosition == DockedPosition.Right)
+            {
+                Width = extent;
+            }
+            else
+            {
+                Height = extent;
+            }
+        }
+
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            PerformLayout();
+        }
+
+        protected override void OnControlRemoved(ControlEventArgs e)
+        {
+            base.OnControlRemoved(e);
+            PerformLayout();
         }
 
         public UltraToolbarsManager ToolbarsManager { get; set; }

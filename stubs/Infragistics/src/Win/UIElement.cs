@@ -220,13 +220,15 @@ namespace Infragistics.Win
     {
         private readonly UIElement element;
         private readonly Graphics graphics;
-        private AppearanceData appearanceData;
+
+        /// <summary>The resolved appearance the element is drawn with; filters change it in place.</summary>
+        public AppearanceData AppearanceData;
 
         public UIElementDrawParams(UIElement element, Graphics graphics)
         {
             this.element = element;
             this.graphics = graphics;
-            appearanceData = new AppearanceData();
+            AppearanceData = new AppearanceData();
         }
 
         public UIElement Element
@@ -237,12 +239,6 @@ namespace Infragistics.Win
         public Graphics Graphics
         {
             get { return graphics; }
-        }
-
-        public AppearanceData AppearanceData
-        {
-            get { return appearanceData; }
-            set { appearanceData = value; }
         }
 
         /// <summary>The element of the control being drawn (the root of the element tree).</summary>
@@ -266,9 +262,9 @@ namespace Infragistics.Win
 
         public void DrawBackColor()
         {
-            if (graphics != null && element != null && !appearanceData.BackColor.IsEmpty)
+            if (graphics != null && element != null && !AppearanceData.BackColor.IsEmpty)
             {
-                using (Brush brush = new SolidBrush(appearanceData.BackColor))
+                using (Brush brush = new SolidBrush(AppearanceData.BackColor))
                 {
                     graphics.FillRectangle(brush, element.Rect);
                 }
@@ -312,6 +308,7 @@ namespace Infragistics.Win
     {
         DrawPhase GetPhasesToFilter(ref UIElementDrawParams drawParams);
 
-        bool ApplyFilter(DrawPhase drawPhase, ref UIElementDrawParams drawParams);
+        /// <summary>Called in each phase that GetPhasesToFilter asked for; true when the filter drew it itself.</summary>
+        bool DrawElement(DrawPhase drawPhase, ref UIElementDrawParams drawParams);
     }
 }
