@@ -139,7 +139,7 @@ namespace Xceed.Grid
 
         public string FormatSpecifier
         {
-            get { return formatSpecifier ?? (parentColumn == null ? null : parentColumn.FormatSpecifier); }
+            get { return formatSpecifier ?? (parentColumn == null ? "" : parentColumn.FormatSpecifier); }
             set { formatSpecifier = value; }
         }
 

@@ -122,7 +122,7 @@ namespace Xceed.Grid
         public bool ReadOnly { get; set; }
         public HorizontalAlignment HorizontalAlignment { get; set; }
         public VerticalAlignment VerticalAlignment { get; set; } = VerticalAlignment.Middle;
-        public string FormatSpecifier { get; set; }
+        public string FormatSpecifier { get; set; } = "";
         public Color BackColor { get; set; }
         public Font Font { get; set; }
 
