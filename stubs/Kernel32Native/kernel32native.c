@@ -122,3 +122,28 @@ BOOL TzSpecificLocalTimeToSystemTime(const TIME_ZONE_INFORMATION *tz, const SYST
     from_ticks(is_daylight(tz, daylight) ? daylight : standard, universal);
     return 1;
 }
+
+/*
+ * GetUserDefaultLCID, called by Galsato.DataAnalyticsXL.UI.Xls's ExcelLocaleHelper: the locale id
+ * of the user's locale as the environment names it (LC_ALL, LC_CTYPE, LANG: "de_DE.UTF-8"), for the
+ * locales of the terminal's users; any other locale is answered as en-US.
+ */
+#include <stdlib.h>
+#include <string.h>
+
+unsigned int GetUserDefaultLCID(void)
+{
+    static const struct { const char *name; unsigned int lcid; } locales[] = {
+        { "de_DE", 0x0407 }, { "de_AT", 0x0C07 }, { "de_CH", 0x0807 }, { "en_GB", 0x0809 },
+        { "en_US", 0x0409 }, { "fr_FR", 0x040C }, { "it_IT", 0x0410 }, { "es_ES", 0x0C0A },
+    };
+    const char *vars[] = { "LC_ALL", "LC_CTYPE", "LANG" };
+    for (size_t v = 0; v < sizeof vars / sizeof vars[0]; v++) {
+        const char *value = getenv(vars[v]);
+        if (value == NULL || *value == '\0') continue;
+        for (size_t i = 0; i < sizeof locales / sizeof locales[0]; i++)
+            if (strncmp(value, locales[i].name, 5) == 0) return locales[i].lcid;
+        break;
+    }
+    return 0x0409;
+}

@@ -24,5 +24,22 @@ namespace MarketManager.Tests.Xls
             Assert.Equal(new List<string> { "A1", "SUM(B1,B2)", "C1" }, ExcelHelper.GetFormulaParams("=F(A1,SUM(B1,B2),C1)"));
         }
 
+
+        [Fact]
+        public void LocaleFormatsFollowTheUsersLocale()
+        {
+            string old = System.Environment.GetEnvironmentVariable("LC_ALL");
+            System.Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
+            try
+            {
+                Assert.Equal(0x0407u, ExcelLocaleHelper.GetUserDefaultLCID());
+                Assert.Equal(";", ExcelLocaleHelper.ListSeparator);
+                Assert.Equal("dd.MM.yyyy HH:mm:ss", ExcelLocaleHelper.GetDateTimeFormatLocal(false));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("LC_ALL", old);
+            }
+        }
     }
 }
