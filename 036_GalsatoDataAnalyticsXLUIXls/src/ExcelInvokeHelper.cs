@@ -27,8 +27,8 @@ namespace Galsato.DataAnalyticsXL.UI.Xls
         {
             // Late-bound property read; the fixed en-US culture is passed so the call does not
             // depend on the user's regional settings. Reflection exceptions propagate to the
-            // caller.
-            return target.GetType().InvokeMember(name, BindingFlags.GetProperty | BindingFlags.Public | BindingFlags.Instance, null, target, args, ExcelInvokeHelper.ci1033);
+            // caller. Optional parameters may be left out, as in a late-bound COM call.
+            return target.GetType().InvokeMember(name, BindingFlags.GetProperty | BindingFlags.Public | BindingFlags.Instance | BindingFlags.OptionalParamBinding, null, target, args, ExcelInvokeHelper.ci1033);
         }
 
         /// <summary>
@@ -40,8 +40,9 @@ namespace Galsato.DataAnalyticsXL.UI.Xls
         /// <returns>returns the method</returns>
         public static object InvokeMethod1033(object target, string name, params object[] args)
         {
-            // Late-bound method call under the same fixed en-US culture as GetProperty1033.
-            return target.GetType().InvokeMember(name, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance, null, target, args, ExcelInvokeHelper.ci1033);
+            // Late-bound method call under the same fixed en-US culture as GetProperty1033; optional
+            // parameters may be left out, as in a late-bound COM call.
+            return target.GetType().InvokeMember(name, BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Instance | BindingFlags.OptionalParamBinding, null, target, args, ExcelInvokeHelper.ci1033);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for ObroVik.MSO.ADXExcelAppEvents, the component that passes Excel's application events on
 // to the add-in. ADXLoader attaches it to the host's Application when it connects the module. The
-// in-memory Excel neither saves nor prints, so WorkbookBeforeSave and WorkbookBeforePrint never fire.
+// in-memory Excel neither opens files, saves nor prints, so WorkbookOpen, WorkbookBeforeSave and
+// WorkbookBeforePrint never fire.
 using System;
 using System.ComponentModel;
 using Microsoft.Office.Interop.Excel;
@@ -58,7 +59,6 @@ namespace ObroVik.MSO
             host.NewWorkbook += this.OnNewWorkbook;
             host.SheetCalculate += this.OnSheetCalculate;
             host.SheetChange += this.OnSheetChange;
-            host.WorkbookOpen += this.OnWorkbookOpen;
             host.WorkbookBeforeClose += this.OnWorkbookBeforeClose;
         }
 
@@ -72,7 +72,6 @@ namespace ObroVik.MSO
             host.NewWorkbook -= this.OnNewWorkbook;
             host.SheetCalculate -= this.OnSheetCalculate;
             host.SheetChange -= this.OnSheetChange;
-            host.WorkbookOpen -= this.OnWorkbookOpen;
             host.WorkbookBeforeClose -= this.OnWorkbookBeforeClose;
             this.application = null;
         }
@@ -90,11 +89,6 @@ namespace ObroVik.MSO
         private void OnSheetChange(object sh, Range target)
         {
             if (this.SheetChange != null) this.SheetChange(this, sh, target);
-        }
-
-        private void OnWorkbookOpen(Workbook wb)
-        {
-            if (this.WorkbookOpen != null) this.WorkbookOpen(this, wb);
         }
 
         private void OnWorkbookBeforeClose(Workbook wb, ref bool cancel)

@@ -19,6 +19,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Excel;
 using ObroVik.XL;
 
@@ -26,7 +27,7 @@ namespace ObroVik.MSO
 {
     public static class ADXLoader
     {
-        /// <summary>The value Excel shows as #VALUE!, as it comes over COM.</summary>
+        /// <summary>The value Excel shows as #VALUE!, as a COM error value.</summary>
         private const int ErrorValue = -2146826273;
 
         private static readonly Dictionary<ADXXLLModule, Dictionary<string, MethodInfo>> Functions =
@@ -149,7 +150,7 @@ namespace ObroVik.MSO
             MethodInfo method;
             if (!Functions.ContainsKey(module) || !Functions[module].TryGetValue(functionName, out method))
             {
-                return ErrorValue;
+                return new ErrorWrapper(ErrorValue);
             }
             ADXExcelFunctionDescriptor descriptor = null;
             foreach (object component in Components(module.GetContainer()))
@@ -176,7 +177,7 @@ namespace ObroVik.MSO
             }
             catch (Exception)
             {
-                return ErrorValue;
+                return new ErrorWrapper(ErrorValue);
             }
             finally
             {

@@ -10,7 +10,6 @@ Namespace Microsoft.Office.Interop.Excel
     Public Delegate Sub AppEvents_NewWorkbookEventHandler(Wb As Workbook)
     Public Delegate Sub AppEvents_SheetCalculateEventHandler(Sh As Object)
     Public Delegate Sub AppEvents_SheetChangeEventHandler(Sh As Object, Target As Range)
-    Public Delegate Sub AppEvents_WorkbookOpenEventHandler(Wb As Workbook)
     Public Delegate Sub AppEvents_WorkbookBeforeCloseEventHandler(Wb As Workbook, ByRef Cancel As Boolean)
 
     <ComImport(), Guid("6C1B1C70-8E51-4F53-9E55-3A6B1B6C0001"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
@@ -35,7 +34,6 @@ Namespace Microsoft.Office.Interop.Excel
         Event NewWorkbook As AppEvents_NewWorkbookEventHandler
         Event SheetCalculate As AppEvents_SheetCalculateEventHandler
         Event SheetChange As AppEvents_SheetChangeEventHandler
-        Event WorkbookOpen As AppEvents_WorkbookOpenEventHandler
         Event WorkbookBeforeClose As AppEvents_WorkbookBeforeCloseEventHandler
     End Interface
 
