@@ -111,9 +111,6 @@ namespace DevExpress.XtraPrinting
                     float zoom = Math.Min(ImageRect.Width / Math.Max(1f, imageWidth), ImageRect.Height / Math.Max(1f, imageHeight));
                     target = new RectangleF(ImageRect.X + (ImageRect.Width - imageWidth * zoom) / 2, ImageRect.Y + (ImageRect.Height - imageHeight * zoom) / 2, imageWidth * zoom, imageHeight * zoom);
                     break;
-                case ImageSizeMode.CenterImage:
-                    target = new RectangleF(ImageRect.X + (ImageRect.Width - imageWidth) / 2, ImageRect.Y + (ImageRect.Height - imageHeight) / 2, imageWidth, imageHeight);
-                    break;
                 default:
                     target = new RectangleF(ImageRect.Location, new SizeF(imageWidth, imageHeight));
                     break;

@@ -10,7 +10,7 @@ namespace DevExpress.XtraPrinting.Control
     {
         private const int Gap = 10;
         private PrintingSystemBase printingSystem;
-        private float zoom = 1f;
+        private readonly float zoom = 1f;
         private int shownPageCount;
 
         public PrintControl()
@@ -28,17 +28,6 @@ namespace DevExpress.XtraPrinting.Control
                 if (printingSystem != null) printingSystem.DocumentChanged -= PrintingSystem_DocumentChanged;
                 printingSystem = value;
                 if (printingSystem != null) printingSystem.DocumentChanged += PrintingSystem_DocumentChanged;
-                UpdateScrollSize();
-            }
-        }
-
-        /// <summary>Zoom of the pages on screen (1: actual size).</summary>
-        public float Zoom
-        {
-            get { return zoom; }
-            set
-            {
-                zoom = Math.Max(0.1f, Math.Min(10f, value));
                 UpdateScrollSize();
             }
         }

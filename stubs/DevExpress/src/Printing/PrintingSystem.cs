@@ -124,7 +124,6 @@ namespace DevExpress.XtraPrinting
     public class ExportOptions
     {
         private readonly PdfExportOptions pdf = new PdfExportOptions();
-        private readonly ImageExportOptions image = new ImageExportOptions();
         private readonly Dictionary<ExportOptionKind, bool> visibility = new Dictionary<ExportOptionKind, bool>();
 
         public PdfExportOptions Pdf
@@ -132,20 +131,9 @@ namespace DevExpress.XtraPrinting
             get { return pdf; }
         }
 
-        public ImageExportOptions Image
-        {
-            get { return image; }
-        }
-
         public void SetOptionVisibility(ExportOptionKind kind, bool visible)
         {
             visibility[kind] = visible;
-        }
-
-        public bool GetOptionVisibility(ExportOptionKind kind)
-        {
-            bool visible;
-            return !visibility.TryGetValue(kind, out visible) || visible;
         }
     }
 
@@ -271,7 +259,7 @@ namespace DevExpress.XtraPrinting
             commandVisibility[command] = visibility;
         }
 
-        public CommandVisibility GetCommandVisibility(PrintingSystemCommand command)
+        internal CommandVisibility GetCommandVisibility(PrintingSystemCommand command)
         {
             CommandVisibility visibility;
             return commandVisibility.TryGetValue(command, out visibility) ? visibility : CommandVisibility.All;

@@ -9,7 +9,7 @@ namespace DevExpress.XtraReports.UI
 {
     public enum BandKind
     {
-        TopMargin, ReportHeader, PageHeader, GroupHeader, Detail, DetailReport, GroupFooter, ReportFooter, PageFooter, BottomMargin
+        TopMargin, ReportHeader, PageHeader, GroupHeader, Detail, DetailReport, PageFooter, BottomMargin
     }
 
     public abstract class Band : XRControl

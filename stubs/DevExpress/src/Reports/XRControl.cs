@@ -11,7 +11,7 @@ using DevExpress.XtraPrinting;
 
 namespace DevExpress.XtraReports.UI
 {
-    public enum VerticalAnchorStyles { None, Top, Bottom, Both }
+    public enum VerticalAnchorStyles { None }
 
     /// <summary>Which of a control's own style values win over its parent's.</summary>
     public class StyleUsing
@@ -257,7 +257,7 @@ namespace DevExpress.XtraReports.UI
 
         protected virtual void OnSizeChanged(SizeF oldSize, SizeF newSize)
         {
-            if (SizeChanged != null) SizeChanged(this, new ChangeEventArgs(oldSize, newSize));
+            if (SizeChanged != null) SizeChanged(this, new ChangeEventArgs(newSize));
         }
 
         public PointF LocationF

@@ -10,7 +10,7 @@ using DevExpress.XtraPrinting;
 
 namespace DevExpress.XtraReports.UI
 {
-    public enum ReportUnit { HundredthsOfAnInch, TenthsOfAMillimeter }
+    public enum ReportUnit { HundredthsOfAnInch }
 
     public class XtraReport : XtraReportBase, ISupportInitialize
     {

@@ -93,16 +93,8 @@ namespace Xceed.Grid
             {
                 if (Equals(this.value, value)) return;
                 this.value = value;
-                OnValueChanged(EventArgs.Empty);
                 Invalidate();
             }
-        }
-
-        public event EventHandler ValueChanged;
-
-        protected virtual void OnValueChanged(EventArgs e)
-        {
-            if (ValueChanged != null) ValueChanged(this, e);
         }
 
         /// <summary>The cell's viewer, else its column's.</summary>
@@ -163,7 +155,7 @@ namespace Xceed.Grid
         public bool IsBeingEdited { get; private set; }
 
         /// <summary>Starts editing with the editor's control over the cell.</summary>
-        public void EnterEdit()
+        internal void EnterEdit()
         {
             var editor = CellEditorManager;
             var grid = GridControl;
@@ -182,7 +174,7 @@ namespace Xceed.Grid
         }
 
         /// <summary>The value as text, formatted with the format specifier.</summary>
-        public string GetDisplayText()
+        internal string GetDisplayText()
         {
             var value = Value;
             if (value == null || value is DBNull) return "";

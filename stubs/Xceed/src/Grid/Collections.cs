@@ -107,11 +107,6 @@ namespace Xceed.Grid.Collections
             this.grid = grid;
         }
 
-        public new DataRow this[int index]
-        {
-            get { return (DataRow)base[index]; }
-        }
-
         /// <summary>Adds a data row copied from the template and returns it.</summary>
         public DataRow AddNew()
         {

@@ -37,11 +37,6 @@ namespace Xceed.Grid
         public string FieldName { get; private set; }
         public Type DataType { get; private set; }
 
-        public GridControl GridControl
-        {
-            get { return grid; }
-        }
-
         public string Title
         {
             get { return title ?? FieldName; }

@@ -8,11 +8,14 @@ namespace Xceed.Grid
     public enum SortDirection { None, Ascending, Descending, NoSort }
     public enum HorizontalAlignment { Left, Center, Right, Justify }
     public enum VerticalAlignment { Top, Middle, Bottom, Justify }
-    public enum AutoWidthMode { AllContent, DisplayedContent, None }
-    public enum AutoHeightMode { AllContent, WhenTextWraps, None }
-    public enum UIVirtualizationMode { None, Rows }
-    public enum EditorStatus { None, Editing, Activating, Deactivating }
-    public enum GridScrollBars { None, Horizontal, Vertical, Both, ForcedHorizontal, ForcedVertical, ForcedBoth }
+    public enum AutoWidthMode { AllContent }
+    public enum AutoHeightMode { AllContent, WhenTextWraps }
+    public enum UIVirtualizationMode { None }
+
+    /// <summary>Named by the callers in a using alias only, so none of its values.</summary>
+    public enum EditorStatus { }
+
+    public enum GridScrollBars { Vertical, Both, ForcedBoth }
     public enum VisualGridElementState { Normal, Highlighted, Selected, Unhighlighted }
 
     /// <summary>Colours and font that an element is drawn with.</summary>
@@ -195,5 +198,5 @@ namespace Xceed.Grid
 namespace Xceed.UI
 {
     public enum GradientMode { Horizontal, Vertical, Linear }
-    public enum UIStyle { System, Matisse }
+    public enum UIStyle { Matisse }
 }

@@ -17,7 +17,6 @@ namespace Xceed.Grid
         private readonly RowList fixedHeaderRows;
         private readonly RowList headerRows;
         private readonly DataRowList dataRows;
-        private readonly RowList footerRows;
         private readonly SortedColumnList sortedColumns;
         private readonly List<Row> selectedRows = new List<Row>();
         private readonly VScrollBar verticalScrollBar = new VScrollBar();
@@ -45,7 +44,6 @@ namespace Xceed.Grid
             fixedHeaderRows = new RowList(this);
             headerRows = new RowList(this);
             dataRows = new DataRowList(this);
-            footerRows = new RowList(this);
             sortedColumns = new SortedColumnList(this);
             SelectionMode = SelectionMode.MultiExtended;
             GridLineColor = SystemColors.ControlLight;
@@ -83,11 +81,6 @@ namespace Xceed.Grid
             get { return dataRows; }
         }
 
-        public RowList FooterRows
-        {
-            get { return footerRows; }
-        }
-
         /// <summary>The row that DataRows.AddNew copies.</summary>
         public DataRow DataRowTemplate { get; set; }
 
@@ -103,7 +96,7 @@ namespace Xceed.Grid
 
         internal IEnumerable<Row> AllRows()
         {
-            foreach (var list in new[] { fixedHeaderRows, headerRows, dataRows, footerRows })
+            foreach (var list in new[] { fixedHeaderRows, headerRows, dataRows })
             {
                 foreach (Row row in list.Items.ToArray()) yield return row;
             }
@@ -220,8 +213,6 @@ namespace Xceed.Grid
         }
 
         public event EventHandler SelectedRowsChanged;
-        public event EventHandler CurrentRowChanged;
-        public event EventHandler CurrentCellChanged;
 
         public Row CurrentRow
         {
@@ -231,7 +222,6 @@ namespace Xceed.Grid
                 if (currentRow == value) return;
                 currentRow = value;
                 EnsureVisible(value);
-                if (CurrentRowChanged != null) CurrentRowChanged(this, EventArgs.Empty);
                 Invalidate();
             }
         }
@@ -245,7 +235,6 @@ namespace Xceed.Grid
                 if (currentCell != null && currentCell.IsBeingEdited) currentCell.LeaveEdit(true);
                 currentCell = value;
                 if (value != null) CurrentRow = value.ParentRow;
-                if (CurrentCellChanged != null) CurrentCellChanged(this, EventArgs.Empty);
             }
         }
 
@@ -455,7 +444,7 @@ namespace Xceed.Grid
         private List<Row> VisibleRows()
         {
             var rows = new List<Row>();
-            foreach (var list in new[] { headerRows, dataRows, footerRows })
+            foreach (var list in new[] { headerRows, dataRows })
             {
                 foreach (var row in list.Items)
                 {
@@ -487,10 +476,9 @@ namespace Xceed.Grid
             foreach (var row in VisibleRows()) scrollHeight += row.Height;
 
             var client = ClientSize;
-            bool allowV = scrollBars != GridScrollBars.None && scrollBars != GridScrollBars.Horizontal && scrollBars != GridScrollBars.ForcedHorizontal;
-            bool allowH = scrollBars != GridScrollBars.None && scrollBars != GridScrollBars.Vertical && scrollBars != GridScrollBars.ForcedVertical;
-            bool needV = allowV && (fixedHeight + scrollHeight > client.Height || scrollBars == GridScrollBars.ForcedVertical || scrollBars == GridScrollBars.ForcedBoth);
-            bool needH = allowH && (contentWidth > client.Width - (needV ? verticalScrollBar.Width : 0) || scrollBars == GridScrollBars.ForcedHorizontal || scrollBars == GridScrollBars.ForcedBoth);
+            bool forced = scrollBars == GridScrollBars.ForcedBoth;
+            bool needV = forced || fixedHeight + scrollHeight > client.Height;
+            bool needH = scrollBars != GridScrollBars.Vertical && (forced || contentWidth > client.Width - (needV ? verticalScrollBar.Width : 0));
             verticalScrollBar.Visible = needV;
             horizontalScrollBar.Visible = needH;
             int viewWidth = Math.Max(0, client.Width - (needV ? verticalScrollBar.Width : 0));

@@ -76,11 +76,8 @@ namespace Xceed.Grid
             }
         }
 
-        public event EventHandler IsSelectedChanged;
-
         protected virtual void OnIsSelectedChanged(EventArgs e)
         {
-            if (IsSelectedChanged != null) IsSelectedChanged(this, e);
         }
 
         /// <summary>Makes an empty row of the same kind; the grid copies templates through it.</summary>
@@ -92,12 +89,6 @@ namespace Xceed.Grid
         internal Row CreateCopy()
         {
             return CreateInstance();
-        }
-
-        /// <summary>Height the row needs for its content.</summary>
-        public virtual int GetFittedHeight()
-        {
-            return Height;
         }
 
         internal virtual void Attach(GridControl owner)
@@ -283,15 +274,6 @@ namespace Xceed.Grid
             return (int)Math.Ceiling(Font.GetHeight(graphics)) + 6;
         }
 
-        public override int GetFittedHeight()
-        {
-            using (var bitmap = new Bitmap(1, 1))
-            using (var graphics = Graphics.FromImage(bitmap))
-            {
-                return GetFittedDisplayHeight(AutoHeightMode.AllContent, graphics, false);
-            }
-        }
-
         protected override void PaintBackground(GridPaintEventArgs e)
         {
             if (GradientMap != null)
@@ -337,11 +319,6 @@ namespace Xceed.Grid
                 var size = WordWrap ? graphics.MeasureString(Text ?? "", Font, Math.Max(1, width)) : graphics.MeasureString(Text ?? "", Font);
                 return (int)Math.Ceiling(size.Height) + 4;
             }
-        }
-
-        public override int GetFittedHeight()
-        {
-            return GetFittedHeight(AutoHeightMode);
         }
 
         protected override void PaintForeground(GridPaintEventArgs e)
