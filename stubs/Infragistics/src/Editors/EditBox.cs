@@ -10,7 +10,7 @@ namespace Infragistics.Win.UltraWinEditors
     internal sealed class EditBox
     {
         private readonly Control owner;
-        private readonly TextBox textBox = new TextBox();
+        private readonly TextBox textBox = new EmbeddableTextBoxWithUIPermissions();
         private readonly Panel rightPanel = new Panel();
         private readonly Panel leftPanel = new Panel();
 

@@ -33,6 +33,14 @@ namespace Infragistics.Win.UltraWinExplorerBar
             groups = new UltraExplorerBarGroupsCollection(this);
         }
 
+        public event NavigationPaneCollapsingEventHandler NavigationPaneCollapsing;
+
+        public event NavigationPaneExpandingEventHandler NavigationPaneExpanding;
+
+        public event EventHandler NavigationPaneCollapsed;
+
+        public event EventHandler NavigationPaneExpanded;
+
         public Appearance Appearance { get; set; } = new Appearance();
 
         public Appearance NavigationOverflowButtonAreaAppearance { get; set; } = new Appearance();
@@ -73,14 +81,31 @@ namespace Infragistics.Win.UltraWinExplorerBar
                 {
                     return;
                 }
+                // The state changes first, so a handler that sets it again changes nothing.
                 expandedState = value;
-                RefreshGroups();
                 if (value == NavigationPaneExpandedState.Collapsed)
                 {
+                    NavigationPaneCollapsingEventArgs collapsing = new NavigationPaneCollapsingEventArgs(Width);
+                    if (NavigationPaneCollapsing != null)
+                    {
+                        NavigationPaneCollapsing(this, collapsing);
+                    }
+                    if (collapsing.Cancel)
+                    {
+                        expandedState = NavigationPaneExpandedState.Expanded;
+                        return;
+                    }
+                    RefreshGroups();
                     OnNavigationPaneCollapsed(EventArgs.Empty);
                 }
                 else
                 {
+                    NavigationPaneExpandingEventArgs expanding = new NavigationPaneExpandingEventArgs(Width);
+                    if (NavigationPaneExpanding != null)
+                    {
+                        NavigationPaneExpanding(this, expanding);
+                    }
+                    RefreshGroups();
                     OnNavigationPaneExpanded(EventArgs.Empty);
                 }
             }
@@ -88,10 +113,18 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         protected virtual void OnNavigationPaneCollapsed(EventArgs e)
         {
+            if (NavigationPaneCollapsed != null)
+            {
+                NavigationPaneCollapsed(this, e);
+            }
         }
 
         protected virtual void OnNavigationPaneExpanded(EventArgs e)
         {
+            if (NavigationPaneExpanded != null)
+            {
+                NavigationPaneExpanded(this, e);
+            }
         }
 
         /// <summary>Shows a header button per group, with the selected group's container under it.</summary>
@@ -166,6 +199,9 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public GroupSettings Settings { get; set; } = new GroupSettings();
 
+        /// <summary>Set by designer code; the stand-in keeps no localized resources.</summary>
+        public string ForceApplyResources { get; set; }
+
         /// <summary>The control holding the group's content.</summary>
         public UltraExplorerBarContainerControl Container
         {
@@ -184,6 +220,32 @@ namespace Infragistics.Win.UltraWinExplorerBar
                 ExplorerBar.RefreshGroups();
             }
         }
+    }
+
+    public delegate void NavigationPaneCollapsingEventHandler(object sender, NavigationPaneCollapsingEventArgs e);
+
+    public class NavigationPaneCollapsingEventArgs : System.ComponentModel.CancelEventArgs
+    {
+        public NavigationPaneCollapsingEventArgs(int preferredWidth)
+        {
+            PreferredWidth = preferredWidth;
+        }
+
+        /// <summary>The width the collapsed pane takes.</summary>
+        public int PreferredWidth { get; set; }
+    }
+
+    public delegate void NavigationPaneExpandingEventHandler(object sender, NavigationPaneExpandingEventArgs e);
+
+    public class NavigationPaneExpandingEventArgs : System.ComponentModel.CancelEventArgs
+    {
+        public NavigationPaneExpandingEventArgs(int preferredWidth)
+        {
+            PreferredWidth = preferredWidth;
+        }
+
+        /// <summary>The width the expanded pane takes.</summary>
+        public int PreferredWidth { get; set; }
     }
 
     public class UltraExplorerBarContainerControl : Panel
@@ -245,6 +307,10 @@ namespace Infragistics.Win.UltraWinExplorerBar
     public class GroupSettings
     {
         public DefaultableBoolean ShowToolTips { get; set; }
+
+        public GroupStyle Style { get; set; }
+
+        public string NavigationPaneCollapsedGroupAreaText { get; set; }
 
         public GroupAppearances AppearancesLarge { get; set; } = new GroupAppearances();
 

@@ -29,6 +29,16 @@ namespace Infragistics.Win.Misc
 
         public DefaultableBoolean UseHotTracking { get; set; }
 
+        public ImageList ImageList
+        {
+            get { return button.ImageList; }
+            set { button.ImageList = value; }
+        }
+
+        public bool ShowFocusRect { get; set; }
+
+        public bool ShowOutline { get; set; }
+
         public override string Text
         {
             get { return button.Text; }

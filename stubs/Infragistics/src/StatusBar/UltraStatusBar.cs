@@ -29,6 +29,21 @@ namespace Infragistics.Win.UltraWinStatusBar
 
         public Appearance PanelAppearance { get; set; } = new Appearance();
 
+        public UIElementBorderStyle BorderStyle { get; set; }
+
+        public UIElementBorderStyle BorderStylePanel { get; set; }
+
+        public int InterPanelSpacing { get; set; }
+
+        public DefaultableBoolean SizeGripVisible
+        {
+            get { return strip.SizingGrip ? DefaultableBoolean.True : DefaultableBoolean.False; }
+            set { strip.SizingGrip = value == DefaultableBoolean.True; }
+        }
+
+        /// <summary>The space around the panels.</summary>
+        public new UIElementMargins Padding { get; set; }
+
         public StatusPanelsCollection Panels
         {
             get { return panels; }
@@ -40,6 +55,7 @@ namespace Infragistics.Win.UltraWinStatusBar
             strip.Items.Clear();
             foreach (UltraStatusPanel panel in panels)
             {
+                panel.UltraStatusBar = this;
                 strip.Items.Add(panel.CreateItem());
             }
         }
@@ -54,6 +70,9 @@ namespace Infragistics.Win.UltraWinStatusBar
         }
 
         public string Key { get; set; }
+
+        /// <summary>The status bar showing this panel.</summary>
+        public UltraStatusBar UltraStatusBar { get; internal set; }
 
         public string Text
         {
@@ -109,6 +128,25 @@ namespace Infragistics.Win.UltraWinStatusBar
             }
             return Item;
         }
+    }
+
+    public struct UIElementMargins
+    {
+        public UIElementMargins(int left, int top, int right, int bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public int Left { get; private set; }
+
+        public int Top { get; private set; }
+
+        public int Right { get; private set; }
+
+        public int Bottom { get; private set; }
     }
 
     public class ProgressBarInfo

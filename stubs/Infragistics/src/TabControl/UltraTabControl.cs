@@ -222,6 +222,21 @@ namespace Infragistics.Win.UltraWinTabControl
 
         public string ToolTipText { get; set; }
 
+        public int FixedWidth { get; set; }
+
+        /// <summary>Whether this is the selected tab; setting true selects it.</summary>
+        public bool Selected
+        {
+            get { return TabControl != null && TabControl.SelectedTab == this; }
+            set
+            {
+                if (value && TabControl != null)
+                {
+                    TabControl.SelectedTab = this;
+                }
+            }
+        }
+
         public bool Visible
         {
             get { return visible; }
@@ -289,6 +304,11 @@ namespace Infragistics.Win.UltraWinTabControl
         public Appearance SelectedAppearance { get; set; } = new Appearance();
 
         /// <summary>Fills the requested values of the drawing data from this tab's appearances.</summary>
+        public void ResolveAppearance(ref AppearanceData appearanceData, AppearancePropFlags requestedProps, TabState state)
+        {
+            ResolveAppearance(ref appearanceData, requestedProps);
+        }
+
         public void ResolveAppearance(ref AppearanceData appearanceData, AppearancePropFlags requestedProps)
         {
             bool selected = TabControl != null && TabControl.SelectedTab == this;
@@ -300,6 +320,10 @@ namespace Infragistics.Win.UltraWinTabControl
             if ((requestedProps & AppearancePropFlags.ForeColor) != 0)
             {
                 appearanceData.ForeColor = source.ForeColor;
+            }
+            if ((requestedProps & AppearancePropFlags.FontData) != 0)
+            {
+                appearanceData.FontData = source.FontData;
             }
         }
 

@@ -2,6 +2,9 @@
 namespace Infragistics.Win.UltraWinTabs
 {
     public enum TabOrientation { Default, Top, TopLeft }
+
+    [System.Flags]
+    public enum TabState { None = 0 }
 }
 
 namespace Infragistics.Win.UltraWinTabs
@@ -13,4 +16,9 @@ namespace Infragistics.Win.UltraWinTabs
 
         public object LastVisibleTabItem { get; set; }
     }
+}
+
+namespace Infragistics.Win.UltraWinTabs
+{
+    public enum TabStyle { Default, VisualStudio2005, Mmf3Default }
 }

@@ -79,6 +79,22 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public object Tag { get; set; }
 
+        /// <summary>Whether this tool has the keyboard focus.</summary>
+        public bool IsActiveTool
+        {
+            get
+            {
+                foreach (ToolStripItem item in items)
+                {
+                    if (item.Selected || (item is ToolStripControlHost && ((ToolStripControlHost)item).Focused))
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
         /// <summary>The caption shown: the instance's own caption, else the shared one.</summary>
         public string CaptionResolved
         {

@@ -13,6 +13,18 @@ namespace Infragistics.Win.UltraWinToolbars
             : base(key)
         {
         }
+
+        /// <summary>Raised by this tool itself when it is clicked, before the manager's ToolClick.</summary>
+        public event ToolClickEventHandler ToolClick;
+
+        protected override void OnToolClick()
+        {
+            if (ToolClick != null)
+            {
+                ToolClick(this, new ToolClickEventArgs(this, null));
+            }
+            base.OnToolClick();
+        }
     }
 
     public enum StateButtonMenuDisplayStyle { DisplayCheckmark, DisplayToolImage }
@@ -191,12 +203,23 @@ namespace Infragistics.Win.UltraWinToolbars
         {
         }
 
+        public new bool IsActiveTool
+        {
+            get { return base.IsActiveTool; }
+            set
+            {
+                if (value && activeItem != null && !activeItem.IsDisposed)
+                {
+                    activeItem.Select();
+                }
+            }
+        }
+
         public bool CanActivate
         {
             get { return SharedProps.Enabled && activeItem != null && !activeItem.IsDisposed; }
         }
 
-        public bool IsActiveTool { get; set; }
 
         /// <summary>Setting it puts the focus into the tool's edit box.</summary>
         public bool IsInEditMode

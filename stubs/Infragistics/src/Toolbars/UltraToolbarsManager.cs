@@ -67,6 +67,12 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public bool UseLargeImagesOnMenu { get; set; }
 
+        public int DesignerFlags { get; set; }
+
+        public Type DockWithinContainerBaseType { get; set; }
+
+        public int ShowFullMenusDelay { get; set; }
+
         public bool UseLargeImagesOnToolbar { get; set; }
 
         public RootToolsCollection Tools
@@ -186,10 +192,26 @@ namespace Infragistics.Win.UltraWinToolbars
 
         #region strips
 
+        private int updateCount;
+
+        /// <summary>Holds the strips back until EndUpdate.</summary>
+        public void BeginUpdate()
+        {
+            updateCount++;
+        }
+
+        public void EndUpdate()
+        {
+            if (updateCount > 0 && --updateCount == 0)
+            {
+                RequestRebuild();
+            }
+        }
+
         /// <summary>Rebuilds the strips once the current batch of changes is done.</summary>
         internal void RequestRebuild()
         {
-            if (dockWithinContainer == null || rebuildPending)
+            if (dockWithinContainer == null || rebuildPending || updateCount > 0)
             {
                 return;
             }

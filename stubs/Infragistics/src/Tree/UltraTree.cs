@@ -12,6 +12,8 @@ namespace Infragistics.Win.UltraWinTree
 {
     public enum TipStyleNode { Default, Show, Hide }
 
+    public enum SelectType { Default, Single, Extended }
+
     public class UltraTree : UltraControlBase
     {
         private readonly TreeView treeView = new TreeView();
@@ -37,10 +39,20 @@ namespace Infragistics.Win.UltraWinTree
                     e.Cancel = args.Cancel;
                 }
             };
+            treeView.ItemDrag += delegate
+            {
+                if (SelectionDragStart != null)
+                {
+                    SelectionDragStart(this, EventArgs.Empty);
+                }
+            };
             HostInner(treeView);
         }
 
         public event AfterNodeSelectEventHandler AfterSelect;
+
+        /// <summary>Raised when the user starts dragging the selected nodes.</summary>
+        public event EventHandler SelectionDragStart;
 
         public event BeforeNodeChangedEventHandler BeforeExpand;
 
@@ -55,6 +67,32 @@ namespace Infragistics.Win.UltraWinTree
         }
 
         public Override Override { get; set; } = new Override();
+
+        public ColumnSettings ColumnSettings { get; set; } = new ColumnSettings();
+
+        public bool HideSelection
+        {
+            get { return treeView.HideSelection; }
+            set { treeView.HideSelection = value; }
+        }
+
+        /// <summary>The node with the focus (the selected node).</summary>
+        public UltraTreeNode ActiveNode
+        {
+            get { return treeView.SelectedNode == null ? null : (UltraTreeNode)treeView.SelectedNode.Tag; }
+            set { treeView.SelectedNode = value == null ? null : value.TreeNode; }
+        }
+
+        /// <summary>An element covering the tree whose hit test finds the node text under a point.</summary>
+        public UIElement UIElement
+        {
+            get
+            {
+                TreeElement element = new TreeElement(this);
+                element.Rect = ClientRectangle;
+                return element;
+            }
+        }
 
         public ScrollBarLook ScrollBarLook { get; set; } = new ScrollBarLook();
 
@@ -319,8 +357,49 @@ namespace Infragistics.Win.UltraWinTree
     {
     }
 
+    /// <summary>The tree's element: a point on a node's text gives that node's text element.</summary>
+    internal sealed class TreeElement : UIElement
+    {
+        private readonly UltraTree tree;
+
+        public TreeElement(UltraTree tree)
+            : base(null)
+        {
+            this.tree = tree;
+        }
+
+        public override Control Control
+        {
+            get { return tree; }
+        }
+
+        internal override UIElement HitTest(Point point)
+        {
+            TreeNode node = tree.Inner.GetNodeAt(point);
+            if (node == null || !node.Bounds.Contains(point))
+            {
+                return this;
+            }
+            NodeTextUIElement text = new NodeTextUIElement(this);
+            text.Rect = node.Bounds;
+            text.Tag = node.Tag;
+            return text;
+        }
+    }
+
+    public class ColumnSettings
+    {
+        public UltraTreeColumnSet RootColumnSet { get; set; }
+    }
+
+    public class UltraTreeColumnSet
+    {
+    }
+
     public class Override
     {
+        public SelectType SelectionType { get; set; }
+
         public TipStyleNode TipStyleNode { get; set; }
 
         public Appearance LabelEditAppearance { get; set; } = new Appearance();

@@ -63,6 +63,11 @@ namespace Infragistics.Win
         {
         }
 
+        public void Invalidate(bool invalidateChildren)
+        {
+            Invalidate();
+        }
+
         public virtual void Invalidate()
         {
             Control control = Control;
@@ -130,6 +135,11 @@ namespace Infragistics.Win
             {
                 return null;
             }
+            UIElement built = HitTest(point);
+            if (built != null)
+            {
+                return built;
+            }
             foreach (UIElement child in childElements)
             {
                 UIElement hit = child.ElementFromPoint(point);
@@ -139,6 +149,12 @@ namespace Infragistics.Win
                 }
             }
             return this;
+        }
+
+        /// <summary>An element of a control that builds its elements on demand; null to search the children.</summary>
+        internal virtual UIElement HitTest(Point point)
+        {
+            return null;
         }
 
         protected virtual void PositionChildElements()
@@ -180,6 +196,15 @@ namespace Infragistics.Win
             return false;
         }
 
+        protected virtual bool OnMouseUp(MouseEventArgs e)
+        {
+            return false;
+        }
+
+        protected virtual void OnMouseMove(MouseEventArgs e)
+        {
+        }
+
         /// <summary>Draws this element and its children onto the given graphics.</summary>
         public void Draw(Graphics graphics)
         {
@@ -212,8 +237,6 @@ namespace Infragistics.Win
 
         public UIElement Element { get; private set; }
     }
-
-    public delegate void ClickEventHandler(object sender, UIElementEventArgs e);
 
     /// <summary>The state of one draw of an element: graphics, bounds and appearance.</summary>
     public struct UIElementDrawParams
@@ -288,13 +311,15 @@ namespace Infragistics.Win
         public object Image { get; set; }
         public HAlign TextHAlign { get; set; }
         public VAlign TextVAlign { get; set; }
+        public FontData FontData { get; set; }
     }
 
     [Flags]
     public enum AppearancePropFlags : long
     {
         BackColor = 1,
-        ForeColor = 2
+        ForeColor = 2,
+        FontData = 4
     }
 
     public interface IUIElementCreationFilter

@@ -311,6 +311,8 @@ namespace Infragistics.Win
 
         public string Text { get; set; }
 
+        public System.Drawing.Image Image { get; set; }
+
         /// <summary>The area inside the button's borders.</summary>
         public System.Drawing.Rectangle RectInsideButtonBorders
         {
@@ -320,6 +322,11 @@ namespace Infragistics.Win
         protected virtual bool ButtonClick()
         {
             return false;
+        }
+
+        /// <summary>Called when the button's check state changes.</summary>
+        protected virtual void OnCheckStateChange()
+        {
         }
 
         /// <summary>Called by the control that hosts the element when it is clicked.</summary>

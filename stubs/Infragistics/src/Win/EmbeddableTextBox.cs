@@ -1,0 +1,10 @@
+// Stand-in for Infragistics.Win.EmbeddableTextBoxWithUIPermissions: the text box the library's
+// editors take their typed input in (here the WinForms TextBox of each editor).
+using System.Windows.Forms;
+
+namespace Infragistics.Win
+{
+    public class EmbeddableTextBoxWithUIPermissions : TextBox
+    {
+    }
+}
