@@ -64,6 +64,7 @@ namespace Xceed.Grid
         public void Initialize(string fieldName)
         {
             this.fieldName = fieldName;
+            if (parentRow != null) parentRow.Cells.Adopt(this);
         }
 
         public override GridControl GridControl

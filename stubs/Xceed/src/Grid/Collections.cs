@@ -328,6 +328,19 @@ namespace Xceed.Grid.Collections
             }
         }
 
+        /// <summary>A cell named after it was added takes the place of the row's other cell of its field.</summary>
+        internal void Adopt(Cell cell)
+        {
+            foreach (var other in cells.ToArray())
+            {
+                if (other != cell && other.FieldName == cell.FieldName) Remove(other);
+            }
+            if (row.GridControl != null && cell.parentColumn == null)
+            {
+                cell.parentColumn = row.GridControl.Columns[cell.FieldName];
+            }
+        }
+
         internal void Remove(Cell cell)
         {
             cells.Remove(cell);
