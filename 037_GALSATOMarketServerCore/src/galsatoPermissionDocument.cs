@@ -560,6 +560,12 @@ namespace GALSATO.MarketServer.Core
                 }
 
 
+                XmlNode nodeStatus = docToLoadFrom.SelectSingleNode(strXPathStatus);
+                if (nodeStatus != null)
+                {
+                    m_strStatus = nodeStatus.InnerText;
+                }
+
                 XmlNode nodeTName = docToLoadFrom.SelectSingleNode(strXPathTerminalName);
                 if (nodeTName != null)
                 {

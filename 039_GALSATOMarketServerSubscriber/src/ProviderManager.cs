@@ -13,7 +13,9 @@ namespace GALSATO.MarketServer.Subscriber
 	/// (SubscriberConfig.CONFIG_XPATH_PROVIDERS), starts them so that their provider services
 	/// exist before MarketServerAPI routes its market services to them, and hands the API's calls
 	/// (online, offline, stop, admin status) on to every provider.
-	/// The type attribute picks the class: MarketServer, TELDETRA, Extern or User.
+	/// The type attribute picks the class: MarketServer, TELDETRA, Extern or User. Once started,
+	/// it lets every provider manage its connection each second (ManageProvider: a provider that
+	/// is down connects again when its retry interval has passed).
 	/// </summary>
 	public class ProviderManager
 	{
@@ -24,6 +26,7 @@ namespace GALSATO.MarketServer.Subscriber
 		private MarketServerCredentials m_Credentials = null;
 		private IMarketServerProvider m_UserProvider = null;
 		private ArrayList m_Providers = new ArrayList();
+		private System.Threading.Timer m_ManageTimer = null;
 
 		public ProviderManager()
 		{
@@ -107,11 +110,32 @@ namespace GALSATO.MarketServer.Subscriber
 			{
 				p.OnMarketServerInitialised();
 			}
+			m_ManageTimer = new System.Threading.Timer(o => ManageProviders(), null, 1000, 1000);
 			return true;
+		}
+
+		private void ManageProviders()
+		{
+			foreach (Provider p in m_Providers)
+			{
+				try
+				{
+					p.ManageProvider();
+				}
+				catch (Exception e)
+				{
+					log.Error("Provider [" + p.Name + "] failed to manage its connection: " + e.Message, e);
+				}
+			}
 		}
 
 		public bool Stop()
 		{
+			if (m_ManageTimer != null)
+			{
+				m_ManageTimer.Dispose();
+				m_ManageTimer = null;
+			}
 			foreach (Provider p in m_Providers)
 			{
 				try

@@ -8,13 +8,12 @@ namespace GALSATO.MarketServer.Core.Logging
 	public enum Component
 	{
 		None, Core, Subscriber, Publisher, Update, Permission, Parser, Api, Admin, System,
-		// names the callers use: the same components, or new ones
-		MarketServerAPI = Api, API = Api, SubscriberApi = Api,
-		SUBSCRIBER = Subscriber, MarketServer_Subscriber = Subscriber,
-		PROTOCOL = Parser,
-		Provider, MarketServerProvider = Provider,
-		MSA, Msa = MSA,
-		Contrib, General, GENERIC = General, Server, TraceLogger, Messaging, StartupManager, Shell, MarketServer_Loop, ODBC
+		// names the callers use, each joined to the component whose logging setting it follows
+		MarketServerAPI = Api, API = Api, SubscriberApi = Api, MSA = Api, Msa = Api, Server = Api,
+		SUBSCRIBER = Subscriber, MarketServer_Subscriber = Subscriber, Provider = Subscriber, MarketServerProvider = Subscriber,
+		MarketServer_Loop = Subscriber, ODBC = Subscriber, Contrib = Publisher, Messaging = Update,
+		PROTOCOL = Parser, General = None, GENERIC = None, TraceLogger = None,
+		StartupManager = System, Shell = System
 	}
 
 	public enum Severity

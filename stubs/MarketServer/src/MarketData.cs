@@ -1,0 +1,131 @@
+// Stand-in for the market server (stubs/MarketServer): the data folder it answers from.
+//   users.txt        one user a line: "<user> <password>"
+//   instruments.txt  one instrument a line: "<SYMBOL>|<field>=<value>|..."; numeric fields are the
+//                    price fields of a quote, named ones (Name, ISIN, Exchange, SecType...) are
+//                    what a symbol search looks at and returns
+//   pages/<NAME>.txt a page: first line its title, the rest its text
+// Lines starting with '#' are comments. The instruments file is read again when it changes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace MarketServerStandIn
+{
+    public class MarketData
+    {
+        private readonly object m_Lock = new object();
+        private Dictionary<string, List<KeyValuePair<string, string>>> m_Instruments = new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
+        private DateTime m_InstrumentsWritten = DateTime.MinValue;
+
+        public MarketData(string strFolder)
+        {
+            Folder = Path.GetFullPath(strFolder);
+            ReloadInstruments();
+        }
+
+        public string Folder { get; private set; }
+
+        private IEnumerable<string> Lines(string strFile)
+        {
+            string strPath = Path.Combine(Folder, strFile);
+            if (!File.Exists(strPath))
+                yield break;
+            foreach (string strLine in File.ReadAllLines(strPath, Encoding.UTF8))
+            {
+                string s = strLine.Trim();
+                if (s.Length > 0 && !s.StartsWith("#"))
+                    yield return s;
+            }
+        }
+
+        public bool CheckUser(string strUser, string strPassword)
+        {
+            foreach (string strLine in Lines("users.txt"))
+            {
+                string[] parts = strLine.Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length == 2 && parts[0] == strUser && parts[1].Trim() == strPassword)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The fields of an instrument (a copy), or null when the file does not hold it.
+        /// </summary>
+        public List<KeyValuePair<string, string>> Instrument(string strSymbol)
+        {
+            lock (m_Lock)
+            {
+                List<KeyValuePair<string, string>> fields;
+                return m_Instruments.TryGetValue(strSymbol, out fields) ? new List<KeyValuePair<string, string>>(fields) : null;
+            }
+        }
+
+        public List<string> Symbols()
+        {
+            lock (m_Lock)
+            {
+                return new List<string>(m_Instruments.Keys);
+            }
+        }
+
+        /// <summary>
+        /// Reads the instruments file again if it was written since the last reading; returns the
+        /// fields whose values changed (or were added), by symbol.
+        /// </summary>
+        public Dictionary<string, List<KeyValuePair<string, string>>> ReloadInstruments()
+        {
+            Dictionary<string, List<KeyValuePair<string, string>>> changes = new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
+            string strPath = Path.Combine(Folder, "instruments.txt");
+            DateTime written = File.Exists(strPath) ? File.GetLastWriteTimeUtc(strPath) : DateTime.MinValue;
+            lock (m_Lock)
+            {
+                if (written == m_InstrumentsWritten)
+                    return changes;
+                m_InstrumentsWritten = written;
+            }
+            Dictionary<string, List<KeyValuePair<string, string>>> read = new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
+            foreach (string strLine in Lines("instruments.txt"))
+            {
+                string[] parts = strLine.Split('|');
+                List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+                for (int i = 1; i < parts.Length; i++)
+                {
+                    int nEq = parts[i].IndexOf('=');
+                    if (nEq > 0)
+                        fields.Add(new KeyValuePair<string, string>(parts[i].Substring(0, nEq).Trim(), parts[i].Substring(nEq + 1).Trim()));
+                }
+                read[parts[0].Trim()] = fields;
+            }
+            lock (m_Lock)
+            {
+                foreach (KeyValuePair<string, List<KeyValuePair<string, string>>> instrument in read)
+                {
+                    List<KeyValuePair<string, string>> old;
+                    m_Instruments.TryGetValue(instrument.Key, out old);
+                    List<KeyValuePair<string, string>> changed = instrument.Value.FindAll(f => old == null || !old.Contains(f));
+                    if (changed.Count > 0)
+                        changes[instrument.Key] = changed;
+                }
+                m_Instruments = read;
+            }
+            return changes;
+        }
+
+        /// <summary>
+        /// A page as title and text, or null when there is no file for it.
+        /// </summary>
+        public string[] Page(string strName)
+        {
+            string strDir = Path.Combine(Folder, "pages");
+            string strPath = !Directory.Exists(strDir) ? null : Array.Find(Directory.GetFiles(strDir, "*.txt"),
+                f => string.Equals(Path.GetFileNameWithoutExtension(f), strName, StringComparison.OrdinalIgnoreCase));
+            if (strPath == null)
+                return null;
+            string strText = File.ReadAllText(strPath, Encoding.UTF8).Replace("\r\n", "\n");
+            int nFirst = strText.IndexOf('\n');
+            return nFirst < 0 ? new[] { strText, "" } : new[] { strText.Substring(0, nFirst), strText.Substring(nFirst + 1) };
+        }
+    }
+}

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using GALSATO.MarketServer.Core;
+using GALSATO.MarketServer.MSASubscriber;
+using GALSATO.MarketServer.Subscriber;
+using MarketServerStandIn;
+using Xunit;
+
+namespace MarketManager.Tests.MarketServer
+{
+    /// <summary>
+    /// The market-server client (037-039) against the stand-in (stubs/MarketServer) on a free
+    /// loopback port, with a data folder and MSApi.xml written here. The client core is a static
+    /// singleton, so the tests share one collection and start and stop it in turn.
+    /// </summary>
+    [Collection("MarketServerClient")]
+    public class MarketServerTests : IDisposable
+    {
+        private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "mstest-" + Guid.NewGuid().ToString("N"));
+        private readonly MarketTalkServer m_Server;
+        private readonly List<SystemEvent> m_Events = new List<SystemEvent>();
+        private MSAMarketServerAPI m_Api;
+
+        public MarketServerTests()
+        {
+            Directory.CreateDirectory(Path.Combine(m_Dir, "pages"));
+            File.WriteAllText(Path.Combine(m_Dir, "users.txt"), "alice secret\n");
+            WriteInstruments("101.5");
+            File.WriteAllText(Path.Combine(m_Dir, "pages", "NEWS1.txt"), "Market news\nDAX closes higher\n");
+            WritePermissions("alice", "ACTIVE");
+            m_Server = new MarketTalkServer(new MarketData(m_Dir));
+            m_Server.Start(0);
+            File.WriteAllText(Path.Combine(m_Dir, "MSApi.xml"), string.Format(
+@"<MarketServerConfig>
+  <URLs><URL name='galsatoPermissionsUser'><Primary Proxy='NONE'>{0}/perm_{{0}}.xml</Primary></URL></URLs>
+  <TunnelManager Enabled='false' />
+  <MarketServerSubscriber>
+    <Providers>
+      <Provider name='PrimaryMarketServer' type='MarketServer'>
+        <ParameterSet>
+          <Parameter name='host' value='127.0.0.1' />
+          <Parameter name='port' value='{1}' />
+          <Parameter name='compression' value='false' />
+          <Parameter name='use.tunnel' value='false' />
+        </ParameterSet>
+        <ProviderService name='PRICE' type='Price' />
+        <ProviderService name='PAGE' type='PDL' />
+        <ProviderService name='SEARCH' type='Price' />
+      </Provider>
+    </Providers>
+    <MarketServices>
+      <MarketService name='Price' type='PRICE'><ProviderService>PrimaryMarketServer:PRICE</ProviderService></MarketService>
+      <MarketService name='Page' type='PDL'><ProviderService>PrimaryMarketServer:PAGE</ProviderService></MarketService>
+      <MarketService name='Search' type='SYMBOLSEARCH'><ProviderService>PrimaryMarketServer:SEARCH</ProviderService></MarketService>
+    </MarketServices>
+  </MarketServerSubscriber>
+</MarketServerConfig>", new Uri(m_Dir).AbsoluteUri, m_Server.Port));
+            MarketServerCore.OnSystemEvent += OnSystemEvent;
+        }
+
+        public void Dispose()
+        {
+            MarketServerCore.OnSystemEvent -= OnSystemEvent;
+            if (m_Api != null) m_Api.Stop();
+            MarketServerCore.Stop();
+            m_Server.Stop();
+            try { Directory.Delete(m_Dir, true); } catch (IOException) { }
+        }
+
+        private void OnSystemEvent(SystemEvent se)
+        {
+            lock (m_Events) { m_Events.Add(se); Monitor.PulseAll(m_Events); }
+        }
+
+        private void WriteInstruments(string strSapLast)
+        {
+            string strPath = Path.Combine(m_Dir, "instruments.txt");
+            File.WriteAllText(strPath, "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|25=" + strSapLast + "|26=101.7\n" +
+                                       "BMW.ETR|Name=BMW AG|Exchange=ETR|ISIN=DE0005190003|25=88.2|26=88.4\n");
+            File.SetLastWriteTimeUtc(strPath, DateTime.UtcNow.AddSeconds(File.Exists(strPath) ? new Random().Next(1, 1000) : 0));
+        }
+
+        private void WritePermissions(string strUser, string strStatus)
+        {
+            File.WriteAllText(Path.Combine(m_Dir, "perm_" + strUser + ".xml"),
+@"<Response><galsatoTerminal>
+  <Header><galsatoId>" + strUser + @"</galsatoId><TerminalName>T1</TerminalName><Status>" + strStatus + @"</Status><MaxLogins>2</MaxLogins><MaxRequests>50</MaxRequests><UserType>Standard</UserType></Header>
+  <galsatoPermissions>
+    <galsatoPermission type='Dataservice' service='PRICE'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
+    <galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='2278' name='usage'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission>
+  </galsatoPermissions>
+</galsatoTerminal></Response>");
+        }
+
+        private SystemEvent WaitForEvent(SystemEvent._SystemEventType type)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            lock (m_Events)
+            {
+                while (true)
+                {
+                    SystemEvent se = m_Events.Find(e => e.EventType == type);
+                    if (se != null || DateTime.Now > end) return se;
+                    Monitor.Wait(m_Events, 200);
+                }
+            }
+        }
+
+        private MSAMarketService LogOn(string strUser, string strPassword, string strService)
+        {
+            MarketServerConfig config = new MarketServerConfig();
+            MarketServerCredentials credentials = new MarketServerCredentials(strUser, strPassword);
+            config.Initialise(Path.Combine(m_Dir, "MSApi.xml"), credentials);
+            m_Api = new MSAMarketServerAPI();
+            Assert.Equal(MTProtocol.MS_STS_OK, ((MarketServerAPI)m_Api).Start(config, credentials, "Tests", "1.0", "0", false));
+            return (MSAMarketService)m_Api.MarketServiceByName(strService);
+        }
+
+        private static T Wait<T>(Func<T> probe) where T : class
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                T t = probe();
+                if (t != null) return t;
+                Thread.Sleep(100);
+            }
+            return null;
+        }
+
+        [Fact]
+        public void QuoteRequestForTwoInstrumentsGetsTheirFieldsAndUpdatesUntilReleased()
+        {
+            MSAMarketService_Price price = (MSAMarketService_Price)LogOn("alice", "secret", "Price");
+
+            Dictionary<string, List<MarketTalk>> updates = new Dictionary<string, List<MarketTalk>>();
+            price.OnQuoteUpdate += (rid, mt) => { lock (updates) { if (!updates.ContainsKey(mt.Request)) updates[mt.Request] = new List<MarketTalk>(); updates[mt.Request].Add(mt); } };
+            Func<string, int, MarketTalk> nth = (sym, n) => { lock (updates) { List<MarketTalk> l; return updates.TryGetValue(sym, out l) && l.Count > n ? l[n] : null; } };
+
+            MarketServerRequestID ridSap = Wait(() => price.Available ? price.QuoteRequest("SAP.ETR", "u1", enumDataRequestType.CONTINUOUS) : null);
+            price.QuoteRequest("bmw.etr", "u2", enumDataRequestType.CONTINUOUS);
+
+            MarketTalk sap = Wait(() => nth("SAP.ETR", 0)), bmw = Wait(() => nth("BMW.ETR", 0));
+            Assert.Equal("101.5", sap.Body.GetField(25));
+            Assert.Equal("101.7", sap.Body.GetField(26));
+            Assert.Equal("88.2", bmw.Body.GetField(25));
+            Assert.Equal(enumDataResponseType.Recap, sap.DataResponseType);
+
+            WriteInstruments("102.25");
+            MarketTalk update = Wait(() => nth("SAP.ETR", 1));
+            Assert.Equal(enumDataResponseType.Update, update.DataResponseType);
+            Assert.Equal("102.25", update.Body.GetField(25));
+            Assert.Null(update.Body.GetField(26));
+
+            Assert.True(price.Release(ridSap));
+            Thread.Sleep(500);
+            WriteInstruments("103");
+            Thread.Sleep(1500);
+            Assert.Null(nth("SAP.ETR", 2));
+        }
+
+        [Fact]
+        public void PageRequestAndSymbolSearchReturnWhatTheDataFilesHold()
+        {
+            MSAMarketService_Page page = (MSAMarketService_Page)LogOn("alice", "secret", "Page");
+            MSAMarketService_SymbolSearch search = (MSAMarketService_SymbolSearch)m_Api.MarketServiceByName("Search");
+            MSAPageUpdate pageUpdate = null;
+            MarketTalk found = null;
+            page.OnPageUpdate += (svc, ea) => pageUpdate = ea.GetPageUpdate();
+            search.OnSymbolSearchUpdate += (svc, ea) => found = ea.GetUpdate();
+
+            Wait(() => page.Available ? page.PageRequest("news1", "p", enumDataRequestType.ONETIME) : null);
+            Assert.NotNull(Wait(() => pageUpdate));
+            Assert.Equal("Market news", pageUpdate.Title);
+            Assert.Equal("DAX closes higher\n", pageUpdate.PDL);
+
+            Wait(() => search.Available ? search.QuickSymbolSearchRequest("BMW", "", 10, "s") : null);
+            Assert.NotNull(Wait(() => found));
+            Assert.Equal(1, found.Body.Count);
+            Assert.Equal("BMW.ETR", found.Body.GetField("Symbol"));
+            Assert.Equal("DE0005190003", found.Body.GetField("ISIN"));
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefusedWithTheWrongLoginStatusAndEvent()
+        {
+            LogOn("alice", "wrong", "Price");
+            SystemEvent se = WaitForEvent(SystemEvent._SystemEventType.MSAPI_SYSTEMEVENT_Logon_FailedWrongPass);
+            Assert.NotNull(se);
+            Assert.Equal(SystemEvent._SystemEventType.ProviderLogonRejected, se.EventType);
+            Assert.Null(m_Events.Find(e => e.EventType == SystemEvent._SystemEventType.MSAPI_SYSTEMEVENT_Logon_OK));
+        }
+
+        [Fact]
+        public void FunctionSelectorsAreCheckedAgainstThePermissionDocument()
+        {
+            LogOn("alice", "secret", "Price");
+            Assert.Equal(enumPermissionState.Permissioned, MarketServerCore.PermissioningSystem.IsFunctionPermissioned("2278"));
+            Assert.Equal(enumPermissionState.NotPermissioned, MarketServerCore.PermissioningSystem.IsFunctionPermissioned("2169"));
+        }
+
+        [Fact]
+        public void AnInactivePermissionDocumentRefusesTheStart()
+        {
+            WritePermissions("alice", "INACTIVE");
+            MarketServerException e = Assert.Throws<MarketServerException>(() =>
+                new MarketServerConfig().Initialise(Path.Combine(m_Dir, "MSApi.xml"), new MarketServerCredentials("alice", "secret")));
+            Assert.Equal(MTProtocol.MS_STS_CONFIGERROR, e.ErrorCode);
+        }
+
+        [Fact]
+        public void EncryptedDataDecryptsBackUnderTheSameKey()
+        {
+            string strEncrypted = MarketServerCore.EncryptData("test-key", "pass word 42");
+            Assert.StartsWith("E1:", strEncrypted);
+            Assert.NotEqual("E1:pass word 42", strEncrypted);
+            Assert.Equal("pass word 42", MarketServerCore.DecryptData("test-key", strEncrypted));
+        }
+    }
+}
