@@ -16,7 +16,7 @@ namespace GALSATO.MarketServer.Core
 
 		// .. explicit functionality
 		Correction = 4,
-		Snapshot = Recap, UPDATE = Update,
+		Snapshot = Recap, DATA = Recap, UPDATE = Update,
 		ContributionFast = 5
 	}
 }

@@ -65,6 +65,9 @@ namespace GALSATO.MarketServer.Core
 		PendingRefresh = Stale, Expired = Delete, NotSubscribed = NotRequested,
 		RequestTimeout = Timeout, TimeOut = Timeout, SaturationPrevention = ResourceExceeded,
 		SessionAccepted = Session_Accepted, SessionRejected = Session_Rejected,
+		MS_STS_NOERROR = Ok, MS_STS_NOTPERMISSIONED = NoPermission, MS_STS_UNKNOWNNAME = NotFound,
+		REQUEST_NOPERMISSIONS = NoPermission, REQUEST_INITIAL_UNAVAILABLE = NotFound, REQUEST_CYCLICAL_UNAVAILABLE = ServiceOutage,
+		REQUEST_COMPLETE = QueryCompleted, REQUEST_FAILED = NotFound, REQUEST_RELEASED = NotRequested,
 
 		// statuses the callers name that have no counterpart above
 		OK_CLOSING_CONNECTIONS = 100,

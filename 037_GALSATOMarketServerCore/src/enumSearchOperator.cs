@@ -18,7 +18,7 @@ namespace GALSATO.MarketServer.Core
 		// names the callers use, joined by the wire token they send (MTProtocol/Utility)
 		Contains = contains, CONTAINS = contains, Similar = like, Between = beginswith, Unequal = near,
 		Equality = equals, Equals = equals, EQUAL = equals, Greater = greaterThan, Lower = lessThan,
-		GreaterOrEqual = greaterThanEq, LowerOrEqual = lessThanEq, LikeLeftRightWildcard = contains
+		GreaterOrEqual = greaterThanEq, LowerOrEqual = lessThanEq, LikeLeftRightWildcard = contains, ContainsAllWords = contains
 	}
 
 }

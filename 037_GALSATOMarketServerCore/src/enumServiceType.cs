@@ -19,7 +19,7 @@ namespace GALSATO.MarketServer.Core
 		Generic = 10,
 		// names the callers use for the same service types
 		SVC_UNDEFINED = Unknown, Undefined = Unknown, UndefinedSubscriber = Unknown, Invalid = Unknown, MST_UNKNOWN = Unknown,
-		SVC_PRICE = Price, Stock = Price,
+		SVC_PRICE = Price, Stock = Price, SnapShotService = Price,
 		SVC_NEWS = News, MST_NEWS = News, NewsXML = News, NewsFlash = News,
 		HTTP = Http,
 		SVC_PDL = Page, PDL = Page, PdL = Page, WebUIPage = Page, StaticData = Page,
