@@ -124,7 +124,7 @@ namespace MarketServerStandIn
                         MarketTalkFrame frame;
                         while ((frame = MarketTalkFrame.Take(buffer)) != null)
                         {
-                            if (!Handle(frame)) { Close(); return; }
+                            Handle(frame);
                         }
                     }
                 }
@@ -143,42 +143,43 @@ namespace MarketServerStandIn
             }
 
             /// <summary>
-            /// Answers one message; false ends the connection.
+            /// Answers one message; the client ends the connection.
             /// </summary>
-            private bool Handle(MarketTalkFrame request)
+            private void Handle(MarketTalkFrame request)
             {
                 switch (request.MessageType)
                 {
-                    case 31: return Logon(request);
+                    case 31: Logon(request); break;
                     case 32:
+                        m_fLoggedOn = false;
                         Send(new MarketTalkFrame().Add(1, 2).Add(83, 'A'));
-                        return false;
+                        break;
                     case 35:
                         Send(new MarketTalkFrame().Add(1, 6).Add(2, request[2] ?? "").Add(33, request[33] ?? "")
                             .Add(34, DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss.fff")));
-                        return true;
-                    case 33: DataRequest(request); return true;
-                    case 34: Release(request); return true;
+                        break;
+                    case 33: DataRequest(request); break;
+                    case 34: Release(request); break;
                     default:
                         Send(new MarketTalkFrame().Add(1, 62).Add(81, 'B').Add(31, "message type not served: " + request[1]));
-                        return true;
+                        break;
                 }
             }
 
-            private bool Logon(MarketTalkFrame request)
+            private void Logon(MarketTalkFrame request)
             {
                 m_fLoggedOn = m_Server.m_Data.CheckUser(request[3] ?? "", request[4] ?? "");
                 if (!m_fLoggedOn)
                 {
+                    // The client closes the connection on a refused logon.
                     Send(new MarketTalkFrame().Add(1, 1).Add(77, 'U').Add(31, "wrong user or password"));
-                    return false;
+                    return;
                 }
                 StringBuilder table = new StringBuilder("<ServiceStatusTable>");
                 for (int i = 1; i < ServiceNames.Length; i++)
                     table.AppendFormat("<ServiceStatus name=\"{0}\" id=\"{1}\" type=\"{2}\" status=\"A\" message=\"available\" />", ServiceNames[i], i, ServiceTypes[i]);
                 table.Append("</ServiceStatusTable>");
                 Send(new MarketTalkFrame().Add(1, 1).Add(77, 'A').Add(31, "logon accepted").Add(28, table.ToString()));
-                return true;
             }
 
             private static MarketTalkFrame Reply(MarketTalkFrame request, int nType)
