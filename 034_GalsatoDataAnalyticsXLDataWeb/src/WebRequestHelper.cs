@@ -466,14 +466,14 @@ namespace Galsato.DataAnalyticsXL.Data.Web
 
                     // Bond yield output asks for yield ticks. Every other output asks for trade
                     // ticks, and the gap request uses the same tick type.
-                    TickType tickType = TickType.getTradeDataOnly;
+                    TickType tickType = TickType.Trade;
                     if (HistoryParameterSet.IsBondYieldOutput(parameter.OutputFormatNonFonds))
                     {
-                        tickType = TickType.getYieldDataOnly;
+                        tickType = TickType.Yield;
                     }
 
                     DateTime dtGap = DateTime.MinValue;
-                    if (parameter.TimeUnit != TimeUnit.day)
+                    if (parameter.TimeUnit != TimeUnit.Day)
                     {
                         // For week or month units this returns the start of the period that DateTo
                         // falls in: the Monday on or before DateTo, or the first of its month. It
@@ -491,18 +491,18 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                     {
                         if (!String.IsNullOrEmpty(parameter.OutputFormatFonds))
                         {
-                            request.Add(new LongtermParameters("HISTORIE", parameter.Instrument, SecType.all, additionalStart, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue),
-                                TimeSeriesValues.DateOpenHighLowCloseCountVolIssuRdpt, false, 0, new DataSeries(), tickType, "", parameter.WithDividens, parameter.WithCorporateActions, false));
+                            request.Add(new LongtermParameters("HISTORIE", parameter.Instrument, SecType.Unknown, additionalStart, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue),
+                                TimeSeriesValues.Fund, false, 0, new DataSeries(), tickType, "", parameter.WithDividens, parameter.WithCorporateActions, false));
                         }
                         else
                         {
-                            request.Add(new LongtermParameters("HISTORIE", parameter.Instrument, SecType.all, additionalStart, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue),
-                                TimeSeriesValues.DateOpenHighLowCloseCountVol, false, 0, new DataSeries(), tickType, "", parameter.WithDividens, parameter.WithCorporateActions, false));
+                            request.Add(new LongtermParameters("HISTORIE", parameter.Instrument, SecType.Unknown, additionalStart, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue),
+                                TimeSeriesValues.OHLCV, false, 0, new DataSeries(), tickType, "", parameter.WithDividens, parameter.WithCorporateActions, false));
                         }
                     }
                     else
                     {
-                        request.Add(new LongtermParameters("HISTORIE", parameter.Instrument, SecType.all, additionalStart, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.DateOpenHighLowCloseCountVol, false, 0, new DataSeries(), tickType, "", parameter.WithDividens, parameter.WithCorporateActions, false));
+                        request.Add(new LongtermParameters("HISTORIE", parameter.Instrument, SecType.Unknown, additionalStart, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.OHLCV, false, 0, new DataSeries(), tickType, "", parameter.WithDividens, parameter.WithCorporateActions, false));
                     }
 
                     //Last rate option add
@@ -521,9 +521,9 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                             // Requests daily bars from the start of the current period to DateTo.
                             // FIllHistoryData folds them into one row for that partial period.
                             // This is added only together with the last rate option.
-                            request.Add(new LongtermParameters("HISTORIE_GAP", parameter.Instrument, SecType.all,
-                                                               dtGap, parameter.DateTo, new Period(TimeUnit.day, 1),
-                                                               TimeSeriesValues.DateOpenHighLowCloseCountVol, false, 0,
+                            request.Add(new LongtermParameters("HISTORIE_GAP", parameter.Instrument, SecType.Unknown,
+                                                               dtGap, parameter.DateTo, new Period(TimeUnit.Day, 1),
+                                                               TimeSeriesValues.OHLCV, false, 0,
                                                                new DataSeries(), tickType, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                         }
                     }
@@ -570,28 +570,28 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                                 // FillData shift used for HISTORIE. The sub-request ids here must
                                 // match the ids read back in GetLongtermSucceededCallbackLME and
                                 // SetHistoryValuesLME.
-                                request.Add(new LongtermParameters("LME_Warehouse_Settlement", parameter.Instrument, SecType.all, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.all, false, 0, new DataSeries(), TickType.getSettlementDataOnly, "", parameter.WithDividens, parameter.WithCorporateActions, true));
+                                request.Add(new LongtermParameters("LME_Warehouse_Settlement", parameter.Instrument, SecType.Unknown, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.All, false, 0, new DataSeries(), TickType.Settlement, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                                 break;
                             case LMEFieldId.Provisional_Evaluation:
-                                request.Add(new LongtermParameters("LME_Composite_ProvEvaluation", parameter.Instrument, SecType.all, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.all, false, 0, new DataSeries(), TickType.getEvaluationDataOnly, "", parameter.WithDividens, parameter.WithCorporateActions, true));
+                                request.Add(new LongtermParameters("LME_Composite_ProvEvaluation", parameter.Instrument, SecType.Unknown, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.All, false, 0, new DataSeries(), TickType.ProvEvaluation, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                                 break;
                             case LMEFieldId.Final_Evaluation:
-                                request.Add(new LongtermParameters("LME_Composite_InterpoClosing", parameter.Instrument, SecType.all, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.all, false, 0, new DataSeries(), TickType.getClosingDataOnly, "", parameter.WithDividens, parameter.WithCorporateActions, true));
+                                request.Add(new LongtermParameters("LME_Composite_InterpoClosing", parameter.Instrument, SecType.Unknown, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.All, false, 0, new DataSeries(), TickType.InterpoClosing, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                                 break;
                             case LMEFieldId.Unofficial_Bid:
-                                request.Add(new LongtermParameters("LME_Composite_UnofficialBid", parameter.Instrument, SecType.all, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.all, false, 0, new DataSeries(), TickType.getUnofficialBidDataOnly, "", parameter.WithDividens, parameter.WithCorporateActions, true));
+                                request.Add(new LongtermParameters("LME_Composite_UnofficialBid", parameter.Instrument, SecType.Unknown, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.All, false, 0, new DataSeries(), TickType.UnofficialBid, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                                 break;
                             case LMEFieldId.Unofficial_Ask:
-                                request.Add(new LongtermParameters("LME_Composite_UnofficialAsk", parameter.Instrument, SecType.all, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.all, false, 0, new DataSeries(), TickType.getUnofficialAskDataOnly, "", parameter.WithDividens, parameter.WithCorporateActions, true));
+                                request.Add(new LongtermParameters("LME_Composite_UnofficialAsk", parameter.Instrument, SecType.Unknown, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.All, false, 0, new DataSeries(), TickType.UnofficialAsk, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                                 break;
                             case LMEFieldId.Official_Bid:
-                                request.Add(new LongtermParameters("LME_Composite_OfficialBid", parameter.Instrument, SecType.all, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.all, false, 0, new DataSeries(), TickType.getOfficialBidDataOnly, "", parameter.WithDividens, parameter.WithCorporateActions, true));
+                                request.Add(new LongtermParameters("LME_Composite_OfficialBid", parameter.Instrument, SecType.Unknown, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.All, false, 0, new DataSeries(), TickType.OfficialBid, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                                 break;
                             case LMEFieldId.Official_Ask:
-                                request.Add(new LongtermParameters("LME_Composite_OfficialAsk", parameter.Instrument, SecType.all, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.all, false, 0, new DataSeries(), TickType.getOfficialAskDataOnly, "", parameter.WithDividens, parameter.WithCorporateActions, true));
+                                request.Add(new LongtermParameters("LME_Composite_OfficialAsk", parameter.Instrument, SecType.Unknown, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.All, false, 0, new DataSeries(), TickType.OfficialAsk, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                                 break;
                             case LMEFieldId.Trade:
-                                request.Add(new LongtermParameters("LME_Composite_Trade", parameter.Instrument, SecType.all, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.all, false, 0, new DataSeries(), TickType.getTradeDataOnly, "", parameter.WithDividens, parameter.WithCorporateActions, true));
+                                request.Add(new LongtermParameters("LME_Composite_Trade", parameter.Instrument, SecType.Unknown, parameter.DateFrom, parameter.DateTo, new Period(parameter.TimeUnit, (int)parameter.TimeUnitValue), TimeSeriesValues.All, false, 0, new DataSeries(), TickType.Trade, "", parameter.WithDividens, parameter.WithCorporateActions, true));
                                 break;
                         }
                     }
@@ -609,7 +609,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
         private DateTime AdditionalStartDateForNonDayAggregation(IHistoryParameters parameters)
         {
             DateTime gapTmp = DateTime.MinValue;
-            if (parameters.TimeUnit == TimeUnit.week)
+            if (parameters.TimeUnit == TimeUnit.Week)
             {
                 if (parameters.DateTo.DayOfWeek != DayOfWeek.Monday)
                 {
@@ -620,7 +620,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                     }
                 }
             }
-            if (parameters.TimeUnit == TimeUnit.month)
+            if (parameters.TimeUnit == TimeUnit.Month)
             {
                 if (parameters.DateTo.Day != 1)
                 {
@@ -695,9 +695,9 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                 // Double.MinValue, and every row of this sub-request gets that value in its field.
                 int idxClose = int.MinValue;
                 //Check if close value exists
-                if (longtermParams.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.CLOSE))
+                if (longtermParams.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.Close))
                 {
-                    idxClose = longtermParams.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.CLOSE];
+                    idxClose = longtermParams.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.Close];
                 }
 
                 for (int i = 0; i < longtermParams.DataSeries.Count; i++)
@@ -891,15 +891,15 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                 SpecialDateEnum specialDates = HistoryParameterSet.GetSpecialDateFromAdvancedOptions(userData.AdvancedOptions);
                 SpecialDateEnum specialDays = HistoryParameterSet.GetSpecialDaysFromAdvancedOptions(userData.AdvancedOptions);
 
-                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.OPEN)) { idxOpen = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.OPEN]; }
-                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.HIGH)) { idxHigh = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.HIGH]; }
-                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.LOW)) { idxLow = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.LOW]; }
-                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.CLOSE)) { idxClose = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.CLOSE]; }
+                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.Open)) { idxOpen = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.Open]; }
+                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.High)) { idxHigh = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.High]; }
+                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.Low)) { idxLow = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.Low]; }
+                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.Close)) { idxClose = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.Close]; }
                 // isFonds turns true as soon as a redemption or issue column is present. Callers
                 // use it to tell the fund layout apart.
-                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.REDEMPTION)) { idxRdpt = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.REDEMPTION]; isFonds = true; }
-                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.ISSUE)) { idxIssue = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.ISSUE]; isFonds = true; }
-                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.COUNT)) { idxCount = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.COUNT]; }
+                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.Redemption)) { idxRdpt = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.Redemption]; isFonds = true; }
+                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.Issue)) { idxIssue = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.Issue]; isFonds = true; }
+                if (longterm.DataSeries.InnerValueMapping.Contains(Raldator.Common.Data.DataValue.Count)) { idxCount = longterm.DataSeries.InnerValueMapping[Raldator.Common.Data.DataValue.Count]; }
                 // Each pass builds one output row from one series entry. A row whose reading
                 // throws is skipped and the loop goes on, so one bad entry drops only that row and
                 // the rest of the series still comes back.

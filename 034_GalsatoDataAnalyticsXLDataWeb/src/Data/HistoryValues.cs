@@ -1,4 +1,3 @@
-using MarketManager.Data.Avis;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -257,8 +256,8 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Data
             {
                 switch (dateFilter)
                 {
-                    case SpecialDateEnum.None:
-                        // None copies references, not clones, so edits to the result change the
+                    case SpecialDateEnum.Unspecified:
+                        // Unspecified copies references, not clones, so edits to the result change the
                         // source entries.
                         filteredValues.ValueList.AddRange(ValueList);
                         break;
@@ -325,7 +324,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Data
             {
                 switch (dateFilter)
                 {
-                    case SpecialDateEnum.None:
+                    case SpecialDateEnum.Unspecified:
                         filteredValues.ValueList.AddRange(ValueList);
                         break;
                     default:
@@ -593,9 +592,9 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Data
 
         private void FilterFirstDayOfQuarter(ref SortableHistoryValues filteredValues)
         {
-            // Starts from the first entry's quarter, so the opening quarter is never emitted; only
-            // the first entry of each later quarter is added.
-            Quarter currentQuarter = GetQuarter(ValueList[0].time);
+            // Starts from Unspecified, which GetQuarter never returns, so the first entry of the
+            // opening quarter is added as well as the first entry of each later quarter.
+            Quarter currentQuarter = Quarter.Unspecified;
             foreach (HistoryValues hV in ValueList)
             {
                 if (currentQuarter != GetQuarter(hV.time))
@@ -621,9 +620,9 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Data
 
         private void FilterFirstDayOfYear(ref SortableHistoryValues filteredValues)
         {
-            // As with quarters, the first year in the list is skipped, and only entries that start
-            // a new year are added.
-            int currentYear = ValueList[0].time.Year;
+            // Year 1 is assumed never to occur in the data, so the first entry of the opening year
+            // is added as well as each entry that starts a new year.
+            int currentYear = DateTime.MinValue.Year;
             foreach (HistoryValues hV in ValueList)
             {
                 if (currentYear != hV.time.Year)

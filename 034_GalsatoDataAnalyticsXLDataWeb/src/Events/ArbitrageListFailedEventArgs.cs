@@ -1,5 +1,4 @@
 using System;
-using MarketManager.Data.Web.Entities.Parameters;
 
 namespace Galsato.DataAnalyticsXL.Data.Web.Events
 {

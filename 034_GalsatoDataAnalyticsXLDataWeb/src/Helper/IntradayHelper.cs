@@ -98,8 +98,8 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Helper
         {
             if (webRequestServer != null)
             {
-                xmlInterfaceRequest.Add(new IntradayParameters(key, instrument, SecType.Undefined, dateTimeFrom, dateTimeTo,
-                                                               new Period(timeUnit, timeUnitValue), TimeSeriesValues.NotDefined, true, new DataSeries(), tickType, false));
+                xmlInterfaceRequest.Add(new IntradayParameters(key, instrument, SecType.UNDEFINED, dateTimeFrom, dateTimeTo,
+                                                               new Period(timeUnit, timeUnitValue), TimeSeriesValues.Default, true, new DataSeries(), tickType, false));
             }
         }
 
@@ -108,8 +108,8 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Helper
         {
             if (webRequestServer != null)
             {
-                xmlInterfaceRequest.Add(new IntradayAggregatedParameters(key, instrument, SecType.Undefined, dateTimeFrom, dateTimeTo,
-                                                               new Period(timeUnit, timeUnitValue), TimeSeriesValues.DataMapping, true, new DataSeries(), tickType, false,
+                xmlInterfaceRequest.Add(new IntradayAggregatedParameters(key, instrument, SecType.UNDEFINED, dateTimeFrom, dateTimeTo,
+                                                               new Period(timeUnit, timeUnitValue), TimeSeriesValues.OHLCV, true, new DataSeries(), tickType, false,
                                                                requestedFieldIds, viewparams));
             }
         }

@@ -1,5 +1,4 @@
 using System;
-using Ave = MarketManager.Data.Avis;
 using Com = MarketManager.Data.Common;
 
 namespace Galsato.DataAnalyticsXL.Data.Web.Interfaces
