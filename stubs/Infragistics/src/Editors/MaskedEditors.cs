@@ -187,6 +187,31 @@ namespace Infragistics.Win.UltraWinEditors
 
         public NumericType NumericType { get; set; }
 
+        public string FormatString { get; set; }
+
+        public ShowInkButton ShowInkButton { get; set; }
+
+        /// <summary>The step of the spin buttons.</summary>
+        public object SpinIncrement { get; set; } = 1;
+
+        /// <summary>Whether the editor may be left empty (its value then null).</summary>
+        public bool Nullable { get; set; }
+
+        /// <summary>A filter converting between the value and the shown text (the stand-in shows the value itself).</summary>
+        public object DataFilter { get; set; }
+
+        public event SpinButtonClickEventHandler EditorSpinButtonClick;
+
+        internal override void ButtonClicked(EditorButtonBase button)
+        {
+            if (button is SpinEditorButton && EditorSpinButtonClick != null)
+            {
+                EditorSpinButtonClick(this, new SpinButtonClickEventArgs(button, SpinButtonItem.SpinUp));
+                return;
+            }
+            base.ButtonClicked(button);
+        }
+
         public object MinValue { get; set; }
 
         public object MaxValue { get; set; }
@@ -223,6 +248,11 @@ namespace Infragistics.Win.UltraWinEditors
 
         internal override string Format(object value)
         {
+            IFormattable formattable = value as IFormattable;
+            if (formattable != null && !string.IsNullOrEmpty(FormatString))
+            {
+                return formattable.ToString(FormatString, CultureInfo.CurrentCulture);
+            }
             return Convert.ToString(value, CultureInfo.CurrentCulture);
         }
 
@@ -235,6 +265,21 @@ namespace Infragistics.Win.UltraWinEditors
 
     public class UltraNumericEditor : UltraNumericEditorBase
     {
+    }
+
+    public enum SpinButtonItem { SpinUp, SpinDown }
+
+    public delegate void SpinButtonClickEventHandler(object sender, SpinButtonClickEventArgs e);
+
+    public class SpinButtonClickEventArgs : EditorButtonEventArgs
+    {
+        public SpinButtonClickEventArgs(EditorButtonBase button, SpinButtonItem buttonType)
+            : base(button)
+        {
+            ButtonType = buttonType;
+        }
+
+        public SpinButtonItem ButtonType { get; private set; }
     }
 
     public class ValidationErrorEventArgs : EventArgs

@@ -17,13 +17,40 @@ namespace Infragistics.Win.UltraWinEditors
         public UltraCheckEditor()
         {
             checkBox.Dock = DockStyle.Fill;
-            checkBox.CheckedChanged += delegate { OnCheckedChanged(EventArgs.Empty); };
+            checkBox.CheckedChanged += delegate
+            {
+                OnCheckedChanged(EventArgs.Empty);
+                OnCheckedValueChanged();
+            };
+            checkBox.CheckStateChanged += delegate
+            {
+                if (CheckStateChanged != null)
+                {
+                    CheckStateChanged(this, EventArgs.Empty);
+                }
+                if (AfterCheckStateChanged != null)
+                {
+                    AfterCheckStateChanged(this, EventArgs.Empty);
+                }
+            };
             checkBox.Click += delegate { OnClick(EventArgs.Empty); };
             Controls.Add(checkBox);
             appearance.Changed += delegate { AppearanceApplier.Apply(checkBox, appearance); };
         }
 
         public event EventHandler CheckedChanged;
+
+        public event EventHandler CheckedValueChanged;
+
+        public event EventHandler CheckStateChanged;
+
+        public event ToggleEditorBase.AfterCheckStateChangedHandler AfterCheckStateChanged;
+
+        public CheckState CheckState
+        {
+            get { return checkBox.CheckState; }
+            set { checkBox.CheckState = value; }
+        }
 
         public Appearance Appearance
         {
@@ -56,6 +83,14 @@ namespace Infragistics.Win.UltraWinEditors
             if (CheckedChanged != null)
             {
                 CheckedChanged(this, e);
+            }
+        }
+
+        protected virtual void OnCheckedValueChanged()
+        {
+            if (CheckedValueChanged != null)
+            {
+                CheckedValueChanged(this, EventArgs.Empty);
             }
         }
     }
@@ -91,6 +126,14 @@ namespace Infragistics.Win.UltraWinEditors
         public ValueListItemsCollection Items
         {
             get { return valueList.ValueListItems; }
+        }
+
+        public Appearance ItemAppearance { get; set; } = new Appearance();
+
+        public int CheckedIndex
+        {
+            get { return checkedItem == null ? -1 : valueList.ValueListItems.IndexOf(checkedItem); }
+            set { CheckedItem = value < 0 || value >= valueList.ValueListItems.Count ? null : valueList.ValueListItems[value]; }
         }
 
         public ValueListItem CheckedItem

@@ -77,6 +77,18 @@ namespace Infragistics.Win.UltraWinEditors
             set { editBox.TextBox.ReadOnly = value; }
         }
 
+        public bool Multiline
+        {
+            get { return editBox.TextBox.Multiline; }
+            set { editBox.TextBox.Multiline = value; }
+        }
+
+        public char PasswordChar
+        {
+            get { return editBox.TextBox.PasswordChar; }
+            set { editBox.TextBox.PasswordChar = value; }
+        }
+
         public CharacterCasing CharacterCasing
         {
             get { return editBox.TextBox.CharacterCasing; }
@@ -84,6 +96,21 @@ namespace Infragistics.Win.UltraWinEditors
         }
 
         public bool AlwaysInEditMode { get; set; }
+
+        /// <summary>The text shown while the editor is empty (kept; the stand-in shows none).</summary>
+        public string NullText { get; set; }
+
+        public int SelectionStart
+        {
+            get { return editBox.TextBox.SelectionStart; }
+            set { editBox.TextBox.SelectionStart = value; }
+        }
+
+        public int SelectionLength
+        {
+            get { return editBox.TextBox.SelectionLength; }
+            set { editBox.TextBox.SelectionLength = value; }
+        }
 
         public override ContextMenuStrip ContextMenuStrip
         {

@@ -27,6 +27,12 @@ namespace Infragistics.Win.UltraWinGrid
 
     public enum AllowMultiCellOperation { None }
 
+    public enum RowFilterAction { Default, HideFilteredOutRows }
+
+    public enum RowFilterMode { Default, AllRowsInBand }
+
+    public enum RowSizing { Default, AutoFree }
+
     public enum AllowRowSummaries { False }
 
     public enum SortIndicator { None, Ascending, Descending, Disabled }

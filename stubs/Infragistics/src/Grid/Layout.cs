@@ -31,6 +31,12 @@ namespace Infragistics.Win.UltraWinGrid
 
         public ViewStyle ViewStyle { get; set; }
 
+        /// <summary>The rows of the grid.</summary>
+        public RowsCollection Rows
+        {
+            get { return Grid.Rows; }
+        }
+
         public UltraGridOverride Override { get; set; } = new UltraGridOverride();
 
         public GroupByBox GroupByBox { get; set; } = new GroupByBox();
@@ -101,6 +107,12 @@ namespace Infragistics.Win.UltraWinGrid
         public UIElementButtonStyle ButtonStyle { get; set; }
 
         public DefaultableBoolean AllowGroupBy { get; set; }
+
+        public RowFilterAction RowFilterAction { get; set; }
+
+        public RowFilterMode RowFilterMode { get; set; }
+
+        public RowSizing RowSizing { get; set; }
 
         public AllowMultiCellOperation AllowMultiCellOperations { get; set; }
 

@@ -128,6 +128,12 @@ namespace Infragistics.Win.UltraWinGrid
 
         public int MinWidth { get; set; }
 
+        /// <summary>Whether the column takes part in the layout (it has no separate layout here: always).</summary>
+        public bool IsVisibleInLayout
+        {
+            get { return true; }
+        }
+
         public ColumnAutoSizeMode AutoSizeMode { get; set; }
 
         public string Format { get; set; }
@@ -187,6 +193,19 @@ namespace Infragistics.Win.UltraWinGrid
         public int VisiblePosition { get; set; } = -1;
 
         public Appearance Appearance { get; set; } = new Appearance();
+
+        /// <summary>The header's appearance over the layout's header appearance.</summary>
+        public void ResolveAppearance(ref AppearanceData appearance)
+        {
+            appearance.MergeFrom(Appearance);
+            UltraGridBand band = Column.Band;
+            if (band != null && band.Layout != null)
+            {
+                appearance.MergeFrom(band.Layout.Override.HeaderAppearance);
+            }
+        }
+
+        public int Height { get; set; } = 20;
     }
 
     public class ColumnsCollection : IEnumerable
@@ -396,6 +415,22 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public int Height { get; set; } = 20;
+
+        /// <summary>The cell's appearance over its row's, its column's and the layout's cell appearances.</summary>
+        public void ResolveAppearance(ref AppearanceData appearance)
+        {
+            appearance.MergeFrom(Appearance);
+            appearance.MergeFrom(Row.CellAppearance);
+            appearance.MergeFrom(Column.CellAppearance);
+            appearance.MergeFrom(Row.Appearance);
+            UltraGridLayout layout = Row.Band.Layout;
+            if (layout != null)
+            {
+                appearance.MergeFrom(layout.Override.CellAppearance);
+                appearance.MergeFrom(layout.Override.RowAppearance);
+                appearance.MergeFrom(layout.Appearance);
+            }
+        }
 
         public object Value
         {

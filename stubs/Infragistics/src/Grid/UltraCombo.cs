@@ -23,7 +23,11 @@ namespace Infragistics.Win.UltraWinGrid
                     SelectedRow = comboBox.SelectedIndex < 0 ? null : Rows[comboBox.SelectedIndex];
                 }
             };
-            comboBox.DropDown += delegate { OnBeforeDropDown(new System.ComponentModel.CancelEventArgs()); };
+            comboBox.DropDown += delegate
+            {
+                OnBeforeDropDown(new System.ComponentModel.CancelEventArgs());
+                OnAfterDropDown(EventArgs.Empty);
+            };
             comboBox.DropDownClosed += delegate { OnAfterCloseUp(EventArgs.Empty); };
             comboBox.TextChanged += delegate { OnTextChanged(EventArgs.Empty); };
             comboBox.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
@@ -39,6 +43,8 @@ namespace Infragistics.Win.UltraWinGrid
 
         public event EventHandler AfterCloseUp;
 
+        public event EventHandler AfterDropDown;
+
         public string DisplayMember { get; set; }
 
         public string ValueMember { get; set; }
@@ -46,6 +52,9 @@ namespace Infragistics.Win.UltraWinGrid
         public DefaultableBoolean AllowNull { get; set; }
 
         public bool LimitToList { get; set; }
+
+        /// <summary>The text shown while no row is selected.</summary>
+        public string NullText { get; set; }
 
         public Appearance ButtonAppearance { get; set; } = new Appearance();
 
@@ -134,6 +143,14 @@ namespace Infragistics.Win.UltraWinGrid
             if (BeforeDropDown != null)
             {
                 BeforeDropDown(this, e);
+            }
+        }
+
+        protected virtual void OnAfterDropDown(EventArgs e)
+        {
+            if (AfterDropDown != null)
+            {
+                AfterDropDown(this, e);
             }
         }
 

@@ -286,6 +286,19 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridCell Cell { get; private set; }
     }
 
+    public delegate void RowSelectorEventHandler(object sender, RowSelectorEventArgs e);
+
+    /// <summary>Names the row whose row selector was acted on.</summary>
+    public class RowSelectorEventArgs : EventArgs
+    {
+        public RowSelectorEventArgs(UltraGridRow row)
+        {
+            Row = row;
+        }
+
+        public UltraGridRow Row { get; private set; }
+    }
+
     public delegate void InitializeRowEventHandler(object sender, InitializeRowEventArgs e);
 
     public class InitializeRowEventArgs : EventArgs

@@ -17,6 +17,12 @@ namespace Infragistics.Win.UltraWinListView
 
     public enum AutoFitColumns { None, ResizeAllColumns }
 
+    public enum ItemTipStyle { Default, Show, Hide }
+
+    public enum SelectionType { Default, Single, Extended }
+
+    public enum ColumnAutoSizeMode { Default, FitToItemContent }
+
     public class UltraListView : UltraControlBase
     {
         private readonly ListView listView = new ListView();
@@ -102,6 +108,9 @@ namespace Infragistics.Win.UltraWinListView
             get { return items.Cast<UltraListViewItem>().Where(i => i.CheckState == CheckState.Checked).ToList(); }
         }
 
+        /// <summary>The column of the items' own text.</summary>
+        public UltraListViewColumn MainColumn { get; } = new UltraListViewColumn();
+
         /// <summary>The columns beside the main column (the stand-in shows none).</summary>
         public List<object> SubItemColumns { get; set; } = new List<object>();
 
@@ -123,6 +132,7 @@ namespace Infragistics.Win.UltraWinListView
             {
                 ListViewItem inner = value == null ? null : FindInner(value);
                 listView.FocusedItem = inner;
+                listView.MultiSelect = ItemSettings.SelectionType != SelectionType.Single;
             }
         }
 
@@ -225,6 +235,8 @@ namespace Infragistics.Win.UltraWinListView
 
         public object Value { get; set; }
 
+        public object Tag { get; set; }
+
         public Appearance Appearance { get; set; } = new Appearance();
 
         public UltraListView Control { get; internal set; }
@@ -240,6 +252,16 @@ namespace Infragistics.Win.UltraWinListView
         }
 
         private bool visible = true;
+
+        /// <summary>Makes this the active (focused and selected) item.</summary>
+        public void Activate()
+        {
+            if (Control != null)
+            {
+                Control.ActiveItem = this;
+                Control.SetSelected(this, true);
+            }
+        }
 
         public bool Visible
         {
@@ -325,6 +347,12 @@ namespace Infragistics.Win.UltraWinListView
         public UltraListViewItem GetItem(int index)
         {
             return list[index];
+        }
+
+        /// <summary>Adds an item with the key as its value.</summary>
+        public UltraListViewItem Add(string key)
+        {
+            return Add(key, key);
         }
 
         public UltraListViewItem Add(string key, object value)
@@ -468,6 +496,10 @@ namespace Infragistics.Win.UltraWinListView
         public Appearance SelectedAppearance { get; set; } = new Appearance();
 
         public bool HideSelection { get; set; }
+
+        public ItemTipStyle TipStyle { get; set; }
+
+        public SelectionType SelectionType { get; set; }
     }
 
     public class ViewSettingsDetails
@@ -493,6 +525,12 @@ namespace Infragistics.Win.UltraWinListView
         public AutoFitColumns AutoFitColumns { get; set; }
 
         public bool FullRowSelect { get; set; }
+
+        public bool AllowColumnMoving { get; set; }
+
+        public bool AllowColumnSizing { get; set; }
+
+        public bool AllowColumnSorting { get; set; }
 
         public HeaderStyle ColumnHeaderStyle { get; set; }
 
@@ -546,5 +584,15 @@ namespace Infragistics.Win.UltraWinListView
     public class UltraListViewColumn
     {
         public Sorting Sorting { get; set; }
+
+        public string Text { get; set; }
+
+        public DefaultableBoolean AllowSorting { get; set; }
+
+        public DefaultableBoolean AllowSizing { get; set; }
+
+        public DefaultableBoolean AllowMoving { get; set; }
+
+        public ColumnAutoSizeMode AutoSizeMode { get; set; }
     }
 }

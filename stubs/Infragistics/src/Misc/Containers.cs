@@ -127,6 +127,8 @@ namespace Infragistics.Win.Misc
 
         public GroupBoxBorderStyle BorderStyle { get; set; }
 
+        public UIElementBorderStyle HeaderBorderStyle { get; set; }
+
         public GroupBoxViewStyle ViewStyle { get; set; }
 
         public bool UseMnemonic { get; set; }
@@ -170,8 +172,60 @@ namespace Infragistics.Win.Misc
         }
     }
 
+    public enum GroupBoxHeaderClickAction { Default, None, ToggleExpansion }
+
+    /// <summary>A group box whose content panel can be collapsed to the caption by clicking it.</summary>
     public class UltraExpandableGroupBox : UltraGroupBox
     {
+        private readonly UltraExpandableGroupBoxPanel panel = new UltraExpandableGroupBoxPanel();
+        private bool expanded = true;
+        private int expandedHeight;
+
+        public UltraExpandableGroupBox()
+        {
+            panel.Dock = DockStyle.Fill;
+            Controls.Add(panel);
+        }
+
+        public UltraExpandableGroupBoxPanel Panel
+        {
+            get { return panel; }
+        }
+
+        public bool Expanded
+        {
+            get { return expanded; }
+            set
+            {
+                if (expanded == value)
+                {
+                    return;
+                }
+                expanded = value;
+                panel.Visible = value;
+                if (value)
+                {
+                    Height = Math.Max(expandedHeight, Height);
+                }
+                else
+                {
+                    expandedHeight = Height;
+                    Height = Height - DisplayRectangle.Height;
+                }
+            }
+        }
+
+        public GroupBoxHeaderClickAction HeaderClickAction { get; set; }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            if (e.Y < DisplayRectangle.Top && HeaderClickAction != GroupBoxHeaderClickAction.None)
+            {
+                Expanded = !Expanded;
+            }
+        }
+
         public GroupBoxExpansionIndicator ExpansionIndicator { get; set; }
 
         public Image ExpansionIndicatorCollapsed { get; set; }
@@ -208,6 +262,9 @@ namespace Infragistics.Win.Misc
         /// <summary>The size the control on the far side keeps at least.</summary>
         public int MinExtra { get; set; }
 
+        /// <summary>The size the resized control keeps at least.</summary>
+        public int MinSize { get; set; }
+
         protected override void OnDockChanged(EventArgs e)
         {
             base.OnDockChanged(e);
@@ -242,10 +299,10 @@ namespace Infragistics.Win.Misc
             dragStart = now;
             switch (Dock)
             {
-                case DockStyle.Left: target.Width = Math.Max(0, target.Width + dx); break;
-                case DockStyle.Right: target.Width = Math.Max(0, target.Width - dx); break;
-                case DockStyle.Top: target.Height = Math.Max(0, target.Height + dy); break;
-                case DockStyle.Bottom: target.Height = Math.Max(0, target.Height - dy); break;
+                case DockStyle.Left: target.Width = Math.Max(MinSize, target.Width + dx); break;
+                case DockStyle.Right: target.Width = Math.Max(MinSize, target.Width - dx); break;
+                case DockStyle.Top: target.Height = Math.Max(MinSize, target.Height + dy); break;
+                case DockStyle.Bottom: target.Height = Math.Max(MinSize, target.Height - dy); break;
             }
         }
 

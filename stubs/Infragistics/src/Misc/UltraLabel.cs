@@ -47,6 +47,10 @@ namespace Infragistics.Win.Misc
 
         public TextRenderingMode TextRenderingMode { get; set; }
 
+        public bool UseMnemonic { get; set; }
+
+        public ImageList ImageList { get; set; }
+
         public bool WrapText
         {
             get { return wrapText; }

@@ -13,6 +13,8 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public enum ViewStyle { Default, Standard }
 
+    public enum UltraTabControlAction { SelectFirstTab, SelectNextVisibleTab }
+
     public class UltraTabControlBase : UltraControlBase
     {
         public Appearance Appearance { get; set; } = new Appearance();
@@ -61,6 +63,31 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTabsCollection Tabs
         {
             get { return tabs; }
+        }
+
+        public void BeginUpdate()
+        {
+            SuspendLayout();
+        }
+
+        public void EndUpdate()
+        {
+            ResumeLayout(true);
+        }
+
+        /// <summary>Selects the first tab, or the next visible tab after the selected one.</summary>
+        public bool PerformAction(UltraTabControlAction action)
+        {
+            int start = action == UltraTabControlAction.SelectFirstTab || selectedTab == null ? 0 : tabs.IndexOf(selectedTab) + 1;
+            for (int i = start; i < tabs.Count; i++)
+            {
+                if (tabs[i].Visible && tabs[i].Enabled)
+                {
+                    SelectedTab = tabs[i];
+                    return true;
+                }
+            }
+            return false;
         }
 
         public UltraTabSharedControlsPage SharedControlsPage
@@ -131,6 +158,7 @@ namespace Infragistics.Win.UltraWinTabControl
                 button.Visible = tab.Visible;
                 button.ToolTipText = tab.ToolTipText;
                 button.Checked = tab == selectedTab;
+                button.Enabled = tab.Enabled;
                 button.Click += delegate { SelectedTab = current; };
                 header.Items.Add(button);
                 if (tab.TabPage != null && tab.TabPage.Parent != this)
@@ -223,6 +251,14 @@ namespace Infragistics.Win.UltraWinTabControl
         public string ToolTipText { get; set; }
 
         public int FixedWidth { get; set; }
+
+        private bool enabled = true;
+
+        public bool Enabled
+        {
+            get { return enabled; }
+            set { enabled = value; Refresh(); }
+        }
 
         /// <summary>Whether this is the selected tab; setting true selects it.</summary>
         public bool Selected

@@ -88,6 +88,41 @@ namespace Infragistics.Win.UltraWinToolbars
             return instance;
         }
 
+        /// <summary>
+        /// Adds tools made at design time: each stands for an instance of the manager's root tool
+        /// of its key, which it becomes once that root tool exists.
+        /// </summary>
+        public void AddRange(ToolBase[] tools)
+        {
+            foreach (ToolBase tool in tools)
+            {
+                tool.ParentCollection = this;
+                list.Add(tool);
+            }
+            Changed();
+        }
+
+        /// <summary>Replaces design-time tools by instances of the root tools of their keys.</summary>
+        internal void ResolveDesignTimeTools()
+        {
+            UltraToolbarsManager manager = Manager;
+            if (manager == null)
+            {
+                return;
+            }
+            for (int i = 0; i < list.Count; i++)
+            {
+                ToolBase tool = list[i];
+                if (tool.IsRootTool && manager.Tools.Exists(tool.Key) && manager.Tools[tool.Key] != tool)
+                {
+                    ToolBase instance = manager.Tools[tool.Key].CreateInstance();
+                    instance.ParentCollection = this;
+                    instance.InstanceProps.IsFirstInGroup = tool.InstanceProps.IsFirstInGroup;
+                    list[i] = instance;
+                }
+            }
+        }
+
         public void AddToolRange(string[] keys)
         {
             foreach (string key in keys)
@@ -196,6 +231,12 @@ namespace Infragistics.Win.UltraWinToolbars
             get { return tools; }
         }
 
+        /// <summary>The tools placed on this toolbar at design time (the same collection as Tools).</summary>
+        public ToolsCollection NonInheritedTools
+        {
+            get { return tools; }
+        }
+
         public UltraToolbarsManager ToolbarsManager { get; internal set; }
 
         public bool IsMainMenuBar { get; set; }
@@ -205,6 +246,10 @@ namespace Infragistics.Win.UltraWinToolbars
         public int DockedRow { get; set; }
 
         public int DockedColumn { get; set; }
+
+        public System.Drawing.Point FloatingLocation { get; set; }
+
+        public System.Drawing.Size FloatingSize { get; set; }
 
         public bool ShowInToolbarList { get; set; } = true;
 
@@ -225,6 +270,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         internal void FillItems(ToolStripItemCollection items)
         {
+            tools.ResolveDesignTimeTools();
             foreach (ToolBase tool in tools)
             {
                 if (tool.InstanceProps.IsFirstInGroup && items.Count > 0)

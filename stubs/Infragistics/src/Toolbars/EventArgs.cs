@@ -92,6 +92,22 @@ namespace Infragistics.Win.UltraWinToolbars
         }
     }
 
+    public class BeforeToolExitEditModeEventArgs : ToolEventArgs
+    {
+        public BeforeToolExitEditModeEventArgs(ToolBase tool)
+            : base(tool)
+        {
+        }
+
+        public bool Cancel { get; set; }
+    }
+
+    public delegate void BeforeToolbarListDropdownEventHandler(object sender, BeforeToolbarListDropdownEventArgs e);
+
+    public class BeforeToolbarListDropdownEventArgs : System.ComponentModel.CancelEventArgs
+    {
+    }
+
     public class ToolEditErrorEventArgs : ToolEventArgs
     {
         public ToolEditErrorEventArgs(ToolBase tool, Exception exception)

@@ -127,8 +127,12 @@ namespace Infragistics.Win.UltraWinToolbars
             get { return this; }
         }
 
+        /// <summary>Whether the tool has been disposed.</summary>
+        public bool Disposed { get; private set; }
+
         public virtual void Dispose()
         {
+            Disposed = true;
             foreach (ToolStripItem item in items.ToArray())
             {
                 item.Dispose();
@@ -218,6 +222,11 @@ namespace Infragistics.Win.UltraWinToolbars
             item.Enabled = sharedProps.Enabled;
             item.Visible = VisibleResolved;
             Image image = sharedProps.AppearancesSmall.Appearance.Image as Image;
+            if (sharedProps.Width > 0 && !inMenu)
+            {
+                item.AutoSize = false;
+                item.Width = sharedProps.Width;
+            }
             item.Image = image;
             ToolDisplayStyle style = sharedProps.DisplayStyle;
             if (!inMenu && !(item is ToolStripControlHost))
@@ -295,6 +304,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public bool AllowMultipleInstances { get; set; } = true;
 
+        /// <summary>The width of the tool on a toolbar (0: its own width).</summary>
+        public int Width { get; set; }
+
         public string ToolTipTitle { get; set; }
 
         /// <summary>Formatted (markup) tool tip text; the stand-in shows it as plain text.</summary>
@@ -310,6 +322,12 @@ namespace Infragistics.Win.UltraWinToolbars
         private readonly Appearance appearance = new Appearance();
 
         public Appearance Appearance
+        {
+            get { return appearance; }
+        }
+
+        /// <summary>The appearance of the tool on toolbars (its image there is the toolbar image).</summary>
+        public Appearance AppearanceOnToolbar
         {
             get { return appearance; }
         }

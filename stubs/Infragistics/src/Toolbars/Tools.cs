@@ -123,6 +123,16 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class PopupMenuTool : PopupToolBase
     {
+        /// <summary>Opens this menu as a context menu at a screen point.</summary>
+        public void ShowPopup(System.Drawing.Point location)
+        {
+            UltraToolbarsManager manager = ManagerOfRoot;
+            if (manager != null)
+            {
+                manager.ShowPopup(Key, location);
+            }
+        }
+
         private ToolsCollection tools;
         private readonly PopupMenuSettings settings = new PopupMenuSettings();
 
@@ -177,6 +187,7 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>Fills a menu with the items of this menu's tools.</summary>
         internal void FillDropDown(ToolStripItemCollection items)
         {
+            tools.ResolveDesignTimeTools();
             foreach (ToolStripItem old in new System.Collections.ArrayList(items))
             {
                 items.Remove(old);
@@ -272,6 +283,40 @@ namespace Infragistics.Win.UltraWinToolbars
     public class TextBoxTool : TextEditorToolBase
     {
         private string text = string.Empty;
+        private EmbeddableTextBoxWithUIPermissions textBox;
+
+        /// <summary>Raised by this tool itself for the keys typed into it.</summary>
+        public event ToolKeyEventHandler ToolKeyDown;
+
+        public event ToolKeyEventHandler ToolKeyUp;
+
+        /// <summary>The text box the tool is edited in, once it shows.</summary>
+        public Control Control
+        {
+            get { return textBox; }
+        }
+
+        /// <summary>Where the tool shows on its toolbar.</summary>
+        public System.Drawing.Rectangle Bounds
+        {
+            get { return textBox == null || textBox.Parent == null ? System.Drawing.Rectangle.Empty : textBox.Parent.RectangleToClient(textBox.RectangleToScreen(textBox.ClientRectangle)); }
+        }
+
+        /// <summary>An element for the tool, whose control is the strip area the tool shows in.</summary>
+        public UIElement UIElement
+        {
+            get
+            {
+                if (textBox == null || textBox.Parent == null)
+                {
+                    return null;
+                }
+                ToolEditorAreaUIElement element = new ToolEditorAreaUIElement(null);
+                element.Rect = Bounds;
+                element.HostControl = textBox.Parent.Parent ?? textBox.Parent;
+                return element;
+            }
+        }
 
         public TextBoxTool(string key)
             : base(key)
@@ -292,17 +337,19 @@ namespace Infragistics.Win.UltraWinToolbars
 
         internal override ToolStripItem CreateEditorItem()
         {
-            ToolStripTextBox item = new ToolStripTextBox();
-            item.CharacterCasing = CharacterCasing;
+            textBox = new EmbeddableTextBoxWithUIPermissions();
+            textBox.CharacterCasing = CharacterCasing;
             if (MaxLength > 0)
             {
-                item.MaxLength = MaxLength;
+                textBox.MaxLength = MaxLength;
             }
+            textBox.Width = 120;
+            ToolStripControlHost item = new ToolStripControlHost(textBox);
             item.TextChanged += delegate
             {
-                if (text != item.Text)
+                if (text != textBox.Text)
                 {
-                    text = item.Text;
+                    text = textBox.Text;
                     UltraToolbarsManager manager = ManagerOfRoot;
                     if (manager != null)
                     {
@@ -310,12 +357,23 @@ namespace Infragistics.Win.UltraWinToolbars
                     }
                 }
             };
-            item.KeyDown += delegate(object sender, KeyEventArgs e)
+            textBox.KeyDown += delegate(object sender, KeyEventArgs e)
             {
+                if (ToolKeyDown != null)
+                {
+                    ToolKeyDown(this, new ToolKeyEventArgs(this, e));
+                }
                 UltraToolbarsManager manager = ManagerOfRoot;
                 if (manager != null)
                 {
                     manager.OnToolKeyDown(this, e);
+                }
+            };
+            textBox.KeyUp += delegate(object sender, KeyEventArgs e)
+            {
+                if (ToolKeyUp != null)
+                {
+                    ToolKeyUp(this, new ToolKeyEventArgs(this, e));
                 }
             };
             return item;
@@ -324,9 +382,10 @@ namespace Infragistics.Win.UltraWinToolbars
         protected internal override void UpdateItem(ToolStripItem item, bool inMenu)
         {
             base.UpdateItem(item, inMenu);
-            if (item.Text != text)
+            ToolStripControlHost host = item as ToolStripControlHost;
+            if (host != null && host.Control.Text != text)
             {
-                item.Text = text;
+                host.Control.Text = text;
             }
         }
     }
@@ -335,13 +394,72 @@ namespace Infragistics.Win.UltraWinToolbars
     {
         private ValueList valueList = new ValueList();
         private int selectedIndex = -1;
+        private string text = string.Empty;
+        private ToolStripComboBox shownItem;
 
         public ComboBoxTool(string key)
             : base(key)
         {
         }
 
+        /// <summary>Raised by this tool itself when its value (selection or typed text) changes.</summary>
+        public event ToolEventHandler ToolValueChanged;
+
+        public bool AutoComplete { get; set; }
+
+        public DefaultableBoolean CustomizedVisible { get; set; }
+
+        /// <summary>The shared properties as set at design time (the same object as SharedProps).</summary>
+        public SharedProps SharedPropsInternal
+        {
+            get { return SharedProps; }
+        }
+
+        public int SelectionStart
+        {
+            get { return shownItem == null ? 0 : shownItem.SelectionStart; }
+            set
+            {
+                if (shownItem != null)
+                {
+                    shownItem.SelectionStart = value;
+                }
+            }
+        }
+
+        public int SelectionLength
+        {
+            get { return shownItem == null ? 0 : shownItem.SelectionLength; }
+            set
+            {
+                if (shownItem != null)
+                {
+                    shownItem.SelectionLength = value;
+                }
+            }
+        }
+
+        private void ValueChanged()
+        {
+            if (ToolValueChanged != null)
+            {
+                ToolValueChanged(this, new ToolEventArgs(this));
+            }
+            UltraToolbarsManager manager = ManagerOfRoot;
+            if (manager != null)
+            {
+                manager.OnToolValueChanged(this);
+            }
+        }
+
         public DropDownStyle DropDownStyle { get; set; }
+
+        /// <summary>The selected item of the value list; setting it selects it.</summary>
+        public ValueListItem SelectedItem
+        {
+            get { return selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count ? valueList.ValueListItems[selectedIndex] : null; }
+            set { SelectedIndex = value == null ? -1 : valueList.ValueListItems.IndexOf(value); }
+        }
 
         public ValueList ValueList
         {
@@ -355,6 +473,7 @@ namespace Infragistics.Win.UltraWinToolbars
             set
             {
                 selectedIndex = value;
+                text = selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count ? valueList.ValueListItems[selectedIndex].DisplayText : string.Empty;
                 UpdateItems();
             }
         }
@@ -373,31 +492,49 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
+        /// <summary>The text in the edit box: the selected item's text or what was typed.</summary>
         public string Text
         {
-            get
+            get { return text; }
+            set
             {
-                return selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count
-                    ? valueList.ValueListItems[selectedIndex].DisplayText
-                    : string.Empty;
+                text = value ?? string.Empty;
+                selectedIndex = -1;
+                for (int i = 0; i < valueList.ValueListItems.Count; i++)
+                {
+                    if (valueList.ValueListItems[i].DisplayText == text)
+                    {
+                        selectedIndex = i;
+                        break;
+                    }
+                }
+                UpdateItems();
             }
         }
 
         internal override ToolStripItem CreateEditorItem()
         {
             ToolStripComboBox item = new ToolStripComboBox();
+            shownItem = item;
             item.DropDownStyle = DropDownStyle == DropDownStyle.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+            if (SharedProps.Width > 0)
+            {
+                item.Width = SharedProps.Width;
+            }
             item.SelectedIndexChanged += delegate
             {
-                if (item.SelectedIndex != selectedIndex)
+                if (item.SelectedIndex != selectedIndex && item.SelectedIndex >= 0)
                 {
                     selectedIndex = item.SelectedIndex;
-                    UltraToolbarsManager manager = ManagerOfRoot;
-                    if (manager != null)
-                    {
-                        manager.OnToolValueChanged(this);
-                    }
+                    text = item.Text;
+                    ValueChanged();
                 }
+            };
+            item.TextUpdate += delegate
+            {
+                text = item.Text;
+                selectedIndex = -1;
+                ValueChanged();
             };
             return item;
         }
@@ -416,6 +553,10 @@ namespace Infragistics.Win.UltraWinToolbars
                 combo.Items.Add(listItem.DisplayText);
             }
             combo.SelectedIndex = selectedIndex < combo.Items.Count ? selectedIndex : -1;
+            if (selectedIndex < 0 && combo.DropDownStyle == ComboBoxStyle.DropDown)
+            {
+                combo.Text = text;
+            }
         }
     }
 

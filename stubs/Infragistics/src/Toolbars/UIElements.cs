@@ -115,5 +115,13 @@ namespace Infragistics.Win.UltraWinToolbars
             : base(parent)
         {
         }
+
+        /// <summary>The control the tool's editor shows in.</summary>
+        internal System.Windows.Forms.Control HostControl { get; set; }
+
+        public override System.Windows.Forms.Control Control
+        {
+            get { return HostControl ?? base.Control; }
+        }
     }
 }

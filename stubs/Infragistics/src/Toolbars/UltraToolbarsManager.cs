@@ -73,6 +73,15 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public int ShowFullMenusDelay { get; set; }
 
+        public bool ShowToolTips { get; set; } = true;
+
+        public bool LockToolbars { get; set; }
+
+        public bool ShowQuickCustomizeButton { get; set; }
+
+        /// <summary>Raised before the list of toolbars drops down (the stand-in shows no such list).</summary>
+        public event BeforeToolbarListDropdownEventHandler BeforeToolbarListDropdown;
+
         public bool UseLargeImagesOnToolbar { get; set; }
 
         public RootToolsCollection Tools
@@ -379,6 +388,8 @@ namespace Infragistics.Win.UltraWinToolbars
         public GrabHandleStyle GrabHandleStyle { get; set; }
 
         public DefaultableBoolean FillEntireRow { get; set; }
+
+        public TextPlacement CaptionPlacement { get; set; }
 
         public ToolDisplayStyle ToolDisplayStyle { get; set; }
 

@@ -1,10 +1,14 @@
-// Stand-in for Infragistics.Win.EmbeddableTextBoxWithUIPermissions: the text box the library's
+// Stand-in for Infragistics.Win.EmbeddableTextBox and EmbeddableTextBoxWithUIPermissions: the text box the library's
 // editors take their typed input in (here the WinForms TextBox of each editor).
 using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-    public class EmbeddableTextBoxWithUIPermissions : TextBox
+    public class EmbeddableTextBox : TextBox
+    {
+    }
+
+    public class EmbeddableTextBoxWithUIPermissions : EmbeddableTextBox
     {
     }
 }

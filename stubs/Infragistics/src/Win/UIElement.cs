@@ -312,6 +312,61 @@ namespace Infragistics.Win
         public HAlign TextHAlign { get; set; }
         public VAlign TextVAlign { get; set; }
         public FontData FontData { get; set; }
+
+        /// <summary>Which values are set (not left to their defaults).</summary>
+        public AppearancePropFlags NonDefaultSettings
+        {
+            get
+            {
+                AppearancePropFlags flags = 0;
+                if (!BackColor.IsEmpty)
+                {
+                    flags |= AppearancePropFlags.BackColor;
+                }
+                if (!ForeColor.IsEmpty)
+                {
+                    flags |= AppearancePropFlags.ForeColor;
+                }
+                if (FontData != null)
+                {
+                    flags |= AppearancePropFlags.FontData;
+                }
+                return flags;
+            }
+        }
+
+        /// <summary>Takes the set values of an appearance that are not set here yet.</summary>
+        internal void MergeFrom(AppearanceBase appearance)
+        {
+            if (appearance == null)
+            {
+                return;
+            }
+            if (BackColor.IsEmpty)
+            {
+                BackColor = appearance.BackColor;
+            }
+            if (ForeColor.IsEmpty)
+            {
+                ForeColor = appearance.ForeColor;
+            }
+            if (BorderColor.IsEmpty)
+            {
+                BorderColor = appearance.BorderColor;
+            }
+            if (TextHAlign == HAlign.Default)
+            {
+                TextHAlign = appearance.TextHAlign;
+            }
+            if (TextVAlign == VAlign.Default)
+            {
+                TextVAlign = appearance.TextVAlign;
+            }
+            if (FontData == null && appearance.FontData.HasValues)
+            {
+                FontData = appearance.FontData;
+            }
+        }
     }
 
     [Flags]
