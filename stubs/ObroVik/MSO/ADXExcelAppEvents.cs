@@ -1,7 +1,7 @@
 // Stand-in for ObroVik.MSO.ADXExcelAppEvents, the component that passes Excel's application events on
 // to the add-in. ADXLoader attaches it to the host's Application when it connects the module. The
-// in-memory Excel neither opens files, saves nor prints, so WorkbookOpen, WorkbookBeforeSave and
-// WorkbookBeforePrint never fire.
+// in-memory Excel neither opens, closes, saves nor prints workbooks, so WorkbookOpen,
+// WorkbookBeforeClose, WorkbookBeforeSave and WorkbookBeforePrint never fire.
 using System;
 using System.ComponentModel;
 using Microsoft.Office.Interop.Excel;
@@ -59,7 +59,6 @@ namespace ObroVik.MSO
             host.NewWorkbook += this.OnNewWorkbook;
             host.SheetCalculate += this.OnSheetCalculate;
             host.SheetChange += this.OnSheetChange;
-            host.WorkbookBeforeClose += this.OnWorkbookBeforeClose;
         }
 
         internal void Detach()
@@ -72,7 +71,6 @@ namespace ObroVik.MSO
             host.NewWorkbook -= this.OnNewWorkbook;
             host.SheetCalculate -= this.OnSheetCalculate;
             host.SheetChange -= this.OnSheetChange;
-            host.WorkbookBeforeClose -= this.OnWorkbookBeforeClose;
             this.application = null;
         }
 
@@ -89,11 +87,6 @@ namespace ObroVik.MSO
         private void OnSheetChange(object sh, Range target)
         {
             if (this.SheetChange != null) this.SheetChange(this, sh, target);
-        }
-
-        private void OnWorkbookBeforeClose(Workbook wb, ref bool cancel)
-        {
-            if (this.WorkbookBeforeClose != null) this.WorkbookBeforeClose(this, new ADXHostBeforeActionEventArgs(wb));
         }
     }
 }

@@ -32,8 +32,6 @@ namespace ObroVik.MSO
 
         public string FunctionName { get; set; }
 
-        public string Description { get; set; }
-
         public bool IsHidden { get; set; }
 
         public List<ADXExcelParameterDescriptor> ParameterDescriptors

@@ -117,15 +117,13 @@ namespace ObroVik.MSO
         {
         }
 
-        public bool Pressed { get; set; }
-
         public event ADXRibbonOnAction_EventHandler OnClick;
 
         internal override bool Click(string selectedId)
         {
             if (this.OnClick != null)
             {
-                this.OnClick(this, this, this.Pressed);
+                this.OnClick(this, this, false);
             }
             return true;
         }

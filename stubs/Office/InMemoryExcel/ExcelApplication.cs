@@ -35,8 +35,6 @@ namespace InMemoryExcel
 
         public event AppEvents_SheetChangeEventHandler SheetChange;
 
-        public event AppEvents_WorkbookBeforeCloseEventHandler WorkbookBeforeClose;
-
         internal ExcelWorkbook Active { get; set; }
 
         internal Search LastSearch { get; set; }
@@ -68,12 +66,7 @@ namespace InMemoryExcel
 
         public Sheets Sheets
         {
-            get { return this.Active == null ? null : this.Active.Sheets; }
-        }
-
-        public Sheets Worksheets
-        {
-            get { return this.Sheets; }
+            get { return this.Active == null ? null : this.Active.Worksheets; }
         }
 
         public bool Ready
@@ -145,7 +138,7 @@ namespace InMemoryExcel
             this.ProcessRtdUpdates();
             foreach (ExcelWorkbook workbook in this.workbooks)
             {
-                foreach (ExcelWorksheet sheet in workbook.Sheets)
+                foreach (ExcelWorksheet sheet in workbook.Worksheets)
                 {
                     sheet.Calculate();
                 }
@@ -201,13 +194,6 @@ namespace InMemoryExcel
         internal void OnSheetCalculate(ExcelWorksheet sheet)
         {
             if (this.SheetCalculate != null) this.SheetCalculate(sheet);
-        }
-
-        internal bool OnWorkbookBeforeClose(ExcelWorkbook workbook)
-        {
-            bool cancel = false;
-            if (this.WorkbookBeforeClose != null) this.WorkbookBeforeClose(workbook, ref cancel);
-            return cancel;
         }
     }
 }

@@ -28,17 +28,6 @@ namespace InMemoryExcel
             return property;
         }
 
-        public int Count
-        {
-            get { return this.items.Count; }
-        }
-
-        /// <summary>By position, from 1.</summary>
-        public CustomProperty this[object Index]
-        {
-            get { return this.items[System.Convert.ToInt32(Index) - 1]; }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return this.items.ToArray().GetEnumerator();

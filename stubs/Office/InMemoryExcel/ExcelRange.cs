@@ -56,17 +56,6 @@ namespace InMemoryExcel
             set { this.Write(value); }
         }
 
-        /// <summary>As Value2, but a cell formatted as a date gives a DateTime.</summary>
-        public object get_Value([Optional] object RangeValueDataType)
-        {
-            return this.Read(cell => cell == null ? null : cell.Value is double && IsDateFormat(cell.NumberFormat) ? (object)DateTime.FromOADate((double)cell.Value) : cell.Value);
-        }
-
-        public void set_Value([Optional] object RangeValueDataType, object value)
-        {
-            this.Write(value);
-        }
-
         /// <summary>The formula, or the constant as text ("" for an empty cell).</summary>
         public object Formula
         {
@@ -74,22 +63,11 @@ namespace InMemoryExcel
             set { this.Write(value); }
         }
 
-        public object Text
-        {
-            get { return DisplayText(this.CellAt(this.Top, this.Left)); }
-        }
-
         /// <summary>The format of the cells, or null when they differ.</summary>
         public object NumberFormat
         {
             get { return this.Same(cell => cell == null ? "General" : cell.NumberFormat); }
-            set
-            {
-                foreach (Tuple<int, int> position in this.Positions())
-                {
-                    this.sheet.GetCell(position.Item1, position.Item2, true).NumberFormat = value;
-                }
-            }
+            set { this.ForEachCell(cell => cell.NumberFormat = value); }
         }
 
         /// <summary>True or false for the cells, or null when some hold a formula and some do not.</summary>
@@ -140,6 +118,11 @@ namespace InMemoryExcel
         public Worksheet Worksheet
         {
             get { return this.sheet; }
+        }
+
+        public Interior Interior
+        {
+            get { return new ExcelInterior(this); }
         }
 
         public Range get_Offset([Optional] object RowOffset, [Optional] object ColumnOffset)
@@ -319,6 +302,14 @@ namespace InMemoryExcel
             return this.sheet.GetCell(row, column, false);
         }
 
+        internal void ForEachCell(Action<Cell> action)
+        {
+            foreach (Tuple<int, int> position in this.Positions())
+            {
+                action(this.sheet.GetCell(position.Item1, position.Item2, true));
+            }
+        }
+
         private IEnumerable<Tuple<int, int>> Positions()
         {
             for (int row = this.Top; row <= this.Bottom; row++)
@@ -410,22 +401,12 @@ namespace InMemoryExcel
                 this.sheet.Application.RtdTopics.Update(this.sheet, row, column, cell.Topics, new List<RtdTopic>());
                 cell.Topics = new List<RtdTopic>();
             }
-            if (value is DateTime && Equals(cell.NumberFormat, "General"))
-            {
-                cell.NumberFormat = "m/d/yyyy";
-            }
             cell.Value = FormulaEvaluator.ValueOf(value);
         }
 
         internal static bool IsMissing(object value)
         {
             return value == null || value == Type.Missing;
-        }
-
-        private static bool IsDateFormat(object format)
-        {
-            string text = format as string;
-            return text != null && text != "General" && (text.Contains("d") || text.Contains("y"));
         }
 
         private static string FormulaText(object value)
@@ -447,11 +428,32 @@ namespace InMemoryExcel
             {
                 return "";
             }
-            if (cell.Value is double && IsDateFormat(cell.NumberFormat))
-            {
-                return DateTime.FromOADate((double)cell.Value).ToString("d", CultureInfo.CurrentCulture);
-            }
             return cell.Value is int || cell.Value is bool ? FormulaText(cell.Value) : Convert.ToString(cell.Value, CultureInfo.CurrentCulture);
+        }
+    }
+
+    /// <summary>The fill colour of a range's cells.</summary>
+    public class ExcelInterior : Interior
+    {
+        private readonly ExcelRange range;
+
+        internal ExcelInterior(ExcelRange range)
+        {
+            this.range = range;
+        }
+
+        /// <summary>The colour of the range's first cell (null when none was set); setting it colours every cell.</summary>
+        public object Color
+        {
+            get
+            {
+                Cell cell = this.range.CellAt(this.range.Top, this.range.Left);
+                return cell == null ? null : cell.Color;
+            }
+            set
+            {
+                this.range.ForEachCell(cell => cell.Color = value);
+            }
         }
     }
 

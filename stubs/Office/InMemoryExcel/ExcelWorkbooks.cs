@@ -1,5 +1,6 @@
-// Part of the in-memory Excel (stand-in for Excel): the open workbooks, and a workbook with its sheets
-// and custom document properties.
+// Part of the in-memory Excel (stand-in for Excel): the open workbooks (a workbook is added, never
+// opened from or saved to a file, nor closed), and a workbook with its sheets and custom document
+// properties.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,36 +34,9 @@ namespace InMemoryExcel
             return workbook;
         }
 
-        public int Count
-        {
-            get { return this.items.Count; }
-        }
-
-        /// <summary>By position (from 1) or by name.</summary>
-        public Workbook this[object Index]
-        {
-            get
-            {
-                if (Index is string)
-                {
-                    return this.items.Find(workbook => string.Equals(workbook.Name, (string)Index, StringComparison.OrdinalIgnoreCase));
-                }
-                return this.items[Convert.ToInt32(Index) - 1];
-            }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return this.items.ToArray().GetEnumerator();
-        }
-
-        internal void Remove(ExcelWorkbook workbook)
-        {
-            this.items.Remove(workbook);
-            if (this.application.Active == workbook)
-            {
-                this.application.Active = this.items.Count > 0 ? this.items[this.items.Count - 1] : null;
-            }
         }
     }
 
@@ -80,14 +54,9 @@ namespace InMemoryExcel
             this.sheets.Add();
         }
 
-        public string Name { get; private set; }
+        internal string Name { get; private set; }
 
         public Sheets Worksheets
-        {
-            get { return this.sheets; }
-        }
-
-        public Sheets Sheets
         {
             get { return this.sheets; }
         }
@@ -102,15 +71,6 @@ namespace InMemoryExcel
         public object CustomDocumentProperties
         {
             get { return this.properties; }
-        }
-
-        /// <summary>Closes the workbook unless a WorkbookBeforeClose handler cancels; nothing is saved.</summary>
-        public void Close([Optional] object SaveChanges, [Optional] object Filename, [Optional] object RouteWorkbook)
-        {
-            if (!this.application.OnWorkbookBeforeClose(this))
-            {
-                ((ExcelWorkbooks)this.application.Workbooks).Remove(this);
-            }
         }
 
         internal ExcelWorksheet Find(string name)

@@ -12,6 +12,7 @@ namespace InMemoryExcel
         internal object Value;
         internal string Formula;
         internal object NumberFormat = "General";
+        internal object Color;
         internal List<RtdTopic> Topics = new List<RtdTopic>();
     }
 
@@ -35,12 +36,7 @@ namespace InMemoryExcel
 
         public int Index
         {
-            get { return ((ExcelSheets)this.workbook.Sheets).IndexOf(this); }
-        }
-
-        public object Parent
-        {
-            get { return this.workbook; }
+            get { return ((ExcelSheets)this.workbook.Worksheets).IndexOf(this); }
         }
 
         internal ExcelApplication Application
@@ -150,7 +146,7 @@ namespace InMemoryExcel
         }
 
         /// <summary>Recalculates every formula of the sheet, then raises SheetCalculate.</summary>
-        public void Calculate()
+        internal void Calculate()
         {
             List<long> keys = new List<long>(this.cells.Keys);
             keys.Sort();

@@ -10,7 +10,6 @@ Namespace Microsoft.Office.Interop.Excel
     Public Delegate Sub AppEvents_NewWorkbookEventHandler(Wb As Workbook)
     Public Delegate Sub AppEvents_SheetCalculateEventHandler(Sh As Object)
     Public Delegate Sub AppEvents_SheetChangeEventHandler(Sh As Object, Target As Range)
-    Public Delegate Sub AppEvents_WorkbookBeforeCloseEventHandler(Wb As Workbook, ByRef Cancel As Boolean)
 
     <ComImport(), Guid("6C1B1C70-8E51-4F53-9E55-3A6B1B6C0001"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
     Public Interface _Application
@@ -19,7 +18,6 @@ Namespace Microsoft.Office.Interop.Excel
         ReadOnly Property ActiveCell As Range
         ReadOnly Property Workbooks As Workbooks
         ReadOnly Property Sheets As Sheets
-        ReadOnly Property Worksheets As Sheets
         ReadOnly Property Range(Cell1 As Object, <[Optional]> Cell2 As Object) As Range
         ReadOnly Property Ready As Boolean
         ReadOnly Property RTD As RTD
@@ -34,7 +32,6 @@ Namespace Microsoft.Office.Interop.Excel
         Event NewWorkbook As AppEvents_NewWorkbookEventHandler
         Event SheetCalculate As AppEvents_SheetCalculateEventHandler
         Event SheetChange As AppEvents_SheetChangeEventHandler
-        Event WorkbookBeforeClose As AppEvents_WorkbookBeforeCloseEventHandler
     End Interface
 
     <ComImport(), Guid("6C1B1C70-8E51-4F53-9E55-3A6B1B6C000A"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
@@ -46,18 +43,13 @@ Namespace Microsoft.Office.Interop.Excel
     Public Interface Workbooks
         Inherits IEnumerable
         Function Add(<[Optional]> Template As Object) As Workbook
-        ReadOnly Property Count As Integer
-        Default ReadOnly Property Item(Index As Object) As Workbook
     End Interface
 
     <ComImport(), Guid("6C1B1C70-8E51-4F53-9E55-3A6B1B6C0004"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
     Public Interface Workbook
-        ReadOnly Property Name As String
         ReadOnly Property Worksheets As Sheets
-        ReadOnly Property Sheets As Sheets
         <Dynamic> ReadOnly Property ActiveSheet As Object
         <Dynamic> ReadOnly Property CustomDocumentProperties As Object
-        Sub Close(<[Optional]> SaveChanges As Object, <[Optional]> Filename As Object, <[Optional]> RouteWorkbook As Object)
     End Interface
 
     <ComImport(), Guid("6C1B1C70-8E51-4F53-9E55-3A6B1B6C0005"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
@@ -72,7 +64,6 @@ Namespace Microsoft.Office.Interop.Excel
     Public Interface _Worksheet
         Property Name As String
         ReadOnly Property Index As Integer
-        <Dynamic> ReadOnly Property Parent As Object
         ReadOnly Property Cells As Range
         ReadOnly Property UsedRange As Range
         ReadOnly Property Rows As Range
@@ -83,7 +74,6 @@ Namespace Microsoft.Office.Interop.Excel
         ReadOnly Property Range(Cell1 As Object, <[Optional]> Cell2 As Object) As Range
         Default ReadOnly Property Item(Cell1 As Object, <[Optional]> Cell2 As Object) As Range
         Sub Activate()
-        Sub Calculate()
         Function Evaluate(Name As Object) As <Dynamic> Object
     End Interface
 
@@ -96,9 +86,7 @@ Namespace Microsoft.Office.Interop.Excel
     Public Interface Range
         Inherits IEnumerable
         <Dynamic> Property Value2 As Object
-        <Dynamic> Property Value(<[Optional]> RangeValueDataType As Object) As Object
         <Dynamic> Property Formula As Object
-        <Dynamic> ReadOnly Property Text As Object
         <Dynamic> Property NumberFormat As Object
         <Dynamic> ReadOnly Property HasFormula As Object
         ReadOnly Property Row As Integer
@@ -109,6 +97,7 @@ Namespace Microsoft.Office.Interop.Excel
         ReadOnly Property Columns As Range
         ReadOnly Property EntireRow As Range
         ReadOnly Property Worksheet As Worksheet
+        ReadOnly Property Interior As Interior
         ReadOnly Property Offset(<[Optional]> RowOffset As Object, <[Optional]> ColumnOffset As Object) As Range
         ReadOnly Property Address(<[Optional]> RowAbsolute As Object, <[Optional]> ColumnAbsolute As Object, <[Optional]> ReferenceStyle As Object, <[Optional]> External As Object, <[Optional]> RelativeTo As Object) As String
         ReadOnly Property AddressLocal(<[Optional]> RowAbsolute As Object, <[Optional]> ColumnAbsolute As Object, <[Optional]> ReferenceStyle As Object, <[Optional]> External As Object, <[Optional]> RelativeTo As Object) As String
@@ -125,8 +114,11 @@ Namespace Microsoft.Office.Interop.Excel
     Public Interface CustomProperties
         Inherits IEnumerable
         Function Add(Name As String, Value As Object) As CustomProperty
-        ReadOnly Property Count As Integer
-        Default ReadOnly Property Item(Index As Object) As CustomProperty
+    End Interface
+
+    <ComImport(), Guid("6C1B1C70-8E51-4F53-9E55-3A6B1B6C000C"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
+    Public Interface Interior
+        <Dynamic> Property Color As Object
     End Interface
 
     <ComImport(), Guid("6C1B1C70-8E51-4F53-9E55-3A6B1B6C0009"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
