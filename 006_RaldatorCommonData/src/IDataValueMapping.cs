@@ -96,7 +96,7 @@ namespace Raldator.Common.Data
 		/// <summary>
 		/// Adds all specified data values.
 		/// </summary>
-		void Add(DataValue[] dataValues);
+		void Add(params DataValue[] dataValues);
 
 		/// <summary>
 		/// Removes a data value from the mapping.
