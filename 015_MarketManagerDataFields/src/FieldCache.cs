@@ -41,6 +41,14 @@ namespace MarketManager.Data.Fields
                 : this(instrument, fieldId, value, dataQuality, dataMode, -1)
             {
             }
+
+            /// <summary>
+            /// A change whose quality and mode are not known.
+            /// </summary>
+            public FieldCacheChange(string instrument, string fieldId, object value)
+                : this(instrument, fieldId, value, Field.DataQuality.Unknown, Field.DataMode.Unknown, -1)
+            {
+            }
         }
 
         public class FieldCacheChangedEventArgs : EventArgs
