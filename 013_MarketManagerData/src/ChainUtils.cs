@@ -98,18 +98,18 @@ namespace MarketManager.Data
                 {
                     case ChainType.Maturity:
                     case ChainType.LME:                        
-                        fieldDataType = FieldDataType.Price;
+                        fieldDataType = FieldDataType.Double;
                         break;
 
                     case ChainType.Duration:
                     case ChainType.List:                        
-                        fieldDataType = FieldDataType.Text;
+                        fieldDataType = FieldDataType.String;
                         break;
 
                     case ChainType.Unknown:
                     default:
                         AppUtils.Logger.Info("SymbolChainProvider: Unbekannter Wert in ChainFlag geliefert: " + value);
-                        fieldDataType = FieldDataType.Unknown;
+                        fieldDataType = FieldDataType.Object;
                         break;
                 }
             }
@@ -117,7 +117,7 @@ namespace MarketManager.Data
             {
                 AppUtils.Logger.Info("SymbolChainProvider: Unbekannter Wert in ChainFlag geliefert: " + value);
                 chainType = ChainType.Unknown;
-                fieldDataType = FieldDataType.Unknown;
+                fieldDataType = FieldDataType.Object;
             }
         }
 

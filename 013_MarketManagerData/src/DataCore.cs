@@ -5,8 +5,6 @@ using MarketManager.Data.Advertisement;
 using MarketManager.Data.Alert;
 using MarketManager.Data.DataExchange.Dde;
 using MarketManager.Data.DataLinking.Chaining;
-using MarketManager.Data.DataLinking.Queries;
-using MarketManager.Data.DataLinking.Queries.StatisticsServer;
 using MarketManager.Data.Diagnostics;
 using MarketManager.Data.Fields;
 using MarketManager.Data.GenericServers;
@@ -15,7 +13,6 @@ using MarketManager.Data.News;
 using MarketManager.Data.Navigator;
 using MarketManager.Data.Pages;
 using MarketManager.Data.Search.SearchServer;
-using MarketManager.Data.Search.SearchServer.SearchClient.Common;
 using MarketManager.Data.Statistics;
 using MarketManager.Data.Web;
 using Lucene.Net.Documents;
@@ -30,12 +27,11 @@ using System.Reflection;
 using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
-using GALSATO.MarketServer.Contrib;
 using GALSATO.MarketServer.Core;
 using GALSATO.MarketServer.MSASubscriber;
-using GALSATO.MarketServer.ProcessExplorer;
 using GALSATO.MarketServer.Subscriber;
 using Timer = System.Timers.Timer;
+using GALSATO.MarketServer.ProcessExplorer;
 
 namespace MarketManager.Data
 {
@@ -818,7 +814,7 @@ namespace MarketManager.Data
                 }
             }
 
-            string configDirectory = AppUtils.Settings.GetDirectory(Settings.Directory.MMConfig);
+            string configDirectory = AppUtils.Settings.GetDirectory(Settings.Directory.Config);
 
             // If filling the config below throws, this default instance is still used later, and
             // the failure is only logged.
@@ -827,7 +823,7 @@ namespace MarketManager.Data
             try
             {
                 config = new MarketServerConfig();
-                config.LogDirectory = AppUtils.Settings.GetDirectory(Settings.Directory.MMLog);
+                config.LogDirectory = AppUtils.Settings.GetDirectory(Settings.Directory.Log);
                 AppUtils.Logger.Info("DataCore: MarketServer LogDirectory: " + config.LogDirectory);
                 config.ConfigDirectory = configDirectory;
                 AppUtils.Logger.Info("DataCore: MarketServer ConfigDirectory: " + config.ConfigDirectory);

@@ -1,4 +1,3 @@
-using MarketManager.Data.Options;
 using MarketManager.Data.Web;using System;
 
 namespace MarketManager.Data

@@ -1,4 +1,4 @@
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using System;
 using System.Drawing;
 using System.IO;

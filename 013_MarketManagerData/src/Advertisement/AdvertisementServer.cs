@@ -1,4 +1,4 @@
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using MarketManager.Data.Web;
 using System;
 using System.Net;

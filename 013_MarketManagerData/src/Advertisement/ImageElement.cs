@@ -3,7 +3,7 @@ using System.Linq;
 using System.IO;
 using System.Drawing;
 using MarketManager.Core;
-using MarketManager.Core.Settings;
+using static MarketManager.Core.Settings;
 using MarketManager.Data.Web;
 
 namespace MarketManager.Data.Advertisement

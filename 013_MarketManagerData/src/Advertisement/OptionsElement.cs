@@ -1,4 +1,4 @@
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using MarketManager.Data.Web;
 using System;
 using System.IO;
@@ -72,7 +72,7 @@ namespace MarketManager.Data.Advertisement
         protected override String GetLocalPath()
         {
             return Path.Combine(Settings
-                .GetDirectory(MarketManager.Core.Settings.Directory.LOCAL_TEMP_DIRECTORY),
+                .GetDirectory(MarketManager.Core.Settings.Directory.Temp),
                     linkFileName);
         }
 

@@ -14,7 +14,7 @@ using MarketManager.Core;
 
 using MarketManager.Data.Alert.EventArgs;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.GenericServers.Messages.Alerts;
 using MarketManager.Data.News;
 using MarketManager.Data.Web.Middleware;
@@ -457,11 +457,11 @@ namespace MarketManager.Data.Alert
 				// Any restart type other than Percent or Absolute is ignored.
 				if (alertNumericValues.AlertRestartTypeSpecified && alertNumericValues.AlertRestartValueSpecified)
 				{
-					if (alertNumericValues.AlertRestartType == AlertRestartType.Percent)
+					if (alertNumericValues.AlertRestartType == AlertRestartType.percentChange)
 					{
 						item.RestartPercentChange = alertNumericValues.AlertRestartValue;
 					}
-					else if (alertNumericValues.AlertRestartType == AlertRestartType.Absolute)
+					else if (alertNumericValues.AlertRestartType == AlertRestartType.absoluteChange)
 					{
 						item.RestartAbsolutChange = alertNumericValues.AlertRestartValue;
 					}
@@ -530,12 +530,12 @@ namespace MarketManager.Data.Alert
 
 				// The row is built only when the declared type and the payload type agree. A
 				// mismatch leaves item null.
-				if (alertRow.AlertDefinition.AlertType == AlertType.Numeric
+				if (alertRow.AlertDefinition.AlertType == AlertType.numeric
 					&& alertRow.Item is AlertNumericValues)
 				{
 					this.FillNumericAlertItem(alertRow, out item);
 				}
-				else if (alertRow.AlertDefinition.AlertType == AlertType.Text
+				else if (alertRow.AlertDefinition.AlertType == AlertType.text
 					&& alertRow.Item is AlertCharacterValues)
 				{
 					this.FillTextAlertItem(alertRow, out item);
@@ -985,7 +985,7 @@ namespace MarketManager.Data.Alert
 						// Missed notifications are checked against the previous refresh time
 						// before that time is moved forward to now.
 						this.lastSnapshotRefresh = DateTime.Now;
-						if (fieldsConsumer.GetFields().SelectMany(item => item.Value).Any(field => field.Mode == Field.DataMode.Refresh))
+						if (fieldsConsumer.GetFields().SelectMany(item => item.Value).Any(field => field.Mode == Field.DataMode.Pull))
 						{
 							this.LoadAlerts();
 						}

@@ -134,7 +134,7 @@ namespace MarketManager.Data.Alert
         {
             get
             {
-                return Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.XmlFiles), "AvailableAlertFields.xml");
+                return Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Xml), "AvailableAlertFields.xml");
             }
         }
 

@@ -9,7 +9,7 @@ using MarketManager.Core;
 using MarketManager.Data.Alert.EventArgs;
 using MarketManager.Data.Alerts.EventArgs;
 using MarketManager.Data.News;
-using MarketManager.Data.News.SearchCache;
+using static MarketManager.Data.News.SearchCache;
 
 namespace MarketManager.Data.Alert
 {

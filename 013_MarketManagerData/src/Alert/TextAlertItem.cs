@@ -199,7 +199,7 @@ namespace MarketManager.Data.Alert
                 alertDef.AlertInfoText = "";
 
             // set alert type
-            alertDef.AlertType = AlertType.Text;
+            alertDef.AlertType = AlertType.text;
 
             // set application ID
             alertDef.ApplicationID = applicationId;

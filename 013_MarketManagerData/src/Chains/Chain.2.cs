@@ -2,8 +2,8 @@ using MarketManager.Data.Fields;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using MarketManager.Data.Fields.FieldIds;
 using MarketManager.Data.Fields.Providers;
+using SymbolChain = MarketManager.Data.Fields.Providers.SymbolChain;
 
 namespace MarketManager.Data.Chains
 {

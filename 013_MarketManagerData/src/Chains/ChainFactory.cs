@@ -1,4 +1,3 @@
-using MarketManager.Data.Fields.FieldIds;
 using System;
 
 namespace MarketManager.Data.Chains

@@ -1,5 +1,4 @@
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.FieldIds;
 using MarketManager.Data.Web;
 using System;
 using System.Collections.Generic;

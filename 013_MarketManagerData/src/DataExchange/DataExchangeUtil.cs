@@ -10,7 +10,7 @@ using MarketManager.Data.Xml.Schemes;
 using System.Runtime.InteropServices;
 using MarketManager.Core.Xml;
 using System.IO;
-using DataCore;
+using static MarketManager.Data.DataCore;
 
 namespace MarketManager.Data.DataExchange
 {
@@ -71,7 +71,7 @@ namespace MarketManager.Data.DataExchange
 			// Wir lesen die Konfiguration nur, wenn die Settings schon verfügbar sind.
 			if(AppUtils.Settings != null)
 			{
-				string rtdConfigPath = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Configuration), rtdConfigFile);
+				string rtdConfigPath = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Config), rtdConfigFile);
 				RtdConfig config = new RtdConfig();
 
 				if(XmlSerializationHelper.LoadXmlFile(rtdConfigPath, config, false))

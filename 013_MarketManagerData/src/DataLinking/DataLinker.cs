@@ -13,7 +13,6 @@ using MarketManager.Core.Xml.Filter;
 using MarketManager.Data.Common;
 using MarketManager.Data.Fields;
 using MarketManager.Data.Web.XmlInterface;
-using MarketManager.Data.Web.XmlInterface.XmlResult.SymbolResult;
 using MarketManager.Data.Xml.Schemes;
 
 using GALSATO.MarketServer.Core;
@@ -122,7 +121,7 @@ namespace MarketManager.Data.DataLinking
 		{
 			switch(e.Status)
 			{
-				case DataContext.ConnectionStatus.Connected:
+				case DataContext.ConnectionStatus.Connecting:
 					aggregator.ProcessSessionConnecting();
 					break;
 				case DataContext.ConnectionStatus.Disconnected:
@@ -752,7 +751,7 @@ namespace MarketManager.Data.DataLinking
 					}
 
 					DataPoint dataPoint;
-					if(e.ChangeType == FieldCache.FieldCacheChangeType.Updated && e.Fields.TryGetValue(DataLinker.instrument, out fieldList) && Info.Fields.TryGetDataPoint(fieldList, out dataPoint))
+					if(e.ChangeType == FieldCache.FieldCacheChangeType.Update && e.Fields.TryGetValue(DataLinker.instrument, out fieldList) && Info.Fields.TryGetDataPoint(fieldList, out dataPoint))
 					{
 						Insert(dataPoint);
 						if(!updateRequested)
@@ -794,8 +793,8 @@ namespace MarketManager.Data.DataLinking
 							// indexFrom is the first received point at or after the job start.
 							// indexTo is the last point before the job end plus one second, so a
 							// job ending at 10:00:05 still takes a point at 10:00:05.9.
-							int indexFrom = dataSeries.Find(job.TimeStampFrom, TimeStampMatchType.NearestExceeded);
-							int indexTo = dataSeries.Find(job.TimeStampTo.AddSeconds(1), TimeStampMatchType.NearestPrevious);
+							int indexFrom = dataSeries.Find(job.TimeStampFrom, TimeStampMatchType.ExactOrLater);
+							int indexTo = dataSeries.Find(job.TimeStampTo.AddSeconds(1), TimeStampMatchType.ExactOrEarlier);
 							try
 							{
 								DataSeries.BeginUpdate();
@@ -827,10 +826,10 @@ namespace MarketManager.Data.DataLinking
 
 			private void RemoveGivenDataPoints(DateTime timeStampFrom, DateTime timeStampTo)
 			{
-				int indexFrom = DataSeries.Find(timeStampFrom, TimeStampMatchType.NearestExceeded);
+				int indexFrom = DataSeries.Find(timeStampFrom, TimeStampMatchType.ExactOrLater);
 				if(indexFrom > -1)
 				{
-					int indexTo = DataSeries.Find(timeStampTo.AddSeconds(1), TimeStampMatchType.NearestPrevious);
+					int indexTo = DataSeries.Find(timeStampTo.AddSeconds(1), TimeStampMatchType.ExactOrEarlier);
 					if(indexTo >= indexFrom)
 					{
 						Core.AppUtils.Logger.Info("SingleTickAggregator: " + 
@@ -861,7 +860,7 @@ namespace MarketManager.Data.DataLinking
 					// gap pull.
 					sessionDisconnected = false;
 
-					int index = DataSeries.Find(timeStamp, TimeStampMatchType.NearestPrevious);
+					int index = DataSeries.Find(timeStamp, TimeStampMatchType.ExactOrEarlier);
 					if(index > -1)
 					{
 						IDataPoint lastDataPoint = DataSeries[index];

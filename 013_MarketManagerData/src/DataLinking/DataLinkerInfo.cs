@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using MarketManager.Data.Common;
 using Raldator.Common.Data;
+using MarketManager.Core.Xml.Filter;
 
 namespace MarketManager.Data.DataLinking
 {
@@ -34,7 +35,7 @@ namespace MarketManager.Data.DataLinking
 		private DataLinkerInfo(Period aggregation)
 		{
 			this.aggregation = aggregation;
-			if ((this.aggregation.Type != TimeUnit.TICK) ||
+			if ((this.aggregation.Type != TimeUnit.Tick) ||
 				(this.aggregation.Value != 1))
 			{
 				throw new System.NotSupportedException("Only single tick aggregation supported.");

@@ -606,7 +606,7 @@ namespace MarketManager.Data.DataLinking
 
 		private string DumpDataSeries()
 		{
-			string path = Path.Combine(Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Logs), DataPool.traceClassId), TraceInstanceId + "_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".txt");
+			string path = Path.Combine(Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Log), DataPool.traceClassId), TraceInstanceId + "_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".txt");
 
 			CsvWriter csvWriter = new CsvWriter();
 			csvWriter.Write(this.dataSeries, path);
@@ -689,7 +689,7 @@ namespace MarketManager.Data.DataLinking
 					foreach (DataSeriesAction action in e.Actions)
 					{
 						// darf nur added sein
-						if (action.DataActionType == DataActionType.Added)
+						if (action.DataActionType == DataActionType.Insert)
 						{
 							// Only added points inside the job's inclusive window are copied;
 							// changed or removed actions are ignored.
@@ -794,8 +794,8 @@ namespace MarketManager.Data.DataLinking
 				WriteTraceLine(TraceLevel.Error, "Datenreihe wird initial befüllt.");
 				// After and UpperLimit bound the job window inside the cached series; nothing is
 				// copied when the start is not found.
-				int indexFrom = this.dataSeries.Find(job.TimeStampFrom, TimeStampMatchType.After);
-				int indexTo = this.dataSeries.Find(job.TimeStampTo, TimeStampMatchType.UpperLimit);
+				int indexFrom = this.dataSeries.Find(job.TimeStampFrom, TimeStampMatchType.ExactOrLater);
+				int indexTo = this.dataSeries.Find(job.TimeStampTo, TimeStampMatchType.ExactOrEarlier);
 
 				try
 				{
@@ -828,10 +828,10 @@ namespace MarketManager.Data.DataLinking
 
 		private static void GetIndizes(IDataSeries dataSeries, DateTime from, DateTime to, out int indexFrom, out int indexTo)
 		{
-			indexFrom = dataSeries.Find(from, TimeStampMatchType.After);
+			indexFrom = dataSeries.Find(from, TimeStampMatchType.ExactOrLater);
 			// indexTo is exclusive: it is the first point after to, so the bar at the seam belongs
 			// to the range.
-			indexTo = dataSeries.Find(to, TimeStampMatchType.After);
+			indexTo = dataSeries.Find(to, TimeStampMatchType.ExactOrLater);
 
 			// Spezialfall: Es wurde From gefunden, aber nicht To
 			if (indexFrom > -1 && indexTo < 0)
@@ -1138,7 +1138,7 @@ namespace MarketManager.Data.DataLinking
 
 		private bool Match(DataPoolJob job)
 		{
-			return (instrument == job.Instrument && aggregation == job.Aggregation && tickType == job.TickType);
+			return (instrument == job.Instrument && aggregation.Equals(job.Aggregation) && tickType == job.TickType);
 		}
 
 		private static DataPool Find(DataPoolJob job)

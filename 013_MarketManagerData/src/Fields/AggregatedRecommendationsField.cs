@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
-using MarketManager.Data.Web.XmlInterface.GeneratedByXsd.RSC_Finder;
+using static MarketManager.Data.Web.XmlInterface.GeneratedByXsd.RSC_Finder;
 
 namespace MarketManager.Data.Fields
 {
@@ -31,7 +31,7 @@ namespace MarketManager.Data.Fields
       : base(metaData, instrument)
     {
       // Any data type other than DICTIONARY is rejected at construction.
-      if (MetaData.DataType != FieldDataType.DICTIONARY)
+      if (MetaData.DataType != FieldDataType.Object)
         throw new ArgumentNullException("metaData", "Wrong DataType.");
     }
 

@@ -39,7 +39,7 @@ namespace MarketManager.Data.Fields
             metaData.Add(new FieldMetaData(typeFieldId, AppUtils.Translations["FS.YFP.YieldType_Title"], "", AppUtils.Translations["FS.YFP.YieldType_Desc"], FieldDataType.String, true, false));
             metaData.Add(new FieldMetaData(dateFieldId, AppUtils.Translations["FS.YFP.YieldDate_Title"], "", AppUtils.Translations["FS.YFP.YieldDate_Desc"], FieldDataType.Date, true, false));
             metaData.Add(new FieldMetaData(timeFieldId, AppUtils.Translations["FS.YFP.YieldTime_Title"], "", AppUtils.Translations["FS.YFP.YieldTime_Desc"], FieldDataType.Time, true, false));
-            metaData.Add(new FieldMetaData(qualityFieldId, AppUtils.Translations["FS.YFP.YieldQuality_Title"], "", AppUtils.Translations["FS.YFP.YieldQuality_Desc"], FieldDataType.Long, true, false));
+            metaData.Add(new FieldMetaData(qualityFieldId, AppUtils.Translations["FS.YFP.YieldQuality_Title"], "", AppUtils.Translations["FS.YFP.YieldQuality_Desc"], FieldDataType.Int, true, false));
             FieldCache.MetaData.Add(Id, metaData);
 
             // dateFieldId is not in this list. The date output is still written during processing.

@@ -26,7 +26,7 @@ namespace MarketManager.Data.Fields {
                 // The lazy load is not locked, so concurrent first access may read the file more
                 // than once; the last result wins.
                 if (instance == null) {
-                    string configPath = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.BasePath), FileName);
+                    string configPath = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Config), FileName);
                     ChainChartFieldConfig result = null;
                     try {
                         result = XmlSerializationHelper.Deserialize<ChainChartFieldConfig>(File.ReadAllText(configPath));

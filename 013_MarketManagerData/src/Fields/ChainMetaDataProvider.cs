@@ -73,7 +73,7 @@ namespace MarketManager.Data.Fields
         {
           DataStorageValue dataStorageValue = values.First(p => p.Instrument == request.Instrument);
           values.CurrentRequests++;
-          FieldCache.FieldCacheChange fieldChange = new FieldCache.FieldCacheChange(request.Instrument, request.FieldId, dataStorageValue.MetaData, Field.DataQuality.Ok, Field.DataMode.Custom);
+          FieldCache.FieldCacheChange fieldChange = new FieldCache.FieldCacheChange(request.Instrument, request.FieldId, dataStorageValue.MetaData, Field.DataQuality.Realtime, Field.DataMode.Unknown);
           FieldCache.Add(fieldChange, FieldCache.FieldCacheChangeType.Recap);
         }
         else

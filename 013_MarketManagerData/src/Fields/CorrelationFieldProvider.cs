@@ -254,7 +254,7 @@ namespace MarketManager.Data.Fields
       /// Fallback order used when an indicator asks for a single value its input series lacks. The
       /// first entry present in the input mapping is used instead.
       /// </summary>
-      private static List<DataValue> singleDataValuesIfMissing = new List<DataValue>() { DataValue.Close, DataValue.Volume, DataValue.Value, DataValue.Last };
+      private static List<DataValue> singleDataValuesIfMissing = new List<DataValue>() { DataValue.Close, DataValue.Volume, DataValue.Last, DataValue.Last };
 
       internal const string idInstrument1 = "Instrument1";
       internal const string idInstrument2 = "Instrument2";
@@ -480,7 +480,7 @@ namespace MarketManager.Data.Fields
           default:
             break;
         }
-        xmlInterfaceRequest.Add(new LongtermParameters(id, instrument, Common.SecType.Other, dateFrom, dateTo, new Common.Period(Common.TimeUnit.Year, 1), TimeSeriesValues.All, true, new DataSeries(), "", dividend, performance, false));
+        xmlInterfaceRequest.Add(new LongtermParameters(id, instrument, Common.SecType.Unknown, dateFrom, dateTo, new Common.Period(Common.TimeUnit.Year, 1), Common.TimeSeriesValues.All, true, new DataSeries(), "", dividend, performance, false));
 
       }
 
@@ -678,14 +678,14 @@ namespace MarketManager.Data.Fields
 
           List<FieldCache.FieldCacheChange> fieldChanges = new List<FieldCache.FieldCacheChange>();
 
-          fieldChanges.Add(new FieldCache.FieldCacheChange(requestedInstrument, CorrelationValueFieldId, value, Field.DataQuality.Valid, Field.DataMode.Normal));
+          fieldChanges.Add(new FieldCache.FieldCacheChange(requestedInstrument, CorrelationValueFieldId, value, Field.DataQuality.Realtime, Field.DataMode.Push));
           
           if (!String.IsNullOrEmpty(twinInstrument))
           {
-            fieldChanges.Add(new FieldCache.FieldCacheChange(twinInstrument, CorrelationValueFieldId, value, Field.DataQuality.Valid, Field.DataMode.Normal));
+            fieldChanges.Add(new FieldCache.FieldCacheChange(twinInstrument, CorrelationValueFieldId, value, Field.DataQuality.Realtime, Field.DataMode.Push));
           }
 
-          this.provider.FieldCache.Add(fieldChanges, FieldCache.FieldCacheChangeType.AddOrUpdate);
+          this.provider.FieldCache.Add(fieldChanges, FieldCache.FieldCacheChangeType.Update);
 
           RemovePendingRecap();
         }
@@ -836,7 +836,7 @@ namespace MarketManager.Data.Fields
           // volume, turnover, last.
           if (LongtermParametersFrom.DataSeries[indexLastDate][3] != actualLast && isValidRealTimeFrom)
           {
-            LongtermParametersFrom.DataSeries[indexLastDate] = new Raldator.Common.Data.DataPoint(actualDate, new double[4] { rdValueFrom, voValueFrom, vtValueFrom, actualLast});
+            LongtermParametersFrom.DataSeries[indexLastDate] = new Raldator.Common.Data.DataPoint(actualDate, new double[4] { rdValueFrom, voValueFrom, vtValueFrom, actualLast}, 0);
           }
         }
         else
@@ -886,7 +886,7 @@ namespace MarketManager.Data.Fields
         {
           if (LongtermParametersTo.DataSeries[indexLastDate][3] != actualLastTo && isValidRealTimeTo)
           {
-            LongtermParametersTo.DataSeries[indexLastDate] = new Raldator.Common.Data.DataPoint(actualDateTo, new double[4] { rdValueTo, voValueTo, vtValueTo, actualLastTo });
+            LongtermParametersTo.DataSeries[indexLastDate] = new Raldator.Common.Data.DataPoint(actualDateTo, new double[4] { rdValueTo, voValueTo, vtValueTo, actualLastTo }, 0);
           }
         }
         else
@@ -898,8 +898,8 @@ namespace MarketManager.Data.Fields
         // aligned and the window size equal to the number of shared days.
         if (realtimeDataFrom && realtimeDataTo && actualDate == actualDateTo)
         {
-          LongtermParametersFrom.DataSeries.Add(new Raldator.Common.Data.DataPoint(actualDate, new double[4] { rdValueFrom, voValueFrom, vtValueFrom, actualLast }));
-          LongtermParametersTo.DataSeries.Add(new Raldator.Common.Data.DataPoint(actualDateTo, new double[4] { rdValueTo, voValueTo, vtValueTo, actualLastTo }));
+          LongtermParametersFrom.DataSeries.Add(new Raldator.Common.Data.DataPoint(actualDate, new double[4] { rdValueFrom, voValueFrom, vtValueFrom, actualLast }, 0));
+          LongtermParametersTo.DataSeries.Add(new Raldator.Common.Data.DataPoint(actualDateTo, new double[4] { rdValueTo, voValueTo, vtValueTo, actualLastTo }, 0));
           this.windowSize += 1;
         }
 
@@ -928,8 +928,8 @@ namespace MarketManager.Data.Fields
       {
         if (!String.IsNullOrEmpty(twinInstrument))
         {
-          FieldCache.FieldCacheChange fieldChange = new FieldCache.FieldCacheChange(twinInstrument, CorrelationValueFieldId, actualCorrelationValue, Field.DataQuality.Valid, Field.DataMode.Normal);
-          this.provider.FieldCache.Add(fieldChange, FieldCache.FieldCacheChangeType.Add);
+          FieldCache.FieldCacheChange fieldChange = new FieldCache.FieldCacheChange(twinInstrument, CorrelationValueFieldId, actualCorrelationValue, Field.DataQuality.Realtime, Field.DataMode.Push);
+          this.provider.FieldCache.Add(fieldChange, FieldCache.FieldCacheChangeType.Update);
           this.provider.FieldServer.PendingRecaps.Remove(this.provider, twinInstrument);
         }
       }
@@ -1021,8 +1021,8 @@ namespace MarketManager.Data.Fields
         {
           if (instrument1.Equals(instrument2))
           {
-            FieldCache.FieldCacheChange fieldChange = new FieldCache.FieldCacheChange(request.Instrument, CorrelationFieldProvider.CorrelationValueFieldId, 1.0D, Field.DataQuality.Valid, Field.DataMode.Normal);
-            this.FieldCache.Add(fieldChange, FieldCache.FieldCacheChangeType.Add);
+            FieldCache.FieldCacheChange fieldChange = new FieldCache.FieldCacheChange(request.Instrument, CorrelationFieldProvider.CorrelationValueFieldId, 1.0D, Field.DataQuality.Realtime, Field.DataMode.Push);
+            this.FieldCache.Add(fieldChange, FieldCache.FieldCacheChangeType.Update);
 
             this.fieldServer.PendingRecaps.Remove(this, request.Instrument);
 
@@ -1147,7 +1147,7 @@ namespace MarketManager.Data.Fields
     {
       List<FieldMetaData> fields = new List<FieldMetaData>();
 
-      fields.Add(new FieldMetaData(CorrelationValueFieldId, Id, AppUtils.Translations["DATA.CORRELATION_FIELD_PROVIDER_CORRELATION_VALUE_TITLE"], string.Empty, AppUtils.Translations["DATA.CORRELATION_FIELD_PROVIDER_CORRELATION_VALUE_DESC"], FieldDataType.Float, false, false));
+      fields.Add(new FieldMetaData(CorrelationValueFieldId, Id, AppUtils.Translations["DATA.CORRELATION_FIELD_PROVIDER_CORRELATION_VALUE_TITLE"], string.Empty, AppUtils.Translations["DATA.CORRELATION_FIELD_PROVIDER_CORRELATION_VALUE_DESC"], FieldDataType.Double, false, false));
 
       FieldCache.MetaData.Add(Id, fields);
     }

@@ -225,9 +225,9 @@ namespace MarketManager.Data.Fields
 			protected override void FillFieldsForOneCurrency(double factor)
 			{
 				var list = new List<FieldCache.FieldCacheChange>();
-				list.Add(new FieldCache.FieldCacheChange(Instrument, bidFieldId, factor, Field.DataQuality.Real, Field.DataMode.Normal));
-				list.Add(new FieldCache.FieldCacheChange(Instrument, askFieldId, factor, Field.DataQuality.Real, Field.DataMode.Normal));
-				list.Add(new FieldCache.FieldCacheChange(Instrument, lastFieldId, factor, Field.DataQuality.Real, Field.DataMode.Normal));
+				list.Add(new FieldCache.FieldCacheChange(Instrument, bidFieldId, factor, Field.DataQuality.Realtime, Field.DataMode.Push));
+				list.Add(new FieldCache.FieldCacheChange(Instrument, askFieldId, factor, Field.DataQuality.Realtime, Field.DataMode.Push));
+				list.Add(new FieldCache.FieldCacheChange(Instrument, lastFieldId, factor, Field.DataQuality.Realtime, Field.DataMode.Push));
 
 				Provider.FieldCache.Add(list, FieldCache.FieldCacheChangeType.Update);
 				base.FillFieldsForOneCurrency(factor);

@@ -147,7 +147,7 @@ namespace MarketManager.Data.Fields
 
 					if (intermediateCurrency == null)
 					{
-						Logger.Info($"CrossRateUtils: Keine passende intermediäre Währung gefunden für {fromCurrency.Name}->{toCurrency.Name}.");
+						AppUtils.Logger.Info($"CrossRateUtils: Keine passende intermediäre Währung gefunden für {fromCurrency.Name}->{toCurrency.Name}.");
 						return CrossRateCalculationMode.Unknown;
 					}
 					else

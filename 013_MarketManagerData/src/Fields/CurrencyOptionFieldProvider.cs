@@ -104,11 +104,11 @@ namespace MarketManager.Data.Fields
           // null.
           if (fieldId.Equals("27") || fieldId.Equals("105007"))
           {
-            this.metaData = new CurrencyOptionMetaData(fieldId, FieldDataType.FractionTwo);
+            this.metaData = new CurrencyOptionMetaData(fieldId, FieldDataType.Double);
           }
           else
           {
-            this.metaData = new CurrencyOptionMetaData(fieldId, FieldDataType.Price);
+            this.metaData = new CurrencyOptionMetaData(fieldId, FieldDataType.Double);
           }
           Initialize(instrument);
         }
@@ -116,11 +116,11 @@ namespace MarketManager.Data.Fields
         {
           if (fieldId.Equals("105011"))
           {
-            this.metaData = new CurrencyOptionMetaData(fieldId, FieldDataType.Text);
+            this.metaData = new CurrencyOptionMetaData(fieldId, FieldDataType.String);
           }
           else if (fieldId.Equals("105007"))
           {
-            this.metaData = new CurrencyOptionMetaData(fieldId, FieldDataType.FractionTwo);
+            this.metaData = new CurrencyOptionMetaData(fieldId, FieldDataType.Double);
           }
           else if (fieldId.Equals("105012") || fieldId.Equals("141"))
           {
@@ -503,7 +503,7 @@ namespace MarketManager.Data.Fields
 
           if (fieldCacheChangeList.Count > 0)
           {
-            provider.FieldCache.Add(fieldCacheChangeList, FieldCache.FieldCacheChangeType.Initialize);
+            provider.FieldCache.Add(fieldCacheChangeList, FieldCache.FieldCacheChangeType.Recap);
           }
           // Other instruments of this request may already have recaps, so this one's pending recap
           // is released too.
@@ -524,24 +524,24 @@ namespace MarketManager.Data.Fields
       {
         if (spotPrice.Update || (simulateTickUpdate && !spotPrice.IsNaN))
         {
-          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.SpotPriceField, spotPrice.DoubleValue, Field.DataQuality.Valid);
+          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.SpotPriceField, spotPrice.DoubleValue, Field.DataQuality.Realtime);
         }
         if (volaBid.Update || (simulateTickUpdate && !volaBid.IsNaN))
         {
-          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.VolaBidField, volaBid.DoubleValue, Field.DataQuality.Valid);
+          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.VolaBidField, volaBid.DoubleValue, Field.DataQuality.Realtime);
         }
         if (volaAsk.Update || (simulateTickUpdate && !volaAsk.IsNaN))
         {
-          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.VolaAskField, volaAsk.DoubleValue, Field.DataQuality.Valid);
+          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.VolaAskField, volaAsk.DoubleValue, Field.DataQuality.Realtime);
         }
 
         if (depositRateFromCurrency.Update || (simulateTickUpdate && !depositRateFromCurrency.IsNaN))
         {
-          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.DepositRateFromCurField, depositRateFromCurrency.DoubleValue, Field.DataQuality.Valid);
+          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.DepositRateFromCurField, depositRateFromCurrency.DoubleValue, Field.DataQuality.Realtime);
         }
         if (depositRateToCurrency.Update || (simulateTickUpdate && !depositRateToCurrency.IsNaN))
         {
-          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.DepositRateToCurField, depositRateToCurrency.DoubleValue, Field.DataQuality.Valid);
+          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.DepositRateToCurField, depositRateToCurrency.DoubleValue, Field.DataQuality.Realtime);
         }
 
         // With a default strike the strike follows the DEF cross rate plus the instrument's
@@ -551,13 +551,13 @@ namespace MarketManager.Data.Fields
         {
           if (defStrike.Update || (simulateTickUpdate && !defStrike.IsNaN))
           {
-            currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.StrikeField, defStrike.DoubleValue + currencyOptionInstrument.Increment, Field.DataQuality.Valid);
+            currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.StrikeField, defStrike.DoubleValue + currencyOptionInstrument.Increment, Field.DataQuality.Realtime);
           }
         }
 
         if (currencyOptionInstrument.DefaultStrike == false)
         {
-          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.StrikeField, currencyOptionInstrument.StrikeField.DoubleValue, Field.DataQuality.Valid);
+          currencyOptionInstrument.UpdateDoubleField(fieldList, changes, currencyOptionInstrument.StrikeField, currencyOptionInstrument.StrikeField.DoubleValue, Field.DataQuality.Realtime);
         }
       }
 
@@ -584,7 +584,7 @@ namespace MarketManager.Data.Fields
         {
           if (changes != null)
           {
-            changes.Add(new FieldCache.FieldCacheChange(instrument, field.MetaData.Id, field.Value, Field.DataQuality.Valid, Field.DataMode.Extern));
+            changes.Add(new FieldCache.FieldCacheChange(instrument, field.MetaData.Id, field.Value, Field.DataQuality.Realtime, Field.DataMode.Push));
           }
           else
           {
@@ -765,7 +765,7 @@ namespace MarketManager.Data.Fields
         {
           // Timer results enter the cache as Extracache changes, unlike the Initialize batch from
           // SimulateTick.
-          provider.FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Extracache);
+          provider.FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update);
         }
       }
 

@@ -558,52 +558,52 @@ namespace MarketManager.Data.Fields
                 int factor = 100;
 
                 // currencyOptionPipsBidBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPipsBidBase, fairValueBid * factor, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPipsBidBase, fairValueBid * factor, Field.DataQuality.Realtime);
                 // currencyOptionPipsAskBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPipsAskBase, fairValueAsk * factor, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPipsAskBase, fairValueAsk * factor, Field.DataQuality.Realtime);
 
                 // currencyOptionPercentBidBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentBidBase, fairValueBid * factor * this.strikeField.DoubleValue, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentBidBase, fairValueBid * factor * this.strikeField.DoubleValue, Field.DataQuality.Realtime);
                 // currencyOptionPercentAskBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentAskBase, fairValueAsk * factor * this.strikeField.DoubleValue, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentAskBase, fairValueAsk * factor * this.strikeField.DoubleValue, Field.DataQuality.Realtime);
 
                 // currencyOptionPremiumAskBaseBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskBaseBase, fairValueAsk * this.premium * reciprocalOfSpotPriceTimesStrike * this.spotPriceField.DoubleValue, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskBaseBase, fairValueAsk * this.premium * reciprocalOfSpotPriceTimesStrike * this.spotPriceField.DoubleValue, Field.DataQuality.Realtime);
                 // currencyOptionPremiumBidBaseBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumBidBaseBase, fairValueBid * this.premium * reciprocalOfSpotPriceTimesStrike * this.spotPriceField.DoubleValue, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumBidBaseBase, fairValueBid * this.premium * reciprocalOfSpotPriceTimesStrike * this.spotPriceField.DoubleValue, Field.DataQuality.Realtime);
 
                 // currencyOptionPremiumAskBaseForeign
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskBaseForeign, fairValueAsk * this.premium, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskBaseForeign, fairValueAsk * this.premium, Field.DataQuality.Realtime);
                 // currencyOptionPremiumBidBaseForeign
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumBidBaseForeign, fairValueBid * this.premium, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumBidBaseForeign, fairValueBid * this.premium, Field.DataQuality.Realtime);
 
                 // currencyOptionPipsBidForeign
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPipsBidForeign, fairValueBid * factor * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPipsBidForeign, fairValueBid * factor * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Realtime);
                 // currencyOptionPipsAskForeign
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPipsAskForeign, fairValueAsk * factor * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPipsAskForeign, fairValueAsk * factor * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Realtime);
 
                 // currencyOptionPercentBidForeign
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentBidForeign, fairValueBid * factor * this.strikeField.DoubleValue * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentBidForeign, fairValueBid * factor * this.strikeField.DoubleValue * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Realtime);
                 // currencyOptionPercentAskForeign
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentAskForeign, fairValueAsk * factor * this.strikeField.DoubleValue * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentAskForeign, fairValueAsk * factor * this.strikeField.DoubleValue * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Realtime);
 
                 // currencyOptionPremiumAskForeignBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskForeignBase, fairValueAsk * this.premium * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskForeignBase, fairValueAsk * this.premium * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Realtime);
                 // currencyOptionPremiumBidForeignBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumBidForeignBase, fairValueBid * this.premium * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumBidForeignBase, fairValueBid * this.premium * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Realtime);
 
                 // currencyOptionPremiumAskForeignForeign
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskForeignForeign, fairValueAsk * this.premium * reciprocalOfSpotPriceTimesStrike * this.strikeField.DoubleValue, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskForeignForeign, fairValueAsk * this.premium * reciprocalOfSpotPriceTimesStrike * this.strikeField.DoubleValue, Field.DataQuality.Realtime);
                 // currencyOptionPremiumBidForeignForeign
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumBidForeignForeign, fairValueBid * this.premium * reciprocalOfSpotPriceTimesStrike * this.strikeField.DoubleValue, Field.DataQuality.Normal);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumBidForeignForeign, fairValueBid * this.premium * reciprocalOfSpotPriceTimesStrike * this.strikeField.DoubleValue, Field.DataQuality.Realtime);
                 //messageField
-                this.UpdateMessageField(fieldList, changes, this.messageField, "", Field.DataQuality.Normal);
+                this.UpdateMessageField(fieldList, changes, this.messageField, "", Field.DataQuality.Realtime);
             }
             else // not valid calculation
             {
                 // Only the message field is written on failure; the value fields keep whatever
                 // they held before.
-                this.UpdateMessageField(fieldList, changes, this.messageField, message, Field.DataQuality.Normal);
+                this.UpdateMessageField(fieldList, changes, this.messageField, message, Field.DataQuality.Realtime);
             }
         }
 
@@ -640,7 +640,7 @@ namespace MarketManager.Data.Fields
                 // In queued mode the value goes in unfiltered, so NaN results are passed on as
                 // well.
                 changes.Add(new FieldCache.FieldCacheChange(field.Instrument, field.MetaData.Id, value,
-                    dataQuality, Field.DataMode.Calculated));
+                    dataQuality, Field.DataMode.Pull));
             }
         }
 
@@ -684,7 +684,7 @@ namespace MarketManager.Data.Fields
                 missingPara += " " + CurrencyOptionMode.SpotPrice.ToString();
             }
 
-            this.UpdateMessageField(fieldList, changes, this.messageField, missingPara, Field.DataQuality.Normal);
+            this.UpdateMessageField(fieldList, changes, this.messageField, missingPara, Field.DataQuality.Realtime);
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace MarketManager.Data.Fields
             else
             {
                 changes.Add(new FieldCache.FieldCacheChange(field.Instrument, field.MetaData.Id, message,
-                    dataQuality, Field.DataMode.Calculated));
+                    dataQuality, Field.DataMode.Pull));
             }
         }
         #endregion //Helper Methods for UpdateDoubleField

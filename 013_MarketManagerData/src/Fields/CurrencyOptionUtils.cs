@@ -160,7 +160,7 @@ namespace MarketManager.Data.Fields
                 }
             }
 
-            return OptionType.Undefined;
+            return OptionType.None;
         }
 
         /// <summary>

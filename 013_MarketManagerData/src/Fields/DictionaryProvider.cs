@@ -10,9 +10,9 @@ using System.Xml.XPath;
 using GALSATO.MarketServer.Core;
 
 using MarketManager.Core;
-using MarketManager.Core.Settings;
+using static MarketManager.Core.Settings;
 using MarketManager.Core.Util.Text;
-using MarketManager.Data.Common.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.Web;
 using MarketManager.Data.Xml.Schemes;
 
@@ -204,66 +204,66 @@ namespace MarketManager.Data.Fields
     {
       List<FieldMetaData> fieldMetaDataList = new List<FieldMetaData>();
 
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103001", "97", this.Id, AppUtils.Translations["FS.DFP.Börsenlangname"], "", FieldDataType.Text, DictionaryId.ExchangeNames));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103002", "39", this.Id, AppUtils.Translations["FS.DFP.Dividendenart"], "", FieldDataType.Text, DictionaryId.WmDividendType));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103004", "155", this.Id, AppUtils.Translations["FS.DFP.EmittentenSystematik"], "", FieldDataType.Text, DictionaryId.WmIssuerSystem));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103005", "734", this.Id, AppUtils.Translations["FS.DFP.Wertpapierart"], "", FieldDataType.Text, DictionaryId.WmSecurityType));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103006", "47", this.Id, AppUtils.Translations["FS.DFP.Land"], "", FieldDataType.Text, DictionaryId.WmCountry));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103007", "144", this.Id, AppUtils.Translations["FS.DFP.Branche"], "", FieldDataType.Text, DictionaryId.WmSector));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103008", "303", this.Id, AppUtils.Translations["FS.DFP.Kennzeichen Dividendenvorschlag"], "", FieldDataType.Text, DictionaryId.WmDividendProposal));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103009", "676", this.Id, AppUtils.Translations["FS.DFP.Art der Hauptversammlung"], "", FieldDataType.Text, DictionaryId.WmKindOfMeeting));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103010", "711", this.Id, AppUtils.Translations["FS.DFP.Zinsberechn. Methode"], "", FieldDataType.Text, DictionaryId.WmInterestCalculationMethod));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103011", "677", this.Id, AppUtils.Translations["FS.DFP.Zinszahlungsmodus"], "", FieldDataType.Text, DictionaryId.WmInterestPaymentMode));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103013", "1725", this.Id, AppUtils.Translations["FS.DFP.Handelsstatus"], "", FieldDataType.Text, DictionaryId.TradingHold));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103014", "1711", this.Id, AppUtils.Translations["FS.DFP.Trade Condition 1"], "", FieldDataType.Text, DictionaryId.TradingHoldInfo));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103015", "144", this.Id, AppUtils.Translations["FS.DFP.Branche Simplified"], "", FieldDataType.Text, DictionaryId.WmSectorSimplified));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103016", "678", this.Id, AppUtils.Translations["FS.DFP.Interest Type Indicator"], "", FieldDataType.Text, DictionaryId.InterestTypeIndicator));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103017", "224", this.Id, AppUtils.Translations["FS.DFP.Market Segment"], "", FieldDataType.Text, DictionaryId.MarketSegment));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103018", "61", this.Id, AppUtils.Translations["FS.DFP.Quoting Method"], "", FieldDataType.Text, DictionaryId.QuotingMethod));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103019", "152", this.Id, AppUtils.Translations["FS.DFP.Interest Period"], "", FieldDataType.Text, DictionaryId.InterestPeriod));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103020", "698", this.Id, AppUtils.Translations["FS.DFP.Type of secruties"], "", FieldDataType.Text, DictionaryId.TypeOfSecruties));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103021", "54", this.Id, AppUtils.Translations["FS.DFP.Legal market segment"], "", FieldDataType.Text, DictionaryId.LegalMarketSegment));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103022", "1997", this.Id, AppUtils.Translations["FS.DFP.Reference rate"], "", FieldDataType.Text, DictionaryId.ReferenceRate));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103023", "716", this.Id, AppUtils.Translations["FS.DFP.Relevance FATCA"], "", FieldDataType.Text, DictionaryId.WMRelevanceFATCA));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103024", "1571", this.Id, AppUtils.Translations["FS.DFP.Effects note"], "", FieldDataType.Text, DictionaryId.WmEffectsNote));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103025", "2264", this.Id, AppUtils.Translations["FS.DFP.Special calltype"], "", FieldDataType.Text, DictionaryId.WmSpecialCalltype));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103026", "1571", this.Id, AppUtils.Translations["FS.DFP.Effects note shortcut"], "", FieldDataType.Text, DictionaryId.WmEffectsNoteShortcut));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103027", "2578", this.Id, AppUtils.Translations["FS.DFP.OGAW AIF"], "", FieldDataType.Text, DictionaryId.WmOgawAif));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103028", "2578", this.Id, AppUtils.Translations["FS.DFP.OGAW AIF TEXT MAPPING"], "", FieldDataType.Text, DictionaryId.WmOgawAifTextMapping));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103029", "2594", this.Id, AppUtils.Translations["FS.DFP.Gics sector"], "", FieldDataType.Text, DictionaryId.GicsSector));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103030", "2595", this.Id, AppUtils.Translations["FS.DFP.Gics industry group"], "", FieldDataType.Text, DictionaryId.GicsIndustryGroup));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103031", "2596", this.Id, AppUtils.Translations["FS.DFP.Gics industry"], "", FieldDataType.Text, DictionaryId.GicsIndustry));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103032", "2597", this.Id, AppUtils.Translations["FS.DFP.Gics sub industry"], "", FieldDataType.Text, DictionaryId.GicsSubIndustry));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103033", "2297", this.Id, AppUtils.Translations["FS.DFP.Type of withholding tax"], "", FieldDataType.Text, DictionaryId.WmTypeOfWithholdingTax));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103034", "797", this.Id, AppUtils.Translations["FS.DFP.TradeType"], "", FieldDataType.Text, DictionaryId.TradeType));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103035", "2849", this.Id, AppUtils.Translations["FS.DFP.Herkunft_Quelle_Zielmarktdaten"], "", FieldDataType.Text, DictionaryId.WmMifiD2849));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103036", "2850", this.Id, AppUtils.Translations["FS.DFP.Kundenkategorie"], "", FieldDataType.Text, DictionaryId.WmMifiD2850, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103038", "2851", this.Id, AppUtils.Translations["FS.DFP.Anlageziele"], "", FieldDataType.Text, DictionaryId.WmMifiD2851, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103037", "2852", this.Id, AppUtils.Translations["FS.DFP.Anlagehorizont"], "", FieldDataType.Text, DictionaryId.WmMifiD2852, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103039", "2853", this.Id, AppUtils.Translations["FS.DFP.Risikoindikator"], "", FieldDataType.Text, DictionaryId.WmMifiD2853));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103040", "2854", this.Id, AppUtils.Translations["FS.DFP.Berechnungsmethode_Risikoindikator"], "", FieldDataType.Text, DictionaryId.WmMifiD2854));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103041", "2855", this.Id, AppUtils.Translations["FS.DFP.Risiko_Renditeprofil"], "", FieldDataType.Text, DictionaryId.WmMifiD2855));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103042", "2856", this.Id, AppUtils.Translations["FS.DFP.Finanzielle_Verlusttragfähigkeit"], "", FieldDataType.Text, DictionaryId.WmMifiD2856));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103043", "2857", this.Id, AppUtils.Translations["FS.DFP.Kenntnisse_und_Erfahrungen"], "", FieldDataType.Text, DictionaryId.WmMifiD2857));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103044", "2858", this.Id, AppUtils.Translations["FS.DFP.Vertriebsstrategie"], "", FieldDataType.Text, DictionaryId.WmMifiD2858, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103045", "2859", this.Id, AppUtils.Translations["FS.DFP.Spezielle_Anforderungen"], "", FieldDataType.Text, DictionaryId.WmMifiD2859, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103046", "2861", this.Id, AppUtils.Translations["FS.DFP.Kundenkategorie_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2861, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103047", "2862", this.Id, AppUtils.Translations["FS.DFP.Anlageziele_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2862, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103048", "2863", this.Id, AppUtils.Translations["FS.DFP.Anlagehorizont_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2863, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103049", "2864", this.Id, AppUtils.Translations["FS.DFP.Risikoindikator_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2864));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103050", "2865", this.Id, AppUtils.Translations["FS.DFP.Risiko_Renditeprofil_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2865));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103051", "2866", this.Id, AppUtils.Translations["FS.DFP.Finanzielle_Verlusttragfähigkeit_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2866));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103052", "2867", this.Id, AppUtils.Translations["FS.DFP.Kenntnisse_und_Erfahrungen_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2867));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103053", "2868", this.Id, AppUtils.Translations["FS.DFP.Vertriebsstrategie_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2868, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103054", "2869", this.Id, AppUtils.Translations["FS.DFP.Spezielle_Anforderungen_negativer_Zielmarkt"], "", FieldDataType.Text, DictionaryId.WmMifiD2869, true));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103055", "2870", this.Id, AppUtils.Translations["FS.DFP.Kapitalklasse_MifiD_II"], "", FieldDataType.Text, DictionaryId.WmMifiD2870));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103056", "2871", this.Id, AppUtils.Translations["FS.DFP.Assetklasse_MifiD_II"], "", FieldDataType.Text, DictionaryId.WmMifiD2871));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103057", "2872", this.Id, AppUtils.Translations["FS.DFP.Zusatz_Assetklasse_MifiD_II"], "", FieldDataType.Text, DictionaryId.WmMifiD2872));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103058", "2873", this.Id, AppUtils.Translations["FS.DFP.Kl_FI_RTS_28"], "", FieldDataType.Text, DictionaryId.WmMifiD2873));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103059", "2874", this.Id, AppUtils.Translations["FS.DFP.Kennz_Hebelprodukt"], "", FieldDataType.Text, DictionaryId.WmMifiD2874));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103060", "2875", this.Id, AppUtils.Translations["FS.DFP.Tickgröße_MifiD_II"], "", FieldDataType.Text, DictionaryId.WmMifiD2875));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103061", "2876", this.Id, AppUtils.Translations["FS.DFP.Produktkategorie_K_E"], "", FieldDataType.Text, DictionaryId.WmMifiD2876));
-      fieldMetaDataList.Add(new DictionaryFieldMapItem("103062", "2877", this.Id, AppUtils.Translations["FS.DFP.Kennz_Produktgenehmigungsprozess"], "", FieldDataType.Text, DictionaryId.WmMifiD2877));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103001", "97", this.Id, AppUtils.Translations["FS.DFP.Börsenlangname"], "", FieldDataType.String, DictionaryId.ExchangeNames));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103002", "39", this.Id, AppUtils.Translations["FS.DFP.Dividendenart"], "", FieldDataType.String, DictionaryId.WmDividendType));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103004", "155", this.Id, AppUtils.Translations["FS.DFP.EmittentenSystematik"], "", FieldDataType.String, DictionaryId.WmIssuerSystem));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103005", "734", this.Id, AppUtils.Translations["FS.DFP.Wertpapierart"], "", FieldDataType.String, DictionaryId.WmSecurityType));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103006", "47", this.Id, AppUtils.Translations["FS.DFP.Land"], "", FieldDataType.String, DictionaryId.WmCountry));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103007", "144", this.Id, AppUtils.Translations["FS.DFP.Branche"], "", FieldDataType.String, DictionaryId.WmSector));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103008", "303", this.Id, AppUtils.Translations["FS.DFP.Kennzeichen Dividendenvorschlag"], "", FieldDataType.String, DictionaryId.WmDividendProposal));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103009", "676", this.Id, AppUtils.Translations["FS.DFP.Art der Hauptversammlung"], "", FieldDataType.String, DictionaryId.WmKindOfMeeting));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103010", "711", this.Id, AppUtils.Translations["FS.DFP.Zinsberechn. Methode"], "", FieldDataType.String, DictionaryId.WmInterestCalculationMethod));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103011", "677", this.Id, AppUtils.Translations["FS.DFP.Zinszahlungsmodus"], "", FieldDataType.String, DictionaryId.WmInterestPaymentMode));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103013", "1725", this.Id, AppUtils.Translations["FS.DFP.Handelsstatus"], "", FieldDataType.String, DictionaryId.TradingHold));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103014", "1711", this.Id, AppUtils.Translations["FS.DFP.Trade Condition 1"], "", FieldDataType.String, DictionaryId.TradingHoldInfo));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103015", "144", this.Id, AppUtils.Translations["FS.DFP.Branche Simplified"], "", FieldDataType.String, DictionaryId.WmSectorSimplified));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103016", "678", this.Id, AppUtils.Translations["FS.DFP.Interest Type Indicator"], "", FieldDataType.String, DictionaryId.InterestTypeIndicator));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103017", "224", this.Id, AppUtils.Translations["FS.DFP.Market Segment"], "", FieldDataType.String, DictionaryId.MarketSegment));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103018", "61", this.Id, AppUtils.Translations["FS.DFP.Quoting Method"], "", FieldDataType.String, DictionaryId.QuotingMethod));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103019", "152", this.Id, AppUtils.Translations["FS.DFP.Interest Period"], "", FieldDataType.String, DictionaryId.InterestPeriod));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103020", "698", this.Id, AppUtils.Translations["FS.DFP.Type of secruties"], "", FieldDataType.String, DictionaryId.TypeOfSecruties));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103021", "54", this.Id, AppUtils.Translations["FS.DFP.Legal market segment"], "", FieldDataType.String, DictionaryId.LegalMarketSegment));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103022", "1997", this.Id, AppUtils.Translations["FS.DFP.Reference rate"], "", FieldDataType.String, DictionaryId.ReferenceRate));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103023", "716", this.Id, AppUtils.Translations["FS.DFP.Relevance FATCA"], "", FieldDataType.String, DictionaryId.WMRelevanceFATCA));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103024", "1571", this.Id, AppUtils.Translations["FS.DFP.Effects note"], "", FieldDataType.String, DictionaryId.WmEffectsNote));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103025", "2264", this.Id, AppUtils.Translations["FS.DFP.Special calltype"], "", FieldDataType.String, DictionaryId.WmSpecialCalltype));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103026", "1571", this.Id, AppUtils.Translations["FS.DFP.Effects note shortcut"], "", FieldDataType.String, DictionaryId.WmEffectsNoteShortcut));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103027", "2578", this.Id, AppUtils.Translations["FS.DFP.OGAW AIF"], "", FieldDataType.String, DictionaryId.WmOgawAif));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103028", "2578", this.Id, AppUtils.Translations["FS.DFP.OGAW AIF TEXT MAPPING"], "", FieldDataType.String, DictionaryId.WmOgawAifTextMapping));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103029", "2594", this.Id, AppUtils.Translations["FS.DFP.Gics sector"], "", FieldDataType.String, DictionaryId.GicsSector));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103030", "2595", this.Id, AppUtils.Translations["FS.DFP.Gics industry group"], "", FieldDataType.String, DictionaryId.GicsIndustryGroup));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103031", "2596", this.Id, AppUtils.Translations["FS.DFP.Gics industry"], "", FieldDataType.String, DictionaryId.GicsIndustry));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103032", "2597", this.Id, AppUtils.Translations["FS.DFP.Gics sub industry"], "", FieldDataType.String, DictionaryId.GicsSubIndustry));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103033", "2297", this.Id, AppUtils.Translations["FS.DFP.Type of withholding tax"], "", FieldDataType.String, DictionaryId.WmTypeOfWithholdingTax));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103034", "797", this.Id, AppUtils.Translations["FS.DFP.TradeType"], "", FieldDataType.String, DictionaryId.TradeType));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103035", "2849", this.Id, AppUtils.Translations["FS.DFP.Herkunft_Quelle_Zielmarktdaten"], "", FieldDataType.String, DictionaryId.WmMifiD2849));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103036", "2850", this.Id, AppUtils.Translations["FS.DFP.Kundenkategorie"], "", FieldDataType.String, DictionaryId.WmMifiD2850, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103038", "2851", this.Id, AppUtils.Translations["FS.DFP.Anlageziele"], "", FieldDataType.String, DictionaryId.WmMifiD2851, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103037", "2852", this.Id, AppUtils.Translations["FS.DFP.Anlagehorizont"], "", FieldDataType.String, DictionaryId.WmMifiD2852, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103039", "2853", this.Id, AppUtils.Translations["FS.DFP.Risikoindikator"], "", FieldDataType.String, DictionaryId.WmMifiD2853));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103040", "2854", this.Id, AppUtils.Translations["FS.DFP.Berechnungsmethode_Risikoindikator"], "", FieldDataType.String, DictionaryId.WmMifiD2854));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103041", "2855", this.Id, AppUtils.Translations["FS.DFP.Risiko_Renditeprofil"], "", FieldDataType.String, DictionaryId.WmMifiD2855));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103042", "2856", this.Id, AppUtils.Translations["FS.DFP.Finanzielle_Verlusttragfähigkeit"], "", FieldDataType.String, DictionaryId.WmMifiD2856));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103043", "2857", this.Id, AppUtils.Translations["FS.DFP.Kenntnisse_und_Erfahrungen"], "", FieldDataType.String, DictionaryId.WmMifiD2857));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103044", "2858", this.Id, AppUtils.Translations["FS.DFP.Vertriebsstrategie"], "", FieldDataType.String, DictionaryId.WmMifiD2858, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103045", "2859", this.Id, AppUtils.Translations["FS.DFP.Spezielle_Anforderungen"], "", FieldDataType.String, DictionaryId.WmMifiD2859, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103046", "2861", this.Id, AppUtils.Translations["FS.DFP.Kundenkategorie_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2861, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103047", "2862", this.Id, AppUtils.Translations["FS.DFP.Anlageziele_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2862, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103048", "2863", this.Id, AppUtils.Translations["FS.DFP.Anlagehorizont_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2863, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103049", "2864", this.Id, AppUtils.Translations["FS.DFP.Risikoindikator_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2864));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103050", "2865", this.Id, AppUtils.Translations["FS.DFP.Risiko_Renditeprofil_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2865));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103051", "2866", this.Id, AppUtils.Translations["FS.DFP.Finanzielle_Verlusttragfähigkeit_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2866));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103052", "2867", this.Id, AppUtils.Translations["FS.DFP.Kenntnisse_und_Erfahrungen_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2867));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103053", "2868", this.Id, AppUtils.Translations["FS.DFP.Vertriebsstrategie_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2868, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103054", "2869", this.Id, AppUtils.Translations["FS.DFP.Spezielle_Anforderungen_negativer_Zielmarkt"], "", FieldDataType.String, DictionaryId.WmMifiD2869, true));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103055", "2870", this.Id, AppUtils.Translations["FS.DFP.Kapitalklasse_MifiD_II"], "", FieldDataType.String, DictionaryId.WmMifiD2870));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103056", "2871", this.Id, AppUtils.Translations["FS.DFP.Assetklasse_MifiD_II"], "", FieldDataType.String, DictionaryId.WmMifiD2871));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103057", "2872", this.Id, AppUtils.Translations["FS.DFP.Zusatz_Assetklasse_MifiD_II"], "", FieldDataType.String, DictionaryId.WmMifiD2872));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103058", "2873", this.Id, AppUtils.Translations["FS.DFP.Kl_FI_RTS_28"], "", FieldDataType.String, DictionaryId.WmMifiD2873));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103059", "2874", this.Id, AppUtils.Translations["FS.DFP.Kennz_Hebelprodukt"], "", FieldDataType.String, DictionaryId.WmMifiD2874));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103060", "2875", this.Id, AppUtils.Translations["FS.DFP.Tickgröße_MifiD_II"], "", FieldDataType.String, DictionaryId.WmMifiD2875));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103061", "2876", this.Id, AppUtils.Translations["FS.DFP.Produktkategorie_K_E"], "", FieldDataType.String, DictionaryId.WmMifiD2876));
+      fieldMetaDataList.Add(new DictionaryFieldMapItem("103062", "2877", this.Id, AppUtils.Translations["FS.DFP.Kennz_Produktgenehmigungsprozess"], "", FieldDataType.String, DictionaryId.WmMifiD2877));
 
       List<string> sectors = new List<string>();
       sectors.Add("103007");
@@ -333,7 +333,7 @@ namespace MarketManager.Data.Fields
       try
       {
         DictionaryProviderMappings dictionaryProviderMappings = new DictionaryProviderMappings();
-        Core.Xml.XmlSerializationHelper.LoadXmlFile(Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Master), fileName), dictionaryProviderMappings, XmlReadMode.IgnoreSchema, true);
+        Core.Xml.XmlSerializationHelper.LoadXmlFile(Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Databases), fileName), dictionaryProviderMappings, XmlReadMode.IgnoreSchema, true);
 
         foreach (DictionaryProviderMappings.MappingRow mappingRow in dictionaryProviderMappings.Mapping)
         {
@@ -708,7 +708,7 @@ namespace MarketManager.Data.Fields
         // directory, not to the settings-directory target.
         if (downloadRequest.UserData == DictionaryFile.ExchangeNames)
         {
-          this.ReadData(downloadRequest.UserData, Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Master), "ExchangeNames.xml"));
+          this.ReadData(downloadRequest.UserData, Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Databases), "ExchangeNames.xml"));
         }
         else
         {
@@ -737,7 +737,7 @@ namespace MarketManager.Data.Fields
           localFile = Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Cache), "ExchangeCodes.md5");
           break;
         case DictionaryFile.WmData:
-          localFile = Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Master), "WMData.xml");
+          localFile = Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.Databases), "WMData.xml");
           break;
       }
 
@@ -972,8 +972,8 @@ namespace MarketManager.Data.Fields
       else
       {
         fieldToMap.StringValue = string.Empty;
-        fieldToMap.Quality = Field.DataQuality.NoData;
-        fieldToMap.Mode = Field.DataMode.Invalid;
+        fieldToMap.Quality = Field.DataQuality.Unknown;
+        fieldToMap.Mode = Field.DataMode.Unknown;
       }
     }
 
@@ -1010,8 +1010,8 @@ namespace MarketManager.Data.Fields
       if (string.IsNullOrEmpty(wert))
       {
         fieldToMap.StringValue = string.Empty;
-        fieldToMap.Quality = Field.DataQuality.NoData;
-        fieldToMap.Mode = Field.DataMode.Invalid;
+        fieldToMap.Quality = Field.DataQuality.Unknown;
+        fieldToMap.Mode = Field.DataMode.Unknown;
       }
       else
       {

@@ -54,7 +54,7 @@ namespace MarketManager.Data.Fields
 			List<FieldMetaData> metaData = new List<FieldMetaData>();
 			metaData.Add(new FieldMetaData(FieldIdImageUrl, Id, AppUtils.Translations["FS.EIFP.001_Title"], string.Empty, AppUtils.Translations["FS.EIFP.001_Desc"], FieldDataType.String, false, false));
 			metaData.Add(new FieldMetaData(FieldIdLocalImage, Id, AppUtils.Translations["FS.EIFP.002_Title"], string.Empty, AppUtils.Translations["FS.EIFP.002_Desc"], FieldDataType.String, false, false));
-			metaData.Add(new FieldMetaData(FieldIdTopScore, Id, AppUtils.Translations["FS.EIFP.005_Title"], string.Empty, AppUtils.Translations["FS.EIFP.005_Desc"], FieldDataType.Integer, false, false));
+			metaData.Add(new FieldMetaData(FieldIdTopScore, Id, AppUtils.Translations["FS.EIFP.005_Title"], string.Empty, AppUtils.Translations["FS.EIFP.005_Desc"], FieldDataType.Int, false, false));
 
 			FieldCache.MetaData.Add(Id, metaData);
 		}
@@ -85,9 +85,9 @@ namespace MarketManager.Data.Fields
 			// The image URL is pushed as a valid recap value, even when RelativeImageUrl is not a
 			// string.
 			foreach (EdgImageParameters parameters in xmlInterfaceRequest)
-				changes.Add(new FieldCache.FieldCacheChange(parameters.Instrument, FieldIdImageUrl, parameters.RelativeImageUrl, Field.DataQuality.Valid, Field.DataMode.Recap));
+				changes.Add(new FieldCache.FieldCacheChange(parameters.Instrument, FieldIdImageUrl, parameters.RelativeImageUrl, Field.DataQuality.Realtime, Field.DataMode.Pull));
 
-			FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Push);
+			FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update);
 
 			// Pending recaps are cleared only after the cache holds the values, so consumers never
 			// see a finished recap without data.
@@ -188,9 +188,9 @@ namespace MarketManager.Data.Fields
 		{
 			// Quality Unknown is used for both outcomes; a null file name marks a failed or
 			// skipped download.
-			var change = new FieldCache.FieldCacheChange(instrument, FieldIdLocalImage, fileName, Field.DataQuality.Unknown, Field.DataMode.None);
+			var change = new FieldCache.FieldCacheChange(instrument, FieldIdLocalImage, fileName, Field.DataQuality.Unknown, Field.DataMode.Unknown);
 
-			FieldCache.Add(change, FieldCache.FieldCacheChangeType.Push);
+			FieldCache.Add(change, FieldCache.FieldCacheChangeType.Update);
 			RemovePendingRecap(instrument, FieldIdLocalImage);
 		}
 

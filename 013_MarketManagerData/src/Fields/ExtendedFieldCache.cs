@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MarketManager.Data;
-using MarketManager.Data.Web.XmlInterface.GeneratedByXsd.RSC_Finder;
+using static MarketManager.Data.Web.XmlInterface.GeneratedByXsd.RSC_Finder;
 
 namespace MarketManager.Data.Fields
 {

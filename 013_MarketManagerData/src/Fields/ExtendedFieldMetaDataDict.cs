@@ -1,8 +1,8 @@
 using System.Data.SqlClient;
 
 using MarketManager.Core;
-using MarketManager.Data.Fields.HistFieldProvider;
-using MarketManager.Data.Fields.ReutersPageFragmentFieldProvider;
+using static MarketManager.Data.Fields.HistFieldProvider;
+using static MarketManager.Data.Fields.ReutersPageFragmentFieldProvider;
 
 namespace MarketManager.Data.Fields
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MarketManager.Core;
-using GALSATO.MarketServer.Core.CoreData;
 using GALSATO.MarketServer.Subscriber;
 
 namespace MarketManager.Data.Fields

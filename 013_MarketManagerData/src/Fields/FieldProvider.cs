@@ -24,6 +24,8 @@ namespace MarketManager.Data.Fields
 
         private object requestProcessingLock = new object();
 
+        private readonly object cacheLock = new object();
+
         private int requestProcessingSuspended;
 
         protected string[] fieldIds;
@@ -70,11 +72,19 @@ namespace MarketManager.Data.Fields
         }
 
 
+        /// <summary>
+        /// Taken while a provider changes its requests together with its entries in the field cache.
+        /// </summary>
+        protected object CacheLock
+        {
+            get { return cacheLock; }
+        }
+
         protected void RemoveFromCache(string instrument)
         {
         }
 
-        protected void RemoveFromCache(string instrument, string[] fieldIds)
+        protected void RemoveFromCache(string instrument, params string[] fieldIds)
         {
         }
 

@@ -7,15 +7,14 @@ using System.Linq;
 using GALSATO.MarketServer.Core;
 using GALSATO.MarketServer.MSASubscriber;
 using MSASubscriber = GALSATO.MarketServer.MSASubscriber;
-using Providers = GALSATO.MarketServer.MSASubscriber.Providers;
 
 using MarketManager.Core;
 using MarketManager.Core.Xml;
 using MarketManager.Data;
 using MarketManager.Data.Xml.Schemes;
-using MarketManager.Data.FieldCache;
-using MarketManager.Data.DataCore;
-using MarketManager.Data.DataContext;
+using static MarketManager.Data.Fields.FieldCache;
+using static MarketManager.Data.DataCore;
+using static MarketManager.Data.DataContext;
 using MarketManager.Data.Web;
 
 namespace MarketManager.Data.Fields

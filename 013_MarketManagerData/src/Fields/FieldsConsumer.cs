@@ -1,5 +1,4 @@
 using MarketManager.Core;
-using MarketManager.Data.Fields.Base;
 using System;
 using System.Collections.Generic;
 
@@ -768,7 +767,7 @@ namespace MarketManager.Data.Fields
                         FieldList fieldList = new FieldList();
                         fieldList.Add(field);
                         fields.Add(field.Instrument, fieldList);
-                        FieldCache.FieldCacheChangedEventArgs args = new FieldCache.FieldCacheChangedEventArgs(fields, FieldCache.FieldCacheChangeType.Changed);
+                        FieldCache.FieldCacheChangedEventArgs args = new FieldCache.FieldCacheChangedEventArgs(fields, FieldCache.FieldCacheChangeType.Update);
                         // The Changing handler always runs before the Changed handler, matching
                         // the order the cache uses. The sender is null to mark notifications
                         // created here rather than by the cache.
@@ -888,7 +887,7 @@ namespace MarketManager.Data.Fields
 
                             if (fieldsToBeNotified.Count > 0)
                             {
-                                FieldCache.FieldCacheChangedEventArgs e = new FieldCache.FieldCacheChangedEventArgs(fieldsToBeNotified, FieldCache.FieldCacheChangeType.Changed);
+                                FieldCache.FieldCacheChangedEventArgs e = new FieldCache.FieldCacheChangedEventArgs(fieldsToBeNotified, FieldCache.FieldCacheChangeType.Update);
                                 if (fieldCacheChangingHandler != null)
                                 {
                                     fieldCacheChangingHandler(null, e);
@@ -939,7 +938,7 @@ namespace MarketManager.Data.Fields
         /// Unknown field ids, which the cache returns as null, are skipped. Nothing is added if
         /// none of the ids resolve.
         /// </summary>
-        public void Add(string instrument, string[] fieldIds)
+        public void Add(string instrument, params string[] fieldIds)
         {
             List<Field> list = new List<Field>();
             foreach (string fieldId in fieldIds)

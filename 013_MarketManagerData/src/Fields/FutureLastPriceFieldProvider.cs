@@ -2,9 +2,7 @@ using System.Collections.Generic;
 
 using MarketManager.Core;
 using MarketManager.Data.Xml.Schemes;
-using GALSATO.MarketServer.Core.CoreData;
 using GALSATO.MarketServer.Subscriber;
-using GALSATO.MarketServer.Subscriber.Data;
 
 using MarketManager.Data.Fields;
 
@@ -45,9 +43,9 @@ namespace MarketManager.Data.Fields
             qualityFieldId = "102016";
 
             List<FieldMetaData> fieldMeta = new List<FieldMetaData>();
-            fieldMeta.Add(new FieldMetaData(priceFieldId, AppUtils.Translations["FS.FLPFP.FutureLastPrice_Title"], "", AppUtils.Translations["FS.FLPFP.FutureLastPrice_Desc"], FieldDataType.Numeric, true, false));
-            fieldMeta.Add(new FieldMetaData(fieldIdFieldId, AppUtils.Translations["FS.FLPFP.FutureLastPriceFieldId_Title"], "", AppUtils.Translations["FS.FLPFP.FutureLastPriceFieldId_Desc"], FieldDataType.Text, true, false));
-            fieldMeta.Add(new FieldMetaData(typeFieldId, AppUtils.Translations["FS.FLPFP.FutureLastPriceType_Title"], "", AppUtils.Translations["FS.FLPFP.FutureLastPriceType_Desc"], FieldDataType.Text, true, false));
+            fieldMeta.Add(new FieldMetaData(priceFieldId, AppUtils.Translations["FS.FLPFP.FutureLastPrice_Title"], "", AppUtils.Translations["FS.FLPFP.FutureLastPrice_Desc"], FieldDataType.Double, true, false));
+            fieldMeta.Add(new FieldMetaData(fieldIdFieldId, AppUtils.Translations["FS.FLPFP.FutureLastPriceFieldId_Title"], "", AppUtils.Translations["FS.FLPFP.FutureLastPriceFieldId_Desc"], FieldDataType.String, true, false));
+            fieldMeta.Add(new FieldMetaData(typeFieldId, AppUtils.Translations["FS.FLPFP.FutureLastPriceType_Title"], "", AppUtils.Translations["FS.FLPFP.FutureLastPriceType_Desc"], FieldDataType.String, true, false));
             fieldMeta.Add(new FieldMetaData(dateFieldId, AppUtils.Translations["FS.FLPFP.FutureLastPriceDate_Title"], "", AppUtils.Translations["FS.FLPFP.FutureLastPriceDate_Desc"], FieldDataType.Date, true, false));
             fieldMeta.Add(new FieldMetaData(timeFieldId, AppUtils.Translations["FS.FLPFP.FutureLastPriceTime_Title"], "", AppUtils.Translations["FS.FLPFP.FutureLastPriceTime_Desc"], FieldDataType.Time, true, false));
 

@@ -259,7 +259,7 @@ namespace MarketManager.Data.Fields
                                 dataType = FieldDataType.Double;
                                 break;
                             case "SIZE":
-                                dataType = FieldDataType.Uint64;
+                                dataType = FieldDataType.Int;
                                 break;
                             case "VLLGSTRING":
                             case "VLSHSTRING":
@@ -390,7 +390,7 @@ namespace MarketManager.Data.Fields
                 // uses None.
                 switch (message.DataResponseType)
                 {
-                    case enumDataResponseType.DATA:
+                    case enumDataResponseType.Recap:
                         if (message.IsRecapComplete())
                         {
                             recap = true;
@@ -448,11 +448,11 @@ namespace MarketManager.Data.Fields
                                     }
                                 }
                             }
-                            changeType = FieldCache.FieldCacheChangeType.Replace;
+                            changeType = FieldCache.FieldCacheChangeType.Update;
                         }
                         else
                         {
-                            changeType = FieldCache.FieldCacheChangeType.Add;
+                            changeType = FieldCache.FieldCacheChangeType.Update;
                         }
                         break;
 
@@ -461,7 +461,7 @@ namespace MarketManager.Data.Fields
                         break;
 
                     default:
-                        changeType = FieldCache.FieldCacheChangeType.None;
+                        changeType = FieldCache.FieldCacheChangeType.Unknown;
                         break;
                 }
 
@@ -744,13 +744,13 @@ namespace MarketManager.Data.Fields
             UnavailabilityReason unavailabilityReason = UnavailabilityReason.Unknown;
             switch (requestId.RequestStatus)
             {
-                case enumRequestStatus.MS_STS_NOTPERMISSIONED:
+                case enumRequestStatus.NoPermission:
                     unavailabilityReason = UnavailabilityReason.NotPermissioned;
                     break;
-                case enumRequestStatus.MS_STS_UNKNOWNNAME:
+                case enumRequestStatus.NotFound:
                     unavailabilityReason = UnavailabilityReason.NotFound;
                     break;
-                case enumRequestStatus.MS_STS_NOERROR:
+                case enumRequestStatus.Ok:
                     unavailabilityReason = UnavailabilityReason.NotDefined;
                     break;
                 default:
@@ -1150,7 +1150,7 @@ namespace MarketManager.Data.Fields
                     }
                     break;
 
-                case FieldDataType.Uint64:
+                case FieldDataType.Int:
                     if (input.Length > 0)
                     {
                         // Typangabe "SIZE" im field_delf oder "FIELDTYPE: NUMERIC/4" im Help DDE Topic "VD_FIELDS"

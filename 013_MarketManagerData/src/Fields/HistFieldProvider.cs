@@ -182,8 +182,8 @@ namespace MarketManager.Data.Fields
         {
             List<HistoricFieldProvider.HistoricRequest> userData = xmlInterfaceRequest.UserData;
             string id = string.Empty;
-            Logger.Info("HistFieldProvider: Request Failed with following exception:" + ex.ToString());
-            Logger.Info("HistFieldProvider: Removing PendingRecaps for failed request.");
+            AppUtils.Logger.Info("HistFieldProvider: Request Failed with following exception:" + ex.ToString());
+            AppUtils.Logger.Info("HistFieldProvider: Removing PendingRecaps for failed request.");
             try
             {
                 foreach (RequestParametersBase request in xmlInterfaceRequest)
@@ -199,7 +199,7 @@ namespace MarketManager.Data.Fields
             }
             catch (Exception ex2)
             {
-                Logger.Info("Fehler in HistFieldProvider: " + ex2.ToString() + " id=" + id);
+                AppUtils.Logger.Info("Fehler in HistFieldProvider: " + ex2.ToString() + " id=" + id);
             }
         }
 
@@ -226,7 +226,7 @@ namespace MarketManager.Data.Fields
                         {
                             // Bonds read the Yield column and all other types read Last, taken
                             // from the most recent point in the series.
-                            DataValue key2 = longtermParameters.SecType == MarketManager.Data.Common.SecType.Bond ? DataValue.Yield : DataValue.Last;
+                            DataValue key2 = longtermParameters.SecType == MarketManager.Data.Common.SecType.Bond ? DataValue.Close : DataValue.Last;
                             int value2;
                             if (dataSeries.InnerValueMapping.TryGetValue(key2, out value2))
                             {
@@ -234,24 +234,24 @@ namespace MarketManager.Data.Fields
                             }
                             else
                             {
-                                Logger.Info("HistFieldProvider: DataValue unbekannt.");
+                                AppUtils.Logger.Info("HistFieldProvider: DataValue unbekannt.");
                             }
                         }
                         else
                         {
-                            Logger.Info("HistFieldProvider: Leere Serie bekommen.");
+                            AppUtils.Logger.Info("HistFieldProvider: Leere Serie bekommen.");
                         }
                         // An empty or unmapped series still writes NaN, which completes the recap
                         // instead of leaving it pending. The value is written under the name and
                         // every alias.
                         foreach (string s in fieldServer.InstrumentAliases.GetNameAndAliases(instrument))
                         {
-                            list.Add(new FieldCache.FieldCacheChange(s, fieldId, value, Field.DataQuality.RealTime, Field.DataMode.Static));
+                            list.Add(new FieldCache.FieldCacheChange(s, fieldId, value, Field.DataQuality.Realtime, Field.DataMode.Pull));
                         }
                     }
                     num++;
                 }
-                ((ExtendedFieldCache)(FieldCache)).AddInternal(list, FieldCache.FieldCacheChangeType.Change);
+                ((ExtendedFieldCache)(FieldCache)).AddInternal(list, FieldCache.FieldCacheChangeType.Update);
                 foreach (FieldCache.FieldCacheChange item in list)
                 {
                     fieldServer.PendingRecaps.Remove(this, item.Instrument, item.FieldId);
@@ -259,7 +259,7 @@ namespace MarketManager.Data.Fields
             }
             catch (Exception ex)
             {
-                Logger.Info("Fehler in HistFieldProvider: " + ex.ToString() + " id=" + id);
+                AppUtils.Logger.Info("Fehler in HistFieldProvider: " + ex.ToString() + " id=" + id);
             }
         }
 
@@ -281,7 +281,7 @@ namespace MarketManager.Data.Fields
         /// </summary>
         private void dateTicker_DateChanged(object sender, EventArgs e)
         {
-            Logger.Info("HistFieldProvider: dateTicker_DateChanged");
+            AppUtils.Logger.Info("HistFieldProvider: dateTicker_DateChanged");
            
             List<FieldRequest> requests = new List<FieldRequest>();
             foreach (bool update in new bool[] { false, true })
@@ -300,7 +300,7 @@ namespace MarketManager.Data.Fields
             }
             if (requests.Count > 0)
             {
-                Logger.Info("HistFieldProvider: ProcessRequests(requests, true);");
+                AppUtils.Logger.Info("HistFieldProvider: ProcessRequests(requests, true);");
                 ProcessRequests(requests, true);
             }
         }
@@ -387,7 +387,7 @@ namespace MarketManager.Data.Fields
                     return (HistoricFieldMetaData)fieldMetaData;
                 }
 
-                HistoricFieldMetaData result = new HistoricFieldMetaData(ProviderId, fieldId, new PerformanceParameter(fieldId), FieldDataType.Double);
+                HistoricFieldMetaData result = new HistoricFieldMetaData(HistFieldProvider.ProviderId, fieldId, new PerformanceParameter(fieldId), FieldDataType.Double);
                 metaData.Add(result);
                 return result;
             }

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 
 using MarketManager.Core;
 using MarketManager.Data.Xml.Schemes;
-using GALSATO.MarketServer.Core.CoreData;
 using GALSATO.MarketServer.Subscriber;
-using GALSATO.MarketServer.Subscriber.Data;
 
 using MarketManager.Data.Fields;
 
@@ -44,9 +42,9 @@ namespace MarketManager.Data.Fields
             qualityFieldId = "102126";
 
             List<FieldMetaData> fieldMeta = new List<FieldMetaData>();
-            fieldMeta.Add(new FieldMetaData(priceFieldId, AppUtils.Translations["FS.ISMAYFP.Yield_Title"], "", AppUtils.Translations["FS.ISMAYFP.YieldPrice_Desc"], FieldDataType.Numeric, true, false));
-            fieldMeta.Add(new FieldMetaData(fieldIdFieldId, AppUtils.Translations["FS.ISMAYFP.YieldFieldId_Title"], "", AppUtils.Translations["FS.ISMAYFP.YieldFieldId_Desc"], FieldDataType.Text, true, false));
-            fieldMeta.Add(new FieldMetaData(typeFieldId, AppUtils.Translations["FS.ISMAYFP.YieldType_Title"], "", AppUtils.Translations["FS.ISMAYFP.YieldType_Desc"], FieldDataType.Text, true, false));
+            fieldMeta.Add(new FieldMetaData(priceFieldId, AppUtils.Translations["FS.ISMAYFP.Yield_Title"], "", AppUtils.Translations["FS.ISMAYFP.YieldPrice_Desc"], FieldDataType.Double, true, false));
+            fieldMeta.Add(new FieldMetaData(fieldIdFieldId, AppUtils.Translations["FS.ISMAYFP.YieldFieldId_Title"], "", AppUtils.Translations["FS.ISMAYFP.YieldFieldId_Desc"], FieldDataType.String, true, false));
+            fieldMeta.Add(new FieldMetaData(typeFieldId, AppUtils.Translations["FS.ISMAYFP.YieldType_Title"], "", AppUtils.Translations["FS.ISMAYFP.YieldType_Desc"], FieldDataType.String, true, false));
             fieldMeta.Add(new FieldMetaData(dateFieldId, AppUtils.Translations["FS.ISMAYFP.YieldDate_Title"], "", AppUtils.Translations["FS.ISMAYFP.YieldDate_Desc"], FieldDataType.Date, true, false));
             fieldMeta.Add(new FieldMetaData(timeFieldId, AppUtils.Translations["FS.ISMAYFP.YieldTime_Title"], "", AppUtils.Translations["FS.ISMAYFP.YieldTime_Desc"], FieldDataType.Time, true, false));
 

@@ -38,9 +38,9 @@ namespace MarketManager.Data.Fields
             metaData.Add(new FieldMetaData(priceFieldId, AppUtils.Translations["FS.LPFP.LastPrice_Title"], "", AppUtils.Translations["FS.LPFP.LastPrice_Desc"], FieldDataType.Double, true, false));
             metaData.Add(new FieldMetaData(fieldIdFieldId, AppUtils.Translations["FS.LPFP.LastPriceFieldId_Title"], "", AppUtils.Translations["FS.LPFP.LastPriceFieldId_Desc"], FieldDataType.String, true, false));
             metaData.Add(new FieldMetaData(typeFieldId, AppUtils.Translations["FS.LPFP.LastPriceType_Title"], "", AppUtils.Translations["FS.LPFP.LastPriceType_Desc"], FieldDataType.String, true, false));
-            metaData.Add(new FieldMetaData(dateFieldId, AppUtils.Translations["FS.LPFP.LastPriceDate_Title"], "", AppUtils.Translations["FS.LPFP.LastPriceDate_Desc"], FieldDataType.DateTime, true, false));
+            metaData.Add(new FieldMetaData(dateFieldId, AppUtils.Translations["FS.LPFP.LastPriceDate_Title"], "", AppUtils.Translations["FS.LPFP.LastPriceDate_Desc"], FieldDataType.Date, true, false));
             metaData.Add(new FieldMetaData(timeFieldId, AppUtils.Translations["FS.LPFP.LastPriceTime_Title"], "", AppUtils.Translations["FS.LPFP.LastPriceTime_Desc"], FieldDataType.Date, true, false));
-            metaData.Add(new FieldMetaData(qualityFieldId, AppUtils.Translations["FS.LPFP.LastPriceQuality_Title"], "", AppUtils.Translations["FS.LPFP.LastPriceQuality_Desc"], FieldDataType.Int32, true, false));
+            metaData.Add(new FieldMetaData(qualityFieldId, AppUtils.Translations["FS.LPFP.LastPriceQuality_Title"], "", AppUtils.Translations["FS.LPFP.LastPriceQuality_Desc"], FieldDataType.Int, true, false));
             FieldCache.MetaData.Add(Id, metaData);
 
             // dateFieldId is defined in the metadata but is not part of fieldIds.

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using GALSATO.MarketServer.FieldProvider;
-using GALSATO.MarketServer.FieldServer;
 using GALSATO.MarketServer.MSASubscriber;
 
 namespace MarketManager.Data.Fields
@@ -237,7 +235,7 @@ namespace MarketManager.Data.Fields
             protected override void OnFieldCacheChanging(object sender, FieldCache.FieldCacheChangedEventArgs e)
             {
                 FieldList fl = null;
-                if (e.Fields.TryGetValue(clockInstrument, out fl) && e.ChangeType != FieldCache.FieldCacheChangeType.Recaps)
+                if (e.Fields.TryGetValue(clockInstrument, out fl) && e.ChangeType != FieldCache.FieldCacheChangeType.Recap)
                     actualTime = fl.Find(clockFieldId).DateTimeValue;
             }
 
@@ -419,7 +417,7 @@ namespace MarketManager.Data.Fields
                     titleKey = AppUtils.Translations[titleKey];
                     descriptionKey = AppUtils.Translations[descriptionKey];
                 }
-                return new FieldMetaData(fieldId, ProviderId, titleKey, string.Empty, descriptionKey, FieldDataType.Integer, visibleToUser, false);
+                return new FieldMetaData(fieldId, ProviderId, titleKey, string.Empty, descriptionKey, FieldDataType.Int, visibleToUser, false);
             }
 
             internal static bool IsFlagField(string fieldId)
@@ -631,7 +629,7 @@ namespace MarketManager.Data.Fields
                                            AppUtils.Translations["FS.MFP.101_Title"],
                                            string.Empty,
                                            AppUtils.Translations["FS.MFP.101_Desc"],
-                                           FieldDataType.Integer,
+                                           FieldDataType.Int,
                                            true, false),
 
 
@@ -735,8 +733,8 @@ namespace MarketManager.Data.Fields
                     fcc.Add(new FieldCache.FieldCacheChange(instrument,
                                                     FieldIdHasNews,
                                                     hasNews,
-                                                    Field.DataQuality.Valid,
-                                                    Field.DataMode.RealTime,
+                                                    Field.DataQuality.Realtime,
+                                                    Field.DataMode.Push,
                                                     0));
                     // DateTime.MinValue means "not supplied", and no time or date change is sent
                     // for it. The timer always passes MinValue, so only the flag field changes.
@@ -744,8 +742,8 @@ namespace MarketManager.Data.Fields
                         fcc.Add(new FieldCache.FieldCacheChange(instrument,
                                                     FieldIdNewsTime,
                                                     time,
-                                                    Field.DataQuality.Valid,
-                                                    Field.DataMode.RealTime));
+                                                    Field.DataQuality.Realtime,
+                                                    Field.DataMode.Push));
 
                     // The date value is queued under the news-time field id, the same id as the
                     // branch above.
@@ -753,9 +751,9 @@ namespace MarketManager.Data.Fields
                         fcc.Add(new FieldCache.FieldCacheChange(instrument,
                                                         FieldIdNewsTime,
                                                         date,
-                                                        Field.DataQuality.Valid,
-                                                        Field.DataMode.RealTime));
-                    provider.FieldCache.Add(fcc, FieldCache.FieldCacheChangeType.Recaps);
+                                                        Field.DataQuality.Realtime,
+                                                        Field.DataMode.Push));
+                    provider.FieldCache.Add(fcc, FieldCache.FieldCacheChangeType.Recap);
                 }
                 catch (Exception ex)
                 {

@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GALSATO.MarketServer.Core;
-using GALSATO.MarketServer.Subscriber.Core;
-using OptSign = Raldator.Analytics.Options.Signed;
 using Gev = Raldator.Common.Data;
 using MarketManager.Core;
 using MarketManager.Core.Xml;
 using MarketManager.Data.Fields;
-using GALSATO.MarketServer.Core.Universal;
-using FieldData = GALSATO.MarketServer.Subscriber.Core.Field;
 using System.Xml.Serialization;
 
 namespace MarketManager.Data.Fields
@@ -56,7 +52,7 @@ namespace MarketManager.Data.Fields
 
 		private static string GetConfigFileUri()
 		{
-			return Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Common), ConfigFileName);
+			return Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Config), ConfigFileName);
 		}
 
 		public bool IsConfigured(string fieldId)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GALSATO.MarketServer.Core;
-using GALSATO.MarketServer.Subscriber.Core;
 using MarketManager.Core;
 using MarketManager.Data.Web;
 using MarketManager.Data.Web.XmlInterface;
@@ -334,7 +333,7 @@ namespace MarketManager.Data.Fields
 			{
 				// History values are marked end of day, distinct from the live fields of
 				// generation 0.
-				return new FieldCache.FieldCacheChange(field.Instrument, field.MetaData.Id, value, Field.DataQuality.EndOfDay, Field.DataMode.Recap);
+				return new FieldCache.FieldCacheChange(field.Instrument, field.MetaData.Id, value, Field.DataQuality.EndOfDay, Field.DataMode.Pull);
 			}
 
 			void request_SucceededCallback(XmlInterfaceRequestBase<object> request)
@@ -394,7 +393,7 @@ namespace MarketManager.Data.Fields
 							changes.Add(GetChange(fieldDate, record.Date));
 						}
 
-						FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Push);
+						FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update);
 					}
 					else
 					{
@@ -506,12 +505,12 @@ namespace MarketManager.Data.Fields
 		{
 			var metadata = new List<FieldMetaData>();
 
-			AddGenerations(metadata, viFieldIdCallOptions, "FS.OFP.VIOC", FieldDataType.Integer);
-			AddGenerations(metadata, viFieldIdPutOptions, "FS.OFP.VIOP", FieldDataType.Integer);
+			AddGenerations(metadata, viFieldIdCallOptions, "FS.OFP.VIOC", FieldDataType.Int);
+			AddGenerations(metadata, viFieldIdPutOptions, "FS.OFP.VIOP", FieldDataType.Int);
 			AddGenerations(metadata, viFieldIdOptionsRatio, "FS.OFP.VIOR", FieldDataType.Double);
-			AddGenerations(metadata, viFieldIdOptions, "FS.OFP.VIO", FieldDataType.Integer);
-			AddGenerations(metadata, viFieldIdFutures, "FS.OFP.VIF", FieldDataType.Integer);
-			AddGenerations(metadata, viFieldIdVolume, "FS.OFP.VIV", FieldDataType.Integer);
+			AddGenerations(metadata, viFieldIdOptions, "FS.OFP.VIO", FieldDataType.Int);
+			AddGenerations(metadata, viFieldIdFutures, "FS.OFP.VIF", FieldDataType.Int);
+			AddGenerations(metadata, viFieldIdVolume, "FS.OFP.VIV", FieldDataType.Int);
 			AddGenerations(metadata, viFieldIdDate, "FS.OFP.VID", FieldDataType.Time);
 
 			FieldServer.FieldCache.MetaData.Add(metadata);

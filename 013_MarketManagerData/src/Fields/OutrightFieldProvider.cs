@@ -1,7 +1,6 @@
 using MarketManager.Core;
 using MarketManager.Data.Common;
-using MarketManager.Data.FieldCache;
-using MarketManager.Data.Services;
+using static MarketManager.Data.Fields.FieldCache;
 using NDde.Server;
 using System;
 using System.Collections.Generic;
@@ -601,10 +600,10 @@ namespace MarketManager.Data.Fields
 
 					UpdateValues(retAsk, retBid, retLast, 
 						6, 6, 6,
-						Field.DataQuality.Ok, Field.DataQuality.Ok, Field.DataQuality.Ok,
-						Field.DataMode.Realtime, Field.DataMode.Realtime, Field.DataMode.Realtime,
-						valueTime.Date, Field.DataQuality.Ok, Field.DataMode.Realtime, valueTime,
-						Field.DataQuality.Ok, Field.DataMode.Realtime,
+						Field.DataQuality.Realtime, Field.DataQuality.Realtime, Field.DataQuality.Realtime,
+						Field.DataMode.Push, Field.DataMode.Push, Field.DataMode.Push,
+						valueTime.Date, Field.DataQuality.Realtime, Field.DataMode.Push, valueTime,
+						Field.DataQuality.Realtime, Field.DataMode.Push,
 						ValutaInfo.RequestDate.Date, daysToCalculate, DateTime.Today, AppUtils.Translations[@"UNIVERSAL.nein"]);
 				}
 				else if (spotInfo is SpotInfoBetween && outrightRequests.ContainsKey(@"TOP") && outrightRequests.ContainsKey(@"BOTTOM"))
@@ -656,18 +655,18 @@ namespace MarketManager.Data.Fields
 					if(showInterpolated)
 						UpdateValues(retAsk, retBid, retLast, 
 							6, 6, 6,
-							Field.DataQuality.Ok, Field.DataQuality.Ok, Field.DataQuality.Ok,
-							Field.DataMode.Realtime, Field.DataMode.Realtime, Field.DataMode.Realtime,
-							valueTime.Date, Field.DataQuality.Ok, Field.DataMode.Realtime, valueTime,
-							Field.DataQuality.Ok, Field.DataMode.Realtime,
+							Field.DataQuality.Realtime, Field.DataQuality.Realtime, Field.DataQuality.Realtime,
+							Field.DataMode.Push, Field.DataMode.Push, Field.DataMode.Push,
+							valueTime.Date, Field.DataQuality.Realtime, Field.DataMode.Push, valueTime,
+							Field.DataQuality.Realtime, Field.DataMode.Push,
 							ValutaInfo.RequestDate.Date, daysToCalculate, DateTime.Today, AppUtils.Translations[@"UNIVERSAL.ja"]);
 					else
 						UpdateValues(double.NaN, double.NaN, double.NaN, 
 							6, 6, 6,
-							Field.DataQuality.Ok, Field.DataQuality.Ok, Field.DataQuality.Ok,
-							Field.DataMode.Realtime, Field.DataMode.Realtime, Field.DataMode.Realtime,
-							valueTime.Date, Field.DataQuality.Ok, Field.DataMode.Realtime, valueTime,
-							Field.DataQuality.Ok, Field.DataMode.Realtime,
+							Field.DataQuality.Realtime, Field.DataQuality.Realtime, Field.DataQuality.Realtime,
+							Field.DataMode.Push, Field.DataMode.Push, Field.DataMode.Push,
+							valueTime.Date, Field.DataQuality.Realtime, Field.DataMode.Push, valueTime,
+							Field.DataQuality.Realtime, Field.DataMode.Push,
 							ValutaInfo.RequestDate.Date, daysToCalculate, DateTime.Today, AppUtils.Translations[@"UNIVERSAL.ja"]);
 				}
 			}
@@ -678,25 +677,25 @@ namespace MarketManager.Data.Fields
 
 				// The valuta key is published with the broken-date values so the display shows
 				// which tenor key the request resolved to.
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, @"105007", TranslateValutaKey(ValutaInfo.ValutaKey), Field.DataQuality.Ok, Field.DataMode.Realtime, 0));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, @"105007", TranslateValutaKey(ValutaInfo.ValutaKey), Field.DataQuality.Realtime, Field.DataMode.Push, 0));
 
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.AskSwapFieldId, askSwap, Field.DataQuality.Ok, Field.DataMode.Realtime, 6));
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.BidSwapFieldId, bidSwap, Field.DataQuality.Ok, Field.DataMode.Realtime, 6));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.AskSwapFieldId, askSwap, Field.DataQuality.Realtime, Field.DataMode.Push, 6));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.BidSwapFieldId, bidSwap, Field.DataQuality.Realtime, Field.DataMode.Push, 6));
 
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.AskSwapPercentFieldId, askSwapPercent, Field.DataQuality.Ok, Field.DataMode.Realtime, 6));
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.BidSwapPercentFieldId, bidSwapPercent, Field.DataQuality.Ok, Field.DataMode.Realtime, 6));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.AskSwapPercentFieldId, askSwapPercent, Field.DataQuality.Realtime, Field.DataMode.Push, 6));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.BidSwapPercentFieldId, bidSwapPercent, Field.DataQuality.Realtime, Field.DataMode.Push, 6));
 
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.AskOutrightFieldId, askOutright, Field.DataQuality.Ok, Field.DataMode.Realtime, 6));
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.BidOutrightFieldId, bidOutright, Field.DataQuality.Ok, Field.DataMode.Realtime, 6));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.AskOutrightFieldId, askOutright, Field.DataQuality.Realtime, Field.DataMode.Push, 6));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, OutrightFieldProvider.BidOutrightFieldId, bidOutright, Field.DataQuality.Realtime, Field.DataMode.Push, 6));
 
 
 				// The valuta date is written with undefined quality and mode, unlike the numeric
 				// fields, which are marked Ok and Realtime.
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, @"141", valutaValue, Field.DataQuality.Undefined, Field.DataMode.Undefined));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, @"141", valutaValue, Field.DataQuality.Unknown, Field.DataMode.Unknown));
 
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, @"105000", isInterpolated, Field.DataQuality.Ok, Field.DataMode.Undefined));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, @"105000", isInterpolated, Field.DataQuality.Realtime, Field.DataMode.Unknown));
 
-				changes.Add(new FieldCache.FieldCacheChange(Instrument, @"105011", daysToCalculate, Field.DataQuality.Ok, Field.DataMode.Undefined));
+				changes.Add(new FieldCache.FieldCacheChange(Instrument, @"105011", daysToCalculate, Field.DataQuality.Realtime, Field.DataMode.Unknown));
 
 				provider.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update);
 

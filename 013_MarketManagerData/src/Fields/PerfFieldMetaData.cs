@@ -19,7 +19,7 @@ namespace MarketManager.Data.Fields
 		/// The id is built from the parameter before the object exists, so GetId must stay static.
 		/// </summary>
 		public PerfBaseFieldMetaData(PerformanceParameter perfParameter, string title, string providerId, FieldDataType fieldDataType)
-			: base(GetId(perfParameter), providerId, title, "", "", fieldDataType, displayValue: false, hasRangeBar: false)
+			: base(GetId(perfParameter), providerId, title, "", "", fieldDataType, false, false)
 		{
 			this.perfParameter = perfParameter;
 		}
@@ -52,7 +52,7 @@ namespace MarketManager.Data.Fields
 		public override string IdPrefix => PerformanceFieldUtils.DynamicFieldIdPrefix;
 
 		private PerfFieldMetaData(PerformanceParameter perfParameter)
-			: base(perfParameter, GetTitle(perfParameter), "performanceProvider", FieldDataType.Decimal)
+			: base(perfParameter, GetTitle(perfParameter), "performanceProvider", FieldDataType.Double)
 		{
 		}
 
@@ -109,7 +109,7 @@ namespace MarketManager.Data.Fields
             // instance is returned and the new one dropped.
             PerfFieldMetaData perfFieldMetaData = new PerfFieldMetaData(perfParameter);
 			FieldMetaData value;
-			if (metaData.TryGetValue(perfFieldMetaData.Id, out value, mustSucceed: false))
+			if (metaData.TryGetValue(perfFieldMetaData.Id, out value, false))
 			{
 				// The cast throws if a different metadata type was stored under the same id.
 				return (PerfFieldMetaData)value;
@@ -121,7 +121,7 @@ namespace MarketManager.Data.Fields
 		public static PerfFieldMetaData GetFieldMetaData(FieldMetaDataDict metaData, string fieldId)
 		{
 			FieldMetaData value;
-			if (metaData.TryGetValue(fieldId, out value, mustSucceed: false))
+			if (metaData.TryGetValue(fieldId, out value, false))
 			{
 				return (PerfFieldMetaData)value;
 			}

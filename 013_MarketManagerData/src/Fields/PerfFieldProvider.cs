@@ -78,7 +78,7 @@ namespace MarketManager.Data.Fields
                         FieldCache.FieldCacheChange change = UpdateValue(recapedRequest, field);
                         if (change != null)
                         {
-                            FieldCache.Add(change, FieldCache.FieldCacheChangeType.Providing);
+                            FieldCache.Add(change, FieldCache.FieldCacheChangeType.Update);
                         }
                         // Marks the request as fully recapped, which lets later cache changes
                         // recalculate it.
@@ -102,7 +102,7 @@ namespace MarketManager.Data.Fields
             private readonly string dynamicFieldId;
 
             internal PerfStaticFieldMetaData(string providerId, string fieldId, string name, string description)
-                : base(fieldId, providerId, name, "", description, FieldDataType.Integer, true, false)
+                : base(fieldId, providerId, name, "", description, FieldDataType.Int, true, false)
             {
                 dynamicFieldId = GetNewDynamicFieldId(fieldId);
             }
@@ -741,7 +741,7 @@ namespace MarketManager.Data.Fields
                 {
                     IDataPoint dataPoint = dataSeries[dataSeries.Count - 1];
 
-                    foreach (DataValue dataValue in new DataValue[] { DataValue.Close, DataValue.Indice, DataValue.AdjustedClose })
+                    foreach (DataValue dataValue in new DataValue[] { DataValue.Close, DataValue.Last, DataValue.Close })
                     {
                         int index;
                         if (dataSeries.InnerValueMapping.TryGetValue(dataValue, out index))
@@ -806,10 +806,10 @@ namespace MarketManager.Data.Fields
                             instrument,
                             metaData.Id,
                             value,
-                            Field.DataQuality.Ok,
-                            Field.DataMode.Standard);
+                            Field.DataQuality.Realtime,
+                            Field.DataMode.Push);
 
-                        provider.FieldCache.Add(change, FieldCache.FieldCacheChangeType.Providing);
+                        provider.FieldCache.Add(change, FieldCache.FieldCacheChangeType.Update);
                     }
                     else
                     {

@@ -145,8 +145,8 @@ namespace MarketManager.Data.Fields
 
         protected bool CopyPriceField(FieldList sourceFieldList, List<FieldCache.FieldCacheChange> changes, string quotation, string sourceFieldId, string targetFieldId, out Field.DataQuality dataQuality, out Field.DataMode dataMode)
         {
-            dataQuality = Field.DataQuality.NotSet;
-            dataMode = Field.DataMode.NotSet;
+            dataQuality = Field.DataQuality.Unknown;
+            dataMode = Field.DataMode.Unknown;
 
             Field sourceField = FieldCache[quotation, sourceFieldId];
             // The source must be part of the current change batch. An unchanged field does not win
@@ -203,7 +203,7 @@ namespace MarketManager.Data.Fields
                      }
                         else
                         {
-                            targetField.Quality = Field.DataQuality.NotSet;
+                            targetField.Quality = Field.DataQuality.Unknown;
                             targetField.Value = null;
                             AddOnce(sourceFieldList, targetField);
                         }
@@ -220,14 +220,14 @@ namespace MarketManager.Data.Fields
 
                 if (changes == null)
                 {
-                    field.Quality = Field.DataQuality.NotSet;
+                    field.Quality = Field.DataQuality.Unknown;
                     // The quality field holds the configured enum value cast to long. Its own data
                     // quality is always NotSet.
                     field.Value = (long)quality;
                     AddOnce(sourceFieldList, field);
                 }
                 else
-                    changes.Add(new FieldCache.FieldCacheChange(field.Instrument, field.MetaData.Id, (long)quality, Field.DataQuality.NotSet, dataMode));
+                    changes.Add(new FieldCache.FieldCacheChange(field.Instrument, field.MetaData.Id, (long)quality, Field.DataQuality.Unknown, dataMode));
             }
         }
        
@@ -344,7 +344,7 @@ namespace MarketManager.Data.Fields
             }
 
             if (changes != null && changes.Count > 0)
-                FieldCache.Add(changes, FieldCache.FieldCacheChangeType.HistoryRequest); // HistoryRequest somit ohne Modus. Damit wird der History_Request-Wert verwendet...
+                FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update); // HistoryRequest somit ohne Modus. Damit wird der History_Request-Wert verwendet...
 
         }
 

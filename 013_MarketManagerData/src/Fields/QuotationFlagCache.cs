@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 
 using GALSATO.MarketServer.Core;
 

@@ -7,8 +7,7 @@ using MarketManager.Data.Common;
 using MarketManager.Data.Xml.Schemes;
 using System.IO;
 using MarketManager.Core.Xml;
-using MarketManager.Data.Actions;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using System.Globalization;
 
 namespace MarketManager.Data.Fields
@@ -251,7 +250,7 @@ namespace MarketManager.Data.Fields
                     fieldDataType = FieldDataType.Double;
                     break;
                 case "Date":
-                    fieldDataType = FieldDataType.DateTime;
+                    fieldDataType = FieldDataType.Date;
                     break;
                 case "Time":
                     fieldDataType = FieldDataType.Time;
@@ -905,7 +904,7 @@ namespace MarketManager.Data.Fields
             SaveRicType(ric, RicType.Page);
             AppUtils.Logger.Info("ReutersFieldProvider: Page '" + ric + "' empfangen.");
             string instrument = GetInstrument(ric);
-            changes.Add(new FieldCache.FieldCacheChange(instrument, fieldIdPage, page.PageText, Field.DataQuality.Ok, Field.DataMode.Snapshot));
+            changes.Add(new FieldCache.FieldCacheChange(instrument, fieldIdPage, page.PageText, Field.DataQuality.Realtime, Field.DataMode.Pull));
         }
 
         private static object ConvertValue(FieldMetaData fieldMetaData, string input, ref int digits)
@@ -949,7 +948,7 @@ namespace MarketManager.Data.Fields
                         }
                     }
                     return null;
-                case FieldDataType.DateTime:
+                case FieldDataType.Date:
                 case FieldDataType.Time:
                     // Only date and time values are trimmed. Number strings with surrounding
                     // spaces depend on NumberStyles.Number allowing white space.
@@ -995,7 +994,7 @@ namespace MarketManager.Data.Fields
                 case "FUN":
                     return SecType.Fund;
                 case "FU1":
-                    return SecType.Fund2;
+                    return SecType.Fund;
                 case "WAR":
                 case "WA1":
                     return SecType.Warrant;
@@ -1053,7 +1052,7 @@ namespace MarketManager.Data.Fields
                         object value = ConvertValue(fieldMetaData, fieldItem.V, ref decimalPlaces);
                         if(value != null)
                         {
-                            changes.Add(new FieldCache.FieldCacheChange(instrument, fieldMetaData.Id, value, Field.DataQuality.Ok, Field.DataMode.Quote, decimalPlaces));
+                            changes.Add(new FieldCache.FieldCacheChange(instrument, fieldMetaData.Id, value, Field.DataQuality.Realtime, Field.DataMode.Push, decimalPlaces));
                             if(fieldMetaData.Id == fieldIdRic)
                             {
                                 hasRic = true;
@@ -1070,7 +1069,7 @@ namespace MarketManager.Data.Fields
             // including "$" is stored as the value.
             if(!hasRic)
             {
-                changes.Add(new FieldCache.FieldCacheChange(instrument, fieldIdRic, instrument, Field.DataQuality.Ok, Field.DataMode.Quote, -1));
+                changes.Add(new FieldCache.FieldCacheChange(instrument, fieldIdRic, instrument, Field.DataQuality.Realtime, Field.DataMode.Push, -1));
             }
             // This timestamp drives the 1000 ms throttle in RequestRics.
             this.quoteTimeStamps[ric] = DateTime.Now;
@@ -1104,7 +1103,7 @@ namespace MarketManager.Data.Fields
                 }
             }
 
-            FieldCache.FieldCacheChange fieldCacheChange = new FieldCache.FieldCacheChange(instrument, fieldIdChain, instruments, Field.DataQuality.Ok, Field.DataMode.Quote);
+            FieldCache.FieldCacheChange fieldCacheChange = new FieldCache.FieldCacheChange(instrument, fieldIdChain, instruments, Field.DataQuality.Realtime, Field.DataMode.Push);
             if(unknownRicList.Count == 0)
             {
                 recapPending = false;

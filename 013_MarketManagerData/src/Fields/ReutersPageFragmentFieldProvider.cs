@@ -216,7 +216,7 @@ namespace MarketManager.Data.Fields
 					{
 						fragments = new List<Field>();
 						fieldMapping.Add(sourceField, fragments);
-						fieldServer.Request(this, sourceField);
+						fieldServer.Request(this, sourceField, true);
 					}
 
 					fragments.Add(fragmentField);
@@ -224,7 +224,7 @@ namespace MarketManager.Data.Fields
 					// Fills the new fragment immediately when the page already has a value instead
 					// of waiting for the next page change.
 					if (sourceField.HasValidValue)
-						FieldCache.Add(GetFieldCacheChange(fragmentField, GetLines(sourceField)));
+						FieldCache.Add(GetFieldCacheChange(fragmentField, GetLines(sourceField)), FieldCache.FieldCacheChangeType.Update);
 
 					fields.Add(sourceField);
 				}
@@ -259,7 +259,7 @@ namespace MarketManager.Data.Fields
 
 					// The fragment is removed from the cache even if it was not found in the
 					// mapping.
-					FieldCache.Remove(fragmentField);
+					FieldCache.Remove(new Field[] { fragmentField });
 				}
 			}
 		}
@@ -341,7 +341,7 @@ namespace MarketManager.Data.Fields
 				}
 			}
 
-			return new FieldCache.FieldCacheChange(fragmentField.Instrument, fragmentField.MetaData.Id, value, Field.DataQuality.Available, Field.DataMode.Real);
+			return new FieldCache.FieldCacheChange(fragmentField.Instrument, fragmentField.MetaData.Id, value, Field.DataQuality.Realtime, Field.DataMode.Push);
 		}
 
 		/// <summary>
@@ -358,7 +358,7 @@ namespace MarketManager.Data.Fields
 				foreach (Field f in fragments)
 					changes.Add(GetFieldCacheChange(f, lines));
 				if (changes.Count > 0)
-					fieldServer.FieldCache.Add(changes);
+					fieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update);
 			}
 		}
 

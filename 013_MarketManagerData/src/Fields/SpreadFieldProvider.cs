@@ -406,7 +406,7 @@ namespace MarketManager.Data.Fields
         // NaN values are dropped so no change with an undefined value is ever added.
         if (!double.IsNaN(value))
         {
-          FieldCache.FieldCacheChange change = new FieldCache.FieldCacheChange(instrument, field.MetaData.Id, value, dataQuality, Field.DataMode.BestClose, digits);
+          FieldCache.FieldCacheChange change = new FieldCache.FieldCacheChange(instrument, field.MetaData.Id, value, dataQuality, Field.DataMode.Pull, digits);
           changes.Add(change);
         }
       }
@@ -415,7 +415,7 @@ namespace MarketManager.Data.Fields
       {
         if (value.HasValue)
         {
-          FieldCache.FieldCacheChange change = new FieldCache.FieldCacheChange(instrument, field.MetaData.Id, value.Value, dataQuality, Field.DataMode.BestClose);
+          FieldCache.FieldCacheChange change = new FieldCache.FieldCacheChange(instrument, field.MetaData.Id, value.Value, dataQuality, Field.DataMode.Pull);
           changes.Add(change);
         }
       }

@@ -104,7 +104,7 @@ namespace MarketManager.Data.Fields
 
 		private void DataContext_ConnectionStatusChanged(object sender, DataContext.ConnectionStatusChangedEventArgs e)
 		{
-			if (e.Status == ConnectionStatus.Available)
+			if (e.Status == DataContext.ConnectionStatus.Connecting)
 			{
 				// we are online again, so recap symbolchains, because they can contain new members or other information
 				var tmpList = knownInstruments.Select(p => new ChainRequest(new InstrumentRequest(p, true), true)).ToList();
@@ -159,13 +159,13 @@ namespace MarketManager.Data.Fields
 			}
 
 			var list = new List<FieldMetaData>();
-			list.Add(new FieldMetaData(FieldIdChainFlag, Id, AppUtils.Translations["FS.SCP.002_Title"], string.Empty, AppUtils.Translations["FS.SCP.002_Desc"], FieldDataType.Int32, false, false));
+			list.Add(new FieldMetaData(FieldIdChainFlag, Id, AppUtils.Translations["FS.SCP.002_Title"], string.Empty, AppUtils.Translations["FS.SCP.002_Desc"], FieldDataType.Int, false, false));
 			// The fields with true as the seventh argument are the resolved chain type name
 			// (FieldIdChainFlagResolved) and the member list (FieldIdElements).
 			list.Add(new FieldMetaData(FieldIdChainFlagResolved, Id, AppUtils.Translations["FS.SCP.004_Title"], string.Empty, AppUtils.Translations["FS.SCP.004_Desc"], FieldDataType.String, true, false));
 			list.Add(new FieldMetaData(FieldIdMetaDataFieldId, Id, AppUtils.Translations["FS.SCP.003_Title"], string.Empty, AppUtils.Translations["FS.SCP.003_Desc"], FieldDataType.String, false, false));
 			list.Add(new FieldMetaData(FieldIdElements, Id, AppUtils.Translations["FS.SCP.005_Title"], string.Empty, AppUtils.Translations["FS.SCP.005_Desc"], FieldDataType.StringList, true, false));
-			list.Add(new FieldMetaData(FieldIdChartTickType, Id, AppUtils.Translations["FS.SCP.006_Title"], string.Empty, AppUtils.Translations["FS.SCP.006_Desc"], FieldDataType.Int32, false, false));
+			list.Add(new FieldMetaData(FieldIdChartTickType, Id, AppUtils.Translations["FS.SCP.006_Title"], string.Empty, AppUtils.Translations["FS.SCP.006_Desc"], FieldDataType.Int, false, false));
 
 			FieldCache.MetaData.Add(Id, list);
 		}
@@ -270,7 +270,7 @@ namespace MarketManager.Data.Fields
 						FieldDataType sortFieldDataType;
 						// The numeric chain flag from the response sets both the chain type and
 						// the data type that sort-field values are parsed into below.
-						ChainUtils.GetChainType((int)householdParameter.ChainFlag, out chainType, out sortFieldDataType);
+						ChainUtils.GetChainType(householdParameter.ChainFlag, out chainType, out sortFieldDataType);
 
                         UpdateChainTypeCache(householdParameter.Instrument, chainType);
 
@@ -282,7 +282,7 @@ namespace MarketManager.Data.Fields
 							case FieldDataType.String:
 								metaDataSortfieldValueList = householdParameter.Elements.Select(p => new ChainMetaDataProvider.DataStorageValue(p.Symbol, p.SortField)).ToList();
 								break;
-							case FieldDataType.DateTime:
+							case FieldDataType.Date:
 								// DateTime.Parse uses the current culture and throws on text it
 								// cannot read, so one malformed sort field makes the whole answer
 								// fail.
@@ -355,7 +355,7 @@ namespace MarketManager.Data.Fields
 		{
 			// The first non-None type stored for a symbol is kept. Later answers do not overwrite
 			// it.
-			if (chainType != ChainUtils.ChainType.None)
+			if (chainType != ChainUtils.ChainType.Unknown)
 			{
 				var cache = FieldServer.ChainTypeCache;
 				lock (cache.SyncRoot)

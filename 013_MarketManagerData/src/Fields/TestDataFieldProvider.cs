@@ -524,8 +524,8 @@ namespace MarketManager.Data.Fields
 					// short and long labels. Later values go out as Updates through Push. The
 					// recap time also anchors the backward history fill.
 					List<FieldCache.FieldCacheChange> changes = GetChanges( instrument, value, value.timeStamp, secType );
-					changes.Add( new FieldCache.FieldCacheChange( instrument, "49", InstrumentLabel.CreateLabel( instrument, true ), Field.DataQuality.Firm, Field.DataMode.RealTime ) );
-					changes.Add( new FieldCache.FieldCacheChange( instrument, "58", InstrumentLabel.CreateLabel( instrument, false ), Field.DataQuality.Firm, Field.DataMode.RealTime ) );
+					changes.Add( new FieldCache.FieldCacheChange( instrument, "49", InstrumentLabel.CreateLabel( instrument, true ), Field.DataQuality.Realtime, Field.DataMode.Push ) );
+					changes.Add( new FieldCache.FieldCacheChange( instrument, "58", InstrumentLabel.CreateLabel( instrument, false ), Field.DataQuality.Realtime, Field.DataMode.Push ) );
 
 					if ( changes.Count > 0 )
 					{
@@ -546,8 +546,8 @@ namespace MarketManager.Data.Fields
 			public void HandleInvalidInstrument( Instrument instrument )
 			{
 				List<FieldCache.FieldCacheChange> changes = new List<FieldCache.FieldCacheChange>();
-				changes.Add( new FieldCache.FieldCacheChange( instrument, "49", InstrumentLabel.CreateInvalidInstrumentLabel( true ), Field.DataQuality.Firm, Field.DataMode.RealTime ) );
-				changes.Add( new FieldCache.FieldCacheChange( instrument, "58", InstrumentLabel.CreateInvalidInstrumentLabel( true ), Field.DataQuality.Firm, Field.DataMode.RealTime ) );
+				changes.Add( new FieldCache.FieldCacheChange( instrument, "49", InstrumentLabel.CreateInvalidInstrumentLabel( true ), Field.DataQuality.Realtime, Field.DataMode.Push ) );
+				changes.Add( new FieldCache.FieldCacheChange( instrument, "58", InstrumentLabel.CreateInvalidInstrumentLabel( true ), Field.DataQuality.Realtime, Field.DataMode.Push ) );
 
 				if ( changes.Count > 0 )
 				{
@@ -663,24 +663,24 @@ namespace MarketManager.Data.Fields
 					switch ( fieldId )
 					{
 						case "25":
-							changes.Add( new FieldCache.FieldCacheChange( instrument, "25", timeStamp.Date, Field.DataQuality.Firm, Field.DataMode.RealTime ) );
+							changes.Add( new FieldCache.FieldCacheChange( instrument, "25", timeStamp.Date, Field.DataQuality.Realtime, Field.DataMode.Push ) );
 							break;
 						case "26":
-							changes.Add( new FieldCache.FieldCacheChange( instrument, "26", timeStamp, Field.DataQuality.Firm, Field.DataMode.RealTime ) );
+							changes.Add( new FieldCache.FieldCacheChange( instrument, "26", timeStamp, Field.DataQuality.Realtime, Field.DataMode.Push ) );
 							break;
 						case "28":
 							double higherValue = value.value + value.value * 0.0001;
-							changes.Add( new FieldCache.FieldCacheChange( instrument, "28", higherValue, Field.DataQuality.Firm, Field.DataMode.RealTime, Calculation.GetDigitsForSecType( secType ) ) );
+							changes.Add( new FieldCache.FieldCacheChange( instrument, "28", higherValue, Field.DataQuality.Realtime, Field.DataMode.Push, Calculation.GetDigitsForSecType( secType ) ) );
 							break;
 						case "30":
 							double lowerValue = value.value - value.value * 0.0001;
-							changes.Add( new FieldCache.FieldCacheChange( instrument, "30", lowerValue, Field.DataQuality.Firm, Field.DataMode.RealTime, Calculation.GetDigitsForSecType( secType ) ) );
+							changes.Add( new FieldCache.FieldCacheChange( instrument, "30", lowerValue, Field.DataQuality.Realtime, Field.DataMode.Push, Calculation.GetDigitsForSecType( secType ) ) );
 							break;
 						case "80":
-							changes.Add( new FieldCache.FieldCacheChange( instrument, "80", value.value, Field.DataQuality.Firm, Field.DataMode.RealTime, Calculation.GetDigitsForSecType( secType ) ) );
+							changes.Add( new FieldCache.FieldCacheChange( instrument, "80", value.value, Field.DataQuality.Realtime, Field.DataMode.Push, Calculation.GetDigitsForSecType( secType ) ) );
 							break;
 						case "81":
-							changes.Add( new FieldCache.FieldCacheChange( instrument, "81", 1ul, Field.DataQuality.Firm, Field.DataMode.RealTime ) );
+							changes.Add( new FieldCache.FieldCacheChange( instrument, "81", 1ul, Field.DataQuality.Realtime, Field.DataMode.Push ) );
 							break;
 						default:
 							break;

@@ -3,7 +3,6 @@ using MarketManager.Data.Xml;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using MarketManager.Core;
-using MarketManager.COT;
 using System.ComponentModel;
 
 namespace MarketManager.Data.Fields

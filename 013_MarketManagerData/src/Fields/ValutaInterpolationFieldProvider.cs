@@ -369,9 +369,9 @@ namespace MarketManager.Data.Fields
             {
                 List<FieldMetaData> list = new List<FieldMetaData>();
 
-                list.Add(new FieldMetaData(ValutaInterpolationFieldProvider.ValutaKeyFieldId, "ValutaKey", "ValutaKey", AppUtils.Translations["ValutaKey"], FieldDataType.Text));
-                list.Add(new FieldMetaData(ValutaInterpolationFieldProvider.IsInterpolatedFieldId, "IsInterpolated", "IsInterpolated", AppUtils.Translations["is interpolated"], FieldDataType.Text));
-                list.Add(new FieldMetaData(ValutaInterpolationFieldProvider.DaysToValutaFieldId, "DaysToValuta", "DaysToValuta", AppUtils.Translations["DaysToValuta"], FieldDataType.Number));
+                list.Add(new FieldMetaData(ValutaInterpolationFieldProvider.ValutaKeyFieldId, "ValutaKey", "ValutaKey", AppUtils.Translations["ValutaKey"], FieldDataType.String));
+                list.Add(new FieldMetaData(ValutaInterpolationFieldProvider.IsInterpolatedFieldId, "IsInterpolated", "IsInterpolated", AppUtils.Translations["is interpolated"], FieldDataType.String));
+                list.Add(new FieldMetaData(ValutaInterpolationFieldProvider.DaysToValutaFieldId, "DaysToValuta", "DaysToValuta", AppUtils.Translations["DaysToValuta"], FieldDataType.Double));
                 list.Add(new FieldMetaData(ValutaInterpolationFieldProvider.StartCalculationDateFieldId, "StartCalculationDate", "StartCalculationDate", AppUtils.Translations["StartCalculationDate"], FieldDataType.Date));
                 this.FieldCache.MetaData.Add(this.Id, list);
                 ValutaInterpolationFieldProvider.isMetaDataInitialized = true;
@@ -394,7 +394,7 @@ namespace MarketManager.Data.Fields
             get;
         }
 
-        protected override void OnInstrumentAdded(MarketManager.Data.FieldProviderByInstrument.InstrumentRequest request)
+        protected override void OnInstrumentAdded(MarketManager.Data.Fields.FieldProviderByInstrument.InstrumentRequest request)
         {
             // Added under lockObject; removal below takes no lock.
             lock (lockObject)
@@ -406,7 +406,7 @@ namespace MarketManager.Data.Fields
             }
         }
 
-        protected override void OnInstrumentRemoved(MarketManager.Data.FieldProviderByInstrument.InstrumentRequest request)
+        protected override void OnInstrumentRemoved(MarketManager.Data.Fields.FieldProviderByInstrument.InstrumentRequest request)
         {
             base.OnInstrumentRemoved(request);
             this.requestInstruments.Remove(request.Instrument);
@@ -651,7 +651,7 @@ namespace MarketManager.Data.Fields
                         }                      
                     }
 
-                    changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaInterpolationFieldProvider.IsInterpolatedFieldId, AppUtils.Translations["UNIVERSAL.nein"], Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
+                    changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaInterpolationFieldProvider.IsInterpolatedFieldId, AppUtils.Translations["UNIVERSAL.nein"], Field.DataQuality.Unknown, Field.DataMode.Pull));
                 }
                 else if (this.spotInfo is SpotInfoBetween)
                 {
@@ -733,9 +733,9 @@ namespace MarketManager.Data.Fields
                         // being published as NaN.
                         if (!(double.IsNaN(valueTop) || double.IsNaN(valueBottom)))
                         {
-                            Field.DataQuality quality = Field.DataQuality.Undefined;
+                            Field.DataQuality quality = Field.DataQuality.Unknown;
 
-                            Field.DataMode mode = Field.DataMode.Interpolated;
+                            Field.DataMode mode = Field.DataMode.Pull;
 
                             double inter = provider.Interpolation(topDate, bottomDate, this.RequestDate, valueTop, valueBottom);
 
@@ -781,15 +781,15 @@ namespace MarketManager.Data.Fields
                     result.Add(this.FieldServer.FieldCache[fc.Instrument, fc.FieldId]);
                 }
 
-                this.provider.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Other);
+                this.provider.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update);
                 this.RemovePendingRecap();
             }
 
             private void FillValutaChangeObject(ref List<FieldCache.FieldCacheChange> changes)
             {
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaKeyFieldId, TranslateValutaKey(this.ValutaInfo.ValutaKey), Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaKeyFieldId, TranslateValutaKey(this.ValutaInfo.ValutaKey), Field.DataQuality.Unknown, Field.DataMode.Pull));
                 DateTime dtRequest = this.ValutaInfo.RequestDate;
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, StartCalculationDateFieldId, DateTime.Today, Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, StartCalculationDateFieldId, DateTime.Today, Field.DataQuality.Unknown, Field.DataMode.Pull));
                 uint daysToValuta = 0;
                 // A value date in the past is reported as 0 days; otherwise the count from
                 // GetCountDays is cast to uint.
@@ -802,8 +802,8 @@ namespace MarketManager.Data.Fields
                     daysToValuta = (uint)ValutaInterpolationFieldProvider.GetCountDays(this.ValutaInfo, this.interpolationBase);
                 }
 
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, DaysToValutaFieldId, daysToValuta, Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaFieldId, valutaInfo.RequestDate.Date, Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, DaysToValutaFieldId, daysToValuta, Field.DataQuality.Unknown, Field.DataMode.Pull));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaFieldId, valutaInfo.RequestDate.Date, Field.DataQuality.Unknown, Field.DataMode.Pull));
             }
 
             protected override void OnRecapReceived()
@@ -916,7 +916,7 @@ namespace MarketManager.Data.Fields
                 List<FieldCache.FieldCacheChange> changes = new List<FieldCache.FieldCacheChange>();
                 this.FillValutaChangeObject(ref changes);
 
-                this.provider.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Other);
+                this.provider.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update);
             }
 
             private void RequestSpotFields()
@@ -969,17 +969,17 @@ namespace MarketManager.Data.Fields
                 changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, this.LastFieldId, lastValue, lastQuality, lastMode, lastDigits));
                 changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, this.DateFieldId, dateValue, dateQuality, dateMode));
                 changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, this.TimeFieldId, timeValue, timeQuality, timeMode));
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaKeyFieldId, TranslateValutaKey(this.ValutaInfo.ValutaKey), Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaKeyFieldId, TranslateValutaKey(this.ValutaInfo.ValutaKey), Field.DataQuality.Unknown, Field.DataMode.Pull));
 
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, DaysToValutaFieldId, daysToCalculation, Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, DaysToValutaFieldId, daysToCalculation, Field.DataQuality.Unknown, Field.DataMode.Pull));
 
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, StartCalculationDateFieldId, valuta, Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, StartCalculationDateFieldId, valuta, Field.DataQuality.Unknown, Field.DataMode.Pull));
 
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaFieldId, valutaValue, Field.DataQuality.Undefined, Field.DataMode.Concrete));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaFieldId, valutaValue, Field.DataQuality.Unknown, Field.DataMode.Pull));
 
-                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaInterpolationFieldProvider.IsInterpolatedFieldId, isInterpolated, Field.DataQuality.NotApplicable, Field.DataMode.Concrete));
+                changes.Add(new FieldCache.FieldCacheChange(this.requestInstrument, ValutaInterpolationFieldProvider.IsInterpolatedFieldId, isInterpolated, Field.DataQuality.Unknown, Field.DataMode.Pull));
 
-                this.provider.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Other);
+                this.provider.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Update);
                 this.RemovePendingRecap();
             }
 

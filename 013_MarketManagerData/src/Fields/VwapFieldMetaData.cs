@@ -118,17 +118,17 @@ namespace MarketManager.Data.Fields
 				case VwapMode.Volume:
 				case VwapMode.VolumeFrom:
 				case VwapMode.VolumeTo:
-					dataType = FieldDataType.Integer;
+					dataType = FieldDataType.Int;
 					break;
 				case VwapMode.TimeFrom:
 				case VwapMode.TimeTo:
 					dataType = FieldDataType.Time;
 					break;
 				case VwapMode.Status:
-					dataType = FieldDataType.Integer;
+					dataType = FieldDataType.Int;
 					break;
 				default:
-					dataType = FieldDataType.Price;
+					dataType = FieldDataType.Double;
 					break;
 			}
 

@@ -5,8 +5,9 @@ using System.Linq;
 using MarketManager.Core;
 using GALSATO.MarketServer.ProcessExplorer;
 using Raldator.Common.Data;
-using Raldator.Analytics.Indicators;
 using MarketManager.Data.DataLinking;
+using MarketManager.Core.Xml.Filter;
+using Raldator.Analytics.Indicators;
 
 namespace MarketManager.Data.Fields
 {
@@ -194,7 +195,7 @@ namespace MarketManager.Data.Fields
 
 				if (changes.Count > 0)
 				{
-					this.provider.FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Initial);
+					this.provider.FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Recap);
 					foreach (FieldCache.FieldCacheChange change in changes)
 					{
 						this.provider.FieldServer.PendingRecaps.Remove(provider, this.instrument, change.FieldId);
@@ -243,7 +244,7 @@ namespace MarketManager.Data.Fields
 					// dataSeries_Changed is the volume.
 					dataSeries.InnerValueMapping.Add(DataValue.Volume);
 					dataSeries.InnerValueMapping.Add(DataValue.Last);
-					dataSeries.InnerValueMapping.Add(DataValue.Timestamp);
+					dataSeries.InnerValueMapping.Add(DataValue.Count);
 
 					dataSeries.Changed += new EventHandler<DataChangedEventArgs<DataSeriesAction>>(dataSeries_Changed);
 					DataLinking.DataLinkerInfo linkerInfo = DataLinking.DataLinkerInfo.FromString(parameterSet, dataSeries.InnerValueMapping);
@@ -285,7 +286,7 @@ namespace MarketManager.Data.Fields
 				List<FieldCache.FieldCacheChange> changes = new List<FieldCache.FieldCacheChange>();
 				string statusFieldId = VwapFieldMetaData.GetId(VwapMode.Status, this.parameters);
 				changes.Add(new FieldCache.FieldCacheChange(instrument, statusFieldId, statusNr));
-				provider.FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Initial);
+				provider.FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Recap);
 				provider.FieldServer.PendingRecaps.Remove(provider, this.instrument, changes[0].FieldId);
 
 				// Status 0x400 clears the instrument's pending recaps and reports all result
@@ -317,10 +318,10 @@ namespace MarketManager.Data.Fields
 					{
 						switch (action.DataActionType)
 						{
-							case DataActionType.Added:
+							case DataActionType.Insert:
 								vwapForward.AddPoint(action.DataPoint.Values[0], action.DataPoint.Volume);
 								break;
-							case DataActionType.Removed:
+							case DataActionType.Remove:
 								vwapForward.RemovePoint(action.DataPoint.Values[0], action.DataPoint.Volume);
 								break;
 							default:
@@ -343,7 +344,7 @@ namespace MarketManager.Data.Fields
 				changes.Add(new FieldCache.FieldCacheChange(instrument, VwapFieldMetaData.GetId(VwapMode.StandardDeviation,	   this.parameters), this.vwapForward.StandardDeviation));
 				changes.Add(new FieldCache.FieldCacheChange(instrument, VwapFieldMetaData.GetId(VwapMode.Volume,			   this.parameters), (long)this.vwapForward.Volume));
 				changes.Add(new FieldCache.FieldCacheChange(instrument, VwapFieldMetaData.GetId(VwapMode.Transactions,		   this.parameters), (long)this.vwapForward.Transactions));
-				this.provider.FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Initial);
+				this.provider.FieldServer.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Recap);
 
 				// The first calculated result counts as the recap, signalled only once for the
 				// lifetime of this request.

@@ -42,7 +42,7 @@ namespace MarketManager.Data.Fields
 
         private void DataContext_ConnectionStatusChanged(object sender, DataContext.ConnectionStatusChangedEventArgs e)
         {
-            if (e.Status == DataContext.ConnectionStatusType.ConnectionEstablished)
+            if (e.Status == DataContext.ConnectionStatus.Connecting)
             {
                 // On reconnect every known watchlist is fetched again so the cache catches up with
                 // changes made while offline.
@@ -140,13 +140,13 @@ namespace MarketManager.Data.Fields
         {
             List<FieldCache.FieldCacheChange> changes = new List<FieldCache.FieldCacheChange>();
             // Field 18 carries the symbol itself; 49 and 58 both hold the name.
-            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "18", symbol, Field.DataQuality.Actual, Field.DataMode.Delayed));
+            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "18", symbol, Field.DataQuality.Realtime, Field.DataMode.Push));
 
-            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "49", watchlist.Name, Field.DataQuality.Actual, Field.DataMode.Delayed));
-            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "58", watchlist.Name, Field.DataQuality.Actual, Field.DataMode.Delayed));
-            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "109002", watchlist.GalsatoCodes, Field.DataQuality.Actual, Field.DataMode.Delayed));
+            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "49", watchlist.Name, Field.DataQuality.Realtime, Field.DataMode.Push));
+            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "58", watchlist.Name, Field.DataQuality.Realtime, Field.DataMode.Push));
+            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "109002", watchlist.GalsatoCodes, Field.DataQuality.Realtime, Field.DataMode.Push));
 
-            this.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.NewRecap);
+            this.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Recap);
         }
 
         private void AddClearToCache(WatchlistSymbol symbol)
@@ -154,13 +154,13 @@ namespace MarketManager.Data.Fields
             List<FieldCache.FieldCacheChange> changes = new List<FieldCache.FieldCacheChange>();
             // Same field set as a normal recap but with null values, so subscribers see the list
             // emptied.
-            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "18", symbol, Field.DataQuality.Actual, Field.DataMode.Delayed));
+            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "18", symbol, Field.DataQuality.Realtime, Field.DataMode.Push));
 
-            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "49", null, Field.DataQuality.Actual, Field.DataMode.Delayed));
-            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "58", null, Field.DataQuality.Actual, Field.DataMode.Delayed));
-            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "109002", null, Field.DataQuality.Actual, Field.DataMode.Delayed));
+            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "49", null, Field.DataQuality.Realtime, Field.DataMode.Push));
+            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "58", null, Field.DataQuality.Realtime, Field.DataMode.Push));
+            changes.Add(new FieldCache.FieldCacheChange((string)symbol, "109002", null, Field.DataQuality.Realtime, Field.DataMode.Push));
 
-            this.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.NewRecap);
+            this.FieldCache.Add(changes, FieldCache.FieldCacheChangeType.Recap);
         }
 
         protected override void OnInstrumentAdded(InstrumentRequest request)
@@ -206,19 +206,19 @@ namespace MarketManager.Data.Fields
         {
             // Single-field updates bypass the middleware and go straight into the cache as
             // realtime changes.
-            FieldCache.FieldCacheChange change = new FieldCache.FieldCacheChange(watchlistSymbol, "49", value, Field.DataQuality.Actual, Field.DataMode.Delayed);
+            FieldCache.FieldCacheChange change = new FieldCache.FieldCacheChange(watchlistSymbol, "49", value, Field.DataQuality.Realtime, Field.DataMode.Push);
             AddChange(change);
         }
 
         internal void AddElementsChange(string watchlistSymbol, List<string> value)
         {
-            FieldCache.FieldCacheChange change = new FieldCache.FieldCacheChange(watchlistSymbol, "109002", value, Field.DataQuality.Actual, Field.DataMode.Delayed);
+            FieldCache.FieldCacheChange change = new FieldCache.FieldCacheChange(watchlistSymbol, "109002", value, Field.DataQuality.Realtime, Field.DataMode.Push);
             AddChange(change);
         }
 
         private void AddChange(FieldCache.FieldCacheChange change)
         {
-            this.FieldCache.Add(change, FieldCache.FieldCacheChangeType.UnchangedRealtime);
+            this.FieldCache.Add(change, FieldCache.FieldCacheChangeType.Update);
         }
 
         public override void Dispose()

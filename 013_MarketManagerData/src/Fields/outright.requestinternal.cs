@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using MarketManager.Core;
 using MarketManager.Data;
-using MarketManager.Data.Settings;
 
 namespace MarketManager.Data.Fields
 {
@@ -194,14 +193,14 @@ namespace MarketManager.Data.Fields
 			// mode is Unknown. ValidateToUpdate and calcMode then keep the results NaN.
 			initialized = true;
 			double factor = 0;
-			mode = CrossRateUtils.GetCalculationMode(fromCurrencyName, toCurrencyName, exchange, valuta, Provider.SpotInstruments,
+			mode = CrossRateUtils.GetCalculationMode(fromCurrencyName, toCurrencyName, exchange, valuta, (ICurrencies)Provider.SpotInstruments,
 				ref foCurrencyFrom, ref foCurrencyTo, ref foCurrencyIntermediate, ref factor);
 
 			if (this.foCurrencyFrom != null)
 			{
 				// A non-deliverable (outright) currency supplies the forward price directly, so
 				// its swap points are not added to spot later.
-				isNonDelivFrom = Provider.SpotInstruments.IsOutright(foCurrencyFrom);
+				isNonDelivFrom = ((ForwardRequestDict)Provider.SpotInstruments).IsOutright(foCurrencyFrom);
 				if (foCurrencyFrom.Direct)
 					crossrateFromName = CrossRateUtils.GetCrossRateInstrument(foCurrencyFrom.BaseCurrencyName, foCurrencyFrom.Name);
 				else
@@ -209,7 +208,7 @@ namespace MarketManager.Data.Fields
 			}
 			if (this.foCurrencyTo != null)
 			{
-				isNonDelivTo = Provider.SpotInstruments.IsOutright(foCurrencyTo);
+				isNonDelivTo = ((ForwardRequestDict)Provider.SpotInstruments).IsOutright(foCurrencyTo);
 				if (foCurrencyTo.Direct)
 					crossrateToName = CrossRateUtils.GetCrossRateInstrument(foCurrencyTo.BaseCurrencyName, foCurrencyTo.Name);
 				else

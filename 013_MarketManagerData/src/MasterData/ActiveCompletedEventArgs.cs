@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using GALSATO.MarketServer.Core;
-using GALSATO.MarketServer.Core.MSAInterop;
 
 namespace MarketManager.Data.MasterData
 {

@@ -313,54 +313,54 @@ namespace MarketManager.Data.Metadata
         /// </summary>
         private static void xmlInterfaceRequest_Succeeded(XmlInterfaceRequestBase<object> request)
         {
-            MSC_SearchMetadata mscSearchMetadata = ((SearchMetadataParameters<MSC_SearchMetadata>)request["MSC"]).Metadata;
+            var mscSearchMetadata = ((SearchMetadataParameters<MSC_SearchMetadata>)request["MSC"]).Metadata;
             foreach (var metadataEntry in mscSearchMetadata)
                 AddMetadata(MetadataConsumer.RTS_COMMON, metadataEntry.Key, metadataEntry.Value);
 
-            STK_FinderMetadata stkFinderMetadata = ((SearchMetadataParameters<STK_FinderMetadata>)request["STK"]).Metadata;
+            var stkFinderMetadata = ((SearchMetadataParameters<STK_FinderMetadata>)request["STK"]).Metadata;
             foreach (var metadataEntry in stkFinderMetadata)
                 AddMetadata(MetadataConsumer.RTS_STOCK, metadataEntry.Key, metadataEntry.Value);
 
-            BND_FinderMetadata bndFinderMetadata = ((SearchMetadataParameters<BND_FinderMetadata>)request["BND"]).Metadata;
+            var bndFinderMetadata = ((SearchMetadataParameters<BND_FinderMetadata>)request["BND"]).Metadata;
             foreach (var metadataEntry in bndFinderMetadata)
                 AddMetadata(MetadataConsumer.RTS_BOND, metadataEntry.Key, metadataEntry.Value);
 
-            FND_FinderMetadata fndFinderMetadata = ((SearchMetadataParameters<FND_FinderMetadata>)request["FND"]).Metadata;
+            var fndFinderMetadata = ((SearchMetadataParameters<FND_FinderMetadata>)request["FND"]).Metadata;
             foreach (var metadataEntry in fndFinderMetadata)
                 AddMetadata(MetadataConsumer.RTS_FOND, metadataEntry.Key, metadataEntry.Value);
 
-            FUT_FinderMetadata futFinderMetadata = ((SearchMetadataParameters<FUT_FinderMetadata>)request["FUT"]).Metadata;
+            var futFinderMetadata = ((SearchMetadataParameters<FUT_FinderMetadata>)request["FUT"]).Metadata;
             foreach (var metadataEntry in futFinderMetadata)
                 AddMetadata(MetadataConsumer.RTS_FUT, metadataEntry.Key, metadataEntry.Value);
 
-            OPT_FinderMetadata optFinderMetadata = ((SearchMetadataParameters<OPT_FinderMetadata>)request["OPT"]).Metadata;
+            var optFinderMetadata = ((SearchMetadataParameters<OPT_FinderMetadata>)request["OPT"]).Metadata;
             foreach (var metadataEntry in optFinderMetadata)
                 AddMetadata(MetadataConsumer.RTS_OPTION, metadataEntry.Key, metadataEntry.Value);
 
-            WNT_FinderMetadata wntFinderMetadata = ((SearchMetadataParameters<WNT_FinderMetadata>)request["WNT"]).Metadata;
+            var wntFinderMetadata = ((SearchMetadataParameters<WNT_FinderMetadata>)request["WNT"]).Metadata;
             foreach (var metadataEntry in wntFinderMetadata)
                 AddMetadata(MetadataConsumer.RTS_WARRANT, metadataEntry.Key, metadataEntry.Value);
 
-            CER_FinderMetadata cerFinderMetadata = ((SearchMetadataParameters<CER_FinderMetadata>)request["CER"]).Metadata;
+            var cerFinderMetadata = ((SearchMetadataParameters<CER_FinderMetadata>)request["CER"]).Metadata;
             foreach (var metadataEntry in cerFinderMetadata)
             {
                 AddMetadata(MetadataConsumer.RTS_CERT, metadataEntry.Key, metadataEntry.Value);
                 AddMetadata(MetadataConsumer.RTS_LEVERAGE_PRODUCTS, metadataEntry.Key, metadataEntry.Value);
             }
 
-            BND_IssuerFinderMetaData bndIrFinderMetaData = ((SearchMetadataParameters<BND_IssuerFinderMetaData>)request["BND_IR"]).Metadata;
+            var bndIrFinderMetaData = ((SearchMetadataParameters<BND_IssuerFinderMetaData>)request["BND_IR"]).Metadata;
             foreach (var metadataEntry in bndIrFinderMetaData)
                 AddMetadata(MetadataConsumer.RTS_ISSUER_RATINGS, metadataEntry.Key, metadataEntry.Value);
 
-            CDS_FinderMetadata cdsFinderMetadata = ((SearchMetadataParameters<CDS_FinderMetadata>)request["CDS"]).Metadata;
+            var cdsFinderMetadata = ((SearchMetadataParameters<CDS_FinderMetadata>)request["CDS"]).Metadata;
             foreach (var metadataEntry in cdsFinderMetadata)
                 AddMetadata(MetadataConsumer.RTS_CDS_FINDER, metadataEntry.Key, metadataEntry.Value);
 
-            RSC_FinderMetadata rscFinderMetadata = ((SearchMetadataParameters<RSC_FinderMetadata>)request["RSC"]).Metadata;
+            var rscFinderMetadata = ((SearchMetadataParameters<RSC_FinderMetadata>)request["RSC"]).Metadata;
             foreach (var metadataEntry in rscFinderMetadata)
                 AddMetadata(MetadataConsumer.RTS_ANALYSIS, metadataEntry.Key, metadataEntry.Value);
 
-            MER_FinderMetadata merFinderMetaData = ((SearchMetadataParameters<MER_FinderMetadata>)request["MER"]).Metadata;
+            var merFinderMetaData = ((SearchMetadataParameters<MER_FinderMetadata>)request["MER"]).Metadata;
             foreach (var metadataEntry in merFinderMetaData)
                 AddMetadata(MetadataConsumer.RTS_MER_FINDER, metadataEntry.Key, metadataEntry.Value);  
            
@@ -368,22 +368,22 @@ namespace MarketManager.Data.Metadata
             // that was never added to the request.
             if (DataCore.Permissions.IsDZUser)
             {
-                GIS_FinderMetadata GisFinderMetaData = ((SearchMetadataParameters<GIS_FinderMetadata>)request["GIS_FINDER"]).Metadata;
+                var GisFinderMetaData = ((SearchMetadataParameters<GIS_FinderMetadata>)request["GIS_FINDER"]).Metadata;
                 foreach (var metadataEntry in GisFinderMetaData)
                     AddMetadata(MetadataConsumer.RTS_GIS_FINDER, metadataEntry.Key, metadataEntry.Value);
 
 
-                GIS_ResearchFinderMetadata GisResourceFinderMetaData = ((SearchMetadataParameters<GIS_ResearchFinderMetadata>)request["GIS_RESEARCH_FINDER"]).Metadata;
+                var GisResourceFinderMetaData = ((SearchMetadataParameters<GIS_ResearchFinderMetadata>)request["GIS_RESEARCH_FINDER"]).Metadata;
                 foreach (var metadataEntry in GisResourceFinderMetaData)
                     AddMetadata(MetadataConsumer.RTS_GIS_RESEARCH, metadataEntry.Key, metadataEntry.Value);
             }
             else
             {
-                ED_MetaData EDFinderMetaData = ((SearchMetadataParameters<ED_MetaData>)(EconoDaySearchMetadataParameters)request["ECD"]).Metadata;
+                var EDFinderMetaData = ((SearchMetadataParameters<ED_MetaData>)(EconoDaySearchMetadataParameters)request["ECD"]).Metadata;
                 foreach (var metadataEntry in EDFinderMetaData)
                     AddMetadata(MetadataConsumer.RTS_ECONODAY, metadataEntry.Key, metadataEntry.Value);
 
-                GARVELIA_ResearchFinderMetadata GARVELIAResearchFinderMetaData = ((SearchMetadataParameters<GARVELIA_ResearchFinderMetadata>)request["GARVELIA_RESEARCH"]).Metadata;
+                var GARVELIAResearchFinderMetaData = ((SearchMetadataParameters<GARVELIA_ResearchFinderMetadata>)request["GARVELIA_RESEARCH"]).Metadata;
                 foreach (var metadataEntry in GARVELIAResearchFinderMetaData)
                     AddMetadata(MetadataConsumer.RTS_GARVELIA_RESEARCH, metadataEntry.Key, metadataEntry.Value);
             }

@@ -105,10 +105,10 @@ namespace MarketManager.Data.Navigator
 			{
 				// Only these two statuses raise UpdateReceived. ModulesUsers1 sets
 				// IncludePermissions, AktMngt does not, and all others are ignored.
-				case Notification.ChangeMessage.Change.ModulesUsers1:
+				case Notification.ChangeMessage.Change.UserFolder:
 					e = new UpdateReceivedEventArgs(true);
 					break;
-				case Notification.ChangeMessage.Change.AktMngt:
+				case Notification.ChangeMessage.Change.GlobalFolder:
 					e = new UpdateReceivedEventArgs(false);
 					break;
 			}

@@ -544,7 +544,7 @@ namespace MarketManager.Data.News
                     lastOperator = parameter.Operator;
                 }
                 // Every element uses ContainsAllWords matching, whatever the value is.
-                criteria.AddSearchElement(new GALSATO.MarketServer.MSASubscriber.MSANewsSearchElement(parameter.Value, logicalOperator, GALSATO.MarketServer.Core.enumSearchOperator.ContainsAllWords));
+                criteria.AddSearchElement(new GALSATO.MarketServer.MSASubscriber.MSANewsSearchElement(parameter.Value, (GALSATO.MarketServer.Core.enumLogicalSearchOperator)logicalOperator, GALSATO.MarketServer.Core.enumSearchOperator.contains));
                 parameter = parameter.Next;
             }
             criteria.LogicalOperator = logicalSearchOperator;

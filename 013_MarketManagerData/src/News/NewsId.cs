@@ -50,7 +50,7 @@ namespace MarketManager.Data.News
 			timeStamp = newsSearchUpdate.TimeStamp;
 			provider = newsSearchUpdate.Provider;
 			headline = newsSearchUpdate.Headline;
-			priority = newsSearchUpdate.Priority;
+			priority = (NewsPriority)newsSearchUpdate.Priority;
 			language = newsSearchUpdate.Language;
 			categories = GetCorrectedArray(newsSearchUpdate.CategoryList);
 			references = GetCorrectedArray(newsSearchUpdate.ReferenceList);
@@ -62,7 +62,7 @@ namespace MarketManager.Data.News
 			timeStamp = newsStoryUpdate.TimeStamp;
 			provider = newsStoryUpdate.Provider;
 			headline = newsStoryUpdate.Headline;
-			priority = newsStoryUpdate.Priority;
+			priority = (NewsPriority)newsStoryUpdate.Priority;
 			language = newsStoryUpdate.Language;
 			categories = GetCorrectedArray(newsStoryUpdate.CategoryList);
 			references = GetCorrectedArray(newsStoryUpdate.ReferenceList);

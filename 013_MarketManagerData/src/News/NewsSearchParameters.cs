@@ -2,7 +2,7 @@ namespace MarketManager.Data.News
 {
     using System;
     using MarketManager.Core;
-    using MarketManager.Data.FieldCache;
+    using static MarketManager.Data.Fields.FieldCache;
     using GALSATO.MarketServer.Core;
     using System.Text;
 

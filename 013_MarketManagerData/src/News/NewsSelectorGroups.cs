@@ -433,7 +433,7 @@ namespace MarketManager.Data.News
 			NewsSelectorGroups.NewsSelectorGroup.NewsSelector selector = null;
 
 			// The file lives in the application's configuration directory.
-			var filename = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Configuration), newsSelectorsFile);
+			var filename = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Config), newsSelectorsFile);
 
             try {
 				// Any failure while reading or interpreting the file, including translation

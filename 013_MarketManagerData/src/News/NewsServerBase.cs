@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using GALSATO.MarketServer.Core;
-using GALSATO.MarketServer.Core.MSATypes;
 using GALSATO.MarketServer.MSASubscriber;
-using GALSATO.MarketServer.MSASubscriber.Options;
 
 using MarketManager.Core;
-using DataCore;
+using static MarketManager.Data.DataCore;
 
 namespace MarketManager.Data.News
 {

@@ -85,11 +85,11 @@ namespace MarketManager.Data.News
                 if (searchCache.ContainsKey(searchId))
                 {
                     // Suchantwort kommt
-                    if (e.GetMarketServerStatus().Status == enumRequestStatus.REQUEST_RELEASED)
+                    if (e.GetMarketServerStatus().Status == enumRequestStatus.NotRequested)
                     {
                         searchCache.Clear(searchId);
                     }
-                    else if (e.GetMarketServerStatus().Status == enumRequestStatus.REQUEST_COMPLETE)
+                    else if (e.GetMarketServerStatus().Status == enumRequestStatus.QueryCompleted)
                     {
                         // The gap query is sent only after the live recap is complete, and only
                         // once, because the entry is removed right afterwards.
@@ -102,7 +102,7 @@ namespace MarketManager.Data.News
                             searchIdsAfterReconnect.Remove(searchId);
                         }
                     }
-                    else if (e.GetMarketServerStatus().Status == enumRequestStatus.REQUEST_FAILED) // case Suche fehlgeschlagen / Keine Ergebnisse
+                    else if (e.GetMarketServerStatus().Status == enumRequestStatus.InternalError) // case Suche fehlgeschlagen / Keine Ergebnisse
                     {
                         searchCache.SetRecapCompleted(searchId);
 
@@ -115,7 +115,7 @@ namespace MarketManager.Data.News
                 }
                 else if (searchRequestsHistoric.ContainsKey(searchId))
                 {
-                    if (e.GetMarketServerStatus().Status == enumRequestStatus.REQUEST_COMPLETE)
+                    if (e.GetMarketServerStatus().Status == enumRequestStatus.QueryCompleted)
                     {
                         SearchRequest historicSearchRequest = searchRequestsHistoric[searchId];
                         // Historic results are reported under the live search they belong to. The
@@ -124,7 +124,7 @@ namespace MarketManager.Data.News
                         searchCache.SetHistoricRecapCompleteStatus(historicSearchRequest.MappedSearchRequest);
                         ReleaseHistoric(historicSearchRequest.Parameters);
                     }
-                    else if (e.GetMarketServerStatus().Status == enumRequestStatus.REQUEST_FAILED)
+                    else if (e.GetMarketServerStatus().Status == enumRequestStatus.InternalError)
                     {
                         SearchRequest failedSearchRequest = searchRequestsHistoric[searchId];
                         ReleaseHistoric(failedSearchRequest.Parameters);

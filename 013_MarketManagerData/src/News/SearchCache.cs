@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MarketManager.Core;
 using GALSATO.MarketServer.MSASubscriber.News;
-using GALSATO.MarketServer.Subscriber.News;
 using GALSATO.MarketServer.MSASubscriber;
 
 namespace MarketManager.Data.News

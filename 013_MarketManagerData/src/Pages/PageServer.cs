@@ -345,12 +345,12 @@ namespace MarketManager.Data.Pages
                     {
                         switch (msea.GetMarketServerStatus().Status)
                         {
-                            case enumRequestStatus.REQUEST_NOPERMISSIONS:
+                            case enumRequestStatus.NoPermission:
                                 pageAvailability = PageAvailability.NoPermission;
                                 break;
                             
-                            case enumRequestStatus.REQUEST_INITIAL_UNAVAILABLE:
-                            case enumRequestStatus.REQUEST_CYCLICAL_UNAVAILABLE:
+                            case enumRequestStatus.NotFound:
+                            case enumRequestStatus.ServiceNotAvaiable:
                                 pageAvailability = PageAvailability.Unavailable;
                                 break;
                             

@@ -1,7 +1,6 @@
 using System;
 using MarketManager.Core;
 using MarketManager.Data.Common;
-using MarketManager.Data.Registry;
 using GALSATO.MarketServer.MSASubscriber;
 
 namespace MarketManager.Data.Statistics

@@ -1,5 +1,6 @@
 using System;
 using MarketManager.Data.Web.XmlInterface;
+using MarketManager.Data.Common;
 
 namespace MarketManager.Data.Web
 {
@@ -41,7 +42,7 @@ namespace MarketManager.Data.Web
                     return ((IntradayParametersBase)parameters).TickType;
                 if (parameters is LongtermParameters)
                     return ((LongtermParameters)parameters).TickType;
-                return TickType.Unknown;
+                return TickType.Trade;
             }
         }
 

@@ -25,6 +25,14 @@ namespace MarketManager.Data.Web
                 WebRequestTimeout = AppUtils.Settings.GetInt("WEBREQUEST_TIMEOUT", WebRequestTimeout);
         }
 
+        /// <summary>
+        /// Called when the DataCore stops: the server no longer hands out the data core's defaults.
+        /// </summary>
+        public void Dispose()
+        {
+            dataCore = null;
+        }
+
         internal DataCore DataCore
         {
             get

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using MarketManager.Data.Common;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.Fields;
 using MarketManager.Core;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using MarketManager.Core;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Data.Common;
-using MarketManager.Data.Fields.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.Fields;
 using MarketManager.Data.Web;
 

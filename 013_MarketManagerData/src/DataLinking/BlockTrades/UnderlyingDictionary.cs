@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Core;
 
 namespace MarketManager.Data.DataLinking.BlockTrades

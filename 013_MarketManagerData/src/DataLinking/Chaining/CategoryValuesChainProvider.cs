@@ -25,7 +25,7 @@ namespace MarketManager.Data.DataLinking.Chaining {
 		}
 
 		protected override DataSeriesBaseType DataSeriesBaseType {
-			get { return DataSeriesBaseType.CategoryValuesBased; }
+			get { return DataSeriesBaseType.CategoryValues; }
 		}
 
 		protected override void AddFieldsConsumer(CategoryValuesChainLink link) {

@@ -375,7 +375,7 @@ namespace MarketManager.Data.DataLinking.Chaining
                                                            orderby i.TimeStamp descending
                                                            group i by i.TimeStamp)
                 {
-                    var dataPointToRemove = ManagedDataSeries[extraPolationPointJobGroup.Key, DataSeriesAccessMode.Exact];
+                    var dataPointToRemove = ManagedDataSeries[extraPolationPointJobGroup.Key, DataSeriesAccessMode.Raw];
                     if (dataPointToRemove != null)
                     {
                         ManagedDataSeries.Remove(dataPointToRemove);
@@ -410,7 +410,7 @@ namespace MarketManager.Data.DataLinking.Chaining
 
             private void SetupCalculatedDataPoint(IDataPoint dataPoint, IDictionary<DateTime, IDataPoint> basePoints, IGrouping<DateTime, InterpolationRequestJob> interpolationGroup)
             {
-                if (ManagedDataSeries[dataPoint.TimeStamp, DataSeriesAccessMode.Exact] != null)
+                if (ManagedDataSeries[dataPoint.TimeStamp, DataSeriesAccessMode.Raw] != null)
                 {
                     ManagedDataSeries.Update(dataPoint);
                 }
@@ -424,7 +424,7 @@ namespace MarketManager.Data.DataLinking.Chaining
                     // The job value is read back from the MidValue slot of the calculated point.
                     // The series mapping must therefore contain MidValue, which SetDataSeries adds
                     // when the mapping starts out empty.
-                    job.SetCurrentValue = dataPoint[ManagedDataSeries.InnerValueMapping[DataValue.MidValue]];
+                    job.SetCurrentValue = dataPoint[ManagedDataSeries.InnerValueMapping[DataValue.Close]];
                 }
             }
 
@@ -983,7 +983,7 @@ namespace MarketManager.Data.DataLinking.Chaining
                     {
                         // Remove deletes the point even when other jobs at the same timestamp
                         // still provide values.
-                        var dataPoint = managedDataSeries[fieldsConsumerJob.TimeStamp, DataSeriesAccessMode.Exact];
+                        var dataPoint = managedDataSeries[fieldsConsumerJob.TimeStamp, DataSeriesAccessMode.Raw];
                         if (dataPoint != null)
                         {
                             this.managedDataSeries.Remove(dataPoint);
@@ -1049,7 +1049,7 @@ namespace MarketManager.Data.DataLinking.Chaining
             bool result;
             // An existing point is cloned rather than changed in place, so the change goes through
             // Update and listeners on the series see it.
-            var existingPoint = this.managedDataSeries[timeStamp, DataSeriesAccessMode.Exact];
+            var existingPoint = this.managedDataSeries[timeStamp, DataSeriesAccessMode.Raw];
             if (existingPoint == null)
             {
                 // A new point starts with every mapped value at zero. Any slot that
@@ -1070,7 +1070,7 @@ namespace MarketManager.Data.DataLinking.Chaining
 
         private void RemoveDataPoint(DateTime timeStamp)
         {
-            var dataPoint = this.managedDataSeries[timeStamp, DataSeriesAccessMode.Exact];
+            var dataPoint = this.managedDataSeries[timeStamp, DataSeriesAccessMode.Raw];
             ManagedDataSeries.BeginUpdate();
             if (dataPoint != null)
             {
@@ -1152,14 +1152,14 @@ namespace MarketManager.Data.DataLinking.Chaining
                         case DataValue.Volume:
                             dataPoint.Values[innerValue] = 0.0;
                             break;
-                        case DataValue.MidValue:
-                        case DataValue.OpenPrice:
+                        case DataValue.Close:
+                        case DataValue.Open:
                             dataPoint.Values[innerValue] = sum.Value;
                             break;
-                        case DataValue.HighPrice:
+                        case DataValue.High:
                             dataPoint.Values[innerValue] = max.Value;
                             break;
-                        case DataValue.LowPrice:
+                        case DataValue.Low:
                             dataPoint.Values[innerValue] = min.Value;
                             break;
                     }
@@ -1210,14 +1210,14 @@ namespace MarketManager.Data.DataLinking.Chaining
                 if (allowMultipleValues)
                 {
                     managedDataSeries.InnerValueMapping.Add(
-                        DataValue.HighPrice,
-                        DataValue.LowPrice,
-                        DataValue.OpenPrice,
-                        DataValue.MidValue);
+                        DataValue.High,
+                        DataValue.Low,
+                        DataValue.Open,
+                        DataValue.Close);
                 }
                 else
                 {
-                    managedDataSeries.InnerValueMapping.Add(DataValue.MidValue);
+                    managedDataSeries.InnerValueMapping.Add(DataValue.Close);
                 }
             }
         }

@@ -5,7 +5,8 @@ using System.Xml.Serialization;
 using System.Globalization;
 using System.IO;
 
-using MarketManager.Core.AppUtils;
+using MarketManager.Core;
+using static MarketManager.Core.AppUtils;
 using MarketManager.Core.Xml;
 using MarketManager.Data.Fields;
 

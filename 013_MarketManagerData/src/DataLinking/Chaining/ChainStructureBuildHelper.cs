@@ -5,19 +5,11 @@ using Raldator.Common.Data;
 using System.Xml.Serialization;
 
 using MarketManager.Core;
-using MarketManager.Common;
 using MarketManager.Core.Xml;
-using MarketManager.Common.DataSettings.CellFormat;
-using MarketManager.Common.DataSettings;
-using MarketManager.Data.Common.Cql;
 using MarketManager.Data.Fields;
-using MarketManager.Common.DataSettings.FieldFormat;
-using MarketManager.Data.Fields.FieldGroupings;
-using MarketManager.Data.FieldCache;
-using MarketManager.Data.Instruments.InstrumentValueSettings;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.DataLinking;
-using MarketManager.Data.InstrumentGroups.InstrumentGroupListCore;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Data.DataLinking.Chaining
 {

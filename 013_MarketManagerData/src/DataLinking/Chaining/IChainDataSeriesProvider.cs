@@ -1,4 +1,3 @@
-using Raldator.Analytics.Chains;
 using Raldator.Common.Data;
 using MarketManager.Data.DataLinking.Chaining.Interpolation;
 using MarketManager.Data.Fields;

@@ -1,6 +1,5 @@
 using System;
 using Raldator.Common.Data;
-using MarketManager.Data.DataLinking.Chaining.HighLevelLinks;
 
 namespace MarketManager.Data.DataLinking.Chaining
 {
@@ -37,7 +36,7 @@ namespace MarketManager.Data.DataLinking.Chaining
 
         protected override DataSeriesBaseType DataSeriesBaseType
         {
-            get { return DataSeriesBaseType.XAxisValues; }
+            get { return DataSeriesBaseType.TimeStamps; }
         }
 
         protected override void AddFieldsConsumer(TimeStampsChainLink link)

@@ -1,6 +1,3 @@
-using MarketManager.Core.Locale;
-using MarketManager.Core.System;
-using Raldator.Analytics.Options.Settlement;
 
 namespace MarketManager.Data.DataLinking.Settlement
 {

@@ -1,5 +1,4 @@
 using MarketManager.Core.Diagnostics.Interop;
-using MarketManager.Core.System;
 using System;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;

@@ -139,7 +139,7 @@ namespace MarketManager.Data.GenericServers.Messages
             this.memoryManager.WriteByteArray(data);
             this.memoryManager.Reset();
 
-            if (this.memoryManager.ReadByte() != (byte)FieldType.List)
+            if (this.memoryManager.ReadByte() != (byte)FieldType.StartOfList)
             {
                 throw new ApplicationException(
                     "BinaryList.CreateFromByteArray: StartOfList tag not found");

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MarketManager.Data.Web.XmlInterface;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.Fields;
 
 namespace MarketManager.Data.Search.SearchServer

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using MarketManager.Data.Web.XmlInterface;
-using MarketManager.Data.Web.XmlInterface.Common;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 
 namespace MarketManager.Data.Search.SearchServer

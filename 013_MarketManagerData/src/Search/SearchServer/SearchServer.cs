@@ -171,7 +171,7 @@ namespace MarketManager.Data.Search.SearchServer
             }
 
             // NoChainRequest is the only status that leaves out the chain block.
-            if (dataInfo.QuickSearchChainStatus != QuickSearchChainStatus.NoChainRequest)
+            if (dataInfo.QuickSearchChainStatus != QuickSearchChainStatus.RequestWithoutChain)
             {
                 Web.XmlInterface.SearchParameters<Web.XmlInterface.GeneratedByXsd.MSC_Chains> sp2 = new Web.XmlInterface.SearchParameters<Web.XmlInterface.GeneratedByXsd.MSC_Chains>(KEY_CHAIN_REQUEST, dataInfo.Query, dataInfo.Offset, dataInfo.Count, dataInfo.SortBy, dataInfo.Ascending, false);
                 // elements=false is part of every chain request sent from here.
@@ -1299,7 +1299,7 @@ namespace MarketManager.Data.Search.SearchServer
                         // unknown, gets the caller's offset and count. Other types are asked for
                         // offset 0 and count 1, so they mostly deliver their totals. For example,
                         // with STK active and count 50, BND is requested with count 1.
-                        if (dataInfo.ActualInstrumentTypeToSearch == instrumentType || dataInfo.ActualInstrumentTypeToSearch == InstrumentTypeEnum.unknown)
+                        if (dataInfo.ActualInstrumentTypeToSearch == instrumentType || dataInfo.ActualInstrumentTypeToSearch == InstrumentTypeEnum.Unspecified)
                         {
                             // The sub-request id is the instrument type name, which matches the
                             // pieces of the composite id built in CreateFullIdCommonSearch.

@@ -4,7 +4,7 @@ namespace MarketManager.Data.Web.CrossRates
     using System.Collections.Generic;
     using Data.Common;
     using Data.Web.XmlInterface;
-    using Fields.CrossRateUtils;
+    using static MarketManager.Data.Fields.CrossRateUtils;
     using Raldator.Common.Data;
 
     /// <summary>
@@ -80,7 +80,7 @@ namespace MarketManager.Data.Web.CrossRates
                     parameters.StartDateTime, 
                     parameters.EndDateTime, 
                     parameters.Aggregation,
-                    TimeSeriesValues.Vendorspecific,
+                    TimeSeriesValues.Default,
                     true, 
                     parameters.AggregateCount,
                     fromDataSeries,
@@ -106,7 +106,7 @@ namespace MarketManager.Data.Web.CrossRates
                     parameters.StartDateTime,
                     parameters.EndDateTime,
                     parameters.Aggregation,
-                    TimeSeriesValues.Vendorspecific,
+                    TimeSeriesValues.Default,
                     true,
                     parameters.AggregateCount,
                     toDataSeries,

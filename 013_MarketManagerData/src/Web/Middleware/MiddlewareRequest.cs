@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 
 using MarketManager.Core;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Web.Middleware.GeneratedByXsd;
 
 namespace MarketManager.Data.Web.Middleware
 {

@@ -160,7 +160,7 @@ namespace MarketManager.Data.DataLinking.Chaining.Interpolation
             xValBefore = 0;
             // For category series x counts category values between timestamps, so with before at x
             // 0 and three category dates up to the middle, the middle gets x 3.
-            if (dataSeries.DataSeriesBaseType == DataSeriesBaseType.CategoryValue)
+            if (dataSeries.DataSeriesBaseType == DataSeriesBaseType.CategoryValues)
             {
                 xValMiddle = GetXValuesAfterForCategoryValues(timeStampBefore, xValBefore, timeStampMiddle);
                 xValAfter = GetXValuesAfterForCategoryValues(timeStampMiddle, xValMiddle, timeStampAfter);

@@ -94,7 +94,7 @@ namespace MarketManager.Data.DataLinking.Chaining.Interpolation
 
                     // Generated points are marked with completeness 0 so they can be told apart
                     // from delivered data.
-                    case DataValue.CompletenessIndicator:
+                    case DataValue.Indicator:
                         dataPoint.Values[item.Value] = 0;
                         break;
                 }

@@ -1,5 +1,5 @@
 using MarketManager.Core;
-using MarketManager.Data.Web.XmlInterface.GeneratedByXsd.RSC_Finder;
+using static MarketManager.Data.Web.XmlInterface.GeneratedByXsd.RSC_Finder;
 
 namespace MarketManager.Data.Fields.Providers.Correlation
 {

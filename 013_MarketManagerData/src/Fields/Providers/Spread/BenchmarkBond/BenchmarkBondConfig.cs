@@ -7,7 +7,7 @@ using System.Linq;
 using Raldator.Common.Data;
 
 using MarketManager.Core;
-using MarketManager.Core.Settings;
+using static MarketManager.Core.Settings;
 using MarketManager.Core.Xml;
 using MarketManager.Data.Xml;
 using MarketManager.Data.Xml.Schemes;
@@ -242,7 +242,7 @@ namespace MarketManager.Data.Fields.Providers.Spread.BenchmarkBond
       try
       {
         result = new GovernmentBenchmarkBonds();
-        var path = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.CfgDir), fileNameGovernmentBenchmarkBondsXML);
+        var path = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Config), fileNameGovernmentBenchmarkBondsXML);
         XmlSerializationHelper.LoadXmlFile(path, result, XmlReadMode.IgnoreSchema, true);
       }
       catch(Exception ex)
