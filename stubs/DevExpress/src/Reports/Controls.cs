@@ -182,6 +182,7 @@ namespace DevExpress.XtraReports.UI
         {
             cells.Add(cell);
             cell.Parent = row;
+            row.ArrangeCells();
             return cells.Count - 1;
         }
 
@@ -312,6 +313,28 @@ namespace DevExpress.XtraReports.UI
         public XRTableCellCollection Cells
         {
             get { return cells; }
+        }
+
+        /// <summary>A row that changes size places its cells again, and its table its rows.</summary>
+        protected override void OnSizeChanged(SizeF oldSize, SizeF newSize)
+        {
+            base.OnSizeChanged(oldSize, newSize);
+            ArrangeCells();
+            var table = Parent as XRTable;
+            if (table != null) table.ArrangeRows();
+        }
+
+        /// <summary>Gives the cells their places and sizes across the row; cells whose size changes say so.</summary>
+        internal void ArrangeCells()
+        {
+            if (WidthF <= 0) return;
+            var widths = CellWidths(WidthF);
+            float x = 0;
+            for (int i = 0; i < cells.Count; i++)
+            {
+                cells[i].BoundsF = new RectangleF(x, 0, widths[i], HeightF);
+                x += widths[i];
+            }
         }
 
         internal override float MeasureHeight(Graphics graphics)
