@@ -1,4 +1,4 @@
-// Stand-in for Xceed Grid's GridControl: a WinForms control that holds columns, header, data and footer
+// Stand-in for Xceed Grid's GridControl: a WinForms control that holds columns, fixed header, header and data
 // rows with their cells, lays them out, paints them (through the cells' viewers), scrolls, selects,
 // sorts and edits. Written from the members the project's code calls or overrides.
 using System;
