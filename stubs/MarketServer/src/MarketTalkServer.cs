@@ -238,7 +238,11 @@ namespace MarketServerStandIn
                     if (int.TryParse(f.Key, out nId))
                         response.AddBodyField(f.Key, f.Value);
                     else if (f.Key == "Name")
-                        response.Add(36, f.Value);
+                        response.Add(36, f.Value);          // quote description
+                    else if (f.Key == "PermissionType")
+                        response.Add(35, f.Value);
+                    else if (f.Key == "SecType")
+                        response.Add(5, f.Value);           // security type
                 }
             }
 
