@@ -95,14 +95,14 @@ namespace MarketManager.Data.Web
         }
 
         /// <summary>
-        /// Sends a synchronous XML interface request and waits for its answer or the timeout.
+        /// Sends a synchronous XML interface request and waits for its answer or the timeout; true
+        /// when an answer arrived in time.
         /// </summary>
-        public long Request<T>(SyncXmlInterfaceRequestBase<T> xmlInterfaceRequest)
+        public bool Request<T>(SyncXmlInterfaceRequestBase<T> xmlInterfaceRequest)
         {
             xmlInterfaceRequest.AsyncWebRequestServer = this;
-            long id = xmlInterfaceRequest.Request();
-            xmlInterfaceRequest.waitHandle.Wait(this.webRequestTimeout);
-            return id;
+            xmlInterfaceRequest.Request();
+            return xmlInterfaceRequest.waitHandle.Wait(this.webRequestTimeout) && xmlInterfaceRequest.Response != null;
         }
 
         /// <summary>

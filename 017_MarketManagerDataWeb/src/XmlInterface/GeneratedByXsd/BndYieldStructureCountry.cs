@@ -8,5 +8,17 @@ namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class BndYieldStructureCountry {
+        
+        private BndYieldStructureItem[] valueField;
+        
+        [System.Xml.Serialization.XmlElementAttribute("value")]
+        public BndYieldStructureItem[] value {
+            get {
+                return this.valueField;
+            }
+            set {
+                this.valueField = value;
+            }
+        }
     }
 }
