@@ -30,9 +30,6 @@ namespace ObroVik.MSO
         /// <summary>The value Excel shows as #VALUE!, as a COM error value.</summary>
         private const int ErrorValue = -2146826273;
 
-        private static readonly Dictionary<ADXXLLModule, Dictionary<string, MethodInfo>> Functions =
-            new Dictionary<ADXXLLModule, Dictionary<string, MethodInfo>>();
-
         public static void Connect(ADXAddinModule module, object hostApplication)
         {
             module.HostApplication = hostApplication;
@@ -134,7 +131,7 @@ namespace ObroVik.MSO
                     functions[descriptor.FunctionName] = method;
                 }
             }
-            Functions[module] = functions;
+            module.Functions = functions;
             return new List<string>(functions.Keys);
         }
 
@@ -148,7 +145,7 @@ namespace ObroVik.MSO
         public static object CallFunction(ADXXLLModule module, string functionName, Range caller, object[] args)
         {
             MethodInfo method;
-            if (!Functions.ContainsKey(module) || !Functions[module].TryGetValue(functionName, out method))
+            if (module.Functions == null || !module.Functions.TryGetValue(functionName, out method))
             {
                 return new ErrorWrapper(ErrorValue);
             }
@@ -229,11 +226,12 @@ namespace ObroVik.MSO
             {
                 return type == typeof(string) ? "" : type == typeof(DateTime) ? DateTime.FromOADate(0) : Activator.CreateInstance(type);
             }
+            // Text is read as Excel reads it, in the user's culture.
             if (type == typeof(DateTime))
             {
-                return scalar is double ? DateTime.FromOADate((double)scalar) : Convert.ToDateTime(scalar, CultureInfo.InvariantCulture);
+                return scalar is double ? DateTime.FromOADate((double)scalar) : Convert.ToDateTime(scalar, CultureInfo.CurrentCulture);
             }
-            return Convert.ChangeType(scalar, type, CultureInfo.InvariantCulture);
+            return Convert.ChangeType(scalar, type, scalar is string ? CultureInfo.CurrentCulture : CultureInfo.InvariantCulture);
         }
 
         private static IEnumerable Components(IContainer container)

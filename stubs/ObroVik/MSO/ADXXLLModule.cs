@@ -3,6 +3,7 @@
 // ADXExcelFunctionDescriptor in the module's container. ADXLoader registers them with the host
 // (OnBeforeFunctionAdd may veto one) and calls them by name, converting Excel's arguments.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Reflection;
 using Microsoft.Office.Interop.Excel;
@@ -26,8 +27,8 @@ namespace ObroVik.MSO
     /// <summary>The Excel C API calls that CallWorksheetFunction takes.</summary>
     public enum ADXExcelWorksheetFunction
     {
-        xlfCaller = 89,
-        xlfActiveCell = 94
+        xlfCaller,
+        xlfActiveCell
     }
 
     public class ADXXLLModule : Component
@@ -42,6 +43,9 @@ namespace ObroVik.MSO
         {
             get { return false; }
         }
+
+        /// <summary>The registered functions by name, set by ADXLoader.</summary>
+        internal Dictionary<string, MethodInfo> Functions { get; set; }
 
         /// <summary>The cell whose formula is being calculated, while ADXLoader calls a function.</summary>
         internal Range Caller { get; set; }

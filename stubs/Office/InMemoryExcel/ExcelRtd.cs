@@ -64,7 +64,7 @@ namespace InMemoryExcel
                 this.started.Add(server);
             }
             topic = new RtdTopic { Id = ++this.lastId, Key = key, Server = server };
-            Array values = strings;
+            Array values = Array.ConvertAll(strings, text => (object)text);
             bool getNewValues = true;
             topic.Value = FormulaEvaluator.ValueOf(server.ConnectData(topic.Id, ref values, ref getNewValues));
             this.topics[key] = topic;

@@ -14,7 +14,7 @@ Namespace Extensibility
         ext_dm_UserClosed = 1
     End Enum
 
-    <ComImport(), Guid("B65AD801-ABAF-11D0-BB8B-00A0C90F2744"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
+    <ComImport(), Guid("6C1B1C70-8E51-4F53-9E55-3A6B1B6C0201"), InterfaceType(ComInterfaceType.InterfaceIsDual)>
     Public Interface IDTExtensibility2
         Sub OnConnection(Application As Object, ConnectMode As ext_ConnectMode, AddInInst As Object, ByRef custom As Array)
         Sub OnDisconnection(RemoveMode As ext_DisconnectMode, ByRef custom As Array)
