@@ -60,6 +60,14 @@ namespace Infragistics.Win.UltraWinEditors
 
         public Appearance CheckedAppearance { get; set; } = new Appearance();
 
+        public GlyphInfo GlyphInfo { get; set; }
+
+        public bool ThreeState
+        {
+            get { return checkBox.ThreeState; }
+            set { checkBox.ThreeState = value; }
+        }
+
         public EditCheckStyle Style
         {
             get { return checkBox.Appearance == System.Windows.Forms.Appearance.Button ? EditCheckStyle.Button : EditCheckStyle.Default; }
@@ -130,6 +138,8 @@ namespace Infragistics.Win.UltraWinEditors
 
         public Appearance ItemAppearance { get; set; } = new Appearance();
 
+        public GlyphInfo GlyphInfo { get; set; }
+
         public int CheckedIndex
         {
             get { return checkedItem == null ? -1 : valueList.ValueListItems.IndexOf(checkedItem); }
@@ -197,10 +207,127 @@ namespace Infragistics.Win.UltraWinEditors
         }
     }
 
-    /// <summary>A drop-down list over a value list.</summary>
-    public class UltraComboEditor : TextEditorControlBase
+    /// <summary>A drop-down list over a value list (or a bound list), shown as a WinForms ComboBox.</summary>
+    public class UltraComboEditor : UltraControlBase
     {
+        private readonly ComboBox comboBox = new ComboBox();
+        private readonly ValueList valueList = new ValueList();
+        private object dataSource;
+        private bool refreshing;
+
+        public UltraComboEditor()
+        {
+            comboBox.DropDownStyle = ComboBoxStyle.DropDown;
+            comboBox.SelectedIndexChanged += delegate
+            {
+                if (!refreshing)
+                {
+                    OnValueChanged(EventArgs.Empty);
+                }
+            };
+            valueList.ValueListItems.Changed += delegate { RefreshItems(); };
+            HostInner(comboBox);
+            Height = comboBox.PreferredHeight;
+        }
+
+        public event EventHandler ValueChanged;
+
+        public Appearance Appearance { get; set; } = new Appearance();
+
         public Appearance ItemAppearance { get; set; } = new Appearance();
+
+        public Appearance ButtonAppearance { get; set; } = new Appearance();
+
+        public UIElementBorderStyle BorderStyle { get; set; }
+
+        public UIElementButtonStyle ButtonStyle { get; set; }
+
+        public AutoCompleteMode AutoCompleteMode { get; set; }
+
+        public DropDownStyle DropDownStyle
+        {
+            get { return comboBox.DropDownStyle == ComboBoxStyle.DropDownList ? DropDownStyle.DropDownList : DropDownStyle.DropDown; }
+            set { comboBox.DropDownStyle = value == DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown; }
+        }
+
+        public ValueListItemsCollection Items
+        {
+            get { return valueList.ValueListItems; }
+        }
+
+        public string DisplayMember { get; set; }
+
+        public string ValueMember { get; set; }
+
+        /// <summary>A bound list; its rows become the items (ValueMember as value, DisplayMember as text).</summary>
+        public object DataSource
+        {
+            get { return dataSource; }
+            set
+            {
+                dataSource = value;
+                valueList.ValueListItems.Clear();
+                System.Collections.IList list = value == null ? null : ListBindingHelper.GetList(value) as System.Collections.IList;
+                if (list == null)
+                {
+                    return;
+                }
+                System.ComponentModel.PropertyDescriptorCollection properties = ListBindingHelper.GetListItemProperties(value);
+                System.ComponentModel.PropertyDescriptor valueProperty = string.IsNullOrEmpty(ValueMember) ? null : properties.Find(ValueMember, true);
+                System.ComponentModel.PropertyDescriptor displayProperty = string.IsNullOrEmpty(DisplayMember) ? null : properties.Find(DisplayMember, true);
+                foreach (object row in list)
+                {
+                    object itemValue = valueProperty == null ? row : valueProperty.GetValue(row);
+                    object display = displayProperty == null ? itemValue : displayProperty.GetValue(row);
+                    valueList.ValueListItems.Add(itemValue, Convert.ToString(display));
+                }
+            }
+        }
+
+        public int SelectedIndex
+        {
+            get { return comboBox.SelectedIndex; }
+            set { comboBox.SelectedIndex = value; }
+        }
+
+        public ValueListItem SelectedItem
+        {
+            get { return comboBox.SelectedIndex < 0 ? null : valueList.ValueListItems[comboBox.SelectedIndex]; }
+            set { comboBox.SelectedIndex = value == null ? -1 : valueList.ValueListItems.IndexOf(value); }
+        }
+
+        public object Value
+        {
+            get { return SelectedItem == null ? (object)comboBox.Text : SelectedItem.DataValue; }
+            set { comboBox.SelectedIndex = valueList.ValueListItems.IndexOfValue(value); }
+        }
+
+        public override string Text
+        {
+            get { return comboBox.Text; }
+            set { comboBox.Text = value; }
+        }
+
+        protected virtual void OnValueChanged(EventArgs e)
+        {
+            if (ValueChanged != null)
+            {
+                ValueChanged(this, e);
+            }
+        }
+
+        private void RefreshItems()
+        {
+            refreshing = true;
+            int selected = comboBox.SelectedIndex;
+            comboBox.Items.Clear();
+            foreach (ValueListItem item in valueList.ValueListItems)
+            {
+                comboBox.Items.Add(item.DisplayText);
+            }
+            comboBox.SelectedIndex = selected < comboBox.Items.Count ? selected : -1;
+            refreshing = false;
+        }
     }
 
     public class UltraPictureBox : UltraControlBase

@@ -100,6 +100,11 @@ namespace Infragistics.Win.UltraWinEditors
         /// <summary>The text shown while the editor is empty (kept; the stand-in shows none).</summary>
         public string NullText { get; set; }
 
+        public Appearance NullTextAppearance { get; set; } = new Appearance();
+
+        /// <summary>Whether the editor's value may be empty.</summary>
+        public bool Nullable { get; set; } = true;
+
         public int SelectionStart
         {
             get { return editBox.TextBox.SelectionStart; }

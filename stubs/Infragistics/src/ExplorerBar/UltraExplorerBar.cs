@@ -57,6 +57,35 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public GroupSettings GroupSettings { get; set; } = new GroupSettings();
 
+        public AlphaBlendMode AlphaBlendMode { get; set; }
+
+        public bool AnimationEnabled { get; set; }
+
+        public AnimationSpeed AnimationSpeed { get; set; }
+
+        public int ColumnSpacing { get; set; }
+
+        public ImageList ImageListLarge { get; set; }
+
+        public ImageList ImageListSmall { get; set; }
+
+        public UltraWinScrollBar.ScrollBarLook ScrollBarLook { get; set; } = new UltraWinScrollBar.ScrollBarLook();
+
+        public bool ShowDefaultContextMenu { get; set; }
+
+        /// <summary>Raised before another group gets selected; cancelling keeps the selection.</summary>
+        public event SelectedGroupChangingEventHandler SelectedGroupChanging;
+
+        public void BeginUpdate()
+        {
+            SuspendLayout();
+        }
+
+        public void EndUpdate()
+        {
+            ResumeLayout(true);
+        }
+
         public UltraExplorerBarGroupsCollection Groups
         {
             get { return groups; }
@@ -67,6 +96,19 @@ namespace Infragistics.Win.UltraWinExplorerBar
             get { return selectedGroup; }
             set
             {
+                if (selectedGroup == value)
+                {
+                    return;
+                }
+                if (SelectedGroupChanging != null && value != null)
+                {
+                    CancelableGroupEventArgs e = new CancelableGroupEventArgs(value);
+                    SelectedGroupChanging(this, e);
+                    if (e.Cancel)
+                    {
+                        return;
+                    }
+                }
                 selectedGroup = value;
                 RefreshGroups();
             }
@@ -199,6 +241,8 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public GroupSettings Settings { get; set; } = new GroupSettings();
 
+        public ItemSettings ItemSettings { get; set; } = new ItemSettings();
+
         /// <summary>Set by designer code; the stand-in keeps no localized resources.</summary>
         public string ForceApplyResources { get; set; }
 
@@ -220,6 +264,18 @@ namespace Infragistics.Win.UltraWinExplorerBar
                 ExplorerBar.RefreshGroups();
             }
         }
+    }
+
+    public delegate void SelectedGroupChangingEventHandler(object sender, CancelableGroupEventArgs e);
+
+    public class CancelableGroupEventArgs : System.ComponentModel.CancelEventArgs
+    {
+        public CancelableGroupEventArgs(UltraExplorerBarGroup group)
+        {
+            Group = group;
+        }
+
+        public UltraExplorerBarGroup Group { get; private set; }
     }
 
     public delegate void NavigationPaneCollapsingEventHandler(object sender, NavigationPaneCollapsingEventArgs e);
@@ -297,10 +353,28 @@ namespace Infragistics.Win.UltraWinExplorerBar
             owner.RefreshGroups();
         }
 
+        /// <summary>Shows every group's content (in the standard style all groups show it anyway).</summary>
+        public void ExpandAll()
+        {
+            owner.RefreshGroups();
+        }
+
         public IEnumerator GetEnumerator()
         {
             return list.ToArray().GetEnumerator();
         }
+    }
+
+    /// <summary>The settings of the items of a group.</summary>
+    public class ItemSettings
+    {
+        public DefaultableBoolean ReserveImageSpace { get; set; }
+
+        public DefaultableBoolean UseDefaultImage { get; set; }
+
+        public GroupAppearances AppearancesLarge { get; set; } = new GroupAppearances();
+
+        public GroupAppearances AppearancesSmall { get; set; } = new GroupAppearances();
     }
 
     /// <summary>The settings of a group, or the defaults of all groups of an explorer bar.</summary>
@@ -312,6 +386,14 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public string NavigationPaneCollapsedGroupAreaText { get; set; }
 
+        public DefaultableBoolean NavigationAllowHide { get; set; }
+
+        public DefaultableBoolean ShowExpansionIndicator { get; set; }
+
+        public DefaultableBoolean HeaderVisible { get; set; }
+
+        public ItemSortType ItemSort { get; set; }
+
         public GroupAppearances AppearancesLarge { get; set; } = new GroupAppearances();
 
         public GroupAppearances AppearancesSmall { get; set; } = new GroupAppearances();
@@ -319,6 +401,12 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
     public class GroupAppearances
     {
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public Appearance ActiveAppearance { get; set; } = new Appearance();
+
+        public Appearance SelectedAppearance { get; set; } = new Appearance();
+
         public Appearance NavigationPaneExpansionButtonAppearance { get; set; } = new Appearance();
 
         public Appearance NavigationPaneHeaderAppearance { get; set; } = new Appearance();

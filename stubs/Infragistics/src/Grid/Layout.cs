@@ -31,6 +31,33 @@ namespace Infragistics.Win.UltraWinGrid
 
         public ViewStyle ViewStyle { get; set; }
 
+        /// <summary>An element covering the grid (the stand-in builds no finer elements).</summary>
+        public UIElement UIElement
+        {
+            get
+            {
+                GridElement element = new GridElement(Grid);
+                element.Rect = Grid.ClientRectangle;
+                return element;
+            }
+        }
+
+        private sealed class GridElement : UIElement
+        {
+            private readonly UltraGridBase grid;
+
+            public GridElement(UltraGridBase grid)
+                : base(null)
+            {
+                this.grid = grid;
+            }
+
+            public override System.Windows.Forms.Control Control
+            {
+                get { return grid; }
+            }
+        }
+
         /// <summary>The rows of the grid.</summary>
         public RowsCollection Rows
         {

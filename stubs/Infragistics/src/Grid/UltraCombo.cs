@@ -53,6 +53,22 @@ namespace Infragistics.Win.UltraWinGrid
 
         public bool LimitToList { get; set; }
 
+        public System.Drawing.Size PreferredDropDownSize
+        {
+            get { return new System.Drawing.Size(comboBox.DropDownWidth, comboBox.DropDownHeight); }
+            set
+            {
+                if (value.Width > 0)
+                {
+                    comboBox.DropDownWidth = value.Width;
+                }
+                if (value.Height > 0)
+                {
+                    comboBox.DropDownHeight = value.Height;
+                }
+            }
+        }
+
         /// <summary>The text shown while no row is selected.</summary>
         public string NullText { get; set; }
 

@@ -129,6 +129,11 @@ namespace Infragistics.Win.Misc
 
         public UIElementBorderStyle HeaderBorderStyle { get; set; }
 
+        public GroupBoxCaptionAlignment CaptionAlignment { get; set; }
+
+        /// <summary>The space between the frame and the children.</summary>
+        public GroupBoxContentPadding ContentPadding { get; } = new GroupBoxContentPadding();
+
         public GroupBoxViewStyle ViewStyle { get; set; }
 
         public bool UseMnemonic { get; set; }
@@ -139,7 +144,9 @@ namespace Infragistics.Win.Misc
             get
             {
                 Rectangle rect = ClientRectangle;
-                return new Rectangle(rect.X + 3, rect.Y + HeaderHeight, Math.Max(0, rect.Width - 6), Math.Max(0, rect.Height - HeaderHeight - 3));
+                GroupBoxContentPadding pad = ContentPadding;
+                return new Rectangle(rect.X + 3 + pad.Left, rect.Y + HeaderHeight + pad.Top,
+                    Math.Max(0, rect.Width - 6 - pad.Left - pad.Right), Math.Max(0, rect.Height - HeaderHeight - 3 - pad.Top - pad.Bottom));
             }
         }
 
@@ -172,6 +179,17 @@ namespace Infragistics.Win.Misc
         }
     }
 
+    public class GroupBoxContentPadding
+    {
+        public int Left { get; set; }
+
+        public int Top { get; set; }
+
+        public int Right { get; set; }
+
+        public int Bottom { get; set; }
+    }
+
     public enum GroupBoxHeaderClickAction { Default, None, ToggleExpansion }
 
     /// <summary>A group box whose content panel can be collapsed to the caption by clicking it.</summary>
@@ -190,6 +208,22 @@ namespace Infragistics.Win.Misc
         public UltraExpandableGroupBoxPanel Panel
         {
             get { return panel; }
+        }
+
+        public event EventHandler ExpandedStateChanged;
+
+        /// <summary>The size of the box while expanded.</summary>
+        public Size ExpandedSize
+        {
+            get { return expanded ? Size : new Size(Width, expandedHeight); }
+            set
+            {
+                expandedHeight = value.Height;
+                if (expanded)
+                {
+                    Size = value;
+                }
+            }
         }
 
         public bool Expanded
@@ -211,6 +245,10 @@ namespace Infragistics.Win.Misc
                 {
                     expandedHeight = Height;
                     Height = Height - DisplayRectangle.Height;
+                }
+                if (ExpandedStateChanged != null)
+                {
+                    ExpandedStateChanged(this, EventArgs.Empty);
                 }
             }
         }

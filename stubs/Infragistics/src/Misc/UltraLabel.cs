@@ -49,6 +49,8 @@ namespace Infragistics.Win.Misc
 
         public bool UseMnemonic { get; set; }
 
+        public Size InnerBorderPadding { get; set; }
+
         public ImageList ImageList { get; set; }
 
         public bool WrapText

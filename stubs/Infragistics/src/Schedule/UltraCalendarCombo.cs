@@ -82,6 +82,9 @@ namespace Infragistics.Win.UltraWinSchedule
 
         public bool AllowNull { get; set; } = true;
 
+        /// <summary>The format the date shows in (default: the short date).</summary>
+        public string Format { get; set; }
+
         public string NullDateLabel { get; set; } = string.Empty;
 
         public int NonAutoSizeHeight
@@ -105,7 +108,8 @@ namespace Infragistics.Win.UltraWinSchedule
                 object newValue = value == DBNull.Value ? null : value;
                 bool changed = !Equals(this.value, newValue);
                 this.value = newValue;
-                textBox.Text = newValue is DateTime ? ((DateTime)newValue).ToShortDateString() : NullDateLabel;
+                textBox.Text = !(newValue is DateTime) ? NullDateLabel
+                    : string.IsNullOrEmpty(Format) ? ((DateTime)newValue).ToShortDateString() : ((DateTime)newValue).ToString(Format);
                 if (changed && ValueChanged != null)
                 {
                     ValueChanged(this, EventArgs.Empty);

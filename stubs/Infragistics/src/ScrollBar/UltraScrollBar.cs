@@ -158,6 +158,8 @@ namespace Infragistics.Win.UltraWinScrollBar
         public Appearance TrackAppearance { get; set; } = new Appearance();
 
         public ScrollBarViewStyle ViewStyle { get; set; }
+
+        public DefaultableBoolean ShowMinMaxButtons { get; set; }
     }
 
     public enum ScrollBarViewStyle { Default }

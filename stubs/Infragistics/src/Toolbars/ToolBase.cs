@@ -79,6 +79,15 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public object Tag { get; set; }
 
+        /// <summary>The shared properties as set at design time (the same object as SharedProps).</summary>
+        public SharedProps SharedPropsInternal
+        {
+            get { return sharedProps; }
+        }
+
+        /// <summary>The control a tool shows (a container tool's control, a text box tool's edit box).</summary>
+        public Control Control { get; set; }
+
         /// <summary>Whether this tool has the keyboard focus.</summary>
         public bool IsActiveTool
         {
@@ -222,10 +231,16 @@ namespace Infragistics.Win.UltraWinToolbars
             item.Enabled = sharedProps.Enabled;
             item.Visible = VisibleResolved;
             Image image = sharedProps.AppearancesSmall.Appearance.Image as Image;
-            if (sharedProps.Width > 0 && !inMenu)
+            int width = instanceProps.Width > 0 ? instanceProps.Width : sharedProps.Width;
+            if (width > 0 && !inMenu)
             {
                 item.AutoSize = false;
-                item.Width = sharedProps.Width;
+                item.Width = width;
+            }
+            ToolStripStatusLabel springLabel = item as ToolStripStatusLabel;
+            if (springLabel != null)
+            {
+                springLabel.Spring = sharedProps.Spring;
             }
             item.Image = image;
             ToolDisplayStyle style = sharedProps.DisplayStyle;
@@ -307,6 +322,9 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>The width of the tool on a toolbar (0: its own width).</summary>
         public int Width { get; set; }
 
+        /// <summary>Whether the tool takes the rest of its toolbar's width.</summary>
+        public bool Spring { get; set; }
+
         public string ToolTipTitle { get; set; }
 
         /// <summary>Formatted (markup) tool tip text; the stand-in shows it as plain text.</summary>
@@ -357,6 +375,9 @@ namespace Infragistics.Win.UltraWinToolbars
         }
 
         public bool IsFirstInGroup { get; set; }
+
+        /// <summary>The width of this instance (0: the shared width).</summary>
+        public int Width { get; set; }
     }
 
     public enum ToolDisplayStyle { Default, DefaultForToolType, ImageOnlyOnToolbars, ImageAndText, TextOnlyAlways, TextOnlyInMenus }

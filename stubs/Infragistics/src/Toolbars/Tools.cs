@@ -285,16 +285,16 @@ namespace Infragistics.Win.UltraWinToolbars
         private string text = string.Empty;
         private EmbeddableTextBoxWithUIPermissions textBox;
 
+        /// <summary>The text box the tool is edited in, once it shows.</summary>
+        public new Control Control
+        {
+            get { return textBox; }
+        }
+
         /// <summary>Raised by this tool itself for the keys typed into it.</summary>
         public event ToolKeyEventHandler ToolKeyDown;
 
         public event ToolKeyEventHandler ToolKeyUp;
-
-        /// <summary>The text box the tool is edited in, once it shows.</summary>
-        public Control Control
-        {
-            get { return textBox; }
-        }
 
         /// <summary>Where the tool shows on its toolbar.</summary>
         public System.Drawing.Rectangle Bounds
@@ -408,12 +408,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool AutoComplete { get; set; }
 
         public DefaultableBoolean CustomizedVisible { get; set; }
-
-        /// <summary>The shared properties as set at design time (the same object as SharedProps).</summary>
-        public SharedProps SharedPropsInternal
-        {
-            get { return SharedProps; }
-        }
 
         public int SelectionStart
         {
@@ -567,22 +561,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class ControlContainerTool : ToolBase
     {
-        private Control control;
-
         public ControlContainerTool(string key)
             : base(key)
         {
         }
 
-        public Control Control
-        {
-            get { return control; }
-            set { control = value; }
-        }
-
         protected internal override ToolStripItem CreateStripItem(bool inMenu)
         {
-            return control != null ? (ToolStripItem)new ToolStripControlHost(control) : new ToolStripLabel();
+            return Control != null ? (ToolStripItem)new ToolStripControlHost(Control) : new ToolStripLabel();
         }
     }
 

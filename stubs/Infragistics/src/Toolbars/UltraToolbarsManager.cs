@@ -75,6 +75,12 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public bool ShowToolTips { get; set; } = true;
 
+        public AlphaBlendMode AlphaBlendMode { get; set; }
+
+        public DefaultableBoolean AlwaysShowMenusExpanded { get; set; }
+
+        public bool ShowShortcutsInToolTips { get; set; }
+
         public bool LockToolbars { get; set; }
 
         public bool ShowQuickCustomizeButton { get; set; }
@@ -354,6 +360,8 @@ namespace Infragistics.Win.UltraWinToolbars
         public UltraToolbarsManager ToolbarsManager { get; set; }
 
         public DockedPosition DockedPosition { get; set; }
+
+        public AlphaBlendMode AlphaBlendMode { get; set; }
     }
 
     public enum DockedPosition { Top, Bottom, Left, Right }

@@ -33,6 +33,7 @@ namespace Infragistics.Win
         public Color BackColorDisabled2 { get; set; }
         public Color ForeColorDisabled { get; set; }
         public Color BorderColor { get; set; }
+        public Color BorderColor2 { get; set; }
         public Color BorderColor3DBase { get; set; }
         public Alpha BackColorAlpha { get; set; }
         public Alpha BorderAlpha { get; set; }

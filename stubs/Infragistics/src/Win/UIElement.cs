@@ -238,9 +238,18 @@ namespace Infragistics.Win
         public UIElement Element { get; private set; }
     }
 
+    /// <summary>How a check box or option button glyph is drawn.</summary>
+    public class GlyphInfo
+    {
+    }
+
     /// <summary>The state of one draw of an element: graphics, bounds and appearance.</summary>
     public struct UIElementDrawParams
     {
+        public static readonly GlyphInfo Office2007CheckBoxGlyphInfo = new GlyphInfo();
+
+        public static readonly GlyphInfo Office2007RadioButtonGlyphInfo = new GlyphInfo();
+
         private readonly UIElement element;
         private readonly Graphics graphics;
 

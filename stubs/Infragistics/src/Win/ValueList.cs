@@ -79,6 +79,11 @@ namespace Infragistics.Win
 
         public object Tag { get; set; }
 
+        public System.Windows.Forms.CheckState CheckState { get; set; }
+
+        /// <summary>Set by designer code; the stand-in keeps no localized resources.</summary>
+        public string ForceApplyResources { get; set; }
+
         public ValueList ValueList { get; internal set; }
 
         public int Index
@@ -172,6 +177,12 @@ namespace Infragistics.Win
         public int IndexOf(ValueListItem item)
         {
             return items.IndexOf(item);
+        }
+
+        /// <summary>Whether an item holds the value.</summary>
+        public bool Contains(object dataValue)
+        {
+            return IndexOfValue(dataValue) >= 0;
         }
 
         public int IndexOfValue(object dataValue)
