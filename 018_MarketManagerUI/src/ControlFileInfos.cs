@@ -3,11 +3,9 @@ using System.IO;
 using System.Collections.Generic;
 
 using MarketManager.Core;
-using MarketManager.Core.Settings;
 using MarketManager.Core.Xml;
 using MarketManager.Ui.Style;
 
-using MarketManager.Ui.Xml.Schemes;
 using ControlFileInfosOrg = MarketManager.Ui.Xml.Schemes.ControlFileInfos;
 
 namespace MarketManager.Ui

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using MarketManager.Core;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 
 namespace MarketManager.Ui
 {

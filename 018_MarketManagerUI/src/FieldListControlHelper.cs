@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Raldator.Gdi;
 using Infragistics.Win.UltraWinGrid;
 using MarketManager.Data;
-using MarketManager.Ui.Util;
 
 namespace MarketManager.Ui
 {

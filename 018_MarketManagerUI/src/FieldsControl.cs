@@ -5,12 +5,10 @@ namespace MarketManager.Ui
 	using System.ComponentModel;
 	using System.Windows.Forms;
 
-	using MarketManager.Core.AppUtils;
+	using static MarketManager.Core.AppUtils;
 	using MarketManager.Data;
 	using MarketManager.Data.DataExchange;
 	using MarketManager.Data.Fields;
-    using MarketManager.Data.Names;
-    using MarketManager.Data.Service.Updates;
 
     /// <summary>
     /// Base control for screens that follow live fields: set DataContext once, override the virtual

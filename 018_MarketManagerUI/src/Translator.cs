@@ -18,7 +18,6 @@ using Infragistics.Win.UltraWinScrollBar;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
-using MarketManager.Ui.News;
 using Infragistics.Win.UltraWinEditors;
 using Label = System.Windows.Forms.Label;
 using MarketManager.Ui.Quotelist.Grid;

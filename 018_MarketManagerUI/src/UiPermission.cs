@@ -1,7 +1,7 @@
 namespace MarketManager.Ui
 {
-    using MarketManager.Core.AppUtils;
-    using MarketManager.Data.DataCore.Permissions;
+    using static MarketManager.Core.AppUtils;
+    using static MarketManager.Data.DataCore.Permissions;
     using System.Collections.Generic;
 
     public class UiPermission

@@ -11,7 +11,7 @@ namespace MarketManager.Ui.Galsato.Look.Themes {
 		/// <summary>
 		/// Initializes a new instance of the <see cref="MMF3Theme"/> class.
 		/// </summary>
-		public MMF3Theme() : base("MMF3", isDefaultTheme: true) {
+		public MMF3Theme() : base("MMF3", supportsOldStyles: true) {
 			// Images are looked up in the assembly that contains this class, under the given name
 			// prefix. Moving the class to another assembly changes which assembly is searched.
 			this.InitializeImageSet(Assembly.GetExecutingAssembly(), "Look.ImageSets.MMF3.", false);

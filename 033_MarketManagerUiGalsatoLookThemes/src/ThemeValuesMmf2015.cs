@@ -23,7 +23,7 @@ namespace MarketManager.Ui.Galsato.Look.Themes
         {
             get
             {
-                return ThemeValuesId.MMF_2015;
+                return ThemeValuesId.Mmf_2015;
             }
         }
 

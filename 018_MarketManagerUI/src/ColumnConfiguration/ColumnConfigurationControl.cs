@@ -8,7 +8,6 @@ using Infragistics.Win.UltraWinTabControl;
 using System.Windows.Forms;
 using Raldator.Gdi;
 using System.Drawing;
-using MarketManager.Data.ColumnConfiguration;
 using MarketManager.Ui.Look.Controls;
 
 namespace MarketManager.Ui.ColumnConfiguration

@@ -4,7 +4,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinDock;
 using MarketManager.Core;
-using MarketManager.Core.Commands;
 using MarketManager.Data;
 using MarketManager.Data.Common;
 

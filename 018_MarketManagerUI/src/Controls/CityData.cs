@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Raldator.Util;
 using MarketManager.Data.Common;
 
 namespace MarketManager.Ui.Controls

@@ -6,11 +6,8 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Shared;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Tools;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Core;
-using MarketManager.Core.Core;
-using Raldator.Common;
-using MarketManager.App;
 using MarketManager.Data;
 using System.Drawing.Drawing2D;
 

@@ -3,17 +3,14 @@ using System.Collections.Generic;
 using System.Text;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Ui.Tools;
-using MarketManager.App;
 using MarketManager.Data;
 using System.Windows.Forms;
 using MarketManager.Core;
 using Infragistics.Shared;
-using MarketManager.Core.Core;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Ui.Look;
 using System.Drawing;
 using MarketManager.Data.Fields;
-using Raldator.Common;
 
 
 

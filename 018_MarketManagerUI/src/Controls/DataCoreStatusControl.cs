@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using MarketManager.Core;
 using System.Drawing;
-using MarketManager.Data.DataCore;
-using MarketManager.Data.DataCore.ServerBase;
+using static MarketManager.Data.DataCore;
+using static MarketManager.Data.DataCore.ServerBase;
 
 namespace MarketManager.Ui.Controls
 {

@@ -5,8 +5,8 @@ using MarketManager.Ui.Images;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
 using MarketManager.Ui.Look;
-using MarketManager.Data.DataCore;
-using MarketManager.Data.DataCore.ServerBase;
+using static MarketManager.Data.DataCore;
+using static MarketManager.Data.DataCore.ServerBase;
 
 namespace MarketManager.Ui.Controls
 {

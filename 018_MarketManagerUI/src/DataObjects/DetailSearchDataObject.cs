@@ -1,4 +1,3 @@
-using MarketManager.Core.Control;
 using MarketManager.Ui.Serialization;
 using System;
 

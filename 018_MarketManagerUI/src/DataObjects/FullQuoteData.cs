@@ -1,4 +1,3 @@
-using MarketManager.Core.Control;
 
 namespace MarketManager.Ui.DataObjects
 {

@@ -1,5 +1,4 @@
 using Infragistics.Win;
-using MarketManager.Core.Control;
 
 namespace MarketManager.Ui.DataObjects
 {

@@ -1,5 +1,4 @@
 using Infragistics.Win;
-using MarketManager.Core.Control;
 using System;
 
 namespace MarketManager.Ui.DataObjects

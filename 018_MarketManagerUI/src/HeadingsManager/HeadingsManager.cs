@@ -7,10 +7,8 @@ namespace MarketManager.Ui.HeadingsManager
 
     using System.Xml.Serialization;
 
-    using Raldator.Util;
 
     using MarketManager.Core;
-    using MarketManager.Core.Util;
     using MarketManager.Core.Util.Status;
     using MarketManager.Core.Xml.Schemes;
 

@@ -1,7 +1,6 @@
 namespace MarketManager.Ui.HeadingsManager
 {
     using System;
-    using Types = MarketManager.Data.Types;
 
     /// <summary>
     /// Marked serializable so column settings can be stored and restored, which requires every

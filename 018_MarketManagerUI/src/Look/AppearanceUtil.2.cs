@@ -25,6 +25,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using Xceed.Grid;
+using GradientStyle = Infragistics.Win.GradientStyle;
 
 namespace MarketManager.Ui.Look {
     /// <summary>Provides standardized appearance functions for controls.</summary>
@@ -225,8 +226,8 @@ namespace MarketManager.Ui.Look {
                     ApplyAppearance((ClocksControl)control, appearance);
                 else if (control is ColorSelector)
                     ApplyAppearance((ColorSelector)control, appearance);
-                else if (control is ColorEditor)
-                    ApplyAppearance((ColorEditor)control, appearance);
+                else if (control is Controls.ColorEditor)
+                    ApplyAppearance((Controls.ColorEditor)control, appearance);
                 else if (control is KnownColorsControl)
                     ApplyAppearance((KnownColorsControl)control, appearance);
                 else if (control is RecentColorsControl)

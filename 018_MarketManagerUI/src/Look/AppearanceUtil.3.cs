@@ -10,9 +10,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinStatusBar;
 
-using MarketManager.Ui.Looks;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Base;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTabControl;
 

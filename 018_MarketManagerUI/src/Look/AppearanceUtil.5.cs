@@ -11,7 +11,6 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinScrollBar;
 
 using MarketManager.Ui.Look.Controls;
-using Galsato.Middleware.DataModel;
 using Galsato.Middleware.DataModel.Alert;
 using Raldator.Gdi;
 

@@ -12,17 +12,11 @@ using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinToolTip;
 using Infragistics.Win.UltraWinTree;
-using MarketManager.Ui.Common;
-using MarketManager.Ui.Common.Data;
 using MarketManager.Ui.Look.Controls;
 using Raldator.Gdi;
-using MarketManager.Ui.MainApp;
 using MarketManager.Ui.Tools;
-using UltraStatusBar = Infragistics.Win.UltraWinStatusBar.UltraStatusBar;
-using Point = System.Drawing.Point;
-using Size = System.Drawing.Size;
 using Appearance = Infragistics.Win.Appearance;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Ui.Look
 {

@@ -10,15 +10,10 @@ namespace MarketManager.Ui.Look
 	using Infragistics.Win.UltraWinMaskedEdit;
 	using Infragistics.Win.UltraWinToolbars;
 
-	using ExtensionMethods;
 
 	using MarketManager.Core;
 	using MarketManager.Ui.Look.Controls;
-	using MarketManager.Ui.Look.Dialog;
-	using MarketManager.Ui.Look.Docking;
-	using MarketManager.Ui.Look.Docking.Panes;
 
-	using Settings = MarketManager.Ui.Look.Settings;
 	using ToolTipInfo = Infragistics.Win.ToolTipInfo;
 
 	public static partial class AppearanceUtil

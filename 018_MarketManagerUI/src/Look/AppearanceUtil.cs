@@ -18,19 +18,13 @@ using Infragistics.Win.UltraWinTabs;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinToolTip;
 using Infragistics.Win.UltraWinTree;
-using MarketManager.ChartFramework;
 using MarketManager.Data;
-using MarketManager.Data.Stocks;
 using MarketManager.Ui;
 using MarketManager.Ui.Controls;
-using MarketManager.Ui.Docking;
-using MarketManager.Ui.Grid;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.PropertyGrids;
 using MarketManager.Ui.Scrolling;
 using MarketManager.Ui.SortAddRemoveLists;
 using MarketManager.Ui.Style.Configuration;
-using MarketManager.Ui.Toolbars;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -483,7 +477,7 @@ namespace MarketManager.Ui.Look
 		/// <summary>
 		/// The border is removed so the editor fits inside a property grid cell.
 		/// </summary>
-		public static void ApplyAppearance(ColorEditor colorEditor, IAppearance appearance)
+		public static void ApplyAppearance(Controls.ColorEditor colorEditor, IAppearance appearance)
 		{
 			colorEditor.BorderStyle = BorderStyle.None;
 

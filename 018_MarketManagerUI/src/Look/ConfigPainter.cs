@@ -1,4 +1,3 @@
-using Raldator.Util;
 
 namespace MarketManager.Ui.Look
 {

@@ -1,4 +1,3 @@
-using Raldator.Util;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;

@@ -1,5 +1,4 @@
 using Infragistics.Win;
-using MarketManager.Utilities;
 using System;
 using System.Drawing;
 
@@ -50,7 +49,11 @@ namespace MarketManager.Ui.Look
     {
         None,
         Linear,
-        Radial
+        Radial,
+        // Names the themes use for linear gradients; the angle gives the direction.
+        Vertical = Linear,
+        TopToBottom = Linear,
+        LinearToBottom = Linear
     }
     /// <summary>
     /// Margins are ints and both alignments use StringAlignment, so each axis is set independently

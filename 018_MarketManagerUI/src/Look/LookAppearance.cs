@@ -1,5 +1,4 @@
 using Infragistics.Win;
-using MarketManager.Utilities;
 using System.Drawing;
 using System.Windows.Forms;
 

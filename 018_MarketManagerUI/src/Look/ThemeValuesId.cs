@@ -16,5 +16,7 @@ namespace MarketManager.Ui.Look
 		/// here.
 		/// </summary>
 		All      = Mmf_2015|Gis_2015,
+		// A theme that sets its elements itself, without a value set.
+		Default  = None,
 	}
 }

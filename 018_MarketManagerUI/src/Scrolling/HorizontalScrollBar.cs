@@ -5,7 +5,6 @@ using MarketManager.Ui.Look;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Margins = Infragistics.Win.Margins;
 
 namespace MarketManager.Ui.Scrolling
 {

@@ -2,7 +2,7 @@ using System;
 using MarketManager.Ui.Scrolling;
 using System.Windows.Forms;
 using Infragistics.Win.Misc;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using MarketManager.Ui.Controls;
 
 namespace MarketManager.Ui.Scrolling

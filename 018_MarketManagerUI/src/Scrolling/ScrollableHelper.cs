@@ -1,6 +1,6 @@
 using System.Linq;
 using MarketManager.Ui.Controls;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

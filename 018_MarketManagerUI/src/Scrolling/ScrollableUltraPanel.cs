@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.Layout;
 using Infragistics.Win.Misc;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Ui.Scrolling
 {

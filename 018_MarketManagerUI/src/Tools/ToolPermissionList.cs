@@ -1,5 +1,5 @@
 using MarketManager.Core;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

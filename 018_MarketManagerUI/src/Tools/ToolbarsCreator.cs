@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using MarketManager.Ui.Look;
-using PriceActionBarSource;
 
 namespace MarketManager.Ui.Tools
 {

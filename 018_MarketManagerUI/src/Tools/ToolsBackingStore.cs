@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
-using MarketManager.Core.Settings;
 using System.IO;
-using MarketManager.Ui.Tools.Operations;
 
 namespace MarketManager.Ui.Tools
 {

@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 
-using Raldator.Util;
 
 namespace MarketManager.Ui.Look.Controls
 {

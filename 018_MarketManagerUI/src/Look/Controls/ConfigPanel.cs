@@ -6,11 +6,7 @@ namespace MarketManager.Ui.Look.Controls
     using System.Windows.Forms;
     using Raldator.Common.Data;
     using Raldator.Gdi;
-    using Raldator.Util;
     using Infragistics.Win;
-    using MarketManager.Ui.Chart;
-    using MarketManager.Ui.Document;
-    using GexUtilData = Raldator.Util.Data;
 
     /// <summary>
     /// Holds one theme's fonts and colours for the appearances panel.

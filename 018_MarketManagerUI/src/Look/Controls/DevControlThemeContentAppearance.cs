@@ -3,7 +3,6 @@ namespace MarketManager.Ui.Look.Controls
     #region  directives 
 
     using System.Drawing;
-    using MarketManager.Core.UI.Look.Appearances;
 
     #endregion
 

@@ -4,9 +4,6 @@ namespace MarketManager.Ui.Look.Controls
 
     using System;
     using System.Xml.Serialization;
-    using MarketManager.Core.UI.Look;
-    using MarketManager.Core.UI.Look.Appearances;
-    using MarketManager.Core.UI.Look.Controls;
 
     #endregion
 

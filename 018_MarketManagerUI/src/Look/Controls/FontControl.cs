@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Raldator.Gdi;
 using System.Drawing;
-using Raldator.Util;
 
 namespace MarketManager.Ui.Look.Controls
 {

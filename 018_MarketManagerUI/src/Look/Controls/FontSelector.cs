@@ -1,5 +1,4 @@
 using Raldator.Gdi;
-using Raldator.Util;
 using Infragistics.Win.UltraWinListView;
 using MarketManager.Core;
 using System;

@@ -1,4 +1,3 @@
-using Raldator.Util;
 using MarketManager.Core;
 using System;
 using System.Drawing;

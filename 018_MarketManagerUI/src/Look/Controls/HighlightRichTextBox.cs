@@ -5,7 +5,7 @@ namespace MarketManager.Ui.Look.Controls
     using System.Drawing;
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
-    using MarketManager.Core.AppUtils;
+    using static MarketManager.Core.AppUtils;
 
     /// <summary>
     /// Rich text box that turns passages wrapped in &lt;h&gt;...&lt;/h&gt; into coloured selections

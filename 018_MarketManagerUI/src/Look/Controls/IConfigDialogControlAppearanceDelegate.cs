@@ -1,6 +1,5 @@
 #region Using Directives
 
-using MarketManager.Ui.Win;
 
 #endregion
 

@@ -1,5 +1,3 @@
-using Raldator.FinancialChart.Utilities;
-using Raldator.Util;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

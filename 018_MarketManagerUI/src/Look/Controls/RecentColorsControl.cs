@@ -7,7 +7,6 @@ namespace MarketManager.Ui.Look.Controls
     using System.Linq;
     using System.Windows.Forms;
 
-    using Raldator.Util;
 
     using MarketManager.Core;
 

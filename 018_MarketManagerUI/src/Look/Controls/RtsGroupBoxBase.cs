@@ -3,10 +3,6 @@ namespace MarketManager.Ui.Look.Controls
     #region Directives
 
     using System.Windows.Forms;
-    using MarketManager.Core.UI.Look.Controls;
-    using MarketManager.Core.UI.Look.Elements;
-    using MarketManager.Core.UI.Look.Elements.Base;
-    using MarketManager.Core.UI.Look.Themes.Elements;
 
     using Infragistics.Win;
     using Infragistics.Win.Misc;

@@ -4,15 +4,9 @@ using Raldator.Gdi;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinTabControl;
 using MarketManager.Core;
-using MarketManager.Core.Mouse;
-using MarketManager.Core.Formatting;
-using MarketManager.Core.Styles;
-using MarketManager.Core.Themes.Contracts;
 using MarketManager.Ui.Controls;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.Renderer;
 
-using Raldator.Util;
 
 namespace MarketManager.Ui.Look.Controls
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using MarketManager.Core;
-using MarketManager.Core.Manager;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinForm;
@@ -14,27 +13,10 @@ using System.ComponentModel.Design;
 using System.Drawing.Design;
 
 using System.IO.Compression;
-using INUtils = Infragistics.Shared.Utilities;
 
-using SDData;
-using SDData.Common;
-using SDData.Database;
-using SDData.Misc;
-using SDData.Misc.Option;
 
 using MarketManager.Ui.Scrolling;
 
-using ThemeBase = MarketManager.Ui.Look.Controls.IThemeMyself;
-using ThemeHighlight = MarketManager.Ui.Look.Controls.IHighlight;
-using ThemeError = MarketManager.Ui.Look.Controls.IError;
-using ThemeUtils = MarketManager.Ui.Look.Controls.ThemeUtils;
-using ThemeControlType = MarketManager.Ui.Look.Controls.ThemeControlType;
-using ThemeControlState = MarketManager.Ui.Look.Controls.ThemeControlState;
-using ThemeControlOptions = MarketManager.Ui.Look.Controls.ThemeControlOptions;
-using ThemeColorId = MarketManager.Ui.Look.Controls.ColorId;
-using ThemeImageId = MarketManager.Ui.Look.Controls.ImageId;
-using ThemePaintImageDelegate = MarketManager.Ui.Look.Controls.PaintImageDelegate;
-using ThemeBaseAppearance = MarketManager.Ui.Look.Controls.ThemeControlAppearance;
 
 namespace MarketManager.Ui.Look.Controls
 {

@@ -2,19 +2,8 @@ using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using MarketManager.Core;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using System.Windows.Forms;
-using ThemeBase = MarketManager.Ui.Look.Controls.IThemeMyself;
-using ThemeHighlight = MarketManager.Ui.Look.Controls.IHighlight;
-using ThemeError = MarketManager.Ui.Look.Controls.IError;
-using ThemeUtils = MarketManager.Ui.Look.Controls.ThemeUtils;
-using ThemeControlType = MarketManager.Ui.Look.Controls.ThemeControlType;
-using ThemeControlState = MarketManager.Ui.Look.Controls.ThemeControlState;
-using ThemeControlOptions = MarketManager.Ui.Look.Controls.ThemeControlOptions;
-using ThemeColorId = MarketManager.Ui.Look.Controls.ColorId;
-using ThemeImageId = MarketManager.Ui.Look.Controls.ImageId;
-using ThemePaintImageDelegate = MarketManager.Ui.Look.Controls.PaintImageDelegate;
-using ThemeBaseAppearance = MarketManager.Ui.Look.Controls.ThemeControlAppearance;
 
 
 namespace MarketManager.Ui.Look.Controls

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using MarketManager.Ui.Connection;
 
 namespace MarketManager.Ui.Look.Controls
 {

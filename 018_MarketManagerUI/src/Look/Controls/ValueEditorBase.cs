@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Raldator.Gdi;
-using Raldator.Util;
 
 using MarketManager.Core;
 using MarketManager.Data.Fields;

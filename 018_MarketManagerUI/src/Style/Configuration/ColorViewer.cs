@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Raldator.Gdi;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Ui.Style.Configuration
 {

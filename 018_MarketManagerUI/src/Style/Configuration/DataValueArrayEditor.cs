@@ -3,9 +3,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using Raldator.Common.Data;
-using Raldator.Analytics.Indicators;
-using Raldator.FinancialChart.Controls;
-using Raldator.FinancialChart.Controls.Style;
 
 using MarketManager.Core;
 

@@ -2,9 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using Raldator.Common.Data;
-using Raldator.Analytics.Indicators;
-using Raldator.FinancialChart.Controls;
-using Raldator.FinancialChart.Controls.Style;
 
 using MarketManager.Core;
 

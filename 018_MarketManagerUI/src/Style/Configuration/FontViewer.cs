@@ -3,8 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Raldator.Gdi;
-using MarketManager.Core.AppUtils;
-using Drawing = System.Drawing;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Ui.Style.Configuration
 {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Raldator.Gdi;
 using Infragistics.Win.Misc;
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 using Drawing = System.Drawing;
 
 #pragma warning disable 618

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using MarketManager.Ui.Look.Configuration;
 
 namespace MarketManager.Ui.Look.Controls.Editors
 {

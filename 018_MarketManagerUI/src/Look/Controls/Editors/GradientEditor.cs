@@ -6,8 +6,6 @@ namespace MarketManager.Ui.Look.Controls.Editors
     using System.Drawing;
     using System.Windows.Forms;
     using System.Drawing.Drawing2D;
-    using Raldator.Util;
-    using Raldator.Gdi.Wrapper;
 
     public partial class GradientEditor : UserControl
     {
