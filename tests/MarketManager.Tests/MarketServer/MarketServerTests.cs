@@ -22,6 +22,7 @@ namespace MarketManager.Tests.MarketServer
         private readonly MarketTalkServer m_Server;
         private readonly List<SystemEvent> m_Events = new List<SystemEvent>();
         private MSAMarketServerAPI m_Api;
+        private int m_nWrites;
 
         public MarketServerTests()
         {
@@ -79,7 +80,8 @@ namespace MarketManager.Tests.MarketServer
             string strPath = Path.Combine(m_Dir, "instruments.txt");
             File.WriteAllText(strPath, "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|25=" + strSapLast + "|26=101.7\n" +
                                        "BMW.ETR|Name=BMW AG|Exchange=ETR|ISIN=DE0005190003|25=88.2|26=88.4\n");
-            File.SetLastWriteTimeUtc(strPath, DateTime.UtcNow.AddSeconds(File.Exists(strPath) ? new Random().Next(1, 1000) : 0));
+            // The stand-in sends updates when the file's write time changes.
+            File.SetLastWriteTimeUtc(strPath, DateTime.UtcNow.AddSeconds(++m_nWrites));
         }
 
         private void WritePermissions(string strUser, string strStatus)
