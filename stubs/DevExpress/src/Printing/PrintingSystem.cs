@@ -204,7 +204,7 @@ namespace DevExpress.XtraPrinting
 
         public event EventHandler PageSettingsChanged;
         public event MarginsChangeEventHandler AfterMarginsChange;
-        public event EventHandler DocumentChanged;
+        internal event EventHandler DocumentChanged;
 
         internal void OnPageSettingsChanged()
         {
@@ -513,8 +513,8 @@ namespace DevExpress.XtraPrinting
             get { return bricks; }
         }
 
-        public SizeF Size { get; private set; }
-        public bool Landscape { get; private set; }
+        internal SizeF Size { get; private set; }
+        internal bool Landscape { get; private set; }
 
         /// <summary>The page less its margins.</summary>
         internal RectangleF ContentArea { get; set; }

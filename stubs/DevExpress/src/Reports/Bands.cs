@@ -115,16 +115,6 @@ namespace DevExpress.XtraReports.UI
             this.owner = owner;
         }
 
-        public int Count
-        {
-            get { return bands.Count; }
-        }
-
-        public Band this[int index]
-        {
-            get { return bands[index]; }
-        }
-
         /// <summary>The band of the kind, or null.</summary>
         public Band this[BandKind kind]
         {

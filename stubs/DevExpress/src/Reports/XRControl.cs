@@ -44,10 +44,10 @@ namespace DevExpress.XtraReports.UI
             FormatString = formatString;
         }
 
-        public string PropertyName { get; private set; }
-        public object DataSource { get; private set; }
+        internal string PropertyName { get; private set; }
+        internal object DataSource { get; private set; }
         public string DataMember { get; private set; }
-        public string FormatString { get; set; }
+        internal string FormatString { get; private set; }
 
         /// <summary>The bound value, from the binding's own source or else from the current data row.</summary>
         internal object GetValue(object currentRow)
@@ -147,11 +147,6 @@ namespace DevExpress.XtraReports.UI
             foreach (var control in controls) control.Parent = null;
             controls.Clear();
             owner.OnControlsChanged();
-        }
-
-        public bool Contains(XRControl control)
-        {
-            return controls.Contains(control);
         }
 
         internal List<XRControl> Items

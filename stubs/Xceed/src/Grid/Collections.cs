@@ -226,14 +226,11 @@ namespace Xceed.Grid.Collections
 
         public void Add(Column column)
         {
-            Add(column, column.SortDirection == SortDirection.Descending ? SortDirection.Descending : SortDirection.Ascending);
+            if (!columns.Contains(column)) columns.Add(column);
+            column.SortDirection = column.SortDirection == SortDirection.Descending ? SortDirection.Descending : SortDirection.Ascending;
         }
 
-        public void Add(Column column, SortDirection direction)
-        {
-            if (!columns.Contains(column)) columns.Add(column);
-            column.SortDirection = direction;
-        }
+
 
         public void Clear()
         {
@@ -322,9 +319,10 @@ namespace Xceed.Grid.Collections
             if (old != null && old != cell) Remove(old);
             cells.Add(cell);
             cell.parentRow = row;
-            if (row.GridControl != null && cell.parentColumn == null)
+            if (row.GridControl != null)
             {
-                cell.parentColumn = row.GridControl.Columns[cell.FieldName];
+                if (cell.parentColumn == null) cell.parentColumn = row.GridControl.Columns[cell.FieldName];
+                OrderBy(row.GridControl.Columns);
             }
         }
 
@@ -335,9 +333,10 @@ namespace Xceed.Grid.Collections
             {
                 if (other != cell && other.FieldName == cell.FieldName) Remove(other);
             }
-            if (row.GridControl != null && cell.parentColumn == null)
+            if (row.GridControl != null)
             {
-                cell.parentColumn = row.GridControl.Columns[cell.FieldName];
+                if (cell.parentColumn == null) cell.parentColumn = row.GridControl.Columns[cell.FieldName];
+                OrderBy(row.GridControl.Columns);
             }
         }
 
@@ -345,6 +344,23 @@ namespace Xceed.Grid.Collections
         {
             cells.Remove(cell);
             cell.parentRow = null;
+        }
+
+        /// <summary>Puts the cells in the order of the grid's columns, so that a column's index finds its cell.</summary>
+        internal void OrderBy(ColumnList columns)
+        {
+            var ordered = new List<Cell>();
+            foreach (Column column in columns)
+            {
+                var cell = Find(column.FieldName);
+                if (cell != null && !ordered.Contains(cell)) ordered.Add(cell);
+            }
+            foreach (var cell in cells)
+            {
+                if (!ordered.Contains(cell)) ordered.Add(cell);
+            }
+            cells.Clear();
+            cells.AddRange(ordered);
         }
 
         public IEnumerator GetEnumerator()

@@ -121,7 +121,11 @@ namespace Xceed.Grid
             foreach (Row row in AllRows())
             {
                 var cellRow = row as CellRow;
-                if (cellRow != null) cellRow.EnsureCell(column);
+                if (cellRow != null)
+                {
+                    cellRow.EnsureCell(column);
+                    cellRow.Cells.OrderBy(columns);
+                }
             }
             OnColumnAdded(new ColumnAddedEventArgs(column));
             Relayout();

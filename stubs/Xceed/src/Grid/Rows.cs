@@ -168,6 +168,7 @@ namespace Xceed.Grid
             {
                 EnsureCell(column);
             }
+            cells.OrderBy(owner.Columns);
         }
 
         internal void EnsureCell(Column column)
