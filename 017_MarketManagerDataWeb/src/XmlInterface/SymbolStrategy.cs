@@ -4,6 +4,7 @@ namespace MarketManager.Data.Web.XmlInterface {
     /// How the server resolves the symbols of a request.
     /// </summary>
     public enum SymbolStrategy {
-        None
+        None,
+        vwdcode
     }
 }
