@@ -7,7 +7,7 @@ namespace protobuf
 {
     /// <summary>
     /// One fund price; time and prices are deltas to the previous record. Prices are integers with a decimal exponent (12345, 2 = 123.45); Time counts milliseconds
-    /// from 1970-01-01 in Frankfurt time. The wire format is handled by protobuf-net.
+    /// from 1970-01-01 UTC. The wire format is handled by protobuf-net.
     /// </summary>
     [ProtoContract]
     public sealed class FundPrice
@@ -49,11 +49,11 @@ namespace protobuf
         public long Volume { get { return volume ?? 0; } }
 
         /// <summary>
-        /// The record's time as a Frankfurt time.
+        /// The record's time (UTC), which the time series turns into Frankfurt time.
         /// </summary>
         public DateTime GetFfmTime()
         {
-            return new DateTime(1970, 1, 1).AddMilliseconds(Time);
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(Time);
         }
 
         /// <summary>

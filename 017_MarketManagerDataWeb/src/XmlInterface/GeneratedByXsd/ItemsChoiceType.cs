@@ -1,8 +1,16 @@
 namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     
     /// <summary>
-    /// Values of ItemsChoiceType in the XML interface.
+    /// Names of the rating lists of MSC_RatingHistoryMetadata, one per item.
     /// </summary>
     public enum ItemsChoiceType {
+        morningstars,
+        ratingFeri,
+        ratingFitchLongTerm,
+        ratingFitchShortTerm,
+        ratingMoodysLongTerm,
+        ratingMoodysShortTerm,
+        ratingSnPLongTerm,
+        ratingSnPShortTerm
     }
 }

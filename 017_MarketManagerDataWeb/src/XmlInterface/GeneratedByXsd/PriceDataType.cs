@@ -1,8 +1,11 @@
 namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     
     /// <summary>
-    /// Values of PriceDataType in the XML interface.
+    /// Which kind of price data an element holds (standard, fund or contract prices).
     /// </summary>
     public enum PriceDataType {
+        STANDARD,
+        FUND,
+        CONTRACT
     }
 }

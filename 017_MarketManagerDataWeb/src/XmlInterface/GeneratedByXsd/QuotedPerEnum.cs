@@ -1,8 +1,10 @@
 namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     
     /// <summary>
-    /// Values of QuotedPerEnum in the XML interface.
+    /// How a quote is quoted: per unit or in percent.
     /// </summary>
     public enum QuotedPerEnum {
+        UNIT,
+        PERCENT
     }
 }

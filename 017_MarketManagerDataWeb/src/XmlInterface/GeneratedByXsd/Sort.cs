@@ -1,8 +1,12 @@
 namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     
     /// <summary>
-    /// Values of Sort in the XML interface.
+    /// Sort order of a list block.
     /// </summary>
-    public enum Sort {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class Sort {
     }
 }

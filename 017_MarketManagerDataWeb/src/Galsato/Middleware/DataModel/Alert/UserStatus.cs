@@ -1,8 +1,9 @@
 namespace Galsato.Middleware.DataModel.Alert {
     
     /// <summary>
-    /// Values of UserStatus in the alert service's data model.
+    /// Values of UserStatus in the alert service's data model; only the default is known here.
     /// </summary>
     public enum UserStatus {
+        Unknown
     }
 }
