@@ -4,14 +4,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using System.Xml.Serialization;
 
 namespace MarketServer.Http
 {
     /// <summary>
     /// The files of the data folder:
-    /// instruments.xml (&lt;instrument symbol isin wkn name type iid market currency/&gt;),
+    /// instruments.txt (shared with the MarketTalk side),
     /// timeseries/SYMBOL.csv (lines "yyyy-MM-ddTHH:mm:ss;open;high;low;close;volume", Frankfurt time),
     /// users/USER/ (alerts.xml, watchlists.xml, permissions.xml) and convensys/ (fieldmap.xml,
     /// translations_LOCALE.xml).
@@ -55,24 +54,50 @@ namespace MarketServer.Http
             public long Volume;
         }
 
+        /// <summary>
+        /// The instruments of instruments.txt, the file the MarketTalk side reads: one a line,
+        /// "SYMBOL|Name=...|ISIN=...|WKN=...|Exchange=...|Currency=...|Type=STK"; without Type, SecType 1
+        /// stands for a stock (STK) and 5 for an index (IND).
+        /// </summary>
         public List<Instrument> Instruments()
         {
-            string file = Path.Combine(Folder, "instruments.xml");
+            string file = Path.Combine(Folder, "instruments.txt");
+            List<Instrument> instruments = new List<Instrument>();
             if (!File.Exists(file))
             {
-                return new List<Instrument>();
+                return instruments;
             }
-            return XElement.Load(file).Elements("instrument").Select(e => new Instrument
+            foreach (string line in File.ReadAllLines(file))
             {
-                Symbol = (string)e.Attribute("symbol"),
-                Isin = (string)e.Attribute("isin"),
-                Wkn = (string)e.Attribute("wkn"),
-                Name = (string)e.Attribute("name"),
-                Type = (string)e.Attribute("type"),
-                Iid = (string)e.Attribute("iid"),
-                Market = (string)e.Attribute("market"),
-                Currency = (string)e.Attribute("currency")
-            }).ToList();
+                if (line.Trim().Length == 0 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                string[] parts = line.Split('|');
+                Dictionary<string, string> fields = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (string part in parts.Skip(1))
+                {
+                    int eq = part.IndexOf('=');
+                    if (eq > 0)
+                    {
+                        fields[part.Substring(0, eq).Trim()] = part.Substring(eq + 1).Trim();
+                    }
+                }
+                Func<string, string> get = key => { string value; return fields.TryGetValue(key, out value) ? value : null; };
+                string type = get("Type") ?? (get("SecType") == "1" ? "STK" : get("SecType") == "5" ? "IND" : get("SecType"));
+                instruments.Add(new Instrument
+                {
+                    Symbol = parts[0].Trim(),
+                    Name = get("Name"),
+                    Isin = get("ISIN"),
+                    Wkn = get("WKN"),
+                    Market = get("Exchange"),
+                    Currency = get("Currency"),
+                    Type = type,
+                    Iid = (instruments.Count + 1).ToString(CultureInfo.InvariantCulture)
+                });
+            }
+            return instruments;
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace MarketServer.Http
     /// <summary>
     /// Answers a POST of "request=&lt;request XML&gt;" with a &lt;response&gt; holding one item
     /// per requested block, carrying the block's id as correlationId: finder blocks (XXX_Finder,
-    /// MSC_BasicQuoteSearch) search instruments.xml, MSC_HistoricData cuts and aggregates the
+    /// MSC_BasicQuoteSearch) search instruments.txt, MSC_HistoricData cuts and aggregates the
     /// symbol's series, any other key gets an error.
     /// </summary>
     public class XmlInterfaceService

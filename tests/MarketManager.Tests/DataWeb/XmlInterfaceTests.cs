@@ -15,12 +15,10 @@ namespace MarketManager.Tests.DataWeb
     public class XmlInterfaceTests
     {
         private const string Instruments =
-            "<instruments>" +
-            "<instrument symbol='723610.ETR' isin='DE0007236101' wkn='723610' name='Siemens' type='STK' market='ETR' currency='EUR' iid='1' />" +
-            "<instrument symbol='ENER6Y.ETR' isin='DE000ENER6Y0' wkn='ENER6Y' name='Siemens Energy' type='STK' market='ETR' currency='EUR' iid='2' />" +
-            "<instrument symbol='710000.ETR' isin='DE0007100000' wkn='710000' name='Mercedes-Benz Group' type='STK' market='ETR' currency='EUR' iid='3' />" +
-            "<instrument symbol='A1SIEM.BND' isin='XS1955187692' wkn='A1SIEM' name='Siemens Financieringsmaat 2029' type='BND' market='FFM' currency='EUR' iid='4' />" +
-            "</instruments>";
+            "723610.ETR|Name=Siemens|ISIN=DE0007236101|WKN=723610|Exchange=ETR|Currency=EUR|SecType=1\n" +
+            "ENER6Y.ETR|Name=Siemens Energy|ISIN=DE000ENER6Y0|WKN=ENER6Y|Exchange=ETR|Currency=EUR|Type=STK\n" +
+            "710000.ETR|Name=Mercedes-Benz Group|ISIN=DE0007100000|WKN=710000|Exchange=ETR|Currency=EUR|SecType=1\n" +
+            "A1SIEM.BND|Name=Siemens Financieringsmaat 2029|ISIN=XS1955187692|Exchange=FFM|Currency=EUR|Type=BND\n";
 
         /// <summary>
         /// Posts the blocks as one request, as the data layer does, and waits for its callback.
@@ -45,7 +43,7 @@ namespace MarketManager.Tests.DataWeb
         {
             using (StandIn standIn = new StandIn())
             {
-                standIn.Write("instruments.xml", Instruments);
+                standIn.Write("instruments.txt", Instruments);
                 SearchParameters<STK_Finder> finder = new SearchParameters<STK_Finder>(null, "name=~'siemens'", 0, 10, null, true);
                 SearchParameters<STK_Finder> unknown = new SearchParameters<STK_Finder>(null, "name=='Siemens'", 0, 10, null, true, "XYZ_NoSuchBlock", false);
 
@@ -68,7 +66,7 @@ namespace MarketManager.Tests.DataWeb
         {
             using (StandIn standIn = new StandIn())
             {
-                standIn.Write("instruments.xml", Instruments);
+                standIn.Write("instruments.txt", Instruments);
                 standIn.Write("timeseries/710000.ETR.csv", string.Join("\n",
                     "2024-03-01T17:00:00;9.00;9.10;8.90;9.05;70",
                     "2024-03-04T09:00:00;10.00;10.50;9.90;10.20;100",
