@@ -28,12 +28,6 @@ namespace Infragistics.Win.AppStyling.Runtime
     {
         public InboxControlStyleSettings(string styleSetName, DefaultableBoolean useOsThemes)
         {
-            StyleSetName = styleSetName;
-            UseOsThemes = useOsThemes;
         }
-
-        public string StyleSetName { get; private set; }
-
-        public DefaultableBoolean UseOsThemes { get; private set; }
     }
 }

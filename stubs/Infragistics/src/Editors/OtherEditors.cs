@@ -267,12 +267,12 @@ namespace Infragistics.Win.UltraWinEditors
             {
                 dataSource = value;
                 valueList.ValueListItems.Clear();
-                System.Collections.IList list = value == null ? null : ListBindingHelper.GetList(value) as System.Collections.IList;
+                System.Collections.IList list = value == null ? null : ListBinding.GetList(value, null);
                 if (list == null)
                 {
                     return;
                 }
-                System.ComponentModel.PropertyDescriptorCollection properties = ListBindingHelper.GetListItemProperties(value);
+                System.ComponentModel.PropertyDescriptorCollection properties = ListBinding.GetItemProperties(list);
                 System.ComponentModel.PropertyDescriptor valueProperty = string.IsNullOrEmpty(ValueMember) ? null : properties.Find(ValueMember, true);
                 System.ComponentModel.PropertyDescriptor displayProperty = string.IsNullOrEmpty(DisplayMember) ? null : properties.Find(DisplayMember, true);
                 foreach (object row in list)

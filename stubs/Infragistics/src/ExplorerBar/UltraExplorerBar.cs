@@ -39,8 +39,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public event EventHandler NavigationPaneCollapsed;
 
-        public event EventHandler NavigationPaneExpanded;
-
         public Appearance Appearance { get; set; } = new Appearance();
 
         public Appearance NavigationOverflowButtonAreaAppearance { get; set; } = new Appearance();
@@ -163,10 +161,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         protected virtual void OnNavigationPaneExpanded(EventArgs e)
         {
-            if (NavigationPaneExpanded != null)
-            {
-                NavigationPaneExpanded(this, e);
-            }
         }
 
         /// <summary>Shows a header button per group, with the selected group's container under it.</summary>

@@ -332,11 +332,10 @@ namespace Infragistics.Win.UltraWinGrid
     {
         private readonly CellsCollection cells;
 
-        internal UltraGridRow(UltraGridBand band, object listObject, int listIndex)
+        internal UltraGridRow(UltraGridBand band, object listObject)
         {
             Band = band;
             ListObject = listObject;
-            ListIndex = listIndex;
             cells = new CellsCollection(this);
         }
 
@@ -344,8 +343,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         /// <summary>The bound object of this row (e.g. a DataRowView).</summary>
         public object ListObject { get; private set; }
-
-        public int ListIndex { get; private set; }
 
         public int Index { get; internal set; }
 
@@ -379,7 +376,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
             else
             {
-                IList list = Grid.DataSource == null ? null : ListBindingHelper.GetList(Grid.DataSource, Grid.DataMember) as IList;
+                IList list = Grid.DataSource == null ? null : ListBinding.GetList(Grid.DataSource, Grid.DataMember);
                 if (list == null || list.IsReadOnly || list.IsFixedSize)
                 {
                     return false;
@@ -601,7 +598,7 @@ namespace Infragistics.Win.UltraWinGrid
             }
             for (int i = 0; i < list.Count; i++)
             {
-                UltraGridRow row = new UltraGridRow(band, list[i], i);
+                UltraGridRow row = new UltraGridRow(band, list[i]);
                 row.Index = i;
                 rows.Add(row);
             }

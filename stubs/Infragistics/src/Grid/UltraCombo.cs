@@ -35,15 +35,11 @@ namespace Infragistics.Win.UltraWinGrid
             Height = comboBox.PreferredHeight;
         }
 
-        public event RowSelectedEventHandler RowSelected;
-
         public event EventHandler ValueChanged;
 
         public event System.ComponentModel.CancelEventHandler BeforeDropDown;
 
         public event EventHandler AfterCloseUp;
-
-        public event EventHandler AfterDropDown;
 
         public string DisplayMember { get; set; }
 
@@ -148,10 +144,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         protected virtual void OnRowSelected(RowSelectedEventArgs e)
         {
-            if (RowSelected != null)
-            {
-                RowSelected(this, e);
-            }
         }
 
         protected virtual void OnBeforeDropDown(System.ComponentModel.CancelEventArgs e)
@@ -164,10 +156,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         protected virtual void OnAfterDropDown(EventArgs e)
         {
-            if (AfterDropDown != null)
-            {
-                AfterDropDown(this, e);
-            }
         }
 
         protected virtual void OnAfterCloseUp(EventArgs e)
@@ -216,8 +204,6 @@ namespace Infragistics.Win.UltraWinGrid
         {
         }
     }
-
-    public delegate void RowSelectedEventHandler(object sender, RowSelectedEventArgs e);
 
     public class RowSelectedEventArgs : EventArgs
     {

@@ -86,15 +86,15 @@ namespace Infragistics.Win.UltraWinGrid
             PropertyDescriptorCollection properties = null;
             if (dataSource != null)
             {
-                list = ListBindingHelper.GetList(dataSource, dataMember) as IList;
-                properties = ListBindingHelper.GetListItemProperties(dataSource, dataMember, null);
+                list = ListBinding.GetList(dataSource, dataMember);
+                properties = ListBinding.GetItemProperties(list);
             }
             UltraGridBand band = displayLayout.Bands.Count > 0 ? displayLayout.Bands[0] : displayLayout.Bands.Add("Band 0");
             band.Columns.Bind(properties);
             rows.Bind(band, list);
             foreach (UltraGridRow row in rows)
             {
-                OnInitializeRow(new InitializeRowEventArgs(row, false));
+                OnInitializeRow(new InitializeRowEventArgs(row));
             }
             RefreshView();
         }
@@ -156,23 +156,10 @@ namespace Infragistics.Win.UltraWinGrid
 
         public event CellEventHandler ClickCellButton;
 
-        public event EventHandler AfterRowActivate;
-
         public UltraGridRow ActiveRow
         {
             get { return activeRow; }
-            set
-            {
-                if (activeRow == value)
-                {
-                    return;
-                }
-                activeRow = value;
-                if (AfterRowActivate != null)
-                {
-                    AfterRowActivate(this, EventArgs.Empty);
-                }
-            }
+            set { activeRow = value; }
         }
 
         internal override void RefreshView()
@@ -303,14 +290,11 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class InitializeRowEventArgs : EventArgs
     {
-        public InitializeRowEventArgs(UltraGridRow row, bool reInitialize)
+        public InitializeRowEventArgs(UltraGridRow row)
         {
             Row = row;
-            ReInitialize = reInitialize;
         }
 
         public UltraGridRow Row { get; private set; }
-
-        public bool ReInitialize { get; private set; }
     }
 }

@@ -12,7 +12,5 @@ namespace Infragistics.Win.UltraWinMaskedEdit
         public Color SelectedTextBackColor { get; set; }
 
         public Color SelectedTextForeColor { get; set; }
-
-        public string InputMask { get; set; }
     }
 }

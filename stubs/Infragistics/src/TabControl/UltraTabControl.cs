@@ -133,12 +133,6 @@ namespace Infragistics.Win.UltraWinTabControl
             }
         }
 
-        public UltraTab ActiveTab
-        {
-            get { return selectedTab; }
-            set { SelectedTab = value; }
-        }
-
         protected virtual void OnSelectedTabChanged(SelectedTabChangedEventArgs e)
         {
             if (SelectedTabChanged != null)
@@ -476,7 +470,7 @@ namespace Infragistics.Win.UltraWinTabControl
         private readonly List<Control> sharedControls = new List<Control>();
 
         /// <summary>The controls shown on every tab; they move onto the page of the selected tab.</summary>
-        public List<Control> SharedControls
+        internal List<Control> SharedControls
         {
             get { return sharedControls; }
         }

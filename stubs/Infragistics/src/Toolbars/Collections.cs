@@ -123,14 +123,6 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        public void AddToolRange(string[] keys)
-        {
-            foreach (string key in keys)
-            {
-                AddTool(key);
-            }
-        }
-
         public void Remove(ToolBase tool)
         {
             list.Remove(tool);

@@ -62,14 +62,9 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        public bool IsRootTool
+        internal bool IsRootTool
         {
             get { return sharedProps.RootTool == this; }
-        }
-
-        public bool EnabledResolved
-        {
-            get { return sharedProps.Enabled; }
         }
 
         public bool VisibleResolved

@@ -10,9 +10,6 @@ namespace Infragistics.Win
     {
         public PropertyChangedEventArgs(Infragistics.Shared.PropChangeInfo changeInfo)
         {
-            ChangeInfo = changeInfo;
         }
-
-        public Infragistics.Shared.PropChangeInfo ChangeInfo { get; private set; }
     }
 }

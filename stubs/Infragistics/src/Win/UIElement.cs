@@ -46,6 +46,8 @@ namespace Infragistics.Win
 
         public IToolTipItem ToolTipItem { get; set; }
 
+        public virtual bool Enabled { get; set; } = true;
+
         public bool IsFullyVisible
         {
             get
@@ -53,14 +55,6 @@ namespace Infragistics.Win
                 Control control = Control;
                 return control == null || control.ClientRectangle.Contains(rect);
             }
-        }
-
-        public virtual bool Enabled { get; set; } = true;
-
-        public virtual UIElementBorderStyle BorderStyle { get; set; }
-
-        public virtual void DirtyChildElements()
-        {
         }
 
         public void Invalidate(bool invalidateChildren)
@@ -157,10 +151,6 @@ namespace Infragistics.Win
             return null;
         }
 
-        protected virtual void PositionChildElements()
-        {
-        }
-
         protected virtual bool DrawTheme(ref UIElementDrawParams drawParams)
         {
             return false;
@@ -172,14 +162,6 @@ namespace Infragistics.Win
         }
 
         protected virtual void DrawBorders(ref UIElementDrawParams drawParams)
-        {
-        }
-
-        protected virtual void DrawForeground(ref UIElementDrawParams drawParams)
-        {
-        }
-
-        protected virtual void InitAppearance(ref AppearanceData appearance, ref AppearancePropFlags requestedProps)
         {
         }
 
@@ -214,7 +196,6 @@ namespace Infragistics.Win
                 DrawBackColor(ref drawParams);
                 DrawBorders(ref drawParams);
             }
-            DrawForeground(ref drawParams);
             foreach (UIElement child in childElements)
             {
                 child.Draw(graphics);
@@ -285,11 +266,6 @@ namespace Infragistics.Win
                 }
                 return root;
             }
-        }
-
-        public Rectangle ElementDrawingRect
-        {
-            get { return element != null ? element.Rect : Rectangle.Empty; }
         }
 
         public void DrawBackColor()

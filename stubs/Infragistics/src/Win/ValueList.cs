@@ -35,13 +35,6 @@ namespace Infragistics.Win
         {
             get { return SelectedIndex >= 0 && SelectedIndex < valueListItems.Count ? valueListItems[SelectedIndex] : null; }
         }
-
-        /// <summary>The display text of the item holding the value, or null.</summary>
-        public string GetText(object dataValue)
-        {
-            int index = valueListItems.IndexOfValue(dataValue);
-            return index < 0 ? null : valueListItems[index].DisplayText;
-        }
     }
 
     [Serializable]
@@ -185,7 +178,7 @@ namespace Infragistics.Win
             return IndexOfValue(dataValue) >= 0;
         }
 
-        public int IndexOfValue(object dataValue)
+        internal int IndexOfValue(object dataValue)
         {
             return items.FindIndex(i => Equals(i.DataValue, dataValue));
         }
