@@ -1,12 +1,13 @@
 namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     
     /// <summary>
-    /// Element FinderGroupItem of an XML interface answer.
+    /// One value in a cell of a finder group table.
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(BestToolElement))]
     public partial class FinderGroupItem {
     }
 }
