@@ -121,6 +121,7 @@ namespace Infragistics.Win.UltraWinEditors
         public Appearance Appearance
         {
             get { return appearance; }
+            set { Misc.UltraLabel.CopyAppearance(value, appearance); AppearanceApplier.Apply(this, appearance); }
         }
 
         public UIElementBorderStyle BorderStyle { get; set; }

@@ -217,8 +217,20 @@ namespace Infragistics.Win.UltraWinSchedule
         }
     }
 
-    public class UltraCalendarLook
+    public class UltraCalendarLook : System.ComponentModel.Component
     {
+        public UltraCalendarLook()
+        {
+        }
+
+        public UltraCalendarLook(System.ComponentModel.IContainer container)
+        {
+            if (container != null)
+            {
+                container.Add(this);
+            }
+        }
+
         public Appearance DayAppearance { get; set; } = new Appearance();
 
         public Appearance MonthHeaderAppearance { get; set; } = new Appearance();

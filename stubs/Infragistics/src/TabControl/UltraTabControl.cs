@@ -500,6 +500,17 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTab Tab { get; private set; }
     }
 
+    /// <summary>Names the tab that became active.</summary>
+    public class ActiveTabChangedEventArgs : EventArgs
+    {
+        public ActiveTabChangedEventArgs(UltraTab tab)
+        {
+            Tab = tab;
+        }
+
+        public UltraTab Tab { get; private set; }
+    }
+
     public delegate void SelectedTabChangingEventHandler(object sender, SelectedTabChangingEventArgs e);
 
     public class SelectedTabChangingEventArgs : System.ComponentModel.CancelEventArgs

@@ -56,6 +56,12 @@ namespace Infragistics.Win.UltraWinToolbars
             return list.IndexOf(tool);
         }
 
+        /// <summary>The index of the tool with the key, or -1.</summary>
+        public int IndexOf(string key)
+        {
+            return list.FindIndex(t => t.Key == key);
+        }
+
         private ToolBase Find(string key)
         {
             foreach (ToolBase tool in list)

@@ -246,7 +246,7 @@ namespace Infragistics.Win.UltraWinTree
         }
     }
 
-    public class TreeNodesCollection : IEnumerable
+    public class TreeNodesCollection : IEnumerable<UltraTreeNode>
     {
         private readonly UltraTreeNode parent;
         private readonly TreeNodeCollection inner;
@@ -338,9 +338,14 @@ namespace Infragistics.Win.UltraWinTree
             inner.Insert(position, node.TreeNode);
         }
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<UltraTreeNode> GetEnumerator()
         {
-            return list.ToArray().GetEnumerator();
+            return ((IEnumerable<UltraTreeNode>)list.ToArray()).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 
