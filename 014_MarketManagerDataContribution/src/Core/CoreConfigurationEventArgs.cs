@@ -1,5 +1,4 @@
 using System;
-using LogType = MarketManager.Data.Contribution.Logger.LogType;
 
 namespace MarketManager.Data.Contribution.Core
 {

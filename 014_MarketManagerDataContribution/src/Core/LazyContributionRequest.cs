@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using LogType = MarketManager.Data.Contribution.Logger.LogType;
 using PageType = MarketManager.Data.Contribution.Pages.PageType;
 
 namespace MarketManager.Data.Contribution.Core
