@@ -14,12 +14,6 @@ namespace Infragistics.Shared
             strings[resourceName] = customizedText;
         }
 
-        /// <summary>The customized text of a resource name, or null when none was set.</summary>
-        public string GetCustomizedString(string resourceName)
-        {
-            string text;
-            return strings.TryGetValue(resourceName, out text) ? text : null;
-        }
     }
 }
 

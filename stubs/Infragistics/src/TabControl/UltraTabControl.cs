@@ -199,6 +199,8 @@ namespace Infragistics.Win.UltraWinTabControl
                 if (selected)
                 {
                     tab.TabPage.BringToFront();
+                    // Docked last in z-order, the header takes the top edge before the page fills the rest.
+                    header.SendToBack();
                     if (sharedControlsPage != null)
                     {
                         foreach (Control shared in new ArrayList(sharedControlsPage.SharedControls))
