@@ -12,6 +12,8 @@ namespace MarketManager.Data.Web.XmlInterface
     /// </summary>
     public interface IXmlInterfaceRequestBase
     {
+        RequestParametersBase this[string id] { get; }
+
         XmlInterfaceRequestConfiguration Config { get; }
 
         string Authentication { get; set; }

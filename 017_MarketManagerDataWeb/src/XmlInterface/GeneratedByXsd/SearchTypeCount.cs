@@ -8,5 +8,10 @@ namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     public partial class SearchTypeCount {
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string type { get; set; }
+        
+        [System.Xml.Serialization.XmlTextAttribute()]
+        public string Value { get; set; }
     }
 }

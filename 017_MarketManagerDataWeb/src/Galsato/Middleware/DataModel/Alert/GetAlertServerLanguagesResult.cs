@@ -4,5 +4,7 @@ namespace Galsato.Middleware.DataModel.Alert {
     /// GetAlertServerLanguagesResult of the alert service's data model.
     /// </summary>
     public class GetAlertServerLanguagesResult {
+        [System.Xml.Serialization.XmlElementAttribute("languages")]
+        public LanguageEntry[] languages { get; set; }
     }
 }

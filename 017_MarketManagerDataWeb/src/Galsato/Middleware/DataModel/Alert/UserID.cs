@@ -4,5 +4,6 @@ namespace Galsato.Middleware.DataModel.Alert {
     /// UserID of the alert service's data model.
     /// </summary>
     public class UserID {
+        public string UserId { get; set; }
     }
 }
