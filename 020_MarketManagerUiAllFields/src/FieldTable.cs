@@ -1,7 +1,7 @@
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui.AllFields.Serialize;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Matrix.BaseComponents;

@@ -3,7 +3,7 @@ using MarketManager.Data;
 using MarketManager.Data.Fields;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Matrix.BaseComponents;
-using MarketManager.Data.Fields.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 
 namespace MarketManager.Ui.Matrix
 {

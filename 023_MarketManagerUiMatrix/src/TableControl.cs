@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data;
 
 using MarketManager.Ui.Look;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MarketManager.Ui.Matrix.Rows;
-using MarketManager.Ui.Matrix.Cols;
 using MarketManager.Ui.Matrix.CellViewers;
 using System.Drawing;
 

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 using Raldator.Gdi;
 using MarketManager.Data.Fields;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui.FontAndColor;
 using MarketManager.Ui.Basics;
 using MarketManager.Ui.Look;

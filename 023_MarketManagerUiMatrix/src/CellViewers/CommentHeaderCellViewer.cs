@@ -1,7 +1,7 @@
 using MarketManager.Ui.FontAndColor;
 using MarketManager.Ui.Look;
 using MarketManager.Data.Fields;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui.Matrix.BaseComponents;
 using Raldator.Gdi;
 using MarketManager.Ui.HeadingsManager;

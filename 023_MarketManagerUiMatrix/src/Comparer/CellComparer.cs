@@ -3,7 +3,7 @@ using System.Collections;
 
 using MarketManager.Core;
 using MarketManager.Data.Fields;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui.Matrix.BaseComponents;
 
 namespace MarketManager.Ui.Matrix.Comparer

@@ -16,7 +16,7 @@ using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Common;
 using MarketManager.Data.Fields;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.FieldCache.Columns;
 
 using MarketManager.Ui;

@@ -5,7 +5,7 @@ using MarketManager.Ui;
 using MarketManager.Data;
 using MarketManager.Data.Common;
 using MarketManager.Data.Fields;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix.BaseComponents;

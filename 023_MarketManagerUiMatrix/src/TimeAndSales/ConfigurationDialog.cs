@@ -5,7 +5,7 @@ using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Look.UI;
 using MarketManager.Ui.Matrix.DynamicDialogs;
 using MarketManager.Data;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui.Controls.Messages;
 using MarketManager.Ui.Matrix.CrossRateMatrix.Look;
 

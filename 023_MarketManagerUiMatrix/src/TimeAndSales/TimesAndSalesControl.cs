@@ -14,7 +14,7 @@ using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.DataContext;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui.ColumnConfiguration;
 using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Look;

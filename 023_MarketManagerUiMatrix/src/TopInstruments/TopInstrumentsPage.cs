@@ -8,7 +8,7 @@ using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
 using MarketManager.Data;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.FieldCache.Base;
 using MarketManager.Data.FieldCache.Entities.MarketData;
 using MarketManager.Data.FieldCache.Entities.StaticData;
