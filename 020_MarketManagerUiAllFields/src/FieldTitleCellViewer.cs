@@ -6,11 +6,8 @@ using Raldator.Gdi;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Matrix.BaseComponents;
 using MarketManager.Ui.Matrix.CellViewers;
-using MarketManager.Ui.Matrix.MatrixCore;
-using MarketManager.Ui.Matrix.Settings;
 
 using MarketManager.Data.Fields;
-using MarketManager.TextResources;
 
 namespace MarketManager.Ui.AllFields
 {

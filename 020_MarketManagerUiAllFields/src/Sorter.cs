@@ -1,7 +1,6 @@
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Ui.AllFields.Look;
-using MarketManager.Ui.Desktop;
 using MarketManager.Ui.Look;
 using System;
 using System.Collections.Generic;

@@ -12,7 +12,6 @@ using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Matrix.Comparer;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.HeadingsManager;
-using MarketManager.Ui.Matrix.Painters;
 using MarketManager.Ui.Matrix.BaseComponents;
 using MarketManager.Ui.Matrix.CellEditors;
 using MarketManager.Ui.Matrix.CellViewers;

@@ -6,15 +6,11 @@ using System.Windows.Forms;
 using Raldator.Gdi;
 using MarketManager.Ui.Matrix.BaseComponents;
 using MarketManager.Ui.Matrix.CellViewers;
-using MarketManager.Ui.Matrix.Interface;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.Misc;
 using MarketManager.Ui.Reporting;
-using MarketManager.Ui.Matrix.ReportElements;
 using MarketManager.Ui.Look;
-using MarketManager.Ui.UltraGridEx;
-using MarketManager.Ui.SharedComponents;
 using MarketManager.Ui;
 using MarketManager.Data.Fields;
 

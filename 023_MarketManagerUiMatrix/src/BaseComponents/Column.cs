@@ -1,6 +1,5 @@
 using System;
 using MarketManager.Ui.Matrix;
-using static MarketManager.Ui.Matrix.Constant;
 using System.Reflection;
 using MarketManager.Ui.Matrix.CellEditors;
 using MarketManager.Ui.Matrix.CellViewers;

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using MarketManager.Ui.Matrix.CellViewers;
-using MarketManager.Ui.Matrix.CellViewers.Controls;
 using MarketManager.Ui.Look;
 using MarketManager.Data.Fields;
 using Raldator.Gdi;

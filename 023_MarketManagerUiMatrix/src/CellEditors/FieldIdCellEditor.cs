@@ -6,7 +6,6 @@ using Infragistics.Win.UltraWinGrid;
 using MarketManager.Core;
 using MarketManager.Data;
 using System.Data;
-using MarketManager.Ui.Look.Events;
 namespace MarketManager.Ui.Matrix.CellEditors
 {
     /// <summary>

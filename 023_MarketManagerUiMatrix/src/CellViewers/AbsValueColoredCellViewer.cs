@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using Raldator.Gdi;
 using MarketManager.Data.Fields;
 using static MarketManager.Data.Fields.FieldCache;
-using MarketManager.Ui.FontAndColor;
-using MarketManager.Ui.Basics;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix.BaseComponents;
 

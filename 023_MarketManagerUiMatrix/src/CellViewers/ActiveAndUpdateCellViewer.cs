@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using static MarketManager.Data.Fields.FieldCache;
-using MarketManager.Ui.Basics;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix.BaseComponents;
 

@@ -2,7 +2,6 @@ using System;
 
 using MarketManager.Core;
 using MarketManager.Data.Fields;
-using MarketManager.Ui.FontAndColor;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix.BaseComponents;
 

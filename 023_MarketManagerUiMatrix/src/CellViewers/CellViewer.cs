@@ -10,7 +10,6 @@ using MarketManager.Data.Fields;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix.BaseComponents;
 using MarketManager.Ui.Matrix.BaseComponents.Base;
-using MarketManager.Ui.Q7TradingComponents;
 
 namespace MarketManager.Ui.Matrix.CellViewers
 {

@@ -1,4 +1,3 @@
-using MarketManager.Ui.FontAndColor;
 using MarketManager.Ui.Look;
 using MarketManager.Data.Fields;
 using static MarketManager.Data.Fields.FieldCache;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using MarketManager.Core;
 using MarketManager.Ui;
-using MarketManager.Ui.FontAndColor;
 using MarketManager.Ui.Look;
 
 using DataQuality = MarketManager.Data.Fields.Field.DataQuality;

@@ -7,7 +7,6 @@ using MarketManager.Ui.Matrix.BaseComponents;
 using MarketManager.Ui.Matrix.CellEditors;
 using MarketManager.Ui.Matrix.CellViewers;
 using MarketManager.Ui.Matrix.CorrelationMatrix.Look;
-using MarketManager.Ui.Matrix.SimpleHelper;
 using MarketManager.Ui.Reporting;
 using System;
 using System.Collections.Generic;
@@ -18,8 +17,6 @@ using ic = Infragistics.Win.UltraWinGrid;
 using mmData = MarketManager.Data.Fields;
 using App = MarketManager.Core.AppUtils;
 using MarketManager.Ui.Look;
-using MarketManager.Ui.Matrix.CorrelationMatrix.MultiAssetSelector;
-using MarketManager.Ui.Matrix.CorrelationMatrix.ParameterSelector;
 
 namespace MarketManager.Ui.Matrix.CorrelationMatrix
 {

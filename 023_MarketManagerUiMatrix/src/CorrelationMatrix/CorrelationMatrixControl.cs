@@ -17,20 +17,16 @@ using MarketManager.Data;
 using MarketManager.Data.Common;
 using MarketManager.Data.Fields;
 using static MarketManager.Data.Fields.FieldCache;
-using MarketManager.Data.FieldCache.Columns;
 
 using MarketManager.Ui;
 
 using MarketManager.Ui.Tools;
 using MarketManager.Ui.Tools.ToolbarsHelper;
 
-using MarketManager.Ui.Custom;
 using MarketManager.Ui.Performance;
-using MarketManager.Ui.Management;
 
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.Look.Components;
 
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Matrix.BaseComponents;

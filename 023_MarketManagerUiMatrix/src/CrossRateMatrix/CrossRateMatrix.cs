@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using Infragistics.Win.UltraWinGrid;
 
-using Raldator.Gdi.UI;
 
 using MarketManager.Core;
 using MarketManager.Ui.Look;
@@ -16,7 +15,6 @@ using MarketManager.Ui.Matrix.CellEditors;
 using MarketManager.Ui.Matrix.CellViewers;
 
 using MarketManager.Ui.Matrix.CrossRateMatrix.Look;
-using MarketManager.Ui.Matrix.CrossRateMatrix.MatrixControlMenu;
 using MarketManager.Ui.Tools;
 
 using MarketManager.Ui.Matrix;

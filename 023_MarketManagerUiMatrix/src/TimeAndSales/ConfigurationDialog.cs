@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.Look.UI;
 using MarketManager.Ui.Matrix.DynamicDialogs;
 using MarketManager.Data;
 using static MarketManager.Data.Fields.FieldCache;
-using MarketManager.Ui.Controls.Messages;
 using MarketManager.Ui.Matrix.CrossRateMatrix.Look;
 
 namespace MarketManager.Ui.Matrix.TimeAndSales

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using Raldator.Common.Drawing;
 
 using MarketManager.Core;
-using MarketManager.Ui.Matrix.Tables;
-using MarketManager.Data.Core.Instrument;
-using MarketManager.Core.Events;
-using MarketManager.Manager.Presentation.Ui.Table;
 using Raldator.Common.Data;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Data.Common;

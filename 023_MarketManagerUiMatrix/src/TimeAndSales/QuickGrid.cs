@@ -4,13 +4,9 @@ using System.Windows.Forms;
 using System.Drawing;
 using MarketManager.Data.Fields;
 using MarketManager.Ui.Look;
-using MarketManager.Ui.Sorting;
 using MarketManager.Ui.ColumnConfiguration;
-using MarketManager.Ui.Matrix.TicketControl;
-using MarketManager.Core.AppUtils;
 using MarketManager.Ui.Reporting;
 using System.Drawing.Drawing2D;
-using MarketManager.Ui.Tasks;
 using Raldator.Gdi.Text;
 
 namespace MarketManager.Ui.Matrix.TimeAndSales

@@ -1,4 +1,3 @@
-using Raldator.Common.Translation;
 using MarketManager.Ui.Look.Controls;
 using Infragistics.Win.UltraWinTabControl;
 using UltraTabControl = MarketManager.Ui.Look.Controls.ThemeTabControl;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using MarketManager.Cloning;
 using MarketManager.Data;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Tools;

@@ -20,7 +20,6 @@ using MarketManager.Ui.Matrix.CellViewers;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Serialization;
 using MarketManager.Ui.Style;
-using MarketManager.Ui.Toolbars;
 using MarketManager.Ui.Tools;
 using MarketManager.Ui.Tools.ToolbarsHelper;
 
