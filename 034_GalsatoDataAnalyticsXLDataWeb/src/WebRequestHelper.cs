@@ -843,6 +843,29 @@ namespace Galsato.DataAnalyticsXL.Data.Web
         }
 
         /// <summary>
+        /// Reads the snapshot of the requested instrument into one row: the last price (field 80)
+        /// as close and its date (field 25) as time. What the snapshot lacks stays 0 or
+        /// DateTime.MinValue, which FIllHistoryData treats as absent.
+        /// </summary>
+        /// <param name="snapshot">The FEED_SNAPSHOT block of the request.</param>
+        /// <returns>The row.</returns>
+        private HistoryValues ProcessFeedSnapshot(FeedSnapshotParameters snapshot)
+        {
+            var hist = new HistoryValues();
+            Dictionary<string, FeedSnapshotParameters.FieldBase> fields = snapshot.Fields[snapshot.Instruments[0]];
+            FeedSnapshotParameters.FieldBase field;
+            if (fields.TryGetValue("80", out field) && field is FeedSnapshotParameters.DecimalField)
+            {
+                hist.close = (double)((FeedSnapshotParameters.DecimalField)field).Value;
+            }
+            if (fields.TryGetValue("25", out field) && field is FeedSnapshotParameters.DateField)
+            {
+                hist.time = ((FeedSnapshotParameters.DateField)field).Value.Date;
+            }
+            return hist;
+        }
+
+        /// <summary>
         /// Fills the history data.
         /// </summary>
         /// <param name="xmlInterfaceRequest">The XML interface request.</param>
