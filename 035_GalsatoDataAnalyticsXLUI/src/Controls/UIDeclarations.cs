@@ -108,12 +108,19 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
 namespace Galsato.DataAnalyticsXL.UI.Controls.BasicList
 {
+    // Repeats of the delegates in BasicList/ABasicList.cs, which compile; these stay out.
+#if UIDECLARATIONS_REPEATS
     public delegate void OnColumnVisibilityChangeEventHandler(object sender, System.EventArgs e);
 
     public delegate void OnColumnVisibilityChangedEventHandler(object sender, System.EventArgs e);
+#endif
 
     public delegate void OnDeleteRowEventHandler(object sender, System.EventArgs e);
 
+    // Repeats of the delegates in BasicList/BasicListImpl.cs and BasicList/ABasicList.cs, which
+    // compile: they name the FilterListeEventArgs that is declared, which FieldSelection's
+    // handler takes. These stay out.
+#if UIDECLARATIONS_REPEATS
     public delegate void OnFilterListEventHandler(object sender, System.EventArgs e);
 
     public delegate void OnFilteredListEventHandler(object sender, Galsato.DataAnalyticsXL.UI.Controls.BasicList.FilterListeEventArgs e);
@@ -125,6 +132,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls.BasicList
     public delegate void OnRowRemoveEventHandler(object sender, System.EventArgs e);
 
     public delegate void OnRowRemovedEventHandler(object sender, System.EventArgs e);
+#endif
 }
 
 namespace Galsato.DataAnalyticsXL.UI.Controls.BasicList.Interfaces
