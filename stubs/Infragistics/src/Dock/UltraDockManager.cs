@@ -80,7 +80,16 @@ namespace Infragistics.Win.UltraWinDock
             get { return hostControl; }
             set
             {
+                if (hostControl != null)
+                {
+                    hostControl.VisibleChanged -= HostVisibleChanged;
+                }
                 hostControl = value;
+                if (hostControl != null)
+                {
+                    // Floating windows show once the host does.
+                    hostControl.VisibleChanged += HostVisibleChanged;
+                }
                 LayoutPanes();
             }
         }
@@ -184,6 +193,14 @@ namespace Infragistics.Win.UltraWinDock
                 pane.Closed = false;
             }
             LayoutPanes();
+        }
+
+        private void HostVisibleChanged(object sender, EventArgs e)
+        {
+            if (hostControl.Visible)
+            {
+                LayoutPanes();
+            }
         }
 
         #region events
