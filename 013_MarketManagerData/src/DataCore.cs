@@ -1183,6 +1183,9 @@ namespace MarketManager.Data
                 ((MarketServerAPI)marketServer).Stop();
                 marketServer = null;
             }
+            // StartMarketServer subscribed to the process-wide system events; a stopped core no
+            // longer takes the logon events of a later session.
+            MarketServerCore.OnSystemEvent -= new MarketServerCore.SystemEventHandler(MarketServerCore_OnSystemEvent);
 
             if (ddeGateway != null)
             {

@@ -126,7 +126,7 @@ namespace MarketManager.Data.Fields
             public static GalsatoQuoteRequestKey FromRequestId(MarketServerRequestID requestId)
             {
                 bool update = false;
-                if (requestId.DataRequestType == enumDataRequestType.UPDATE)
+                if (requestId.DataRequestType == enumDataRequestType.CONTINUOUS)
                 {
                     update = true;
                 }
@@ -399,7 +399,7 @@ namespace MarketManager.Data.Fields
                             // the request, release and name-change paths take.
                             lock (cb)
                             {
-                                bool isUpdateRequest = message.DataRequestType == enumDataRequestType.UPDATE;
+                                bool isUpdateRequest = message.DataRequestType == enumDataRequestType.CONTINUOUS;
                                 GalsatoQuoteRequestKey key = new GalsatoQuoteRequestKey(galsatoCode, isUpdateRequest);
                                 if (isUpdateRequest)
                                 {
@@ -707,7 +707,7 @@ namespace MarketManager.Data.Fields
                 {
                     // A snapshot rename goes through HandleNameChange as a recap (update = false),
                     // even when it arrived on an update request.
-                    bool update = requestId.DataRequestType == enumDataRequestType.UPDATE && !wasSnapshot; // workaround for delayed eod handling
+                    bool update = requestId.DataRequestType == enumDataRequestType.CONTINUOUS && !wasSnapshot; // workaround for delayed eod handling
                     HandleNameChange(galsatoCode, newName, update);
                 }
                 handled = true;
@@ -718,7 +718,7 @@ namespace MarketManager.Data.Fields
                 fieldServer.InstrumentAliases.Add(newName, galsatoCode);
 
                 AppUtils.Logger.Info("GalsatoFieldProvider: NameChange: " + galsatoCode + " -> " + newName);
-                HandleNameChange(galsatoCode, newName, requestId.DataRequestType == enumDataRequestType.UPDATE);
+                HandleNameChange(galsatoCode, newName, requestId.DataRequestType == enumDataRequestType.CONTINUOUS);
             }
 
             if (wasSnapshot)
@@ -849,7 +849,7 @@ namespace MarketManager.Data.Fields
 
         private void RequestInternal(GalsatoQuoteRequest request)
         {
-            enumDataRequestType requestType = request.Update ? enumDataRequestType.UPDATE : enumDataRequestType.RECAP;
+            enumDataRequestType requestType = request.Update ? enumDataRequestType.CONTINUOUS : enumDataRequestType.RECAP;
             try
             {
                 // RequestId can be set only once. Calling this again for the same object throws
