@@ -11,14 +11,15 @@ using System.Text.RegularExpressions;
 using System.Web;
 using System.Xml.Serialization;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
+using ProtoBuf;
 
 namespace MarketServer.Http
 {
     /// <summary>
     /// Answers a POST of "request=&lt;request XML&gt;" with a &lt;response&gt; holding one item
     /// per requested block, carrying the block's id as correlationId: finder blocks (XXX_Finder,
-    /// MSC_BasicQuoteSearch) search instruments.txt, MSC_HistoricData cuts and aggregates the
-    /// symbol's series, any other key gets an error.
+    /// MSC_BasicQuoteSearch) search instruments.txt, MSC_HistoricData and MSC_TickData cut and
+    /// aggregate the symbol's series, any other key gets an error.
     /// </summary>
     public class XmlInterfaceService
     {
@@ -65,9 +66,9 @@ namespace MarketServer.Http
                 {
                     answer = BasicQuoteSearch(Get(parameters, "searchstring"), parameters);
                 }
-                else if (block.key == "MSC_HistoricData")
+                else if (block.key == "MSC_HistoricData" || block.key == "MSC_TickData")
                 {
-                    answer = HistoricData(parameters);
+                    answer = TimeSeries(block.key, parameters);
                 }
                 else if (block.key != null && block.key.EndsWith("_Finder"))
                 {
@@ -228,9 +229,11 @@ namespace MarketServer.Http
 
         /// <summary>
         /// The bars of the symbol from start to end, aggregated to the requested period (P1D: one
-        /// bar a day, PT15M: every 15 minutes, PT0S: as stored), as protobuf Ohlcv records.
+        /// bar a day, PT15M: every 15 minutes), as protobuf Ohlcv records; MSC_TickData with PT0S
+        /// gives each stored bar's close and volume as a trade (Tick), or with tickType
+        /// TRADE_BID_ASK as a tick event.
         /// </summary>
-        private BlockType HistoricData(Dictionary<string, string> parameters)
+        private BlockType TimeSeries(string key, Dictionary<string, string> parameters)
         {
             string symbol = Get(parameters, "symbol");
             DataFolder.Instrument instrument = data.Instruments().FirstOrDefault(i => i.Symbol == symbol);
@@ -241,17 +244,26 @@ namespace MarketServer.Http
             }
             DateTime start = ParseTime(Get(parameters, "start"), DateTime.MinValue);
             DateTime end = ParseTime(Get(parameters, "end"), DateTime.MaxValue);
-            List<DataFolder.Bar> aggregated = Aggregate(bars.Where(b => b.Time >= start && b.Time <= end), Get(parameters, "aggregation"));
-            return new MSC_HistoricData
+            string aggregation = Get(parameters, "aggregation");
+            List<DataFolder.Bar> aggregated = Aggregate(bars.Where(b => b.Time >= start && b.Time <= end), aggregation);
+            TickElementDataType type = TickElementDataType.OHLCV;
+            RecordKind kind = RecordKind.Ohlcv;
+            if (key == "MSC_TickData" && (aggregation == "PT0S" || string.IsNullOrEmpty(aggregation)))
             {
-                instrumentdata = InstrumentData(instrument),
-                quotedata = QuoteData(instrument),
-                type = TickElementDataType.OHLCV,
-                aggregation = Get(parameters, "aggregation"),
-                // TickType is the client's own note of the record type and is not sent.
-                items = new BinaryTimeseries { protobufNumItems = aggregated.Count, protobuf = Encode(aggregated), TickType = null }
-            };
+                bool events = Get(parameters, "tickType") == "TRADE_BID_ASK";
+                type = TickElementDataType.TICK;
+                kind = events ? RecordKind.TickEvent : RecordKind.Tick;
+            }
+            // TickType is the client's own note of the record type and is not sent.
+            BinaryTimeseries items = new BinaryTimeseries { protobufNumItems = aggregated.Count, protobuf = Encode(aggregated, kind), TickType = null };
+            if (key == "MSC_TickData")
+            {
+                return new MSC_TickData { instrumentdata = InstrumentData(instrument), quotedata = QuoteData(instrument), type = type, aggregation = aggregation, items = items };
+            }
+            return new MSC_HistoricData { instrumentdata = InstrumentData(instrument), quotedata = QuoteData(instrument), type = type, aggregation = aggregation, items = items };
         }
+
+        public enum RecordKind { Ohlcv, Tick, TickEvent }
 
         private static DateTime ParseTime(string text, DateTime missing)
         {
@@ -315,7 +327,7 @@ namespace MarketServer.Http
         /// Each record holds its time (UTC milliseconds since 1970) and prices as differences to the record before (prices with
         /// 4 decimals, the exponent sent with the first record), length-prefixed, gzipped, base64.
         /// </summary>
-        public static string Encode(List<DataFolder.Bar> bars)
+        public static string Encode(List<DataFolder.Bar> bars, RecordKind kind)
         {
             const int exponent = 4;
             using (MemoryStream raw = new MemoryStream())
@@ -326,16 +338,31 @@ namespace MarketServer.Http
                     DataFolder.Bar bar = bars[i];
                     long time = (long)(TimeZoneInfo.ConvertTimeToUtc(bar.Time, Frankfurt) - new DateTime(1970, 1, 1)).TotalMilliseconds;
                     long open = Scale(bar.Open, exponent), high = Scale(bar.High, exponent), low = Scale(bar.Low, exponent), close = Scale(bar.Close, exponent);
-                    protobuf.Ohlcv.Builder builder = new protobuf.Ohlcv.Builder()
-                        .SetTime(time - lastTime).SetOpen(open - lastOpen).SetHigh(high - lastHigh).SetLow(low - lastLow).SetClose(close - lastClose)
-                        .SetVolume(bar.Volume);
-                    if (i == 0)
+                    object record;
+                    if (kind == RecordKind.Tick)
                     {
-                        builder.SetExponentOpen(exponent).SetExponentHigh(exponent).SetExponentLow(exponent).SetExponentClose(exponent);
+                        protobuf.Tick.Builder tick = new protobuf.Tick.Builder().SetTime(time - lastTime).SetPrice(close - lastClose).SetVolume(bar.Volume);
+                        record = (i == 0 ? tick.SetExponentPrice(exponent) : tick).Build();
+                    }
+                    else if (kind == RecordKind.TickEvent)
+                    {
+                        protobuf.TickEvent.Builder tickEvent = new protobuf.TickEvent.Builder().SetTime(time - lastTime).SetPrice(close - lastClose).SetVolume(bar.Volume);
+                        record = (i == 0 ? tickEvent.SetExponentPrice(exponent) : tickEvent).Build();
+                    }
+                    else
+                    {
+                        protobuf.Ohlcv.Builder builder = new protobuf.Ohlcv.Builder()
+                            .SetTime(time - lastTime).SetOpen(open - lastOpen).SetHigh(high - lastHigh).SetLow(low - lastLow).SetClose(close - lastClose)
+                            .SetVolume(bar.Volume);
+                        if (i == 0)
+                        {
+                            builder.SetExponentOpen(exponent).SetExponentHigh(exponent).SetExponentLow(exponent).SetExponentClose(exponent);
+                        }
+                        record = builder.Build();
                     }
                     using (MemoryStream message = new MemoryStream())
                     {
-                        builder.Build().WriteTo(message);
+                        Serializer.NonGeneric.Serialize(message, record);
                         WriteVarint(raw, (uint)message.Length);
                         message.WriteTo(raw);
                     }

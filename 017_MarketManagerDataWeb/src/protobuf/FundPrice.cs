@@ -67,11 +67,6 @@ namespace protobuf
             }
         }
 
-        public void WriteTo(Stream output)
-        {
-            Serializer.Serialize(output, this);
-        }
-
         private FundPrice Copy()
         {
             return (FundPrice)MemberwiseClone();

@@ -97,11 +97,6 @@ namespace protobuf
             }
         }
 
-        public void WriteTo(Stream output)
-        {
-            Serializer.Serialize(output, this);
-        }
-
         private Ohlcv Copy()
         {
             return (Ohlcv)MemberwiseClone();

@@ -103,11 +103,6 @@ namespace protobuf
             }
         }
 
-        public void WriteTo(Stream output)
-        {
-            Serializer.Serialize(output, this);
-        }
-
         private TickEvent Copy()
         {
             return (TickEvent)MemberwiseClone();
