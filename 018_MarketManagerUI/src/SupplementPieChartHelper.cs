@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using Chart = System.Windows.Forms.DataVisualization.Charting.Chart;
 
 namespace MarketManager.Ui
 {

@@ -20,7 +20,6 @@ using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
 using Infragistics.Win.UltraWinEditors;
 using Label = System.Windows.Forms.Label;
-using MarketManager.Ui.Quotelist.Grid;
 using Button = System.Windows.Forms.Button;
 using Form = System.Windows.Forms.Form;
 using Panel = System.Windows.Forms.Panel;

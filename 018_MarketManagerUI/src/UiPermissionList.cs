@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.IO;
-using static MarketManager.Core.AppUtils;
+using Raldator.Util;
+using MarketManager.Core;
 
 namespace MarketManager.Ui
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using Raldator.Util;
 using MarketManager.Data.Common;
 
 namespace MarketManager.Ui.Controls

@@ -5,6 +5,7 @@ namespace MarketManager.Ui.HeadingsManager
     using System.Collections.ObjectModel;
     using System.IO;
 
+    using Raldator.Util;
     using System.Xml.Serialization;
 
 

@@ -1,3 +1,4 @@
+using Raldator.Util;
 
 namespace MarketManager.Ui.Look
 {

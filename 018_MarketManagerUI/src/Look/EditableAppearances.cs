@@ -1,3 +1,4 @@
+using Raldator.Util;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;

@@ -6,6 +6,7 @@ using System.Text;
 
 using Raldator.Gdi;
 using Raldator.Gdi.Text;
+using Raldator.Util;
 
 using MarketManager.Core;
 using MarketManager.Data.Fields;

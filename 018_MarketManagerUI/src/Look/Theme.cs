@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Reflection;
+using Raldator.Util;
 using MarketManager.Core;
 
 namespace MarketManager.Ui.Look

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Raldator.Util;
 
 namespace MarketManager.Ui.Look
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Raldator.Util;
 
 using MarketManager.Core;
 using MarketManager.Ui.Serialization;

@@ -1,3 +1,4 @@
+using Raldator.Util;
 using MarketManager.Core;
 using System;
 using System.Linq;

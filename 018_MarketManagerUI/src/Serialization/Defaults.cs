@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Linq;
 using MarketManager.Core;
 using MarketManager.Ui.Look;
+using Raldator.Util;
 
 namespace MarketManager.Ui.Serialization
 {

@@ -320,7 +320,7 @@ namespace MarketManager.Ui.Tools
         /// <param name="name"></param>
         /// <param name="dataObject"></param>
         /// <returns></returns>
-        public bool TryGetToolDataObject(string name, out Core.Data.DataObject dataObject)
+        public bool TryGetToolDataObject(string name, out DataObject dataObject)
         {
             return backingStore.ToolDataObjectList.TryGetToolDataObject(name, out dataObject);
         }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.Misc;
 using Raldator.Gdi;
+using Raldator.Util;
 using MarketManager.Core;
 
 namespace MarketManager.Ui.Look.Controls

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 
+using Raldator.Util;
 
 namespace MarketManager.Ui.Look.Controls
 {

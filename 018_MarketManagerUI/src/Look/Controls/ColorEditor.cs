@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using Raldator.Util;
 using Infragistics.Win;
 
 namespace MarketManager.Ui.Look.Controls

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using Raldator.Util;
 using System.Drawing;
 
 

@@ -6,6 +6,7 @@ namespace MarketManager.Ui.Look.Controls
     using System.Windows.Forms;
     using Raldator.Common.Data;
     using Raldator.Gdi;
+    using Raldator.Util;
     using Infragistics.Win;
 
     /// <summary>

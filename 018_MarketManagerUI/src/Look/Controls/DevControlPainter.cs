@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Raldator.Gdi;
+using Raldator.Util;
 using MarketManager.Data.Fields;
 using MarketManager.Ui.Images;
 

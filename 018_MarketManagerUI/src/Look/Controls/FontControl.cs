@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using Raldator.Gdi;
 using System.Drawing;
+using Raldator.Util;
 
 namespace MarketManager.Ui.Look.Controls
 {

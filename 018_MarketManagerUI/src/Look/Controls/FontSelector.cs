@@ -1,4 +1,5 @@
 using Raldator.Gdi;
+using Raldator.Util;
 using Infragistics.Win.UltraWinListView;
 using MarketManager.Core;
 using System;
@@ -35,7 +36,7 @@ namespace MarketManager.Ui.Look.Controls
         private ModifiableCustomButtonDefinition okButton = new ModifiableCustomButtonDefinition(
             id: "ok",
             text: CustomButtonDefinition.Ok.Text,
-            dialogResult: DialogResult.OK,
+            result: DialogResult.OK,
             defaultAction: DefaultAction.Accept);
 
         private bool eventHandlersDisabled;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
+using Raldator.Util;
 
 namespace MarketManager.Ui.Look.Controls
 {

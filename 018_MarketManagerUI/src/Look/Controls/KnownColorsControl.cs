@@ -7,6 +7,7 @@ namespace MarketManager.Ui.Look.Controls
     using System.Linq;
     using System.Windows.Forms;
 
+    using Raldator.Util;
 
     /// <summary>
     /// Scrollable list that shows five known colours at a time, each as a 16-pixel swatch with its

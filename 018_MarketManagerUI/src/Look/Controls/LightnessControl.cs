@@ -1,3 +1,4 @@
+using Raldator.Util;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -7,6 +7,7 @@ namespace MarketManager.Ui.Look.Controls
     using System.Linq;
     using System.Windows.Forms;
 
+    using Raldator.Util;
 
     using MarketManager.Core;
 

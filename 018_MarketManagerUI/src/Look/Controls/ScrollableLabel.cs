@@ -10,6 +10,7 @@ using MarketManager.Core;
 using MarketManager.Ui.Controls;
 using MarketManager.Ui.Look.Controls;
 
+using Raldator.Util;
 
 namespace MarketManager.Ui.Look.Controls
 {

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Raldator.Gdi;
+using Raldator.Util;
 
 using MarketManager.Core;
 using MarketManager.Data.Fields;

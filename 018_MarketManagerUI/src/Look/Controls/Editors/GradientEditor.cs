@@ -6,6 +6,7 @@ namespace MarketManager.Ui.Look.Controls.Editors
     using System.Drawing;
     using System.Windows.Forms;
     using System.Drawing.Drawing2D;
+    using Raldator.Util;
 
     public partial class GradientEditor : UserControl
     {

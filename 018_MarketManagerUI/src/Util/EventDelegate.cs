@@ -1,4 +1,4 @@
-namespace MarketManager.Ui
+namespace Raldator.Util
 {
     /// <summary>
     /// Handler of an event that passes its sender only.
