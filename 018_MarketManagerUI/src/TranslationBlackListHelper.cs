@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Collections.Generic;
-using Infragistics.Win.Layout;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDockManager;
 using Infragistics.Win.UltraWinExplorerBar;

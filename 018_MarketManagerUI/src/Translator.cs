@@ -314,7 +314,7 @@ namespace MarketManager.Ui
                         component is AnimationControl ||
                         component is UltraPictureBox ||
                         component is UltraComboEditor ||
-                        component is Chart ||
+                        component is System.Windows.Forms.DataVisualization.Charting.Chart ||
                         component is SplitContainer ||
                         component is Control ||
                         component is TabControl)
@@ -669,7 +669,7 @@ namespace MarketManager.Ui
                         component is UltraComboEditor ||
                         component is UltraScrollBar ||
                         component.GetType().ToString() == "MarketManager.Ui.RichTextBoxEx" ||
-                        component is Chart ||
+                        component is System.Windows.Forms.DataVisualization.Charting.Chart ||
                         component.GetType().ToString() == "MarketManager.Ui.News.StoryHeader" ||
                         component.GetType().ToString() == "MarketManager.Ui.Quotelist.Grid.QuoteGrid" ||
                         component is SplitContainer ||

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Reflection;
 using Raldator.Gdi;
 using Infragistics.Win;
-using Infragistics.Win.CalcEngine;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;

@@ -1,7 +1,6 @@
 using Raldator.Gdi;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
-using Infragistics.Win.Printing;
 using Infragistics.Win.UltraWinCalcManager;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinDock;

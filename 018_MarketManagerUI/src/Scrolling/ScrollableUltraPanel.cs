@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Infragistics.Win.Layout;
 using Infragistics.Win.Misc;
 using static MarketManager.Core.AppUtils;
 

@@ -15,7 +15,6 @@ using System.Security.Policy;
 using MarketManager.Ui.Scrolling;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinEditors;
-using Infragistics.Win.Printing;
 
 namespace MarketManager.Ui.Look.Controls
 {

@@ -11,7 +11,6 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinTabs;
 using Infragistics.Win.AppStyling.Runtime;
-using Infragistics.Win.AppStyling;
 using MarketManager.Ui.Look.Controls;
 
 namespace MarketManager.Ui.Look.Controls

@@ -1,6 +1,6 @@
 using System;
 
-namespace MarketManager.Ui
+namespace Raldator.Util
 {
     /// <summary>
     /// Disposes an object held in a field or variable and clears the reference.
