@@ -1,8 +1,6 @@
 namespace MarketManager.Ui.Settings.Classes
 {
     using MarketManager.Core;
-    using MarketManager.Core.Settings;
-    using MarketManager.Ui.Chart.Controls;
 
     /// <summary>
     /// Chart options, each mapped to one settings key. ReadSettings and SaveSettings must use the

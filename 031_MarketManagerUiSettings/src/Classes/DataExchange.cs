@@ -1,7 +1,6 @@
 namespace MarketManager.Ui.Settings.Classes
 {
     using MarketManager.Core;
-    using MarketManager.Core.Settings;
 
     /// <summary>
     /// Einstellungen zum Datenaustausch

@@ -1,5 +1,5 @@
 using MarketManager.Core;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Ui.Images;
 using MarketManager.Ui.Settings.Controls.Application;
 using System;

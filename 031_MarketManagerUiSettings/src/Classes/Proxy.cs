@@ -1,8 +1,6 @@
 using System;
 using Infragistics.Win.UltraWinTree;
 using System.Windows.Forms;
-using MarketManager.Ui.GenericControls.Classes.Internal;
-using MarketManager.Ui.Main;
 using Microsoft.Win32;
 using MarketManager.Core;
 using MarketManager.Core.Web;
@@ -187,10 +185,10 @@ namespace MarketManager.Ui.Settings.Classes
                 // keeps the Type of a newly created WebProxyDefinition.
                 switch (wpDef.Type)
                 {
-                    case ProxyType.IE:
+                    case ProxyType.System:
                         UseProxyFromIE = true;
                         break;
-                    case ProxyType.Manual:
+                    case ProxyType.Custom:
                         UseManualProxy = true;
                         ManualProxyHTTP = wpDef.Url;
                         ManualProxyPort = wpDef.Port.ToString();
@@ -206,10 +204,10 @@ namespace MarketManager.Ui.Settings.Classes
 
                 switch (wpDef.Authentication)
                 {
-                    case AuthenticationType.CurrentLogIn:
+                    case AuthenticationType.System:
                         UseCurrentLoginAsAuthentication = true;
                         break;
-                    case AuthenticationType.Manual:
+                    case AuthenticationType.Custom:
                         UseProxyAuthentication = true;
                         ProxyAuthenticationUserName = wpDef.User;
                         ProxyAuthenticationPassword = wpDef.Pass;
@@ -218,7 +216,7 @@ namespace MarketManager.Ui.Settings.Classes
                         if (wpDef.PassEncrypted == true)
                             proxyAuthenticationPassword = MarketManager.Core.Util.Text.TextUtil.DecryptPassword(proxyAuthenticationPassword);
                         break;
-                    case AuthenticationType.NTLM:
+                    case AuthenticationType.Ntlm:
                         UseNTLMAuthentication = true;
                         NTLMAuthenticationUserName = wpDef.User;
                         NTLMAuthenticationPassword = wpDef.Pass;
@@ -252,11 +250,11 @@ namespace MarketManager.Ui.Settings.Classes
 
             if (UseProxyFromIE)
             {
-                currentWebProxyDefinition.Type = ProxyType.IE;
+                currentWebProxyDefinition.Type = ProxyType.System;
             }
             if (UseManualProxy)
             {
-                currentWebProxyDefinition.Type = ProxyType.Manual;
+                currentWebProxyDefinition.Type = ProxyType.Custom;
                 currentWebProxyDefinition.Url = ManualProxyHTTP;
                 int temp;
                 // TryParse yields 0 on failure, so an empty, non-numeric or out-of-range port is
@@ -273,20 +271,20 @@ namespace MarketManager.Ui.Settings.Classes
             }
             if (UseProxyAuthentication)
             {
-                currentWebProxyDefinition.Authentication = AuthenticationType.Manual;
+                currentWebProxyDefinition.Authentication = AuthenticationType.Custom;
                 currentWebProxyDefinition.User = ProxyAuthenticationUserName;
                 currentWebProxyDefinition.Pass = ProxyAuthenticationPassword;
             }
             if (UseNTLMAuthentication)
             {
-                currentWebProxyDefinition.Authentication = AuthenticationType.NTLM;
+                currentWebProxyDefinition.Authentication = AuthenticationType.Ntlm;
                 currentWebProxyDefinition.User = NTLMAuthenticationUserName;
                 currentWebProxyDefinition.Pass = NTLMAuthenticationPassword;
                 currentWebProxyDefinition.Domain = NTLMAuthenticationDomain;
             }
             if (UseCurrentLoginAsAuthentication)
             {
-                currentWebProxyDefinition.Authentication = AuthenticationType.CurrentLogIn;
+                currentWebProxyDefinition.Authentication = AuthenticationType.System;
             }
             if (NoProxyAuthentication)
             {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
-using MarketManager.Ui.Main;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Core.Web;
 
 namespace MarketManager.Ui.Settings.Classes

@@ -1,6 +1,4 @@
 using System;
-using MarketManager.Ui.GenericControls.ListView;
-using MarketManager.Ui.Main;
 using MarketManager.Core;
 using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinListView;

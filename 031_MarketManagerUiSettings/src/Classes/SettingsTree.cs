@@ -1,7 +1,6 @@
 using MarketManager.Core;
 using MarketManager.Core.Util.Text;
 using Infragistics.Win.UltraWinTree;
-using Raldator.Gdi.Forms.Application;
 using MarketManager.Data;
 
 

@@ -1,5 +1,4 @@
 using MarketManager.Core;
-using MarketManager.Data.FieldCache;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Settings.Classes;

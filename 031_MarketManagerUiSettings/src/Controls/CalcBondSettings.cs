@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using MarketManager.Ui.Main;
-using MarketManager.Ui.Analytics.Calculator;
 using MarketManager.Core;
 
 namespace MarketManager.Ui.Settings.Controls

@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using MarketManager.Ui.Main;
-using MarketManager.Ui.Analytics.Calculator;
 using MarketManager.Core;
 
 namespace MarketManager.Ui.Settings.Controls

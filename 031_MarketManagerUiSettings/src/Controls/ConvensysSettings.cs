@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Forms;
-using MarketManager.Ui.Main;
-using MarketManager.Ui.Backoffice;
 using System.Collections.Generic;
 using MarketManager.Ui.Settings.Classes;
-using MarketManager.Data.DataCore;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore;
+using static MarketManager.Data.DataCore.Permissions;
 
 namespace MarketManager.Ui.Settings.Controls
 {

@@ -7,7 +7,6 @@ using MarketManager.Core;
 using MarketManager.Core.Xml;
 using Infragistics.Win.Misc;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.Xml.Schemes;
 
 namespace MarketManager.Ui.Settings.Controls
 {

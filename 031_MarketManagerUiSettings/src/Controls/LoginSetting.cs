@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Infragistics.Win.Misc;
 
 using MarketManager.Data;
-using MarketManager.Data.CachedModels;
-using MarketManager.Helpers;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Settings.Classes;
 

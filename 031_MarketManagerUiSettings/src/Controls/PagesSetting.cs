@@ -9,7 +9,7 @@ namespace MarketManager.Ui.Settings.Controls
 {
     public class PagesSetting : ConfigurationBaseControl
     {
-        private Pages pages;
+        private Classes.Pages pages;
         private ThemeGroupBox ultraGroupBox1;
         private UltraCheckEditor checkExtendedPageSearch;
         /// <summary>

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using MarketManager.Ui.Settings.Classes;
 using MarketManager.Core;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Ui;
 
 namespace MarketManager.Ui.Settings.Controls
@@ -14,7 +14,7 @@ namespace MarketManager.Ui.Settings.Controls
         /// <summary>
         /// The same instance from SettingsObject is both shown and saved by this page.
         /// </summary>
-        private Search searchObject = null;
+        private Classes.Search searchObject = null;
         /// <summary>
         /// Holds the seven search-field checkboxes that the one-field-minimum rule applies to.
         /// </summary>

@@ -6,14 +6,12 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using MarketManager.Core.Settings;
 using MarketManager.Ui.Settings.Classes;
 
 using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.Misc;
 using MarketManager.Ui.Look.Controls;
 
-using Graphs = MarketManager.Ui.Chart.Controls;
 
 namespace MarketManager.Ui.Settings.Controls.Application
 {
