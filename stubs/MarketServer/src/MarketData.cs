@@ -5,6 +5,7 @@
 //                    what a symbol search looks at and returns; a quote carries Name,
 //                    PermissionType and SecType in its header (fields 36, 35 and 5)
 //   pages/<NAME>.txt a page: first line its title, the rest its text
+//   contributors/<USER>.xml the user's contributor permissions (ContributionService)
 // Lines starting with '#' are comments. The instruments file is read again when it changes.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 // Stand-in for the market server (stubs/MarketServer): one MarketTalk message as it travels on
 // the wire, in Windows-1252: STX, header fields (RS id FS value), optionally GS and a body, ETX.
-// A body holds fields the same way, or envelopes SI (RS 10 FS permission GS) fields SO.
+// A body holds fields the same way, or envelopes SI (RS 10 FS permission GS) fields SO; a
+// received body's fields are kept in Body (the envelopes' permissions left out).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -14,6 +15,7 @@ namespace MarketServerStandIn
 
         public readonly List<KeyValuePair<string, string>> Header = new List<KeyValuePair<string, string>>();
         private readonly List<byte> m_Body = new List<byte>();
+        public readonly List<KeyValuePair<string, string>> Body = new List<KeyValuePair<string, string>>();
 
         public string this[int nFieldId]
         {
@@ -98,13 +100,23 @@ namespace MarketServerStandIn
             int nHeaderEnd = Array.IndexOf(content, GS);
             if (nHeaderEnd < 0) nHeaderEnd = content.Length;
             string strHeader = Encoding.GetString(content, 0, nHeaderEnd);
-            foreach (string strField in strHeader.Split((char)RS))
+            AddFields(frame.Header, strHeader);
+            if (nHeaderEnd < content.Length)
+            {
+                string strBody = Encoding.GetString(content, nHeaderEnd + 1, content.Length - nHeaderEnd - 1);
+                AddFields(frame.Body, System.Text.RegularExpressions.Regex.Replace(strBody, "\x0F[^\x1D]*\x1D|\x0E", ""));
+            }
+            return frame;
+        }
+
+        private static void AddFields(List<KeyValuePair<string, string>> fields, string strFields)
+        {
+            foreach (string strField in strFields.Split((char)RS))
             {
                 int nSep = strField.IndexOf((char)FS);
                 if (nSep > 0)
-                    frame.Header.Add(new KeyValuePair<string, string>(strField.Substring(0, nSep), strField.Substring(nSep + 1)));
+                    fields.Add(new KeyValuePair<string, string>(strField.Substring(0, nSep), strField.Substring(nSep + 1)));
             }
-            return frame;
         }
     }
 }

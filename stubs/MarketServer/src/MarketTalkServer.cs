@@ -1,7 +1,8 @@
 // Stand-in for the market server (stubs/MarketServer): the MarketTalk side. Listens on
 // 127.0.0.1 and answers each client from the data folder: logon (users file), heartbeat, data
-// requests of the PRICE (instruments file), PAGE (page files) and SEARCH (symbol search over the
-// instruments file) services, release and logoff. A change of the instruments file goes out as
+// requests of the PRICE (instruments file and contributions), PAGE (page files), SEARCH (symbol
+// search over the instruments file) and CONTRIB (ContributionService) services, contributions,
+// release and logoff. A change of the instruments file goes out as
 // updates to the instruments requested with updates.
 using System;
 using System.Collections.Generic;
@@ -14,13 +15,14 @@ using System.Threading;
 
 namespace MarketServerStandIn
 {
-    public class MarketTalkServer
+    public partial class MarketTalkServer
     {
-        public const int ServicePrice = 1, ServicePage = 2, ServiceSearch = 3;
-        private static readonly string[] ServiceNames = { "", "PRICE", "PAGE", "SEARCH" };
-        private static readonly string[] ServiceTypes = { "", "price", "pdl", "search" };
+        public const int ServicePrice = 1, ServicePage = 2, ServiceSearch = 3, ServiceContrib = 4;
+        private static readonly string[] ServiceNames = { "", "PRICE", "PAGE", "SEARCH", "CONTRIB" };
+        private static readonly string[] ServiceTypes = { "", "price", "pdl", "search", "contrib" };
 
         private readonly MarketData m_Data;
+        private readonly ContributionService m_Contributions;
         private readonly List<Session> m_Sessions = new List<Session>();
         private TcpListener m_Listener;
         private Timer m_UpdateTimer;
@@ -28,6 +30,7 @@ namespace MarketServerStandIn
         public MarketTalkServer(MarketData data)
         {
             m_Data = data;
+            m_Contributions = new ContributionService(data);
         }
 
         public int Port { get; private set; }
@@ -76,6 +79,11 @@ namespace MarketServerStandIn
             Dictionary<string, List<KeyValuePair<string, string>>> changes;
             try { changes = m_Data.ReloadInstruments(); }
             catch (Exception) { return; }
+            PublishChanges(changes);
+        }
+
+        private void PublishChanges(Dictionary<string, List<KeyValuePair<string, string>>> changes)
+        {
             if (changes.Count == 0)
                 return;
             lock (m_Sessions)
@@ -91,13 +99,14 @@ namespace MarketServerStandIn
             public int Service;
         }
 
-        private class Session
+        private partial class Session
         {
             private readonly MarketTalkServer m_Server;
             private readonly TcpClient m_Client;
             private readonly NetworkStream m_Stream;
             private readonly List<Subscription> m_Subscriptions = new List<Subscription>();
             private bool m_fLoggedOn;
+            private string m_User;
 
             public Session(MarketTalkServer server, TcpClient client)
             {
@@ -160,6 +169,7 @@ namespace MarketServerStandIn
                         break;
                     case 33: DataRequest(request); break;
                     case 34: Release(request); break;
+                    case 36: Contribute(request); break;
                     default:
                         Send(new MarketTalkFrame().Add(1, 62).Add(81, 'B').Add(31, "message type not served: " + request[1]));
                         break;
@@ -169,6 +179,7 @@ namespace MarketServerStandIn
             private void Logon(MarketTalkFrame request)
             {
                 m_fLoggedOn = m_Server.m_Data.CheckUser(request[3] ?? "", request[4] ?? "");
+                m_User = request[3];
                 if (!m_fLoggedOn)
                 {
                     // The client closes the connection on a refused logon.
@@ -204,7 +215,7 @@ namespace MarketServerStandIn
                 switch (nService)
                 {
                     case ServicePrice:
-                        List<KeyValuePair<string, string>> fields = m_Server.m_Data.Instrument(strRequest);
+                        List<KeyValuePair<string, string>> fields = m_Server.m_Contributions.Merge(strRequest, m_Server.m_Data.Instrument(strRequest));
                         if (fields == null) { Status(request, 'i', strRequest + " not found"); return; }
                         AddQuoteFields(response, fields);
                         break;
@@ -218,6 +229,9 @@ namespace MarketServerStandIn
                     case ServiceSearch:
                         if (!Search(request, response)) { Status(request, 'j', "invalid query"); return; }
                         break;
+                    case ServiceContrib:
+                        ContributionRequest(request);
+                        return;
                     default:
                         Status(request, 'j', "unknown service " + request[11]);
                         return;
