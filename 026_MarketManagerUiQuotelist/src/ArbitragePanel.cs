@@ -6,18 +6,14 @@ using System.Windows.Forms;
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Subscription;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Navigator;
 using MarketManager.Ui.Quotelist.Columns;
-using MarketManager.Ui.Quotelist.Items;
 using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Quotelist.Serialize;
 using MarketManager.Ui.Style;
-using MarketManager.Ui.Util;
 using MarketManager.Core.Util.Status;
-using MarketManager.Ui.Util.Navigator;
 using Xceed.Grid;
 using Xceed.Grid.Collections;
 

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using MarketManager.Data;
-using MarketManager.Core.Serialize;
 using MarketManager.Ui.Quotelist.Serialize;
 using MarketManager.Ui.Quotelist.Columns;
 

@@ -1,21 +1,15 @@
-using MarketManager.Control;
 using MarketManager.Data;
-using MarketManager.Data.ComObjects;
-using MarketManager.Data.DataCore;
+using static MarketManager.Data.DataCore;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.Flags;
-using MarketManager.Data.Fields.QuotationFlagCache;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Ui.HeadingsManager;
-using MarketManager.Ui.Instruments;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix.DynamicDialogs;
 using MarketManager.Ui.Quotelist.Grid;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Scrolling;
-using MarketManager.Ui.SendFeedback;
 using MarketManager.Ui.Tools;
-using MarketManager.Ui.Tools.ToolbarsHelper;
+using static MarketManager.Ui.Tools.ToolbarsHelper;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -24,7 +18,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Xceed.Grid;
 using Xceed.Grid.Collections;
-using Xceed.Utils.Collections;
 
 namespace MarketManager.Ui.Quotelist
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Xceed.Grid;
 using Xceed.Grid.Collections;
-using Xceed.Editors;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinEditors;

@@ -8,24 +8,18 @@ using Xceed.Grid;
 
 using Raldator.Gdi;
 using Raldator.Common.Data;
-using Raldator.Common.Indications;
 
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Web;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Mip;
-using MarketManager.Data.Mip.IndiceDesCourses;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 
 using MarketManager.Ui.Controls;
 using MarketManager.Ui.Navigator;
-using MarketManager.Ui.Shares;
 using MarketManager.Ui.Style;
-using MarketManager.Ui.Style.Common;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix;
-using MarketManager.Ui.Common;
 
 using MarketManager.Ui.Quotelist.Cells;
 using MarketManager.Ui.Quotelist.CellEditors;

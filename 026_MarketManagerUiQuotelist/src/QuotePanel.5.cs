@@ -3,20 +3,14 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using MarketManager.Core;
 using MarketManager.Data;
-using MarketManager.Data.Enums;
-using MarketManager.Data.Web.Objects;
 using MarketManager.Ui.Controls;
-using MarketManager.Ui.CurrencyCalculation;
 using MarketManager.Ui.HeadingsManager;
-using MarketManager.Ui.InstrumentSearch;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Properties;
 using MarketManager.Ui.Quotelist.Cells;
 using MarketManager.Ui.Quotelist.Columns;
-using MarketManager.Ui.Quotelist.Controls;
 using MarketManager.Ui.Quotelist.Data;
 using MarketManager.Ui.Quotelist.Grid;
-using MarketManager.Ui.Quotelist.Qmtickdetail;
 using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Quotelist.Serialize;
 using Xceed.Grid;
@@ -30,16 +24,13 @@ using System.Windows.Forms;
 using MarketManager.Ui.Style;
 using System.Threading;
 using Markets = MarketManager.Data.Markets.Markets;
-using Raldator.Util;
 using Timer = System.Windows.Forms.Timer;
 using System.Drawing.Drawing2D;
-using MarketManager.Ui.Themes;
 using MarketManager.Ui.Main;
 using System.Security.Policy;
 using System.Runtime.Remoting.Contexts;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.Common;
-using MarketManager.Data.FieldCache.FieldCache;
 
 namespace MarketManager.Ui.Quotelist
 {

@@ -11,30 +11,17 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
-using MarketManager.Core.DataAccess;
-using MarketManager.Core.Settings;
-using MarketManager.Core.Settings.Layout;
-using MarketManager.Core.Xml.Schemes.Headings;
 using MarketManager.Data;
 using MarketManager.Ui.ColumnAndRowAppearance;
-using MarketManager.Ui.Commands;
 using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.PreChangeTimeTable;
 using MarketManager.Ui.Quotelist.CellViewer;
-using MarketManager.Ui.Quotelist.CellViewer.CellViewers;
 using MarketManager.Ui.Quotelist.Columns;
-using MarketManager.Ui.Quotelist.ContentCell;
 using MarketManager.Ui.Quotelist.Data;
 using MarketManager.Ui.Quotelist.Grid;
-using MarketManager.Ui.Quotelist.InOutMarket.InOutMarketDialog;
-using MarketManager.Ui.Quotelist.InOutMarket.InOutMarketQuotelist;
 using MarketManager.Ui.Quotelist.Look;
 using MarketManager.Ui.Quotelist.Rows;
-using MarketManager.Ui.QuotelistView.Appearance;
-using MarketManager.Ui.QuotelistView.Data;
-using MarketManager.Ui.ScheduleControl.ScheduleTable;
 using Xceed.Grid;
 using Xceed.Grid.Editors;
 using AppUtils = MarketManager.Core.AppUtils;
@@ -51,14 +38,6 @@ using TabPageList = MarketManager.Ui.Look.TabPageList;
 namespace MarketManager.Ui.Quotelist
 {
     using System.Diagnostics.CodeAnalysis;
-    using Galravan.Common.Global;
-    using MarketManager.Ui.Charts.Bollinger;
-    using MarketManager.Ui.Look.Controls.MVVM;
-    using MarketManager.Ui.PreChangeTimeTable.ViewModel;
-    using MarketManager.Ui.Quotelist.InOutMarket.InOutMarketDialog.ViewModel;
-    using MarketManager.Ui.QuotelistView.Data.Column;
-    using ScheduleControl.ViewModel;
-    using StyleFlux.PresentationCore.CommandModel;
     using ThreadState = System.Threading.ThreadState;
 
     /// <summary>

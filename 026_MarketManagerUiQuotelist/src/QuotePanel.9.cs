@@ -1,24 +1,11 @@
 namespace MarketManager.Ui.Quotelist
 {
-	using Common.Utilities;
-	using CommonGridControl.Exceptions;
-	using CommonGridControl.Misc;
-	using CommonGridControl.Rows;
-	using CommonGridControl.Splitter;
-	using CommonGridControl.Util;
 	using MarketManager.Core.AppInfos;
-	using MarketManager.Core.AppUtils;
-	using MarketManager.Core.Security;
-	using MarketManager.Core.Serialization;
+	using static MarketManager.Core.AppUtils;
 	using MarketManager.Data;
-	using MarketManager.Data.Collections;
-	using MarketManager.Data.FieldCache;
+	using static MarketManager.Data.Fields.FieldCache;
 	using MarketManager.Data.Fields;
-	using MarketManager.Data.FixedValues;
-	using MarketManager.Data.Instruments;
 	using MarketManager.Ui.AppInfos;
-	using MarketManager.Ui.CellEditing;
-	using MarketManager.Ui.Controls.FixedHeader;
 	using MarketManager.Ui.HeadingsManager;
 	using MarketManager.Ui.Matrix;
 	using MarketManager.Ui.Navigator;
@@ -28,9 +15,7 @@ namespace MarketManager.Ui.Quotelist
 	using MarketManager.Ui.Quotelist.Columns;
 	using MarketManager.Ui.Quotelist.Data;
 	using MarketManager.Ui.Quotelist.Rows;
-	using MarketManager.Ui.ReportExport;
 	using MarketManager.Ui.Reporting;
-	using MarketManager.Ui.RightMouseMenu;
 	using MarketManager.Ui.Style;
 	using System;
 	using System.Collections.Generic;
@@ -38,7 +23,6 @@ namespace MarketManager.Ui.Quotelist
 	using System.Drawing;
 	using System.Linq;
 	using System.Windows.Forms;
-	using TradeCore.Ui.Base;
 	using Xceed.Grid;
 
 	/// <summary>

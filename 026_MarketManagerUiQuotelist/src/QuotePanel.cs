@@ -11,7 +11,6 @@ using MarketManager.Ui.Quotelist.Data;
 using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Quotelist.Search;
 
-using Raldator.Util;
 
 using Infragistics.Win.UltraWinToolbars;
 

@@ -6,7 +6,6 @@ using MarketManager.Ui.Quotelist.Rows;
 using System;
 using System.Collections.Generic;
 using Xceed.Grid;
-using Xceed.Utils.Collections;
 
 namespace MarketManager.Ui.Quotelist
 {

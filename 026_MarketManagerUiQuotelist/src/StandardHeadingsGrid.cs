@@ -1,5 +1,4 @@
 using MarketManager.Core;
-using MarketManager.Core.Xml.Schemes.Headings;
 using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Raldator.Gdi;
 using MarketManager.Core;
-using MarketManager.Core.Xml.Schemes.Headings;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Matrix.BaseComponents;

@@ -1,28 +1,18 @@
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui.Quotelist;
-using MarketManager.Ui.Quotelist.Behaviors;
 using MarketManager.Ui.Quotelist.Columns;
-using MarketManager.Ui.Quotelist.Dialogs;
 using MarketManager.Ui.Quotelist.Grid;
-using MarketManager.Ui.Quotelist.Models;
 using MarketManager.Ui.Quotelist.Rows;
-using MarketManager.Ui.Reporting.Annotations;
 using MarketManager.Ui.Tools;
 using System;
 using System.Windows.Forms;
 using Xceed.Grid;
 using Xceed.Grid.Editors;
-using Xceed.Grid.ScaleDefinition;
-using Xceed.Utils.Collections;
 using static Xceed.Grid.GridControl;
 using Infragistics.Win.UltraWinToolbars;
 using System.ComponentModel;
 using MarketManager.Core;
-using MarketManager.Ui.Quotelist.Connector;
-using MarketManager.Ui.Quotelist.Contracts;
 using System.Windows.Forms.Design;
-using MarketManager.Ui.Quotelist.Constants;
-using MarketManager.Ui.Quotelist.Xceed;
 
 namespace MarketManager.Ui.SearchResultGrid
 {

@@ -22,7 +22,6 @@ namespace MarketManager.Ui.TimesAndSales
 	using MarketManager.Ui.TimesAndSales.Serialize;
 	using MarketManager.Ui.TimesAndSales.Style;
 	using MarketManager.Ui.Tools;
-	using Quotelist.Events;
 	using ToolbarsHelper = MarketManager.Ui.Tools.ToolbarsHelper;
 
 	/// <summary>

@@ -4,8 +4,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Ui.Scrolling;
-using MarketManager.Ui.Tools.ToolbarsHelper;
-using MarketManager.Ui.PopupMenuWindow;
+using static MarketManager.Ui.Tools.ToolbarsHelper;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Quotelist.AnalogInstruments.Serialize;
 using MarketManager.Data;
@@ -14,7 +13,6 @@ using MarketManager.Ui.Tools;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Data.Search.SearchServer;
 using MarketManager.Core;
-using MarketManager.Data.Search.Searches;
 using MarketManager.Data.Common;
 
 namespace MarketManager.Ui.Quotelist.AnalogInstruments

@@ -11,18 +11,13 @@ using MarketManager.Ui.Look;
 using MarketManager.Ui.Scrolling;
 using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Matrix.DynamicDialogs;
-using MarketManager.Ui.Quotelist.Interfaces;
 using MarketManager.Ui.Quotelist.CapitalMarketFavorites.Look;
-using MarketManager.Ui.Quotelist.Provider.Rows;
 using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Quotelist.Grid;
-using MarketManager.Log;
 
 using Xceed.Grid;
 using Xceed.Grid.Editors;
-using Timex.Application;
 using MarketManager.Data.Metadata;
-using MarketManager.Ui.Quotelist.Grid.Settings;
 
 namespace MarketManager.Ui.Quotelist.CapitalMarketFavorites
 {

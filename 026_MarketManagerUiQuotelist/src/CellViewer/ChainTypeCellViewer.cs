@@ -1,5 +1,4 @@
 using MarketManager.Core;
-using MarketManager.Data.ChainUtils;
 using MarketManager.Data.Fields;
 using MarketManager.Ui.Look;
 using System;

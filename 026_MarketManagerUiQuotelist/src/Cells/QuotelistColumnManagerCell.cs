@@ -3,21 +3,16 @@ using System.Windows.Forms;
 
 using Xceed.Grid;
 using Xceed.Grid.Editors;
-using Xceed.Editors;
 
 using MarketManager.Ui.Interfaces;
 using MarketManager.Data;
 using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Quotelist.CellViewer;
 using MarketManager.Ui.Quotelist.Columns;
-using MarketManager.Data.OnlineInformers;
-using MarketManager.Chart;
 using Raldator.Common.Data;
 using MarketManager.Data.Common;
 using MarketManager.Ui.Matrix.BaseComponents.Base;
-using MarketManager.Chart.Updaters.FieldCache;
 using MarketManager.Ui.Quotelist.CellEditors;
-using MarketManager.Ui.Matrix.BaseComponents.Elements;
 
 namespace MarketManager.Ui.Quotelist.Cells
 {

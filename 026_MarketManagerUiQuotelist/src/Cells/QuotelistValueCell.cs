@@ -5,22 +5,17 @@ using System.Windows.Forms;
 using Xceed.Grid;
 using Xceed.Grid.Editors;
 using Infragistics.Win.UltraWinGrid;
-using Xceed.Editors;
 
-using MarketManager.Ui.Matrix.Interfaces;
 using MarketManager.Ui.Interfaces;
 using MarketManager.Data;
 using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Quotelist.CellViewer;
 using MarketManager.Ui.Quotelist.Columns;
 using MarketManager.Ui.Quotelist.WatchLists;
-using MarketManager.Data.OnlineInformers;
 using Raldator.Common.Data;
 using MarketManager.Data.Common;
 using MarketManager.Ui.Matrix.BaseComponents.Base;
-using MarketManager.Chart.Updaters.FieldCache;
 using MarketManager.Ui.Quotelist.CellEditors;
-using MarketManager.Ui.Matrix.BaseComponents.Elements;
 using Raldator.Gdi;
 
 namespace MarketManager.Ui.Quotelist.Cells

@@ -9,24 +9,14 @@ using System.ComponentModel;
 using MarketManager.Core;
 using MarketManager.Data.Common;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Portfolios;
-using MarketManager.Ui.MatrixPanel;
 using MarketManager.Ui.Navigator;
-using MarketManager.Ui.Quotelist.Actions;
 using MarketManager.Ui.Quotelist.Columns;
-using MarketManager.Ui.Quotelist.Config;
 using MarketManager.Ui.Quotelist.Options;
 using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Reporting;
-using MarketManager.ExceptionHandling;
 using Xceed.Grid;
 using Raldator.Common;
-using Raldator.Common.Diagnostic;
-using MarketManager.Core.TickObjects;
-using MarketManager.Data.FieldServer;
 using MarketManager.Ui.Quotelist.Columns;
-using MarketManager.Ui.Close;
-using MarketManager.Ui.Quotelist.MetadataDick;
 
 
 namespace MarketManager.Ui.Quotelist.Extension

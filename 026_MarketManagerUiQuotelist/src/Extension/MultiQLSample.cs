@@ -3,7 +3,6 @@ using MarketManager.Ui;
 using MarketManager.Ui.Quotelist;
 using MarketManager.Ui.Quotelist.Options;
 using MarketManager.Ui.Quotelist.Rows;
-using MarketManager.Ui.Quotelist.Views;
 using System.Collections.Generic;
 using System.Xml.Schema;
 

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
-using Xceed.Editors;
 using Xceed.Grid;
 using Xceed.Grid.Collections;
 using MarketManager.Ui.Quotelist.Columns;

@@ -1,4 +1,3 @@
-using MarketManager.Ui.Matrix.ControlsForDesigner;
 
 namespace MarketManager.Ui.Quotelist.Grid
 {

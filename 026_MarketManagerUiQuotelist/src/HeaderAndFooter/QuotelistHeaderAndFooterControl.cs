@@ -8,7 +8,6 @@ using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Interfaces;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.Look.Dialogs;
 
 namespace MarketManager.Ui.Quotelist.HeaderAndFooter
 {

@@ -2,11 +2,9 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Xceed.Grid;
-using MarketManager.Ui.Base.Matrix;
 using MarketManager.Ui.Look;
 using Raldator.Gdi;
 using MarketManager.Ui.Interfaces;
-using MarketManager.Ui.Matrix.DynMatrix;
 
 namespace MarketManager.Ui.Quotelist.Rows
 {

@@ -5,20 +5,14 @@ using System.Windows.Forms;
 using Xceed.Grid;
 using MarketManager.Ui.Quotelist.Serialize;
 using MarketManager.Ui.Interfaces;
-using MarketManager.Ui.Matrix.DynMatrix;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Navigator;
-using MarketManager.Ui.Base.Matrix;
 using MarketManager.Ui.Scrolling;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Core.Data.Application;
-using MarketManager.Core.XmlTools;
 using MarketManager.Core;
 using Raldator.Gdi;
-using Raldator.Common.Data.Settings;
 using MarketManager.Ui.ColumnAndRowAppearance;
-using MarketManager.Core.Exceptions;
 
 namespace MarketManager.Ui.Quotelist.Rows
 {

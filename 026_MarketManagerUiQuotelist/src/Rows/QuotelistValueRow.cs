@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Xceed.Grid;
 using Raldator.Gdi;
-using MarketManager.Ui.Base.Matrix;
 using MarketManager.Ui.Interfaces;
 
 namespace MarketManager.Ui.Quotelist.Rows

@@ -6,7 +6,6 @@ using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Quotelist.Search;
 using Xceed.Grid;
 using MarketManager.Ui.Scrolling;
-using Xceed.Utils.Collections;
 
 namespace MarketManager.Ui.Quotelist.Scrollbar
 {

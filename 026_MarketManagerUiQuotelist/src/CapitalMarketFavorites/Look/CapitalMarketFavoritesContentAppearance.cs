@@ -1,6 +1,4 @@
 using MarketManager.Ui.Look;
-using MarketManager.Ui.Quotelist.Reporting;
-using MarketManager.Ui.Matrix.ValuePainter.Colors;
 using System.Drawing;
 
 namespace MarketManager.Ui.Quotelist.CapitalMarketFavorites.Look
