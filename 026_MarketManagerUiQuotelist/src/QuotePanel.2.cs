@@ -81,6 +81,34 @@ namespace MarketManager.Ui.Quotelist
 
         public bool IsConnected { get { return Fields != null && !Fields.IsDisconnected; } }
 
+        /// <summary>
+        /// Resumes the panel's subscriptions (IConnectableControl).
+        /// </summary>
+        public void Connect()
+        {
+            if (Fields != null && Fields.IsDisconnected)
+                Fields.ReConnect();
+        }
+
+        /// <summary>
+        /// Suspends the panel's subscriptions (IConnectableControl).
+        /// </summary>
+        public void Disconnect()
+        {
+            if (IsConnected)
+                Fields.Disconnect();
+        }
+
+        /// <summary>
+        /// Hands the recap on to OnRecapReceivedQuotePanel (ExportHelper exports then).
+        /// </summary>
+        protected override void OnRecapReceived()
+        {
+            base.OnRecapReceived();
+            if (OnRecapReceivedQuotePanel != null)
+                OnRecapReceivedQuotePanel(this);
+        }
+
         public bool AlternateRowsColored
         {
             get { return alternateRowsColored; }

@@ -22,11 +22,7 @@ using Xceed.Grid;
 using Xceed.Grid.Editors;
 using Column = Xceed.Grid.Column;
 using GridControl = Xceed.Grid.GridControl;
-using Padding = MarketManager.Ui.Quotelist.LookTheme.Padding;
 using Point = System.Drawing.Point;
-using CellAppearance = MarketManager.Ui.LookTheme.CellAppearance;
-using HeaderAppearance = MarketManager.Ui.LookTheme.HeaderAppearance;
-using ScrollBar = MarketManager.Ui.Quotelist.LookTheme.ScrollBar;
 using Infragistics.Win.Misc;
 using MarketManager.Ui.Controls;
 using Infragistics.Shared;
@@ -789,7 +785,7 @@ namespace MarketManager.Ui.Quotelist
             // "Symbol" text set below.
             keyTitle = field_18.Name;
 
-            QuoteListColumn keyColumn;
+            QuotelistInstrumentColumn keyColumn;
             keyColumn = new QuotelistInstrumentColumn(keyTitle, typeof(string), valuePainter);
             keyColumn.Title = AppUtils.Translations["UNIVERSAL.Symbol"];
             ((keyColumn.CellViewerManager) as BaseCellViewer).ValuePainter = ValuePainter;

@@ -23,8 +23,6 @@ using System.Linq;
 using System.Windows.Forms;
 using MarketManager.Ui.Style;
 using System.Threading;
-using Markets = MarketManager.Data.Markets.Markets;
-using Timer = System.Windows.Forms.Timer;
 using System.Drawing.Drawing2D;
 using MarketManager.Ui.Main;
 using System.Security.Policy;

@@ -25,20 +25,11 @@ using MarketManager.Ui.Quotelist.Rows;
 using Xceed.Grid;
 using Xceed.Grid.Editors;
 using AppUtils = MarketManager.Core.AppUtils;
-using ColumnSettings = MarketManager.Core.Settings.Layout.ColumnSettings;
-using Control = System.Windows.Forms.Control;
-using EditorStatus = Xceed.Grid.EditorStatus;
-using GridColumn = Xceed.Grid.Column;
-using GroupRow = Xceed.Grid.GroupRow;
-using MarketData = MarketManager.Core.DataAccess.MarketData;
-using Point = System.Drawing.Point;
-using TabPage = MarketManager.Ui.Look.TabPage;
-using TabPageList = MarketManager.Ui.Look.TabPageList;
+using ColumnStyle = MarketManager.Ui.HeadingsManager.ColumnStyle;
 
 namespace MarketManager.Ui.Quotelist
 {
     using System.Diagnostics.CodeAnalysis;
-    using ThreadState = System.Threading.ThreadState;
 
     /// <summary>
     ///   Basisklasse für QuoteListen

@@ -275,7 +275,7 @@ namespace MarketManager.Ui.Quotelist
 			gridControl.UserRowSelectionChanged -= new Grid.QuoteGrid.RowSelectionChangedHandler(gridControl_UserRowSelectionChanged);
 
 			// Wenn direction == none und Ausgangsnorm war anders -> initialrowliste auf rows zuruecksetzen
-			if (sortColumn.SortDirection == SortDirection.None && oldSortDirection != SortDirection.None)
+			if (sortColumn.SortDirection == Xceed.Grid.SortDirection.None && oldSortDirection != Xceed.Grid.SortDirection.None)
 			{
 				if (initialRowListBeforeSort.Count != gridControl.HeaderRows.Count)
 				{
@@ -387,7 +387,7 @@ namespace MarketManager.Ui.Quotelist
 					gridControl.HeaderRows.Clear();
 
 					// On Sort.Ascedning sorting: Reset the rows in the grid control
-					if (sortColumn.SortDirection == SortDirection.Ascending)
+					if (sortColumn.SortDirection == Xceed.Grid.SortDirection.Ascending)
 					{
 						for (int j = 0; j < rowsSortedList.Count; j++)
 						{
@@ -396,7 +396,7 @@ namespace MarketManager.Ui.Quotelist
 					}
 
 					// On Sort.Descending sorting: Reset the rows in the grid control in the descending order
-					if (sortColumn.SortDirection == SortDirection.Descending)
+					if (sortColumn.SortDirection == Xceed.Grid.SortDirection.Descending)
 					{
 						for (int j = rowsSortedList.Count - 1; j >= 0; j--)
 						{

@@ -795,15 +795,24 @@ namespace MarketManager.Ui.Quotelist
 
         public event EventHandler WidthChanged;
 
+        // Repeat of the delegate in QuotePanel.10.cs, which compiles.
+#if QUOTEPANEL_REPEATS
         public delegate void OnPanelBackColorChangedHandler(Color color);
+#endif
 
         public event OnPanelBackColorChangedHandler OnPanelBackColorChanged;
 
+        // Repeat of the delegate in QuotePanel.10.cs, which compiles (InitHeaderPanel raises OnRepaintHeader with the panel).
+#if QUOTEPANEL_REPEATS
         public delegate void RepaintHeader(string hdrSrt);
+#endif
 
         public event RepaintHeader OnRepaintHeader;
 
+        // Repeat of the delegate in QuotePanel.10.cs, which compiles (ExportHelper's handler takes the panel).
+#if QUOTEPANEL_REPEATS
         internal delegate void RecapReceivedHandler(object sender, RecapMessageParametersEventArgs parameters);
+#endif
         internal event RecapReceivedHandler OnRecapReceivedQuotePanel;
 
         #endregion
@@ -847,6 +856,20 @@ namespace MarketManager.Ui.Quotelist
         #endregion Header
 
         private bool isInitializing = false;
+
+        /// <summary>
+        /// While initializing, workspace changes are not reported (ISupportInitialize).
+        /// </summary>
+        public void BeginInit()
+        {
+            isInitializing = true;
+        }
+
+        public void EndInit()
+        {
+            isInitializing = false;
+        }
+
         private bool useShortCut = false;
         protected System.Collections.Generic.List<MarketManager.Ui.Quotelist.Extension.ImageInfo> gridBackImages = new System.Collections.Generic.List<MarketManager.Ui.Quotelist.Extension.ImageInfo>();
         private bool canPaintBackImages = false;

@@ -2,7 +2,6 @@ namespace MarketManager.Ui.Quotelist.AnalogInstruments.Look
 {
     using System.Drawing;
     using MarketManager.Ui.Look;
-    using Helpers = MarketManager.Ui.Look.AppearanceHelpers;
 
     /// <summary>
     /// Implementation of the configPanel appearance.

@@ -3,7 +3,6 @@ namespace MarketManager.Ui.Quotelist.AnalogInstruments.Look
 	using System.Drawing;
     using Xceed.Grid;
     using MarketManager.Ui.Look;
-    using Helpers = MarketManager.Ui.Look.AppearanceHelpers;
 
     /// <summary>
     /// Appearance of the analog instruments grid components.
