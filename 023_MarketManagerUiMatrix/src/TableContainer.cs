@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Raldator.Gdi;
 
 using MarketManager.Ui.Look;
+using MarketManager.Ui.Matrix.BaseComponents;
 
 namespace MarketManager.Ui.Matrix
 {

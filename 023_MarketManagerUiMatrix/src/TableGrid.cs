@@ -13,6 +13,7 @@ using MarketManager.Ui.Matrix.Comparer;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Matrix.BaseComponents;
+using Base = MarketManager.Ui.Matrix.BaseComponents.Base;
 using MarketManager.Ui.Matrix.CellEditors;
 using MarketManager.Ui.Matrix.CellViewers;
 using MarketManager.Ui.ColumnAndRowAppearance;

@@ -10,6 +10,7 @@ using MarketManager.Data.Fields;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Matrix.BaseComponents;
 using MarketManager.Ui.Matrix.BaseComponents.Base;
+using Base = MarketManager.Ui.Matrix.BaseComponents.Base;
 
 namespace MarketManager.Ui.Matrix.CellViewers
 {

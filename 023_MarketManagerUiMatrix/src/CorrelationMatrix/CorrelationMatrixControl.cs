@@ -304,7 +304,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 		{
 			get
 			{
-				return MarketManager.Ui.Custom.ControlType.CorrelationMatrix;
+				return ControlType.CorrelationMatrix;
 			}
 		}
 
@@ -317,7 +317,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 			get { return serializableProperties; }
 		}
 
-		ISerializableProperties MarketManager.Ui.Custom.ISerializableControl.SerializableProperties
+		ISerializableProperties ISerializableControl.SerializableProperties
 		{
 			get
 			{

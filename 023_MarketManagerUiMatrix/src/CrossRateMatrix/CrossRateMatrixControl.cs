@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using MarketManager.Ui;
-using Infragistics.Win.Layout;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinSchedule;
 

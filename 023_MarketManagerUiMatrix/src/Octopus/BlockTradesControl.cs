@@ -9,6 +9,7 @@ using MarketManager.Data.Fields;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Matrix.TimeAndSales;
+using ColumnHeader = MarketManager.Ui.Matrix.TimeAndSales.ColumnHeader;
 using MarketManager.Ui.Tools;
 
 using Raldator.Util;

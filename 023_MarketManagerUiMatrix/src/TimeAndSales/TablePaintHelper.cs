@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Logger = MarketManager.Core.AppUtils.Logger;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Ui.Matrix.TimeAndSales
 {

@@ -9,7 +9,6 @@ using MarketManager.Ui.Tools;
 using MarketManager.Ui.Tools.ToolbarsHelper;
 using Infragistics.Win.UltraWinTabControl;
 using System.Drawing.Printing;
-using Infragistics.Win.UltraWinGrid.Design;
 using Infragistics.Win.UltraWinToolbars;
 
 namespace MarketManager.Ui.Matrix.TimeAndSales
