@@ -12,7 +12,7 @@ using MarketManager.Data.Contribution.Quotes;
 using MarketManager.Data.Contribution.Settings;
 using MarketManager.Data.Contribution.Transactions;
 using MarketManager.Data.Contribution.Core;
-using MarketManager.Data.FieldCache;
+using static MarketManager.Data.Fields.FieldCache;
 
 using GALSATO.MarketServer.Core;
 using GALSATO.MarketServer.MSASubscriber;
@@ -1079,9 +1079,9 @@ namespace MarketManager.Data.Contribution
                     success = m_pageCache.PutCompletePage(page.GetId(), page, pageType);
                     updated = true;
                 }
-                else if (fixedDataMode == ContributionDataMode.Update)
+                else if (fixedDataMode == ContributionDataMode.OnlyChanges)
                 {
-                    ContributionPageCellList changeList;
+                    List<PageCell> changeList;
                     changeList = m_pageCache.PutPageDifferences(page.GetId(), page, pageType);
                     if (changeList.Count > 0)
                     {

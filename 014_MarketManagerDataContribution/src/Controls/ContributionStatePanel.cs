@@ -123,7 +123,7 @@ namespace MarketManager.Data.Contribution.Controls
                 B_STOP.Enabled = false;
             }
             else
-            if (type == StateType.Contributing)
+            if (type == StateType.Available)
             {
                 IStopped.Image = imageList1.Images["gray"];
                 IAvailable.Image = imageList1.Images["green"];
@@ -213,7 +213,7 @@ namespace MarketManager.Data.Contribution.Controls
                 IContributeError.Image = imageList1.Images["gray"];
             }
             else
-            if (failType == FailType.SingleValueError)
+            if (failType == FailType.SingleValueProcessingError)
             {
                 ISingleValueError.Image = imageList1.Images["red"];
                 IInstrumentError.Image = imageList1.Images["gray"];

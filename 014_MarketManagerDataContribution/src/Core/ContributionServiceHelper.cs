@@ -98,7 +98,7 @@ namespace MarketManager.Data.Contribution.Core
         StringBuilder m_quoteLogLine = new StringBuilder();
         private static string m_logConfigFileName = "log_config.xml";       
 
-        MSAMarketService_Contrib.ContributionServiceStatus m_oldContributionSystemState = MSAMarketService_Contrib.ContributionServiceStatus.Unavailable;
+        MSAMarketService_Contrib.ContributionServiceStatus m_oldContributionSystemState = MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_Offline;
 
         public event EventHandler<CoreContributionStateChangedEventArgs> CoreContributionStateChangedEvent;
         public event EventHandler<CoreConfigurationEventArgs> CoreConfigurationEvent;
@@ -602,7 +602,7 @@ namespace MarketManager.Data.Contribution.Core
 
                 switch (cs)
                 {
-                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.Available:
+                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_Online:
                         this.SetState(StateType.Available);
                         // Queued requests are turned into sessions as soon as the service is up,
                         // and pages come before quotes.
@@ -610,33 +610,33 @@ namespace MarketManager.Data.Contribution.Core
                         this.ProcessLazyQuoteRequests();                        
                         break;
 
-                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.Unavailable:
+                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_Offline:
                         this.SetState(StateType.Unavailable);
                         this.UpdateRequestStatusAfterMscStatusChanged(RequestStatusType.ServiceNotAvaiable);
                         break;
 
-                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.Initialising:
+                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_Initialising:
                         this.SetState(StateType.Initialising);
                         this.UpdateRequestStatusForAllRequests(RequestStatusType.Initialising);
                         break;
 
-                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.NoServicePermission:
+                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_NotPermissioned:
                         this.SetState(StateType.Unavailable);
                         this.UpdateRequestStatusAfterMscStatusChanged(RequestStatusType.NoServicePermission);
                         break;
                      
                     // A recovered service is treated as unavailable until an explicit Available
                     // notification arrives.
-                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ServiceRecovered:
+                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_Shutdown:
                         this.SetState(StateType.Unavailable);
                         break;
 
-                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ThrottleExceeded:
+                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_ThrottleExceeded:
                         this.SetState(StateType.ThrottleExceeded);
                         this.UpdateRequestStatusAfterMscStatusChanged(RequestStatusType.ThrottleExceeded);
                         break;
 
-                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ThrottleWarning:
+                    case GALSATO.MarketServer.MSASubscriber.MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_ThrottleWarning:
                         this.SetState(StateType.ThrottleWarning);
                         this.UpdateRequestStatusAfterMscStatusChanged(RequestStatusType.ThrottleWarning);
                         break;
@@ -1018,7 +1018,7 @@ namespace MarketManager.Data.Contribution.Core
                         }
                         
                         string errorStr = "";
-                        if (fmd.DataType == MarketManager.Data.Fields.FieldDataType.Price
+                        if (fmd.DataType == MarketManager.Data.Fields.FieldDataType.Double
                             && valueType != typeof(double))
                         {
                             error = true;                            
@@ -1038,12 +1038,12 @@ namespace MarketManager.Data.Contribution.Core
 
                         // int and long are accepted only for Long fields. A string value passes
                         // every check, whatever the field type is.
-                        if (valueType == typeof(int) && fmd.DataType != MarketManager.Data.Fields.FieldDataType.Long)
+                        if (valueType == typeof(int) && fmd.DataType != MarketManager.Data.Fields.FieldDataType.Int)
                         {
                             error = true;
                         }
 
-                        if (valueType == typeof(long) && fmd.DataType != MarketManager.Data.Fields.FieldDataType.Long)
+                        if (valueType == typeof(long) && fmd.DataType != MarketManager.Data.Fields.FieldDataType.Int)
                         {
                             error = true;
                         }
@@ -1059,7 +1059,7 @@ namespace MarketManager.Data.Contribution.Core
                         {
                             if (valueType == typeof(double))
                             {
-                                if (fmd.DataType == MarketManager.Data.Fields.FieldDataType.Price)
+                                if (fmd.DataType == MarketManager.Data.Fields.FieldDataType.Double)
                                 {
                                     try
                                     {
@@ -1246,7 +1246,7 @@ namespace MarketManager.Data.Contribution.Core
                     // If Release throws, the request stays in m_requests and no status is set.
                     Service.Release(request.RequestId);
                     m_requests.Remove(key);
-                    if (deleteType == RequestDeletionReasonType.UserTriggered)
+                    if (deleteType == RequestDeletionReasonType.Deleted)
                     {
                         UpdateRequestStatusFromParameters(instrument, exchange, secType, destination, RequestStatusType.Delete);
                     }

@@ -162,7 +162,7 @@ namespace MarketManager.Data.Contribution.Quotes
             for (int index = 0; index < values.Length; index++)
             {
                 //Only put the field if we should overwrite or the values differ from before
-                if (dataMode == ContributionDataMode.MMOnly)
+                if (dataMode == ContributionDataMode.OnlyChanges)
                 {
                     object oldValue = GetField(instrument, exchange, secType, destination, fieldIds[index]);
                     if (((values[index] != null) && (oldValue == null))
