@@ -4,11 +4,9 @@ using System.Drawing.Printing;
 using System.Windows.Forms;
 using System.Text;
 
-using DevExpress.Data.Filtering;
 using DevExpress.XtraReports.UI;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.Utils.Serializing;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win;

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Text;
 
 using DevExpress.XtraReports.UI;
-using DevExpress.Data.Helpers;
-using DevExpress.XtraEditors.Repository;
 
 
 

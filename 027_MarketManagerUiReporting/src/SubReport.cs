@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using System.ComponentModel;
-using DevExpress.XtraPrinting.Native;
 using System.Drawing.Printing;
 using MarketManager.Ui;
 using MarketManager.Ui.Look;
