@@ -1,7 +1,5 @@
 using System;
 using System.Text;
-using MarketManager.Data.DataTable;
-using MarketManager.Data.FieldCache;
 using MarketManager.Data.Metadata;
 using MarketManager.Data.Web;
 using MarketManager.Data.Web.XmlInterface;
@@ -10,15 +8,11 @@ using MarketManager.Ui.Search.Wrapper;
 using MarketManager.Core;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
-using MarketManager.Data.Web.XmlInterface.RequestParameterWrapper;
-using MarketManager.Ui.Search.PrintOut;
 using System.Windows.Forms;
 using MarketManager.Ui.Reporting;
 using MarketManager.Data;
 using MarketManager.Ui.Search.Look.Appearance;
-using MarketManager.Data.Web.XmlInterface.ResponseParameterWrapper;
 using System.Drawing;
-using MarketManager.ChartsetStructure;
 using System.Text.RegularExpressions;
 
 namespace MarketManager.Ui.Search

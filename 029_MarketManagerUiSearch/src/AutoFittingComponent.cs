@@ -1,7 +1,4 @@
 using Raldator.Util;
-using MarketManager.Data.FieldCache;
-using MarketManager.Ui.ContractListUi;
-using MarketManager.Ui.Grouping;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
@@ -12,7 +9,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using MarketManager.Ui.Search.FieldControls;
 using Infragistics.Win.UltraWinEditors;
-using MarketManager.Ui.Shared;
 
 namespace MarketManager.Ui.Search
 {

@@ -11,9 +11,7 @@ using MarketManager.Data.Fields;
 
 using MarketManager.Ui.DataObjects;
 using MarketManager.Ui.Look;
-using MarketManager.Ui.Accessibility;
 using MarketManager.Ui.Serialization;
-using MarketManager.Ui.Look.Appearance;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.SearchResultGrid;
 using MarketManager.Ui.Search.Wrapper;

@@ -1,9 +1,7 @@
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using MarketManager.Core;
-using MarketManager.Data.Constants;
 using MarketManager.Ui.Search.Futures;
-using MarketManager.Ui.Search.PropertySearches;
 using MarketManager.Ui.Search.Warrants;
 
 namespace MarketManager.Ui.Search

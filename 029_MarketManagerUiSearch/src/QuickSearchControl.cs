@@ -22,7 +22,7 @@ using MarketManager.Data.Web.XmlInterface;
 using Raldator.Util;
 using MarketManager.Data.Web;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
-using MarketManager.Ui.Tools.ToolbarsHelper;
+using static MarketManager.Ui.Tools.ToolbarsHelper;
 using Infragistics.Win.UltraWinToolbars;
 using Raldator.Gdi;
 using MarketManager.Data;

@@ -1,4 +1,3 @@
-using MarketManager.Core.Constituents;
 namespace MarketManager.Ui.Search
 {
     /// <summary>

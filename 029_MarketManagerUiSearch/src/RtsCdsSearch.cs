@@ -1,11 +1,7 @@
 using System.ComponentModel;
 
 using MarketManager.Data.Metadata;
-using MarketManager.Ui.Search.DateSearch;
-using MarketManager.Ui.Search.DateSearch.Wrapper;
 using MarketManager.Ui.Search.Look.Appearance;
-using MarketManager.Ui.Search.Look.Renderer;
-using MarketManager.Ui.Search.Util;
 
 namespace MarketManager.Ui.Search
 {

@@ -4,11 +4,7 @@ using System.Windows.Forms;
 
 using MarketManager.Data.Metadata;
 using MarketManager.Ui.Look;
-using MarketManager.Ui.Search.DateSearch.Wrapper;
-using MarketManager.Ui.Search.Eurobond;
 using MarketManager.Ui.Search.Look.Appearance;
-using MarketManager.Ui.Search.Look.Renderer;
-using MarketManager.Ui.Search.Util;
 using MarketManager.Ui.Search.Wrapper;
 
 namespace MarketManager.Ui.Search

@@ -5,7 +5,6 @@ using Infragistics.Win.UltraWinGrid;
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Common;
-using MarketManager.Data.FieldCache;
 using MarketManager.Data.Fields;
 using MarketManager.Data.Metadata;
 using MarketManager.Data.Search;

@@ -7,7 +7,6 @@ using Infragistics.Win.UltraWinToolTip;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Search.Look.Appearance;
-using MarketManager.Ui.Search.Util;
 using MarketManager.Ui.Scrolling;
 
 namespace MarketManager.Ui.Search

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 
 using Raldator.Util;
 using Raldator.Gdi;
-using Raldator.Util.IO;
 using MarketManager.Core;
 using MarketManager.Data.Metadata;
-using MarketManager.Core.CoreData;
-using MarketManager.Data.SharedData;
 
 
 

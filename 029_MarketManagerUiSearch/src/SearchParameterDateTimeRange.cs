@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using MarketManager.Data.Metadata;
-using MarketManager.Ui.Cpi;
 using MarketManager.Ui.Search.Parameters;
 using MarketManager.Ui.Search.Wrapper;
 using MarketManager.Core;

@@ -1,6 +1,5 @@
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Search.Look.Appearance;
-using MarketManager.Data.Web.XmlInterface.RequestParameterWrapper;
 using System.Collections.ObjectModel;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 using MarketManager.Data;

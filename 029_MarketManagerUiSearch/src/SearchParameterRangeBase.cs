@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MarketManager.Ui.Cpi;
 using MarketManager.Data.Metadata;
 using System.Collections.ObjectModel;
 using MarketManager.Ui.Search.Parameters;

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using MarketManager.Ui.Cpi;
 
 namespace MarketManager.Ui.Search
 {

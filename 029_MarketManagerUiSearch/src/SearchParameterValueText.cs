@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using MarketManager.Ui.Cpi;
 using System;
 using MarketManager.Core;
 

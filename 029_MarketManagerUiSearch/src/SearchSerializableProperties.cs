@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using MarketManager.Ui.Search.Structures;
-using MarketManager.Ui.Search.PropertySearches;
 using System.Xml.Serialization;
 using MarketManager.Ui.Search.Certificates.Serialize;
 using Xceed.Grid;
@@ -16,7 +15,6 @@ using MarketManager.Data.Search.SearchServer;
 using MarketManager.Ui.Serialization;
 using MarketManager.Data.Search;
 using MarketManager.Ui.Search.Futures;
-using MarketManager.Data.Interactivity.Notification;
 
 namespace MarketManager.Ui.Search
 {

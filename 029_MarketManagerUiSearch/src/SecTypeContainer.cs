@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MarketManager.Ui.Search.Xml_Schema.SearchParameterBuild;
+using static MarketManager.Ui.Search.Xml_Schema.SearchParameterBuild;
 
 namespace MarketManager.Ui.Search
 {

@@ -1,22 +1,9 @@
 using System.Windows.Forms;
 using MarketManager.Data.Common;
-using MarketManager.Data.Communication;
 using MarketManager.Data.Fields;
 using MarketManager.Data.Metadata;
-using MarketManager.Ui.Common;
-using MarketManager.Ui.Look.Appearance;
 using MarketManager.Ui.Search.Controls;
-using MarketManager.Ui.Search.Criterias;
-using MarketManager.Ui.Search.ParameterParsers;
-using MarketManager.Ui.Search.Criterias.Field;
-using MarketManager.Ui.Search.Criterias.Limits;
-using MarketManager.Ui.Search.Criterias.TypedConditions;
-using MarketManager.Ui.Search.Criterias.TypedConditions.ConditionTypes;
-using MarketManager.Ui.Search.Interfaces;
 using MarketManager.Ui.Search.Look.Appearance;
-using MarketManager.Ui.Search.SearchConditions;
-using MarketManager.General;
-using MarketManager.Ui.SearchResultGrid.Common;
 using System.ComponentModel;
 
 namespace MarketManager.Ui.Search.Analysis

@@ -2,7 +2,6 @@ namespace MarketManager.Ui.Search.Bonds
 {
     using System.ComponentModel;
     using MarketManager.Data.Metadata;
-    using MarketManager.Ui.Search.Filter;
     using MarketManager.Ui.Search.Look.Appearance;
     using MarketManager.Ui.Search.Wrapper;
     using Infragistics.Win.UltraWinEditors;

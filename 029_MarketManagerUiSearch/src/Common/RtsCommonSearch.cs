@@ -9,14 +9,11 @@ using MarketManager.Data;
 using MarketManager.Data.Common;
 using MarketManager.Core;
 
-using MarketManager.Data.Common.RequestContent;
 using MarketManager.Data.Web;
-using MarketManager.Data.Web.Communication;
 
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 using MarketManager.Data.Web.XmlInterface;
 
-using MarketManager.Data.Common.Character;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
@@ -25,13 +22,10 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinListView;
 
-using MarketManager.Ui.Search.Config;
 using MarketManager.Ui.Search.Look.Appearance;
 using MarketManager.Ui.Search.Wrapper;
 using MarketManager.Ui.Search.Controls;
 using MarketManager.Ui.Search.Controls.ParameterControls;
-using MarketManager.Ui.Search.Serialize;
-using MarketManager.Ui.Search.Search;
 using System.IO;
 
 

@@ -7,7 +7,6 @@ using Infragistics.Win.UltraWinEditors;
 
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Ui.Look;
-using MarketManager.Ui.Look.ColorCoding;
 using MarketManager.Ui.Search.Look.Appearance;
 
 namespace MarketManager.Ui.Search.Controls

@@ -1,4 +1,3 @@
-using Raldator.Gdi.Rendering;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Search.Look.Appearance;

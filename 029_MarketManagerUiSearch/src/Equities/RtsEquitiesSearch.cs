@@ -1,11 +1,6 @@
-using MarketManager.Core.AppUtils;
-using MarketManager.Core.Security;
+using static MarketManager.Core.AppUtils;
 using MarketManager.Data.Metadata;
-using MarketManager.Data.Query;
-using MarketManager.Ui.Quotelist.Look.Site.Builders;
-using MarketManager.Ui.Reporting.Look.Resource;
 using MarketManager.Ui.Search.Look.Appearance;
-using MarketManager.Data.Web.Types;
 
 namespace MarketManager.Ui.Search.Equities
 {

@@ -7,7 +7,6 @@ using MarketManager.Ui.Search.Interface;
 using Infragistics.Win;
 using System.Collections.ObjectModel;
 using MarketManager.Ui.Search.Wrapper;
-using MarketManager.Ui.Search.Controls.Menues;
 using Raldator.Gdi;
 using RowSelectorEventArgs = Infragistics.Win.UltraWinGrid.RowSelectorEventArgs;
 using RowSelectorEventHandler = Infragistics.Win.UltraWinGrid.RowSelectorEventHandler;

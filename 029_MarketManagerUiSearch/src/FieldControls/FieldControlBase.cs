@@ -13,7 +13,6 @@ using Infragistics.Win.Misc;
 using Infragistics.Win;
 using MarketManager.Core;
 using Infragistics.Win.UltraWinToolbars;
-using MarketManager.Raldator.UI.Controller.XmlInterface;
 using System.Collections.ObjectModel;
 
 namespace MarketManager.Ui.Search.FieldControls {

@@ -1,4 +1,3 @@
-using MarketManager.Raldator.UI.Control.GridView;
 using MarketManager.Ui.SearchResultGrid;
 using MarketManager.Data;
 using MarketManager.Core;

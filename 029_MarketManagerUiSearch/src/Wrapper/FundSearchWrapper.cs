@@ -2,7 +2,7 @@ using System;
 
 using MarketManager.Core;
 using MarketManager.Data;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 

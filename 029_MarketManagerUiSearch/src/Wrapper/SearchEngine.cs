@@ -9,10 +9,8 @@ using System.Diagnostics;
 
 using MarketManager.Ui.Search.SearchResult;
 using MarketManager.Ui.Reporting;
-using MarketManager.Data.DataProvider;
 using MarketManager.Data;
 using MarketManager.Core;
-using MarketManager.Core.Logging;
 using MarketManager.Ui.SearchResultGrid;
 
 

@@ -1,14 +1,11 @@
 using MarketManager.Data;
 using MarketManager.Ui.Search.Result;
-using MarketManager.Ui.Search.Result.Serialization;
 using MarketManager.Data.Search;
 using MarketManager.Ui.Search.Look.Appearance;
 using MarketManager.Data.Metadata;
 using MarketManager.Data.Common;
 using MarketManager.Ui.Search.Controls.ParameterControls;
 
-using MarketManager.Data.Search.Limitations;
-using MarketManager.Data.Web.Api;
 
 namespace MarketManager.Ui.Search.Wrapper
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using MC = MarketManager.Data.Metadata;
-using MarketManager.Ui.Search.Search;
 using MarketManager.Ui.Search.Wrapper;
 
 

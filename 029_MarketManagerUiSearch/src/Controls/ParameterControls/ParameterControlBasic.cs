@@ -9,7 +9,6 @@ using MarketManager.Ui.Look;
 using MarketManager.Data;
 using MarketManager.Data.Common;
 using MarketManager.Data.Metadata;
-using MarketManager.Data.Web.Api;
 
 namespace MarketManager.Ui.Search.Controls.ParameterControls
 {

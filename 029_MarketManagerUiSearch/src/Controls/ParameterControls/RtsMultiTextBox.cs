@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using MarketManager.Data.Metadata;
 using MarketManager.Ui.Look;
-using MarketManager.Ui.Quotelist.QuotelistSort;
 using MarketManager.Ui.Search.Look.Appearance;
 
 namespace MarketManager.Ui.Search.Controls.ParameterControls

@@ -1,6 +1,5 @@
 using System;
 using MC = MarketManager.Data.Metadata;
-using MarketManager.Ui.Search.Search;
 using MarketManager.Ui.Search.Wrapper;
 
 
