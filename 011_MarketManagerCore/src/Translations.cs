@@ -23,6 +23,26 @@ namespace MarketManager.Core
             }
         }
 
+        /// <summary>
+        /// The texts of one culture's folder, as 018's Translator reads them: Translations.xml
+        /// (Key/Value entries like the settings files), then TempTranslations.txt, whose
+        /// "key=value" lines add or replace texts not yet in the XML file. A missing file adds
+        /// nothing.
+        /// </summary>
+        public Translations(string tempTranslationsFileName, string translationsFileName)
+        {
+            SettingsBase.ReadFile(translationsFileName, texts);
+            if (File.Exists(tempTranslationsFileName))
+            {
+                foreach (string line in File.ReadAllLines(tempTranslationsFileName))
+                {
+                    int separator = line.IndexOf('=');
+                    if (separator > 0)
+                        texts[line.Substring(0, separator).Trim()] = line.Substring(separator + 1).Trim();
+                }
+            }
+        }
+
         public string this[string key]
         {
             get
