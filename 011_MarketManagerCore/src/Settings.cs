@@ -41,6 +41,12 @@ namespace MarketManager.Core
             Temp,
             TempWorkspace,
             Serialization,
+            // Names 018 reads its window, heading and permission files under.
+            LauncherDir,
+            DefaultDir,
+            FactorySettingStyleDir,
+            General,
+            UiPerso,
         }
 
         /// <summary>
@@ -171,16 +177,20 @@ namespace MarketManager.Core
 
             switch (directory)
             {
-                case Directory.Application: path = applicationPath; break;
+                case Directory.Application:
+                case Directory.LauncherDir: path = applicationPath; break;
                 case Directory.DefaultProperties: path = Path.Combine(applicationPath, "Properties"); break;
-                case Directory.AllUsers: path = Path.Combine(applicationPath, "Properties"); break;
+                case Directory.AllUsers:
+                case Directory.DefaultDir: path = Path.Combine(applicationPath, "Properties"); break;
                 case Directory.Translations:
                 case Directory.Databases:
                 case Directory.Config:
                 case Directory.Xml:
                 case Directory.Images:
                 case Directory.Manifest:
-                case Directory.FieldMaps: path = Path.Combine(applicationPath, directory.ToString()); break;
+                case Directory.FieldMaps:
+                case Directory.FactorySettingStyleDir:
+                case Directory.General: path = Path.Combine(applicationPath, directory.ToString()); break;
                 case Directory.UserProperties: path = Path.Combine(userPath, "Properties"); break;
                 case Directory.User: path = userPath; break;
                 case Directory.Settings_FileDefaults: path = Path.Combine(userPath, "Settings", "FileDefaults"); break;
