@@ -5,7 +5,6 @@ using MarketManager.Data;
 using Microsoft.Win32;
 using MarketManager.Data.Web;
 using MarketManager.Core;
-using MarketManager.Ui.Menus;
 
 
 

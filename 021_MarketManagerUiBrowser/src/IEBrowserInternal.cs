@@ -2,14 +2,9 @@ using Infragistics.Shared;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
-using MarketManager.Core.AspHelpers;
-using MarketManager.Core.Cache;
-using MarketManager.Data.Web.Security;
 using MarketManager.Ui;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.Ribbon;
-using MarketManager.Ui.Theme;
 using MarketManager.Ui.Tools;
 using Microsoft.ShDocVw;
 using System;
@@ -377,13 +372,10 @@ namespace MarketManager.Ui.Browser
       AppUtils.Logger.Info("origin url(not for call): " + scaleUrl);
 
       // Stays empty when the download fails, but that path returns before anything is written.
-      string s = "";
+      byte[] s = new byte[0];
       try
       {
-        StreamReader receiveStream
-          = new StreamReader(wc.OpenRead(switchUrl));
-        s = receiveStream.ReadToEnd();
-        receiveStream.Close();
+        s = wc.DownloadData(switchUrl);
       }
       catch (Exception x1)
       {
@@ -409,12 +401,8 @@ namespace MarketManager.Ui.Browser
       }
       if (!File.Exists(fileName))
       {
-        // Writing a string to a file called ".PDF" goes through a text encoding. The bytes on disk
-        // come from the decoded text, not from the raw response.
-        StreamWriter sw = new StreamWriter(fileName);
-        sw.Write(s);
-        sw.Flush();
-        sw.Close();
+        // The response's bytes are written unchanged, so the saved PDF is the download.
+        File.WriteAllBytes(fileName, s);
       }
       WebHeaderCollection headerCollection;
       headerCollection = wc.ResponseHeaders;
@@ -714,6 +702,14 @@ namespace MarketManager.Ui.Browser
             break;
           }
       }
+    }
+
+    /// <summary>
+    /// Stores this browser as a bookmark. Only a browser whose settings can be saved (IEBrowser)
+    /// does so; the others do nothing.
+    /// </summary>
+    public virtual void SaveAsBookMark()
+    {
     }
 
     private void UTM_BROWSER_ToolKeyDown(object sender, ToolKeyEventArgs e)

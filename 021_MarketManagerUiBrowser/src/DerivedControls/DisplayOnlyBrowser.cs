@@ -1,4 +1,3 @@
-using MarketManager.Core.Serialization.XmlElements;
 
 namespace MarketManager.Ui.Browser.DerivedControls
 {
@@ -62,7 +61,7 @@ namespace MarketManager.Ui.Browser.DerivedControls
 
         #region ISerializableControl Members
 
-        Core.Serialization.XmlElements.ISerializableProperties ISerializableControl.SerializableProperties
+        ISerializableProperties ISerializableControl.SerializableProperties
         {
             get { return SerializableProperties; }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Security.Cryptography;
-using MarketManager.Core.Serialization.XmlElements;
 
 namespace MarketManager.Ui.Browser.DerivedControls
 {

@@ -1,5 +1,4 @@
 using System;
-using MarketManager.Core.Serialization.XmlElements;
 
 namespace MarketManager.Ui.Browser.DerivedControls
 {

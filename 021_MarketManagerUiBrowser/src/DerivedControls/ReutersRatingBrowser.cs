@@ -4,9 +4,7 @@ using System.Windows.Forms;
 
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
-using MarketManager.Core.AppUtils;
 using MarketManager.Ui.Browser.Properties;
-using MarketManager.Core.Serialization.XmlElements;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win;
 using MarketManager.Ui.Look;
@@ -120,7 +118,7 @@ namespace MarketManager.Ui.Browser.DerivedControls
             }
         }
 
-        Core.Serialization.XmlElements.ISerializableProperties ISerializableControl.SerializableProperties
+        ISerializableProperties ISerializableControl.SerializableProperties
         {
             get { return SerializableProperties; }
         }

@@ -1,4 +1,3 @@
-using MarketManager.Core.Serialization.XmlElements;
 
 namespace MarketManager.Ui.Browser.DerivedControls
 {
