@@ -748,7 +748,7 @@ namespace MarketManager.Data.Pages
                         {
                             // If the subscription throws, only a log line is written, pageRequest
                             // stays null and the consumer is not recorded.
-                            pageRequest = new PageRequest(this.service.PageRequest(pageId, "", enumDataRequestType.REQUEST_DEFAULT_OPTIONS));
+                            pageRequest = new PageRequest(this.service.PageRequest(pageId, "", enumDataRequestType.CONTINUOUS));
                             requests.Add(pageId, pageRequest);
                         }
                         catch (Exception ex)
