@@ -521,10 +521,10 @@ namespace MarketManager.Ui.Look {
                 case FieldChange.Neutral:
                     label.Appearance.ForeColor = colorAppearance.NeutralValuePrimary;
                     break;
-                case FieldChange.Positive:
+                case FieldChange.Up:
                     label.Appearance.ForeColor = colorAppearance.PositiveValuePrimary;
                     break;
-                case FieldChange.Negative:
+                case FieldChange.Down:
                     label.Appearance.ForeColor = colorAppearance.NegativeValuePrimary;
                     break;
                 case FieldChange.Unknown:

@@ -204,7 +204,7 @@ namespace MarketManager.Ui.Look {
 				// Every point of the series gets the same negative, neutral or positive colour.
 				// Any other FieldChange value leaves the point colours as they were.
 				switch (series.FieldChange) {
-					case FieldChange.Negative:
+					case FieldChange.Down:
 						foreach (System.Windows.Forms.DataVisualization.Charting.DataPoint seriesPoint in series.Points) {
 							seriesPoint.Color = basicAppearance.NegativeValuePrimary;
 						}
@@ -214,7 +214,7 @@ namespace MarketManager.Ui.Look {
 							seriesPoint.Color = basicAppearance.NeutralValuePrimary;
 						}
 						break;
-					case FieldChange.Positive:
+					case FieldChange.Up:
 						foreach (System.Windows.Forms.DataVisualization.Charting.DataPoint seriesPoint in series.Points) {
 							seriesPoint.Color = basicAppearance.PositiveValuePrimary;
 						}

@@ -905,7 +905,7 @@ namespace MarketManager.Ui.Look {
         private GdiPen GetPen(Color color) {
             GdiPen pen;
             if (!pens.TryGetValue(color, out pen)) {
-                pen = new GdiPen(GdiPen.PenStyle.PS_GEOMETRIC | GdiPen.PenStyle.PS_SOLID, 1, color);
+                pen = new GdiPen(GdiPen.PenStyle.Geometric | GdiPen.PenStyle.Solid, 1, color);
                 this.pens.Add(color, pen);
             }
             return pen;
@@ -1081,7 +1081,7 @@ namespace MarketManager.Ui.Look {
             Color color = this.GetForeground(colors);
             // Dotted lines use a short-lived pen with the static dash pattern instead of the pen
             // cache. It is disposed right after drawing.
-            using (GdiPen pen = new GdiPen(GdiPen.PenStyle.PS_GEOMETRIC | GdiPen.PenStyle.PS_SOLID | GdiPen.PenStyle.PS_USERSTYLE, 1, color, dottedLinePattern)) {
+            using (GdiPen pen = new GdiPen(GdiPen.PenStyle.Geometric | GdiPen.PenStyle.Solid | GdiPen.PenStyle.UserStyle, 1, color, dottedLinePattern)) {
                 graphics.Pen = pen;
                 graphics.DrawLine(point0, point1);
                 graphics.Pen = null;
@@ -1336,7 +1336,7 @@ namespace MarketManager.Ui.Look {
                 createPrimaryAsBackground = primaryAsBackground && this.IsPrimaryAsBackgroundAllowed;
             }            
             switch (fieldChange) {
-                case FieldChange.Positive:
+                case FieldChange.Up:
                     if (createPrimaryAsBackground) {
                         background = GetColor(ColorId.PositivePrimary);
                         foreground = GetColor(ColorId.PositiveSecondary);
@@ -1345,7 +1345,7 @@ namespace MarketManager.Ui.Look {
                         foreground = GetColor(ColorId.PositivePrimary);
                     }
                     break;
-                case FieldChange.Negative:
+                case FieldChange.Down:
                     if (createPrimaryAsBackground) {
                         background = GetColor(ColorId.NegativePrimary);
                         foreground = GetColor(ColorId.NegativeSecondary);
@@ -1354,7 +1354,7 @@ namespace MarketManager.Ui.Look {
                         foreground = GetColor(ColorId.NegativePrimary);
                     }
                     break;
-                case FieldChange.NotChanged:
+                case FieldChange.Neutral:
                     if (createPrimaryAsBackground) {
                         background = GetColor(ColorId.NeutralPrimary);
                         foreground = GetColor(ColorId.NeutralSecondary);
@@ -2132,11 +2132,11 @@ namespace MarketManager.Ui.Look {
                         // With primaryAsBackground set and the setting check off, these calls
                         // return the primary colours as background whatever the user setting is.
                         // That is why the background outputs are used as the slice colours.
-                        this.GetFieldChangeColors(FieldChange.Negative, options.Colors, true, false, out sellColor, out unused);
+                        this.GetFieldChangeColors(FieldChange.Down, options.Colors, true, false, out sellColor, out unused);
                         Color holdColor;
-                        this.GetFieldChangeColors(FieldChange.NotChanged, options.Colors, true, false, out holdColor, out unused);
+                        this.GetFieldChangeColors(FieldChange.Neutral, options.Colors, true, false, out holdColor, out unused);
                         Color buyColor;
-                        this.GetFieldChangeColors(FieldChange.Positive, options.Colors, true, false, out buyColor, out unused);
+                        this.GetFieldChangeColors(FieldChange.Up, options.Colors, true, false, out buyColor, out unused);
                         // Strong sell is the sell colour blended a quarter of the way towards
                         // black. Strong buy is the buy colour blended a quarter of the way towards
                         // white.
@@ -2695,18 +2695,18 @@ namespace MarketManager.Ui.Look {
                 Color neutralBack;
                 Color unused;
                 Color neutralFore;
-                this.GetFieldChangeColors(FieldChange.NotChanged, options.Colors, true, false, out neutralBack, out neutralFore);
+                this.GetFieldChangeColors(FieldChange.Neutral, options.Colors, true, false, out neutralBack, out neutralFore);
                 // The background fades from the neutral primary colour towards the positive or
                 // negative primary in proportion to the value. Values outside -1..1 make
                 // BlendColors throw, so callers must pass correlations within that range. At 0.4
                 // the result is 40 % of the way to the positive colour.
                 if (value > 0) {
                     Color posBack;
-                    this.GetFieldChangeColors(FieldChange.Positive, options.Colors, true, false, out posBack, out unused);
+                    this.GetFieldChangeColors(FieldChange.Up, options.Colors, true, false, out posBack, out unused);
                     background = BlendColors((float)value, neutralBack, posBack);
                 } else if (value < 0) {
                     Color negBack;
-                    this.GetFieldChangeColors(FieldChange.Negative, options.Colors, true, false, out negBack, out unused);
+                    this.GetFieldChangeColors(FieldChange.Down, options.Colors, true, false, out negBack, out unused);
                     background = BlendColors((float)-value, neutralBack, negBack);
                 } else {
                     background = neutralBack;
@@ -2715,9 +2715,9 @@ namespace MarketManager.Ui.Look {
                 // beyond ±0.5. At weaker correlations it keeps the neutral secondary colour, which
                 // belongs with the lighter, neutral-leaning background.
                 if (value > 0.5) {
-                    this.GetFieldChangeColors(FieldChange.Positive, options.Colors, true, false, out unused, out foreground);
+                    this.GetFieldChangeColors(FieldChange.Up, options.Colors, true, false, out unused, out foreground);
                 } else if (value < -0.5) {
-                    this.GetFieldChangeColors(FieldChange.Negative, options.Colors, true, false, out unused, out foreground);
+                    this.GetFieldChangeColors(FieldChange.Down, options.Colors, true, false, out unused, out foreground);
                 } else {
                     foreground = neutralFore;
                 }
@@ -3223,8 +3223,8 @@ namespace MarketManager.Ui.Look {
             Color neutral;
             Color pos;
             Color neg;
-            this.GetFieldChangeColors(FieldChange.Positive, PainterColors.None, true, false, out pos, out neutral);
-            this.GetFieldChangeColors(FieldChange.Negative, PainterColors.None, true, false, out neg, out neutral);
+            this.GetFieldChangeColors(FieldChange.Up, PainterColors.None, true, false, out pos, out neutral);
+            this.GetFieldChangeColors(FieldChange.Down, PainterColors.None, true, false, out neg, out neutral);
             
             // The cell colour moves from the positive primary at 0 to the negative primary at max.
             // Value 3 of 6 lies halfway.

@@ -73,11 +73,11 @@ namespace MarketManager.Ui.Look.Controls
 			switch (name)
 			{
 				case "PositiveValue":
-					return FieldChange.Positive;
+					return FieldChange.Up;
 				case "NeutralValue":
 					return FieldChange.Neutral;
 				case "NegativeValue":
-					return FieldChange.Negative;
+					return FieldChange.Down;
 				default:
 					throw new ArgumentException("Invalid name in PrimarySecondaryEditor.");
 			}
