@@ -7,13 +7,10 @@ using System.Xml.Xsl;
 
 using MarketManager;
 using MarketManager.Data;
-using MarketManager.Data.ServerDirectory;
-using MarketManager.Core.Pages;
-using MarketManager.Ui.UiCommonPage;
 
 namespace MarketManager.Ui.Pages
 {
-	public interface IPageControl : MarketManager.Ui.Reporting.IReportControl
+	public interface IPageControl : MarketManager.Ui.IReportControl
 	{
 		void SetPageNumber(string pageNumber);
 

@@ -3,7 +3,6 @@ namespace MarketManager.Ui.Reporting
     using System;
     using System.Collections.Generic;
     using DevExpress.XtraPrinting;
-    using DevExpress.XtraReports.Parameters;
     using DevExpress.XtraReports.UI;
   
 

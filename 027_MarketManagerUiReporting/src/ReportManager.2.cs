@@ -9,7 +9,6 @@ using System.Collections.Generic;
 
 using MarketManager.Ui;
 using MarketManager.Ui.Style;
-using MarketManager.Ui.VenderGrid;
 
 namespace MarketManager.Ui.Reporting
 {

@@ -1,16 +1,13 @@
 namespace MarketManager.Ui.Reporting {
-	using DevExpress.Data;
 	using DevExpress.Utils;
 	using DevExpress.XtraBars;
 	using DevExpress.XtraEditors.Controls;
 	using DevExpress.XtraPrinting;
-	using DevExpress.XtraPrinting.Export;
-	using DevExpress.XtraPrinting.Preview;
 	using DevExpress.XtraReports.Localization;
 	using DevExpress.XtraReports.UI;
 	using Infragistics.Win.UltraWinGrid;
 	using MarketManager.Core;
-	using MarketManager.Core.Settings;
+	using static MarketManager.Core.Settings;
 	using MarketManager.Ui.Look;
 	using MarketManager.Ui.Look.Controls;
 	using MarketManager.Ui.Reporting.ApplicationPageSettings;

@@ -10,10 +10,6 @@ using DevExpress.XtraEditors.Controls;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win;
-using MarketManager.Ui.Common;
-using MarketManager.Ui.VenderGrid;
-using MarketManager.Ui.Flex;
-using MarketManager.Core.Manager;
 using MarketManager.Ui.Style;
 
 namespace MarketManager.Ui.Reporting

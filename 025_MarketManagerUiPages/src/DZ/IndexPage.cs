@@ -13,15 +13,13 @@ using Raldator.Util;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
 using MarketManager.Core.Util.Status;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Ui.DragDrop;
 using MarketManager.Ui.Pages.Appearance;
 using MarketManager.Ui.Pages.DZ.Serialize;
 using MarketManager.Ui.Pages.DZ.Style;
-using MarketManager.Ui.Pages.Events;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Style;
-using MarketManager.Ui.TableDescription;
 using MarketManager.Ui.Tools;
 using ToolClickEventArgs = MarketManager.Ui.Tools.ToolbarsHelper.ToolClickEventArgs;
 

@@ -5,7 +5,6 @@ using MarketManager.Ui.Look;
 using Raldator.Gdi.Text;
 using Raldator.Gdi;
 using MarketManager.Data;
-using MarketManager.Data.Reuters;
 using MarketManager.Ui.Reporting;
 using System.Drawing;
 using MarketManager.Ui.Controls;

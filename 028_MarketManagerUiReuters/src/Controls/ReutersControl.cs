@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 using Raldator.Gdi;
 
+using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 
 using MarketManager.Core;

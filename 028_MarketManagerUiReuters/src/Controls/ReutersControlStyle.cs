@@ -6,18 +6,10 @@ namespace MarketManager.Ui.Reuters.Controls
     using System.Drawing;
     using System.Windows.Forms;
  
-    using Raldator.Gdi.Data;
-    using Raldator.Gdi.Drawing.Compression;
-    using Raldator.Gdi.Drawing.Compression.CompressionModes;
-    using Raldator.Gdi.Drawing.Imaging;
-    using Raldator.Gdi.Win32;
  
     using MarketManager.Data;
-    using MarketManager.Ui.Core;
     using MarketManager.Ui.Look;
-    using MarketManager.Ui.Look.RuntimeControlsHosting;
     using MarketManager.Ui.Reporting;
-    using MarketManager.Ui.Reporting.Standard;
     using MarketManager.Ui.Style;
     #endregion Using Directives
 

@@ -8,7 +8,6 @@ namespace MarketManager.Ui.Reuters.Controls
     using MarketManager.Core;
     using MarketManager.Data;
     using MarketManager.Data.Fields;
-    using MarketManager.Ui.Core;
     using MarketManager.Ui.Look;
     using MarketManager.Ui.Look.Controls;
     using MarketManager.Ui.Quotelist;

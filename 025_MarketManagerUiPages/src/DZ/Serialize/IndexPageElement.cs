@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using MarketManager.Ui.Pages.DZ.Style;
-using MarketManager.Ui.Reporting.DZ;
 using MarketManager.Ui.Style;
 #endregion using
 
