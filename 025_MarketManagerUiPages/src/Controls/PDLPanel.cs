@@ -18,6 +18,7 @@ using MarketManager.Data.Fields;
 using MarketManager.Data.Pages;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Pages.Appearance;
+using MarketManager.Ui.Pages.Events;
 using MarketManager.Ui.Pages.Util;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Tools;

@@ -15,6 +15,7 @@ using System.ComponentModel;
 using static MarketManager.Data.FieldCache;
 using MarketManager.Ui.Pages.Appearance;
 using MarketManager.Ui.Pages.Style;
+using MarketManager.Ui.Pages.Events;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Scrolling;
 using MarketManager.Ui.Look;

@@ -18,6 +18,7 @@ using MarketManager.Ui.DragDrop;
 using MarketManager.Ui.Pages.Appearance;
 using MarketManager.Ui.Pages.DZ.Serialize;
 using MarketManager.Ui.Pages.DZ.Style;
+using MarketManager.Ui.Pages.Events;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Style;
 using MarketManager.Ui.Tools;
