@@ -537,6 +537,11 @@ namespace MarketManager.Ui.Search
         /// <returns><c>SearchParameterBase</c> object.</returns>
         public abstract SearchParameterBase Clone();
 
+        /// <summary>
+        /// Validates a value of this parameter's value type (SearchParameterBase&lt;T&gt; casts and checks it).
+        /// </summary>
+        public abstract SearchParameterValueValidation Validate(SearchParameterValue value);
+
 
         /// <summary>
         /// Raises EnabledChanged with the given cause only when the state actually changes.
