@@ -180,11 +180,15 @@ namespace MarketManager.Data.Fields
       // This runs before SetCompensationMappings, SetTradingHoldMappings and
       // SetTradingHoldInfoMappings. If the XML file defines one of those ids, the later Add for
       // that id meets a key that already exists.
-      this.ReadDictionaryProviderMappingsFromXML(DictionaryProvider.fileNameDictionaryProviderXML);
+      // The downloads started above fill dictionaries from another thread.
+      lock (this.dictionaries)
+      {
+        this.ReadDictionaryProviderMappingsFromXML(DictionaryProvider.fileNameDictionaryProviderXML);
 
-      this.SetCompensationMappings();
-      this.SetTradingHoldMappings();
-      this.SetTradingHoldInfoMappings();
+        this.SetCompensationMappings();
+        this.SetTradingHoldMappings();
+        this.SetTradingHoldInfoMappings();
+      }
 
       this.proxy = AppUtils.UrlManager.GetProxy("MIDDLEWARE");
       // The consumer is created last, so the dictionaries and the proxy are in place before any
@@ -421,7 +425,9 @@ namespace MarketManager.Data.Fields
       Dictionary<string, string> dictionary = new Dictionary<string, string>();
       // The dictionary is registered before parsing, so a read error still leaves an empty entry
       // for ExchangeNames instead of no entry.
-      this.dictionaries.Add(DictionaryId.ExchangeNames, dictionary);
+      // The download's callback may run while the constructor still adds its mappings.
+      lock (this.dictionaries)
+        this.dictionaries.Add(DictionaryId.ExchangeNames, dictionary);
 
       try
       {
@@ -511,7 +517,8 @@ namespace MarketManager.Data.Fields
       DataTable dataTable = dataSet.Tables[tableIndex];
 
       Dictionary<string, string> dictionary = new Dictionary<string, string>();
-      this.dictionaries.Add(dictionaryId, dictionary);
+      lock (this.dictionaries)
+        this.dictionaries.Add(dictionaryId, dictionary);
 
       string col_Key = "stbSchlüssel";
       string col_Value = "stbMitteltext_E";
