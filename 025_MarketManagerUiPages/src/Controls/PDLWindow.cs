@@ -12,7 +12,6 @@ using MarketManager.Data.Pages;
 using MarketManager.Ui.DataObjects;
 using MarketManager.Data;
 using System.ComponentModel;
-using static MarketManager.Data.FieldCache;
 using MarketManager.Ui.Pages.Appearance;
 using MarketManager.Ui.Pages.Style;
 using MarketManager.Ui.Pages.Events;
