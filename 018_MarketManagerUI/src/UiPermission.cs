@@ -1,6 +1,7 @@
 namespace MarketManager.Ui
 {
     using static MarketManager.Core.AppUtils;
+    using static MarketManager.Data.DataCore;
     using static MarketManager.Data.DataCore.Permissions;
     using System.Collections.Generic;
 
