@@ -113,10 +113,10 @@ namespace MarketManager.Tests.Data
             string path = Path.Combine(Data, "instruments.txt");
             bool existed = File.Exists(path);
             CoreFolders.Write(Data, "instruments.txt",
-                "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|SecType=1|49=SAP SE|80=" + sapLast + "|53=" + sapVolume + "\n" +
-                "BMW.ETR|Name=BMW AG|Exchange=ETR|ISIN=DE0005190003|SecType=1|49=BMW AG|80=88.2|53=80412\n" +
-                "EURUSD.FX|Name=Euro/US-Dollar|Exchange=FX|SecType=7|49=EUR/USD|30=1.0850|28=1.0852|80=1.0851\n" +
-                "EURGBP.FX|Name=Euro/Pound|Exchange=FX|SecType=7|49=EUR/GBP|30=0.8550|28=0.8552|80=0.8551\n");
+                "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|SecType=1|PermissionType=RT|49=SAP SE|80=" + sapLast + "|53=" + sapVolume + "\n" +
+                "BMW.ETR|Name=BMW AG|Exchange=ETR|ISIN=DE0005190003|SecType=1|PermissionType=RT|49=BMW AG|80=88.2|53=80412\n" +
+                "EURUSD.FX|Name=Euro/US-Dollar|Exchange=FX|SecType=7|PermissionType=RT|49=EUR/USD|30=1.0850|28=1.0852|80=1.0851\n" +
+                "EURGBP.FX|Name=Euro/Pound|Exchange=FX|SecType=7|PermissionType=RT|49=EUR/GBP|30=0.8550|28=0.8552|80=0.8551\n");
             File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(existed ? new Random().Next(1, 1000) : 0));
         }
 
