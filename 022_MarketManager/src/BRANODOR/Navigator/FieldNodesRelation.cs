@@ -1,5 +1,4 @@
 using System.Collections;
-using BRANODOR.Data;
 
 namespace BRANODOR.Navigator
 {

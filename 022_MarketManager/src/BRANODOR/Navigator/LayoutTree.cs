@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using MarketManager.BaseTypes;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Provider;
 using MarketManager.Ui;
 using BRANODOR.Workspace;
 using Infragistics.Win.UltraWinTree;

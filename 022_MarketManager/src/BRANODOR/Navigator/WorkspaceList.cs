@@ -4,7 +4,6 @@ using MarketManager.BaseTypes;
 using MarketManager.Ui;
 using MarketManager.Core;
 using System.Drawing;
-using BRANODOR.Data;
 using BRANODOR.Workspace;
 using Infragistics.Win.UltraWinTree;
 
@@ -20,7 +19,7 @@ namespace BRANODOR.Navigator
 		private System.ComponentModel.Container components = null;
 		private delegate void ProcessActionMessageQueueDelegate(ActionMessage message);
 
-		private string baseWorkspaceDir = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspaces);
+		private string baseWorkspaceDir = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspace);
 
 		public WorkspaceList()
 		{

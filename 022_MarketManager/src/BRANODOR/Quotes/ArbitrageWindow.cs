@@ -8,7 +8,6 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Shared;
 
 using MarketManager.Data;
-using MarketManager.Data.DataCore.Permissions;
 using MarketManager.Data.Fields;
 using MarketManager.Data.Update;
 using MarketManager.Ui;
@@ -16,7 +15,6 @@ using MarketManager.Core;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Settings;
 using MarketManager.Ui.Style;
-using MarketManager.Ui.Settings.Layout;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Tools;
 using MarketManager.Ui.Quotelist;
@@ -25,7 +23,6 @@ using MarketManager.Ui.Quotelist.Grid;
 using MarketManager.Ui.Quotelist.Serialize;
 using MarketManager.Ui.Frame.Quotes;
 using MarketManager.Ui.Matrix.DynamicDialogs;
-using MarketManager.Ui.Win32;
 using MarketManager.Ui.Scrolling;
 using MarketManager.Ui.HeadingsManager;
 

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using MarketManager.Shared;
 using MarketManager.Core;
-using MarketManager.Ui.Frame.Statusbar;
 
 namespace BRANODOR.SplashScreen {
 	/// <summary>

@@ -4,8 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
-using MarketManager.Shared;
-using MarketManager.Shared.AppConfigurationSection;
 using MarketManager.Core;
 using MarketManager.Data;
 

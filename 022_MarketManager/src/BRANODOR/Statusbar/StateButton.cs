@@ -3,7 +3,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using MarketManager.Core;
-using MarketManager.Shared;
 using Infragistics.Win.Misc;
 
 namespace BRANODOR.Statusbar

@@ -14,18 +14,15 @@ using MarketManager.BaseTypes;
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Ui;
-using MarketManager.Ui.News;
 using MarketManager.Ui.Style;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Frame.Appearance;
-using MarketManager.Ui.Frame.Workspace;
 using MarketManager.Ui.Look;
 using Xceed.Grid;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
 using Xceed.Grid.Editors;
-using Xceed.Grid.DataCards;
 
 
 public delegate void RequestShowWindowContentReplacementListDelegate(DockableControlPane _pane, System.Drawing.Rectangle _rect, System.Drawing.Point _origin = new System.Drawing.Point());

@@ -1,4 +1,3 @@
-using BRANODOR.Serialize;
 using System;
 
 namespace BRANODOR.Workspace.Serialize

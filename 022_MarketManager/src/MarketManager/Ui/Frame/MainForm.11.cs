@@ -10,16 +10,14 @@ using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinTabControl;
 using MarketManager.Core;
 using MarketManager.Data;
-using MarketManager.Data.Bankordner;
 using MarketManager.Ui.Frame.Controls;
 using MarketManager.Ui.Frame.Serialize;
-using MarketManager.Ui.Frame.Utils;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Serialization;
 using MarketManager.Ui.Tools;
 using BRANODOR.Workspace;
 using BRANODOR.Workspace.Serialize;
-using Galsato.Middleware.Common.DataModel.Navigator.BANKORDNER_GLOBAL;
+using static Galsato.Middleware.Common.DataModel.Navigator.BANKORDNER_GLOBAL;
 
 namespace MarketManager.Ui.Frame
 {

@@ -11,56 +11,30 @@ namespace MarketManager.Ui.Frame
 
     using MarketManager.BaseTypes.Scheme;
     using MarketManager.Data;
-    using MarketManager.Ui.Bankordner;
     using MarketManager.Ui.Frame.Controls;
-    using MarketManager.Ui.Frame.Server;
-    using MarketManager.Ui.Frame.Workspace;
-    using MarketManager.Ui.Calendar;
-    using MarketManager.Ui.Calculators;
     using MarketManager.Ui.Chart;
-    using MarketManager.Ui.Contact;
-    using MarketManager.Ui.JCF;
     using MarketManager.Ui.Matrix;
-    using MarketManager.Ui.MediaContent;
-    using MarketManager.Ui.News;
-    using MarketManager.Ui.Permission;
     using MarketManager.Ui.Search;
-    using MarketManager.Ui.Search.Events;
     using MarketManager.Ui.Settings;
-    using MarketManager.Ui.Styling;
     using MarketManager.Ui.Tools;
-    using MarketManager.Ui.Vwap;
-    using MarketManager.Ui.galsatoCms;
-    using MarketManager.Ui.galsatoCms.Serialize;
 
-    using MarketManager.GALSATO.WinForms.GridHelpers;
     using MessageBox = System.Windows.Forms.MessageBox;
     using MarketManager.Ui.Look;
     using MarketManager.Ui.Look.Controls;
-    using MarketManager.Ui.Frame.Update;
     using Infragistics.Win.UltraWinToolbars;
     using Infragistics.Win.UltraWinDock;
 
-    using MarketManager.Ui.Resources;
     using MarketManager.Ui.Browser;
-    using MarketManager.Ui.Translation;
-    using MarketManager.Ui.OptionMatrix;
     using MarketManager.BaseTypes;
     using MarketManager.Core;
     using MarketManager.Data.Update;
-    using MarketManager.Ui.ValorDatabrowser;
     using BRANODOR.Workspace;
     using Infragistics.Win.UltraWinTabControl;
     using Infragistics.Win.UltraWinDock;
     using Infragistics.Win.UltraWinEditors;
 
 
-    using MarketManager.Ui.Update;
-    using MarketManager.Distribution.Core.Update;
-    using MarketManager.Ui.News.Gui;
-    using MarketManager.Distribution.Core.Update.Files;
 
-    using Application = MarketManager.GALSATO.WinForms.GridHelpers.Application;
     using Timer = System.Timers.Timer;
     using Xceed.Grid;
     using System.Net.Mail;

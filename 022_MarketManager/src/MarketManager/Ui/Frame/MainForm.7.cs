@@ -7,19 +7,10 @@ using System.Collections.Generic;
 using System.Linq;
 
 using MarketManager.Core;
-using MarketManager.Core.Parsers;
-using MarketManager.Data.Internet;
 
 using MarketManager.Data;
-using MarketManager.Data.Fieldmapping;
-using MarketManager.Data.Ceps;
-using MarketManager.Data.Core;
-using MarketManager.Data.Provider;
 using MarketManager.Data.Common;
-using MarketManager.Data.Listing;
-using MarketManager.Data.DataLib;
 using MarketManager.Data.Web;
-using MarketManager.Data.FieldCache;
 using MarketManager.Data.Update;
 
 using MarketManager.Ui.Look;
@@ -28,12 +19,8 @@ using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Tools;
 using MarketManager.Ui.Style;
 using MarketManager.Ui.Settings;
-using MarketManager.Ui.Portfolio;
 using MarketManager.Ui.DataObjects;
 
-using BRANODOR.Services;
-using BRANODOR.Remoting;
-using BRANODOR.Remoting.Messages;
 using BRANODOR.Workspace;
 
 using Infragistics.Win;
@@ -44,38 +31,16 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinStatusBar;
-using Infragistics.Win.UltraWinControls;
 using Infragistics.Win.UltraWinEditors;
 
-using MarketManager.Ui.Contact;
-using MarketManager.Ui.Alerts;
-using MarketManager.Ui.galsatoCms;
-using MarketManager.Ui.News;
 using MarketManager.Ui.Chart;
 using MarketManager.Ui.Quotelist;
 using MarketManager.Ui.Search;
-using MarketManager.Ui.Vwap;
 using MarketManager.Ui.Browser;
 using MarketManager.Ui.Matrix;
-using MarketManager.Ui.OptionMatrix;
-using MarketManager.Ui.IssuerMatrix;
-using MarketManager.Ui.Calculators;
-using MarketManager.Ui.ValorDatabrowser;
-using MarketManager.Ui.Trading.Impl;
-using MarketManager.Ui.JCF;
-using MarketManager.Ui.PdfControl;
-using MarketManager.Ui.BankOrdner;
-using MarketManager.Ui.FormulaEditor;
-using MarketManager.Ui.Calculator.Warrant;
-using MarketManager.Data.Bankordner;
 using MarketManager.Ui.Reuters;
-using marketManager.Ui.Ticker;
-using MarketManager.Ui.VerticalQuote;
 using MarketManager.Ui.Navigator;
-using MarketManager.Ui.VisualQuote;
-using MarketManager.Ui.TopFlop;
 using MarketManager.Ui.TimesAndSales;
-using MarketManager.Ui.TheScreener;
 
 
 

@@ -8,58 +8,33 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using MarketManager.Core.AppUtils;
+using static MarketManager.Core.AppUtils;
 
-using WorkspaceItemHasChangedEventArgs = BRANODOR.Workspace.WorkspaceItemHasChangedEventArgs;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 
-using BRANODOR.ToolBar;
-using BRANODOR.Events;
 using BRANODOR.Workspace;
-using OEM.MarketManager;
-using WorkspaceUpdateEventArgs = BRANODOR.Events.WorkspaceUpdateEventArgs;
-using BRANODOR.ProtocolHandling;
 
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinDock;
 
 using MarketManager.Data;
 using MarketManager.Data.Common;
-using MarketManager.Data.InboxMessages;
 using MarketManager.Data.News;
 using MarketManager.Data.Alert;
 
-using MarketManager.Ui.Charting;
 
 using MarketManager.Ui.Frame.Controls;
-using MarketManager.Ui.Frame.SaveWorkspace.Provider;
-using MarketManager.Ui.Frame.SaveWorkspace.Tree;
-using MarketManager.Ui.Frame.SaveWorkspace.Entities;
 
 using MarketManager.Ui.Controls;
 using MarketManager.Ui.Tools;
 
-using MarketManager.Ui.News;
-using MarketManager.Ui.Connector.Login;
-using MarketManager.Ui.InboxMessages;
-using MarketManager.Ui.InboxMessages.StatusMessages;
-using MarketManager.Ui.InboxMessages.SynchronizationMessages;
-using MarketManager.Ui.Settings.Views;
-using MarketManager.Ui.Settings.Views.General;
 
-using MarketManager.Ui.LinkedNews;
 using BRANODOR;
 
 using Raldator.Gdi;
-using MarketManager.Ui.Quotelist.BasicDataControls;
-using MarketManager.Ui.Frame.SaveWorkspace.Contracts;
-using MarketManager.Ui.Frame.TabControl;
-using MarketManager.Ui.Frame.SaveWorkspace.Provider.SessionManager.In;
-using MarketManager.Ui.Frame.SaveWorkspace.Provider.SessionManager.Out;
-using MarketManager.Ui.Frame.SaveWorkspace.Processing;
 using MarketManager.Ui.Reporting;
 
 namespace MarketManager.Ui.Frame

@@ -27,56 +27,35 @@ using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinTree;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.Misc;
-using Infragistics.Win.UltraMessageBox;
-using KeyAction = Infragistics.Win.UltraWinToolbars.KeyAction;
 using KeyCode = System.Windows.Forms.Keys;
 
 
 using StatusBar = Infragistics.Win.UltraWinStatusBar.UltraStatusBar;
-using BRANODOR.Serialize;
 using BRANODOR.Statusbar;
 using BRANODOR.Workspace;
 using BRANODOR.SplashScreen;
-using BRANODOR.Serialize.Converter;
 using MarketManager.Core;
-using MarketManager.Core.Exceptions;
-using MarketManager.Core.Settings;
+using static MarketManager.Core.Settings;
 using MarketManager.Data;
 using MarketManager.Ui.Frame.Helpers;
-using MarketManager.Ui.Frame.TabControl;
 using MarketManager.Ui.Frame.Controls;
 using MarketManager.Ui.Frame.Keyboard;
-using MarketManager.Ui.Frame.Worksheets;
-using MarketManager.Ui.Frame.Workspace;
-using MarketManager.Ui.Frame.Dialogs;
-using MarketManager.Ui.Alerts;
-using MarketManager.Ui.Alerts.Controls;
-using MarketManager.Ui.Bankordner;
-using MarketManager.Ui.Bankordner.Dialog;
-using MarketManager.Ui.BankOrdner.Extra;
-using MarketManager.Ui.Controls.Helpers;
-using MarketManager.Ui.Distribution;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Navigator;
-using MarketManager.Ui.RC4Controls;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Search;
 using MarketManager.Ui.Serialization;
 using MarketManager.Ui.Settings;
-using MarketManager.Ui.Settings.Dialogues;
 using MarketManager.Ui.Tools;
 
-using MarketManager.Ui.galsatoCms;
 
-using Tool = Infragistics.Win.UltraWinToolbars.Tool;
 using ToolBase = Infragistics.Win.UltraWinToolbars.ToolBase;
 using ContextMenu = System.Windows.Forms.ContextMenu;
 using Panel = System.Windows.Forms.Panel;
 using MarketManager.Ui.TimesAndSales;
 
 using MarketManager.Ui.Search.Controls;
-using MarketManager.Ui.Calculator.Warrant;
 
 #endregion using +++
 
@@ -131,6 +110,8 @@ namespace MarketManager.Ui.Frame
 
         #region Private Enum Declarations
 
+        // Repeat of the class in MainForm.11.cs, which compiles (MainForm.4 builds it from row and column).
+#if MAINFORM_REPEATS
         private enum ToolbarDockPosition
         {
             DockedTop,
@@ -139,6 +120,7 @@ namespace MarketManager.Ui.Frame
             DockedRight,
             Floating
         }
+#endif
 
         #endregion Priavte Enum Declarations
 
@@ -246,6 +228,8 @@ namespace MarketManager.Ui.Frame
             Genomat
         }
 
+        // Repeat of the class in MainForm.11.cs, which compiles (MainForm.9 registers the dynamic controls with it).
+#if MAINFORM_REPEATS
         private class ControlTypeAssembly
         {
             public string AssemblyPath
@@ -268,6 +252,7 @@ namespace MarketManager.Ui.Frame
                 this.TypeName = typeName;
             }
         }
+#endif
 
         #endregion class ControlTypeAssembly
 

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 
 using MarketManager.Data;
-using MarketManager.Ui.Contact;
 using MarketManager.Ui.Controls;
 using MarketManager.Ui.Settings;
 

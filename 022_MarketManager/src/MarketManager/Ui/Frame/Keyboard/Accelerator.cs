@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using MarketManager.Core;
 using System.IO;
-using MarketManager.Core.Settings;
+using static MarketManager.Core.Settings;
 
 namespace MarketManager.Ui.Frame.Keyboard
 {

@@ -12,15 +12,15 @@ namespace MarketManager.Ui.Frame.Keyboard
 	/// Maps one key combination to an action and a control type; stored via XML serialization.
 	/// </summary>
 	[Serializable]
-	[XmlInclude(typeof(MarketManager.Ui.Frame.Serialize.Modifiers))]
+	[XmlInclude(typeof(Modifiers))]
 	public class Key2Method
 		{
-		private Serialize.Modifiers m_modifierKeys;
+		private Modifiers m_modifierKeys;
 		private System.Windows.Forms.Keys m_key;
 		private KeyMethods m_method;
 		private ControlType m_ControlType;
 
-		public Serialize.Modifiers ModifierKeys
+		public Modifiers ModifierKeys
 		{
 			get
 			{
@@ -67,7 +67,7 @@ namespace MarketManager.Ui.Frame.Keyboard
 		/// </summary>
 		public Key2Method()
 		{
-			m_modifierKeys = new Serialize.Modifiers();
+			m_modifierKeys = new Modifiers();
 			m_key = System.Windows.Forms.Keys.None;
 			m_method = KeyMethods.Unknown;
 			m_ControlType = ControlType.Undefined;

@@ -4,7 +4,7 @@ using Xceed.Grid.Editors;
 
 using MarketManager.Ui.Quotelist;
 
-namespace MarketManager.Ui.Frame.Quotes
+namespace BRANODOR.Quotes
     {
     /// <summary>
     /// Empty class with no members.

@@ -9,8 +9,7 @@ using MarketManager.Data.Web;
 using MarketManager.Data.Fields;
 using MarketManager.Ui.Reuters.Controls;
 using MarketManager.Ui.Quotelist;
-using MarketManager.Core.AppUtils;
-using Logger = MarketManager.Core.AppUtils.Logger;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Ui.Frame.Quotes
 	{
