@@ -8,6 +8,7 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Shared;
 
 using MarketManager.Data;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Data.Fields;
 using MarketManager.Data.Update;
 using MarketManager.Ui;

@@ -14,9 +14,11 @@ using MarketManager.BaseTypes;
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Ui;
+using MarketManager.Ui.News;
 using MarketManager.Ui.Style;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Frame.Appearance;
+using MarketManager.Ui.Frame.Workspace;
 using MarketManager.Ui.Look;
 using Xceed.Grid;
 

@@ -15,6 +15,8 @@ using MarketManager.Core;
 using MarketManager.Ui;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Frame.Controls;
+using MarketManager.Ui.Frame.Utils;
+using MarketManager.Ui.Frame.Workspace.Serialize;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Main.Style;

@@ -1,3 +1,4 @@
+using BRANODOR.Serialize;
 using System;
 
 namespace BRANODOR.Workspace.Serialize

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Infragistics.Win.UltraWinDock;
+using MarketManager.Ui.Frame.Workspace;
 using MarketManager.Core;
 using System.Xml.Serialization;
 

@@ -9,6 +9,7 @@ using System.Xml.Serialization;
 using Infragistics.Win.UltraWinDock;
 using MarketManager.Core;
 using MarketManager.Ui.Frame.Serialize;
+using MarketManager.Ui.Frame.Workspace.Serialize;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Main.Style;
 using MarketManager.Ui.Serialization;

@@ -15,12 +15,15 @@ namespace MarketManager.Ui.Frame
     using MarketManager.Data.News;
     using MarketManager.Data.Update;
     using MarketManager.Ui;
+    using MarketManager.Ui.Alerts;
     using MarketManager.Ui.Chart;
     using MarketManager.Ui.Controls;
     using MarketManager.Ui.Frame;
     using MarketManager.Ui.Frame.Controls;
+    using MarketManager.Ui.Frame.Workspace;
     using MarketManager.Ui.Look;
     using MarketManager.Ui.Look.Controls;
+    using MarketManager.Ui.News;
     using MarketManager.Ui.Quotelist;
     using MarketManager.Ui.Search;
     using MarketManager.Ui.Settings;

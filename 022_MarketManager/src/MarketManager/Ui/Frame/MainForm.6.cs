@@ -11,9 +11,13 @@ namespace MarketManager.Ui.Frame
 
     using MarketManager.BaseTypes.Scheme;
     using MarketManager.Data;
+    using MarketManager.Ui.Bankordner;
     using MarketManager.Ui.Frame.Controls;
+    using MarketManager.Ui.Frame.Workspace;
+    using MarketManager.Ui.Calculators;
     using MarketManager.Ui.Chart;
     using MarketManager.Ui.Matrix;
+    using MarketManager.Ui.News;
     using MarketManager.Ui.Search;
     using MarketManager.Ui.Settings;
     using MarketManager.Ui.Tools;
@@ -25,9 +29,11 @@ namespace MarketManager.Ui.Frame
     using Infragistics.Win.UltraWinDock;
 
     using MarketManager.Ui.Browser;
+    using MarketManager.Ui.OptionMatrix;
     using MarketManager.BaseTypes;
     using MarketManager.Core;
     using MarketManager.Data.Update;
+    using MarketManager.Ui.ValorDatabrowser;
     using BRANODOR.Workspace;
     using Infragistics.Win.UltraWinTabControl;
     using Infragistics.Win.UltraWinDock;

@@ -19,8 +19,10 @@ using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Tools;
 using MarketManager.Ui.Style;
 using MarketManager.Ui.Settings;
+using MarketManager.Ui.Portfolio;
 using MarketManager.Ui.DataObjects;
 
+using BRANODOR.Services;
 using BRANODOR.Workspace;
 
 using Infragistics.Win;
@@ -33,14 +35,26 @@ using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinEditors;
 
+using MarketManager.Ui.Alerts;
+using MarketManager.Ui.News;
 using MarketManager.Ui.Chart;
 using MarketManager.Ui.Quotelist;
 using MarketManager.Ui.Search;
 using MarketManager.Ui.Browser;
 using MarketManager.Ui.Matrix;
+using MarketManager.Ui.OptionMatrix;
+using MarketManager.Ui.IssuerMatrix;
+using MarketManager.Ui.Calculators;
+using MarketManager.Ui.ValorDatabrowser;
+using MarketManager.Ui.Calculator.Warrant;
+using MarketManager.Data.Bankordner;
 using MarketManager.Ui.Reuters;
+using MarketManager.Ui.VerticalQuote;
 using MarketManager.Ui.Navigator;
+using MarketManager.Ui.VisualQuote;
+using MarketManager.Ui.TopFlop;
 using MarketManager.Ui.TimesAndSales;
+using MarketManager.Ui.TheScreener;
 
 
 

@@ -31,10 +31,12 @@ using MarketManager.Ui.Frame.Controls;
 using MarketManager.Ui.Controls;
 using MarketManager.Ui.Tools;
 
+using MarketManager.Ui.News;
 
 using BRANODOR;
 
 using Raldator.Gdi;
+using MarketManager.Ui.Frame.TabControl;
 using MarketManager.Ui.Reporting;
 
 namespace MarketManager.Ui.Frame

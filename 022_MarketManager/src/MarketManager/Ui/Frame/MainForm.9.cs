@@ -14,16 +14,21 @@ using Xceed.Zip;
 
 using MarketManager.Core;
 using MarketManager.Data;
+using MarketManager.Ui.Alerts;
 using MarketManager.Ui.Browser;
 using MarketManager.Ui.Browser.DerivedControls;
 using MarketManager.Ui.DataObjects;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Matrix.TopInstruments;
+using MarketManager.Ui.News;
 using MarketManager.Ui.Serialization;
 using MarketManager.Ui.Tools;
 using MarketManager.Ui.Frame.Controls;
+using MarketManager.Ui.Frame.Utils;
+using MarketManager.Ui.Frame.Workspace.Serialize;
 
+using BRANODOR.Serialize;
 using BRANODOR.Workspace;
 using BRANODOR.Workspace.Serialize;
 

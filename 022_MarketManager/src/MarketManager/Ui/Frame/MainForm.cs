@@ -31,6 +31,7 @@ using KeyCode = System.Windows.Forms.Keys;
 
 
 using StatusBar = Infragistics.Win.UltraWinStatusBar.UltraStatusBar;
+using BRANODOR.Serialize;
 using BRANODOR.Statusbar;
 using BRANODOR.Workspace;
 using BRANODOR.SplashScreen;
@@ -38,8 +39,13 @@ using MarketManager.Core;
 using static MarketManager.Core.Settings;
 using MarketManager.Data;
 using MarketManager.Ui.Frame.Helpers;
+using MarketManager.Ui.Frame.TabControl;
 using MarketManager.Ui.Frame.Controls;
 using MarketManager.Ui.Frame.Keyboard;
+using MarketManager.Ui.Frame.Workspace;
+using MarketManager.Ui.Alerts;
+using MarketManager.Ui.Alerts.Controls;
+using MarketManager.Ui.Bankordner;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Navigator;
@@ -56,6 +62,7 @@ using Panel = System.Windows.Forms.Panel;
 using MarketManager.Ui.TimesAndSales;
 
 using MarketManager.Ui.Search.Controls;
+using MarketManager.Ui.Calculator.Warrant;
 
 #endregion using +++
 

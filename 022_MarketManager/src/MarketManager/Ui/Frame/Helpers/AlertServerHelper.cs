@@ -1,6 +1,8 @@
 using System.Windows.Forms;
 using MarketManager.Ui.Frame.Properties;
 using MarketManager.Ui.Frame.Events;
+using MarketManager.Ui.Alerts.Controls;
+using MarketManager.Ui.Alerts;
 using MarketManager.Data.GenericServers.Messages.Alerts;
 using MarketManager.Data.Alert.EventArgs;
 using MarketManager.Data.News;

@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using MarketManager.Ui.Frame.Properties;
 using MarketManager.Ui.Frame.Events;
+using MarketManager.Ui.Alerts.Controls;
 using MarketManager.Data.Navigator;
 using MarketManager.Core;
 using System;
