@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Builds the whole solution and runs the tests under Mono (windows under Xvfb).
 # Ends with the runner's totals as "N passed, N failed".
+# Tests run one at a time: the market-server client and DataCore keep process-wide state.
 set -uo pipefail
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
@@ -8,7 +9,7 @@ dotnet build MarketManager.sln -nologo -v q -clp:ErrorsOnly || exit 1
 runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -1)"
 out=tests/MarketManager.Tests/bin/Debug
 xml="$(mktemp)"
-run=(mono "$runner" "$out/MarketManager.Tests.dll" -noshadow -xml "$xml")
+run=(mono "$runner" "$out/MarketManager.Tests.dll" -noshadow -parallel none -xml "$xml")
 if command -v xvfb-run >/dev/null && [ -z "${DISPLAY:-}" ]; then run=(xvfb-run -a "${run[@]}"); fi
 "${run[@]}"
 rc=$?
