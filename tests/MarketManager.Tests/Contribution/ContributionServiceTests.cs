@@ -44,29 +44,7 @@ namespace MarketManager.Tests.Contribution
 </galsatoContributorPermission>");
             m_Server = new MarketTalkServer(new MarketData(m_Dir));
             m_Server.Start(0);
-            File.WriteAllText(Path.Combine(m_Dir, "MSApi.xml"), string.Format(
-@"<MarketServerConfig>
-  <URLs><URL name='galsatoPermissionsUser'><Primary Proxy='NONE'>{0}/perm_{{0}}.xml</Primary></URL></URLs>
-  <TunnelManager Enabled='false' />
-  <MarketServerSubscriber>
-    <Providers>
-      <Provider name='PrimaryMarketServer' type='MarketServer'>
-        <ParameterSet>
-          <Parameter name='host' value='127.0.0.1' />
-          <Parameter name='port' value='{1}' />
-          <Parameter name='compression' value='false' />
-          <Parameter name='use.tunnel' value='false' />
-        </ParameterSet>
-        <ProviderService name='PRICE' type='Price' />
-        <ProviderService name='CONTRIB' type='Contrib' />
-      </Provider>
-    </Providers>
-    <MarketServices>
-      <MarketService name='Price' type='PRICE'><ProviderService>PrimaryMarketServer:PRICE</ProviderService></MarketService>
-      <MarketService name='Contrib' type='CONTRIB'><ProviderService>PrimaryMarketServer:CONTRIB</ProviderService></MarketService>
-    </MarketServices>
-  </MarketServerSubscriber>
-</MarketServerConfig>", new Uri(m_Dir).AbsoluteUri, m_Server.Port));
+            File.WriteAllText(Path.Combine(m_Dir, "MSApi.xml"), MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(m_Dir, m_Server.Port, "PRICE", "CONTRIB"));
         }
 
         public void Dispose()

@@ -65,31 +65,7 @@ namespace MarketManager.Tests.Data
     <galsatoPermission type='Dataservice' service='SEARCH'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
   </galsatoPermissions>
 </galsatoTerminal></Response>");
-            CoreFolders.Write(config, "MSApi.xml", string.Format(
-@"<MarketServerConfig>
-  <URLs><URL name='galsatoPermissionsUser'><Primary Proxy='NONE'>{0}/perm_{{0}}.xml</Primary></URL></URLs>
-  <TunnelManager Enabled='false' />
-  <MarketServerSubscriber>
-    <Providers>
-      <Provider name='PrimaryMarketServer' type='MarketServer'>
-        <ParameterSet>
-          <Parameter name='host' value='127.0.0.1' />
-          <Parameter name='port' value='{1}' />
-          <Parameter name='compression' value='false' />
-          <Parameter name='use.tunnel' value='false' />
-        </ParameterSet>
-        <ProviderService name='PRICE' type='Price' />
-        <ProviderService name='PAGE' type='PDL' />
-        <ProviderService name='SEARCH' type='Price' />
-      </Provider>
-    </Providers>
-    <MarketServices>
-      <MarketService name='Price' type='PRICE'><ProviderService>PrimaryMarketServer:PRICE</ProviderService></MarketService>
-      <MarketService name='Page' type='PDL'><ProviderService>PrimaryMarketServer:PAGE</ProviderService></MarketService>
-      <MarketService name='Search' type='SYMBOLSEARCH'><ProviderService>PrimaryMarketServer:SEARCH</ProviderService></MarketService>
-    </MarketServices>
-  </MarketServerSubscriber>
-</MarketServerConfig>", new Uri(config).AbsoluteUri, Server.Port));
+            CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, Server.Port, "PRICE", "PAGE", "SEARCH"));
             DataCore = new DataCore(Folders.App, Folders.User);
             DataCore.InitializeAfterConfigUpdate();
             // The program's configuration names the account of the exchange-names download.

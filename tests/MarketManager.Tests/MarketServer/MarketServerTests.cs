@@ -33,7 +33,31 @@ namespace MarketManager.Tests.MarketServer
             WritePermissions("alice", "ACTIVE");
             m_Server = new MarketTalkServer(new MarketData(m_Dir));
             m_Server.Start(0);
-            File.WriteAllText(Path.Combine(m_Dir, "MSApi.xml"), string.Format(
+            File.WriteAllText(Path.Combine(m_Dir, "MSApi.xml"), MSApiXml(m_Dir, m_Server.Port, "PRICE", "PAGE", "SEARCH"));
+            MarketServerCore.OnSystemEvent += OnSystemEvent;
+        }
+
+        /// <summary>
+        /// The client's MSApi.xml: one market-server provider on 127.0.0.1 at the port, the
+        /// permission documents in the folder, and the named services (PRICE, PAGE, SEARCH, CONTRIB).
+        /// </summary>
+        internal static string MSApiXml(string strPermissionsFolder, int nPort, params string[] services)
+        {
+            Dictionary<string, string[]> known = new Dictionary<string, string[]>
+            {
+                { "PRICE", new[] { "Price", "Price", "PRICE" } },
+                { "PAGE", new[] { "PDL", "Page", "PDL" } },
+                { "SEARCH", new[] { "Price", "Search", "SYMBOLSEARCH" } },
+                { "CONTRIB", new[] { "Contrib", "Contrib", "CONTRIB" } },
+            };
+            string strProviderServices = "", strMarketServices = "";
+            foreach (string s in services)
+            {
+                string[] t = known[s];
+                strProviderServices += "<ProviderService name='" + s + "' type='" + t[0] + "' />";
+                strMarketServices += "<MarketService name='" + t[1] + "' type='" + t[2] + "'><ProviderService>PrimaryMarketServer:" + s + "</ProviderService></MarketService>";
+            }
+            return string.Format(
 @"<MarketServerConfig>
   <URLs><URL name='galsatoPermissionsUser'><Primary Proxy='NONE'>{0}/perm_{{0}}.xml</Primary></URL></URLs>
   <TunnelManager Enabled='false' />
@@ -46,19 +70,12 @@ namespace MarketManager.Tests.MarketServer
           <Parameter name='compression' value='false' />
           <Parameter name='use.tunnel' value='false' />
         </ParameterSet>
-        <ProviderService name='PRICE' type='Price' />
-        <ProviderService name='PAGE' type='PDL' />
-        <ProviderService name='SEARCH' type='Price' />
+        {2}
       </Provider>
     </Providers>
-    <MarketServices>
-      <MarketService name='Price' type='PRICE'><ProviderService>PrimaryMarketServer:PRICE</ProviderService></MarketService>
-      <MarketService name='Page' type='PDL'><ProviderService>PrimaryMarketServer:PAGE</ProviderService></MarketService>
-      <MarketService name='Search' type='SYMBOLSEARCH'><ProviderService>PrimaryMarketServer:SEARCH</ProviderService></MarketService>
-    </MarketServices>
+    <MarketServices>{3}</MarketServices>
   </MarketServerSubscriber>
-</MarketServerConfig>", new Uri(m_Dir).AbsoluteUri, m_Server.Port));
-            MarketServerCore.OnSystemEvent += OnSystemEvent;
+</MarketServerConfig>", new Uri(strPermissionsFolder).AbsoluteUri, nPort, strProviderServices, strMarketServices);
         }
 
         public void Dispose()
