@@ -84,12 +84,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearTime()
-            {
-                result.time = null;
-                return this;
-            }
-
             public long IssuePrice { get { return result.IssuePrice; } }
 
             public Builder SetIssuePrice(long value)
@@ -112,12 +106,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearExponentIssuePrice()
-            {
-                result.exponentIssuePrice = null;
-                return this;
-            }
-
             public long RepurchasingPrice { get { return result.RepurchasingPrice; } }
 
             public Builder SetRepurchasingPrice(long value)
@@ -137,12 +125,6 @@ namespace protobuf
             public Builder SetExponentRepurchasingPrice(int value)
             {
                 result.exponentRepurchasingPrice = value;
-                return this;
-            }
-
-            public Builder ClearExponentRepurchasingPrice()
-            {
-                result.exponentRepurchasingPrice = null;
                 return this;
             }
 

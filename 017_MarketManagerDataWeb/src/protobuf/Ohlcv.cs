@@ -114,12 +114,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearTime()
-            {
-                result.time = null;
-                return this;
-            }
-
             public long Open { get { return result.Open; } }
 
             public Builder SetOpen(long value)
@@ -139,12 +133,6 @@ namespace protobuf
             public Builder SetExponentOpen(int value)
             {
                 result.exponentOpen = value;
-                return this;
-            }
-
-            public Builder ClearExponentOpen()
-            {
-                result.exponentOpen = null;
                 return this;
             }
 
@@ -170,12 +158,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearExponentHigh()
-            {
-                result.exponentHigh = null;
-                return this;
-            }
-
             public long Low { get { return result.Low; } }
 
             public Builder SetLow(long value)
@@ -198,12 +180,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearExponentLow()
-            {
-                result.exponentLow = null;
-                return this;
-            }
-
             public long Close { get { return result.Close; } }
 
             public Builder SetClose(long value)
@@ -223,12 +199,6 @@ namespace protobuf
             public Builder SetExponentClose(int value)
             {
                 result.exponentClose = value;
-                return this;
-            }
-
-            public Builder ClearExponentClose()
-            {
-                result.exponentClose = null;
                 return this;
             }
 

@@ -84,12 +84,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearTime()
-            {
-                result.time = null;
-                return this;
-            }
-
             public long Price { get { return result.Price; } }
 
             public Builder SetPrice(long value)
@@ -109,12 +103,6 @@ namespace protobuf
             public Builder SetExponentPrice(int value)
             {
                 result.exponentPrice = value;
-                return this;
-            }
-
-            public Builder ClearExponentPrice()
-            {
-                result.exponentPrice = null;
                 return this;
             }
 
@@ -151,12 +139,6 @@ namespace protobuf
             public Builder SetTradeIdentifier(string value)
             {
                 result.tradeIdentifier = value;
-                return this;
-            }
-
-            public Builder ClearTradeIdentifier()
-            {
-                result.tradeIdentifier = null;
                 return this;
             }
 

@@ -120,12 +120,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearTime()
-            {
-                result.time = null;
-                return this;
-            }
-
             public long Price { get { return result.Price; } }
 
             public Builder SetPrice(long value)
@@ -145,12 +139,6 @@ namespace protobuf
             public Builder SetExponentPrice(int value)
             {
                 result.exponentPrice = value;
-                return this;
-            }
-
-            public Builder ClearExponentPrice()
-            {
-                result.exponentPrice = null;
                 return this;
             }
 
@@ -190,12 +178,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearExponentBidPrice()
-            {
-                result.exponentBidPrice = null;
-                return this;
-            }
-
             public long BidVolume { get { return result.BidVolume; } }
 
             public Builder SetBidVolume(long value)
@@ -232,12 +214,6 @@ namespace protobuf
                 return this;
             }
 
-            public Builder ClearExponentAskPrice()
-            {
-                result.exponentAskPrice = null;
-                return this;
-            }
-
             public long AskVolume { get { return result.AskVolume; } }
 
             public Builder SetAskVolume(long value)
@@ -271,12 +247,6 @@ namespace protobuf
             public Builder SetTradeIdentifier(string value)
             {
                 result.tradeIdentifier = value;
-                return this;
-            }
-
-            public Builder ClearTradeIdentifier()
-            {
-                result.tradeIdentifier = null;
                 return this;
             }
 
