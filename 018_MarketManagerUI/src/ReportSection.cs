@@ -7,6 +7,7 @@ namespace MarketManager.Ui
     {
         RepeatingHeader,    // Header, der bei jedem Seitenumbruch wiederholt wird
         NoRepeatingHeader,  // Header, der nicht bei jedem Seitenumbruch wiederholt wird
-        Detail
+        Detail,
+        Normal = Detail, ReportSection_Content = Detail, Page = Detail // the names 027 gives the detail section
     }
 }
