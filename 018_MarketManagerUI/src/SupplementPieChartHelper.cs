@@ -21,7 +21,7 @@ namespace MarketManager.Ui
         /// <summary>
         /// Null until CreateChart has run, and again after Dispose.
         /// </summary>
-        public Chart Chart
+        public System.Windows.Forms.DataVisualization.Charting.Chart Chart
         {
             get
             {
@@ -34,12 +34,12 @@ namespace MarketManager.Ui
             }
         }
 
-        public Chart CreateChart(string[] labels, double[] values, double collectedPercentage, Look.IContentAppearance contentAppearance)
+        public System.Windows.Forms.DataVisualization.Charting.Chart CreateChart(string[] labels, double[] values, double collectedPercentage, Look.IContentAppearance contentAppearance)
         {
             return CreateChart(labels, values, collectedPercentage, false, null, contentAppearance);
         }
 
-        public Chart CreateChart(string[] labels, double[] values, double collectedPercentage, bool customizeChart, PieCollectedDataHelper.CustomizeSupplementalChartDelegate customizeSupplementalChartDelegate, Look.IContentAppearance contentAppearance)
+        public System.Windows.Forms.DataVisualization.Charting.Chart CreateChart(string[] labels, double[] values, double collectedPercentage, bool customizeChart, PieCollectedDataHelper.CustomizeSupplementalChartDelegate customizeSupplementalChartDelegate, Look.IContentAppearance contentAppearance)
         {
             // Only the newest chart stays tied to a helper. The earlier helper is disposed, but
             // its chart is not.
@@ -49,7 +49,7 @@ namespace MarketManager.Ui
                 pieHelper = null;
             }
 
-            Chart chart = new Chart();
+            System.Windows.Forms.DataVisualization.Charting.Chart chart = new System.Windows.Forms.DataVisualization.Charting.Chart();
             chart.Palette = ChartColorPalette.Excel;
 
             chart.Legends.Clear();

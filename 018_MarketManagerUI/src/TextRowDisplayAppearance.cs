@@ -130,11 +130,11 @@ namespace MarketManager.Ui
 		/// </summary>
 		public TextRowDisplayAppearance(IAppearance appearance)
             :
-            this(appearance.TableTextRowFont,
-                 appearance.TableTextRowBackground,
-                 appearance.TableTextRowForeground,
-                 appearance.SelectionBackground,
-                 appearance.SelectionForeground,
+            this(((ITableTextRowAppearance)appearance).TableTextRowFont,
+                 ((ITableTextRowAppearance)appearance).TableTextRowBackground,
+                 ((ITableTextRowAppearance)appearance).TableTextRowForeground,
+                 ((ISelectionColorsAppearance)appearance).SelectionBackground,
+                 ((ISelectionColorsAppearance)appearance).SelectionForeground,
                  appearance.ThemeName)
         {}
 		#endregion

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Collections.Generic;
 using Infragistics.Win;
-using Infragistics.Win.UltraWinDockManager;
 using Infragistics.Win.UltraWinExplorerBar;
 using Infragistics.Win.UltraWinToolTip;
 

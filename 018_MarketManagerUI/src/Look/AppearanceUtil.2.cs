@@ -209,8 +209,8 @@ namespace MarketManager.Ui.Look {
                 ApplyAppearance((ThemeMonthViewMulti)control, appearance);
             else if (control is UltraMonthViewMulti)
                 ApplyAppearance((UltraMonthViewMulti)control, appearance);
-            else if (control is Chart)
-                ApplyAppearance((Chart)control, appearance);
+            else if (control is System.Windows.Forms.DataVisualization.Charting.Chart)
+                ApplyAppearance((System.Windows.Forms.DataVisualization.Charting.Chart)control, appearance);
             else if (control is ThemeMaskedEdit)
                 ApplyAppearance((ThemeMaskedEdit)control, appearance);
             else if (control is Infragistics.Win.UltraWinMaskedEdit.UltraMaskedEdit)

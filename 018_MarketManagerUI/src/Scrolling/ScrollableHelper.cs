@@ -52,7 +52,7 @@ namespace MarketManager.Ui.Scrolling
 
                             // 102271 NEU: sichergehen dass HeaderPanel initialisiert wird
                             if (firstVisibleTable is IFixHeaderTable)
-                                ((firstVisibleTable as IFixHeaderTable).InitHeaderPanel(false));
+                                (firstVisibleTable as IFixHeaderTable).InitHeaderPanel(false);
 
                             
                         }

@@ -222,7 +222,7 @@ namespace MarketManager.Ui.Look.Controls
                 {
                     DisplayLayout.Bands[0].ColHeadersVisible = false;
                     DisplayLayout.Bands[0].Columns["Value"].Hidden = true;
-                    DisplayLayout.Bands[0].Columns["Text"].AutoSizeMode = ColumnAutoSizeMode.AllRowsInBand;
+                    DisplayLayout.Bands[0].Columns["Text"].AutoSizeMode = Infragistics.Win.UltraWinGrid.ColumnAutoSizeMode.AllRowsInBand;
                     // Keeps the text column at least as wide as the combo itself.
                     DisplayLayout.Bands[0].Columns["Text"].MinWidth = this.Width;
 

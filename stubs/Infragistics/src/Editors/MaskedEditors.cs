@@ -185,6 +185,33 @@ namespace Infragistics.Win.UltraWinEditors
     {
         public delegate void ValidationErrorEventHandler(object sender, ValidationErrorEventArgs e);
 
+        /// <summary>The last value the editor took, from a valid text or from code.</summary>
+        protected object lastValidValue;
+
+        /// <summary>Raised when the editor is left with a text that is no valid value.</summary>
+        public event ValidationErrorEventHandler ValidationError;
+
+        protected override void OnValueChanged(EventArgs e)
+        {
+            lastValidValue = Value;
+            base.OnValueChanged(e);
+        }
+
+        protected override void OnValidating(System.ComponentModel.CancelEventArgs e)
+        {
+            object parsed;
+            if (!TryParse(Text, out parsed))
+            {
+                ValidationErrorEventArgs args = new ValidationErrorEventArgs(lastValidValue);
+                if (ValidationError != null)
+                {
+                    ValidationError(this, args);
+                }
+                e.Cancel = args.RetainFocus;
+            }
+            base.OnValidating(e);
+        }
+
         public NumericType NumericType { get; set; }
 
         public string FormatString { get; set; }

@@ -70,6 +70,13 @@ namespace Infragistics.Win.UltraWinGrid
 
         public Appearance ButtonAppearance { get; set; } = new Appearance();
 
+        /// <summary>The width of the dropped-down list; -1 or 0: as wide as the combo.</summary>
+        public int DropDownWidth
+        {
+            get { return comboBox.DropDownWidth; }
+            set { comboBox.DropDownWidth = value > 0 ? value : Math.Max(1, Width); }
+        }
+
         public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
 
         public EditAreaDisplayStyle EditAreaDisplayStyle { get; set; }
