@@ -47,6 +47,8 @@ namespace MarketManager.Core
             FactorySettingStyleDir,
             General,
             UiPerso,
+            // Names 025 and 027 read their page settings, reports and index pages under.
+            ApplicationData, PersonalReports, DzTransferDirectory,
         }
 
         /// <summary>

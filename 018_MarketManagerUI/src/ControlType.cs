@@ -178,6 +178,9 @@ namespace MarketManager.Ui
         ChainChart,
 
         // ServiceTeam
-        ServiceTeamBrowser
+        ServiceTeamBrowser,
+
+        // Report kinds with page settings of their own (027 ApplicationReportPageSettings, ReportManager)
+        AppraisalScreeningList, ArticleList, BidComparison, CONTRACT, CONTRACT2, CSTApprlWithQuote, CSVExport, ContactList, Cover_Conditions_On_Offer_List, DEV2, DetermineResponseToPrices, DistributionWatchList, Documents, DocumentsForPrinting, Envelopes, Evaluation, FinalAgreement, FinalContract, FinalNotification, GenerateOfferFromMapping, GenerateOfferFromStandardProductGroups, JobList, LeadingTendersList, Letter, Negotiations, NestedXrSubreport, NewScheme, OrderItemList, OrderList, ProjectList, Quote, QuoteToCancelOrder, RecipientList, RecipientLists, Registration, SupplierList, XrSubreportTest
     }
 }

@@ -31,7 +31,7 @@ namespace MarketManager.Ui.Reporting
         /// directory, with no subfolder.
         /// </summary>
         public static string SerializationFileName { get { return Path.Combine(Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.User, false), RelativeDirectory), "ReportSettings.xml"); } }
-        public static string DefaultSerializationFileName { get { return Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Default, false), "ReportDefaultSettings.xml"); } }
+        public static string DefaultSerializationFileName { get { return Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.DefaultDir, false), "ReportDefaultSettings.xml"); } }
 
         #endregion Serialization Files
 

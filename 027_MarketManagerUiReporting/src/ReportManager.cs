@@ -145,7 +145,7 @@ namespace MarketManager.Ui.Reporting {
 			if (AppUtils.Settings != null) {
 				AppUtils.Settings.Changed += new EventHandler<ChangedEventArgs>(this.Settings_Changed);
 				foreach (var command in this.reportingCommandsToConfigure) {
-					this.Settings_Changed(AppUtils.Settings, new ChangedEventArgs("REPORTING_" + command.ToString(), ""));
+					this.Settings_Changed(AppUtils.Settings, new ChangedEventArgs("REPORTING_" + command.ToString()));
 				}
 			}
 
@@ -258,7 +258,7 @@ namespace MarketManager.Ui.Reporting {
 				if (reportInfo.ReportControl is IControlType) {
 					ReportManager.reportPageCustomizingInfos.ApplyReportPageSettings((reportInfo.ReportControl as IControlType).ControlType, this.reportPreviewForm.PrintingSystemBase);
 				} else {
-					ReportManager.reportPageCustomizingInfos.ApplyReportPageSettings(ControlType.UnKnown, this.reportPreviewForm.PrintingSystemBase);
+					ReportManager.reportPageCustomizingInfos.ApplyReportPageSettings(ControlType.Unknown, this.reportPreviewForm.PrintingSystemBase);
 				}
 			}
 		}
@@ -504,14 +504,14 @@ namespace MarketManager.Ui.Reporting {
 						if (ReportInfos[i].ReportControl is IControlType) {
 							ri_pageSettings_i = reportPageCustomizingInfos[(ReportInfos[i].ReportControl as IControlType).ControlType];
 						} else {
-							ri_pageSettings_i = reportPageCustomizingInfos[ControlType.UnKnown];
+							ri_pageSettings_i = reportPageCustomizingInfos[ControlType.Unknown];
 						}
 
 						ReportPageSettings ri_pageSettings_j;
 						if (ReportInfos[j].ReportControl is IControlType) {
 							ri_pageSettings_j = reportPageCustomizingInfos[(ReportInfos[j].ReportControl as IControlType).ControlType];
 						} else {
-							ri_pageSettings_j = reportPageCustomizingInfos[ControlType.UnKnown];
+							ri_pageSettings_j = reportPageCustomizingInfos[ControlType.Unknown];
 						}
 
 						if (!ri_pageSettings_i.Equals(ri_pageSettings_j)) {
@@ -801,7 +801,7 @@ namespace MarketManager.Ui.Reporting {
 			if (ReportInfos[processingReportInfoIndex].ReportControl is IControlType) {
 				return reportPageCustomizingInfos[(ReportInfos[processingReportInfoIndex].ReportControl as IControlType).ControlType];
 			} else {
-				return reportPageCustomizingInfos[ControlType.UnKnown];
+				return reportPageCustomizingInfos[ControlType.Unknown];
 			}
 		}
 

@@ -125,7 +125,7 @@ namespace MarketManager.Ui.Reporting
 
 		private void InternalApplyAppearanceChanges(ThemeManagerHelper themeManagerHelper)
 		{
-			this.LogoPicture.Image = themeManagerHelper.GetTheme().GetImage(ImageId.DialogImage);
+			this.LogoPicture.Image = themeManagerHelper.GetTheme().GetImage(ImageId.Misc_ReportLogo);
 		}
 
 		/// <summary>

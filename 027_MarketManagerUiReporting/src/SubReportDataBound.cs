@@ -42,7 +42,7 @@ namespace MarketManager.Ui.Reporting
 
         private void InternalApplyAppearanceChanges(ThemeManagerHelper themeManagerHelper)
         {
-            LogoPicture.Image = themeManagerHelper.GetTheme().GetImage(ImageId.ReportFirmLogo);
+            LogoPicture.Image = themeManagerHelper.GetTheme().GetImage(ImageId.Misc_ReportLogo);
         }
 
         /// <summary>

@@ -259,7 +259,7 @@ namespace DevExpress.XtraPrinting
             commandVisibility[command] = visibility;
         }
 
-        internal CommandVisibility GetCommandVisibility(PrintingSystemCommand command)
+        public CommandVisibility GetCommandVisibility(PrintingSystemCommand command)
         {
             CommandVisibility visibility;
             return commandVisibility.TryGetValue(command, out visibility) ? visibility : CommandVisibility.All;

@@ -87,6 +87,11 @@ namespace DevExpress.XtraReports.UI
             bindings.Add(binding);
         }
 
+        public void Add(string propertyName, object dataSource, string dataMember)
+        {
+            Add(new XRBinding(propertyName, dataSource, dataMember));
+        }
+
         public IEnumerator GetEnumerator()
         {
             return bindings.GetEnumerator();
