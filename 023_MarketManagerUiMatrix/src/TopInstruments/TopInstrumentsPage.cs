@@ -10,7 +10,6 @@ using MarketManager.Core;
 using MarketManager.Data;
 using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Data.Web.XmlInterface;
-using MarketManager.Ui.Interfaces;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Matrix.DynamicDialogs;
