@@ -16,7 +16,7 @@ using MarketManager.Data.Fields;
         /// <summary>
         /// New labels start as Unchanged until a value is assigned.
         /// </summary>
-        FieldChange absoluteValue = FieldChange.Unchanged;
+        FieldChange absoluteValue = FieldChange.Neutral;
         public AbsoluteColorLabel() :
             base()
         {

@@ -65,6 +65,9 @@ namespace Infragistics.Win.UltraWinTabControl
             get { return tabs; }
         }
 
+        /// <summary>Whether a tab shows a close button (the stand-in's header shows none).</summary>
+        public bool AllowTabClosing { get; set; }
+
         public void BeginUpdate()
         {
             SuspendLayout();

@@ -129,6 +129,13 @@ namespace Infragistics.Win.UltraWinTree
             treeView.ExpandAll();
         }
 
+        /// <summary>The node shown at a point of the control, or null.</summary>
+        public UltraTreeNode GetNodeFromPoint(System.Drawing.Point point)
+        {
+            TreeNode node = treeView.GetNodeAt(point);
+            return node == null ? null : (UltraTreeNode)node.Tag;
+        }
+
         internal TreeView Inner
         {
             get { return treeView; }
