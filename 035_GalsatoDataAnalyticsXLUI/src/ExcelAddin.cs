@@ -4,12 +4,9 @@ using MineNex;
 using MarketManager.Core;
 using MarketManager.Core.WinReg;
 using MarketManager.Data;
-using MarketManager.Data.FieldCache;
 using MarketManager.Data.Web;
 using MarketManager.Ui;
 using MarketManager.Ui.AllFields;
-using MarketManager.Ui.Frame;
-using MarketManager.Ui.Navigator;
 using MarketManager.Ui.Pages;
 using MarketManager.Ui.Reuters;
 using MarketManager.Ui.Search;
@@ -17,7 +14,7 @@ using MarketManager.Ui.Settings;
 using MarketManager.Ui.Galsato;
 using Galsato.DataAnalyticsXL.Data.Web;
 using Galsato.DataAnalyticsXL.Logging;
-using Galsato.DataAnalyticsXL.Ui.Xls;
+using Galsato.DataAnalyticsXL.UI.Xls;
 using Galsato.DataAnalyticsXL.UI.Interfaces;
 
 namespace Galsato.DataAnalyticsXL.UI

@@ -93,7 +93,7 @@ namespace Galsato.DataAnalyticsXL.UI
                 if (this.UCE_ADDITIONAL_DAY_FILTERS.Checked)
                 {
                     // Two or more checked boxes are sent as one combined flag value. Exactly one
-                    // goes through the single-date path, and none yields SpecialDateEnum.UNKNOWN
+                    // goes through the single-date path, and none yields SpecialDateEnum.Unspecified
                     // from SpecialDate.
                     if (this.IsSpecialDays)
                     {
@@ -180,7 +180,7 @@ namespace Galsato.DataAnalyticsXL.UI
                         HistoryParameterSet.BuildAdvancedDateOption(asUltraCheckEditor.Tag.ToString()));
                 }
 
-                return SpecialDateEnum.UNKNOWN;
+                return SpecialDateEnum.Unspecified;
             }
         }
 
@@ -192,80 +192,80 @@ namespace Galsato.DataAnalyticsXL.UI
             {
                 // Each checked box adds its flag. For example, FDOM and FRIDAY checked gives
                 // FILTER_DAY_FDOM | FILTER_DAY_FRIDAYS.
-                SpecialDateEnum specialEnum = SpecialDateEnum.UNKNOWN;
+                SpecialDateEnum specialEnum = SpecialDateEnum.Unspecified;
                 if (this.UCE_FDOW.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_FDOW;
+                    specialEnum |= SpecialDateEnum.FirstDayOfWeek;
                 }
 
                 if (this.UCE_LDOW.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_LDOW;
+                    specialEnum |= SpecialDateEnum.LastDayOfWeek;
                 }
 
                 if (this.UCE_FDOM.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_FDOM;
+                    specialEnum |= SpecialDateEnum.FirstDayOfMonth;
                 }
 
                 if (this.UCE_LDOM.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_LDOM;
+                    specialEnum |= SpecialDateEnum.LastDayOfMonth;
                 }
 
                 if (this.UCE_FDOQ.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_FDOQ;
+                    specialEnum |= SpecialDateEnum.FirstDayOfQuarter;
                 }
 
                 if (this.UCE_LDOQ.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_LDOQ;
+                    specialEnum |= SpecialDateEnum.LastDayOfQuarter;
                 }
 
                 if (this.UCE_FDOY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_FDOY;
+                    specialEnum |= SpecialDateEnum.FirstDayOfYear;
                 }
 
                 if (this.UCE_LDOY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_LDOY;
+                    specialEnum |= SpecialDateEnum.LastDayOfYear;
                 }
 
                 if (this.UCE_MONDAY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_MONDAYS;
+                    specialEnum |= SpecialDateEnum.Monday;
                 }
 
                 if (this.UCE_TUESDAY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_TUESDAYS;
+                    specialEnum |= SpecialDateEnum.Tuesday;
                 }
 
                 if (this.UCE_WEDNESDAY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_WEDNESDAYS;
+                    specialEnum |= SpecialDateEnum.Wednesday;
                 }
 
                 if (this.UCE_THURSDAY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_THURSDAYS;
+                    specialEnum |= SpecialDateEnum.Thursday;
                 }
 
                 if (this.UCE_FRIDAY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_FRIDAYS;
+                    specialEnum |= SpecialDateEnum.Friday;
                 }
 
                 if (this.UCE_SATURDAY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_SATURDAYS;
+                    specialEnum |= SpecialDateEnum.Saturday;
                 }
 
                 if (this.UCE_SUNDAY.Checked)
                 {
-                    specialEnum |= SpecialDateEnum.FILTER_DAY_SUNDAYS;
+                    specialEnum |= SpecialDateEnum.Sunday;
                 }
 
                 return specialEnum;

@@ -1,14 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Galsato.DataAnalyticsXL.Interface.Console;
-using Galsato.DataAnalyticsXL.Ui.Xls;
+using Galsato.DataAnalyticsXL.UI.Xls;
 using Galsato.DataAnalyticsXL.Data.Web.Parameters;
 using Galsato.DataAnalyticsXL.UI.Controls.Interfaces;
-using Galsato.DataAnalyticsXL.UI.Commands;
 using Galsato.DataAnalyticsXL.UI.Interfaces;
-using Galsato.DataAnalyticsXL.UI.Controls.Converting;
-using Galsato.DataAnalyticsXL.UI.Controls.Extensions;
 
 namespace Galsato.DataAnalyticsXL.UI.Controls
 {

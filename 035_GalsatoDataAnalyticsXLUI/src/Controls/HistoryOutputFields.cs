@@ -3,8 +3,6 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using MarketManager.Core;
 using MarketManager.Data.Common;
-using MarketManager.Data.FieldCache;
-using MarketManager.Ui.Frame;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -264,13 +262,13 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
       {
         optionLME.CheckedIndex = 0;
       }
-      else if (secType == SecType.Fond)
+      else if (secType == SecType.Fund)
       {
         optionFunds.CheckedIndex = 0;
       }
       else
       {
-        // This also runs for SecType.Undefined. EnableDisableOther then disables the group and
+        // This also runs for SecType.UNDEFINED. EnableDisableOther then disables the group and
         // resets it to -1, so no group stays selected.
         optionOther.CheckedIndex = 0;
       }
@@ -278,10 +276,10 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
       // The warehouse flag decides which exchange boxes are visible, even when the group is
       // disabled.
       EnableDisableLME(secType == SecType.Lme && (lmeWarehouse || lmeComposite), lmeWarehouse);
-      EnableDisableFund(secType == SecType.Fond);
+      EnableDisableFund(secType == SecType.Fund);
       // Other securities stay enabled for every type except Undefined and Fond, including Lme.
       // IsAverage is read here, so a change to it takes effect only on the next call.
-      EnableDisableOther(IsAverage, !(secType == SecType.Undefined || secType == SecType.Fond));
+      EnableDisableOther(IsAverage, !(secType == SecType.UNDEFINED || secType == SecType.Fund));
       if (OnInputStateChanged != null && informInputStateChanged)
       {
         OnInputStateChanged(this, EventArgs.Empty);
@@ -377,31 +375,31 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
         }
         if (this.LMEOutputProvEval)
         {
-          fields += LMEFieldId.ProvisionalEvaluation.ToDescription() + ";";
+          fields += LMEFieldId.Provisional_Evaluation.ToDescription() + ";";
         }
         if (this.LMEOutputFinalEval)
         {
-          fields += LMEFieldId.FinalEvaluation.ToDescription() + ";";
+          fields += LMEFieldId.Final_Evaluation.ToDescription() + ";";
         }
         if (this.LMEOutputUnofficialBid)
         {
-          fields += LMEFieldId.UnofficialBid.ToDescription() + ";";
+          fields += LMEFieldId.Unofficial_Bid.ToDescription() + ";";
         }
         if (this.LMEOutputUnofficialAsk)
         {
-          fields += LMEFieldId.UnofficialAsk.ToDescription() + ";";
+          fields += LMEFieldId.Unofficial_Ask.ToDescription() + ";";
         }
         if (this.LMEOutputOfficialBid)
         {
-          fields += LMEFieldId.OfficialBid.ToDescription() + ";";
+          fields += LMEFieldId.Official_Bid.ToDescription() + ";";
         }
         if (this.LMEOutputOfficialAsk)
         {
-          fields += LMEFieldId.OfficialAsk.ToDescription() + ";";
+          fields += LMEFieldId.Official_Ask.ToDescription() + ";";
         }
         if (this.LMEOutputTrade)
         {
-          fields += LMEFieldId.TimePrice.ToDescription() + ";";
+          fields += LMEFieldId.Trade.ToDescription() + ";";
         }
 
         if (!string.IsNullOrEmpty(fields))
@@ -487,11 +485,11 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
         if (FondsOutputRedemption)
         {
-          result += FondFieldId.Redemption_Price.ToDescription();
+          result += FondFieldId.Redemption.ToDescription();
         }
         if (FondsOutputIssue)
         {
-          result += FondFieldId.Issue_Price.ToDescription();
+          result += FondFieldId.Issue.ToDescription();
         }
         if (FondsOutputDate)
         {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using MarketManager.Core;
 
-using Galsato.DataAnalyticsXL.UI.Controls.Layout;
 using Galsato.DataAnalyticsXL.UI.Properties;
 
 namespace Galsato.DataAnalyticsXL.UI.Controls

@@ -62,8 +62,8 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 				}
 			};
 
-			// The base is always called with SecType.STK, whatever security type was passed in.
-			base.CreateRequestedBlock(instrument, SecType.STK);
+			// The base is always called with SecType.Stock, whatever security type was passed in.
+			base.CreateRequestedBlock(instrument, SecType.Stock);
 		}
 	}
 }

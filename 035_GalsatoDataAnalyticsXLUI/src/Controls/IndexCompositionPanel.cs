@@ -140,7 +140,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
                     var tmpFormula = GetFormulaText();
                     // Logged before the assignment so the attempted formula is recorded even if
                     // writing it throws.
-                    AppUtils.Logger.Debug("Setze Formel '" + tmpFormula + "' in Zelle '" + ExcelAddin.Instance.ExcelApp.ActiveCell[Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing] + "'.");
+                    AppUtils.Logger.Debug("Setze Formel '" + tmpFormula + "' in Zelle '" + ExcelAddin.Instance.ExcelApp.ActiveCell.get_Address(Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing) + "'.");
                     // set formula
                     ExcelAddin.Instance.ExcelApp.ActiveCell.Formula = tmpFormula;
 

@@ -13,7 +13,7 @@ using Infragistics.Win.UltraWinSchedule;
 using MarketManager.Data;
 using MarketManager.Data.Common;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.QuotationFlagCache;
+using static MarketManager.Data.Fields.QuotationFlagCache;
 using MarketManager.Ui;
 using MarketManager.Ui.Look.Controls;
 using Galsato.DataAnalyticsXL.UI.Translations;

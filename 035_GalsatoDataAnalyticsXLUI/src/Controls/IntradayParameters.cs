@@ -419,7 +419,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
                     // The A1 address of the active cell is logged only to trace where the formula
                     // goes.
                     AppUtils.Logger.Debug("Setze Formel '" + command + "' in Zelle '" +
-                                    ExcelAddin.Instance.ExcelApp.ActiveCell[Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing] +
+                                    ExcelAddin.Instance.ExcelApp.ActiveCell.get_Address(Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing) +
                                     "'.");
 
                     ExcelAddin.Instance.ExcelApp.ActiveCell.Formula = command;

@@ -9,9 +9,7 @@ using System.Windows.Forms;
 using Raldator.Gdi;
 using Infragistics.Win.UltraWinScrollBar;
 using Infragistics.Win.UltraWinToolTip;
-using MarketManager.Ui.Frame;
 using Galsato.DataAnalyticsXL.UI.Data;
-using Galsato.DataAnalyticsXL.UI.Resources;
 using Galsato.DataAnalyticsXL.UI.Translations;
 
 namespace Galsato.DataAnalyticsXL.UI.Controls

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using Galsato.DataAnalyticsXL.Logging;
 using Galsato.DataAnalyticsXL.UI.Interfaces;
-using Galsato.DataAnalyticsXL.UI.Resources;
 using Galsato.DataAnalyticsXL.UI.Xls;
 
 namespace Galsato.DataAnalyticsXL.UI.Convensys

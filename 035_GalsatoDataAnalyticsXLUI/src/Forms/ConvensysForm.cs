@@ -5,13 +5,11 @@ using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Excel;
-using Galsato.DataAnalyticsXL.Data.Web.Common;
 using Galsato.DataAnalyticsXL.Logging;
 using Galsato.DataAnalyticsXL.UI.Controls;
 using Galsato.DataAnalyticsXL.UI.Convensys;
 using Galsato.DataAnalyticsXL.UI.Interfaces;
 using Galsato.DataAnalyticsXL.UI.Properties;
-using Galsato.DataAnalyticsXL.UI.Resources;
 using Galsato.DataAnalyticsXL.UI.Translations;
 using Galsato.DataAnalyticsXL.UI.Xls;
 

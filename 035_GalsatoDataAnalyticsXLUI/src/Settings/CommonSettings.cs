@@ -2,7 +2,6 @@ using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using MarketManager.Ui.Look.Controls;
-using MarketManager.Ui.Reuters.Intraday;
 using MarketManager.Ui.Settings;
 using System;
 using System.ComponentModel;
