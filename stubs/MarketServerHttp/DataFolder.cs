@@ -12,6 +12,7 @@ namespace MarketServer.Http
     /// The files of the data folder:
     /// instruments.txt (shared with the MarketTalk side),
     /// timeseries/SYMBOL.csv (lines "yyyy-MM-ddTHH:mm:ss;open;high;low;close;volume", Frankfurt time),
+    /// yields/COUNTRY.csv (yield curves),
     /// users/USER/ (alerts.xml, watchlists.xml, permissions.xml) and convensys/ (fieldmap.xml,
     /// translations_LOCALE.xml).
     /// </summary>
@@ -29,6 +30,7 @@ namespace MarketServer.Http
         public class Instrument
         {
             public string Symbol, Isin, Wkn, Name, Type, Iid, Market, Currency;
+            public Dictionary<string, string> Fields = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
             public string Get(string field)
             {
@@ -42,7 +44,7 @@ namespace MarketServer.Http
                     case "iid": return Iid;
                     case "market": return Market;
                     case "currency": return Currency;
-                    default: return null;
+                    default: string value; return Fields.TryGetValue(field, out value) ? value : null;
                 }
             }
         }
@@ -94,7 +96,8 @@ namespace MarketServer.Http
                     Market = get("Exchange"),
                     Currency = get("Currency"),
                     Type = type,
-                    Iid = (instruments.Count + 1).ToString(CultureInfo.InvariantCulture)
+                    Iid = (instruments.Count + 1).ToString(CultureInfo.InvariantCulture),
+                    Fields = fields
                 });
             }
             return instruments;
@@ -129,6 +132,35 @@ namespace MarketServer.Http
                 });
             }
             return bars.OrderBy(b => b.Time).ToList();
+        }
+
+        /// <summary>
+        /// The yield curves of a country, yields/COUNTRY.csv (lines "yyyy-MM-dd;term;yield"), by
+        /// date; empty when the data folder has none.
+        /// </summary>
+        public SortedDictionary<DateTime, List<KeyValuePair<string, decimal>>> Yields(string country)
+        {
+            SortedDictionary<DateTime, List<KeyValuePair<string, decimal>>> curves = new SortedDictionary<DateTime, List<KeyValuePair<string, decimal>>>();
+            string file = Path.Combine(Folder, "yields", (country ?? "") + ".csv");
+            if (!File.Exists(file))
+            {
+                return curves;
+            }
+            foreach (string line in File.ReadAllLines(file))
+            {
+                string[] f = line.Split(';');
+                if (f.Length < 3 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                DateTime date = DateTime.ParseExact(f[0].Trim(), "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                if (!curves.ContainsKey(date))
+                {
+                    curves[date] = new List<KeyValuePair<string, decimal>>();
+                }
+                curves[date].Add(new KeyValuePair<string, decimal>(f[1].Trim(), decimal.Parse(f[2], CultureInfo.InvariantCulture)));
+            }
+            return curves;
         }
 
         public string UserFile(string user, string name)

@@ -19,9 +19,10 @@ namespace MarketServer.Http
     /// Answers a POST of "request=&lt;request XML&gt;" with a &lt;response&gt; holding one item
     /// per requested block, carrying the block's id as correlationId: finder blocks (XXX_Finder,
     /// MSC_BasicQuoteSearch) search instruments.txt, MSC_HistoricData and MSC_TickData cut and
-    /// aggregate the symbol's series, any other key gets an error.
+    /// aggregate the symbol's series, MSC_List_Constituents, MSC_Quotes and BND_YieldStructure
+    /// (XmlInterfaceLists.cs) read the instruments and yield curves, any other key gets an error.
     /// </summary>
-    public class XmlInterfaceService
+    public partial class XmlInterfaceService
     {
         private static readonly XmlSerializer requestSerializer = new XmlSerializer(typeof(RequestType));
         private static readonly XmlSerializer responseSerializer = new XmlSerializer(typeof(ResponseType));
@@ -70,6 +71,18 @@ namespace MarketServer.Http
                 {
                     answer = TimeSeries(block.key, parameters);
                 }
+                else if (block.key == "MSC_List_Constituents")
+                {
+                    answer = Constituents(Get(parameters, "listid"), Get(parameters, "sortBy"));
+                }
+                else if (block.key == "MSC_Quotes")
+                {
+                    answer = Quotes(Get(parameters, "symbol"));
+                }
+                else if (block.key == "BND_YieldStructure")
+                {
+                    answer = YieldStructure(Get(parameters, "countryCode"), Get(parameters, "date"));
+                }
                 else if (block.key != null && block.key.EndsWith("_Finder"))
                 {
                     answer = Finder(block.key, parameters);
@@ -106,7 +119,7 @@ namespace MarketServer.Http
 
         private static QuoteData QuoteData(DataFolder.Instrument instrument)
         {
-            return new QuoteData { vwdcode = instrument.Symbol, marketName = instrument.Market, currencyIso = instrument.Currency };
+            return new QuoteData { vwdcode = instrument.Symbol, marketGalsato = instrument.Market, marketName = instrument.Market, currencyIso = instrument.Currency };
         }
 
         /// <summary>
@@ -145,7 +158,9 @@ namespace MarketServer.Http
                 ((MSC_BasicQuoteSearchElement)element).instrumentdata = InstrumentData(instrument);
                 ((MSC_BasicQuoteSearchElement)element).quotedata = QuoteData(instrument);
             });
-            MSC_BasicQuoteSearch search = new MSC_BasicQuoteSearch { element = (MSC_BasicQuoteSearchElement[])elements };
+            // The hits counted by instrument type.
+            SearchTypeCount[] typeCounts = hits.GroupBy(i => i.Type ?? "").Select(g => new SearchTypeCount { type = g.Key, Value = g.Count().ToString(CultureInfo.InvariantCulture) }).ToArray();
+            MSC_BasicQuoteSearch search = new MSC_BasicQuoteSearch { element = (MSC_BasicQuoteSearchElement[])elements, typecount = typeCounts };
             SetCounts(search, parameters, hits.Count, elements.Length);
             return search;
         }

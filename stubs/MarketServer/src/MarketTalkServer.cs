@@ -279,7 +279,12 @@ namespace MarketServerStandIn
                         continue;
                     MarketTalkFrame update = new MarketTalkFrame().Add(1, 3).Add(11, s.Service).Add(8, s.Request).Add(73, s.RequestType)
                         .Add(7, s.UserData ?? "_null").Add(2, s.RequestID ?? "0").Add(74, 'U').Add(10, "0");
-                    AddQuoteFields(update, fields);
+                    // An update carries the quote's header (name, permission and security type) as
+                    // a recap does, and the changed price fields.
+                    int nId;
+                    List<KeyValuePair<string, string>> header = m_Server.m_Data.Instrument(s.Request) ?? new List<KeyValuePair<string, string>>();
+                    AddQuoteFields(update, header.FindAll(f => !int.TryParse(f.Key, out nId)));
+                    AddQuoteFields(update, fields.FindAll(f => int.TryParse(f.Key, out nId)));
                     try { Send(update); } catch (Exception) { }
                 }
             }

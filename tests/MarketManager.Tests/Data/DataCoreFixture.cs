@@ -49,7 +49,8 @@ namespace MarketManager.Tests.Data
             HttpServer = new HttpServer(Data, httpPort);
             HttpServer.Start();
             CoreFolders.Write(Folders.App, "Properties/BaseUrls.xml", CoreFolders.Pairs("PRIMARY", "http://127.0.0.1:" + httpPort + "/"));
-            CoreFolders.Write(Folders.App, "Properties/Urls.xml", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Properties", "Urls.xml")));
+            foreach (string file in new[] { "Urls.xml", "Currencies.xml" })
+                CoreFolders.Write(Folders.App, "Properties/" + file, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Properties", file)));
             string config = Path.Combine(Folders.App, "Config");
             // The settings and data files 013 ships in Config/ of the output.
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")))
@@ -91,8 +92,9 @@ namespace MarketManager.Tests.Data
             CoreFolders.Write(Data, "instruments.txt",
                 "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|SecType=1|PermissionType=RT|49=SAP SE|80=" + sapLast + "|53=" + sapVolume + "\n" +
                 "BMW.ETR|Name=BMW AG|Exchange=ETR|ISIN=DE0005190003|SecType=1|PermissionType=RT|49=BMW AG|80=88.2|53=80412\n" +
-                "EURUSD.FX|Name=Euro/US-Dollar|Exchange=FX|SecType=7|PermissionType=RT|49=EUR/USD|30=1.0850|28=1.0852|80=1.0851\n" +
-                "EURGBP.FX|Name=Euro/Pound|Exchange=FX|SecType=7|PermissionType=RT|49=EUR/GBP|30=0.8550|28=0.8552|80=0.8551\n");
+                // Currencies as Core's Currencies.xml names them: the price of one euro.
+                "USD.FXVWD|Name=Euro/US-Dollar|Exchange=FXVWD|SecType=7|PermissionType=RT|49=EUR/USD|30=1.0850|28=1.0852|80=1.0851\n" +
+                "GBP.FXVWD|Name=Euro/Pound|Exchange=FXVWD|SecType=7|PermissionType=RT|49=EUR/GBP|30=0.8550|28=0.8552|80=0.8551\n");
             File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(existed ? new Random().Next(1, 1000) : 0));
         }
 

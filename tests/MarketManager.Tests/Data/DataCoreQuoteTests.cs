@@ -6,7 +6,7 @@ namespace MarketManager.Tests.Data
     public partial class DataCoreSessionTests
     {
         [Fact]
-        public void LastPriceAndVolumeOfTwoInstrumentsArriveInTheFieldCache()
+        public void LastPriceAndVolumeOfTwoInstrumentsArriveInTheFieldCacheAndAPriceChangeRaisesChanged()
         {
             FieldServer fieldServer = f.DataCore.FieldServer;
             object consumer = new object();
@@ -21,6 +21,38 @@ namespace MarketManager.Tests.Data
             Assert.Equal(120345, cache["SAP.ETR", "53"].IntegerValue);
             Assert.Equal(88.2, cache["BMW.ETR", "80"].DoubleValue);
             Assert.Equal(80412, cache["BMW.ETR", "53"].IntegerValue);
+
+            // The stand-in sends the new last price of SAP as an update.
+            Field changed = null;
+            FieldCache.FieldCacheChangeType changeType = FieldCache.FieldCacheChangeType.Unknown;
+            cache.Changed += (sender, e) =>
+            {
+                FieldList fields;
+                if (e.Fields.TryGetValue("SAP.ETR", out fields) && fields.Contains("80"))
+                {
+                    changeType = e.ChangeType;
+                    changed = fields.Find("80");
+                }
+            };
+            f.WriteInstruments("102.25", "120345");
+            Assert.NotNull(DataCoreFixture.Wait(() => changed));
+            Assert.Equal(FieldCache.FieldCacheChangeType.Update, changeType);
+            Assert.Equal(102.25, changed.DoubleValue);
+            Assert.Equal(102.25, cache["SAP.ETR", "80"].DoubleValue);
+            fieldServer.Release(consumer);
+            f.WriteInstruments("101.5", "120345");
+        }
+
+        [Fact]
+        public void ACrossRateIsComputedFromTheTwoEuroRates()
+        {
+            // USD per euro 1.0851, GBP per euro 0.8551: one dollar costs 0.8551 / 1.0851 pounds.
+            FieldServer fieldServer = f.DataCore.FieldServer;
+            object consumer = new object();
+            fieldServer.Request(consumer, "USDGBP.FXVWD.CR.MMF", "80", true);
+            FieldCache cache = fieldServer.FieldCache;
+            Assert.NotNull(DataCoreFixture.Wait(() => cache["USDGBP.FXVWD.CR.MMF", "80"].HasValidValue ? "ok" : null));
+            Assert.Equal(0.788038, cache["USDGBP.FXVWD.CR.MMF", "80"].DoubleValue, 6);
             fieldServer.Release(consumer);
         }
     }
