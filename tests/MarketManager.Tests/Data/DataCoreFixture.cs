@@ -67,6 +67,7 @@ namespace MarketManager.Tests.Data
   </galsatoPermissions>
 </galsatoTerminal></Response>");
             CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, Server.Port, "PRICE", "PAGE", "SEARCH"));
+            ForgetCurrencies();
             DataCore = new DataCore(Folders.App, Folders.User);
             DataCore.InitializeAfterConfigUpdate();
             // The program's configuration names the account of the exchange-names download.
@@ -115,6 +116,16 @@ namespace MarketManager.Tests.Data
             HttpServer.Dispose();
             try { DataCore.Dispose(); } catch (NotCleanlyDisposedException) { }
             MarketServerCore.Stop();
+            ForgetCurrencies();
+        }
+
+        /// <summary>
+        /// AppUtils keeps the currencies of the first folder that asks for them: each test's
+        /// folder reads its own.
+        /// </summary>
+        private static void ForgetCurrencies()
+        {
+            typeof(MarketManager.Core.AppUtils).GetField("currencies", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
 }
