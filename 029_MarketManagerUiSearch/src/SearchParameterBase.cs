@@ -238,6 +238,11 @@ namespace MarketManager.Ui.Search
             this.searchType = searchType;
         }
 
+        /// <summary>
+        /// The comparison a term uses where a parameter compares for equality.
+        /// </summary>
+        public const Operator DefaultOperationKey = Operator.Equal;
+
         private string imageId = null;
         /// <summary>
         /// Prefix for term values; can be overridden.

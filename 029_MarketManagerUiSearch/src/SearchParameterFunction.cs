@@ -25,6 +25,14 @@ namespace MarketManager.Ui.Search
         }
 
         /// <summary>
+        /// Clones the definition, like the other parameters; the value is not copied.
+        /// </summary>
+        public override SearchParameterBase Clone()
+        {
+            return new SearchParameterFunction(this.Id, this.Name, this.Field, this.SearchType);
+        }
+
+        /// <summary>
         /// Restoring from saved terms leaves the value unchanged for this parameter.
         /// </summary>
         public override void SetTerm(LinkedTerms terms)

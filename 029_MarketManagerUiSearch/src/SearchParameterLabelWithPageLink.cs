@@ -48,7 +48,7 @@ namespace MarketManager.Ui.Search
 
     public override SearchParameterBase Clone()
     {
-      return base.Clone();
+      return new SearchParameterLabelWithPageLink(Id, Name, Field, SearchType);
     }
 
     #endregion

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using static MarketManager.Core.AppUtils;
+using MarketManager.Core;
 using MarketManager.Data.Search;
 using MarketManager.Ui.Search.Wrapper;
 

@@ -2,7 +2,6 @@ using System;
 using MarketManager.Data.Web.Search;
 using Xceed.Grid;
 using MarketManager.Ui.Search.Futures;
-using MarketManager.Ui.Search.SearchResult;
 
 
 namespace MarketManager.Ui.Search.Wrapper

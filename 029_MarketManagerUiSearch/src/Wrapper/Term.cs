@@ -1,6 +1,5 @@
 using MarketManager.Data.Search;
 using System;
-using MarketManager.Ui.SearchResultGrid;
 
 namespace MarketManager.Ui.Search.Wrapper
 {

@@ -6,7 +6,6 @@ using MarketManager.Data;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 using System.Collections.Generic;
-using MarketManager.Ui.SearchResultGrid;
 
 namespace MarketManager.Ui.Search.Wrapper
 {
