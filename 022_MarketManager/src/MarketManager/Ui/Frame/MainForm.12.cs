@@ -11,6 +11,7 @@ using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Settings;
 using MarketManager.Ui.Settings.Classes;
 using MarketManager.Ui.Tools;
+using Infragistics.Win.UltraWinToolbars;
 
 namespace MarketManager.Ui.Frame
 {
@@ -147,8 +148,128 @@ namespace MarketManager.Ui.Frame
         {
             if (!eventargs.Handled)
             {
+                eventargs.Handled = this.HandleCommandTool(eventargs.Tool.Key);
+            }
+            if (!eventargs.Handled)
+            {
                 this.TryShowControl(eventargs, dataObject);
             }
+        }
+
+        /// <summary>
+        /// The commands of the workspace and worksheet menus (Config/Tools.xml); false for any
+        /// other tool.
+        /// </summary>
+        private bool HandleCommandTool(string key)
+        {
+            switch (key)
+            {
+                case "NEW_WORKSPACE":
+                    this.NewWorkspace();
+                    return true;
+                case "OPEN_WORKSPACE":
+                    this.LoadApplication();
+                    return true;
+                case "OPEN_STANDARD_WORKSPACE":
+                    this.LoadDefaultWorkspace();
+                    return true;
+                case "SAVE_WORKSPACE":
+                    if (string.IsNullOrEmpty(this.workspaceFileName))
+                    {
+                        this.SaveApplicationAs();
+                    }
+                    else
+                    {
+                        this.SaveApplication(this.workspaceFileName);
+                    }
+                    return true;
+                case "SAVE_WORKSPACE_AS":
+                    this.SaveApplicationAs();
+                    return true;
+                case "ADD_WORKSHEET":
+                    this.AddWorksheet();
+                    return true;
+                case "DELETE_TAB":
+                    if (this.MAIN_TAB.SelectedTab != null)
+                    {
+                        this.RemoveWorkSheet(this.MAIN_TAB.SelectedTab);
+                    }
+                    return true;
+                case "SAVE_WORKSHEET_LAYOUT":
+                    this.SaveWorksheetLayout(this.GetSelectedWorksheet());
+                    return true;
+                case "LOAD_WORKSHEET_LAYOUT":
+                    WorksheetLayoutDialog dialog = new WorksheetLayoutDialog();
+                    dialog.Layouts = new WorksheetLayouts();
+                    if (ThemeDialog.ShowConfigControl(dialog, Translator.Translation("FRAME.MAINFORM_Arbeitsmappenlayout")) == DialogResult.OK && dialog.SelectedLayout != null)
+                    {
+                        this.LoadWorksheetLayout(dialog.SelectedLayout);
+                    }
+                    return true;
+            }
+            return false;
+        }
+
+        public Form ApplicationForm
+        {
+            get { return this; }
+        }
+
+        public ToolbarsCreator ToolbarsCreator
+        {
+            get { return this.toolbarCreator; }
+        }
+
+        /// <summary>
+        /// Enter in the quick search box searches for its text.
+        /// </summary>
+        public void HandleToolKeyDown(ToolKeyEventArgs e)
+        {
+            if (e.Tool.Key == "TB_QUICK_SEARCH" && e.KeyCode == Keys.Enter)
+            {
+                this.ShowQuickSearch(e.Tool as TextBoxTool);
+            }
+        }
+
+        /// <summary>
+        /// The main window replaces a window's content through ReplaceWindowContent; a control
+        /// handed in from outside is not replaced.
+        /// </summary>
+        public bool DeserializeAndReplaceControl(Control controlToReplace, Type controlType, string serialization, out Control newControl, out bool wasConverted)
+        {
+            newControl = null;
+            wasConverted = false;
+            return false;
+        }
+
+        /// <summary>
+        /// The worksheets' tabs, which the designer part does not create: right of the navigator,
+        /// with the main window's handlers.
+        /// </summary>
+        private void InitializeMainTab()
+        {
+            this.MAIN_TAB = new MarketManager.Ui.Frame.TabControl.MainTab();
+            this.MAIN_TAB.Name = "MAIN_TAB";
+            this.MAIN_TAB.Dock = DockStyle.Fill;
+            this.MAIN_TAB.SelectedTabChanged += this.MAIN_TAB_SelectedTabChanged;
+            this.MAIN_TAB.DragOver += this.MAIN_TAB_DragOver;
+            this.MAIN_TAB.DragDrop += this.MAIN_TAB_DragDrop;
+            this.MAIN_TAB.MouseUp += this.MAIN_TAB_MouseUp;
+            this.MAIN_TAB.Deserialization += this.MAIN_TAB_Deserialization;
+            this.MAIN_TAB.Deserialized += this.MAIN_TAB_Deserialized;
+            this.MAIN_TAB.AddTabRequested += this.MAIN_TAB_AddTabRequested;
+            this.MAIN_TAB.OnTabDrop += this.MAIN_TAB_OnTabDrop;
+            this.splitContainer.Panel2.Controls.Add(this.MAIN_TAB);
+        }
+
+        /// <summary>
+        /// The toolbars and menus of Config/Tools.xml in the main window's toolbars manager, and
+        /// the helper that hands their clicks to HandleToolClick.
+        /// </summary>
+        private void InitializeToolbars()
+        {
+            this.toolbarCreator = new ToolbarsCreator(this.toolbarsManager);
+            this.toolbarsHelper = new ToolbarsHelper(this.toolbarsManager, this.toolbarCreator, this);
         }
     }
 }

@@ -3,24 +3,18 @@ using MarketManager.Data.Bankordner;
 using MarketManager.Data.MasterDataUser;
 using MarketManager.Ui.Alerts;
 using MarketManager.Ui.Bankordner;
-using MarketManager.Ui.Calculator.Warrant;
-using MarketManager.Ui.Calculators;
 using MarketManager.Ui.Chart;
 using MarketManager.Ui.Frame.Appearance;
 using MarketManager.Ui.Frame.Controls;
 using MarketManager.Ui.Frame.Helpers;
 using MarketManager.Ui.Frame.Keyboard;
 using MarketManager.Ui.Frame.Properties;
-using MarketManager.Ui.IssuerMatrix;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.News;
-using MarketManager.Ui.OptionMatrix;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Reuters;
 using MarketManager.Ui.Search;
 using MarketManager.Ui.Tools;
-using MarketManager.Ui.ValorDatabrowser;
-using MarketManager.Ui.VerticalQuote;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
@@ -33,6 +27,7 @@ using System.Text;
 using System.Threading;
 using System.Threading;
 using System.Windows.Forms;
+using Application = System.Windows.Forms.Application;
 using System.Xml.Serialization;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
@@ -683,7 +678,7 @@ namespace MarketManager.Ui.Frame
             {
                 if (this.dataCore.LoginStatus != null)
                 {
-                    Login login = this.dataCore.LoginStatus;
+                    MarketManager.Data.DataCore.Login login = this.dataCore.LoginStatus;
 
                     if (login.Status == LoginStatus.Accepted)
                     {

@@ -38,6 +38,7 @@ namespace MarketManager.Ui.Frame
     using System.IO;
     using System.Linq;
     using System.Windows.Forms;
+    using DataObject = MarketManager.Ui.DataObject;
 
     /// <summary>
     /// The MainForm representing the main application window for the application.
@@ -474,7 +475,7 @@ namespace MarketManager.Ui.Frame
         {
             var extension = @"wsl";
             SAVE_DIALOG_LAYOUT.DefaultExt = extension;
-            SAVE_DIALOG_LAYOUT.InitialDirectory = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.WORKSPACE);
+            SAVE_DIALOG_LAYOUT.InitialDirectory = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspace);
             SAVE_DIALOG_LAYOUT.Filter = @"Worksheet Layout|*." + extension;
             SAVE_DIALOG_LAYOUT.Title = AppUtils.Translations[SAVE_DIALOG_LAYOUT.Title];
             if (SAVE_DIALOG_LAYOUT.ShowDialog() == DialogResult.OK)
@@ -490,7 +491,7 @@ namespace MarketManager.Ui.Frame
         private void LoadWorksheetLayout(WorksheetLayout layout)
         {
             isWorkspaceLoading = true;
-            var ws = LoadWorkSheet(AddWorksheet(), "", "", "",
+            var ws = LoadWorkSheet154(AddWorksheet(), "", "", "",
                     null, layout.ControlData, layout.DockData, "", "", null);
             isWorkspaceLoading = false;
             selectedWorksheet = ws;

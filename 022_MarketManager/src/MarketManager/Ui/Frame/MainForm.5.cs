@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Config = BRANODOR.Serialize.Config;
 using System.Xml.Serialization;
 using MarketManager.BaseTypes.Scheme;
 using MarketManager.Core;
@@ -12,29 +13,21 @@ using MarketManager.Data.Common;
 using MarketManager.Data.Update;
 using MarketManager.Data.Web;
 using MarketManager.Ui.Alerts;
-using MarketManager.Ui.Calculators;
 using MarketManager.Ui.Chart;
-using MarketManager.Ui.IssuerMatrix;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Main.Style;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Navigator;
 using MarketManager.Ui.News;
-using MarketManager.Ui.OptionMatrix;
 using MarketManager.Ui.Quotelist;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Reuters;
 using MarketManager.Ui.Search;
 using MarketManager.Ui.Settings;
 using MarketManager.Ui.Style;
-using MarketManager.Ui.TheScreener;
-using MarketManager.Ui.Ticker;
 using MarketManager.Ui.TimesAndSales;
 using MarketManager.Ui.Tools;
-using MarketManager.Ui.TopFlop;
-using MarketManager.Ui.ValorDatabrowser;
-using MarketManager.Ui.VerticalQuote;
 using BRANODOR.Serialize;
 using BRANODOR.Workspace;
 using Infragistics.Win;
@@ -994,7 +987,7 @@ namespace MarketManager.Ui.Frame
         private string GetDynamicAppsettingsFileName()
         {
             // Per-user file holding the Config written by SaveDynamicAppsettings.
-            return Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.SystemUserApplicationData), "AppSettings.xml");
+            return Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.User), "AppSettings.xml");
         }
 
         /// <summary>
@@ -1003,7 +996,7 @@ namespace MarketManager.Ui.Frame
         /// <returns></returns>
         private string GetMainToolBarSettingsFileName()
         {
-            return Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.SystemUserApplicationData), "MainBar.xml");
+            return Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.User), "MainBar.xml");
         }
 
         /// <summary>
@@ -1012,7 +1005,7 @@ namespace MarketManager.Ui.Frame
         /// <returns></returns>
         private string GetDockManagerFileName()
         {
-            return Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.SystemUserApplicationData), "DockWindows.xml");
+            return Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.User), "DockWindows.xml");
         }
 
         #region toolbars

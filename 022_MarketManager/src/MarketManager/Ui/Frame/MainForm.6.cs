@@ -14,7 +14,6 @@ namespace MarketManager.Ui.Frame
     using MarketManager.Ui.Bankordner;
     using MarketManager.Ui.Frame.Controls;
     using MarketManager.Ui.Frame.Workspace;
-    using MarketManager.Ui.Calculators;
     using MarketManager.Ui.Chart;
     using MarketManager.Ui.Matrix;
     using MarketManager.Ui.News;
@@ -29,11 +28,9 @@ namespace MarketManager.Ui.Frame
     using Infragistics.Win.UltraWinDock;
 
     using MarketManager.Ui.Browser;
-    using MarketManager.Ui.OptionMatrix;
     using MarketManager.BaseTypes;
     using MarketManager.Core;
     using MarketManager.Data.Update;
-    using MarketManager.Ui.ValorDatabrowser;
     using BRANODOR.Workspace;
     using Infragistics.Win.UltraWinTabControl;
     using Infragistics.Win.UltraWinDock;
@@ -89,7 +86,7 @@ namespace MarketManager.Ui.Frame
 
         private string GetToolbarSettingsFileName()
         {
-            return System.IO.Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.ConfigData), "ToolbarSettings.xml");
+            return System.IO.Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.User), "ToolbarSettings.xml");
         }
 
         /// <summary>

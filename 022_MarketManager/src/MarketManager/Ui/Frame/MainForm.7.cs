@@ -19,10 +19,7 @@ using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Tools;
 using MarketManager.Ui.Style;
 using MarketManager.Ui.Settings;
-using MarketManager.Ui.Portfolio;
 using MarketManager.Ui.DataObjects;
-
-using BRANODOR.Services;
 using BRANODOR.Workspace;
 
 using Infragistics.Win;
@@ -42,19 +39,10 @@ using MarketManager.Ui.Quotelist;
 using MarketManager.Ui.Search;
 using MarketManager.Ui.Browser;
 using MarketManager.Ui.Matrix;
-using MarketManager.Ui.OptionMatrix;
-using MarketManager.Ui.IssuerMatrix;
-using MarketManager.Ui.Calculators;
-using MarketManager.Ui.ValorDatabrowser;
-using MarketManager.Ui.Calculator.Warrant;
 using MarketManager.Data.Bankordner;
 using MarketManager.Ui.Reuters;
-using MarketManager.Ui.VerticalQuote;
 using MarketManager.Ui.Navigator;
-using MarketManager.Ui.VisualQuote;
-using MarketManager.Ui.TopFlop;
 using MarketManager.Ui.TimesAndSales;
-using MarketManager.Ui.TheScreener;
 
 
 

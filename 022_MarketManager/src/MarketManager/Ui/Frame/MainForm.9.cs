@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using Application = System.Windows.Forms.Application;
 using System.Xml.Serialization;
 
 using Infragistics.Win.UltraWinDock;
@@ -16,7 +17,6 @@ using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Ui.Alerts;
 using MarketManager.Ui.Browser;
-using MarketManager.Ui.Browser.DerivedControls;
 using MarketManager.Ui.DataObjects;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
@@ -510,7 +510,7 @@ namespace MarketManager.Ui.Frame
 
     private bool SaveApplicationAs()
     {
-      SAVE_DIALOG.InitialDirectory = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.DefaultSavePath);
+      SAVE_DIALOG.InitialDirectory = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspace);
       SAVE_DIALOG.AddExtension = true;
       SAVE_DIALOG.DefaultExt = @"wss";
       SAVE_DIALOG.Title = AppUtils.Translations[SAVE_DIALOG.Title];
@@ -691,7 +691,7 @@ namespace MarketManager.Ui.Frame
 
         // The relative name is the upper-cased path with the workspace folder removed. The Replace
         // is case-sensitive, so the folder text from the settings has to be upper case to match.
-        string filenameRelativeWse = filenameWse.ToUpper().Replace(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Arbeitsbereich), "");
+        string filenameRelativeWse = filenameWse.ToUpper().Replace(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspace), "");
         string filenameRelativeStyleControl = filenameRelativeWse + "S";
 
         wsFiles.Versions.AddVersionsRow(WorkspaceVersion);
@@ -734,7 +734,7 @@ namespace MarketManager.Ui.Frame
           filenameWse = wssFileDupsSerial + numberOfWorksheet + ".wse";
           filenameCtrl = wssFileDupsSerial + numberOfWorksheet + ".ctrl";
 
-          filenameRelativeWse = filenameWse.ToUpper().Replace(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Arbeitsbereich), "");
+          filenameRelativeWse = filenameWse.ToUpper().Replace(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspace), "");
           filenameRelativeStyleControl = filenameRelativeWse + "S";
 
           wsFiles.Files.AddFilesRow(wksel.BankordnerId,
@@ -836,7 +836,7 @@ namespace MarketManager.Ui.Frame
       // In ein Zip-Archive die Workspacedatei packen
       try
       {
-        string path = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Configuration);
+        string path = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Config);
         path = System.IO.Path.Combine(path, "workspace.txt");
         // The data set is first written as XML to a fixed workspace.txt in the configuration
         // folder. That file is then packed into the zip, and CheckWorkspace reloads it when

@@ -61,9 +61,6 @@ using ContextMenu = System.Windows.Forms.ContextMenu;
 using Panel = System.Windows.Forms.Panel;
 using MarketManager.Ui.TimesAndSales;
 
-using MarketManager.Ui.Search.Controls;
-using MarketManager.Ui.Calculator.Warrant;
-
 #endregion using +++
 
 namespace MarketManager.Ui.Frame
@@ -466,6 +463,8 @@ namespace MarketManager.Ui.Frame
             MainUi.Instance = this;
             this.controlCreator = controlCreator;
             this.InitializeThemeManager(themes);
+            this.InitializeMainTab();
+            this.InitializeToolbars();
 
             this.desktopAlert = new Alerts.Controls.CustomDesktopAlert();
             // The file filters come from the translations, so they are set only after the language

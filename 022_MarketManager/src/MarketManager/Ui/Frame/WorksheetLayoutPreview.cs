@@ -27,7 +27,7 @@ namespace MarketManager.Ui.Frame
         /// <param name="worksheet">Die aktuelle Arbeitsmappe</param>
         public WorksheetLayoutPreview(Worksheet worksheet)
         {
-            GroupForm groupForm = worksheet.GroupForm;
+            GroupForm1 groupForm = worksheet.GroupForm;
             List<Rectangle> rectangles = new List<Rectangle>();
             var x = int.MaxValue;
             var y = int.MaxValue;

@@ -436,7 +436,7 @@ namespace MarketManager.Ui.Frame.Keyboard
         {
             try
             {
-                string filename = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.LocalUser), m_fileName);
+                string filename = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.User), m_fileName);
 
                 var xmlS = new System.Xml.Serialization.XmlSerializer(typeof(List<Key2Method>));
                 var sw = new StreamWriter(filename);
@@ -467,7 +467,7 @@ namespace MarketManager.Ui.Frame.Keyboard
                 filename = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspace), m_fileName);
                 if (!File.Exists(filename))
                 {
-                    filename = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.LocalUser), m_fileName);
+                    filename = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.User), m_fileName);
 
                     if (!File.Exists(filename))
                     {

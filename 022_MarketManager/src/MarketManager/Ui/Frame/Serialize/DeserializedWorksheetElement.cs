@@ -4,18 +4,10 @@ using BRANODOR.Workspace;
 using BRANODOR.Workspace.Serialize;
 
 using MarketManager.Ui.Frame.Controls;
-using MarketManager.Ui.Calculators.OptionsCalculator;
 
 using MarketManager.Ui.Chart;
-
-using MarketManager.Ui.VerticalQuote;
-using MarketManager.Ui.VisualQuote;
-using MarketManager.Ui.Ticker;
 using MarketManager.Ui.TimesAndSales;
-using MarketManager.Ui.TheScreener;
-using MarketManager.Ui.TopFlop;
 using MarketManager.Ui.News;
-using MarketManager.Ui.OptionMatrix;
 
 namespace MarketManager.Ui.Frame.Serialize
     {
