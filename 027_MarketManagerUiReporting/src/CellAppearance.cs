@@ -28,7 +28,8 @@ namespace MarketManager.Ui.Reporting
 			CellBackColor = label.Appearance.BackColor;
 			CellForeColor = label.Appearance.ForeColor;
 			CellFont = label.Font;
-			TextHAlign = ReportHelper.GetSystemStringAlignment(label.Appearance.TextHAlign);
+			TextHAlign = label.Appearance.TextHAlign == Infragistics.Win.HAlign.Center ? StringAlignment.Center
+				: label.Appearance.TextHAlign == Infragistics.Win.HAlign.Right ? StringAlignment.Far : StringAlignment.Near;
 		}
 
 		public Color CellBackColor { get; set; }
