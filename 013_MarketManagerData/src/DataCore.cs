@@ -1607,6 +1607,8 @@ namespace MarketManager.Data
                 SpreadCalculator_LME = 2516,
                 OgawOrAif = 2556,
                 DAXLWithIM = 2681,
+                // The clocks control asks for it; its number is not named in the code (the next free one).
+                Ultimativ,
             }
         }
 

@@ -43,7 +43,16 @@ namespace MarketManager.Data.Fields
             /// <summary>
             /// Data has been received as end-of-day data (live data is not available).
             /// </summary>
-            EndOfDay
+            EndOfDay,
+            /// <summary>
+            /// Text that is no market data (captions, headers, previews): painted in the default
+            /// colours.
+            /// </summary>
+            Good,
+            /// <summary>
+            /// Same as <see cref="Good" />.
+            /// </summary>
+            Normal = Good
         }
         /// <summary>
         /// Gives the way data is received from the data provider.

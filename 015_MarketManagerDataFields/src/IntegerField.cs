@@ -206,6 +206,16 @@ namespace MarketManager.Data.Fields
         /// <summary>
         /// Converts a <see cref="Int64">Int64</see> value to <see cref="String">String</see>.
         /// </summary>
+        public static string GetString(long value, string format)
+        {
+            // As DoubleField.GetString(double, string): the system format when there is one.
+            IFormatProvider formatProvider = (systemNumberFormatInfo != null) ? systemNumberFormatInfo : numberFormatInfo;
+
+            return GetString(value, format, formatProvider);
+        }
+        /// <summary>
+        /// Converts a <see cref="Int64">Int64</see> value to <see cref="String">String</see>.
+        /// </summary>
         /// <param name="value">The <see cref="Int64">Int64</see> value to be converted.</param>
         /// <param name="format">
         /// <see cref="String">String</see> specifying the format of the textual representation of

@@ -364,7 +364,7 @@ namespace MarketManager.Ui.Look {
         /// <summary>
         /// Applies the specified font to the specified font data.
         /// </summary>
-        public static void ApplyFont(FontData fontData, FontInfo font) {
+        public static void ApplyFont(this FontData fontData, FontInfo font) {
             fontData.Name = font.Name;
             fontData.SizeInPoints = font.Size;
             // Each FontStyle flag is tested on its own, so combined styles work. For example,
@@ -409,7 +409,7 @@ namespace MarketManager.Ui.Look {
                 throw new ArgumentException("Invalid gradient '" + gradient.ToString() + "' in GetGradientStyle.");
         }
 
-        private static void ApplyGradient(AppearanceBase appearance, Gradient gradient) {
+        private static void ApplyGradient(this AppearanceBase appearance, Gradient gradient) {
             // The gradient color becomes the second background color, and the first comes from the
             // caller's BackColor. For example, a BackColor of White with a horizontal gradient to
             // Gray shades from left to right.
@@ -527,7 +527,7 @@ namespace MarketManager.Ui.Look {
                 case FieldChange.Down:
                     label.Appearance.ForeColor = colorAppearance.NegativeValuePrimary;
                     break;
-                case FieldChange.Unknown:
+                case FieldChange.Undefined:
                     break;
             }
         }

@@ -351,7 +351,7 @@ namespace MarketManager.Ui.Look
                     // is neither Extended nor SingleAutoDrag. In those modes several rows can be
                     // selected, and the active one would otherwise look selected even when it is
                     // not.
-                    if(grid.DisplayLayout.Override.SelectTypeRow != SelectType.Extended && grid.DisplayLayout.Override.SelectTypeRow != SelectType.SingleAutoDrag)
+                    if(grid.DisplayLayout.Override.SelectTypeRow != Infragistics.Win.UltraWinGrid.SelectType.Extended && grid.DisplayLayout.Override.SelectTypeRow != Infragistics.Win.UltraWinGrid.SelectType.SingleAutoDrag)
                     {
                         grid.DisplayLayout.Override.ActiveCellAppearance.BackColor = selectionColors.SelectionBackground;
                         grid.DisplayLayout.Override.ActiveCellAppearance.ForeColor = selectionColors.SelectionForeground;
@@ -366,7 +366,7 @@ namespace MarketManager.Ui.Look
                     // The same rule as for cell selection applies here. In RowSelect mode the
                     // row's cells also get the selection colours through ActiveRowCellAppearance,
                     // so the cell appearance does not cover the row colour.
-                    if(grid.DisplayLayout.Override.SelectTypeRow != SelectType.Extended && grid.DisplayLayout.Override.SelectTypeRow != SelectType.SingleAutoDrag)
+                    if(grid.DisplayLayout.Override.SelectTypeRow != Infragistics.Win.UltraWinGrid.SelectType.Extended && grid.DisplayLayout.Override.SelectTypeRow != Infragistics.Win.UltraWinGrid.SelectType.SingleAutoDrag)
                     {
                         grid.DisplayLayout.Override.ActiveRowAppearance.BackColor = selectionColors.SelectionBackground;
                         grid.DisplayLayout.Override.ActiveRowAppearance.ForeColor = selectionColors.SelectionForeground;
@@ -384,7 +384,7 @@ namespace MarketManager.Ui.Look
                     grid.DisplayLayout.Override.SelectedRowAppearance.BackColor = selectionColors.SelectionBackground;
                     grid.DisplayLayout.Override.SelectedRowAppearance.ForeColor = selectionColors.SelectionForeground;
 
-                    if(grid.DisplayLayout.Override.SelectTypeRow != SelectType.Extended && grid.DisplayLayout.Override.SelectTypeRow != SelectType.SingleAutoDrag)
+                    if(grid.DisplayLayout.Override.SelectTypeRow != Infragistics.Win.UltraWinGrid.SelectType.Extended && grid.DisplayLayout.Override.SelectTypeRow != Infragistics.Win.UltraWinGrid.SelectType.SingleAutoDrag)
                     {
                         grid.DisplayLayout.Override.ActiveRowAppearance.BackColor = selectionColors.SelectionBackground;
                         grid.DisplayLayout.Override.ActiveRowAppearance.ForeColor = selectionColors.SelectionForeground;

@@ -167,7 +167,7 @@ namespace MarketManager.Ui.Look
 
       //UltraTabbControl: AppearanceBase
       tabControl.Style = UltraTabControlStyle.VisualStudio2012Dock;
-      tabControl.ViewStyle = ViewStyle.Default;
+      tabControl.ViewStyle = Infragistics.Win.UltraWinTabControl.ViewStyle.Default;
       // The built-in tab list button is turned off; ThemeTabControl adds its own through
       // TabListFeature when ShowThemeTabListButton is set.
       tabControl.ShowTabListButton = DefaultableBoolean.False;

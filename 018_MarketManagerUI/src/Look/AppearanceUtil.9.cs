@@ -10,6 +10,8 @@ namespace MarketManager.Ui.Look
 	using Infragistics.Win.UltraWinMaskedEdit;
 	using Infragistics.Win.UltraWinToolbars;
 
+	using ExtensionMethods;
+
 
 	using MarketManager.Core;
 	using MarketManager.Ui.Look.Controls;
@@ -143,7 +145,7 @@ namespace MarketManager.Ui.Look
 
 					// Theme styling is applied in every branch, including when no text was set, so
 					// every tooltip from this item uses the theme font and colours.
-					toolTipInfoDefault.DisplayStyle = ToolTipDisplayStyle.Default;
+					toolTipInfoDefault.DisplayStyle = Infragistics.Win.ToolTipDisplayStyle.Default;
 					toolTipInfoDefault.Font = font;
 					toolTipInfoDefault.BackColor = appearance.ToolTipBackground;
 					toolTipInfoDefault.ForeColor = appearance.ToolTipForeground;

@@ -145,7 +145,7 @@ namespace MarketManager.Ui.Look
 		/// Inverts each RGB channel and drops alpha, so the result is always opaque. For example,
 		/// (10, 200, 255) becomes (245, 55, 0).
 		/// </summary>
-		private static Color GetNegativ(Color color)
+		private static Color GetNegativ(this Color color)
 		{
 			return Color.FromArgb(255 - color.R, 255 - color.G, 255 - color.B);
 		}
@@ -156,7 +156,7 @@ namespace MarketManager.Ui.Look
 		/// the exception ends the themeing of that object, so settings applied before the failing
 		/// call stay.
 		/// </summary>
-		private static T GetAppearance<T>(object obj, IAppearance appearance)
+		private static T GetAppearance<T>(this object obj, IAppearance appearance)
 		{
 			if (appearance is T castAppearance)
 				return castAppearance;
@@ -210,7 +210,7 @@ namespace MarketManager.Ui.Look
 		/// Same lookup rule as the tooltip one: false while there is no theme manager, the config
 		/// or content variant chosen by the appearance's role, and an exception for anything else.
 		/// </summary>
-		private static bool TryGetFocusAppearance(IAppearance appearance, out IFocusAppearance focusAppearance)
+		private static bool TryGetFocusAppearance(this IAppearance appearance, out IFocusAppearance focusAppearance)
 		{
 			var mainUi = MainUi.Instance;
 			if (mainUi != null)
@@ -236,7 +236,7 @@ namespace MarketManager.Ui.Look
 		/// The passed appearance is not consulted; all scrollbars share one appearance from the
 		/// theme manager.
 		/// </summary>
-		private static bool TryGetScrollbarColorsAppearance(IAppearance appearance, out IScrollbarColorsAppearance scrollBarColorsAppearance)
+		private static bool TryGetScrollbarColorsAppearance(this IAppearance appearance, out IScrollbarColorsAppearance scrollBarColorsAppearance)
 		{
 			var mainUi = MainUi.Instance;
 			if (mainUi != null)

@@ -702,6 +702,16 @@ namespace MarketManager.Ui.Look
 				}
 				return false;
 			}
+
+			/// <summary>
+			/// Records the property as mismatching for the target when its value differs from the
+			/// given one.
+			/// </summary>
+			private void ValidateProperty<T>(T value, IAppearance appearance, PropertyTarget propertyTarget, string propertyName)
+			{
+				if (!EqualityComparer<T>.Default.Equals(value, this.Get<T>(appearance, propertyName)))
+					this.AddMismatch(propertyTarget, propertyName);
+			}
 		}
 
 		internal class Values : IEnumerable<ValueBase>

@@ -82,7 +82,7 @@ namespace MarketManager.Ui.Tools
 
 			if (propChange.PropId.ToString() == "Caption")
 			{
-				(this.Control as Look.Controls.TitleEditorControl<Look.Controls.ThemeCalendarCombo>).Caption = (propChange.Source as SharedProps).Caption;
+				(this.Control as TitleEditorControl<Look.Controls.ThemeCalendarCombo>).Caption = (propChange.Source as SharedProps).Caption;
 			}
 		}
 

@@ -74,7 +74,7 @@ namespace MarketManager.Ui.Tools
 		{
 			base.OnSubObjectPropChanged(propChange);
 			if (propChange.PropId.ToString() == "Caption")
-				(this.Control as Look.Controls.TitleEditorControl<Look.Controls.ThemeDateTimeEditor>).Caption = (propChange.Source as SharedProps).Caption;
+				(this.Control as TitleEditorControl<Look.Controls.ThemeDateTimeEditor>).Caption = (propChange.Source as SharedProps).Caption;
 		}
 
 		#endregion

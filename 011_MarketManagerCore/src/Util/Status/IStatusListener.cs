@@ -7,7 +7,11 @@ namespace MarketManager.Core.Util.Status
         /// </summary>
         Default,
         Info = 0,
-        Error = 1
+        Error = 1,
+        /// <summary>
+        /// A completed action (e.g. a heading saved).
+        /// </summary>
+        Success = 2
     }
 
     public interface IStatusListener

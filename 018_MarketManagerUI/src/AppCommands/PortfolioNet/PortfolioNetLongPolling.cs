@@ -91,7 +91,7 @@ namespace MarketManager.Ui.AppCommands.PortfolioNet
                             }
                             catch (Exception e)
                             {
-                                Logger.Error(string.Format("Instanziierung fehlgeschlagen. Exception: {0}", e));
+                                AppUtils.Logger.Error(string.Format("Instanziierung fehlgeschlagen. Exception: {0}", e));
                             }
                         }
                     }
@@ -126,7 +126,7 @@ namespace MarketManager.Ui.AppCommands.PortfolioNet
             }
             catch (Exception ex)
             {
-                Logger.Error(string.Format("ControlType konnte nicht interpretiert werden. Exception: {0}", ex));
+                AppUtils.Logger.Error(string.Format("ControlType konnte nicht interpretiert werden. Exception: {0}", ex));
             }
 
             // Out value on failure is Unknown, which IsExecutable rejects anyway.
@@ -161,7 +161,7 @@ namespace MarketManager.Ui.AppCommands.PortfolioNet
             }
             else
             {
-                Logger.Warn("CreateControlCommand wird ignoriert, da ControlType ungültig.");
+                AppUtils.Logger.Warn("CreateControlCommand wird ignoriert, da ControlType ungültig.");
             }
         }
 
@@ -199,14 +199,14 @@ namespace MarketManager.Ui.AppCommands.PortfolioNet
                             ExecuteCreateControlCommand(row);
                             break;
                         default:
-                            Logger.Warn("Unbekannter Befehl '" + row.CommandType + "'.");
+                            AppUtils.Logger.Warn("Unbekannter Befehl '" + row.CommandType + "'.");
                             break;
                     }
                 }
             }
             catch (Exception ex)
             {
-                Logger.Error(string.Format("Response konnte nicht interpretiert werden. Response: {0}. Exception: {1}",
+                AppUtils.Logger.Error(string.Format("Response konnte nicht interpretiert werden. Response: {0}. Exception: {1}",
                     e.Response,
                     ex));
             }

@@ -148,7 +148,7 @@ namespace MarketManager.Ui.Look.Controls
 					100,
 					100,
 					"000.00",
-					Field.DataQuality.Good,
+					0,
 					fieldChange,
 					rectangleRight,
 					0,

@@ -88,7 +88,7 @@ namespace MarketManager.Ui.Look.Controls
 
         // Only the third column shows the price change; every other cell, and rows with no change,
         // use the default style.
-        if (i == 2 && fieldChange != FieldChange.NoChange)
+        if (i == 2 && fieldChange != FieldChange.Undefined)
           painter.PaintFieldChange(graphics, text, fieldChange, rectangle, 2, 2, TextOptions.FarCenter, painterOptions);
         else
           painter.PaintDefault(graphics, text, Field.DataQuality.Normal, rectangle, 2, 2, TextOptions.CenterCenter, painterOptions);
@@ -107,30 +107,30 @@ namespace MarketManager.Ui.Look.Controls
       int x = 10;
       int y = 10;
 
-      PaintRow(graphics, x, y, new PainterOptions(PainterFont.TableHeader, PainterColors.TableHeader), columnNames, FieldChange.NoChange);
+      PaintRow(graphics, x, y, new PainterOptions(PainterFont.TableHeader, PainterColors.TableHeader), columnNames, FieldChange.Undefined);
       y += columnHeight;
 
-      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Default), texts, FieldChange.ValueUp);
+      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Default), texts, FieldChange.Up);
       y += columnHeight;
 
-      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Alternate), texts, FieldChange.ValueDown);
+      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Alternate), texts, FieldChange.Down);
       y += columnHeight;
 
-      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Default), texts, FieldChange.ValueChanged);
+      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Default), texts, FieldChange.Neutral);
       y += columnHeight;
 
-      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Selection), texts, FieldChange.ValueUp);
+      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Selection), texts, FieldChange.Up);
       y += columnHeight;
 
-      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Default), texts, FieldChange.ValueDown);
+      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Default), texts, FieldChange.Down);
       y += columnHeight;
 
-      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Highlight), texts, FieldChange.ValueChanged);
+      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Highlight), texts, FieldChange.Neutral);
       y += columnHeight;
 
       // All texts are empty, so the first cell keeps its empty text and the row shows only the
       // grid.
-      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Default), new string[] { "", "", "", "" }, FieldChange.NoChange);
+      PaintRow(graphics, x, y, new PainterOptions(PainterFont.Default, PainterColors.Default), new string[] { "", "", "", "" }, FieldChange.Undefined);
       y += columnHeight;
     }
 

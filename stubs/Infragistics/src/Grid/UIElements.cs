@@ -21,7 +21,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGridColumn Column { get; set; }
 
-        public object SelectableItem { get; set; }
+        public Infragistics.Shared.ISelectableItem SelectableItem { get; set; }
     }
 
     public class RowCellAreaUIElement : Infragistics.Win.UIElement

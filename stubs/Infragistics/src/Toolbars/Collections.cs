@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-    public class ToolsCollection : IEnumerable
+    public class ToolsCollection : IEnumerable<ToolBase>
     {
         private readonly object owner;
         protected readonly List<ToolBase> list = new List<ToolBase>();
@@ -173,9 +173,14 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<ToolBase> GetEnumerator()
         {
-            return list.ToArray().GetEnumerator();
+            return ((IEnumerable<ToolBase>)list.ToArray()).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 

@@ -268,6 +268,12 @@ namespace Infragistics.Win
             }
         }
 
+        /// <summary>Fills rect with the back colour of the given appearance data.</summary>
+        public void DrawBackColor(ref AppearanceData appearance, Rectangle rect, Rectangle invalidRect, bool noGradient)
+        {
+            DrawUtility.DrawBackColor(null, graphics, ref appearance, rect, invalidRect, noGradient);
+        }
+
         public void DrawBackColor()
         {
             if (graphics != null && element != null && !AppearanceData.BackColor.IsEmpty)

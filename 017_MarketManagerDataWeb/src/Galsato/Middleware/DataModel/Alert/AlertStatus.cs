@@ -6,6 +6,11 @@ namespace Galsato.Middleware.DataModel.Alert {
     public enum AlertStatus {
         Active,
         Inactive,
-        Deactivated
+        Deactivated,
+        // The states of an alert in an alert list (symbol grid), as AppearanceUtil colours them.
+        Alert,
+        Alerted,
+        Reset,
+        AllowReset
     }
 }

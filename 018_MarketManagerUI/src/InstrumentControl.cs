@@ -1,0 +1,33 @@
+namespace MarketManager.Ui
+{
+    /// <summary>
+    /// Base of the windows that follow the live fields of one instrument: setting Instrument
+    /// tells the window through OnInstrumentChanged.
+    /// </summary>
+    public class InstrumentControl : FieldsControl, IInstrumentControl
+    {
+        private string instrument = string.Empty;
+
+        public string Instrument
+        {
+            get { return instrument; }
+            set
+            {
+                instrument = value;
+                OnInstrumentChanged();
+            }
+        }
+
+        /// <summary>
+        /// The instrument shown, as report titles name the window.
+        /// </summary>
+        public string Title
+        {
+            get { return Instrument; }
+        }
+
+        protected virtual void OnInstrumentChanged()
+        {
+        }
+    }
+}
