@@ -46,6 +46,14 @@ namespace MarketManager.Core
             this[key] = value;
         }
 
+        /// <summary>
+        /// Stores the flag as GetBool reads it back.
+        /// </summary>
+        public void Add(string key, bool value)
+        {
+            this[key] = value.ToString();
+        }
+
         public bool Remove(string key)
         {
             if (!values.Remove(key))
@@ -87,6 +95,14 @@ namespace MarketManager.Core
         public List<string> GetSettingsList(string key, string defaultValue, char separator)
         {
             return new List<string>(GetString(key, defaultValue).Split(new char[] { separator }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        /// <summary>
+        /// A list separated by ';', as the language lists of the settings are.
+        /// </summary>
+        public List<string> GetSettingsList(string key, string defaultValue)
+        {
+            return GetSettingsList(key, defaultValue, ';');
         }
 
         /// <summary>
