@@ -12,7 +12,6 @@ using Extensibility;
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Contribution;
-using MarketManager.Data.Contribution.Data.CustomRecord;
 using MarketManager.Data.Contribution.Interfaces;
 using MarketManager.Data.DataExchange;
 using MarketManager.Data.Fields;
@@ -31,25 +30,14 @@ using Galsato.DataAnalyticsXL.Logging;
 using Galsato.DataAnalyticsXL.UI;
 using Galsato.DataAnalyticsXL.UI.Controls;
 using Galsato.DataAnalyticsXL.UI.Data;
-using Galsato.DataAnalyticsXL.UI.Events;
 using Galsato.DataAnalyticsXL.UI.Forms;
-using Galsato.DataAnalyticsXL.UI.Globalization;
-using Galsato.DataAnalyticsXL.UI.Infragistics.Dropdown.UStockCombo;
 using Galsato.DataAnalyticsXL.UI.Interfaces;
 using Galsato.DataAnalyticsXL.UI.Registry;
-using Galsato.DataAnalyticsXL.UI.RequestState;
-using Galsato.DataAnalyticsXL.UI.Search;
 using Galsato.DataAnalyticsXL.UI.Settings;
-using Galsato.DataAnalyticsXL.UI.Stream;
-using Galsato.DataAnalyticsXL.UI.StreamChecker;
-using Galsato.DataAnalyticsXL.UI.Xls.Data;
-using Galsato.DataAnalyticsXL.UI.Xls.RTD;
-using Galsato.DataAnalyticsXL.UI.Xls.RTD.Logspeed;
 using static MarketManager.Data.DataCore;
 using static MarketManager.Data.DataCore.Login;
 using static MarketManager.Data.DataCore.Permissions;
 using AE2003 = ObroVik.MSO;
-using AERoot2005 = ObroVik.Root.MSO;
 using Form = System.Windows.Forms.Form;
 using Settings = Galsato.DataAnalyticsXL.UI.Settings;
 
@@ -193,12 +181,12 @@ namespace MarketManager.Ui.Addin
                AppUtils.Settings["CULTURE"] = GetTwoLetteISOLanguage();
             }
             #region load server config if allowed
-            ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Info, this.TranslateWithCurrentCulture("START_COPY_ALLUSERS")));
+            ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, this.TranslateWithCurrentCulture("START_COPY_ALLUSERS")));
             if (RegisterForAllUsers)
             {
                CopyFilesFromAllUsersDirectory();
             }
-            ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Info, this.TranslateWithCurrentCulture("END_COPY_ALLUSERS")));
+            ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, this.TranslateWithCurrentCulture("END_COPY_ALLUSERS")));
             #endregion
 
 
@@ -209,7 +197,7 @@ namespace MarketManager.Ui.Addin
             try
             {
                this.configUpdater = new ConfigUpdater();
-               ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Info, this.TranslateWithCurrentCulture("START_UPDATE")));
+               ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, this.TranslateWithCurrentCulture("START_UPDATE")));
 
                this.configUpdater.UpdateFiles(
                   SettingsObject.Instance.Login.UserName
@@ -222,7 +210,7 @@ namespace MarketManager.Ui.Addin
             }
             finally
             {
-               ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Info, this.TranslateWithCurrentCulture("END_UPDATE")));
+               ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, this.TranslateWithCurrentCulture("END_UPDATE")));
             }
             #endregion
 
@@ -232,7 +220,7 @@ namespace MarketManager.Ui.Addin
             // core again.
             try
             {
-               ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Info, this.TranslateWithCurrentCulture("INITIALIZE_DATACORE")));
+               ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, this.TranslateWithCurrentCulture("INITIALIZE_DATACORE")));
                m_dataCore.InitializeAfterConfigUpdate();
                InitialiseDataCore(SettingsObject.Instance.Login.UserName, SettingsObject.Instance.Login.Password);
             }
@@ -347,8 +335,8 @@ namespace MarketManager.Ui.Addin
 
             // Falls back to app id "23" when no AppId is configured.
             string appId = AppUtils.ApplicationSettings.GetString("AppId", "23");
-            ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Info, TranslateWithCurrentCulture("START_DATA_CONNECTION") + ". Application ID:" + appId));
-            StatusMessage waitDataConnectionMessage = new StatusMessage(MessageType.Info, this.TranslateWithCurrentCulture("WAIT_FOR_CONNECTION"));
+            ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, TranslateWithCurrentCulture("START_DATA_CONNECTION") + ". Application ID:" + appId));
+            StatusMessage waitDataConnectionMessage = new StatusMessage(MessageType.Normal, this.TranslateWithCurrentCulture("WAIT_FOR_CONNECTION"));
             ExcelAddin.Instance.AddMessage(waitDataConnectionMessage);
             bool hasError = false;
 
@@ -559,7 +547,7 @@ namespace MarketManager.Ui.Addin
          else
          {
             MarketManager.Core.AppUtils.Logger.Info(this.TranslateWithCurrentCulture("SESSION_TAKEN_BACK"));
-            AddMessage(new StatusMessage(MessageType.Success, this.TranslateWithCurrentCulture("SESSION_TAKEN_BACK")));
+            AddMessage(new StatusMessage(MessageType.Normal, this.TranslateWithCurrentCulture("SESSION_TAKEN_BACK")));
             // The buttons are restored only for users with live-data permission, matching the
             // login rules.
             if (this.m_isRtdPermissioned)

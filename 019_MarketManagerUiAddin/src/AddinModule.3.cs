@@ -5,47 +5,26 @@ using ObroVik.XL;
 using Excel = Microsoft.Office.Interop.Excel;
 using Office = Microsoft.Office.Core;
 using ADEXL = ObroVik.XL;
-using Pridanor.Products.Schaaleinstellungen.Addin;
-using _Engine;
 using System.IO;
 using Raldator.DataCore.RequestData.ProtoBuf.V2;
-using Galsato.DataAnalyticsXL.UI.Models;
 using System.Linq;
-using Galsato.DataAnalyticsXL.UI.Settings.ExcelWorkbook;
 using MarketManager.Ui.Addin.Controls;
-using MarketManager.Ui.Addin.Enums;
-using MarketManager.Ui.Addin.Events;
-using MarketManager.Ui.Addin.Exceptions;
-using MarketManager.Ui.Addin.Handler;
 using MarketManager.Ui.Addin.Helpers;
 using MarketManager.Ui.Addin.Properties;
-using MarketManager.Ui.Addin.Storage;
 using MarketManager.Ui.Addin.TcpServer;
-using MarketManager.Ui.Addin.Views;
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Common;
 using MarketManager.Data.Contribution;
 using MarketManager.Data.Contribution.Interfaces;
-using MarketManager.Data.DataCore.ApplicationData.V1;
-using MarketManager.Data.DataCore.LoginData.V1;
-using MarketManager.Data.DataCore.Messages;
-using MarketManager.Data.DataCore.Permissions;
 using MarketManager.Data.Fields;
-using MarketManager.Data.Fields.Storage;
 using MarketManager.Data.Update;
 using MarketManager.Ui.Addin.Interfaces;
-using MarketManager.Ui.Framework.Commands;
 using MarketManager.Ui.Settings;
-using Galsato.DataAnalyticsXL.Data.Models.ActualData.Quotation;
 using Galsato.DataAnalyticsXL.Logging;
 using Galsato.DataAnalyticsXL.UI;
 using Galsato.DataAnalyticsXL.UI.Controls;
 using Galsato.DataAnalyticsXL.UI.Data;
-using Galsato.DataAnalyticsXL.UI.Settings.Controls;
-using Galsato.DataAnalyticsXL.UI.Settings.Performance;
-using Galsato.DataAnalyticsXL.UI.Settings.UserSettings;
-using GalsatoResources.GlobalLanguage;
 
 namespace MarketManager.Ui.Addin
 {
@@ -126,7 +105,7 @@ namespace MarketManager.Ui.Addin
                     btReconnect.Visible = false;
                     B_CONNECT.Visible = true;
                     AppUtils.Logger.Info(TranslateWithCurrentCulture("SESSION_TAKEN_BACK"));
-                    AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Ok, TranslateWithCurrentCulture("SESSION_TAKEN_BACK")));
+                    AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, TranslateWithCurrentCulture("SESSION_TAKEN_BACK")));
                 }
                 else
                 {
@@ -135,7 +114,7 @@ namespace MarketManager.Ui.Addin
                     e.RejectSession();
                     HideCompositeForm();
                     AppUtils.Logger.Info(TranslateWithCurrentCulture("SESSION_LEFT_AT_OTHER_APPLICATION"));
-                    AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Ok, TranslateWithCurrentCulture("SESSION_LEFT_AT_OTHER_APPLICATION")));
+                    AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, TranslateWithCurrentCulture("SESSION_LEFT_AT_OTHER_APPLICATION")));
                 }
                 // The return keeps one taken-session event from also running the logout, timeout
                 // or login handling.
@@ -435,13 +414,13 @@ namespace MarketManager.Ui.Addin
             if (dataCoreAvailable)
             {
                 InitializeCompositeForm();
-                ExcelAddin.Instance.AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Infos, HelperFunctions.AssemblyProductName + " " + TranslateWithCurrentCulture("DATACONNECTION_AVAILABLE") + "."));
+                ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, HelperFunctions.AssemblyProductName + " " + TranslateWithCurrentCulture("DATACONNECTION_AVAILABLE") + "."));
                 // The module counts as initialised only when the data connection was available.
                 m_IsInitialised = true;
             }
             else
             {
-                ExcelAddin.Instance.AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warnings, HelperFunctions.AssemblyProductName + " " + TranslateWithCurrentCulture("DATACONNECTION_UNAVAILABLE") + "."));
+                ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warning, HelperFunctions.AssemblyProductName + " " + TranslateWithCurrentCulture("DATACONNECTION_UNAVAILABLE") + "."));
                 SetButtonsStateAfterInitialise(false);
             }
 
@@ -464,29 +443,29 @@ namespace MarketManager.Ui.Addin
             DisposeWaitDialogStatus();
         }
 
-        private void FieldServer_ProviderUnavailable(object sender, Data.Fields.FieldServer.ProviderUnavailableEventArgs e)
+        private void FieldServer_ProviderUnavailable(object sender, MarketManager.Data.Fields.FieldServer.ProviderUnavailableEventArgs e)
         {
             // lastStatFieldProvider keeps repeated unavailable events from adding duplicate
             // warnings; only a change of state is reported.
             if (lastStatFieldProvider)
             {
-                StatusMessage message = new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warnings, TranslateWithCurrentCulture("PRICE_UNAVAILABLE"));
+                StatusMessage message = new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warning, TranslateWithCurrentCulture("PRICE_UNAVAILABLE"));
                 AppUtils.Logger.Warn(TranslateWithCurrentCulture("PRICE_UNAVAILABLE"));
-                Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.AddMessage(message);
+                global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.AddMessage(message);
                 lastStatFieldProvider = false;
             }
             DisposeWaitDialogStatus();
         }
 
-        private void FieldServer_ProviderAvailable(object sender, Data.Fields.FieldServer.ProviderAvailableEventArgs e)
+        private void FieldServer_ProviderAvailable(object sender, MarketManager.Data.Fields.FieldServer.ProviderAvailableEventArgs e)
         {
             // Likewise, only the switch from unavailable to available adds a message, and the wait
             // dialog is closed either way.
             if (!lastStatFieldProvider)
             {
-                StatusMessage message = new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Ok, TranslateWithCurrentCulture("PRICE_AVAILABLE"));
-                Galsato.DataAnalyticsXL.Logging.Logger.Instance.InfoExt(TranslateWithCurrentCulture("PRICE_AVAILABLE"));
-                Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.AddMessage(message);
+                StatusMessage message = new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, TranslateWithCurrentCulture("PRICE_AVAILABLE"));
+                global::Galsato.DataAnalyticsXL.Logging.Logger.Instance.InfoExt(TranslateWithCurrentCulture("PRICE_AVAILABLE"));
+                global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.AddMessage(message);
                 lastStatFieldProvider = true;
             }
             DisposeWaitDialogStatus();

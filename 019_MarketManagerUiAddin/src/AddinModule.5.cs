@@ -23,7 +23,6 @@ using Galsato.DataAnalyticsXL.UI.Xls;
 using ObroVik.XL;
 using MineNex.Helper;
 using Microsoft.Win32;
-using Galsato.DataAnalyticsXL.Data.Web.Fields;
 using MarketManager.Ui.Addin.Controls;
 using MarketManager.Ui.Addin.Data.UDF;
 using MarketManager.Data.Contribution;
@@ -76,7 +75,7 @@ namespace MarketManager.Ui.Addin
             // Update web request counter
             ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).RefreshWebRequestInfos(RunningRequestInfo.RequestInfoTypeEnum.YieldStructure);
 
-            ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Failed, "Yieldstructure could not be refreshed for " + e.Parameter.Instrument));
+            ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, "Yieldstructure could not be refreshed for " + e.Parameter.Instrument));
             AppUtils.Logger.Info("Die Zinsstrukturkurve f�r das Instrument '" + e.Parameter.Instrument + "' konnte nicht abgerufen werden.");
         }
 
@@ -111,7 +110,7 @@ namespace MarketManager.Ui.Addin
             // Update web request counter
             ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).RefreshWebRequestInfos(RunningRequestInfo.RequestInfoTypeEnum.IntradayData);
 
-            ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Failed, "Intradaydata could not be refreshed for " + e.Parameters.Instrument));
+            ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, "Intradaydata could not be refreshed for " + e.Parameters.Instrument));
             AppUtils.Logger.Info("Die Intradaydaten f�r das Instrument '" + e.Parameters.Instrument + "' konnten nicht abgerufen werden.");
         }
 
@@ -148,7 +147,7 @@ namespace MarketManager.Ui.Addin
             // Update web request counter
             ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).RefreshWebRequestInfos(RunningRequestInfo.RequestInfoTypeEnum.IntradayData);
 
-            ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Failed, "Intradaydata aggregated could not be refreshed for " + e.Parameters.Instrument));
+            ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, "Intradaydata aggregated could not be refreshed for " + e.Parameters.Instrument));
             AppUtils.Logger.Info("Die Intradaydaten-aggregiert f�r das Instrument '" + e.Parameters.Instrument + "' konnten nicht abgerufen werden.");
         }
 
@@ -603,7 +602,7 @@ namespace MarketManager.Ui.Addin
 
         #region Helper method
 
-        public Galsato.DataAnalyticsXL.UI.Registry.RegistryHelper RegHelper
+        public global::Galsato.DataAnalyticsXL.UI.Registry.RegistryHelper RegHelper
         {
             get
             {
@@ -616,7 +615,7 @@ namespace MarketManager.Ui.Addin
             }
         }
 
-        public Galsato.DataAnalyticsXL.UI.Settings.Settings Settings
+        public global::Galsato.DataAnalyticsXL.UI.Settings.Settings Settings
         {
             get
             {
@@ -690,7 +689,7 @@ namespace MarketManager.Ui.Addin
             ShowFunctionsInputWindow();
         }
 
-        public void AddMessage(Galsato.DataAnalyticsXL.UI.Data.StatusMessage message)
+        public void AddMessage(global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage message)
         {
             m_statusMessages.Add(message);
 
@@ -702,10 +701,10 @@ namespace MarketManager.Ui.Addin
             }
 
             if (this.OnStatusMessage != null)
-                OnStatusMessage(this, new Galsato.DataAnalyticsXL.UI.Data.StatusMessageEventArgs(message));
+                OnStatusMessage(this, new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessageEventArgs(message));
         }
 
-        public event EventHandler<Galsato.DataAnalyticsXL.UI.Data.StatusMessageEventArgs> OnStatusMessage;
+        public event EventHandler<global::Galsato.DataAnalyticsXL.UI.Data.StatusMessageEventArgs> OnStatusMessage;
 
         private DaxlTaskPane GetTaskPane()
         {
@@ -782,7 +781,7 @@ namespace MarketManager.Ui.Addin
                         if (value > RTDFieldsConsumer.MaxThrottleInterval)
                         {
                             value = RTDFieldsConsumer.MaxThrottleInterval;
-                            this.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warning, TranslateWithCurrentCulture("THROTTLE_OVER_MAXIMUM") + value + " [ms]."));
+                            this.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warning, TranslateWithCurrentCulture("THROTTLE_OVER_MAXIMUM") + value + " [ms]."));
                         }
 
                         m_throttle = value;
@@ -794,11 +793,11 @@ namespace MarketManager.Ui.Addin
 
                             if (m_throttle != 0)
                             {
-                                this.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information, TranslateWithCurrentCulture("ADJUST_THROTTLE_TO") + " " + m_throttle + " [ms]."));
+                                this.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, TranslateWithCurrentCulture("ADJUST_THROTTLE_TO") + " " + m_throttle + " [ms]."));
                             }
                             else
                             {
-                                this.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information, TranslateWithCurrentCulture("DISBALE_THROTTLING") + " " + m_throttle + " [ms]."));
+                                this.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, TranslateWithCurrentCulture("DISBALE_THROTTLING") + " " + m_throttle + " [ms]."));
                             }
 
                             if (OnThrottleChanged != null)
@@ -834,7 +833,7 @@ namespace MarketManager.Ui.Addin
             else if (throttle < RTDFieldsConsumer.MinThrottleInterval)
             {
                 isValidThrottle = false;
-                this.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Failed, TranslateWithCurrentCulture("TROTTLE_BELOW_MINIMUM") + " " + RTDFieldsConsumer.MinThrottleInterval + " [ms]."));
+                this.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, TranslateWithCurrentCulture("TROTTLE_BELOW_MINIMUM") + " " + RTDFieldsConsumer.MinThrottleInterval + " [ms]."));
                 AppUtils.Logger.Info("Throttlewert " + throttle + "[ms] unter Minimumwert, setzte Throttlewert auf Minimumwert von " + RTDFieldsConsumer.MinThrottleInterval + "[ms]."); 
             }
             else
@@ -868,7 +867,7 @@ namespace MarketManager.Ui.Addin
                 catch (Exception ex)
                 {
                     AppUtils.Logger.Info(ex);
-                    ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Failed, TranslateWithCurrentCulture("TEMPLATE_NOT_FOUND") + ": " + fileName));
+                    ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, TranslateWithCurrentCulture("TEMPLATE_NOT_FOUND") + ": " + fileName));
                 }
             }
         }
@@ -963,7 +962,7 @@ namespace MarketManager.Ui.Addin
                     int column = range.Column;
                     int row = dataCol.Row;
 
-                    string startRange = Galsato.DataAnalyticsXL.UI.Xls.ExcelHelper.GetCellReferenceFromColumnRow(column, row);
+                    string startRange = global::Galsato.DataAnalyticsXL.UI.Xls.ExcelHelper.GetCellReferenceFromColumnRow(column, row);
 
                     if (dataCol != null)
                     {

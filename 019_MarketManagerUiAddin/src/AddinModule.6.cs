@@ -17,19 +17,14 @@ using Microsoft.Office.Interop.Excel;
 using Galsato.DataAnalyticsXL.Data.Web;
 using Galsato.DataAnalyticsXL.Logging;
 using Galsato.DataAnalyticsXL.UI.Data;
-using Galsato.DataAnalyticsXL.UI.Session;
-using Galsato.DataAnalyticsXL.UI.Xls.Core;
 
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Contribution;
 using MarketManager.Ui.Addin.Contribution.Events;
-using MarketManager.Ui.Addin.Forms;
 using MarketManager.Ui.Addin.Helpers;
-using MarketManager.Ui.Addin.Helpers.Template;
 using MarketManager.Ui.Addin.Interfaces;
 using MarketManager.Ui.Settings;
-using MarketManager.Ui.Settings.Configuration;
 
 
 
@@ -485,7 +480,7 @@ namespace MarketManager.Ui.Addin
                   }
                   catch (Exception ex)
                   {
-                    this.AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, ex.ToString()));
+                    this.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, ex.ToString()));
                     AppUtils.Logger.Error(ex);
                   }
                 }
@@ -496,7 +491,7 @@ namespace MarketManager.Ui.Addin
           // The summary appears both as a message box and in the status list. No summary is shown
           // when the workbook has no worksheets.
           MessageBox.Show(string.Format(this.TranslateWithCurrentCulture("DDE2RTDCONVERTER_COMPLETED"), convertedFormulas));
-          this.AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.OK, string.Format(this.TranslateWithCurrentCulture("DDE2RTDCONVERTER_COMPLETED"), convertedFormulas)));
+          this.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, string.Format(this.TranslateWithCurrentCulture("DDE2RTDCONVERTER_COMPLETED"), convertedFormulas)));
         }
       }
     }

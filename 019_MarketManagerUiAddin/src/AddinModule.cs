@@ -6,12 +6,10 @@ using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Contribution;
 using MarketManager.Data.Contribution.Interfaces;
-using MarketManager.Data.FieldCache;
 using MarketManager.Data.Update;
 using MarketManager.Ui;
 using MarketManager.Ui.Addin;
 using MarketManager.Ui.Addin.Contribution;
-using MarketManager.Ui.Addin.Forms;
 using MarketManager.Ui.Addin.Helpers;
 using MarketManager.Ui.Addin.Interfaces;
 using MarketManager.Ui.Addin.Resources;
@@ -46,7 +44,7 @@ namespace MarketManager.Ui.Addin {
         private string _excelID;
 
         [ComVisible(false)]
-        private Galsato.DataAnalyticsXL.UI.Forms.CompositeForm compositeForm;
+        private global::Galsato.DataAnalyticsXL.UI.Forms.CompositeForm compositeForm;
 
         [ComVisible(false)]
         private ADXRibbonGroup RG_SNAPSHOT_DATA;
@@ -105,7 +103,7 @@ namespace MarketManager.Ui.Addin {
         private bool m_isAlreadyConnected;
         private BaseLogger m_rtdLogger;
 
-        private Galsato.DataAnalyticsXL.UI.Forms.WaitDialog waitDialog;
+        private global::Galsato.DataAnalyticsXL.UI.Forms.WaitDialog waitDialog;
 
         private System.Resources.ResourceManager LocRM = new System.Resources.ResourceManager("MarketManager.Ui.Addin.Resources.Addin", typeof(MarketManager.Ui.Addin.Resources.Addin).Assembly);
 
@@ -147,9 +145,9 @@ namespace MarketManager.Ui.Addin {
         private DateTime m_lastWorkbookCheckTime = DateTime.MinValue;
         private ADXExcelTaskPanesManager taskPanesManager;
         public ADXExcelTaskPanesCollectionItem adxExcelTaskPanesCollectionItem1;
-        private Galsato.DataAnalyticsXL.UI.Registry.RegistryHelper m_registryHelper;
+        private global::Galsato.DataAnalyticsXL.UI.Registry.RegistryHelper m_registryHelper;
 
-        private Galsato.DataAnalyticsXL.UI.Settings.Settings m_settings;
+        private global::Galsato.DataAnalyticsXL.UI.Settings.Settings m_settings;
 
         private MarketManager.Data.DataCore m_dataCore;
         private MineNex.Helper.ConvensysHelper m_convensysHelper;
@@ -197,11 +195,11 @@ namespace MarketManager.Ui.Addin {
 
             m_commandQueue = new CommandQueue();
             chainMonitor = new ChainMonitor();
-            m_statusMessages = new List<Galsato.DataAnalyticsXL.UI.Data.StatusMessage>();
+            m_statusMessages = new List<global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage>();
             ExcelContributionAddin.ContributionAddinInstance = this;
-            Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance = this;
+            global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance = this;
 
-            var excelAddin = (Galsato.DataAnalyticsXL.UI.Interfaces.IExcelAddin)ExcelContributionAddin.ContributionAddinInstance;
+            var excelAddin = (global::Galsato.DataAnalyticsXL.UI.Interfaces.IExcelAddin)ExcelContributionAddin.ContributionAddinInstance;
             // A failed read is treated as enabled. Only an explicit 0 disables the add-in.
             if (!excelAddin.RegHelper.GetEnabled(out int bEnabled) || bEnabled != 0) {
                 excelAddin.RegHelper.GetAutoConnect(out this.m_autoConnect);
@@ -232,7 +230,7 @@ namespace MarketManager.Ui.Addin {
                 // stored before.
                 this.m_contributionEnabledInRegistry = 1;
                 excelAddin.RegHelper.SetContributionEnabled(true);
-                m_settings = new Galsato.DataAnalyticsXL.UI.Settings.Settings();
+                m_settings = new global::Galsato.DataAnalyticsXL.UI.Settings.Settings();
 
                 // The UI culture is set before InitializeComponent so that localised ribbon
                 // resources load in the chosen language.
@@ -364,14 +362,14 @@ namespace MarketManager.Ui.Addin {
             // Excel's own interval is left alone.
             if (m_isThrottlePermissioned) {
                 int reg = 0;
-                if (new Galsato.DataAnalyticsXL.UI.Registry.RegistryHelper().GetThrottle(out reg)) {
+                if (new global::Galsato.DataAnalyticsXL.UI.Registry.RegistryHelper().GetThrottle(out reg)) {
                     if (IsValidThrottle(reg)) {
                         Throttle = reg;
                     }
                     try {
                         ExcelApp.RTD.ThrottleInterval = m_throttle;
                     } catch (Exception ex) {
-                        AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, "Error while changing RegValue for 'RTDThrottleInterval'."));
+                        AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, "Error while changing RegValue for 'RTDThrottleInterval'."));
                         AppUtils.Logger.Info("Error while changing RegValue for 'RTDThrottleInterval' : " + ex.Message);
                     }
                 }
@@ -448,7 +446,7 @@ namespace MarketManager.Ui.Addin {
                 AppUtils.Logger.Info("AutoConnect wird ausgeführt.");
                 B_SHOW_LOGIN.Enabled = false;
 
-                waitDialog = new Galsato.DataAnalyticsXL.UI.Forms.WaitDialog("galsato data analytics XL", MarketManager.Ui.Addin.Resources.Addin.TEXT_VERBINDEN_BITTE_WARTEN);
+                waitDialog = new global::Galsato.DataAnalyticsXL.UI.Forms.WaitDialog("galsato data analytics XL", MarketManager.Ui.Addin.Resources.Addin.TEXT_VERBINDEN_BITTE_WARTEN);
                 waitDialog.Show();
                 waitDialog.Refresh();
 
@@ -470,7 +468,7 @@ namespace MarketManager.Ui.Addin {
                     if (ex is MissingConfigFileException mcfe) {
                         AppUtils.Logger.Info("Fehler während der Initialisierung des Datenkerns: "
                             + mcfe.Message + " (" + mcfe.Path + ")");
-                        this.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, this.TranslateWithCurrentCulture("MISSING_CONFIG_FILE") +
+                        this.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, this.TranslateWithCurrentCulture("MISSING_CONFIG_FILE") +
                             ": " + mcfe.Path));
                         System.Windows.Forms.MessageBox.Show(mcfe.Message + " (" + mcfe.Path + ")",
                             this.TranslateWithCurrentCulture("INITIALISE_DATA_CONNECTION_ERROR"));
@@ -658,7 +656,7 @@ namespace MarketManager.Ui.Addin {
         private WorkbooksObserver m_worksheetObserver;
 
         [ComVisible(false)]
-        private List<Galsato.DataAnalyticsXL.UI.Data.StatusMessage> m_statusMessages;
+        private List<global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage> m_statusMessages;
 
         [ComVisible(false)]
         private int m_contributionEnabledInRegistry;

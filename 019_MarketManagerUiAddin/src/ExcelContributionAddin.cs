@@ -1,10 +1,10 @@
 namespace MarketManager.Ui.Addin
 {
   using System.Runtime.InteropServices;
-  using Galsato.DataAnalyticsXL.UI.Interfaces;
+  using global::Galsato.DataAnalyticsXL.UI.Interfaces;
   using MarketManager.Ui.Addin.Interfaces;
-  using Galsato.DataAnalyticsXL.UI;
-  using Galsato.DataAnalyticsXL.Logging;
+  using global::Galsato.DataAnalyticsXL.UI;
+  using global::Galsato.DataAnalyticsXL.Logging;
 
 
   #region [Usings]

@@ -81,8 +81,8 @@ namespace MarketManager.Ui.Addin
                 MinTimerInterval = 5;//Minimale Aktualisierungszeit ist 5 ms
                 if(ExcelAddin.Instance != null) 
                 {
-                    ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Hint, ExcelAddin.Instance.TranslateWithCurrentCulture("ENABLE_LOW_LATENCY")));
-                    ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warning, ExcelAddin.Instance.TranslateWithCurrentCulture("LOW_LATENCY_WARNING")));
+                    ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, ExcelAddin.Instance.TranslateWithCurrentCulture("ENABLE_LOW_LATENCY")));
+                    ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warning, ExcelAddin.Instance.TranslateWithCurrentCulture("LOW_LATENCY_WARNING")));
                 }
             }
 
@@ -142,19 +142,19 @@ namespace MarketManager.Ui.Addin
         /// </summary>
         private string GetFieldIdForHistoric(Array strings)
         {
-            string fieldId = Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString();
+            string fieldId = global::Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString();
             if (strings.Length >= 3)
             {
                 if (strings.Length == 4)
                 {
                     switch (strings.GetValue(3).ToString())
                     {
-                        case "C": fieldId = Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
-                        case "O": fieldId = Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
-                        case "H": fieldId = Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
-                        case "L": fieldId = Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
-                        case "V": fieldId = Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
-                        default: fieldId = Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
+                        case "C": fieldId = global::Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
+                        case "O": fieldId = global::Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
+                        case "H": fieldId = global::Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
+                        case "L": fieldId = global::Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
+                        case "V": fieldId = global::Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
+                        default: fieldId = global::Galsato.DataAnalyticsXL.Util.DynamicFieldId.High.GetHashCode().ToString(); break;
                     }
                 }
                 //Historic Datum
@@ -660,7 +660,7 @@ namespace MarketManager.Ui.Addin
 
                         if (ExcelAddin.Instance != null)
                         {
-                            ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information,
+                            ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal,
                                 ExcelAddin.Instance.TranslateWithCurrentCulture("ADJUST_THROTTLE_TO") + ": " + ExcelAddin.Instance.Throttle + " [ms]."));
                         }
 

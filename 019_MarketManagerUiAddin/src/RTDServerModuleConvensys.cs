@@ -10,12 +10,12 @@ namespace MarketManager.Ui.Addin
   using MarketManager.Ui.Addin.Data;
   using MarketManager.Ui.Addin.Helpers;
   using Raldator.DataCore.RequestData.ProtoBuf.V2.Convensys;
-  using Galsato.DataAnalyticsXL.UI;
-  using Galsato.DataAnalyticsXL.UI.Data;
-  using Galsato.DataAnalyticsXL.UI.Controls;
-  using Galsato.DataAnalyticsXL.UI.Interfaces;
+  using global::Galsato.DataAnalyticsXL.UI;
+  using global::Galsato.DataAnalyticsXL.UI.Data;
+  using global::Galsato.DataAnalyticsXL.UI.Controls;
+  using global::Galsato.DataAnalyticsXL.UI.Interfaces;
   using MarketManager.Ui.Addin.Resources;
-  using Galsato.DataAnalyticsXL.Logging;
+  using global::Galsato.DataAnalyticsXL.Logging;
   #endregion
 
   [Guid("ACD08581-196B-4EC7-BBDE-3CF81D541179")]
@@ -377,7 +377,7 @@ namespace MarketManager.Ui.Addin
       // needed before it is polled again.
       if (!this.error && this.instrumentFieldRequests.Count > 0)
       {
-        ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Info, Addin.CONVENSYS_REQUEST_SUCCESSFULL));
+        ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, Addin.CONVENSYS_REQUEST_SUCCESSFULL));
         this.notifyCallback.UpdateNotify();
         this.instrumentFieldRequests.Clear();
         this.error = false;

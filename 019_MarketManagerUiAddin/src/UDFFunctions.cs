@@ -18,7 +18,6 @@ using Excel = Microsoft.Office.Interop.Excel;
 using MarketManager.Ui.Addin.Resources;
 using MarketManager.Data.Contribution.Quotes;
 using MarketManager.Data.Contribution.Interfaces;
-using MarketManager.Data.Constants;
 
 namespace MarketManager.Ui.Addin
 {

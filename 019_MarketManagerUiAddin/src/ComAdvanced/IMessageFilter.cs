@@ -6,25 +6,17 @@ using INTERFACEINFO = MarketManager.Ui.Addin.ComAdvanced.INTERFACEINFO;
 
 using MarketManager.Ui.Addin.Helpers;
 
-using Bloomberg.Api.Converter;
 
-using ObroVik.ToolbarControls.XL;
-using Galsato.DataAnalyticsXL.Data.Manager;
-using Galsato.DataAnalyticsXL.Data.Model;
 using Galsato.DataAnalyticsXL.Data.Web.Data;
 using Galsato.DataAnalyticsXL.UI;
 using Galsato.DataAnalyticsXL.UI.Data;
-using Galsato.DataAnalyticsXL.UI.Data.Manager;
 using Galsato.DataAnalyticsXL.UI.Forms;
 
-using Galsato.DataAnalyticsXL.UI.Preferences.Forms;
 
 using MarketManager.Ui.Addin.Contribution;
 
 using MarketManager.Data.Contribution;
 
-using Galsato.DataAnalyticsXL.Ui.Xls.Interfaces;
-using AsyncPump;
 
 using MarketManager.Data;
 using Galsato.DataAnalyticsXL.UI.Interfaces;
@@ -38,29 +30,19 @@ namespace MarketManager.Ui.Addin.ComAdvanced
 	using System.Security.Permissions;
 	using System.Windows.Forms;
 
-	using Bloomberg.Api.Converter;
 
-	using ObroVik.ToolbarControls.XL;
 
-	using Melmeren.Mdd.Core;
-	using Melmeren.Mdd.Valuation;
 
 	using MarketManager.Core;
 	using MarketManager.Data;
 	using MarketManager.Data.Update;
 
-	using Galsato.DataAnalyticsXL.Data;
-	using Galsato.DataAnalyticsXL.Data.Interfaces;
-	using Galsato.DataAnalyticsXL.Data.Manager;
-	using Galsato.DataAnalyticsXL.Data.Manager.Data;
-	using Galsato.DataAnalyticsXL.Data.Model;
-	using Galsato.DataAnalyticsXL.Data.Web.Data;
-	using Galsato.DataAnalyticsXL.UI;
-	using Galsato.DataAnalyticsXL.UI.Data;
-	using Galsato.DataAnalyticsXL.UI.Data.Manager;
-	using Galsato.DataAnalyticsXL.UI.Forms;
-	using Galsato.DataAnalyticsXL.UI.Interfaces;
-	using Galsato.DataAnalyticsXL.UI.Preferences.Forms;
+	using global::Galsato.DataAnalyticsXL.Data;
+	using global::Galsato.DataAnalyticsXL.Data.Web.Data;
+	using global::Galsato.DataAnalyticsXL.UI;
+	using global::Galsato.DataAnalyticsXL.UI.Data;
+	using global::Galsato.DataAnalyticsXL.UI.Forms;
+	using global::Galsato.DataAnalyticsXL.UI.Interfaces;
 
 	using MarketManager.Ui.Addin.Contribution;
 	using Microsoft.Office.Interop.Excel;
@@ -70,16 +52,12 @@ namespace MarketManager.Ui.Addin.ComAdvanced
 	using MarketManager.Data.Contribution.Interfaces;
 	using MarketManager.Ui.Addin;
 	using MarketManager.Ui.Addin.Data;
-	using MarketManager.Ui.Addin.Data.Interfaces;
 	using MarketManager.Ui.Addin.Helpers;
 
-	using Galsato.DataAnalyticsXL.UI.Controls;
-	using Melmeren.TraceEx;
+	using global::Galsato.DataAnalyticsXL.UI.Controls;
 
-	using Galsato.DataAnalyticsXL.Ui.Xls.Interfaces;
-	using AsyncPump;
 	using MarketManager.Ui.Addin.Properties;
-	using Galsato.DataAnalyticsXL.UI.Interfaces;
+	using global::Galsato.DataAnalyticsXL.UI.Interfaces;
 
 	#endregion Using Directives
 

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Office.Interop.Excel;
 using System.Runtime.InteropServices;
-using MarketManager.Ui.Addin.Default.Config;
 using MarketManager.Ui.Addin.Data;
 using MarketManager.Ui.Addin.Helpers;
 using MarketManager.Data.Contribution;
@@ -137,7 +136,7 @@ namespace MarketManager.Ui.Addin.Contribution {
                 bool result = false;
                 if (FormulaName.Equals(UDFFunctions.PutPageName) && !m_pageId.Equals(E_INVALID_PAGEID) &&
                     !m_exchange.Equals(E_INVALID_EXCHANGE) && !m_destination.Equals(E_INVALID_DESTINATION) &&
-                    m_pageType != PageType.Unknown && m_dataMode != ContributionDataMode.UnknownDataMode) {
+                    m_pageType != PageType.Unknown && m_dataMode != ContributionDataMode.Unknown) {
                     result = true;
                 }
                 return result;
@@ -163,7 +162,7 @@ namespace MarketManager.Ui.Addin.Contribution {
                 if (m_pageType == PageType.Unknown) {
                     result = Ui.Addin.Resources.Addin.E_INVALID_PAGETYPE;
                 }
-                if (m_dataMode == ContributionDataMode.UnknownDataMode) {
+                if (m_dataMode == ContributionDataMode.Unknown) {
                     result = Ui.Addin.Resources.Addin.E_CONTRIBUTION_DATAMODE_INVALID;
                 }
                 return result;
@@ -242,10 +241,10 @@ namespace MarketManager.Ui.Addin.Contribution {
                                 m_dataMode = (ContributionDataMode)Enum.Parse(typeof(ContributionDataMode), dataModeText, true);
                             } catch (Exception ex) {
                                 System.Diagnostics.Trace.WriteLine(ex);
-                                m_dataMode = ContributionDataMode.UnknownDataMode;
+                                m_dataMode = ContributionDataMode.Unknown;
                             }
                         } else {
-                            m_dataMode = ContributionDataMode.UnknownDataMode;
+                            m_dataMode = ContributionDataMode.Unknown;
                         }
                         break;
                     case 5:

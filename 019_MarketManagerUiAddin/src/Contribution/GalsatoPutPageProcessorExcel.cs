@@ -12,15 +12,12 @@ namespace MarketManager.Ui.Addin.Contribution
 
 	using Microsoft.Office.Interop.Excel;
 
-	using Galsato.DataAnalyticsXL.Data;
-	using Galsato.DataAnalyticsXL.Data.Interfaces;
-	using Galsato.DataAnalyticsXL.Data.Manager;
-	using Galsato.DataAnalyticsXL.Logging;
-	using Galsato.DataAnalyticsXL.UI;
-	using Galsato.DataAnalyticsXL.UI.Data;
-	using Galsato.DataAnalyticsXL.UI.Controls;
-	using Galsato.DataAnalyticsXL.UI.Interfaces;
-	using Melmeren.TraceEx;
+	using global::Galsato.DataAnalyticsXL.Data;
+	using global::Galsato.DataAnalyticsXL.Logging;
+	using global::Galsato.DataAnalyticsXL.UI;
+	using global::Galsato.DataAnalyticsXL.UI.Data;
+	using global::Galsato.DataAnalyticsXL.UI.Controls;
+	using global::Galsato.DataAnalyticsXL.UI.Interfaces;
 	using MarketManager.Data;
 	using MarketManager.Data.Contribution;
 	using MarketManager.Data.Contribution.Pages;
@@ -560,7 +557,7 @@ namespace MarketManager.Ui.Addin.Contribution
 											item.FormulaInfo.Destination,
 											item.FormulaInfo.PageValueArray,
 											item.FormulaInfo.PageFormulaArray,											
-											item.FormulaInfo.Type, ContributionDataMode.pageIdOnly);
+											item.FormulaInfo.Type, ContributionDataMode.StoreDefault);
 				}
 			}			
 		}

@@ -6,7 +6,6 @@ namespace MarketManager.Ui.Addin.Contribution
 	using System;
 	using System.Collections.Generic;
 	using Microsoft.Office.Interop.Excel;
-	using Galsato.DataAnalyticsXL.Data.Interfaces;
 	using MarketManager.Ui.Addin.Data;
 	using MarketManager.Data.Contribution;
 	using MarketManager.Data.Contribution.Interfaces;

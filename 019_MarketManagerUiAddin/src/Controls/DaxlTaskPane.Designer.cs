@@ -34,8 +34,8 @@ namespace MarketManager.Ui.Addin.Controls
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DaxlTaskPane));
-            this.messagesPanel = new Galsato.DataAnalyticsXL.UI.Controls.MessagePanel();
-            this.requestStatusPanel = new Galsato.DataAnalyticsXL.UI.Controls.RequestStatusPanel();
+            this.messagesPanel = new global::Galsato.DataAnalyticsXL.UI.Controls.MessagePanel();
+            this.requestStatusPanel = new global::Galsato.DataAnalyticsXL.UI.Controls.RequestStatusPanel();
             this.SuspendLayout();
             // 
             // messagesPanel
@@ -63,7 +63,7 @@ namespace MarketManager.Ui.Addin.Controls
         }
 
         #endregion
-        public Galsato.DataAnalyticsXL.UI.Controls.MessagePanel messagesPanel;
-        private Galsato.DataAnalyticsXL.UI.Controls.RequestStatusPanel requestStatusPanel;
+        public global::Galsato.DataAnalyticsXL.UI.Controls.MessagePanel messagesPanel;
+        private global::Galsato.DataAnalyticsXL.UI.Controls.RequestStatusPanel requestStatusPanel;
     }
 }

@@ -51,16 +51,16 @@ namespace MarketManager.Ui.Addin.Controls
             // enum value shows no count until a case is added here.
             switch (requestType)
             {
-                case RunningRequestInfo.RequestInfoTypeEnum.Historical:
+                case RunningRequestInfo.RequestInfoTypeEnum.HistoryData:
                     this.requestStatusPanel.SetOutStandingHistoricalRequests(count);
                     break;
-                case RunningRequestInfo.RequestInfoTypeEnum.Intraday:
+                case RunningRequestInfo.RequestInfoTypeEnum.IntradayData:
                     this.requestStatusPanel.SetOutStandingIntradayRequests(count);
                     break;
-                case RunningRequestInfo.RequestInfoTypeEnum.Indexcomposition:
+                case RunningRequestInfo.RequestInfoTypeEnum.IndexComposition:
                     this.requestStatusPanel.SetOutStandingIndexCompositionRequests(count);
                     break;
-                case RunningRequestInfo.RequestInfoTypeEnum.InterestRate:
+                case RunningRequestInfo.RequestInfoTypeEnum.YieldStructure:
                     this.requestStatusPanel.SetOutStandingInterestRateRequests(count);
                     break;
             }
@@ -77,16 +77,16 @@ namespace MarketManager.Ui.Addin.Controls
             // map to separate setters on the status panel.
             switch (requestType)
             {
-                case RunningRequestInfo.RequestInfoTypeEnum.Historical:
+                case RunningRequestInfo.RequestInfoTypeEnum.HistoryData:
                     this.requestStatusPanel.SetFailedHistoricalRequests(count);
                     break;
-                case RunningRequestInfo.RequestInfoTypeEnum.Intraday:
+                case RunningRequestInfo.RequestInfoTypeEnum.IntradayData:
                     this.requestStatusPanel.SetFailedIntradayRequests(count);
                     break;
-                case RunningRequestInfo.RequestInfoTypeEnum.Indexcomposition:
+                case RunningRequestInfo.RequestInfoTypeEnum.IndexComposition:
                     this.requestStatusPanel.SetFailedIndexCompositionRequests(count);
                     break;
-                case RunningRequestInfo.RequestInfoTypeEnum.InterestRate:
+                case RunningRequestInfo.RequestInfoTypeEnum.YieldStructure:
                     this.requestStatusPanel.SetFailedInterestRateRequests(count);
                     break;
             }

@@ -148,7 +148,7 @@ namespace MarketManager.Ui.Addin.Data
                                                 new object[] { true, true, XlReferenceStyle.xlA1, true, null }) as string;
                     }
 
-                    string[] parameters = ExcelHelper.GetFormulaParams(formula);
+                    var parameters = ExcelHelper.GetFormulaParams(formula);
 
                     foreach (string param in parameters)
                     {

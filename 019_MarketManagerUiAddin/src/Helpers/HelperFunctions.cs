@@ -147,7 +147,7 @@ namespace MarketManager.Ui.Addin.Helpers
 			{
 				// The active cell is read through the en-US call helper; the result is null when
 				// ActiveCell is not a Range.
-				Microsoft.Office.Interop.Excel.Range range = Galsato.DataAnalyticsXL.UI.Xls.ExcelInvokeHelper.GetProperty1033(ExcelContributionAddin.ContributionAddinInstance.ExcelApp, "ActiveCell") as Microsoft.Office.Interop.Excel.Range;
+				Microsoft.Office.Interop.Excel.Range range = global::Galsato.DataAnalyticsXL.UI.Xls.ExcelInvokeHelper.GetProperty1033(ExcelContributionAddin.ContributionAddinInstance.ExcelApp, "ActiveCell") as Microsoft.Office.Interop.Excel.Range;
 				return range;
 			}
 		}
@@ -175,7 +175,7 @@ namespace MarketManager.Ui.Addin.Helpers
 		{
 			// Builds the A1 text from a column number and a row; for example, column 3 and row 7
 			// give "C7".
-			return Galsato.DataAnalyticsXL.UI.Xls.ExcelHelper.GetColumnLetter(column) + row;
+			return global::Galsato.DataAnalyticsXL.UI.Xls.ExcelHelper.GetColumnLetter(column) + row;
 		}
 
 		#endregion GetCellReferenceFromColumnRow
@@ -185,28 +185,28 @@ namespace MarketManager.Ui.Addin.Helpers
 		#region GetDefaultDateTimeFormatLocal
 		public static String GetDefaultDateTimeFormatLocal()
 		{
-			return Galsato.DataAnalyticsXL.UI.Xls.ExcelLocaleHelper.GetDefaultDateTimeFormatLocal();
+			return global::Galsato.DataAnalyticsXL.UI.Xls.ExcelLocaleHelper.GetDefaultDateTimeFormatLocal();
 		}
 		#endregion
 
 		#region GetDateTimeFormatLocal
 		public static String GetDateTimeFormatLocal(bool useAmPm)
 		{
-			return Galsato.DataAnalyticsXL.UI.Xls.ExcelLocaleHelper.GetDateTimeFormatLocal(useAmPm);
+			return global::Galsato.DataAnalyticsXL.UI.Xls.ExcelLocaleHelper.GetDateTimeFormatLocal(useAmPm);
 		}
 		#endregion
 
 		#region GetDateFormatLocal
 		public static String GetDateFormatLocal()
 		{
-			return Galsato.DataAnalyticsXL.UI.Xls.ExcelLocaleHelper.GetDateFormatLocal();
+			return global::Galsato.DataAnalyticsXL.UI.Xls.ExcelLocaleHelper.GetDateFormatLocal();
 		}
 		#endregion
 
 		#region GetTimeFormatLocal
 		public static String GetTimeFormatLocal(bool useAmPm)
 		{
-			return Galsato.DataAnalyticsXL.UI.Xls.ExcelLocaleHelper.GetTimeFormatLocal(useAmPm);
+			return global::Galsato.DataAnalyticsXL.UI.Xls.ExcelLocaleHelper.GetTimeFormatLocal(useAmPm);
 		}
 		#endregion
 
@@ -339,7 +339,7 @@ namespace MarketManager.Ui.Addin.Helpers
 
 				// Find looks in formulas, for part of the cell text, without matching case; Find
 				// also stores these settings in Excel for later Find and FindNext calls.
-				range = Galsato.DataAnalyticsXL.UI.Xls.ExcelInvokeHelper.InvokeMethod1033(searchRange, "Find", partialFunctionName,
+				range = global::Galsato.DataAnalyticsXL.UI.Xls.ExcelInvokeHelper.InvokeMethod1033(searchRange, "Find", partialFunctionName,
 					missing, XlFindLookIn.xlFormulas, XlLookAt.xlPart, missing, missing, false, missing, missing) as Microsoft.Office.Interop.Excel.Range;
 
 				string firstRange = String.Empty;
@@ -374,7 +374,7 @@ namespace MarketManager.Ui.Addin.Helpers
 
 					Range preRange = range;
 
-					range = Galsato.DataAnalyticsXL.UI.Xls.ExcelInvokeHelper.InvokeMethod1033(searchRange, "FindNext", range) as Microsoft.Office.Interop.Excel.Range;
+					range = global::Galsato.DataAnalyticsXL.UI.Xls.ExcelInvokeHelper.InvokeMethod1033(searchRange, "FindNext", range) as Microsoft.Office.Interop.Excel.Range;
 
 					// FindNext wraps round; when it returns the same cell as before, only one
 					// match remains, so the loop stops here instead of repeating it forever.
@@ -522,7 +522,7 @@ namespace MarketManager.Ui.Addin.Helpers
 							// sheet, so the request holds a single-cell Range on that sheet.
 							Range targetRange = args.TargetCell.Worksheet.Range[GetCellReferenceFromColumnRow(args.TargetCell.Column, args.TargetCell.Row)];
 
-							Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet parameters = new Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet();
+							global::Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet parameters = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet();
 							AddAuthentication(parameters);
 							parameters.DateFrom = args.From;
 							parameters.DateTo = args.To;
@@ -537,19 +537,19 @@ namespace MarketManager.Ui.Addin.Helpers
 							parameters.SetAdditionalParameter("DIRECT_TO_WORKSHEET", true);
 							parameters.SetAdditionalParameter("TARGET_CELL", targetRange);
 
-							Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper requestHelper = new Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
+							global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper requestHelper = new global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
 							// Results arrive on the request helper's thread; the handler only
 							// queues a command, so the workbook is written later by the add-in's
 							// command queue.
-							requestHelper.HistoryDataCompleted += new EventHandler<Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataCompletedEventArgs>(requestHelper_HistoryDataCompleted);
+							requestHelper.HistoryDataCompleted += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataCompletedEventArgs>(requestHelper_HistoryDataCompleted);
 
-							ExcelAddin.Instance.AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Debug, ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("EXECUTE_FUNCTION") + " " + fx));
+							ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("EXECUTE_FUNCTION") + " " + fx));
 
 							requestHelper.GetHistoryData(parameters);
 						}
 						else
 						{
-							StatusMessage status = new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, fx + " " + ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("WORKSHEET_LOCATION") + " " + firstResult.Worksheet.Name);
+							StatusMessage status = new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, fx + " " + ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("WORKSHEET_LOCATION") + " " + firstResult.Worksheet.Name);
 
 							ExcelAddin.Instance.AddMessage(status);
 						}
@@ -612,7 +612,7 @@ namespace MarketManager.Ui.Addin.Helpers
 			{
 				if (history2Executed)
 				{
-					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.History);
+					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(global::Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.HistoryData);
 				}
 			}
 			catch (Exception ex)
@@ -621,7 +621,7 @@ namespace MarketManager.Ui.Addin.Helpers
 			}
 		}
 
-		protected static void requestHelper_HistoryDayDataCompleted(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataCompletedEventArgs e)
+		protected static void requestHelper_HistoryDayDataCompleted(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataCompletedEventArgs e)
 		{
 			// Each request event is turned into a named command with its sender, its arguments and
 			// a time stamp, and the command is queued on the add-in. The name must match a command
@@ -630,19 +630,19 @@ namespace MarketManager.Ui.Addin.Helpers
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
 		}
 
-		private static void requestHelper_HistoryDayDataFailed(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataFailedEventArgs e)
+		private static void requestHelper_HistoryDayDataFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessFailedHistoryDayData", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
 		}
 
-		protected static void requestHelper_HistoryDataCompleted(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataCompletedEventArgs e)
+		protected static void requestHelper_HistoryDataCompleted(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataCompletedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessHistoryData", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
 		}
 		
-		private static void requestHelper_HistoryDataFailed(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataFailedEventArgs e)
+		private static void requestHelper_HistoryDataFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessFailedHistoryData", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
@@ -685,7 +685,7 @@ namespace MarketManager.Ui.Addin.Helpers
 			{
 				if (intraday2Executed)
 				{
-					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.Intraday);
+					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(global::Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.IntradayData);
 				}
 			}
 			catch (Exception ex)
@@ -693,13 +693,13 @@ namespace MarketManager.Ui.Addin.Helpers
 				Trace.WriteLine(ex);
 			}
 		}
-		private static void requestHelper_IntradayDataFailed(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.IntradayFailedEventArgs e)
+		private static void requestHelper_IntradayDataFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessFailedIntradayData", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
 		}
 
-		private static void requestHelper_IntradayDataCompleted(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.IntradayCompletedEventArgs e)
+		private static void requestHelper_IntradayDataCompleted(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayCompletedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessIntradayData", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
@@ -711,13 +711,13 @@ namespace MarketManager.Ui.Addin.Helpers
 
 		#region ExecuteGalsatoAggregatedIntraday
 
-		private static void requestHelper_IntradayAggregatedDataFailed(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.IntradayFailedEventArgs e)
+		private static void requestHelper_IntradayAggregatedDataFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessFailedIntradayAggregatedData", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
 		}
 
-		private static void requestHelper_IntradayAggregatedDataCompleted(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.IntradayAggregatedCompletedEventArgs e)
+		private static void requestHelper_IntradayAggregatedDataCompleted(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayAggregatedCompletedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessIntradayAggregatedData", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
@@ -762,7 +762,7 @@ namespace MarketManager.Ui.Addin.Helpers
 			{
 				if (indexCompExecuted)
 				{
-					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.IndexComposition);
+					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(global::Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.IndexComposition);
 				}
 			}
 			catch (Exception ex)
@@ -771,13 +771,13 @@ namespace MarketManager.Ui.Addin.Helpers
 			}
 		}
 
-		private static void requestHelper_IndexCompositionFailed(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.IndexCompositionFailedEventArgs e)
+		private static void requestHelper_IndexCompositionFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IndexCompositionFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessIndexCompositionFailed", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
 		}
 
-		private static void requestHelper_IndexCompositionCompleted(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.IndexCompositionCompletedEventArgs e)
+		private static void requestHelper_IndexCompositionCompleted(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IndexCompositionCompletedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessIndexComposition", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
@@ -823,7 +823,7 @@ namespace MarketManager.Ui.Addin.Helpers
 			{
 				if (success)
 				{
-					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.YieldStructure);
+					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(global::Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.YieldStructure);
 				}
 			}
 			catch (Exception ex)
@@ -832,13 +832,13 @@ namespace MarketManager.Ui.Addin.Helpers
 			}
 		}
 
-		private static void requestHelper_YieldStructureFailed(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.YieldStructureFailedEventArgs e)
+		private static void requestHelper_YieldStructureFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.YieldStructureFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessYieldStructureFailed", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
 		}
 
-		private static void requestHelper_YieldStructureCompleted(object sender, Galsato.DataAnalyticsXL.Data.Web.Events.YieldStructureCompletedEventArgs e)
+		private static void requestHelper_YieldStructureCompleted(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.YieldStructureCompletedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessYieldStructure", new List<object>(new object[] { sender, e }), System.DateTime.Now);
 			ExcelContributionAddin.ContributionAddinInstance.EnqueueCommand(commandQueueEntry);
@@ -852,7 +852,7 @@ namespace MarketManager.Ui.Addin.Helpers
 		/// Every web request must carry the application id, the authentication type and the user of
 		/// the running add-in.
 		/// </summary>
-		private static void AddAuthentication(Galsato.DataAnalyticsXL.Data.Web.Interfaces.IParameter parameters)
+		private static void AddAuthentication(global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IParameter parameters)
 		{
             parameters.AppId = ExcelAddin.Instance.AppId;
             parameters.AuthType = ExcelAddin.Instance.DmXmlAuthType;

@@ -2,10 +2,8 @@ using MarketManager.Data.Chains;
 using MarketManager.Data.Fields;
 using MarketManager.Ui.Addin.Data;
 using MarketManager.Ui.Addin.Interfaces;
-using MarketManager.Ui.Addin.Options;
 using MarketManager.Ui.Addin.Properties;
 using MarketManager.Ui.Addin.Data.UDF;
-using MarketManager.Ui.Addin.Windows.ContributionSearch;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using System.Diagnostics;
@@ -20,13 +18,10 @@ using Galsato.DataAnalyticsXL.Data.Web.Extensions;
 using Galsato.DataAnalyticsXL.Data.Web.Helper;
 using Galsato.DataAnalyticsXL.Data.Web.Interfaces;
 using Galsato.DataAnalyticsXL.Data.Web.Parameters;
-using Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper;
 using Xceed.Grid;
-using Galsato.DataAnalyticsXL.UI.Extensions;
 using Galsato.DataAnalyticsXL.Data.Web.Events;
 using System;
 using System.Collections.Generic;
-using MarketManager.Ui.Addin.Windows.TechnicalAnalysis;
 using Infragistics.Win;
 
 namespace MarketManager.Ui.Addin.Helpers
@@ -153,7 +148,7 @@ namespace MarketManager.Ui.Addin.Helpers
                                     }
                                     catch (ArgumentException)
                                     {
-                                        ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).TranslateWithCurrentCulture("INVALID_FIELD_IN_FUNCTION_1") +
+                                        ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).TranslateWithCurrentCulture("INVALID_FIELD_IN_FUNCTION_1") +
                                             colName + ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).TranslateWithCurrentCulture("INVALID_FIELD_IN_FUNCTION_2") + "'galsatoHistoryDay'." + ((IExcelAddin)ExcelContributionAddin.ContributionAddinInstance).TranslateWithCurrentCulture("INVALID_FIELD_IN_FUNCTION_3")));
 
                                         Trace.TraceError("Invalid field '" + colName + "' in function 'galsatoHistoryDay'. Value is set to Empty.");
@@ -237,7 +232,7 @@ namespace MarketManager.Ui.Addin.Helpers
                             outputColumns = e.Parameters.OutputFormatFonds;
                         }
 
-                        nrOfResultColumns = HistoryParameterSet.GetHistoryOutputColumnCount(outputColumns, HistoryParameterType.Fonds, out outputColumnArry);
+                        nrOfResultColumns = HistoryParameterSet.GetHistoryOutputColumnCount(outputColumns, HistoryParameterType.Funds, out outputColumnArry);
                     }
                     else if (!e.Parameters.OutputFormatNonFonds.StartsWith("AVG:{"))
                     {
@@ -250,14 +245,14 @@ namespace MarketManager.Ui.Addin.Helpers
                             outputColumns = e.Parameters.OutputFormatNonFonds;
                         }
 
-                        nrOfResultColumns = HistoryParameterSet.GetHistoryOutputColumnCount(outputColumns, HistoryParameterType.NonFonds, out outputColumnArry);
+                        nrOfResultColumns = HistoryParameterSet.GetHistoryOutputColumnCount(outputColumns, HistoryParameterType.Standard, out outputColumnArry);
                     }
 
                     // for non fonds I got also another output format with averages
                     else
                     {
                         outputColumns = e.Parameters.OutputFormatNonFonds;
-                        nrOfResultColumns = HistoryParameterSet.GetHistoryOutputColumnCount(outputColumns, HistoryParameterType.NonFondsAverage, out outputColumnArry);
+                        nrOfResultColumns = HistoryParameterSet.GetHistoryOutputColumnCount(outputColumns, HistoryParameterType.StandardAvg, out outputColumnArry);
                     }
 
                     // A column count of zero means the format has no valid fields, and then
@@ -397,18 +392,18 @@ namespace MarketManager.Ui.Addin.Helpers
             // below, not the order in the format.
             List<string> columns = HistoryParameterSet.GetFields(outputFormat, "LME:{");
 
-            if(columns.Contains(LMEFieldId.Time.ToDescription()))
+            if(columns.Contains(LMEFieldId.Date.ToDescription()))
             {
                 cellData[rowIndex, actualColumnIndex] = rw.time;
                 actualColumnIndex++;
             }
 
-            if (columns.Contains(LMEFieldId.ProvEvaluation.ToDescription()))
+            if (columns.Contains(LMEFieldId.Provisional_Evaluation.ToDescription()))
             {
                 SetCellDataNonFonds(isFillData, isFilledUp, fillWithEmpty, fillWithNV, cellData, rw.provEvaluation, rowIndex, ref actualColumnIndex);
             }
 
-            if (columns.Contains(LMEFieldId.InterpoClosing.ToDescription()))
+            if (columns.Contains(LMEFieldId.Final_Evaluation.ToDescription()))
             {
                 SetCellDataNonFonds(isFillData, isFilledUp, fillWithEmpty, fillWithNV, cellData, rw.interpoClosing, rowIndex, ref actualColumnIndex);
             }
@@ -418,22 +413,22 @@ namespace MarketManager.Ui.Addin.Helpers
                 SetCellDataNonFonds(isFillData, isFilledUp, fillWithEmpty, fillWithNV, cellData, rw.settlement, rowIndex, ref actualColumnIndex);
             }
 
-            if (columns.Contains(LMEFieldId.UnofficialBid.ToDescription()))
+            if (columns.Contains(LMEFieldId.Unofficial_Bid.ToDescription()))
             {
                 SetCellDataNonFonds(isFillData, isFilledUp, fillWithEmpty, fillWithNV, cellData, rw.unofficialBid, rowIndex, ref actualColumnIndex);
             }
 
-            if (columns.Contains(LMEFieldId.UnofficialAsk.ToDescription()))
+            if (columns.Contains(LMEFieldId.Unofficial_Ask.ToDescription()))
             {
                 SetCellDataNonFonds(isFillData, isFilledUp, fillWithEmpty, fillWithNV, cellData, rw.unofficialAsk, rowIndex, ref actualColumnIndex);
             }
 
-            if (columns.Contains(LMEFieldId.OfficialBid.ToDescription()))
+            if (columns.Contains(LMEFieldId.Official_Bid.ToDescription()))
             {
                 SetCellDataNonFonds(isFillData, isFilledUp, fillWithEmpty, fillWithNV, cellData, rw.officialBid, rowIndex, ref actualColumnIndex);
             }
 
-            if (columns.Contains(LMEFieldId.OfficialAsk.ToDescription()))
+            if (columns.Contains(LMEFieldId.Official_Ask.ToDescription()))
             {
                 SetCellDataNonFonds(isFillData, isFilledUp, fillWithEmpty, fillWithNV, cellData, rw.officialAsk, rowIndex, ref actualColumnIndex);
             }
@@ -509,13 +504,13 @@ namespace MarketManager.Ui.Addin.Helpers
         /// Sets the Intraday Data
         /// </summary>
         /// <param name="e"></param>
-        public static void SetIntradayData(Galsato.DataAnalyticsXL.Data.Web.Events.IntradayCompletedEventArgs e)
+        public static void SetIntradayData(global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayCompletedEventArgs e)
         {
             try
             {
-                if (e.UserObject != null && e.UserObject is Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters)
+                if (e.UserObject != null && e.UserObject is global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters)
                 {
-                    Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters parameters = e.UserObject as Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters;
+                    global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters parameters = e.UserObject as global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters;
                     bool directToExcel = false;
                     object targetCellTemp = null;
                     bool isValidTargetCell = false;
@@ -607,7 +602,7 @@ namespace MarketManager.Ui.Addin.Helpers
             }
         }
 
-        private static object GetValue(AggregatedFieldId field, Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData data)
+        private static object GetValue(AggregatedFieldId field, global::Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData data)
         {
             // The flags are tested in this order, and the first flag that is set wins. A field
             // with several flags gives the value of the earliest one. A field with no flag gives
@@ -624,15 +619,15 @@ namespace MarketManager.Ui.Addin.Helpers
             {
                 return data.OpenTrade;
             }
-            else if ((field & AggregatedFieldId.LastBid) == AggregatedFieldId.LastBid)
+            else if ((field & AggregatedFieldId.CloseBid) == AggregatedFieldId.CloseBid)
             {
                 return data.LastBid;
             }
-            else if ((field & AggregatedFieldId.LastAsk) == AggregatedFieldId.LastAsk)
+            else if ((field & AggregatedFieldId.CloseAsk) == AggregatedFieldId.CloseAsk)
             {
                 return data.LastAsk;
             }
-            else if ((field & AggregatedFieldId.LastTrade) == AggregatedFieldId.LastTrade)
+            else if ((field & AggregatedFieldId.CloseTrade) == AggregatedFieldId.CloseTrade)
             {
                 return data.LastTrade;
             }
@@ -686,7 +681,7 @@ namespace MarketManager.Ui.Addin.Helpers
             public string OutputFormat;
         }
 
-        private static AggregatedColumnInfo GetAggregatedIntradayColumnsInfo(Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters parameters, TickDataType tickDataType)
+        private static AggregatedColumnInfo GetAggregatedIntradayColumnsInfo(global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters parameters, TickDataType tickDataType)
         {
             AggregatedColumnInfo info = new AggregatedColumnInfo();
             string outputFormat = string.Empty;
@@ -702,7 +697,7 @@ namespace MarketManager.Ui.Addin.Helpers
                     }
                     else
                     {
-                        outputFormat = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatTrade;
+                        outputFormat = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatTrade;
                     }
                     break;
                 case TickDataType.BestBid:
@@ -712,7 +707,7 @@ namespace MarketManager.Ui.Addin.Helpers
                     }
                     else
                     {
-                        outputFormat = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatBid;
+                        outputFormat = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatBid;
                     }
                     break;
                 case TickDataType.BestAsk:
@@ -722,12 +717,12 @@ namespace MarketManager.Ui.Addin.Helpers
                     }
                     else
                     {
-                        outputFormat = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatAsk;
+                        outputFormat = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatAsk;
                     }
                     break;
                 // Other data types use the trade default.
                 default:
-                    outputFormat = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatTrade;
+                    outputFormat = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatTrade;
                     break;
             }
 
@@ -745,7 +740,7 @@ namespace MarketManager.Ui.Addin.Helpers
         /// </summary>
         /// <param name="columnFrom">The column in the worksheet where to start adding data</param>
         /// <param name="values">The tick data</param>
-        private static void AddTickDataToWorksheet(Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters parameters, int columnFrom, int rowFrom, List<AggregatedTradeValue> values, TickDataType tickDataType, out int insertedColumns)
+        private static void AddTickDataToWorksheet(global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters parameters, int columnFrom, int rowFrom, List<AggregatedTradeValue> values, TickDataType tickDataType, out int insertedColumns)
         {
             insertedColumns = 0;
             Microsoft.Office.Interop.Excel.Range targetCell = null;
@@ -767,15 +762,15 @@ namespace MarketManager.Ui.Addin.Helpers
 
                 string outputFormat = info.OutputFormat;
 
-                bool insertTime = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsTimeOutput(outputFormat);
-                bool insertLast = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsCloseOutput(outputFormat);
-                bool insertVolume = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsVolumeOutput(outputFormat);
+                bool insertTime = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsTimeOutput(outputFormat);
+                bool insertLast = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsCloseOutput(outputFormat);
+                bool insertVolume = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsVolumeOutput(outputFormat);
 
                 bool isLinewise = AdvancedOptionsHelper.IsLinewiseOption(parameters.AdvancedOptions);
 
                 // A format that contains only the high flag still fills this single High/Low
                 // column.
-                bool insertHighLow = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsHighLowOutput(outputFormat) || Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsHighOutput(outputFormat);
+                bool insertHighLow = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsHighLowOutput(outputFormat) || global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsHighOutput(outputFormat);
                 
                 Microsoft.Office.Interop.Excel.Range entireRange;
                 Microsoft.Office.Interop.Excel.Range timeRange;
@@ -917,7 +912,7 @@ namespace MarketManager.Ui.Addin.Helpers
         /// </summary>
         /// <param name="columnFrom"></param>
         /// <param name="values"></param>
-        private static void AddDataToWorksheet(Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters parameters, int columnFrom, int rowFrom, List<AggregatedTradeValue> values, TickDataType tickDataType)
+        private static void AddDataToWorksheet(global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayParameters parameters, int columnFrom, int rowFrom, List<AggregatedTradeValue> values, TickDataType tickDataType)
         {
             Microsoft.Office.Interop.Excel.Range targetCell = null;
             object targetCellTemp = null;
@@ -936,12 +931,12 @@ namespace MarketManager.Ui.Addin.Helpers
                 int countColumnsToInsert = info.CountColumns;
                 string outputFormat = info.OutputFormat;
                 
-                bool insertTime = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsTimeOutput(outputFormat);
-                bool insertOpen = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsOpenOutput(outputFormat);
-                bool insertHigh = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsHighOutput(outputFormat);
-                bool insertLow = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsLowOutput(outputFormat);
-                bool insertClose = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsCloseOutput(outputFormat);
-                bool insertVolume = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsVolumeOutput(outputFormat);
+                bool insertTime = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsTimeOutput(outputFormat);
+                bool insertOpen = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsOpenOutput(outputFormat);
+                bool insertHigh = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsHighOutput(outputFormat);
+                bool insertLow = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsLowOutput(outputFormat);
+                bool insertClose = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsCloseOutput(outputFormat);
+                bool insertVolume = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.IsVolumeOutput(outputFormat);
 
                 bool isLinewise = AdvancedOptionsHelper.IsLinewiseOption(parameters.AdvancedOptions);
 
@@ -1091,7 +1086,7 @@ namespace MarketManager.Ui.Addin.Helpers
             // This builds an RTD formula text of the form
             // =RTD("marketmanager.rtd",,"instrument","field"). The instrument and the field are
             // placed inside quotes without escaping.
-            return "=" + Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.RTDFunction + "(\"marketmanager.rtd\",,\"" + instrument + "\",\"" + fieldId + "\")";
+            return "=" + global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.RTDFunction + "(\"marketmanager.rtd\",,\"" + instrument + "\",\"" + fieldId + "\")";
         }
 
         private static void ClearTargetColumns(Microsoft.Office.Interop.Excel.Range targetRange, int minColumn, int maxColumn)
@@ -1151,7 +1146,7 @@ namespace MarketManager.Ui.Addin.Helpers
         /// <returns>Value</returns>
         public static string ReadDocumentProperty(string propertyName)
         {
-            foreach (DocumentProperty prop in (DocumentProperties)Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.ExcelApp.ActiveWorkbook.CustomDocumentProperties)
+            foreach (DocumentProperty prop in (DocumentProperties)global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.ExcelApp.ActiveWorkbook.CustomDocumentProperties)
             {
                 if (prop.Name == propertyName)
                 {
@@ -1170,7 +1165,7 @@ namespace MarketManager.Ui.Addin.Helpers
             // name.
             int value = int.MinValue;
             
-            foreach (DocumentProperty prop in (DocumentProperties)Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.ExcelApp.ActiveWorkbook.CustomDocumentProperties)
+            foreach (DocumentProperty prop in (DocumentProperties)global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.ExcelApp.ActiveWorkbook.CustomDocumentProperties)
             {
                 if (prop.Name == propertyName)
                 {
@@ -1354,7 +1349,7 @@ namespace MarketManager.Ui.Addin.Helpers
                                 // only after their data was written.
                                 if (ch.IsValid)
                                 {
-                                    Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.AddMessage(new StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information, "Chain '" + ch.Symbol + "' " + Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.TranslateWithCurrentCulture("PROCESSED")));
+                                    global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, "Chain '" + ch.Symbol + "' " + global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.TranslateWithCurrentCulture("PROCESSED")));
                                 }
                             }
                         }

@@ -17,7 +17,7 @@ namespace MarketManager.Ui.Addin.Interfaces
 	/// </summary>
 	/// <remarks></remarks>
 	[ComVisible(false)]
-	public interface IContributionExcelAddin : IDataCoreConsumer, IDTExtensibility2, IContributionAddin
+	public interface IContributionExcelAddin : global::Galsato.DataAnalyticsXL.UI.Interfaces.IExcelAddin, IDataCoreConsumer, IDTExtensibility2, IContributionAddin
 	{
 		/// <summary>
 		/// Property IsContributionEnabled (bool)

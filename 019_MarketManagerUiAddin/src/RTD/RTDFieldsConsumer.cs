@@ -10,8 +10,8 @@ namespace MarketManager.Ui.Addin.RTD
     using MarketManager.Data;
     using MarketManager.Data.Fields;
     using MarketManager.Ui.Addin.Data;
-    using Galsato.DataAnalyticsXL.UI;
-    using Galsato.DataAnalyticsXL.UI.Interfaces;
+    using global::Galsato.DataAnalyticsXL.UI;
+    using global::Galsato.DataAnalyticsXL.UI.Interfaces;
 
 
     [ComVisible(false)]
@@ -45,17 +45,17 @@ namespace MarketManager.Ui.Addin.RTD
             {
                 if (ExcelAddin.Instance.Throttle > 0 && ExcelAddin.Instance.Throttle < MinThrottleInterval)
                 {
-                    ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error,
+                    ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error,
                         $"{ExcelAddin.Instance.TranslateWithCurrentCulture("TROTTLE_BELOW_MINIMUM")} {MinThrottleInterval} [ms]."));
                 }
                 else if (ExcelAddin.Instance.Throttle > 0 && ExcelAddin.Instance.Throttle >= MinThrottleInterval)
                 {
-                    ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information,
+                    ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal,
                         ExcelAddin.Instance.TranslateWithCurrentCulture("ENABLE_THROTTLING")));
                 }
                 else if (ExcelAddin.Instance.Throttle == 0)
                 {
-                    ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information,
+                    ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal,
                         ExcelAddin.Instance.TranslateWithCurrentCulture("DISBALE_THROTTLING")));
                 }
 
@@ -94,17 +94,17 @@ namespace MarketManager.Ui.Addin.RTD
 
             if (ExcelAddin.Instance.Throttle == 0)
             {
-                ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information,
+                ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal,
                     ExcelAddin.Instance.TranslateWithCurrentCulture("DISBALE_THROTTLING")));
             }
             else if (ExcelAddin.Instance.Throttle < MinThrottleInterval)
             {
-                ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error,
+                ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error,
                     $"{ExcelAddin.Instance.TranslateWithCurrentCulture("TROTTLE_BELOW_MINIMUM")} {MinThrottleInterval} [ms]."));
             }
             else if (ExcelAddin.Instance.Throttle == RTDServerModule.MinTimerInterval)
             {
-                ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Success,
+                ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal,
                     $"{ExcelAddin.Instance.TranslateWithCurrentCulture("ADJUST_THROTTLE_TO")}: {ExcelAddin.Instance.Throttle} [ms]."));
             }
 
@@ -123,7 +123,7 @@ namespace MarketManager.Ui.Addin.RTD
         {
             if (ExcelAddin.Instance != null)
             {
-                ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warning,
+                ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Warning,
                     $"Instrument '{e.Instrument}' {ExcelAddin.Instance.TranslateWithCurrentCulture("IS_UNAVAILABLE")}"));
             }
 

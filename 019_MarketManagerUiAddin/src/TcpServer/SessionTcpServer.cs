@@ -1,5 +1,4 @@
 using Galsato.DataAnalyticsXL.Logging;
-using Galsato.DataAnalyticsXL.UI.Security;
 using Galsato.DataAnalyticsXL.UI.Xls;
 using System;
 using System.Linq;
@@ -198,7 +197,7 @@ namespace MarketManager.Ui.Addin.TcpServer
             if (SessionStatusChanged != null)
             {
                 Logger.Instance.Info($"OnSessionStatusChanged -> {sessionTcpServer}");
-                UiThreadHelper.CallEventHandler(SessionStatusChanged, this);
+                UiThreadHelper.CallEventHandler(SessionStatusChanged, this, "SessionTcpServer", false);
             }
         }
         public void Dispose()

@@ -10,11 +10,10 @@ namespace MarketManager.Ui.Addin.TcpServer
 	using System.Runtime.Remoting;
 	using System.Windows.Forms;
 
-	using Galsato.DataAnalyticsXL.Data;
-	using Galsato.DataAnalyticsXL.UI;
-	using Galsato.DataAnalyticsXL.UI.Data;
-	using Galsato.DataAnalyticsXL.Data.Web.Data;
-	using Raldator.DataCore.RequestData.ProtoBuf.Session;
+	using global::Galsato.DataAnalyticsXL.Data;
+	using global::Galsato.DataAnalyticsXL.UI;
+	using global::Galsato.DataAnalyticsXL.UI.Data;
+	using global::Galsato.DataAnalyticsXL.Data.Web.Data;
 	using MarketManager.Ui.Addin.Properties;
 	using MarketManager.Data;
 

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.IO.Pipes;
 using System.Xml.Serialization;
 using Galsato.DataAnalyticsXL.Data.Web;
-using Galsato.DataAnalyticsXL.Data.FieldCache;
 using Galsato.DataAnalyticsXL.UI;
 using Galsato.DataAnalyticsXL.Data.Web.Events;
 using MarketManager.Ui.Addin.VBA.Data;
@@ -15,7 +14,6 @@ using Application = Microsoft.Office.Interop.Excel.Application;
 using Range = Microsoft.Office.Interop.Excel.Range;
 using MarketManager.Ui.Addin.Helpers;
 using Galsato.DataAnalyticsXL.Logging;
-using MarketManager.Ui.Addin.Ui.Forms;
 using Galsato.DataAnalyticsXL.Data.Web.Helper;
 using Galsato.DataAnalyticsXL.Data.Web.Data;
 
@@ -48,19 +46,19 @@ namespace MarketManager.Ui.Addin.VBA
     /// <summary>
     /// Liefert eine ArbitrageData-Instanz die zuvor aus der WebAPI geholt und geparsed wird. Kann nur im synchronen Modus genutzt werden, da ansonsten (asynchron) ein Event gefiret wird, aus dem das Ergebnis dann abfragbar ist. Erlaubt keinen UI-Zugriff. Sollte mit der createInDataArrayRange-Methode der ArbitrageData genutzt werden um die erhaltenen Daten direkt in ein angegebenes Range zu schreiben.
     /// </summary>
-    public Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData RequestArbitrage(string instrument, string currency, string symbolStrategy, bool withEmptyCurrency = false)
+    public global::Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData RequestArbitrage(string instrument, string currency, string symbolStrategy, bool withEmptyCurrency = false)
     {
       Logger.Instance.Info("Exceute VBA::RequestArbitrage");
-      Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData result = null;
+      global::Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData result = null;
 
             // Unlike the other requests, this one requires a non-empty instrument. It uses the
             // DataCore of ContributionAddinInstance, not of ExcelAddin.Instance.
-            if (Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && !string.IsNullOrEmpty(instrument))
+            if (global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && !string.IsNullOrEmpty(instrument))
       {
         WebRequestHelper webRequestHelper = new WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
         try
         {
-          ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information, messagePrefix + "Arbitrageliste angefragt für " + instrument));
+          ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, messagePrefix + "Arbitrageliste angefragt für " + instrument));
           Logger.Instance.Info("VBAConnection.RequestArbitrage: Arbitrage synchron angefragt für " + instrument);
 
           // Blocks the calling macro until the arbitrage list has been fetched and parsed.
@@ -70,16 +68,16 @@ namespace MarketManager.Ui.Addin.VBA
         catch (Exception ex)
         {
           // Fehlgeschlagen
-          result = new Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData(); 
+          result = new global::Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData(); 
           result.HasData = false;
-          ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, messagePrefix + "Fehler beim Abruf der Arbitrageliste für " + instrument));
+          ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, messagePrefix + "Fehler beim Abruf der Arbitrageliste für " + instrument));
           Logger.Instance.Error("VBAConnection.RequestArbitrage: Fehler beim synchronen Abruf der Arbitrageliste für " + instrument + ": " + ex.StackTrace); 
         }
       }
       else
       {
         // Anfrage nicht moeglich
-        result = new Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData();
+        result = new global::Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData();
         result.HasData = false;
         Logger.Instance.Error("VBAConnection.RequestArbitrage: synchroner Arbitrage-Abruf nicht ausgeführt für " + instrument + ", keine Verbindung hergestellt.");
       } 
@@ -90,19 +88,19 @@ namespace MarketManager.Ui.Addin.VBA
     /// <summary>
     /// Liefert eine HistoricData-Instanz die zuvor aus der WebAPI geholt und geparsed wird. Kann nur im synchronen Modus genutzt werden, da ansonsten (asynchron) ein Event gefiret wird, aus dem das Ergebnis dann abfragbar ist. Erlaubt keinen UI-Zugriff. Sollte mit der createInDataArrayRange-Methode der HistoricData genutzt werden um die erhaltenen Daten direkt in ein angegebenes Range zu schreiben.
     /// </summary>
-    public Galsato.DataAnalyticsXL.Data.Web.Data.HistoricData RequestHistory(string instrument, DateTime dateFrom, DateTime dateTo, string fields)
+    public global::Galsato.DataAnalyticsXL.Data.Web.Data.HistoricData RequestHistory(string instrument, DateTime dateFrom, DateTime dateTo, string fields)
     {
       Logger.Instance.Info("Exceute VBA::RequestHistory");
 
-      Galsato.DataAnalyticsXL.Data.Web.Data.HistoricData result = null;
-            if (Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
+      global::Galsato.DataAnalyticsXL.Data.Web.Data.HistoricData result = null;
+            if (global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
       {
-        WebRequestHelper webRequestHelper = new WebRequestHelper(Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore.WebRequestServer);
+        WebRequestHelper webRequestHelper = new WebRequestHelper(global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore.WebRequestServer);
         try
         {
           // Identity fields (AppId, AuthType, User) come from the add-in and are set explicitly on
           // this synchronous path.
-          Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet parameterSet = new Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet();
+          global::Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet parameterSet = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet();
           parameterSet.AppId = ExcelAddin.Instance.AppId;
           parameterSet.AuthType = ExcelAddin.Instance.DmXmlAuthType;
           parameterSet.User = ExcelAddin.Instance.User;
@@ -140,13 +138,13 @@ namespace MarketManager.Ui.Addin.VBA
         {
           // On an exception, an empty HistoricData is returned rather than null, so the caller
           // gets no error.
-          result = new Galsato.DataAnalyticsXL.Data.Web.Data.HistoricData();
+          result = new global::Galsato.DataAnalyticsXL.Data.Web.Data.HistoricData();
           Logger.Instance.Error("VBAConnection.RequestHistory: Fehler beim synchronen  Abruf der Historie für " + instrument + ": " + ex.StackTrace);
         }
       }
       else
       {
-         result = new Galsato.DataAnalyticsXL.Data.Web.Data.HistoricData();
+         result = new global::Galsato.DataAnalyticsXL.Data.Web.Data.HistoricData();
         Logger.Instance.Error("VBAConnection.RequestHistory: synchroner Historie-Abruf nicht ausgeführt für " + instrument + ", keine Verbindung hergestellt.");
       }
 
@@ -157,19 +155,19 @@ namespace MarketManager.Ui.Addin.VBA
     /// Liefert das Ergebnis eine synchronen Full-Intraday-Anfrage
     /// </summary>
     /// <returns>Intraday-Daten</returns>
-    public Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData RequestIntradayAggregated(string instrument, DateTime dateFrom, DateTime dateTo, string fields = "")
+    public global::Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData RequestIntradayAggregated(string instrument, DateTime dateFrom, DateTime dateTo, string fields = "")
     {
       Logger.Instance.Info("Exceute VBA::RequestIntradayAggregated");
 
       // Starts from an empty instance, and every failure path also assigns a new empty instance.
       // So this method always hands VBA an object, never null.
-      Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData result = new Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData();
-      if (Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
+      global::Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData result = new global::Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData();
+      if (global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
       {
-        WebRequestHelper webRequestHelper = new WebRequestHelper(Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore.WebRequestServer);
+        WebRequestHelper webRequestHelper = new WebRequestHelper(global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore.WebRequestServer);
         try
         { 
-          Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterAggregatedSet parameterSet = new Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterAggregatedSet();
+          global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterAggregatedSet parameterSet = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterAggregatedSet();
           parameterSet.AppId = ExcelAddin.Instance.AppId;
           parameterSet.AuthType = ExcelAddin.Instance.DmXmlAuthType;
           parameterSet.User = ExcelAddin.Instance.User;
@@ -180,9 +178,9 @@ namespace MarketManager.Ui.Addin.VBA
           parameterSet.SetAdditionalParameter("DIRECT_TO_WORKSHEET", false);
           // Output formats use the defaults defined on IntradayParameterSet, even though this is
           // the aggregated parameter set.
-          parameterSet.OutputFormatAsk =Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatAsk;
-          parameterSet.OutputFormatBid = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatBid;
-          parameterSet.OutputFormatTrade = Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatTrade;
+          parameterSet.OutputFormatAsk =global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatAsk;
+          parameterSet.OutputFormatBid = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatBid;
+          parameterSet.OutputFormatTrade = global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet.DefaultOutputFormatTrade;
 
           // Builds a semicolon-separated list in the fixed order T, B, A, whatever order the
           // letters arrive in. For example, "TBA" or "ABT" gives "OT;OB;OA", "BA" gives "OB;OA",
@@ -212,13 +210,13 @@ namespace MarketManager.Ui.Addin.VBA
         catch (Exception ex)
         {
           // On an exception, the caller receives an empty object, not null.
-          result = new Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData();
+          result = new global::Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData();
           Logger.Instance.Error("VBAConnection.RequestIntradayAggregated: Fehler beim synchronen Abruf der aggregierten Intradaydaten für " + instrument + ": " + ex.StackTrace);
         }
       }
       else
       {
-        result = new Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData();
+        result = new global::Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData();
         Logger.Instance.Error("VBAConnection.RequestIntradayAggregated: synchroner aggregierte-Intradaydaten-Abruf nicht ausgeführt für " + instrument + ", keine Verbindung hergestellt.");
       }
 
@@ -244,11 +242,11 @@ namespace MarketManager.Ui.Addin.VBA
     {
       // If there is no add-in instance or DataCore, nothing is requested and HistoryDataCompleted
       // never fires. The macro receives no signal of this.
-      if (Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
+      if (global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
       {
         Logger.Instance.Info("Exceute VBA::GetHistoryData");
 
-        Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet parameterSet = new Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet();
+        global::Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet parameterSet = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet();
         parameterSet.DateFrom = dateFrom;
         parameterSet.DateTo = dateTo;
         parameterSet.FillData = fillEmptyData;
@@ -268,7 +266,7 @@ namespace MarketManager.Ui.Addin.VBA
         // Failures are only logged. No event is raised to VBA, so a macro waiting for
         // HistoryDataCompleted will not hear about a failed request.
         requestHelper.HistoryDataFailed += new EventHandler<HistoryDataFailedEventArgs>(requestHelper_HistoryDataFailed);
-        ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information, messagePrefix + " Get historical data for instrument '" + instrument));
+        ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, messagePrefix + " Get historical data for instrument '" + instrument));
         Logger.Instance.Error("VBAConnection.GetHistoryData: asynchroner Abruf der Historie für (" + parameterSet.Id +  "): " + parameterSet.Instrument);
         requestHelper.GetHistoryData(parameterSet);
       }
@@ -304,7 +302,7 @@ namespace MarketManager.Ui.Addin.VBA
 
       if (ExcelAddin.Instance != null)
       {
-        ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information, messagePrefix + " Historical data for instrument '" + e.Parameters.Instrument + "' received"));
+        ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, messagePrefix + " Historical data for instrument '" + e.Parameters.Instrument + "' received"));
       }
 
 
@@ -359,7 +357,7 @@ namespace MarketManager.Ui.Addin.VBA
     public void GetIntradayData(string galsatoInstrument, DateTime from, DateTime to, int minuteAggregation, bool withTrade, bool withBid, bool withAsk)
     {
       // Nothing is requested, and no event fires, when the add-in instance or DataCore is missing.
-      if (Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
+      if (global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
       {
         Logger.Instance.Info("Exceute VBA::GetIntradayData");
         WebRequestHelper requestHelper = new WebRequestHelper(ExcelAddin.Instance.DataCore.WebRequestServer);
@@ -367,7 +365,7 @@ namespace MarketManager.Ui.Addin.VBA
         // A failure is only logged, and IntradayDataCompleted is not raised.
         requestHelper.IntradayDataFailed += new EventHandler<IntradayFailedEventArgs>(requestHelper_IntradayDataFailed);
 
-        Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet parameterSet = new Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet();
+        global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet parameterSet = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet();
         parameterSet.Instrument = galsatoInstrument;
         parameterSet.DateTimeFrom = from;
         parameterSet.DateTimeTo = to;
@@ -454,7 +452,7 @@ namespace MarketManager.Ui.Addin.VBA
     {
       // The guard checks ExcelAddin.Instance, but the helper below uses the DataCore of
       // ContributionAddinInstance.
-      if (Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
+      if (global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
       {
         Logger.Instance.Info("Exceute VBA::GetIndexComposition");
         WebRequestHelper requestHelper = new WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
@@ -463,11 +461,11 @@ namespace MarketManager.Ui.Addin.VBA
         requestHelper.IndexCompositionFailed += new EventHandler<IndexCompositionFailedEventArgs>(requestHelper_IndexCompositionFailed);
 
 
-        Galsato.DataAnalyticsXL.Data.Web.Parameters.IndexCompositionParameterSet parameterSet = new Galsato.DataAnalyticsXL.Data.Web.Parameters.IndexCompositionParameterSet();
+        global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IndexCompositionParameterSet parameterSet = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IndexCompositionParameterSet();
         parameterSet.Instrument = galsatoInstrument;
         parameterSet.SetAdditionalParameter("DIRECT_TO_WORKSHEET", false);
 
-        ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information, messagePrefix + " Get index composition for instrument '" + galsatoInstrument));
+        ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, messagePrefix + " Get index composition for instrument '" + galsatoInstrument));
 
         Logger.Instance.Error("VBAConnection.GetIndexComposition: asynchroner Abruf der Indexzusammensetzung gestartet für (" + parameterSet.Id +"): " + galsatoInstrument);
         requestHelper.GetIndexComposition(parameterSet);
@@ -525,7 +523,7 @@ namespace MarketManager.Ui.Addin.VBA
     {
       // With no add-in instance or DataCore, no request is made and YieldStructureCompleted never
       // fires.
-      if (Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
+      if (global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance != null && global::Galsato.DataAnalyticsXL.UI.ExcelAddin.Instance.DataCore != null)
       {
         Logger.Instance.Info("Exceute VBA::GetYieldStructure");
         WebRequestHelper requestHelper = new WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
@@ -533,12 +531,12 @@ namespace MarketManager.Ui.Addin.VBA
         // The failure path only logs, and no event is raised to VBA.
         requestHelper.YieldStructureFailed += new EventHandler<YieldStructureFailedEventArgs>(requestHelper_YieldStructureFailed);
 
-        Galsato.DataAnalyticsXL.Data.Web.Parameters.YieldStructureParameterSet parameterSet = new Galsato.DataAnalyticsXL.Data.Web.Parameters.YieldStructureParameterSet();
+        global::Galsato.DataAnalyticsXL.Data.Web.Parameters.YieldStructureParameterSet parameterSet = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.YieldStructureParameterSet();
         parameterSet.CountryISO = countryIso;
         parameterSet.Date = date;
         parameterSet.SetAdditionalParameter("DIRECT_TO_WORKSHEET", false);
 
-        ExcelAddin.Instance.AddMessage(new Galsato.DataAnalyticsXL.UI.Data.StatusMessage(Galsato.DataAnalyticsXL.UI.Controls.MessageType.Information, messagePrefix + " Get yield structure for country'" + countryIso + " and date: " + date.ToShortDateString()));
+        ExcelAddin.Instance.AddMessage(new global::Galsato.DataAnalyticsXL.UI.Data.StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, messagePrefix + " Get yield structure for country'" + countryIso + " and date: " + date.ToShortDateString()));
         Logger.Instance.Error("VBAConnection.GetYieldStructure: asynchroner Abruf der Zinsstrukturkurve gestartet für (" + parameterSet.Id +"): " + countryIso + ", " + date);
         requestHelper.GetYieldStructure(parameterSet);
       }
@@ -571,7 +569,7 @@ namespace MarketManager.Ui.Addin.VBA
         foreach (YieldValue value in e.Structure)
         {
           yStruct.Terms[counter] = value.Term;
-          yStruct.Values[counter] = value.Value;
+          yStruct.Values[counter] = (double)value.Value;
 
           counter++;
         }

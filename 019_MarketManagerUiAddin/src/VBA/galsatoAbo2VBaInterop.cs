@@ -12,12 +12,12 @@ namespace MarketManager.Ui.Addin.VBA
 	using MarketManager.Ui.Addin.Data;
 	using Microsoft.Office.Interop.Excel;
 	using M = MarketManager.Ui.Addin.VBA.Data;
-	using Galsato.DataAnalyticsXL.Data.Web.Data;
-	using Galsato.DataAnalyticsXL.Logging;
-	using Galsato.DataAnalyticsXL.Data;
-	using Galsato.DataAnalyticsXL.UI;
+	using global::Galsato.DataAnalyticsXL.Data.Web.Data;
+	using global::Galsato.DataAnalyticsXL.Logging;
+	using global::Galsato.DataAnalyticsXL.Data;
+	using global::Galsato.DataAnalyticsXL.UI;
 	using MarketManager.Ui.Addin.Properties;
-	using Galsato.DataAnalyticsXL.UI.Data;
+	using global::Galsato.DataAnalyticsXL.UI.Data;
 	#endregion Using Directives
 
 	/// <summary>

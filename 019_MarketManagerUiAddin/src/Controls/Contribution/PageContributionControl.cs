@@ -1,7 +1,6 @@
 using MarketManager.Data.Contribution.Controls;
 using MarketManager.Ui.Addin.Contribution;
 using MarketManager.Ui.Addin.Contribution.Events;
-using MarketManager.Ui.Addin.Default.Config;
 using MarketManager.Ui.Addin.Helpers;
 using System;
 using System.Collections.Generic;

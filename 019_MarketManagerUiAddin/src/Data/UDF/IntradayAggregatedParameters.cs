@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using MarketManager.Ui.Addin.Udf;
 using Microsoft.Office.Interop.Excel;
-using Galsato.DataAnalyticsXL.UI;
+using global::Galsato.DataAnalyticsXL.UI;
 
 [ComVisible(false)]
 public class IntradayAggregatedParameters : Intraday2Parameters
