@@ -14,7 +14,7 @@ namespace MarketManager.Ui.Galsato.Look.Themes {
 			get {
 				// One instance serves both as a list entry and as the default argument.
 				var defaultTheme = new GALSATO();
-				var checkedListTheme = new CheckedList();
+				var checkedListTheme = new BlackAndWhite();
 
 				var themes = new ThemeManager.Themes(new Theme[] {
 					new MMF3Theme(),
@@ -24,7 +24,7 @@ namespace MarketManager.Ui.Galsato.Look.Themes {
 					new Sky(),
 					new Pastel(),
 					new Espresso(),
-					new BlackAndWhite(),
+					checkedListTheme,
 					new EmptyTheme(),
 					new GALSATOTraditional(),
 					new Peach(),
