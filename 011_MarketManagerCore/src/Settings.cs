@@ -49,6 +49,8 @@ namespace MarketManager.Core
             UiPerso,
             // Names 025 and 027 read their page settings, reports and index pages under.
             ApplicationData, PersonalReports, DzTransferDirectory,
+            // The layouts shipped with the program (031 reads ControlFileInfos.xml there).
+            LayoutsInternal,
         }
 
         /// <summary>
@@ -192,6 +194,7 @@ namespace MarketManager.Core
                 case Directory.Manifest:
                 case Directory.FieldMaps:
                 case Directory.FactorySettingStyleDir:
+                case Directory.LayoutsInternal:
                 case Directory.General: path = Path.Combine(applicationPath, directory.ToString()); break;
                 case Directory.UserProperties: path = Path.Combine(userPath, "Properties"); break;
                 case Directory.User: path = userPath; break;

@@ -11,6 +11,13 @@ namespace MarketManager.Ui.Settings.Controls
 	{
 		private readonly ConfigurationBaseForm owningForm;
 
+		/// <summary>
+		/// For the pages' designer constructors.
+		/// </summary>
+		public ConfigurationBaseControl()
+		{
+		}
+
 		public ConfigurationBaseControl(string configName, ConfigurationBaseForm owningForm)
 		{
 			this.owningForm = owningForm;

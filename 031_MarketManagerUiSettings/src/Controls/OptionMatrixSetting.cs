@@ -427,8 +427,8 @@ namespace MarketManager.Ui.Settings.Controls
             this.groupBoxExchanges = new Look.Controls.ThemeGroupBox();
             this.RangePercentNumericBox = new Infragistics.Win.UltraWinEditors.UltraNumericEditor();
             this.RangePercentLable = new Infragistics.Win.Misc.UltraLabel();
-            this.ExerciseTypeList = new MarketManager.ManualOrderListControl();
-            this.ExchangeList = new MarketManager.ManualOrderListControl();
+            this.ExerciseTypeList = new ManualOrderListControl();
+            this.ExchangeList = new ManualOrderListControl();
             this.ExerciseTypeInfoLable = new Infragistics.Win.Misc.UltraLabel();
             this.labelExchangeText = new Infragistics.Win.Misc.UltraLabel();
             ((System.ComponentModel.ISupportInitialize)(this.groupBoxExchanges)).BeginInit();
