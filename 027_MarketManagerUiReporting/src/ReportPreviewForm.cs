@@ -55,8 +55,10 @@ namespace MarketManager.Ui.Reporting
 			{
 				using (var form = new ReportCustomizingForm())
 				{
+					// The form reads its current settings before it takes the loaded ones.
+					((IStylable)form).Style = new ReportCustomizingInfos();
 					form.Deserialize();
-					return (((IStylable)form).Style as ReportCustomizingInfos) ?? new ReportCustomizingInfos();
+					return (ReportCustomizingInfos)((IStylable)form).Style;
 				}
 			}
 		}
