@@ -895,7 +895,7 @@ public class IndexPage : FieldsControl, IToolEventHandler, IPageControl, IReport
 
         DataObject dataObj = new DataObject();
 
-        Control control = MainUi.Instance.ShowControl(ControlType.Quotelist, dataObj);
+        Control control = MainUi.Instance.ShowControl(ControlType.QuoteList, dataObj);
         if (control is ISetDataObjectControl)
         {
             dataObj.SetData(typeof(WebFileName), new WebFileName(link));
@@ -1012,7 +1012,7 @@ public class IndexPage : FieldsControl, IToolEventHandler, IPageControl, IReport
     public IReportObject[] GetReportObjects()
     {
         List<IReportObject> result = new List<IReportObject>();
-        result.Add(new ReportImage(PrintToEmf(), ReportControlInsertType.Fit, false, false));
+        result.Add(new ReportImage(PrintToEmf(), ReportControlInsertType.ToBottomFitToPage, false, false));
 
         return result.ToArray();
     }
