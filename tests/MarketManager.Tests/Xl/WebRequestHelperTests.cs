@@ -8,8 +8,20 @@ using Xunit;
 namespace MarketManager.Tests.Xl
 {
     [Collection("DataCore")]
-    public class WebRequestHelperTests
+    public class WebRequestHelperTests : IClassFixture<XlStandIn>
     {
+        // One session for the class: the market-server client starts a logon at most once
+        // every 30 seconds in a process.
+        private readonly XlStandIn xl;
+
+        public WebRequestHelperTests(XlStandIn xl)
+        {
+            this.xl = xl;
+            xl.Write("instruments.txt", Instruments);
+            xl.Quote("SAP.ETR");
+            xl.Quote("DAX.ETR");
+        }
+
         // Field 18 is the primary symbol, by which a request checks the instrument.
         private const string Instruments =
             "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|SecType=1|PermissionType=RT|18=SAP.ETR|49=SAP SE|80=101.5\n" +
@@ -19,10 +31,7 @@ namespace MarketManager.Tests.Xl
         [Fact(Skip = "Fails on a clean build: the instrument's recap never comes (xl helper to look at it)")]
         public void IndexCompositionOfAnIndex()
         {
-            using (XlStandIn xl = new XlStandIn())
             {
-                xl.Write("instruments.txt", Instruments);
-                xl.Quote("DAX.ETR");
                 IndexCompositionParameterSet parameters = new IndexCompositionParameterSet { Instrument = "DAX.ETR", AppId = "6", User = "alice", AuthType = "" };
 
                 IndexCompositionCompletedEventArgs e = XlStandIn.Await<IndexCompositionCompletedEventArgs>(
@@ -38,7 +47,6 @@ namespace MarketManager.Tests.Xl
         [Fact]
         public void YieldCurveOfACountryIsTheLastOneOnOrBeforeTheDate()
         {
-            using (XlStandIn xl = new XlStandIn())
             {
                 xl.Write("yields/DE.csv", "2024-03-01;1Y;3.10\n2024-03-01;10Y;2.40\n2024-03-08;1Y;3.20\n2024-03-08;10Y;2.50\n");
                 YieldStructureParameterSet parameters = new YieldStructureParameterSet { CountryISO = "de", Date = new DateTime(2024, 3, 5), AppId = "6", User = "alice", AuthType = "" };
@@ -48,6 +56,33 @@ namespace MarketManager.Tests.Xl
 
                 Assert.Equal(new[] { "1Y 3.10", "10Y 2.40" }, e.Structure.Select(v => v.Term + " " + v.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray());
                 Assert.All(e.Structure, v => Assert.Equal(new DateTime(2024, 3, 1), v.Date));
+            }
+        }
+    
+        [Fact]
+        public void IntradayTradesOfADayAggregatedToFiveMinuteCandles()
+        {
+            {
+                // Each stored row is served as one trade: its close and volume.
+                xl.Write("timeseries/SAP.ETR.csv",
+                    "2024-03-04T09:00:00;10.00;10.00;10.00;10.00;100\n" +
+                    "2024-03-04T09:01:00;10.20;10.20;10.20;10.20;50\n" +
+                    "2024-03-04T09:03:00;9.90;9.90;9.90;9.90;20\n" +
+                    "2024-03-04T09:06:00;10.10;10.10;10.10;10.10;30\n" +
+                    "2024-03-04T09:07:00;10.30;10.30;10.30;10.30;40\n");
+                IntradayParameterSet parameters = new IntradayParameterSet
+                {
+                    Instrument = "SAP.ETR", AppId = "6", User = "alice", AuthType = "",
+                    DateTimeFrom = new DateTime(2024, 3, 4, 9, 0, 0), DateTimeTo = new DateTime(2024, 3, 4, 17, 30, 0),
+                    TimeUnit = MarketManager.Data.Common.TimeUnit.Minute, TimeUnitValue = 5, WithTrade = true
+                };
+
+                IntradayCompletedEventArgs e = XlStandIn.Await<IntradayCompletedEventArgs>(
+                    done => xl.Helper.IntradayDataCompleted += (s, a) => done(a), () => xl.Helper.GetIntradayData(parameters));
+
+                // 09:00-09:05: trades 10.00/100, 10.20/50, 9.90/20; 09:05-09:10: 10.10/30, 10.30/40.
+                Assert.Equal(new[] { "09:00 10 10.2 9.9 9.9 170", "09:05 10.1 10.3 10.1 10.3 70" },
+                    e.TradeValues.Select(v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:HH:mm} {1} {2} {3} {4} {5}", v.time, v.Open, v.High, v.Low, v.Close, v.volume)).ToArray());
             }
         }
     }

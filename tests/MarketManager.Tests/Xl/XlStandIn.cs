@@ -17,6 +17,7 @@ namespace MarketManager.Tests.Xl
     {
         public readonly DataCoreFixture Core = new DataCoreFixture();
         public readonly WebRequestHelper Helper;
+        private readonly System.Collections.Generic.List<object> consumers = new System.Collections.Generic.List<object>();
 
         public XlStandIn()
         {
@@ -30,6 +31,8 @@ namespace MarketManager.Tests.Xl
             CoreFolders.Write(Core.Data, file, text);
             // The stand-in reads a data file again when its time has changed.
             System.IO.File.SetLastWriteTimeUtc(System.IO.Path.Combine(Core.Data, file), DateTime.UtcNow.AddSeconds(10));
+            // The market server looks at its instruments file every 200 ms.
+            Thread.Sleep(1000);
         }
 
         /// <summary>
@@ -38,7 +41,9 @@ namespace MarketManager.Tests.Xl
         /// </summary>
         public void Quote(string instrument)
         {
-            Core.DataCore.FieldServer.Request(this, instrument, "80", true);
+            object consumer = new object();
+            consumers.Add(consumer);
+            Core.DataCore.FieldServer.Request(consumer, instrument, "80", true);
             Assert.NotNull(DataCoreFixture.Wait(() => Core.DataCore.FieldServer.IsRequestedOnce(instrument) ? "ok" : null));
         }
 
@@ -63,7 +68,7 @@ namespace MarketManager.Tests.Xl
 
         public void Dispose()
         {
-            Core.DataCore.FieldServer.Release(this);
+            consumers.ForEach(Core.DataCore.FieldServer.Release);
             Core.DataCore.StopMarketServer();
             Core.Dispose();
         }
