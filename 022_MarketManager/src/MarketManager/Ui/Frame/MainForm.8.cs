@@ -289,9 +289,9 @@ namespace MarketManager.Ui.Frame
                     Control quickAccessPanelControl = ((QuickAccessPanel)control).Controls[0];
                     // The control must report itself as a news type and also really be a
                     // NewsControl. Either check alone is not enough for the cast below.
-                    if (quickAccessPanelControl is MarketManager.Ui.Frame.Controls.IControlType)
+                    if (quickAccessPanelControl is MarketManager.Ui.IControlType)
                     {
-                        if (((MarketManager.Ui.Frame.Controls.IControlType)quickAccessPanelControl).ControlType == ControlType.News
+                        if (((MarketManager.Ui.IControlType)quickAccessPanelControl).ControlType == ControlType.News
                             && quickAccessPanelControl is MarketManager.Ui.News.NewsControl)
                         {
                             MarketManager.Ui.News.NewsControl quickAccessPanelControlAsNewsControl = (MarketManager.Ui.News.NewsControl)quickAccessPanelControl;
