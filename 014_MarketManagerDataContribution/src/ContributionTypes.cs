@@ -8,7 +8,9 @@ namespace MarketManager.Data.Contribution
     {
         OnEmptyValue,
         ExplicitAndEmptyValue,
-        OnlyExplicit
+        OnlyExplicit,
+        // 019's add-in sets it.
+        FeedbackOnly
 
     }
 
@@ -32,7 +34,9 @@ namespace MarketManager.Data.Contribution
         OnlyChanges,
         All,
         StoreDefault,
-        Unknown
+        Unknown,
+        // 019's add-in sets it.
+        RealtimeAndFeedback
     }
 
 

@@ -129,7 +129,8 @@ namespace MarketServerStandIn
 
         /// <summary>
         /// An instrument's fields with what was contributed to it in place of the file's values;
-        /// null when there is neither.
+        /// an instrument that only a contribution session opened has no fields yet; null when
+        /// there is none of these.
         /// </summary>
         public List<KeyValuePair<string, string>> Merge(string strSymbol, List<KeyValuePair<string, string>> fields)
         {
@@ -137,7 +138,7 @@ namespace MarketServerStandIn
             {
                 List<KeyValuePair<string, string>> values;
                 if (!m_Values.TryGetValue(strSymbol, out values))
-                    return fields;
+                    return fields ?? (m_SessionInstruments.ContainsValue(strSymbol) ? new List<KeyValuePair<string, string>>() : null);
                 List<KeyValuePair<string, string>> merged = fields ?? new List<KeyValuePair<string, string>>();
                 merged.RemoveAll(f => values.Exists(v => v.Key == f.Key));
                 merged.AddRange(values);

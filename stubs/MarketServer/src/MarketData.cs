@@ -2,8 +2,9 @@
 //   users.txt        one user a line: "<user> <password>"
 //   instruments.txt  one instrument a line: "<SYMBOL>|<field>=<value>|..."; numeric fields are the
 //                    price fields of a quote, named ones (Name, ISIN, Exchange, SecType...) are
-//                    what a symbol search looks at and returns; a quote carries Name,
-//                    PermissionType and SecType in its header (fields 36, 35 and 5)
+//                    what a symbol search looks at and returns; a quote carries Name (or
+//                    the symbol), PermissionType (or RT) and SecType in its header (fields
+//                    36, 35 and 5)
 //   pages/<NAME>.txt a page: first line its title, the rest its text
 //   contributors/<USER>.xml the user's contributor permissions (ContributionService)
 // Lines starting with '#' are comments. The instruments file is read again when it changes.

@@ -217,7 +217,7 @@ namespace MarketServerStandIn
                     case ServicePrice:
                         List<KeyValuePair<string, string>> fields = m_Server.m_Contributions.Merge(strRequest, m_Server.m_Data.Instrument(strRequest));
                         if (fields == null) { Status(request, 'i', strRequest + " not found"); return; }
-                        AddQuoteFields(response, fields);
+                        AddQuote(response, strRequest, fields, fields);
                         break;
                     case ServicePage:
                         string[] page = m_Server.m_Data.Page(strRequest);
@@ -244,19 +244,21 @@ namespace MarketServerStandIn
                 }
             }
 
-            private static void AddQuoteFields(MarketTalkFrame response, List<KeyValuePair<string, string>> fields)
+            /// <summary>
+            /// A quote: its header always carries the description (36; the symbol where the
+            /// instrument has no name) and the permission type (35; realtime, RT, where it names
+            /// none), and the security type (5) where it has one; the body holds the numeric fields.
+            /// </summary>
+            private static void AddQuote(MarketTalkFrame frame, string strSymbol, List<KeyValuePair<string, string>> header, List<KeyValuePair<string, string>> body)
             {
-                foreach (KeyValuePair<string, string> f in fields)
+                frame.Add(36, Value(header, "Name") ?? strSymbol).Add(35, Value(header, "PermissionType") ?? "RT");
+                if (Value(header, "SecType") != null)
+                    frame.Add(5, Value(header, "SecType"));
+                int nId;
+                foreach (KeyValuePair<string, string> f in body)
                 {
-                    int nId;
                     if (int.TryParse(f.Key, out nId))
-                        response.AddBodyField(f.Key, f.Value);
-                    else if (f.Key == "Name")
-                        response.Add(36, f.Value);          // quote description
-                    else if (f.Key == "PermissionType")
-                        response.Add(35, f.Value);
-                    else if (f.Key == "SecType")
-                        response.Add(5, f.Value);           // security type
+                        frame.AddBodyField(f.Key, f.Value);
                 }
             }
 
@@ -279,12 +281,8 @@ namespace MarketServerStandIn
                         continue;
                     MarketTalkFrame update = new MarketTalkFrame().Add(1, 3).Add(11, s.Service).Add(8, s.Request).Add(73, s.RequestType)
                         .Add(7, s.UserData ?? "_null").Add(2, s.RequestID ?? "0").Add(74, 'U').Add(10, "0");
-                    // An update carries the quote's header (name, permission and security type) as
-                    // a recap does, and the changed price fields.
-                    int nId;
-                    List<KeyValuePair<string, string>> header = m_Server.m_Data.Instrument(s.Request) ?? new List<KeyValuePair<string, string>>();
-                    AddQuoteFields(update, header.FindAll(f => !int.TryParse(f.Key, out nId)));
-                    AddQuoteFields(update, fields.FindAll(f => int.TryParse(f.Key, out nId)));
+                    // An update carries the quote's header as a recap does, and the changed fields.
+                    AddQuote(update, s.Request, m_Server.m_Data.Instrument(s.Request) ?? new List<KeyValuePair<string, string>>(), fields);
                     try { Send(update); } catch (Exception) { }
                 }
             }

@@ -95,7 +95,9 @@ namespace MarketManager.Tests.Contribution
             MSAMarketService_Price price = (MSAMarketService_Price)m_Api.MarketServiceByName("Price");
             MarketTalk quote = null;
             price.OnQuoteUpdate += (rid, mt) => quote = mt;
-            Assert.True(Wait(() => { if (quote == null) price.QuoteRequest("MYQUOTE.OTC", "q", enumDataRequestType.ONETIME); Thread.Sleep(200); return quote != null; }));
+            // The instrument is there, without fields, from the opening of the session on.
+            Func<bool> contributed = () => quote != null && quote.Body.GetField(25) != null;
+            Assert.True(Wait(() => { if (!contributed()) price.QuoteRequest("MYQUOTE.OTC", "q", enumDataRequestType.ONETIME); Thread.Sleep(200); return contributed(); }));
             Assert.Equal("12.5", quote.Body.GetField(25));
         }
 
