@@ -207,6 +207,8 @@ namespace MarketServerStandIn
             private void DataRequest(MarketTalkFrame request)
             {
                 if (!m_fLoggedOn) { Status(request, 't', "not logged on"); return; }
+                // A request is answered from the data files as they are now.
+                m_Server.PublishChanges();
                 string strRequest = request[8] ?? "";
                 int nService;
                 int.TryParse(request[11], out nService);
