@@ -17,7 +17,6 @@ using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
-using Convensys;
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Alert;
@@ -32,9 +31,8 @@ using Galsato.DataAnalyticsXL.UI.Convensys;
 using Galsato.DataAnalyticsXL.UI.Interfaces;
 using Galsato.DataAnalyticsXL.UI.Registry;
 using Galsato.DataAnalyticsXL.UI.Translations;
-using MarketManager.Data.DataCore.Permissions;
+using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Ui.Controls;
-using MarketManager.Ui.Frame.Appearance;
 
 namespace Galsato.DataAnalyticsXL.UI.Forms
 {

@@ -28,7 +28,7 @@ namespace MarketManager.Tests.Xl
             "BMW.ETR|Name=BMW AG|Exchange=ETR|ISIN=DE0005190003|SecType=1|PermissionType=RT|18=BMW.ETR|49=BMW AG|80=88.2\n" +
             "DAX.ETR|Name=DAX|Exchange=ETR|SecType=5|PermissionType=RT|18=DAX.ETR|49=DAX|80=17800|Constituents=SAP.ETR,BMW.ETR\n";
 
-        [Fact(Skip = "Fails on a clean build: the instrument's recap never comes (xl helper to look at it)")]
+        [Fact]
         public void IndexCompositionOfAnIndex()
         {
             {
