@@ -150,16 +150,16 @@ namespace MarketManager.Ui
         {
             switch (action)
             {
-                case PagerControl.PagingAction.PageStart:
+                case PagerControl.PagingAction.First:
                     ShowPage(1);
                     break;
-                case PagerControl.PagingAction.PageForward:
+                case PagerControl.PagingAction.Next:
                     ShowNextPage();
                     break;
-                case PagerControl.PagingAction.PageBack:
+                case PagerControl.PagingAction.Previous:
                     ShowPreviousPage();
                     break;
-                case PagerControl.PagingAction.PageEnd:
+                case PagerControl.PagingAction.Last:
                     ShowPage(PageCount);
                     break;
             }

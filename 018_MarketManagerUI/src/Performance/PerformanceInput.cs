@@ -46,7 +46,7 @@ namespace MarketManager.Ui.Performance
 
         #endregion
 
-        private PerfMode displayedMode = PerfMode.All;
+        private PerfMode displayedMode = PerfMode.Percentage | PerfMode.Dividends | PerfMode.Factors;
         private PerformanceParameter performanceParameter;
         private bool canInit = false;
         private System.ComponentModel.IContainer components = null;
@@ -232,13 +232,13 @@ namespace MarketManager.Ui.Performance
         {
             get
             {
-                PerfMode lpm = PerfMode.None;
+                PerfMode lpm = PerfMode.Default;
 
                 if (WithDividends)
                     lpm = lpm | PerfMode.Dividends;
 
                 if (WithCorporateAction)
-                    lpm = lpm | PerfMode.CorporateAction;
+                    lpm = lpm | PerfMode.Factors;
 
                 if (WithPercentage)
                     lpm = lpm | PerfMode.Percentage;
@@ -249,7 +249,7 @@ namespace MarketManager.Ui.Performance
             {
 
                 WithDividends = (value & PerfMode.Dividends) == PerfMode.Dividends;
-                WithCorporateAction = (value & PerfMode.CorporateAction) == PerfMode.CorporateAction;
+                WithCorporateAction = (value & PerfMode.Factors) == PerfMode.Factors;
                 WithPercentage = (value & PerfMode.Percentage) == PerfMode.Percentage;
             }
         }
@@ -266,7 +266,7 @@ namespace MarketManager.Ui.Performance
                 displayedMode = value;
 
                 checkWithDividends.Visible = (value & PerfMode.Dividends) == PerfMode.Dividends;
-                checkWithCorporateAction.Visible = (value & PerfMode.CorporateAction) == PerfMode.CorporateAction;
+                checkWithCorporateAction.Visible = (value & PerfMode.Factors) == PerfMode.Factors;
                 checkWithPercentage.Visible = (value & PerfMode.Percentage) == PerfMode.Percentage;
             }
         }
@@ -344,8 +344,8 @@ namespace MarketManager.Ui.Performance
 
         private void SetFromToDate()
         {
-            labelFromDate.Text = DateTimeField.GetString(performanceParameter.GetStartDate(), DateTimeField.DateTimeDisplayType.Days);
-            labelToDate.Text = DateTimeField.GetString(performanceParameter.GetEndDate(), DateTimeField.DateTimeDisplayType.Days);
+            labelFromDate.Text = DateTimeField.GetString(performanceParameter.GetStartDate(), DateTimeField.DateTimeDisplayType.Date);
+            labelToDate.Text = DateTimeField.GetString(performanceParameter.GetEndDate(), DateTimeField.DateTimeDisplayType.Date);
         }
 
         /// <summary>

@@ -208,7 +208,7 @@ namespace Infragistics.Win.UltraWinGrid
         public int Height { get; set; } = 20;
     }
 
-    public class ColumnsCollection : IEnumerable
+    public class ColumnsCollection : IEnumerable<UltraGridColumn>
     {
         private readonly UltraGridBand band;
         private readonly List<UltraGridColumn> columns = new List<UltraGridColumn>();
@@ -322,9 +322,14 @@ namespace Infragistics.Win.UltraWinGrid
             return visible;
         }
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<UltraGridColumn> GetEnumerator()
         {
             return columns.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 

@@ -371,7 +371,7 @@ namespace Infragistics.Win.UltraWinTabControl
         }
     }
 
-    public class UltraTabsCollection : IEnumerable
+    public class UltraTabsCollection : IEnumerable<UltraTab>
     {
         private readonly UltraTabControl owner;
         private readonly List<UltraTab> list = new List<UltraTab>();
@@ -459,9 +459,14 @@ namespace Infragistics.Win.UltraWinTabControl
             }
         }
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<UltraTab> GetEnumerator()
         {
-            return list.ToArray().GetEnumerator();
+            return ((IEnumerable<UltraTab>)list.ToArray()).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 
