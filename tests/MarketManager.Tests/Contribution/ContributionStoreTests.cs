@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using MarketManager.Data.Contribution;
 using MarketManager.Data.Contribution.Core;
+using MarketManager.Data.Contribution.Pages;
 using MarketManager.Data.Contribution.Quotes;
 using MarketManager.Data.Contribution.Transactions;
 using MarketManager.Tests.Core;
@@ -27,7 +28,7 @@ namespace MarketManager.Tests.Contribution
 @"<galsatoContributorPermission userid='alice' desc='own quotes'>
   <PermissionRule>
     <symbols><symbol>^MY</symbol></symbols><exchanges><exchange>^OTC$</exchange></exchanges>
-    <formats><format>QUOTE</format></formats><sectypes><sectype>.*</sectype></sectypes>
+    <formats><format>QUOTE</format><format>RTRPAGE</format></formats><sectypes><sectype>.*</sectype></sectypes>
   </PermissionRule>
   <ThrottleRule><InitialCredits>500</InitialCredits><ReplenishCredits>5</ReplenishCredits></ThrottleRule>
 </galsatoContributorPermission>");
@@ -139,6 +140,22 @@ namespace MarketManager.Tests.Contribution
             Assert.Equal(new[] { "MYQUOTE.OTC", "MYBOND.OTC" }, s.Store.GetChainInstruments("MYCHAIN"));
             Assert.True(s.Store.DeleteChain("MYCHAIN", "OTC", 0, "OTC"));
             Assert.Null(s.Store.GetChainInstruments("MYCHAIN"));
+        }
+    
+        [Fact]
+        public void APageIsContributedRowByRowAndReadBack()
+        {
+            IContributionPage page = s.Store.RegisterPage("MYPAGE");
+            page.Exchange = "OTC";
+            page.Destination = "OTC";
+            object title = "Own prices", line = "MYQUOTE 12.50";
+            page.SetCell(0, 0, ref title, PageCellType.Text);
+            page.SetCell(1, 0, ref line, PageCellType.Text);
+            Assert.True(ContributionStoreSession.Pump(() => s.Store.PutPage(page, PageType.REUTERS, ContributionDataMode.All)
+                && s.Store.GetPageStatistics().Any(p => p.Instrument == "MYPAGE")));
+            Assert.Equal(RequestType.Page, s.Store.GetPageStatistics().Single(p => p.Instrument == "MYPAGE").Type);
+            Assert.True(s.Store.PageExists("MYPAGE"));
+            Assert.Equal("MYQUOTE 12.50", s.Store.GetPage("MYPAGE").GetCellValue(1, 0));
         }
     }
 }
