@@ -79,7 +79,7 @@ namespace MarketManager.Ui.Browser
                 case BrowserDataSource.Url:
                     url = sourceInformation;
                     break;
-                case BrowserDataSource.PIBInstrument:
+                case BrowserDataSource.PibInstrument:
                     pibInstrument = sourceInformation;
                     break;
                 default:

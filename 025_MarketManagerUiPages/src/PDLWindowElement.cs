@@ -21,8 +21,8 @@ namespace MarketManager.Ui.Pages {
 		private string searchText = "";
 		private int searchType = 0;
 
-		public PDLWindowElement(PDLWindowStyle style, string pageNumber)
-			: base(style) {
+		public PDLWindowElement(PDLWindowStyle style, string pageNumber) {
+			Style = style;
 			this.pageNumber = pageNumber;
 		}
 		/// <summary>

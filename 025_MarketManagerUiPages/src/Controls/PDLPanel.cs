@@ -97,12 +97,12 @@ namespace MarketManager.Ui.Pages.Controls
 		{
 			numberFormats = new Dictionary<int, string>();
 			textOptions = TextOptions.NearNear;
-			optionsTextDefault = new PainterOptions(PainterFont.PDL, PainterColors.Default);
-			optionsTextInverted = new PainterOptions(PainterFont.PDL, PainterColors.Inverted);
-			optionsFieldDefault = new PainterOptions(PainterFont.PDL, PainterColors.Default, true, true);
-			optionsFieldInverted = new PainterOptions(PainterFont.PDL, PainterColors.Inverted, true, true);
-			optionsSelected = new PainterOptions(PainterFont.PDL, PainterColors.Selected, true, true);
-			optionsLink = new PainterOptions(PainterFont.PDL, PainterColors.Default);
+			optionsTextDefault = new PainterOptions(PainterFont.Monospaced, PainterColors.Default);
+			optionsTextInverted = new PainterOptions(PainterFont.Monospaced, PainterColors.Inverted);
+			optionsFieldDefault = new PainterOptions(PainterFont.Monospaced, PainterColors.Default, true, true);
+			optionsFieldInverted = new PainterOptions(PainterFont.Monospaced, PainterColors.Inverted, true, true);
+			optionsSelected = new PainterOptions(PainterFont.Monospaced, PainterColors.Selected, true, true);
+			optionsLink = new PainterOptions(PainterFont.Monospaced, PainterColors.Default);
 
 			numberFormats.Add(0, "########0");
 			numberFormats.Add(1, "########0.0");
@@ -1879,7 +1879,7 @@ namespace MarketManager.Ui.Pages.Controls
 			{
 				if (this.characterSize.IsEmpty)
 				{
-					TextMetric textMetric = this.contentPainter.GetTextMetric(GdiGraphics, PainterFont.PDL);
+					TextMetric textMetric = this.contentPainter.GetTextMetric(GdiGraphics, PainterFont.Monospaced);
 					// The row height gets one extra pixel so that an underline drawn on the bottom
 					// pixel row does not touch the next line.
 					characterSize = new Size(textMetric.AveCharWidth, textMetric.Height + 1);
