@@ -85,5 +85,19 @@ namespace MarketManager.Tests.Xl
                     e.TradeValues.Select(v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:HH:mm} {1} {2} {3} {4} {5}", v.time, v.Open, v.High, v.Low, v.Close, v.volume)).ToArray());
             }
         }
+    
+        [Fact]
+        public void IndexCompositionOfAnInstrumentWithoutListCompletesEmpty()
+        {
+            // The server answers the block with an error; the request still completes, with no
+            // constituents, and is no longer counted as running.
+            IndexCompositionParameterSet parameters = new IndexCompositionParameterSet { Instrument = "SAP.ETR", AppId = "6", User = "alice", AuthType = "" };
+
+            IndexCompositionCompletedEventArgs e = XlStandIn.Await<IndexCompositionCompletedEventArgs>(
+                done => xl.Helper.IndexCompositionCompleted += (s, a) => { if (a.Parameters == parameters) done(a); }, () => xl.Helper.GetIndexComposition(parameters));
+
+            Assert.Empty(e.Instruments);
+            Assert.Empty(WebRequestHelper.GetCurrentRequestsFromType(RunningRequestInfo.RequestInfoTypeEnum.IndexComposition));
+        }
     }
 }
