@@ -96,7 +96,7 @@ namespace MarketManager.Tests.Ui
         public UltraTreeNode GetBankTreeNodeFromId(string id) { throw new NotSupportedException(); }
         public void ActivateBankTreeNode(UltraTreeNode node) { throw new NotSupportedException(); }
         public int GetSelectedWatchlistIndex() { throw new NotSupportedException(); }
-        public void StopMessageFilterWmKeyup() { throw new NotSupportedException(); }
-        public void RestartMessageFilterWmKeyup() { throw new NotSupportedException(); }
+        public void StopMessageFilterWmKeyup() { }
+        public void RestartMessageFilterWmKeyup() { }
     }
 }

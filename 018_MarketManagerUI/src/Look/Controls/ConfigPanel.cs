@@ -12,7 +12,7 @@ namespace MarketManager.Ui.Look.Controls
     /// <summary>
     /// Holds one theme's fonts and colours for the appearances panel.
     /// </summary>
-    internal struct AppearancesControlConfigAppearance : IConfigAppearance
+    internal struct AppearancesControlConfigAppearance : IConfigAppearance, IDefaultFontAppearance, IDefaultColorsAppearance, IErrorColorsAppearance, IDisabledColorsAppearance, IBorderColorAppearance, IGroupBasicAppearance
     {
         public string ThemeName { get; set; }
 

@@ -11,7 +11,7 @@ namespace MarketManager.Ui.Look.Controls
     /// interface each region implements. Being a struct, a copy handed out is independent: setting
     /// a property on it does not change the theme it came from.
     /// </summary>
-    public struct DevControlThemeContentAppearance : IContentAppearance
+    public struct DevControlThemeContentAppearance : IContentAppearance, IDefaultFontAppearance, IMonospacedFontAppearance, IDefaultColorsAppearance, IAlternateColorsAppearance, ISelectionColorsAppearance, IHighlightColorsAppearance, IErrorColorsAppearance, IDelayedColorAppearance, ILinkColorAppearance, IFieldChangeColorsAppearance, ITableHeaderAppearance, ITableTextRowAppearance, IBorderColorAppearance, IShadowColorAppearance, IGroupAppearance, IGroupBasicAppearance, IDisabledColorsAppearance, GardaVexValuesAppearance, IDiamondValuesAppearance, ICrownValuesAppearance, IChartBasicAppearance, IInputAppearance
     {
         #region Properties
 
