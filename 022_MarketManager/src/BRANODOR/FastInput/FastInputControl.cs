@@ -34,6 +34,14 @@ namespace BRANODOR.FastInput
             set { input = value; }
         }
 
+		/// <summary>
+		/// The editor's text, as the workspace keeps it.
+		/// </summary>
+		public ISerializableProperties SerializableProperties
+		{
+			get { return new BRANODOR.FastInput.Serialize.FastInputElement(this.TE_INPUT.Text); }
+		}
+
 		public void SerializeWindowContent(string fileName)
 		{
 			XmlSerializer serializer = null;

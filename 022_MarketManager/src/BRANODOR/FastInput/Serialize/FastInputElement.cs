@@ -7,7 +7,7 @@ using MarketManager.Ui;
 namespace BRANODOR.FastInput.Serialize
 {
     [Serializable()]
-    public class FastInputElement
+    public class FastInputElement : ISerializableProperties
     {
         /// <summary>
         /// Kept when the XML has no Key element.
@@ -28,6 +28,13 @@ namespace BRANODOR.FastInput.Serialize
         {
             get {return this.input;}
             set {this.input = value;}
+        }
+
+        /// <summary>
+        /// The input is complete as read.
+        /// </summary>
+        public void OnDeserializationCompleted()
+        {
         }
     }
 }
