@@ -71,7 +71,7 @@ namespace MarketManager.Ui.AllFields
             this.table.CanMarkSelectedElement = true;
             this.table.CanMove = false;
             this.table.SelectedType = SelectedType.Row;
-            var rowHeight = table.GetOptimizeRowHeight(false, table.PainterCollection.GetPainter(table), MarketManager.Ui.Look.PainterFont.Medium, false);
+            var rowHeight = table.GetOptimizeRowHeight(false, table.PainterCollection.GetPainter(table), MarketManager.Ui.Look.PainterFont.Default, false);
             this.tableContainer.Grid.ResizeTable(rowHeight, 100, 100);
             this.tableContainer.Grid.SetSplits(5, 15, 0);
 
@@ -100,7 +100,7 @@ namespace MarketManager.Ui.AllFields
                     table.PainterCollection.Appearance = value;
                     // Min and max row height are set to the same value, so every row keeps the
                     // height of the medium font under the new appearance.
-                    int rowHeight = table.GetOptimizeRowHeight(false, table.PainterCollection.GetPainter(table), MarketManager.Ui.Look.PainterFont.Medium, false);
+                    int rowHeight = table.GetOptimizeRowHeight(false, table.PainterCollection.GetPainter(table), MarketManager.Ui.Look.PainterFont.Default, false);
                     table.Rows.MinRowHeight = rowHeight;
                     table.Rows.MaxRowHeight = rowHeight;
                     table.ResizeTable(rowHeight, 100, 100);

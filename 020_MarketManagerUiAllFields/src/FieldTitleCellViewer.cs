@@ -24,7 +24,7 @@ namespace MarketManager.Ui.AllFields
         /// </summary>
         protected override FieldChange GetFieldChange(MatrixCell cell)
         {
-            return FieldChange.FieldValueUnsupportedChange;
+            return FieldChange.Undefined;
         }
 
         private SortCriterionType sortCriterion = SortCriterionType.FieldID;

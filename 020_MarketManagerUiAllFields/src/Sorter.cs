@@ -127,11 +127,11 @@ namespace MarketManager.Ui.AllFields
         {
             int HorizontalMargin = 2;
             int VerticalMargin = 2;
-            painter.FillRectangle(Gdigraphics, new Rectangle(0, 0, this.ClientRectangle.Width, HeaderHeight), MarketManager.Ui.Look.PainterColors.Title);
+            painter.FillRectangle(Gdigraphics, new Rectangle(0, 0, this.ClientRectangle.Width, HeaderHeight), MarketManager.Ui.Look.PainterColors.TableHeader);
 
-            painter.PaintDefault(Gdigraphics, this.headerCaption, MarketManager.Data.Fields.Field.DataQuality.Normal, TitleBounds, HorizontalMargin, VerticalMargin, textOptions, new PainterOptions(PainterFont.Medium, PainterColors.Title));
-            painter.PaintDefault(Gdigraphics, this.headerFieldId, MarketManager.Data.Fields.Field.DataQuality.Normal, FieldIdBounds, HorizontalMargin, VerticalMargin, textOptions, new PainterOptions(PainterFont.Medium, PainterColors.Title));
-            painter.PaintDefault(Gdigraphics, this.headerFieldName, MarketManager.Data.Fields.Field.DataQuality.Normal, FieldNameBounds, HorizontalMargin, VerticalMargin, textOptions, new PainterOptions(PainterFont.Medium, PainterColors.Title));
+            painter.PaintDefault(Gdigraphics, this.headerCaption, MarketManager.Data.Fields.Field.DataQuality.Normal, TitleBounds, HorizontalMargin, VerticalMargin, textOptions, new PainterOptions(PainterFont.Default, PainterColors.TableHeader));
+            painter.PaintDefault(Gdigraphics, this.headerFieldId, MarketManager.Data.Fields.Field.DataQuality.Normal, FieldIdBounds, HorizontalMargin, VerticalMargin, textOptions, new PainterOptions(PainterFont.Default, PainterColors.TableHeader));
+            painter.PaintDefault(Gdigraphics, this.headerFieldName, MarketManager.Data.Fields.Field.DataQuality.Normal, FieldNameBounds, HorizontalMargin, VerticalMargin, textOptions, new PainterOptions(PainterFont.Default, PainterColors.TableHeader));
 
             DrawArrow(Color.Orange);
         }
@@ -140,7 +140,7 @@ namespace MarketManager.Ui.AllFields
         {
             int marginVertical = 2;
             int marginHorizontal = 2;
-            Size sz = painter.MeasureString(Gdigraphics, text, Bounds, marginHorizontal, marginVertical, textOptions, PainterFont.Medium);
+            Size sz = painter.MeasureString(Gdigraphics, text, Bounds, marginHorizontal, marginVertical, textOptions, PainterFont.Default);
             // Besides the margins, 40 px are reserved, and ArrowRect places the 20 px arrow at
             // Right - 40. Example: text width 60 gives 60 + 4 + 40 = 104.
             sz.Width += marginHorizontal * 2 + 20 + 20;

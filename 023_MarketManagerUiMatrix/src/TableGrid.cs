@@ -1239,14 +1239,14 @@ namespace MarketManager.Ui.Matrix
             {
                 foreach (KeyValuePair<int, int> py in linesY)
                 {
-                    DrawLine(graphics, new Point(px, py.Key), new Point(px, py.Value), PainterColors.SeparatorColor);
+                    DrawLine(graphics, new Point(px, py.Key), new Point(px, py.Value), PainterColors.TableGrid);
                 }
             }
             foreach (int py in pointsY)
             {
                 foreach (KeyValuePair<int, int> px in linesX)
                 {
-                    DrawLine(graphics, new Point(px.Key, py), new Point(px.Value, py), PainterColors.SeparatorColor);
+                    DrawLine(graphics, new Point(px.Key, py), new Point(px.Value, py), PainterColors.TableGrid);
                 }
             }
             foreach (Matrix.BaseComponents.Row row in rowCollection.AllJustVisibleRows)
@@ -1312,7 +1312,7 @@ namespace MarketManager.Ui.Matrix
 
         private void PaintBackground(GdiGraphics graphics, Rectangle rect)
         {
-            FillRectangle(graphics, rect, PainterColors.TableColor);
+            FillRectangle(graphics, rect, PainterColors.Default);
         }
 
         /// <summary>
@@ -1364,14 +1364,14 @@ namespace MarketManager.Ui.Matrix
                 int left = Columns[Columns.FixedIndex].Right;
                 int bottom = Rows.LastVisibleRow != null ? Rows.LastVisibleRow.Bottom : 0;
                 Rectangle fixedRect = new Rectangle(left - 1, 0, Columns.FixedSplit, bottom);
-                FillRectangle(graphics, fixedRect, PainterColors.TableColor);
+                FillRectangle(graphics, fixedRect, PainterColors.Default);
             }
             if (Rows.FixedIndex >= 0)
             {
                 int top = Rows[Rows.FixedIndex].Bottom;
                 int right = Columns.LastVisibleColumn != null ? Columns.LastVisibleColumn.Right : 0;
                 Rectangle fixedRect = new Rectangle(0, top - 1, right, Rows.FixedSplit);
-                FillRectangle(graphics, fixedRect, PainterColors.TableColor);
+                FillRectangle(graphics, fixedRect, PainterColors.Default);
             }
             canPaintCounter--;
         }
@@ -2661,7 +2661,7 @@ namespace MarketManager.Ui.Matrix
             {
                 Columns.AddIdToElement(column, column.ColumnProperty.FieldID);
             }
-            HeaderRows[0].StyleProperties.Add(Base.StylePropertyName.PainterFont, PainterFont.TableHeaderFont);
+            HeaderRows[0].StyleProperties.Add(Base.StylePropertyName.PainterFont, PainterFont.TableHeader);
             HeaderRows[0].CellViewer.TextOptions = TextOptions.NearCenter;
             HeaderRows[0].MinHeight = 14;
             Matrix.BaseComponents.Row row = AddValueRow(0, false);
@@ -3035,7 +3035,7 @@ namespace MarketManager.Ui.Matrix
                 {
                     row.Cells[column].Value = null;
                     row.Cells[column].Text = "";
-                    row.Cells[column].FieldChange = FieldChange.Unknown;
+                    row.Cells[column].FieldChange = FieldChange.Undefined;
                 }
             }
             ResumePaint();
@@ -3429,7 +3429,7 @@ namespace MarketManager.Ui.Matrix
         {
             ReportGridCell cell = new ReportGridCell();
             CellAppearance cellAppearance = new CellAppearance();
-            PainterCollection.GetPainter(this).ApplyDefault(cell, "", 0, 0, 0, TextOptions.NearNear, new PainterOptions(PainterFont.NormalFont, PainterColors.TableColor));
+            PainterCollection.GetPainter(this).ApplyDefault(cell, "", 0, 0, 0, TextOptions.NearNear, new PainterOptions(PainterFont.Default, PainterColors.Default));
             cellAppearance.CellBackColor = cell.Background;
             return new ReportGridCell("", cellAppearance);
         }
@@ -3858,7 +3858,7 @@ namespace MarketManager.Ui.Matrix
             if (Rows.Count > rowIndex)
             {
                 int py = afterRow ? (Rows[rowIndex].Bottom + 1) : (Rows[rowIndex].Top - 1);
-                PainterCollection.GetPainter(this).DrawLine(graphics, new Point(0, py), new Point(Width, py), PainterColors.OddColor);
+                PainterCollection.GetPainter(this).DrawLine(graphics, new Point(0, py), new Point(Width, py), PainterColors.TableGrid);
             }
         }
 

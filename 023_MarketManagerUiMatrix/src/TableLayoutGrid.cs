@@ -759,7 +759,7 @@ namespace MarketManager.Ui.Matrix
                 ValueCell valueCell = element.ValueCell;
                 valueCell.Value = null;
                 valueCell.Text = "";
-                valueCell.FieldChange = FieldChange.None;
+                valueCell.FieldChange = FieldChange.Undefined;
                 
                 //wenn Zelle komplex ist also mehrere Werte haben kann, so müssen auch die emtpy werden
                 if(valueCell is ComplexCell)
@@ -768,7 +768,7 @@ namespace MarketManager.Ui.Matrix
                     {
                         matrixCell.Value = null;
                         matrixCell.Text = "";
-                        matrixCell.FieldChange = FieldChange.None;
+                        matrixCell.FieldChange = FieldChange.Undefined;
                     }
                 }
             }

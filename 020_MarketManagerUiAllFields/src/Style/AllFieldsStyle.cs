@@ -95,7 +95,7 @@ namespace MarketManager.Ui.AllFields.Style
         /// Color is skipped in XML; the background is saved as text through S_BACK_COLOR instead.
         /// </summary>
         [XmlIgnore]
-        [ContentAppearanceProperty("DefaultBackground", AppearancePropertyDirection.GetAndSet)]
+        [ContentAppearanceProperty("DefaultBackground", AppearancePropertyDirection.Both)]
         public System.Drawing.Color COLOR_BACKGROUND
         {
             get
@@ -179,7 +179,7 @@ namespace MarketManager.Ui.AllFields.Style
         /// Maps BackColor to NegativeValuePrimary and ForeColor to NegativeValueSecondary in the
         /// content appearance, in both directions.
         /// </summary>
-        [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "NegativeValuePrimary", "NegativeValueSecondary" }, AppearancePropertyDirection.GetAndSet)]
+        [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "NegativeValuePrimary", "NegativeValueSecondary" }, AppearancePropertyDirection.Both)]
         public ForeBackColor ColorChangeNegativeDefault
         {
             get
@@ -207,7 +207,7 @@ namespace MarketManager.Ui.AllFields.Style
             }
         }
 
-        [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "PositiveValuePrimary", "PositiveValueSecondary" }, AppearancePropertyDirection.GetAndSet)]
+        [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "PositiveValuePrimary", "PositiveValueSecondary" }, AppearancePropertyDirection.Both)]
         public ForeBackColor ColorChangePositiveDefault
         {
             get
@@ -232,7 +232,7 @@ namespace MarketManager.Ui.AllFields.Style
             }
         }
 
-        [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "NeutralValuePrimary", "NeutralValueSecondary" }, AppearancePropertyDirection.GetAndSet)]
+        [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "NeutralValuePrimary", "NeutralValueSecondary" }, AppearancePropertyDirection.Both)]
         public ForeBackColor ColorChangeNeutralDefault
         {
             get
@@ -312,7 +312,7 @@ namespace MarketManager.Ui.AllFields.Style
         /// Background of the odd-numbered value rows; saved as text through S_COLOR_ALTERNATE_ROWS.
         /// </summary>
         [XmlIgnore]
-        [ContentAppearanceProperty("AlternateBackground", AppearancePropertyDirection.GetAndSet)]
+        [ContentAppearanceProperty("AlternateBackground", AppearancePropertyDirection.Both)]
         public System.Drawing.Color COLOR_ALTERNATE_ROWS
         {
             get

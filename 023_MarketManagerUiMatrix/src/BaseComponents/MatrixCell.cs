@@ -36,7 +36,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
         private int stringLength;
         private CellViewer cellViewer;
         private CellEditor cellEditor;
-        private FieldChange fieldChange = FieldChange.None;
+        private FieldChange fieldChange = FieldChange.Undefined;
         private bool changePainting = true;
         private string instrument = "";
         private CellToolTip parentToolTip;

@@ -227,7 +227,7 @@ namespace MarketManager.Ui.Matrix.CellEditors
 
         public Look.IPainterApplicable ApplyDefault(MatrixCell cell)
         {
-            return this.ApplyDefault(cell, new PainterOptions(PainterFont.Arial_8_Plain, PainterColors.ID_Input_Correct));
+            return this.ApplyDefault(cell, new PainterOptions(PainterFont.Default, PainterColors.Input));
         }
         #endregion
 

@@ -37,26 +37,26 @@ namespace MarketManager.Ui.Matrix.CellViewers
         {
             // A change already known on the cell takes precedence over PredefinedFieldChange and
             // over the sign of the value.
-            if (cell.FieldChange != FieldChange.Unknown)
+            if (cell.FieldChange != FieldChange.Undefined)
                 return cell.FieldChange;
             else
             {
-                if (this.PredefinedFieldChange == FieldChange.Unknown)
+                if (this.PredefinedFieldChange == FieldChange.Undefined)
                 {
                     // Without a known change, the sign of the value decides: 3.5 gives Increase, 0
                     // gives Unchanged, -2 gives Decrease.
                     switch (ValueCompare(cell.Value, 0))
                     {
                         case 1:
-                            return FieldChange.Increase;
+                            return FieldChange.Up;
                         case 0:
-                            return FieldChange.Unchanged;
+                            return FieldChange.Neutral;
                         case -1:
-                            return FieldChange.Decrease;
+                            return FieldChange.Down;
                         // CompareTo may return values other than -1, 0 and 1, and those become
                         // Unknown.
                         default:
-                            return FieldChange.Unknown;
+                            return FieldChange.Undefined;
                     }
                 }
                 else return this.PredefinedFieldChange;

@@ -65,9 +65,9 @@ namespace MarketManager.Ui.Matrix.CellViewers
             // Only ValueCells can take the selected-row colour; other cells always get the
             // background colour.
             if (((cell is ValueCell) && (((ValueCell)cell).Row.IsSelected)))
-                return PainterColors.EnabledActiveColor;
+                return PainterColors.Selection;
             else
-                return PainterColors.EnabledBackgroundColor;
+                return PainterColors.Default;
         }
     }
 }

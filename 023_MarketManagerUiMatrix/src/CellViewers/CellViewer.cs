@@ -27,7 +27,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		private Raldator.Gdi.TextOptions textOptions = null;
 		private int horizontalMargin = 2;
 		private int verticalMargin = 0;
-		private FieldChange predefinedFieldChange = FieldChange.None;
+		private FieldChange predefinedFieldChange = FieldChange.Undefined;
 		private Painters painterCollection;
 		public CellViewer(Painters painters)
 			: this(painters, new TextOptions(TextAlignment.NearCenter, true, false)) { }
@@ -131,7 +131,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		public virtual void PainterBorder(MatrixCell cell, GdiGraphics graphics, PainterBase painter, GdiRectangle rect)
 		{
 			if (IsGridVisible(cell))
-				painter.DrawRectangle(graphics, rect, PainterColors.Grid);
+				painter.DrawRectangle(graphics, rect, PainterColors.TableGrid);
 		}
 
 		protected Field.DataQuality GetDataQuality(MatrixCell cell)
@@ -142,7 +142,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			else if (cell.StyleProperties.TryGetDelayedValue(StylePropertyName.Delayed, out delayed) && delayed)
 				return Field.DataQuality.Delayed;
 
-			return Field.DataQuality.Undefined;
+			return Field.DataQuality.Unknown;
 		}
 
 		protected virtual bool IsGridVisible(MatrixCell cell)
@@ -163,13 +163,13 @@ namespace MarketManager.Ui.Matrix.CellViewers
 
 		protected virtual FieldChange GetFieldChange(MatrixCell cell)
 		{
-			if (cell.FieldChange != FieldChange.None)
+			if (cell.FieldChange != FieldChange.Undefined)
 			{
 				return cell.FieldChange;
 			}
 			else
 			{
-				if (this.predefinedFieldChange == FieldChange.None)
+				if (this.predefinedFieldChange == FieldChange.Undefined)
 				{
 					if (cell.Value is Field)
 					{
@@ -177,7 +177,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 					}
 					else
 					{
-						return FieldChange.None;
+						return FieldChange.Undefined;
 					}
 				}
 				else
@@ -199,14 +199,14 @@ namespace MarketManager.Ui.Matrix.CellViewers
 				return (PainterFont)o;
 
 			if (cell is ValueCell && ((ValueCell)cell).Row.RowType == RowType.TextRow)
-				return PainterFont.HeadlineText;
+				return PainterFont.TableTextRow;
 
 			// The cast to ValueCell assumes every header manager cell is also a value cell; any
 			// other type would throw here.
 			if (cell is HeaderManagerCell && ((((ValueCell)cell).Row.RowType == RowType.HeaderRow) || (((ValueCell)cell).Column.ColumnType == ColumnType.HeaderColumn)))
-				return PainterFont.CellHeader;
+				return PainterFont.TableHeader;
 
-			return PainterFont.Undefined;
+			return PainterFont.None;
 		}
 
 		internal virtual PainterColors GetPainterColors(MatrixCell cell)
@@ -215,32 +215,32 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			// highlight, an explicit colour style, text rows and alternate rows. Any explicit
 			// colour set on a selected or highlighted row is ignored.
 			if (cell is HeaderManagerCell)
-				return PainterColors.HeaderSelected;
+				return PainterColors.TableHeader;
 
 			bool isSelected = false;
 			if (cell.StyleProperties.TryGetBoolValue(Base.StylePropertyName.IsSelected, out isSelected) && isSelected)
-				return PainterColors.CellSelected;
+				return PainterColors.Selection;
 
 			if (cell is ValueCell)
 			{
 				ValueCell valueCell = (ValueCell)cell;
 				if (valueCell.Row.IsSelected)
-					return PainterColors.CellSelected;
+					return PainterColors.Selection;
 				if (valueCell.Row.IsHightlighted)
-					return PainterColors.CellHighlighted;
+					return PainterColors.Highlight;
 
 				object o;
 				if (this.TryGetProperty(cell, Base.StylePropertyName.PainterColors, out o))
 					return (PainterColors)o;
 
 				if (valueCell.Row.RowType == RowType.TextRow)
-					return PainterColors.MouseOverHighlight;
+					return PainterColors.TableTextRow;
 
 				if ((valueCell.Row.IsAlternate && this.IsAppearanceAlternating()))
-					return PainterColors.CellAlternating;
+					return PainterColors.Alternate;
 			}
 
-			return PainterColors.Cell;
+			return PainterColors.Default;
 		}
 
 		public virtual TextOptions GetTextOptions(MatrixCell cell)
@@ -645,7 +645,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			if (borderType == BorderType.AllLines || this.IsGridVisible(cell))
 			{
 				if (IsGridAppearance())
-					this.painterCollection.GetPainter(this).ApplyBorder(obj, PainterColors.Grid);
+					this.painterCollection.GetPainter(this).ApplyBorder(obj, PainterColors.TableGrid);
 			}
 		}
 

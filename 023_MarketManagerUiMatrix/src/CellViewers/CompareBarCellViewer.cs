@@ -365,7 +365,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
         {
             // Only the direction of the change is passed on: up is 1, down is -1 and anything else
             // is 0.
-            int value = change == FieldChange.ChangeUp ? 1 : (change == FieldChange.ChangeDown ? -1 : 0);
+            int value = change == FieldChange.Up ? 1 : (change == FieldChange.Down ? -1 : 0);
 
             painter.PaintChartBarAbsolute(graphics, value, rect, 2);
         }

@@ -20,7 +20,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		/// </summary>
 		protected override FieldChange GetFieldChange(MatrixCell cell)
 		{
-			return FieldChange.NotChanged;
+			return FieldChange.Neutral;
 		}
 		
 		protected internal override void Paint(MatrixCell cell, GdiGraphics graphics, PainterBase painter, GdiRectangle rect)

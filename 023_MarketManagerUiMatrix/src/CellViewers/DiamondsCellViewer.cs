@@ -26,7 +26,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			{
 				// Data quality is always passed as non-existent, whatever the cell's own quality
 				// is.
-				PainterCollection.GetPainter(this).PaintDiamonds(graphics, MaxCount, diamondValue, true, Field.DataQuality.NonExistant, GetCorrectRectangle(rect), 3, 0, GetTextOptions(cell).Alignment, GetOptions(cell));
+				PainterCollection.GetPainter(this).PaintDiamonds(graphics, MaxCount, diamondValue, true, Field.DataQuality.Unknown, GetCorrectRectangle(rect), 3, 0, GetTextOptions(cell).Alignment, GetOptions(cell));
 			}
 			else
 			{

@@ -16,7 +16,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		protected internal override PainterOptions GetOptions(MatrixCell cell)
 		{
 			// Fixed header font and normal colours regardless of the cell.
-			return new PainterOptions(PainterFont.GridCellHeader, PainterColors.Normal);
+			return new PainterOptions(PainterFont.TableHeader, PainterColors.Default);
 		}
 
 		/// <summary>

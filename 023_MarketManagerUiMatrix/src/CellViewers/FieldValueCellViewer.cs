@@ -24,7 +24,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			FieldChange changeStatus = GetFieldChange(cell);
 			// Change colouring needs the column flag, the cell flag and an actual change; the cell
 			// must be a ValueCell.
-			if((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting && changeStatus != FieldChange.NotChanged)
+			if((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting && changeStatus != FieldChange.Neutral)
 				painter.PaintFieldChange(graphics, GetCellText(cell), GetFieldChange(cell), rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
 			else
 				base.Paint (cell, graphics, painter, rect);
@@ -55,7 +55,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		{
 			PainterBase painter = PainterCollection.GetPainter(this);
 			FieldChange changeStatus = GetFieldChange(cell);
-			if((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting && changeStatus != FieldChange.NotChanged)
+			if((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting && changeStatus != FieldChange.Neutral)
 				painter.ApplyFieldChange(obj, GetCellText(cell), GetFieldChange(cell), HorizontalMargin, VerticalMargin, GetTextOptions(cell), options);
 			else
 				base.ApplyCell (obj, cell, options);

@@ -20,11 +20,11 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			// Fixed at construction; the cell itself is not consulted.
 			switch (PredefinedFieldChange)
 			{
-				case FieldChange.NotChanged: 
+				case FieldChange.Neutral: 
 					return 0;
-				case FieldChange.MinusChanged:
+				case FieldChange.Down:
 					return -1;
-				case FieldChange.PlusChanged:
+				case FieldChange.Up:
 					return 1;
 			}
 			// Any other change value paints as neutral.

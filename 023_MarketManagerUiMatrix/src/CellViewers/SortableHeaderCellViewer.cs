@@ -12,7 +12,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 
         protected internal override PainterOptions GetOptions(MarketManager.Ui.Matrix.BaseComponents.MatrixCell cell)
         {
-            return new PainterOptions(PainterFont.Arial_9_Bold, PainterColors.ID_Back_Gray);
+            return new PainterOptions(PainterFont.TableHeader, PainterColors.TableHeader);
         }
 
         /// <summary>

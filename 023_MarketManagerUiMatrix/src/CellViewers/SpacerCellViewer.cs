@@ -13,7 +13,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
         /// </summary>
         protected internal override void Paint(MatrixCell cell, GdiGraphics graphics, PainterBase painter, GdiRectangle rect)
         {
-            painter.FillRectangle(graphics, cell.RelativeRectangle, PainterColors.ID_Back_White);
+            painter.FillRectangle(graphics, cell.RelativeRectangle, PainterColors.Default);
         }
     }
 }

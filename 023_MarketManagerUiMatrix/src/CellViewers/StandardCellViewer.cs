@@ -26,7 +26,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
                     (painter.RepaintEnabled && cell.CellProperties.TryGetNextRepaintTimeValue(out nextRepaintDateTime) &&
                      nextRepaintDateTime > DateTime.Now)
                     || (!painter.RepaintEnabled && cell.ChangePainting))
-                && fieldChange != FieldChange.No_Change)
+                && fieldChange != FieldChange.Neutral)
             {
                 painter.PaintFieldChange(graphics, GetCellText(cell), GetFieldChange(cell), (System.Drawing.Rectangle)rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
             }
@@ -73,7 +73,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
             FieldChange fieldChange = GetFieldChange(cell);
             // Unlike Paint, only the cell flag is checked here, not the repaint time.
             if ((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting
-                && fieldChange != FieldChange.No_Change)
+                && fieldChange != FieldChange.Neutral)
             {
                 painter.ApplyFieldChange(obj, GetCellText(cell), GetFieldChange(cell), HorizontalMargin, VerticalMargin, GetTextOptions(cell), options);
             }

@@ -15,7 +15,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 
         protected internal override PainterOptions GetOptions(MarketManager.Ui.Matrix.BaseComponents.MatrixCell cell)
         {
-            return new PainterOptions(global::MarketManager.Ui.Look.PainterFont.Arial_9_Bold, PainterColors.ID_Back_Gray) ;
+            return new PainterOptions(global::MarketManager.Ui.Look.PainterFont.TableHeader, PainterColors.TableHeader) ;
         }
     }
 }

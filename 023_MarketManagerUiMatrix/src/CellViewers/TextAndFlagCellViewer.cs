@@ -36,7 +36,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
                 case ImageOrTextMode.Text:
                     // Text mode always passes Official quality here, not the cell's own quality as
                     // the flag modes do.
-                    painter.PaintDefault(graphics, text, Field.DataQuality.Official, (Rectangle)rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
+                    painter.PaintDefault(graphics, text, Field.DataQuality.Good, (Rectangle)rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
                     break;
                 case ImageOrTextMode.Image:
                     painter.PaintCountryFlag(graphics, ImageHelper.CountryFlagSize.Small, countryId, GetDataQuality(cell), (Rectangle)rect, GetOptions(cell));

@@ -14,7 +14,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
         {
             // Empty cells get a light gray background with the plain font.
             if( cell.Value == null )
-                return new MarketManager.Ui.Look.PainterOptions(PainterFont.Arial_8_Plain, MarketManager.Ui.Look.PainterColors.ID_Back_LightGray);
+                return new MarketManager.Ui.Look.PainterOptions(PainterFont.Default, MarketManager.Ui.Look.PainterColors.Disabled);
             return base.GetOptions(cell);
         }
 

@@ -260,7 +260,7 @@ namespace MarketManager.Ui.Matrix.Controls
 					CellViewer cv = column.CellViewer;
 					// Odd rowIndex values get the alternate colours, matching the on-screen
 					// striping.
-					column.CellViewer.ApplyCellWithColumnProperties(reportCell, cell, Grid.PainterCollection.GetPainter(this.Grid), new MarketManager.Ui.Look.PainterOptions(MarketManager.Ui.Look.PainterFont.NORMAL, GetPainterColors(cell, rowIndex % 2 == 1, false, false)), column.ColumnProperty.Format, column.Width, rowHeight);
+					column.CellViewer.ApplyCellWithColumnProperties(reportCell, cell, Grid.PainterCollection.GetPainter(this.Grid), new MarketManager.Ui.Look.PainterOptions(MarketManager.Ui.Look.PainterFont.Default, GetPainterColors(cell, rowIndex % 2 == 1, false, false)), column.ColumnProperty.Format, column.Width, rowHeight);
 					column.CellViewer.ApplyBorder(reportCell, cell, Grid.BorderType);
 
 					result.Cells.Add(reportCell);
@@ -280,12 +280,12 @@ namespace MarketManager.Ui.Matrix.Controls
 			// The checks run in priority order: header, then selection, then highlight, then
 			// alternate, then default. Alternate colours apply only if the appearance supports
 			// them.
-			if (cell is HeaderManagerCell) return MarketManager.Ui.Look.PainterColors.TABLE_HEADER;
-			if (isSelected) return MarketManager.Ui.Look.PainterColors.SELECTION;
-			if (IsHightlighted) return MarketManager.Ui.Look.PainterColors.HIGHLIGHT;
+			if (cell is HeaderManagerCell) return MarketManager.Ui.Look.PainterColors.TableHeader;
+			if (isSelected) return MarketManager.Ui.Look.PainterColors.Selection;
+			if (IsHightlighted) return MarketManager.Ui.Look.PainterColors.Highlight;
 			if (isAlternate && ContentAppearance is MarketManager.Ui.Look.IAlternateColorsAppearance)
-				return MarketManager.Ui.Look.PainterColors.ALTERNATE;
-			return MarketManager.Ui.Look.PainterColors.DEFAULT;
+				return MarketManager.Ui.Look.PainterColors.Alternate;
+			return MarketManager.Ui.Look.PainterColors.Default;
 		}
 
 		#endregion

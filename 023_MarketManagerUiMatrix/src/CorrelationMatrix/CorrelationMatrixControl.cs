@@ -21,7 +21,7 @@ using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui;
 
 using MarketManager.Ui.Tools;
-using MarketManager.Ui.Tools.ToolbarsHelper;
+using static MarketManager.Ui.Tools.ToolbarsHelper;
 
 using MarketManager.Ui.Performance;
 

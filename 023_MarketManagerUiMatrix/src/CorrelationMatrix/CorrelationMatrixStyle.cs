@@ -40,7 +40,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 		/// Maps this font to the appearance's DefaultFont as an input. The colour properties below
 		/// are outputs.
 		/// </summary>
-		[ContentAppearanceProperty("FontInfo", "DefaultFont", AppearancePropertyDirection.Input)]
+		[ContentAppearanceProperty("FontInfo", "DefaultFont", AppearancePropertyDirection.StyleToAppearance)]
 		public MarketManager.Ui.Style.XmlFont FONT
 		{
 			get { return font; }
@@ -61,7 +61,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 		}
 
 		[XmlIgnore]
-		[ContentAppearanceProperty("TableGridColor", AppearancePropertyDirection.Output)]
+		[ContentAppearanceProperty("TableGridColor", AppearancePropertyDirection.AppearanceToStyle)]
 		public Color BORDER_COLOR
 		{
 			get { return borderColor; }
@@ -108,14 +108,14 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 		/// Copies BackColor and ForeColor into TableHeaderBackground and TableHeaderForeground, in
 		/// that order.
 		/// </summary>
-		[ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "TableHeaderBackground", "TableHeaderForeground" }, AppearancePropertyDirection.Output)]
+		[ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "TableHeaderBackground", "TableHeaderForeground" }, AppearancePropertyDirection.AppearanceToStyle)]
 		public ForeBackColor HEADER_COLOR
 		{
 			get { return headerColor; }
 			set { headerColor = value; }
 		}
 
-		[ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "DefaultBackground", "DefaultForeground" }, AppearancePropertyDirection.Output)]
+		[ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "DefaultBackground", "DefaultForeground" }, AppearancePropertyDirection.AppearanceToStyle)]
 		public ForeBackColor ROW_COLOR
 		{
 			get { return rowColor; }
@@ -123,7 +123,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 		}
 
 		[XmlIgnore]
-		[ContentAppearanceProperty("PositiveValuePrimary", AppearancePropertyDirection.Output)]
+		[ContentAppearanceProperty("PositiveValuePrimary", AppearancePropertyDirection.AppearanceToStyle)]
 		public Color COLOR_POSITIV
 		{
 			get { return positivColor; }
@@ -148,7 +148,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 		}
 
 		[XmlIgnore]
-		[ContentAppearanceProperty("NegativeValuePrimary", AppearancePropertyDirection.Output)]
+		[ContentAppearanceProperty("NegativeValuePrimary", AppearancePropertyDirection.AppearanceToStyle)]
 		public Color COLOR_NEGATIV
 		{
 			get { return negativColor; }

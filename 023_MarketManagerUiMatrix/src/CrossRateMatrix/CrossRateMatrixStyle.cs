@@ -46,10 +46,10 @@ namespace MarketManager.Ui.Matrix.CrossRateMatrix
     #region public properties
 
     /// <summary>
-    /// Direction From means the font is read from DefaultFont. The color members below go To the
+    /// AppearanceToStyle means the font is read from DefaultFont. The color members below go to the
     /// appearance.
     /// </summary>
-    [ContentAppearanceProperty("FontInfo", "DefaultFont", AppearancePropertyDirection.From)]
+    [ContentAppearanceProperty("FontInfo", "DefaultFont", AppearancePropertyDirection.AppearanceToStyle)]
     public XmlFont FONT
     {
       get { return font; }
@@ -57,7 +57,7 @@ namespace MarketManager.Ui.Matrix.CrossRateMatrix
     }
 
     [XmlIgnore]
-    [ContentAppearanceProperty("TableGridColor", AppearancePropertyDirection.To)]
+    [ContentAppearanceProperty("TableGridColor", AppearancePropertyDirection.StyleToAppearance)]
     public Color BORDER_COLOR
     {
       get { return borderColor; }
@@ -102,7 +102,7 @@ namespace MarketManager.Ui.Matrix.CrossRateMatrix
       [ContentAppearanceProperty(
           new string[] { "BackColor", "ForeColor" },
           new string[] { "TableHeaderBackground", "TableHeaderForeground" },
-          AppearancePropertyDirection.To)]
+          AppearancePropertyDirection.StyleToAppearance)]
       public ForeBackColor HEADER_COLOR
     {
       get { return headerColor; }
@@ -112,7 +112,7 @@ namespace MarketManager.Ui.Matrix.CrossRateMatrix
       [ContentAppearanceProperty(
           new string[] { "BackColor", "ForeColor" },
           new string[] { "DefaultBackground", "DefaultForeground" },
-          AppearancePropertyDirection.To)]
+          AppearancePropertyDirection.StyleToAppearance)]
       public ForeBackColor ROW_COLOR
     {
       get { return rowColor; }

@@ -63,14 +63,14 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         private Rectangle drawRectangle = Rectangle.Empty;
         private object cellValue = null;
         private string cellText = string.Empty;
-        private FieldChange change = FieldChange.None;
+        private FieldChange change = FieldChange.Undefined;
         private Point location;
         private Point relativeLocation;
         private int stringLength;
 
         public Cell()
         {
-            Change = FieldChange.None;
+            Change = FieldChange.Undefined;
             cellText = string.Empty;
         }
 

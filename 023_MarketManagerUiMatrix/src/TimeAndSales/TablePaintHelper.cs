@@ -106,7 +106,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             if (painter != null)
             {
                 //leert den buffer
-                painter.FillRectangle(gdiGraphics, new Rectangle(new Point(0, 0), bufferSize), PainterColors.BACKGROUND_COLOR_DARKEST);
+                painter.FillRectangle(gdiGraphics, new Rectangle(new Point(0, 0), bufferSize), PainterColors.Default);
             }
         }
 
@@ -166,7 +166,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             }
             else
             {
-                painter.FillRectangle(gdiGraphics, fillBackgroundRect, PainterColors.BACKGROUND_COLOR_DARKEST);
+                painter.FillRectangle(gdiGraphics, fillBackgroundRect, PainterColors.Default);
                 gdiGraphics.Flush(new GdiRectangle(fillBackgroundRect), new Point(0, fillBackgroundRect.Top), false);
             }
 
@@ -250,7 +250,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
                 }
                 else
                 {
-                    painter.FillRectangle(gdiGraphics, fillBackgroundRect, PainterColors.BACKGROUND_COLOR_DARKEST);
+                    painter.FillRectangle(gdiGraphics, fillBackgroundRect, PainterColors.Default);
                     gdiGraphics.Flush(new GdiRectangle(fillBackgroundRect), new Point(0, fillBackgroundRect.Top), false);
                 }
 
@@ -276,7 +276,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
                 columnsRectangle.Width = gdiContext.BufferSize.Width;
                 // The header background spans the full buffer width, so the area to the right of
                 // the last column is covered as well.
-                painter.FillRectangle(gdiGraphics, columnsRectangle, PainterColors.BACKGROUND_COLOR_MEDIUM);
+                painter.FillRectangle(gdiGraphics, columnsRectangle, PainterColors.TableHeader);
 
                 foreach (ColumnHeader column in columns)
                 {
@@ -328,7 +328,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
 
             // Alternate rows are shaded only when AlternateRowsColored is set. Otherwise every row
             // uses the darkest background.
-            PainterColors rowColor = (row.IsAlternate && AlternateRowsColored) ? PainterColors.BACKGROUND_COLOR_MEDIUM_ALTERNATIVE : PainterColors.BACKGROUND_COLOR_DARKEST;
+            PainterColors rowColor = (row.IsAlternate && AlternateRowsColored) ? PainterColors.Alternate : PainterColors.Default;
 
             painter.FillRectangle(gdiContext, rowRect, rowColor);
 
@@ -341,7 +341,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             // Without shading, a line along each row's top edge keeps the rows apart.
             if (!AlternateRowsColored)
             {
-                painter.DrawLine(gdiGraphics, new Point(0, rowRect.Top), new Point(rowRect.Right, rowRect.Top), PainterColors.SCROLLABLE_DRAW_VERTICAL_LINE_COLOR);
+                painter.DrawLine(gdiGraphics, new Point(0, rowRect.Top), new Point(rowRect.Right, rowRect.Top), PainterColors.TableGrid);
             }
         }
 
@@ -385,7 +385,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             foreach (char chr in chars)
             {
                 width = Math.Max(width, painter.MeasureString(gdiGraphics, chr.ToString(), new Rectangle(0, 0, 100, 100),
-                    0, 0, new TextOptions(TextAlignment.NearNear, true, false), PainterFont.BOLD_FONT).Width);
+                    0, 0, new TextOptions(TextAlignment.NearNear, true, false), PainterFont.Bold).Width);
             }
 
             return width;
@@ -394,7 +394,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         internal Size MessageHeaderText(string text)
         {
             return painter.MeasureString(gdiGraphics, text, new Rectangle(0, 0, 500, 100),
-                    0, 0, new TextOptions(TextAlignment.NearNear, true, false), PainterFont.TimeSaleRowHeaderFont);
+                    0, 0, new TextOptions(TextAlignment.NearNear, true, false), PainterFont.TableHeader);
         }
 
         private void RowInserted(int difToBottom)

@@ -28,7 +28,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     /// <summary>
     /// 
     /// </summary>
-    [ContentAppearanceProperty("FontInfo", "DefaultFont", AppearancePropertyDirection.Get)]
+    [ContentAppearanceProperty("FontInfo", "DefaultFont", AppearancePropertyDirection.AppearanceToStyle)]
     public XmlFont FONT
     {
       get { return font; }
@@ -78,7 +78,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     /// <summary>
     /// 
     /// </summary>
-    [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "TableHeaderBackground", "TableHeaderForeground" }, AppearancePropertyDirection.Get)]
+    [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "TableHeaderBackground", "TableHeaderForeground" }, AppearancePropertyDirection.AppearanceToStyle)]
     public ForeBackColor HEADER_COLOR
     {
       get { return headerColor; }
@@ -92,7 +92,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
       }
     }
     [XmlIgnore]
-    [ContentAppearanceProperty("FontInfo", "TableHeaderFont", AppearancePropertyDirection.Get)]
+    [ContentAppearanceProperty("FontInfo", "TableHeaderFont", AppearancePropertyDirection.AppearanceToStyle)]
     public XmlFont TableHeaderFont
     {
       // Reuses the body font, so header and rows always share one font.
@@ -102,7 +102,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     /// <summary>
     /// 
     /// </summary>
-    [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "DefaultBackground", "DefaultForeground" }, AppearancePropertyDirection.Get)]
+    [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "DefaultBackground", "DefaultForeground" }, AppearancePropertyDirection.AppearanceToStyle)]
     public ForeBackColor ROW_COLOR
     {
       get { return rowColor; }
@@ -117,7 +117,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     /// <summary>
     /// 
     /// </summary>
-    [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "AlternateBackground", "AlternateForeground" }, AppearancePropertyDirection.Get)]
+    [ContentAppearanceProperty(new string[] { "BackColor", "ForeColor" }, new string[] { "AlternateBackground", "AlternateForeground" }, AppearancePropertyDirection.AppearanceToStyle)]
     public ForeBackColor ALTERNATE_ROWS_COLOR
     {
       get { return alternateRowsColor; }
@@ -133,7 +133,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     /// 
     /// </summary>
     [XmlIgnore]
-    [ContentAppearanceProperty("PositiveValuePrimary", AppearancePropertyDirection.Get)]
+    [ContentAppearanceProperty("PositiveValuePrimary", AppearancePropertyDirection.AppearanceToStyle)]
     public Color COLOR_POSITIV
     {
       get { return positivColor; }
@@ -158,7 +158,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     /// <summary>
     /// 
     /// </summary>
-    [ContentAppearanceProperty("NegativeValuePrimary", AppearancePropertyDirection.Get)]
+    [ContentAppearanceProperty("NegativeValuePrimary", AppearancePropertyDirection.AppearanceToStyle)]
     public Color COLOR_NEGATIV
     {
       get { return negativColor; }
@@ -183,7 +183,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     /// <summary>
     /// 
     /// </summary>
-    [ContentAppearanceProperty("NeutralValuePrimary", AppearancePropertyDirection.Get)]
+    [ContentAppearanceProperty("NeutralValuePrimary", AppearancePropertyDirection.AppearanceToStyle)]
     public virtual Color COLOR_NEUTRAL
     {
       get { return neutralColor; }

@@ -21,7 +21,7 @@ using MarketManager.Ui.Matrix.DynamicDialogs;
 using MarketManager.Ui.Matrix.TimeAndSales.Look;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Tools;
-using MarketManager.Ui.Tools.ToolbarsHelper;
+using static MarketManager.Ui.Tools.ToolbarsHelper;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using MarketManager.Data;
 using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Tools;
-using MarketManager.Ui.Tools.ToolbarsHelper;
+using static MarketManager.Ui.Tools.ToolbarsHelper;
 using Infragistics.Win.UltraWinTabControl;
 using System.Drawing.Printing;
 using Infragistics.Win.UltraWinToolbars;

@@ -212,7 +212,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             }
             if (oldValue == value)
             {
-                this.Change = FieldChange.NoChange;
+                this.Change = FieldChange.Neutral;
                 return;
             }
 
@@ -237,7 +237,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             }
             if (oldValue == value)
             {
-                this.Change = FieldChange.NoChange;
+                this.Change = FieldChange.Neutral;
                 return;
             }
 

@@ -21,7 +21,7 @@ using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Serialization;
 using MarketManager.Ui.Style;
 using MarketManager.Ui.Tools;
-using MarketManager.Ui.Tools.ToolbarsHelper;
+using static MarketManager.Ui.Tools.ToolbarsHelper;
 
 using ToolClickEventArgs = MarketManager.Ui.Tools.ToolbarsHelper.ToolClickEventArgs;
 

@@ -34,7 +34,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales.CellViewers
 
         internal override PainterOptions GetPainterOptions(Cell cell)
         {
-            return new PainterOptions(PainterFont.BoldText, PainterColors.TableHeader);
+            return new PainterOptions(PainterFont.Bold, PainterColors.TableHeader);
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales.CellViewers
             else
                 pc = PainterColors.Default;
 
-            return new PainterOptions(PainterFont.BoldText, pc);
+            return new PainterOptions(PainterFont.Bold, pc);
         }
 
         public override void ApplyAppearance(PainterBase painter, IPainterApplicable obj, Cell cell)
