@@ -39,7 +39,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 	/// <summary>
 	/// Zusammenfassung für CorrelationMatrixControl.
 	/// </summary>
-	public class CorrelationMatrixControl : System.Windows.Forms.UserControl, ISerializableControl, IDataContextOwner, IFillDataObjectControl, ISetDataObjectControl, IReportControl, IBookmarkControl, IOpenSizeControl, IControlType, IDisplayedNotificationControl, IToolEventHandler, INotifyDisplay
+	public partial class CorrelationMatrixControl : System.Windows.Forms.UserControl, ISerializableControl, IDataContextOwner, IFillDataObjectControl, ISetDataObjectControl, IReportControl, IBookmarkControl, IOpenSizeControl, IControlType, IDisplayedNotificationControl, IToolEventHandler, INotifyDisplay
 	{
 		private System.ComponentModel.IContainer components;
 		private UltraToolbarsManager ultraToolbarsManager1;
@@ -77,9 +77,23 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 			InitializeComponent();
 			this.serializableProperties = serializableProperties as CorrelationMatrixProperties;
 
+			// The matrix is created, hosted and given the stored settings before the toolbar,
+			// whose period combo reads its parameters.
+			this.dataContext = MainUi.Instance.DataCore.DataContextManager.GetContext(this);
+			this.correlationMatrix = new CorrelationMatrix();
+			this.correlationMatrix.InitFieldConsumer(this.dataContext, false, true);
+			this.correlationMatrix.Dock = DockStyle.Fill;
+			this.Controls.Add(this.correlationMatrix);
+			this.correlationMatrix.BringToFront();
+			this.themeManagerHelper = new ThemeManagerHelper(new ThemeManagerHelper.ApplyAppearanceChangesDelegate(ApplyAppearancesChanged), this.serializableProperties);
+			this.correlationMatrix.InitMatrix();
+			this.correlationMatrix.FieldIdHeader = this.serializableProperties.TitleFieldId;
+			this.correlationMatrix.DecimalPlaces = this.serializableProperties.DecimalPlaces;
+			this.correlationMatrix.Table.BorderType = this.serializableProperties.GridVisible ? BorderType.All : BorderType.None;
+			this.correlationMatrix.Table.ResumePaint();
+
 			// Builds the period combo and then calls InitComboBoxWithParameter on
-			// correlationMatrix. The serializableProperties field is set just before this call,
-			// but the shown code never assigns correlationMatrix.
+			// correlationMatrix.
 			this.InitToolbar();
 
 		}
