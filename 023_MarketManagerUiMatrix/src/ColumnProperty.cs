@@ -38,7 +38,7 @@ namespace MarketManager.Ui.Matrix
 		private int explicitWidth = 0;
 		private bool visible = true;
 		private bool allowSorting = true;
-		private QuotelistColumnLocked isLocked = QuotelistColumnLocked.None;
+		private QuotelistColumnLocked isLocked = QuotelistColumnLocked.undefined;
 		private HeadingsManager.ColumnStyle columnStyle = null;
 		private string fieldName = "";
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Scrolling;
+using ScrollEventType = System.Windows.Forms.ScrollEventType;
 
 namespace MarketManager.Ui.Matrix
 {

@@ -3315,7 +3315,7 @@ namespace MarketManager.Ui.Matrix
                 }
                 grid.Rows.Add(reportGridRow);
             }
-            reportObjects.Add(new ReportTable(grid, ReportControlInsertType.NewPage, false, 0, 0));
+            reportObjects.Add(new ReportTable(grid, ReportControlInsertType.ToBottom, false, 0, 0));
             reportColumns.Clear();
             reportRows.Clear();
             return reportObjects.ToArray();
@@ -3391,7 +3391,7 @@ namespace MarketManager.Ui.Matrix
                                     int tmpIndex = ((Matrix.BaseComponents.Column)reportColumns[i + 1]).Index;
                                     Matrix.BaseComponents.ValueCell valueCell = GetValueCell(row, (Matrix.BaseComponents.Column)reportColumns[i + 1]);
                                     valueCell.CellViewer.ApplyBorder(cell, valueCell, borderType);
-                                    cell.CellBorders = CellBorder.RightLine;
+                                    cell.CellBorders = CellBorder.Right;
                                 }
                                 reportGridRow.Cells.Add(cell);
                             }
@@ -4161,7 +4161,7 @@ namespace MarketManager.Ui.Matrix
                 }
             }
             FieldLists list = new FieldLists();
-            list.Add(fields.ToArray());
+            fields.ForEach(list.Add);
             return list;
         }
 

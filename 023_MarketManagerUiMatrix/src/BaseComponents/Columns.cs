@@ -438,7 +438,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
                         {
                             switch (change.ChangeType)
                             {
-                                case ColumnPropertiesChangeType.Visible:
+                                case ColumnPropertiesChangeType.VisibleChanged:
                                     column.ColumnProperty.Visible = change.NewVisible;
                                     c++;
                                     break;

@@ -38,6 +38,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
         private CellEditor cellEditor;
         private FieldChange fieldChange = FieldChange.Undefined;
         private bool changePainting = true;
+        private bool isSelected;
         private string instrument = "";
         private CellToolTip parentToolTip;
         private readonly StyleProperties styleProperties = new StyleProperties();
@@ -131,6 +132,15 @@ namespace MarketManager.Ui.Matrix.BaseComponents
         {
             get { return changePainting; }
             set { changePainting = value; }
+        }
+
+        /// <summary>
+        /// Set by the table while the cell is in its selection.
+        /// </summary>
+        public bool IsSelected
+        {
+            get { return isSelected; }
+            set { isSelected = value; }
         }
 
         public string Instrument

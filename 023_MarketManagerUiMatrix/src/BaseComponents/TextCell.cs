@@ -99,17 +99,17 @@ namespace MarketManager.Ui.Matrix.BaseComponents
         /// </summary>
         public Color GetSerializeOldBackColor(bool activeThemeSupportsOldStyle)
         {
-            return activeThemeSupportsOldStyle ? displayAppearance.BackColor : MarketManager.Ui.Matrix.CellEditors.TextRowEditor.OldBackColor;
+            return activeThemeSupportsOldStyle ? displayAppearance.BackColor : MarketManager.Ui.TextRowEditor.OldBackColor;
         }
 
         public Color GetSerializeOldForeColor(bool activeThemeSupportsOldStyle)
         {
-            return activeThemeSupportsOldStyle ? displayAppearance.ForeColor : MarketManager.Ui.Matrix.CellEditors.TextRowEditor.OldForeColor;
+            return activeThemeSupportsOldStyle ? displayAppearance.ForeColor : MarketManager.Ui.TextRowEditor.OldForeColor;
         }
 
         public Font GetSerializeOldFont(bool activeThemeSupportsOldStyle)
         {
-            return TextRowAppearance.FontFromFontInfo(activeThemeSupportsOldStyle ? this.DisplayAppearance.FontInfo : MarketManager.Ui.Matrix.CellEditors.TextRowEditor.OldFontInfo);
+            return TextRowAppearance.FontFromFontInfo(activeThemeSupportsOldStyle ? this.DisplayAppearance.FontInfo : MarketManager.Ui.TextRowEditor.OldFontInfo);
         }
         #endregion interface
 

@@ -321,7 +321,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 					if (cell.Value is int)
 						return IntegerField.GetString((int)cell.Value) + this.suffix;
 					if (cell.Value is DateTime)
-						return DateTimeField.GetString((DateTime)cell.Value, DateTimeField.DateTimeDisplayType.Default) + this.suffix;
+						return DateTimeField.GetString((DateTime)cell.Value, DateTimeField.DateTimeDisplayType.DateTime) + this.suffix;
 
 					return (cell.Value.ToString() + this.suffix);
 				}
@@ -654,10 +654,10 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			get
 			{
 				return
-					AppearanceConstraints.Backcolor |
-					AppearanceConstraints.Text |
-					AppearanceConstraints.TextAlignment |
-					AppearanceConstraints.Font;
+					AppearanceConstraints.DefaultColors |
+					AppearanceConstraints.Basic |
+					AppearanceConstraints.Basic |
+					AppearanceConstraints.DefaultFont;
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 				// The lock state comes from the column property, so every cell in a column shows
 				// the same icon.
 				QuotelistColumnLocked lck = ((ValueCell)cell).Column.ColumnProperty.IsLocked;
-				if (lck == QuotelistColumnLocked.Locked)
+				if (lck == QuotelistColumnLocked.locked)
 					return ImageId.WindowIsLocked;
 				else
 					return ImageId.WindowIsNotLocked;

@@ -445,10 +445,10 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 		{
 			List<IReportObject> reportTables = new List<IReportObject>();
 			reportTables.Add(ReportTable.CreateHeader(Translator.Translation(ControlType.Matrix.ToString(), "ControlType."), 600,
-					ReportControlInsertType.FirstFullWidthObject, false));
+					ReportControlInsertType.ToBottomFitToPage, false));
 			
 			//Ab hier können wir die Parameter normal übergeben.
-			reportTables.Add(ReportTable.CreateHeader(GetTextForParameter(SerializableProperties.Parameters), 600, ReportControlInsertType.FirstFullWidthObject, false));
+			reportTables.Add(ReportTable.CreateHeader(GetTextForParameter(SerializableProperties.Parameters), 600, ReportControlInsertType.ToBottomFitToPage, false));
 			// Only the first object from the base report is taken and placed after the two header
 			// lines.
 			reportTables.Add(base.GetReportObjects()[0]);
