@@ -1459,6 +1459,27 @@ namespace MarketManager.Data
             /// </summary>
             public enum PermissionableFunction
             {
+                CanEditConvensysLanguage = 90000,
+                CanEditFondsLanguage = 90001,
+                Convensys_bEnglisch_PrioritiaetsListe = 90002,
+                DDE_Verbindung_herstellen_mit_Excel_Livedaten = 90003,
+                DataDeliveryUser_SMF = 90004,
+                DataDeliveryUser_Sedex = 90005,
+                Datenaustausch_mit_Open_Office = 90006,
+                Europe_BasicProduct_Extended = 90007,
+                Europe_ProProduct_Extended = 90008,
+                Europe_RankingHederos = 90009,
+                FUNCTION_GROUP_DZBANK = 90010,
+                FUNCTION_GROUP_QUOTES_DZBANK_SEDEX = 90011,
+                FUNCTION_GROUP_QUOTES_DZBANK_SMF = 90012,
+                FUNCTION_QUICKSEARCH_USER = 90013,
+                Fondsportraet_Bevorzugte_Sprache_bearbeitbar = 90014,
+                ImDDE_Format_exportieren_nach_MS_EXCEL = 90015,
+                Scout_BeNeLux_View = 90016,
+                Scout_Italy_View = 90017,
+                TheScreenerPDFIndizes_Bevorzugte_Sprache_bearbeitbar = 90018,
+                FondsLanguage = 90019,
+
                 TheScreenerPDF = 209,
                 TheScreenerWWW = 210,
                 ConvensysBasic = 211,

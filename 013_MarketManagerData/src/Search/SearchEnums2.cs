@@ -15,7 +15,18 @@ namespace MarketManager.Data.Search
 
         GreaterEquals,
 
-        Equals
+        Equals,
+
+        NotEqual,
+        In,
+        FullTextCompare,
+        UnstemmedTrimmed,
+        // Names under which the search (029) writes the comparisons above.
+        Contains = Equals, Equal = Equals, EQ = Equals, eq = Equals, GW = Equals,
+        Greater = GreaterThan, GT = GreaterThan,
+        GE = GreaterEquals, GreaterOrEq = GreaterEquals, GreaterThanOrEqual = GreaterEquals, MoreOrEqual = GreaterEquals,
+        Smaller = LowerThan, LT = LowerThan,
+        SmallerEquals = LowerEquals, LE = LowerEquals, LessOrEqual = LowerEquals, LowerThanOrEqual = LowerEquals, SmallerOrEq = LowerEquals
     }
 
     /// <summary>
@@ -41,7 +52,12 @@ namespace MarketManager.Data.Search
         EqualsValuePIB,
         WebSimCategory,
         DateTimeNowPlus200Years,
-        InvertBoolValue
+        InvertBoolValue,
+        All,
+        ValoremPercentage,
+        ALTER, ANALYSTENKOMMENTARE, ANLAGEHORIZONT, BND_KONVERTIBEL, CREATIONDATE, DOCUMENTDATE, DOCUMENTDATE_TODAY_OR_NEW,
+        Doctype, EINSTIEGSRATIO, ERSTELLT_FILTER, FONDSTOPF, FONDSVORGABEN, HEADQUARTER, MIN_ALTER, TRADING_KIND,
+        UND_AKTIVIERT, VERURSACHUNG, WPK
     }
 
     /// <summary>
@@ -77,6 +93,10 @@ namespace MarketManager.Data.Search
         RtsStrategie,
         RtsFatEff,
         RtsTradIntra,
-        RtsAnaTecn
+        RtsAnaTecn,
+        ANA_FOND, ANA_TECN, CALL, EINE_WOCHE, EIN_TAG, FAT_EFF, NICHT_NULL, PUT, SEIT_2_JAHREN, SEIT_2_TAGEN,
+        SEIT_3_JAHREN, SEIT_3_MONATEN, SEIT_3_TAGEN, SEIT_3_WOCHEN, SEIT_4_JAHREN, SEIT_6_MONATEN, SEIT_EINEM_JAHR,
+        SEIT_EINEM_MONAT, SEIT_EINER_WOCHE, SEIT_GESTERN, SEIT_ZWEI_MONATEN, SEIT_ZWEI_WOCHEN, STRATEGIE, TRAD_INTRA,
+        ZUK, ZWISCHEN_0_UND_10, ZWISCHEN_MINUS10_UND_0, ZUKÜNFTIGE_TERMINE, ZUKÜNFTIGE_NUR_MORGEN
     }
 }

@@ -7,6 +7,8 @@ namespace MarketManager.Ui.Look.Controls
 	{
 		Rectangular,
 		HeaderOnly,
-		Rounded
+		Rounded,
+		Top, RoundedCornersTwoMiddleBlue, Line, Custom, ThemedBlue, ThemeBorder_Normal, SolidSingle, Solid, Normal, Theme,
+		RaisedSoft_NoRightBorder, None, Lines, HeaderAlone, Full, ExpandCollapse
 	}
 }
