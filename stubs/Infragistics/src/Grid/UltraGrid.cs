@@ -38,6 +38,11 @@ namespace Infragistics.Win.UltraWinGrid
             get { return rows; }
         }
 
+        public Selected Selected
+        {
+            get { return new Selected(this); }
+        }
+
         public object DataSource
         {
             get { return dataSource; }
