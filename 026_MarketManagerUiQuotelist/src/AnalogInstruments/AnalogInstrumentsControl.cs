@@ -17,6 +17,7 @@ using MarketManager.Data.Common;
 
 namespace MarketManager.Ui.Quotelist.AnalogInstruments
 {
+    using Data = MarketManager.Data; // the sibling namespace Quotelist.Data hides it
     /// <summary>
     /// Lists alternative products for a CFD instrument. Any other instrument, or an empty result,
     /// replaces the table with a "no alternatives" label, and the table is rebuilt when a later

@@ -13,6 +13,7 @@ using MarketManager.Core;
 
 namespace MarketManager.Ui.Quotelist.CellEditors
 {
+    using Look = MarketManager.Ui.Look; // the sibling namespace Quotelist.Look hides it
     /// <summary>
     /// Grid cell editor that swaps a column's field by picking from a field list combo; the chosen
     /// column layout and sort column are read from saved settings.

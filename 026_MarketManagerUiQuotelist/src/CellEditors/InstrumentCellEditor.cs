@@ -8,6 +8,7 @@ using Infragistics.Win.UltraWinEditors;
 
 namespace MarketManager.Ui.Quotelist.CellEditors
 {
+    using Look = MarketManager.Ui.Look; // the sibling namespace Quotelist.Look hides it
     /// <summary>
     /// Edits a row's instrument symbol in upper case; instead of writing the cell, it hands the
     /// text to LeaveEdit subscribers.

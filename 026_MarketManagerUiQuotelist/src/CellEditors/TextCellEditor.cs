@@ -8,6 +8,7 @@ using MarketManager.Ui.Quotelist.CellViewer;
 
 namespace MarketManager.Ui.Quotelist.CellEditors
 {
+    using Look = MarketManager.Ui.Look; // the sibling namespace Quotelist.Look hides it
     /// <summary>
     /// Plain text cell editor; the text is written back to the cell when the editor loses focus.
     /// </summary>

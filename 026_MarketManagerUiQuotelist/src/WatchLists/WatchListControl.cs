@@ -25,6 +25,7 @@ using System.Windows.Forms;
 
 namespace MarketManager.Ui.Quotelist.WatchLists
 {
+    using Data = MarketManager.Data; // the sibling namespace Quotelist.Data hides it
   /// <summary>
   /// Summary description for WatchListControl.
   /// </summary>
