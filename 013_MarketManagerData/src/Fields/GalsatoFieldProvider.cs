@@ -448,11 +448,11 @@ namespace MarketManager.Data.Fields
                                     }
                                 }
                             }
-                            changeType = FieldCache.FieldCacheChangeType.Update;
+                            changeType = FieldCache.FieldCacheChangeType.Recap;
                         }
                         else
                         {
-                            changeType = FieldCache.FieldCacheChangeType.Update;
+                            changeType = FieldCache.FieldCacheChangeType.PartialRecap;
                         }
                         break;
 
