@@ -345,5 +345,6 @@ namespace MarketManager.Ui.Look
 		Misc_MessageBoxWarning			= 10012,
 		Misc_AppLogoLarge               = 10013,
 		Misc_AppLogoSmall               = 10014,
+		PowerSelector                   = 10015,
 	}
 }

@@ -93,6 +93,15 @@ namespace MarketManager.Data.Web.XmlInterface
                                                                 Config.Variant);
       }
     }
+
+    /// <summary>
+    /// Constructor without user data.
+    /// </summary>
+    public XmlInterfaceRequest(XmlInterfaceSucceededCallbackDelegate succeededCallback,
+                               XmlInterfaceFailedCallbackDelegate failedCallback)
+      : this(succeededCallback, failedCallback, default(T))
+    {
+    }
     #endregion
     
     /// <summary>
