@@ -152,7 +152,7 @@ namespace MarketManager.Ui.AllFields
         {
             var r = ArrowRect;
             bool arrowUp = sortStatus[currentSortCriterion] == SortDirectionType.Ascending;
-            painter.PaintImageUnscaled(Gdigraphics, arrowUp ? MarketManager.Ui.Look.ImageId.ArrowSortUp : MarketManager.Ui.Look.ImageId.ArrowSortDown, r);
+            painter.PaintImageUnscaled(Gdigraphics, arrowUp ? MarketManager.Ui.Look.ImageId.Table_Ascending : MarketManager.Ui.Look.ImageId.Table_Descending, r);
         }
 
         private Rectangle ArrowRect

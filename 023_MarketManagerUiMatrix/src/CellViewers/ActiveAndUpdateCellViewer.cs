@@ -23,7 +23,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
         /// <summary>
         /// Depending on state of the cells internal value.
         /// 1: via ImageId.ActiveAndUpdated
-        /// else: via ImageId.UnknownState1
+        /// else: via ImageId.None
         /// </summary>
         /// <param name="cell">the matrix cell</param>
         /// <returns></returns>
@@ -36,7 +36,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
             }
             else
             {
-                return ImageId.UnknownState1;
+                return ImageId.None;
             }
         }
     }

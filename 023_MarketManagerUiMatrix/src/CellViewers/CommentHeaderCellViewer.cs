@@ -40,12 +40,12 @@ namespace MarketManager.Ui.Matrix.CellViewers
 				// the same icon.
 				QuotelistColumnLocked lck = ((ValueCell)cell).Column.ColumnProperty.IsLocked;
 				if (lck == QuotelistColumnLocked.locked)
-					return ImageId.WindowIsLocked;
+					return ImageId.Table_Locked;
 				else
-					return ImageId.WindowIsNotLocked;
+					return ImageId.Table_UnLocked;
 			}
 			else
-				return ImageId.Unknown;
+				return ImageId.None;
 		}
 
 		/// <summary>
@@ -59,7 +59,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		{
 			ImageId i = GetImageId(cell);
 			// Cells that are not ValueCells get Unknown and are drawn by the base viewer.
-			if (i == ImageId.Unknown)
+			if (i == ImageId.None)
 			{
 				base.Paint(cell, graphics, painter, rect);
 			}

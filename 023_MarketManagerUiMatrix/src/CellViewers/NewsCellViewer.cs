@@ -33,7 +33,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 
 			if (hasBreakingNews)
 			{
-				return ImageId.Warning;
+				return ImageId.Misc_Warning;
 			}
 			else
 			{

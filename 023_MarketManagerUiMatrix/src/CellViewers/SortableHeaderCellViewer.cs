@@ -25,14 +25,14 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		        switch ((cell as HeaderManagerCell).ColumnTo.ColumnProperty.SortDirection)
 		        {
 			        case SortDirection.None:
-				        return ImageId.HEADER_SORT_NO;
+				        return ImageId.Table_Unsorted;
 			        case SortDirection.Ascending:
-				        return ImageId.HEADER_SORT_ASCENDING;
+				        return ImageId.Table_Ascending;
 			        case SortDirection.Descending:
-				        return ImageId.HEADER_SORT_DESCENDING;
+				        return ImageId.Table_Descending;
 		        }
 	        }
-            return ImageId.Invalid;
+            return ImageId.None;
         }
     }
 }
