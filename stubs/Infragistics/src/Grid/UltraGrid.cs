@@ -19,6 +19,7 @@ namespace Infragistics.Win.UltraWinGrid
         private object dataSource;
         private string dataMember = string.Empty;
         private int updateCount;
+        private bool initializing;
 
         protected UltraGridBase()
         {
@@ -87,6 +88,12 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Reads the columns and rows from the data source again.</summary>
         public void DataBind()
         {
+            // Between BeginInit and EndInit (designer code) the source is read at EndInit, after
+            // the designer's bands and the data set's tables are in place.
+            if (initializing)
+            {
+                return;
+            }
             IList list = null;
             PropertyDescriptorCollection properties = null;
             if (dataSource != null)
@@ -102,6 +109,22 @@ namespace Infragistics.Win.UltraWinGrid
                 OnInitializeRow(new InitializeRowEventArgs(row));
             }
             RefreshView();
+        }
+
+        protected override void OnBeginInit()
+        {
+            initializing = true;
+            base.OnBeginInit();
+        }
+
+        protected override void OnEndInit()
+        {
+            initializing = false;
+            if (dataSource != null)
+            {
+                DataBind();
+            }
+            base.OnEndInit();
         }
 
         protected virtual void OnInitializeRow(InitializeRowEventArgs e)
