@@ -66,7 +66,7 @@ namespace MarketManager.Ui.Controls
         /// Builds a new list and new instances on every get, so callers may change the result
         /// without affecting later calls. Entries are ordered west to east by longitude, from New
         /// York at 74 W to Tokyo at 139.46 E; keep that order when adding cities.
-        /// FindSystemTimeZoneById takes Windows zone ids and throws TimeZoneNotFoundException if an
+        /// TZConvert.GetTimeZoneInfo takes Windows zone ids (IANA ones off Windows) and throws TimeZoneNotFoundException if an
         /// id is not installed, which fails the whole getter.
         /// </summary>
         public static List<CityData> All
@@ -81,7 +81,7 @@ namespace MarketManager.Ui.Controls
                 newYork.toolsId = "SHOW_CLOCKSCONTROL_NEW_YORK";
                 // The enum member name is used in the key, e.g. "CITYDATA.New_York".
                 newYork.displayNameTranslationKey = translationprefix + newYork.cityId;
-                newYork.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                newYork.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                     "Eastern Standard Time"
                     );
                 newYork.coordinate = 74;
@@ -94,7 +94,7 @@ namespace MarketManager.Ui.Controls
                 london.displayNameTranslationKey = translationprefix + london.cityId;
                 // The Windows "GMT Standard Time" zone observes summer time, so it is not a fixed
                 // UTC offset.
-                london.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                london.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                     "GMT Standard Time"
                     );
                 london.coordinate = 0.7f;
@@ -105,7 +105,7 @@ namespace MarketManager.Ui.Controls
                 paris.cityId = Cities.Paris;
                 paris.toolsId = "SHOW_CLOCKSCONTROL_PARIS";
                 paris.displayNameTranslationKey = translationprefix + paris.cityId;
-                paris.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                paris.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                      "W. Europe Standard Time"
                      );
                 paris.coordinate = 2.21f;
@@ -118,7 +118,7 @@ namespace MarketManager.Ui.Controls
                 bruessels.displayNameTranslationKey = translationprefix + bruessels.cityId;
                 // Several cities share this zone. Their clocks show the same time and differ only
                 // by longitude.
-                bruessels.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                bruessels.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                      "W. Europe Standard Time"
                      );
                 bruessels.coordinate = 4.21f;
@@ -129,7 +129,7 @@ namespace MarketManager.Ui.Controls
                 amsterdam.cityId = Cities.Amsterdam;
                 amsterdam.toolsId = "SHOW_CLOCKSCONTROL_AMSTERDAM";
                 amsterdam.displayNameTranslationKey = translationprefix + amsterdam.cityId;
-                amsterdam.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                amsterdam.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                      "W. Europe Standard Time"
                      );
                 amsterdam.coordinate = 4.53f;
@@ -140,7 +140,7 @@ namespace MarketManager.Ui.Controls
                 geneva.cityId = Cities.Geneva;
                 geneva.toolsId = "SHOW_CLOCKSCONTROL_GENEVA";
                 geneva.displayNameTranslationKey = translationprefix + geneva.cityId;
-                geneva.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                geneva.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                      "W. Europe Standard Time"
                      );
                 geneva.coordinate = 6.9f;
@@ -151,7 +151,7 @@ namespace MarketManager.Ui.Controls
                 zuerich.cityId = Cities.Zuerich;
                 zuerich.toolsId = "SHOW_CLOCKSCONTROL_ZUERICH";
                 zuerich.displayNameTranslationKey = translationprefix + zuerich.cityId;
-                zuerich.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                zuerich.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                      "W. Europe Standard Time"
                      );
                 zuerich.coordinate = 8.32f;
@@ -162,7 +162,7 @@ namespace MarketManager.Ui.Controls
                 frankfurt.cityId = Cities.Frankfurt;
                 frankfurt.toolsId = "SHOW_CLOCKSCONTROL_FRANKFURT";
                 frankfurt.displayNameTranslationKey = translationprefix + frankfurt.cityId;
-                frankfurt.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                frankfurt.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                       "W. Europe Standard Time"
                       );
                 frankfurt.coordinate = 8.41f;
@@ -173,7 +173,7 @@ namespace MarketManager.Ui.Controls
                 milan.cityId = Cities.Milan;
                 milan.toolsId = "SHOW_CLOCKSCONTROL_MILAN";
                 milan.displayNameTranslationKey = translationprefix + milan.cityId;
-                milan.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                milan.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                      "W. Europe Standard Time"
                      );
                 milan.coordinate = 9.11f;
@@ -184,7 +184,7 @@ namespace MarketManager.Ui.Controls
                 singapore.cityId = Cities.Singapore;
                 singapore.toolsId = "SHOW_CLOCKSCONTROL_SINGAPORE";
                 singapore.displayNameTranslationKey = translationprefix + singapore.cityId;
-                singapore.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                singapore.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                     "Singapore Standard Time"
                     );
                 singapore.coordinate = 104.0f;
@@ -195,7 +195,7 @@ namespace MarketManager.Ui.Controls
                 tokyo.cityId = Cities.Tokyo;
                 tokyo.toolsId = "SHOW_CLOCKSCONTROL_TOKYO";
                 tokyo.displayNameTranslationKey = translationprefix + tokyo.cityId;
-                tokyo.timeZone = TimeZoneInfo.FindSystemTimeZoneById(
+                tokyo.timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo(
                     "Tokyo Standard Time"
                     );
                 tokyo.coordinate = 139.46f;

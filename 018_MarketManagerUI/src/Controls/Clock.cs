@@ -42,7 +42,7 @@ namespace MarketManager.Ui.Controls
         /// The drift pie is drawn only while the zone id equals this id, so only clocks in this
         /// zone show drift.
         /// </summary>
-        private TimeZoneInfo timeZone = TimeZoneInfo.FindSystemTimeZoneById("W. Europe Standard Time");
+        private TimeZoneInfo timeZone = TimeZoneConverter.TZConvert.GetTimeZoneInfo("W. Europe Standard Time");
         private Point dialCenter = new Point();
         private bool showTimeDifference;
         private System.Drawing.Color runFastTimeDifference = System.Drawing.Color.IndianRed;
