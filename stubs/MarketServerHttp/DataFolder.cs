@@ -11,7 +11,8 @@ namespace MarketServer.Http
     /// <summary>
     /// The files of the data folder:
     /// instruments.txt (shared with the MarketTalk side),
-    /// timeseries/SYMBOL.csv (lines "yyyy-MM-ddTHH:mm:ss;open;high;low;close;volume", Frankfurt time),
+    /// timeseries/SYMBOL.csv (lines "yyyy-MM-ddTHH:mm:ss;open;high;low;close;volume[;count]", Frankfurt time;
+    /// without a count a row stands for one trade),
     /// yields/COUNTRY.csv (yield curves),
     /// users/USER/ (alerts.xml, watchlists.xml, permissions.xml) and convensys/ (fieldmap.xml,
     /// translations_LOCALE.xml).
@@ -53,7 +54,7 @@ namespace MarketServer.Http
         {
             public DateTime Time;
             public decimal Open, High, Low, Close;
-            public long Volume;
+            public long Volume, Count;
         }
 
         /// <summary>
@@ -128,7 +129,8 @@ namespace MarketServer.Http
                     High = decimal.Parse(f[2], CultureInfo.InvariantCulture),
                     Low = decimal.Parse(f[3], CultureInfo.InvariantCulture),
                     Close = decimal.Parse(f[4], CultureInfo.InvariantCulture),
-                    Volume = long.Parse(f[5], CultureInfo.InvariantCulture)
+                    Volume = long.Parse(f[5], CultureInfo.InvariantCulture),
+                    Count = f.Length > 6 ? long.Parse(f[6], CultureInfo.InvariantCulture) : 1
                 });
             }
             return bars.OrderBy(b => b.Time).ToList();

@@ -295,7 +295,8 @@ namespace MarketServer.Http
                 High = g.Max(b => b.High),
                 Low = g.Min(b => b.Low),
                 Close = g.Last().Close,
-                Volume = g.Sum(b => b.Volume)
+                Volume = g.Sum(b => b.Volume),
+                Count = g.Sum(b => b.Count)
             }).ToList();
         }
 
@@ -368,7 +369,7 @@ namespace MarketServer.Http
                     {
                         protobuf.Ohlcv.Builder builder = new protobuf.Ohlcv.Builder()
                             .SetTime(time - lastTime).SetOpen(open - lastOpen).SetHigh(high - lastHigh).SetLow(low - lastLow).SetClose(close - lastClose)
-                            .SetVolume(bar.Volume);
+                            .SetVolume(bar.Volume).SetCount(bar.Count);
                         if (i == 0)
                         {
                             builder.SetExponentOpen(exponent).SetExponentHigh(exponent).SetExponentLow(exponent).SetExponentClose(exponent);

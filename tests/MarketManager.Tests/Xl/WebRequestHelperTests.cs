@@ -85,6 +85,31 @@ namespace MarketManager.Tests.Xl
                     e.TradeValues.Select(v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:HH:mm} {1} {2} {3} {4} {5}", v.time, v.Open, v.High, v.Low, v.Close, v.volume)).ToArray());
             }
         }
+
+        [Fact]
+        public void DailyHistoryAggregatedToWeeksWithTradeCounts()
+        {
+            // The last column is the row's trade count; a row without one stands for one trade.
+            xl.Write("timeseries/SAP.ETR.csv",
+                "2024-03-04T00:00:00;10.00;11.00;9.50;10.50;100;4\n" +
+                "2024-03-05T00:00:00;10.50;12.00;10.00;11.50;200;6\n" +
+                "2024-03-06T00:00:00;11.50;11.80;11.00;11.20;50\n" +
+                "2024-03-11T00:00:00;11.00;11.50;10.80;11.40;80;3\n" +
+                "2024-03-12T00:00:00;11.40;11.60;11.10;11.30;70;2\n");
+            HistoryParameterSet parameters = new HistoryParameterSet
+            {
+                Instrument = "SAP.ETR", AppId = "6", User = "alice", AuthType = "",
+                DateFrom = new DateTime(2024, 3, 4), DateTo = new DateTime(2024, 3, 15),
+                TimeUnit = MarketManager.Data.Common.TimeUnit.Week, TimeUnitValue = 1
+            };
+
+            HistoryDataCompletedEventArgs e = XlStandIn.Await<HistoryDataCompletedEventArgs>(
+                done => xl.Helper.HistoryDataCompleted += (s, a) => done(a), () => xl.Helper.GetHistoryData(parameters));
+
+            // Week of the 4th: 10.00 open, 12.00 high, 9.50 low, 11.20 close, 350 volume, 4+6+1 trades.
+            Assert.Equal(new[] { "2024-03-04 10 12 9.5 11.2 350 11", "2024-03-11 11 11.6 10.8 11.3 150 5" },
+                e.Values.Select(v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-dd} {1} {2} {3} {4} {5} {6}", v.time, v.open, v.high, v.low, v.close, v.volume, v.count)).ToArray());
+        }
     
         [Fact]
         public void IndexCompositionOfAnInstrumentWithoutListCompletesEmpty()
