@@ -269,7 +269,7 @@ namespace MarketManager.Ui.Controls
                 handG.DrawLine(handPen, location, this.dialCenter);
 
                 // Draws pie when time zone is CET.
-                if (showTimeDifference && timeZone.Id == "W. Europe Standard Time")
+                if (showTimeDifference && timeZone.Id == TimeZoneConverter.TZConvert.GetTimeZoneInfo("W. Europe Standard Time").Id)
                 {
                     DrawTimeDifferencePieAndLabelText(e);
                 }
