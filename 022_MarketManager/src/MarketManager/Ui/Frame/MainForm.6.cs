@@ -28,6 +28,7 @@ namespace MarketManager.Ui.Frame
     using Infragistics.Win.UltraWinDock;
 
     using MarketManager.Ui.Browser;
+    using MarketManager.Ui.galsatoCms;
     using MarketManager.BaseTypes;
     using MarketManager.Core;
     using MarketManager.Data.Update;
@@ -1045,7 +1046,7 @@ namespace MarketManager.Ui.Frame
             }
         }
 
-        private void CreateAndShowPdfViewer(Control popupControl, PdfType pdfType, string title,Data.DataObjects.DataObject dataObject)
+        private void CreateAndShowPdfViewer(Control popupControl, PdfType pdfType, string title,DataObject dataObject)
         {
             string instrument = GetSelectedInstrument(dataObject);
 

@@ -17,6 +17,8 @@ using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Ui.Alerts;
 using MarketManager.Ui.Browser;
+using MarketManager.Ui.Chart.Controls;
+using MarketManager.Ui.galsatoCms;
 using MarketManager.Ui.DataObjects;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;

@@ -1,0 +1,11 @@
+namespace MarketManager.Ui.ValorDatabrowser
+{
+    /// <summary>
+    /// Stand-in: the Valordata instrument browser of the larger program, which no file of the first commit holds.
+    /// MainForm's window map names it only as a type; not being a Control, it opens no window
+    /// (MainForm.CreateControl's not-found path).
+    /// </summary>
+    public class ValorDataInstrumentControl
+    {
+    }
+}
