@@ -177,6 +177,11 @@ namespace MarketManager.Data
 		{
 			Connecting,
 			Disconnected,
+			// The names the matrix windows (023) wait for a (re)opened connection by.
+			Connected = Connecting,
+			Opened = Connecting,
+			// The info screen (022) asks for it; nothing sets it.
+			OFFICE,
 		}
 		public class ConnectionStatusChangedEventArgs : EventArgs
 		{

@@ -300,7 +300,16 @@ namespace MarketManager.Data
             Rejected = 1 << 1,
             ToBeConfirmed = 1 << 2,
             ApiTimeout = 1 << 3,
-            Offline = 1 << 4
+            Offline = 1 << 4,
+            // The names the terminal (022) and the add-in (019) test the same bits by.
+            Okay = Accepted,
+            LoggedIn = Accepted,
+            SessionTaken = Rejected,
+            UnconfirmedConnection = ToBeConfirmed,
+            Timeout = ApiTimeout,
+            SessionTimeout = ApiTimeout,
+            ConnectionDisabled = Offline,
+            LoggedOut = Offline
         }
 
         /// <summary>
@@ -1479,6 +1488,22 @@ namespace MarketManager.Data
                 Scout_Italy_View = 90017,
                 TheScreenerPDFIndizes_Bevorzugte_Sprache_bearbeitbar = 90018,
                 FondsLanguage = 90019,
+                AdministratorTextPage = 90020,
+                DisplayNewSession = 90021,
+                GalaxyNewsRead = 90022,
+                ToolBrowserAdminRead = 90023,
+                ShowInfragisticsUIElementViewer = 90024,
+                DzIndexRefernenzVorhandensein = 90025,
+                DataAnalyticsXLReutersPhotonNews = 90026,
+                DataAnalyticsXLReutersWebService = 90027,
+                FEATURE_GISFINDER = 90028,
+                FEATURE_RSC_FINDER = 90029,
+                FEATURE_SINQ_NLQ_SELECTABLE = 90030,
+                FEATURE_SEDEX_NLQ_FOR_CERTIFICATES = 90031,
+                IntradayQuotes = 90032,
+                MdaUsageGenericWithoutAutoLogout = 90033,
+                UsesConvensys = 90034,
+                UsesPagesContribution = 90035,
 
                 TheScreenerPDF = 209,
                 TheScreenerWWW = 210,
@@ -1628,6 +1653,19 @@ namespace MarketManager.Data
                 SpreadCalculator_LME = 2516,
                 OgawOrAif = 2556,
                 DAXLWithIM = 2681,
+                // Other parts' names for the functions above.
+                AdvertisementAdmin = DZ_AdvertisementAdmin,
+                GenoTickerRead = GenoTicker,
+                RemoteControl = RemoteControlByPortfolioNet,
+                FEATURE_DZRESEARCH = DZ_Research,
+                FEATURE_GARVELIA_RESEARCH = GarveliaResearch,
+                FEATURE_ISSUERRATING_SEARCH = IssuerRatings,
+                UsesContributionStore = Contribution,
+                UsesDaxlRtd = RtdPlugIn,
+                UsesDaxlThrottle = DaxlThrottling,
+                UsesInterestRateStructure = InterestRateStructure,
+                UsesReutersNationalHistoricalDataFetch = Reuters,
+                UsesIntlHistoricalDataFetch = ReutersInternational,
                 // The clocks control asks for it; its number is not named in the code (the next free one).
                 Ultimativ,
             }

@@ -52,7 +52,24 @@ namespace MarketManager.Data.Fields
             /// <summary>
             /// Same as <see cref="Good" />.
             /// </summary>
-            Normal = Good
+            Normal = Good,
+            // Other parts' names for the qualities above.
+            None = Unknown,
+            Undefined = Unknown,
+            UNDEFINED = Unknown,
+            Valid = Good
+        }
+        /// <summary>
+        /// A field's <see cref="Change"/> as the pages window (025) casts it: the values of
+        /// <see cref="FieldChange"/>, None for Undefined.
+        /// </summary>
+        public enum ChangeDirection
+        {
+            Undefined = FieldChange.Undefined,
+            Down = FieldChange.Down,
+            Neutral = FieldChange.Neutral,
+            Up = FieldChange.Up,
+            None = Undefined
         }
         /// <summary>
         /// Gives the way data is received from the data provider.

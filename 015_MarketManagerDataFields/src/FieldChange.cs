@@ -8,6 +8,11 @@ namespace MarketManager.Data.Fields
         Undefined, 
         Down, 
         Neutral, 
-        Up
+        Up,
+        Unknown = Undefined,
+        None = Undefined,
+        // The painters' sample window (018) shows these two; nothing sets them.
+        Vuno,
+        VunoPositiveQuattroNegative
     }
 }

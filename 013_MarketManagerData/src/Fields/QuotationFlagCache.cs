@@ -54,7 +54,11 @@ namespace MarketManager.Data.Fields
             Garvelia_Research = 40,
             HasLEIEquity = 41,
             HasLEIBonds = 42,
-            HasLEIIssuerRatings = 43
+            HasLEIIssuerRatings = 43,
+            // Other parts' names for flags above.
+            HasLmeCompositeQuote = LME_Composite,
+            HasLmeWarehouseQuote = LME_Warehouse,
+            Index = IndexWithConstituents
         }
 
         public delegate void QuotationFlagCacheChangedDelegate(String quotation);

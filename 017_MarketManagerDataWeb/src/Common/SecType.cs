@@ -22,6 +22,16 @@ namespace MarketManager.Data.Common
         Currency,
         CUR,
         Commodity,
-        Spread
+        Spread,
+        Lme,
+        Quote,
+        Special,
+        CFD,
+        AbsoluteCFD,
+        DifferentialCFD,
+        // Named by 023's and 035's requests; values of their own, so that Stock and Index keep
+        // their names in text (SecType translation keys).
+        Equity,
+        Indx
     }
 }

@@ -4,6 +4,20 @@ namespace MarketManager.Data.Web.XmlInterface {
     /// Kind of a top instruments request.
     /// </summary>
     public enum TopInstrumentsType {
-        Unknown
+        Unknown,
+        FTSE100,
+        FTSE250,
+        DOW_JONES,
+        SPI,
+        FOREXXXTRA,
+        COMMODITIES,
+        GOLD,
+        CertificateBonus,
+        CertificateDiscount,
+        CertificateDeepDiscount,
+        CertificateReverseConvertible,
+        CertificateIndex,
+        CertificateTurbo,
+        CertificateMiniFuture
     }
 }

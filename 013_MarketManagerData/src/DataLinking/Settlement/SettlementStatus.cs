@@ -12,6 +12,11 @@ namespace MarketManager.Data.DataLinking.Settlement
 
         WrongDateTime,
 
-        MissingData
+        MissingData,
+
+        // The names the settlement window (023) shows errors by.
+        ErrorWrongDateTime = WrongDateTime,
+
+        ErrorMissingPriceTick = MissingData
     }
 }

@@ -78,7 +78,11 @@ public partial class GIS_ResearchFinder : BlockListType, IFinder, IFinderWithMet
             Unknown = 0,
             Buy     = 1,
             Hold    = 2,
-            Sell    = 3
+            Sell    = 3,
+            // The names the matrix (023) compares with.
+            buy = Buy,
+            indifferent = Hold,
+            sell = Sell
         }
 
         public static Recommendation GetRecommendation (string value)
