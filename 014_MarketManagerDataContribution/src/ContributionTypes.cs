@@ -36,7 +36,12 @@ namespace MarketManager.Data.Contribution
         StoreDefault,
         Unknown,
         // 019's add-in sets it.
-        RealtimeAndFeedback
+        RealtimeAndFeedback,
+        // The modes 019's put functions name (galsatoPutRecord, galsatoPutPage) and its formula parser's default.
+        Insert,
+        Locked,
+        Clear,
+        standard
     }
 
 
@@ -59,7 +64,11 @@ namespace MarketManager.Data.Contribution
     {
         LOCAL,
         CUSTOMER,
-        GLOBAL
+        GLOBAL,
+        // The destinations 019's galsatoPutPage description names.
+        Jsonp,
+        Server,
+        Client
     }
 
     [System.Runtime.InteropServices.ComVisible(false)]

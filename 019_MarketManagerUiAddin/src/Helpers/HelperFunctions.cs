@@ -621,6 +621,44 @@ namespace MarketManager.Ui.Addin.Helpers
 			}
 		}
 
+		/// <summary>
+		/// Parses the galsatoHistory2 formula of the cell and requests its history, to be written
+		/// from its target cell on; false when the formula does not parse.
+		/// </summary>
+		private static bool ExecuteGalsatoHistorie2FunctionA(Microsoft.Office.Interop.Excel.Range range)
+		{
+			string fx = range.Formula as string;
+			History2Parameters args = new History2Parameters();
+			if (args.Parse(fx, ExcelContributionAddin.ContributionAddinInstance.ExcelApp).Error)
+			{
+				ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, fx + " " + ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("WORKSHEET_LOCATION") + " " + range.Worksheet.Name));
+				return false;
+			}
+
+			global::Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet parameters = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.HistoryParameterSet();
+			AddAuthentication(parameters);
+			parameters.Instrument = args.Instrument;
+			parameters.DateFrom = args.From;
+			parameters.DateTo = args.To;
+			parameters.FillData = args.FillData;
+			parameters.SortDescending = args.SortDescending;
+			parameters.OutputFormatNonFonds = args.OutputFormatNonFonds;
+			parameters.OutputFormatFonds = args.OutputFormatFonds;
+			parameters.WithDividens = args.WithDividens;
+			parameters.WithCorporateActions = args.WithCorporateActions;
+			parameters.AdvancedOptions = args.AdvancedOptions;
+			parameters.DetermineTimeUnit(args.DayAggreagtion, args.WeekAggreagtion, args.MonthAggreagtion, args.YearAggreagtion);
+			parameters.SetAdditionalParameter("DIRECT_TO_WORKSHEET", true);
+			parameters.SetAdditionalParameter("TARGET_CELL", args.TargetCell);
+
+			global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper requestHelper = new global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
+			requestHelper.HistoryDataCompleted += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataCompletedEventArgs>(requestHelper_HistoryDataCompleted);
+			requestHelper.HistoryDataFailed += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataFailedEventArgs>(requestHelper_HistoryDataFailed);
+			ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("EXECUTE_FUNCTION") + " " + fx));
+			requestHelper.GetHistoryData(parameters);
+			return true;
+		}
+
 		protected static void requestHelper_HistoryDayDataCompleted(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.HistoryDataCompletedEventArgs e)
 		{
 			// Each request event is turned into a named command with its sender, its arguments and
@@ -693,6 +731,44 @@ namespace MarketManager.Ui.Addin.Helpers
 				Trace.WriteLine(ex);
 			}
 		}
+		/// <summary>
+		/// Parses the galsatoIntradayHistory2 formula of the cell and requests its trades, bids
+		/// and asks, to be written from its target cell on; false when the formula does not parse.
+		/// </summary>
+		private static bool ExecuteGalsatoIntraday2FunctionA(Microsoft.Office.Interop.Excel.Range range)
+		{
+			string fx = range.Formula as string;
+			Intraday2Parameters args = new Intraday2Parameters();
+			if (args.Parse(fx, ExcelContributionAddin.ContributionAddinInstance.ExcelApp).Error)
+			{
+				ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, fx + " " + ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("WORKSHEET_LOCATION") + " " + range.Worksheet.Name));
+				return false;
+			}
+
+			global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet parameters = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterSet();
+			AddAuthentication(parameters);
+			parameters.Instrument = args.Instrument;
+			parameters.DateTimeFrom = args.From;
+			parameters.DateTimeTo = args.To;
+			parameters.WithTrade = args.WithTrade;
+			parameters.WithBid = args.WithBid;
+			parameters.WithAsk = args.WithAsk;
+			parameters.OutputFormatTrade = args.OutputFormatTrade;
+			parameters.OutputFormatBid = args.OutputFormatBid;
+			parameters.OutputFormatAsk = args.OutputFormatAsk;
+			parameters.AdvancedOptions = args.AdvancedOptions;
+			parameters.DetermineTimeUnit(args.MinuteAggregation);
+			parameters.SetAdditionalParameter("DIRECT_TO_WORKSHEET", true);
+			parameters.SetAdditionalParameter("TARGET_CELL", args.TargetCell);
+
+			global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper requestHelper = new global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
+			requestHelper.IntradayDataCompleted += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayCompletedEventArgs>(requestHelper_IntradayDataCompleted);
+			requestHelper.IntradayDataFailed += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayFailedEventArgs>(requestHelper_IntradayDataFailed);
+			ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("EXECUTE_FUNCTION") + " " + fx));
+			requestHelper.GetIntradayData(parameters);
+			return true;
+		}
+
 		private static void requestHelper_IntradayDataFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessFailedIntradayData", new List<object>(new object[] { sender, e }), System.DateTime.Now);
@@ -771,6 +847,34 @@ namespace MarketManager.Ui.Addin.Helpers
 			}
 		}
 
+		/// <summary>
+		/// Parses the galsatoIndexComposition formula of the cell and requests the index's
+		/// members, to be written from its target cell on; false when the formula does not parse.
+		/// </summary>
+		private static bool ExecuteGalsatoIndexCompositionFunctionA(Microsoft.Office.Interop.Excel.Range range)
+		{
+			string fx = range.Formula as string;
+			IndexCompositionParameter args = new IndexCompositionParameter();
+			if (args.Parse(fx, ExcelContributionAddin.ContributionAddinInstance.ExcelApp).Error)
+			{
+				ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, fx + " " + ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("WORKSHEET_LOCATION") + " " + range.Worksheet.Name));
+				return false;
+			}
+
+			global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IndexCompositionParameterSet parameters = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IndexCompositionParameterSet();
+			AddAuthentication(parameters);
+			parameters.Instrument = args.Instrument;
+			parameters.SetAdditionalParameter("DIRECT_TO_WORKSHEET", true);
+			parameters.SetAdditionalParameter("TARGET_CELL", args.TargetCell);
+
+			global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper requestHelper = new global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
+			requestHelper.IndexCompositionCompleted += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.IndexCompositionCompletedEventArgs>(requestHelper_IndexCompositionCompleted);
+			requestHelper.IndexCompositionFailed += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.IndexCompositionFailedEventArgs>(requestHelper_IndexCompositionFailed);
+			ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("EXECUTE_FUNCTION") + " " + fx));
+			requestHelper.GetIndexComposition(parameters);
+			return true;
+		}
+
 		private static void requestHelper_IndexCompositionFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IndexCompositionFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessIndexCompositionFailed", new List<object>(new object[] { sender, e }), System.DateTime.Now);
@@ -830,6 +934,36 @@ namespace MarketManager.Ui.Addin.Helpers
 			{
 				Trace.WriteLine(ex);
 			}
+		}
+
+		/// <summary>
+		/// Parses the galsatoYieldStructure formula of the cell and requests the country's yield
+		/// curve of the date, to be written from its target cell on; false when the formula does
+		/// not parse.
+		/// </summary>
+		private static bool ExecuteGalsatoYieldStructureFunctionA(Microsoft.Office.Interop.Excel.Range range)
+		{
+			string fx = range.Formula as string;
+			YieldStructureParameter args = new YieldStructureParameter();
+			if (args.Parse(fx, ExcelContributionAddin.ContributionAddinInstance.ExcelApp).Error)
+			{
+				ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, fx + " " + ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("WORKSHEET_LOCATION") + " " + range.Worksheet.Name));
+				return false;
+			}
+
+			global::Galsato.DataAnalyticsXL.Data.Web.Parameters.YieldStructureParameterSet parameters = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.YieldStructureParameterSet();
+			AddAuthentication(parameters);
+			parameters.CountryISO = args.CountryIso;
+			parameters.Date = args.Date;
+			parameters.SetAdditionalParameter("DIRECT_TO_WORKSHEET", true);
+			parameters.SetAdditionalParameter("TARGET_CELL", args.TargetCell);
+
+			global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper requestHelper = new global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
+			requestHelper.YieldStructureCompleted += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.YieldStructureCompletedEventArgs>(requestHelper_YieldStructureCompleted);
+			requestHelper.YieldStructureFailed += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.YieldStructureFailedEventArgs>(requestHelper_YieldStructureFailed);
+			ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("EXECUTE_FUNCTION") + " " + fx));
+			requestHelper.GetYieldStructure(parameters);
+			return true;
 		}
 
 		private static void requestHelper_YieldStructureFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.YieldStructureFailedEventArgs e)

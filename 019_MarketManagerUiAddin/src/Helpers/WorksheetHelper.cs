@@ -277,6 +277,108 @@ namespace MarketManager.Ui.Addin.Helpers
             }
         }
 
+        /// <summary>
+        /// Writes one row a history value below the target cell (beside it, linewise), the column
+        /// headings above them in table mode, with the writer of the instrument's kind.
+        /// </summary>
+        private static void SetNonFondsDataNormal(HistoryDataCompletedEventArgs e, string outputColumns, string[] outputColumnArry, Microsoft.Office.Interop.Excel.Range targetCell, int nrOfResultColumns)
+        {
+            bool isLinewise = HistoryParameterSet.IsLinewiseOption(e.Parameters.AdvancedOptions);
+            bool fillWithNV = HistoryParameterSet.IsFillOptionNV(e.Parameters.AdvancedOptions);
+            bool fillWithEmpty = HistoryParameterSet.IsFillOptionEMPTY(e.Parameters.AdvancedOptions);
+            object[,] cellData = new object[e.Values.Count, nrOfResultColumns];
+
+            for (int rowIndex = 0; rowIndex < e.Values.Count; rowIndex++)
+            {
+                HistoryValues rw = e.Values[rowIndex];
+                if (e.IsLME)
+                {
+                    SetHistoryCellDataLME(e, outputColumns, fillWithNV, fillWithEmpty, cellData, rowIndex, rw);
+                }
+                else if (e.IsFonds)
+                {
+                    int colIndex = 0;
+                    if (HistoryParameterSet.IsDateOutput(outputColumns))
+                    {
+                        cellData[rowIndex, colIndex++] = rw.time;
+                    }
+                    if (HistoryParameterSet.IsIssueOutput(outputColumns))
+                    {
+                        SetCellData(e.Parameters, fillWithNV, fillWithEmpty, rw, rw.issue, cellData, rowIndex, colIndex++);
+                    }
+                    if (HistoryParameterSet.IsRedemptionOutput(outputColumns))
+                    {
+                        SetCellData(e.Parameters, fillWithNV, fillWithEmpty, rw, rw.redemption, cellData, rowIndex, colIndex++);
+                    }
+                }
+                else
+                {
+                    SetHistoryCellDataNonFonds(e, outputColumns, fillWithNV, fillWithEmpty, cellData, rowIndex, rw);
+                }
+            }
+
+            WriteHistoryCells(e, outputColumnArry, targetCell, isLinewise, cellData, HistoryParameterSet.IsDateOutput(outputColumns));
+        }
+
+        /// <summary>
+        /// Writes one row holding the average of each requested field (O, H, L, C, V of the
+        /// AVG:{...} format) over the rows that carry a value.
+        /// </summary>
+        private static void SetNonFondsDataAvg(HistoryDataCompletedEventArgs e, string outputColumns, string[] outputColumnArry, Microsoft.Office.Interop.Excel.Range targetCell, int nrOfResultColumns)
+        {
+            List<string> fields = HistoryParameterSet.GetFields(outputColumns, HistoryParameterSet.AVG_START);
+            object[,] cellData = new object[1, nrOfResultColumns];
+            int colIndex = 0;
+            foreach (string field in new string[] { "O", "H", "L", "C", "V" })
+            {
+                if (!fields.Contains(field))
+                    continue;
+                double sum = 0;
+                int count = 0;
+                foreach (HistoryValues rw in e.Values)
+                {
+                    double value = field == "O" ? rw.open : field == "H" ? rw.high : field == "L" ? rw.low : field == "C" ? rw.close : rw.volume;
+                    if (!double.IsNaN(value) && !rw.isFilledUp)
+                    {
+                        sum += value;
+                        count++;
+                    }
+                }
+                cellData[0, colIndex++] = count > 0 ? (object)(sum / count) : functionNV;
+            }
+
+            WriteHistoryCells(e, outputColumnArry, targetCell, HistoryParameterSet.IsLinewiseOption(e.Parameters.AdvancedOptions), cellData, false);
+        }
+
+        private static void WriteHistoryCells(HistoryDataCompletedEventArgs e, string[] headings, Microsoft.Office.Interop.Excel.Range targetCell, bool isLinewise, object[,] cellData, bool showDate)
+        {
+            Microsoft.Office.Interop.Excel.Range dateTimeRange;
+            Microsoft.Office.Interop.Excel.Range targetRange;
+            int rows = cellData.GetLength(0);
+            int columns = cellData.GetLength(1);
+            GetDateTimeAndTargetRange(isLinewise, targetCell, rows, columns, out dateTimeRange, out targetRange);
+
+            if (HistoryParameterSet.IsClearOption(e.Parameters.AdvancedOptions))
+            {
+                ClearTargetColumns(targetRange, targetCell.Column, targetCell.Column + columns - 1);
+            }
+
+            if (!isLinewise)
+            {
+                targetCell.Formula = GetRTDField(e.Parameters.Instrument, "49"); // Field for Name;
+                targetCell.Worksheet[targetCell.Offset[1, 0], targetCell.Offset[1, columns - 1]].Value2 = headings;
+            }
+
+            if (rows > 0)
+            {
+                targetRange.Value2 = cellData;
+                if (showDate && dateTimeRange != null)
+                {
+                    dateTimeRange.NumberFormat = HelperFunctions.GetDateFormatLocal();
+                }
+            }
+        }
+
         private static void GetDateTimeAndTargetRange(bool isLinewise, Microsoft.Office.Interop.Excel.Range targetCell, int dataLength, int resultColumnCount, out Microsoft.Office.Interop.Excel.Range dateTimeRange, out Microsoft.Office.Interop.Excel.Range targetRange)
         {
             dateTimeRange = null;

@@ -741,6 +741,15 @@ namespace MarketManager.Ui.Addin.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Convensys is not permissioned..
+        /// </summary>
+        internal static string CONVENSYS_NOT_PERMISSIONED {
+            get {
+                return ResourceManager.GetString("CONVENSYS_NOT_PERMISSIONED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Permission Denied.
         /// </summary>
         internal static string NOT_PERMISSIONED {

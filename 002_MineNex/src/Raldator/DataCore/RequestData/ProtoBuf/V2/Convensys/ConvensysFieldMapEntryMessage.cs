@@ -42,5 +42,11 @@ namespace Raldator.DataCore.RequestData.ProtoBuf.V2.Convensys
 
         [ProtoMember(9)]
         public List<ConvensysFieldMapEntryMessage> SubElements { get; set; }
+
+        /// <summary>
+        /// A field the worksheet functions of 019 do not serve.
+        /// </summary>
+        [ProtoMember(10)]
+        public bool Ignore { get; set; }
     }
 }
