@@ -10,5 +10,7 @@ namespace MarketManager.Ui
     {
         None = 0,               // die Anzeige des Controls soll nicht geändert werden
         InitialContent = 1,     // die Anzeige des Controls kann beim erstmaligen Einlesen von Inhalten geändert werden
+        ShowAllControls = 2,    // the control may be resized so that all its parts show (022's window replacement)
+        NotSet = None,          // what 022's ShowControl passes when the caller names no mode: the control keeps its default
     }
 }

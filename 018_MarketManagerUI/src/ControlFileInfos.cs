@@ -370,8 +370,10 @@ namespace MarketManager.Ui
 	/// <summary>
 	/// Contains configuration data for all available control types, see ControlFileInfo.
 	/// No changeable properties, always loaded from file when instantiated.
+	/// It is also the typed DataSet of that file (table ControlFileInfo), which the settings'
+	/// directories page (031) fills from the layouts' copy.
 	/// </summary>
-	public class ControlFileInfos
+	public class ControlFileInfos : ControlFileInfosOrg
 	{
 		#region Constructors
 

@@ -6,7 +6,7 @@ namespace MarketManager.Ui
     /// enthält mehrere ‘ISerializableProperties’-Elemente und
     /// stellt als Erweiterung ein ‘ActiveElement’ bereit.
     /// </summary>
-    public interface IMultipleSerializableProperties : ISerializableProperties
+    public interface IMultipleSerializableProperties : ISerializableProperties, ISerializablePropertiesTypes
     {
         /// <summary>
         /// The active element is one of Elements.

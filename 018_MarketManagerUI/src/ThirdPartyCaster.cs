@@ -47,5 +47,33 @@ namespace MarketManager.Ui
         {
             return value ? DefaultableBoolean.True : DefaultableBoolean.False;
         }
+
+        /// <summary>
+        /// A grid column's alignment as the painters' text alignment, vertically centred.
+        /// </summary>
+        public static Raldator.Gdi.TextAlignment GetTextAlignment(Xceed.Grid.HorizontalAlignment alignment)
+        {
+            return new Raldator.Gdi.TextAlignment(GetStringAlignmentFromXceed(alignment), StringAlignment.Center);
+        }
+
+        /// <summary>
+        /// The stored text form of a colour (a name or "R, G, B"), culture-independent.
+        /// </summary>
+        public static string ConvertToString(Color color)
+        {
+            return new ColorConverter().ConvertToString(null, System.Globalization.CultureInfo.InvariantCulture, color);
+        }
+
+        /// <summary>
+        /// Reads ConvertToString's form back; an empty text is no colour (Color.Empty).
+        /// </summary>
+        public static Color ConvertFromString(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return Color.Empty;
+            }
+            return (Color)new ColorConverter().ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, text);
+        }
     }
 }

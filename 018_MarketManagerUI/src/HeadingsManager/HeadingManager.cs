@@ -10,7 +10,18 @@ namespace MarketManager.Ui.HeadingsManager
         InstrumentColumn, // Zeile Instrument Name
         ValueColumn,      // Zeile Spaltenwert
         CommentColumn,    // Zeile Kommentar
-        Undefined = 99
+        Undefined = 99,
+        // Kinds of the quote list's own columns (026), and its names for the ones above: a
+        // custom column is the comment column whose values are saved as comments.
+        MessageColumn = 100,
+        HistoryColumn = 101,
+        Instrument = InstrumentColumn,
+        Value = ValueColumn,
+        Standard = ValueColumn,
+        Field = ValueColumn,
+        Comment = CommentColumn,
+        Custom = CommentColumn,
+        NoType = Undefined
     }
 
     /// <summary>
@@ -21,6 +32,15 @@ namespace MarketManager.Ui.HeadingsManager
     {
         undefined = 0,
         unlocked = 1,
-        locked = 2
+        locked = 2,
+        // Lock modes of the quote list (026): read-only, and locked for the menu or for the menu
+        // and editing; its names for the ones above.
+        ReadOnly = 3,
+        Menu = 4,
+        MenuAndEdit = 5,
+        Unlocked = unlocked,
+        NotLocked = unlocked,
+        None = unlocked,
+        Locked = locked
     }
 }

@@ -12,7 +12,7 @@ namespace MarketManager.Ui.Images
 	{
 		public enum TrendArrow { StrongUp = 0, Up = 1, Neutral = 2, Down = 3, StrongDown = 4 }
 		public enum SortArrow { Unsorted = 0, Ascending = 1, Descending = 2 }
-		public enum CountryFlagSize { Px16 = 0, Px24 = 1, Normal = Px16, DefaultSize = Px16 }
+		public enum CountryFlagSize { Px16 = 0, Px24 = 1, Normal = Px16, DefaultSize = Px16, Small = Px16, small = Px16 }
 		public enum DataCoreStatus { Unknown = 0, Connected = 1, PartiallyConnected = 2, Disconnected = 3 };
 
 		protected ImageHelper() { }

@@ -85,7 +85,15 @@ namespace MarketManager.Ui.Look
         /// </summary>
         AppearanceToStyle = 1,
         StyleToAppearance = 2,
-        Both = AppearanceToStyle | StyleToAppearance
+        Both = AppearanceToStyle | StyleToAppearance,
+        /// <summary>
+        /// Names used by the quote list (026) and times and sales (032) styles: Description maps
+        /// in neither direction, ToContentAppearance both ways (the first mapping also reads
+        /// back), ToContentAppearanceOnly only from the style into the content appearance.
+        /// </summary>
+        Description = 0,
+        ToContentAppearance = Both,
+        ToContentAppearanceOnly = StyleToAppearance
     }
 
     public enum AppearanceChangesType

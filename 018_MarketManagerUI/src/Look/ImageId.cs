@@ -346,5 +346,68 @@ namespace MarketManager.Ui.Look
 		Misc_AppLogoLarge               = 10013,
 		Misc_AppLogoSmall               = 10014,
 		PowerSelector                   = 10015,
+
+		/// <summary>
+		/// Images of other parts that have their own number: the matrix cells (023), the search (029)
+		/// and the workspace tree (022) from 11000.
+		/// </summary>
+		ActiveAndUpdated                = 11000,
+		UltraTreeControl                = 11001,
+		UltraTreeWorksheet              = 11002,
+		UltraTreeFolderOpen             = 11003,
+		UltraTreeFolderClosed           = 11004,
+		Arrow11                         = 11005,
+		Arrow17                         = 11006,
+		Expand                          = 11007,
+		Up                              = 11008,
+		MenuOverlay1                    = 11009,
+		ResetAll_BlueArrows             = 11010,
+		SortMenuButton                  = 11011,
+		FormatBuyMedium                 = 11012,
+		FormatBuyBidMedium              = 11013,
+		FormatHoldMedium                = 11014,
+		FormatSellMedium                = 11015,
+		FormatSellAskMedium             = 11016,
+		ICON_SEARCH_DELETE_ALL          = 11017,
+		ICON_SEARCH_DELETE_SELECTED     = 11018,
+		ICON_SEARCH_DOWN                = 11019,
+		ICON_SEARCH_UP                  = 11020,
+		ICON_SEARCH_INSERT_ALL          = 11021,
+		ICON_SEARCH_INSERT_SELECTED     = 11022,
+
+		/// <summary>
+		/// Names other parts give images that stand above: the browser toolbar (021), the pane
+		/// header buttons and worksheet images of the main window (022), the matrix cells (023),
+		/// the quote list (026) and the search (029).
+		/// </summary>
+		Empty                           = None,
+		IEBack                          = Navigation_Browser_Back,
+		IEForward                       = Navigation_Browser_Forward,
+		IEStop                          = Command_StopNavigation,
+		IERefreshe                      = Command_Refresh,
+		IEHome                          = Command_Home,
+		IESearche                       = Command_Search,
+		IEPrint                         = Command_Print,
+		IEBookmark                      = Command_Bookmark,
+		DocumentPreview                 = Control_PrintPreview,
+		WindowReplace                   = ControlHeader_Replace,
+		SymbolYes                       = ControlHeader_CompositeKeyActive,
+		SymbolNo                        = ControlHeader_CompositeKeyInactive,
+		News                            = ControlHeader_ShowNewsMainindex,
+		NewsSearch                      = ControlHeader_NewsSearch,
+		AutomaticNewsYes                = ControlHeader_ShowStoryOn,
+		AutomaticNewsNo                 = ControlHeader_ShowStoryOff,
+		CloseWindow                     = ControlHeader_DockFormClose,
+		MinWindow                       = ControlHeader_WindowMin,
+		MaxWindow                       = ControlHeader_WindowMax,
+		MoveToBookmark                  = ControlHeader_Bookmark,
+		Key                             = Worksheet_Key,
+		ReadOnlyBankOrdner              = Worksheet_Lock,
+		KeyAndReadOnlyBankOrdner        = Worksheet_KeyLock,
+		IMAGE_SHEET_PIB                 = Values_Gis_HasDZPib,
+		IMAGE_SHEET_DZRESEARCH          = Values_Gis_HasDZResearch,
+		IMAGE_SHEET_DZ_VR_LOGO          = Values_Gis_HasVRDerivatives,
+		Delete                          = Command_Delete,
+		ActionClose                     = Command_Close,
 	}
 }

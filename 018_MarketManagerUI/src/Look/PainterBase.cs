@@ -717,6 +717,8 @@ namespace MarketManager.Ui.Look {
                     return GetColor(ColorId.TableTextRowBackground);
                 case PainterColors.TableSplitter:
                     return GetColor(ColorId.TableSplitter);
+                case PainterColors.Inverted:
+                    return GetColor(ColorId.DefaultForeground);
                 default:
                     throw new ArgumentException("Invalid PainterColors.");
             }
@@ -760,6 +762,8 @@ namespace MarketManager.Ui.Look {
                     return GetColor(ColorId.GroupBorder);
                 case PainterColors.ChartGrid:
                     return GetColor(ColorId.ChartGrid);
+                case PainterColors.Inverted:
+                    return GetColor(ColorId.DefaultBackground);
                 default:
                     throw new ArgumentException("Invalid PainterColors.");
             }

@@ -27,5 +27,26 @@ namespace MarketManager.Ui.Look
 		GroupBorder,
 
 		ChartGrid,
+
+		/// <summary>
+		/// The default colours swapped (025's inverted page text).
+		/// </summary>
+		Inverted,
+
+		// Names the other parts give the roles above: the quote list's cells and spacer rows
+		// (026), the pages' selection and overlay (025), the worksheet layout preview (022).
+		Undefined = None,
+		Normal = Default,
+		AlternateRow = Alternate,
+		Selected = Selection,
+		Always = Selection,
+		Columnmanager = TableHeader,
+		AccentHintColor = Highlight,
+		BackSelectedColor = Default,
+		BorderSelectedColor = Selection,
+		OverlayLine = Highlight,
+		BorderNormal = Border,
+		DetailBackground = Default,
+		FormBackground = Selection,
 	}
 }

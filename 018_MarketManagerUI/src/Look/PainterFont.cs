@@ -20,5 +20,9 @@ namespace MarketManager.Ui.Look
 		TableTextRow = 7,
 		Header = 8,
 		Link = 9,
+
+		// Names the quote list (026) gives the default font.
+		Normal = Default,
+		NormalFont = Default,
 	}
 }

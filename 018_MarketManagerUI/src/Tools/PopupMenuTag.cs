@@ -14,7 +14,13 @@ namespace MarketManager.Ui.Tools {
 		public enum SettingKey {
 			REPLACE_CONTROL,
 			ACTUAL_PANE,
-			ISIN
+			ISIN,
+			// The names the main window (022) sets and reads: the replace-control menu is shown
+			// for (and reuses) the pane it was opened from.
+			ShowReplaceWindowMenu = REPLACE_CONTROL,
+			ResuableControl = REPLACE_CONTROL,
+			ReplaceWindowSendingPane = ACTUAL_PANE,
+			DockableControlPane = ACTUAL_PANE
 		}
 		#endregion
 		

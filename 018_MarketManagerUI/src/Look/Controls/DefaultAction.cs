@@ -8,5 +8,7 @@ namespace MarketManager.Ui.Look.Controls
 		Accept,
 		Cancel,
 		None,
+		// The name 022's and 029's OK buttons give the accept action.
+		Ok = Accept,
 	}
 }

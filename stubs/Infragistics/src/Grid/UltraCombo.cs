@@ -65,6 +65,12 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
+        /// <summary>The edit portion that takes the typed keys (the combo box itself here).</summary>
+        public Control Textbox
+        {
+            get { return comboBox; }
+        }
+
         /// <summary>The text shown while no row is selected.</summary>
         public string NullText { get; set; }
 
