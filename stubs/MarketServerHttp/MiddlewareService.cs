@@ -20,7 +20,7 @@ namespace MarketServer.Http
     /// Answers POST /middleware/SERVICE/FUNCTION with the function's response document. A request
     /// whose header token is not the one AuthTokenGenerator makes for its user and path is refused
     /// with ErrorCode 401. Alerts are kept in users/USER/alerts.xml, watchlists in
-    /// users/USER/watchlists.xml; GALSATO_USERSTAMM_BY_GALSATO_ID returns users/ID/permissions.xml.
+    /// users/USER/watchlists.xml; GALSATO_USERSTAMM_BY_GALSATO_ID returns users/ID/permissions.xml; the bank-folder functions are BankFolderService's.
     /// Functions that keep no data answer with ErrorCode 0 and nothing else.
     /// </summary>
     public class MiddlewareService
@@ -30,10 +30,12 @@ namespace MarketServer.Http
         private const string Alerts = "alerts.xml";
         private const string Watchlists = "watchlists.xml";
         private readonly DataFolder data;
+        private readonly BankFolderService bankFolder;
 
         public MiddlewareService(DataFolder data)
         {
             this.data = data;
+            this.bankFolder = new BankFolderService(data);
         }
 
         public Reply Answer(string path, byte[] body)
@@ -96,6 +98,14 @@ namespace MarketServer.Http
                     });
                 case "DELETE_WATCHLIST":
                     return DeleteWatchList(Read<DeleteWatchListRequest>(body).WatchListId);
+                case "GET_STRUCTURE":
+                    return bankFolder.GetStructure(Read<GetStructureRequest>(body));
+                case "GET_DATA_BY_NODE":
+                    return bankFolder.GetDataByNode(Read<GetDataByNodeRequest>(body));
+                case "CREATE_USERNODE":
+                    return bankFolder.CreateUserNode(Read<CreateUserNodeIfNodeExistsRequest>(body));
+                case "UPDATE":
+                    return bankFolder.Update(Read<UpdateRequest>(body));
                 case "GALSATO_USERSTAMM_BY_GALSATO_ID":
                     return Permissions(Read<EntitlementRequest>(body).GalsatoId);
                 default:
