@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraPrinting;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Ui;
+using MarketManager.Ui;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Look.Controls;
+using MarketManager.Ui.Serialization;
+using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.Reporting;
+using Xunit;
+
+namespace MarketManager.Tests.Reporting
+{
+    [Collection("AppUtils")]
+    public class PrintPreviewTests
+    {
+        /// <summary>
+        /// A window as the report sees it: its settings, its title and its content as a table (a
+        /// picture of a window is a metafile, which Mono's GDI+ does not record).
+        /// </summary>
+        private class ReportedWindow : UserControl, IReportControl, ISerializablePropertiesAccess
+        {
+            private readonly string[] content;
+
+            public ReportedWindow(string title, params string[] content)
+            {
+                Text = title;
+                this.content = content;
+            }
+
+            public ISerializableProperties SerializableProperties { get; } = new DevControlThemeSerializableProperties();
+
+            public IReportObject[] GetReportObjects()
+            {
+                var grid = new ReportGrid();
+                grid.AddColumn(new ReportGridColumn("", new CellAppearance(), 100));
+                grid.AddColumn(new ReportGridColumn("", new CellAppearance(), 100));
+                var row = new ReportGridRow();
+                foreach (string cell in content) row.AddCell(cell, new CellAppearance());
+                grid.Rows.Add(row);
+                return new IReportObject[]
+                {
+                    ReportTable.CreateHeader(Text, "", 400, ReportControlInsertType.ToBottom, false),
+                    new ReportTable(grid, ReportControlInsertType.ToBottom, false, 0, 0)
+                };
+            }
+        }
+
+        // MainForm hands the chosen windows to ReportManager.PrintControls, which shows them in
+        // one preview; its pages hold each window's title and content.
+        [Fact]
+        public void PreviewOfTwoWindowsHoldsTheirTitlesAndContents()
+        {
+            new CoreFolders().Initialize();
+            var theme = new MMF3Theme();
+            var themeManager = new ThemeManager(new Defaults(), new ThemeManager.Themes(new Theme[] { theme }, theme, theme));
+            using (var form = new Form())
+            using (var quotes = new ReportedWindow("Quotes of the day", "SAP SE", "101.25"))
+            using (var bonds = new ReportedWindow("Bond yields", "Bund 10Y", "2.31"))
+            {
+                form.Controls.Add(quotes);
+                form.Controls.Add(bonds);
+                MainUi.Instance = new TestMainUi(form, themeManager, null);
+                List<string> texts = null;
+                EventHandler look = null;
+                look = (s, e) =>
+                {
+                    var preview = System.Windows.Forms.Application.OpenForms.OfType<ReportPreviewForm>().FirstOrDefault();
+                    if (preview == null) return;
+                    System.Windows.Forms.Application.Idle -= look;
+                    PrintingSystemBase printing = preview.PrintingSystemBase;
+                    texts = printing.Pages.SelectMany(p => p.Bricks).OfType<TextBrick>().Select(b => b.Text).ToList();
+                    preview.Close();
+                };
+                try
+                {
+                    System.Windows.Forms.Application.Idle += look;
+                    new ReportManager().PrintControls(new List<ReportInfo> { new ReportInfo(quotes), new ReportInfo(bonds) });
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= look;
+                    MainUi.Instance = null;
+                }
+
+                // Each window's title, then its content, the second window after the first.
+                var expected = new[] { "Quotes of the day", "SAP SE", "101.25", "Bond yields", "Bund 10Y", "2.31" };
+                Assert.Equal(expected, texts.Where(t => expected.Contains(t)).ToArray());
+            }
+        }
+    }
+}
