@@ -883,7 +883,7 @@ namespace MarketManager.Ui.Addin
             {
                 // The method name is upper-cased before it is compared, so the match ignores case.
                 // Setting e.Cancel skips registering that one function.
-                if (e.Method.Name.ToUpper().Equals("VWDPUTRECORD") || e.Method.Name.ToUpper().Equals("VWDPUTPAGE"))
+                if (e.Method.Name.ToUpper().Equals("GALSATOPUTRECORD") || e.Method.Name.ToUpper().Equals("GALSATOPUTPAGE"))
                 {
                     e.Cancel = true;
                 }
