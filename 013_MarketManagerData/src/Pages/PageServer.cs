@@ -32,6 +32,13 @@ namespace MarketManager.Data.Pages
             SymbolAnd = 3,
             TextOr = 4,
             TextAnd = 5,
+            // The pages window (025) offers these; PageSearch answers them as it answers any
+            // type it has no search for.
+            ExactMatch = 6,
+            ExactMatchMultiPage = 7,
+            ExactMatchSimpleIterateCaseInsensitive = 8,
+            ExactMatchDirectNav = 9,
+            ExactMatchSimpleIterateCaseInsensitiveMultiPage = 10,
         }
         #endregion
         #region events
