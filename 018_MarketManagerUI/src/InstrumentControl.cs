@@ -13,6 +13,7 @@ namespace MarketManager.Ui
             get { return instrument; }
             set
             {
+                OnBeforeInstrumentChange();
                 instrument = value;
                 OnInstrumentChanged();
             }
@@ -24,6 +25,10 @@ namespace MarketManager.Ui
         public string Title
         {
             get { return Instrument; }
+        }
+
+        protected virtual void OnBeforeInstrumentChange()
+        {
         }
 
         protected virtual void OnInstrumentChanged()

@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using MarketManager.Ui.Look;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;

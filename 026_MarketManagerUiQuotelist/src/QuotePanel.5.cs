@@ -24,7 +24,6 @@ using System.Windows.Forms;
 using MarketManager.Ui.Style;
 using System.Threading;
 using System.Drawing.Drawing2D;
-using MarketManager.Ui.Main;
 using System.Security.Policy;
 using System.Runtime.Remoting.Contexts;
 using static MarketManager.Data.Fields.FieldCache;

@@ -1,4 +1,5 @@
 using System;
+using MarketManager.Ui.Look;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -14,6 +14,7 @@ using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Ui.ColumnAndRowAppearance;
 using MarketManager.Ui.HeadingsManager;
+using HeadingCaptionRow = MarketManager.Core.Xml.Schemes.Headings.HeadingCaptionRow;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Quotelist.CellViewer;

@@ -16,6 +16,7 @@ using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
 using MarketManager.Data.Fields;
 using MarketManager.Ui.HeadingsManager;
+using HeadingCaptionRow = MarketManager.Core.Xml.Schemes.Headings.HeadingCaptionRow;
 using MarketManager.Ui.Quotelist.HeaderAndFooter;
 using MarketManager.Ui.Quotelist.Cells;
 using MarketManager.Data;
@@ -38,7 +39,7 @@ namespace MarketManager.Ui.Quotelist
         IReportControl,
         IReportOwner,
         MarketManager.Ui.Controls.IFixHeaderTable,
-        MarketManager.Ui.Quotelist.ISupportQuotePanelScrollOnRowSelection,
+        MarketManager.Ui.ISupportQuotePanelScrollOnRowSelection,
         IIgnoreApplyAppearance,
         ITooltipTableContainer    
     {

@@ -1,3 +1,4 @@
+using MarketManager.Ui.Look;
 namespace MarketManager.Ui.Quotelist
 {
 	using MarketManager.Core.AppInfos;

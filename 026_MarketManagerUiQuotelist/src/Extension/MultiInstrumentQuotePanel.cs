@@ -13,6 +13,7 @@ using MarketManager.Ui.Navigator;
 using MarketManager.Ui.Quotelist.Columns;
 using MarketManager.Ui.Quotelist.Options;
 using MarketManager.Ui.Quotelist.Rows;
+using MarketManager.Ui.Quotelist.Cells;
 using MarketManager.Ui.Reporting;
 using Xceed.Grid;
 using Raldator.Common;

@@ -11,7 +11,7 @@ namespace MarketManager.Ui.Quotelist.Serialize
 	/// ControlProperties is declared so that the XML serializer accepts it inside this list.
 	/// </summary>
 	[XmlInclude(typeof(ControlProperties))]
-	public class QuoteTableElementList : System.Collections.Generic.List<QuoteTableElement>, IMultipleSerializableProperties
+	public class QuoteTableElementList : System.Collections.Generic.List<QuoteTableElement>, IMultipleSerializableProperties, ISerializablePropertiesTypes
 	{
 		ISerializableProperties activeElement;
 
