@@ -56,6 +56,19 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 get { return grid; }
             }
+
+            /// <summary>The element of the cell under the point (its context is the cell).</summary>
+            internal override UIElement HitTest(System.Drawing.Point point)
+            {
+                UltraGridCell cell = grid.CellFromPoint(point);
+                if (cell == null)
+                {
+                    return null;
+                }
+                CellUIElement element = new CellUIElement(this) { Cell = cell, Column = cell.Column };
+                element.Tag = cell;
+                return element;
+            }
         }
 
         /// <summary>The rows of the grid.</summary>

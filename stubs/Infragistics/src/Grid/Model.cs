@@ -148,6 +148,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         public SortIndicator SortIndicator { get; set; }
 
+        /// <summary>Compares two cells of the column when it is sorted (the stand-in keeps the source's order).</summary>
+        public System.Collections.IComparer SortComparer { get; set; }
+
         public TipStyle TipStyleCell { get; set; }
 
         public object ValueList { get; set; }

@@ -148,6 +148,12 @@ namespace Infragistics.Win.UltraWinGrid
         {
             RefreshView();
         }
+
+        /// <summary>The cell shown at a point of the grid's client area; null off the cells.</summary>
+        internal virtual UltraGridCell CellFromPoint(System.Drawing.Point point)
+        {
+            return null;
+        }
     }
 
     /// <summary>The grid, shown in a DataGridView in virtual mode.</summary>
@@ -248,6 +254,12 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 view.Invalidate();
             }
+        }
+
+        internal override UltraGridCell CellFromPoint(System.Drawing.Point point)
+        {
+            DataGridView.HitTestInfo hit = view.HitTest(point.X - view.Left, point.Y - view.Top);
+            return hit.Type == DataGridViewHitTestType.Cell ? CellAt(hit.RowIndex, hit.ColumnIndex) : null;
         }
 
         private UltraGridCell CellAt(int rowIndex, int columnIndex)
