@@ -240,6 +240,12 @@ namespace Infragistics.Win.UltraWinDock
 
     public class DockableControlPane : DockablePaneBase, IDisposable
     {
+        /// <summary>The size the pane takes on the screen: its view's, else the size set.</summary>
+        public Size ActualSize
+        {
+            get { return Control != null && Control.Parent != null ? Control.Parent.Size : Size; }
+        }
+
         private Control control;
         private DockableWindow window;
 
@@ -380,6 +386,19 @@ namespace Infragistics.Win.UltraWinDock
         public DockablePanesCollection Panes
         {
             get { return panes; }
+        }
+
+        /// <summary>Whether the pane is one of this group's panes, or with recursive of their groups' too.</summary>
+        public bool Contains(DockablePaneBase pane, bool recursive)
+        {
+            foreach (DockablePaneBase child in panes)
+            {
+                if (child == pane || (recursive && child is DockableGroupPane && ((DockableGroupPane)child).Contains(pane, true)))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public ChildPaneStyle ChildPaneStyle { get; set; }

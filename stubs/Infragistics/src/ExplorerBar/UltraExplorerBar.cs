@@ -53,6 +53,8 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public UltraExplorerBarStyle Style { get; set; }
 
+        public NavigationPaneExpansionMode NavigationPaneExpansionMode { get; set; }
+
         public GroupSettings GroupSettings { get; set; } = new GroupSettings();
 
         public AlphaBlendMode AlphaBlendMode { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using MarketManager.Ui.Frame.Controls;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -11,7 +13,12 @@ using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Settings;
 using MarketManager.Ui.Settings.Classes;
 using MarketManager.Ui.Tools;
+using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinToolbars;
+using BRANODOR.Workspace;
+using BRANODOR.Workspace.Serialize;
+using MarketManager.Data.Bankordner;
+using MarketManager.Ui.Frame.Workspace.Serialize;
 
 namespace MarketManager.Ui.Frame
 {
@@ -270,6 +277,110 @@ namespace MarketManager.Ui.Frame
         {
             this.toolbarCreator = new ToolbarsCreator(this.toolbarsManager);
             this.toolbarsHelper = new ToolbarsHelper(this.toolbarsManager, this.toolbarCreator, this);
+        }
+    
+
+        /// <summary>
+        /// The bank folder's entries, which the admin bank-folder window shows.
+        /// </summary>
+        internal BankTreeData BankTreeData
+        {
+            get { return this.bankTreeData; }
+        }
+
+        /// <summary>
+        /// Whether the user may write the bank-folder entry a worksheet or window is bound to.
+        /// </summary>
+        public bool IsBankordnerEntryWritePermissioned(string bankordnerId)
+        {
+            return this.bankOrdnerTree != null && this.bankOrdnerTree.IsWritePermissionedForSpecificNode(bankordnerId);
+        }
+
+        /// <summary>
+        /// The name of the bank-folder entry; empty when there is none.
+        /// </summary>
+        public string GetBankordnerText(string bankordnerId)
+        {
+            return this.bankTreeData == null ? string.Empty : GetControlCaptionFromBankordner(bankordnerId);
+        }
+
+        /// <summary>
+        /// Opens a window bookmark of the bank folder in the selected worksheet, bound to its entry.
+        /// </summary>
+        private void bankOrdnerTree_OpenControlRequest(string bankordnerId)
+        {
+            BankordnerControlData data = LoadControlDataFromBankordner(bankordnerId);
+            Type type = data.loaded ? GetType(data.controlType) : null;
+            Control control = type == null ? null : DeserializeControlFromType(type, data.controlData) as Control;
+            if (control == null)
+            {
+                return;
+            }
+            AddItemToWorkspace(GetControlCaptionFromBankordner(bankordnerId), control, true, true, data.controlType);
+            QuickAccessPanel quickAccessPanel = GetQuickAccessPanelForControl(control);
+            if (quickAccessPanel != null)
+            {
+                quickAccessPanel.BankOrdnerId = bankordnerId;
+                quickAccessPanel.OriginBankordnerControlData = data.controlData;
+            }
+        }
+
+        /// <summary>
+        /// Opens a worksheet bookmark of the bank folder as a new worksheet bound to its entry, as
+        /// a workspace's worksheet filed in the bank folder is loaded.
+        /// </summary>
+        private void bankOrdnerTree_OpenWorksheetRequest(string bankordnerId)
+        {
+            BankordnerControlData data = LoadControlDataFromBankordner(bankordnerId);
+            if (!data.loaded)
+            {
+                return;
+            }
+            SingleWorksheetElement element = Worksheet.DeserializeFromXml(data.controlData);
+            Worksheet sheet = LoadWorkSheet154(AddWorksheet(), "", GetControlCaptionFromBankordner(bankordnerId), "",
+                new DeserializeInfoList(), element.ControlData, element.DockData, WorkspaceVersion, bankordnerId, null);
+            if (!string.IsNullOrEmpty(element.CompositeKey))
+            {
+                SetWorksheetCompositeKey(sheet, element.CompositeKey);
+            }
+            sheet.OriginBankordnerControlData = element;
+        }
+
+        /// <summary>
+        /// The windows of the worksheet that are told when they are shown.
+        /// </summary>
+        private List<IDisplayedNotificationControl> GetDisplayNotficationControls(Worksheet worksheet)
+        {
+            List<IDisplayedNotificationControl> result = new List<IDisplayedNotificationControl>();
+            if (worksheet != null && worksheet.GroupForm != null && worksheet.GroupForm.UDM != null)
+            {
+                foreach (DockableControlPane pane in worksheet.GroupForm.UDM.ControlPanes)
+                {
+                    if (pane.Control is QuickAccessPanel)
+                    {
+                        result.AddRange(pane.Control.Controls.OfType<IDisplayedNotificationControl>());
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The field-map navigator in its panel of the navigator bar.
+        /// </summary>
+        private void InitializeFieldMapNavigator()
+        {
+            this.fieldmapNavigator1 = new MarketManager.Ui.Navigator.FieldmapNavigator();
+            this.fieldmapNavigator1.Dock = DockStyle.Fill;
+            this.P_FIELDMAP_NAVIGATOR.Controls.Add(this.fieldmapNavigator1);
+        }
+
+        /// <summary>
+        /// The snapshot refresh is offered while the feed holds snapshot instruments.
+        /// </summary>
+        private void FieldServer_HasSnapshotInstrumentsChanged(object sender, EventArgs e)
+        {
+            SetRefreshSnapshotToolEnabled();
         }
     }
 }

@@ -225,7 +225,7 @@ namespace MarketManager.Ui.Frame
                 return;
 
             // Unknown stays the stored type when the control does not implement IControlType.
-            var controlType = MarketManager.Data.DataCore.Permissions.ControlType.Unknown;
+            var controlType = ControlType.Unknown;
             if (dockPane != null)
             {
                 // This assumes every dock pane hosts a QuickAccessPanel. Any other pane control

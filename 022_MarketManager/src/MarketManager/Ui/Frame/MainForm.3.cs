@@ -45,6 +45,7 @@ using MarketManager.Data.Bankordner;
 using MarketManager.Data.Common;
 using static MarketManager.Data.DataCore.Permissions;
 using static MarketManager.Data.DataCore;
+using static MarketManager.Data.DataCore.Login;
 using MarketManager.Data.Fields;
 using MarketManager.Data.MasterDataUser;
 using MarketManager.Data.Search;
@@ -722,10 +723,10 @@ namespace MarketManager.Ui.Frame
                 // status only shows a warning and still goes on to build the window below.
                 switch (dataCore.LoginStatus.Status)
                 {
-                    case LoginStatus.AccessDenied:
-                    case LoginStatus.NotLicensed:
-                    case LoginStatus.TooManySessions:
-                    case LoginStatus.InvalidUsername:
+                    case LoginStatus.WrongPass:
+                    case LoginStatus.NotPermissioned:
+                    case LoginStatus.ResourceExceeded:
+                    case LoginStatus.UnknownUser:
                         hardPolitenessError = true;
                         break;
                 }
@@ -771,7 +772,7 @@ namespace MarketManager.Ui.Frame
         {
             // The flags are tested in a fixed order. A status with several bits set is handled
             // only by the first match, so an unconfirmed connection wins over disabled or taken.
-            if ((e.CurrentStatus & LoginSessionStatus.UnconfirmedConnection) == LoginSessionStatus.UnconfirmedConnection)
+            if ((e.CurrentStatus & LoginSessionStatus.ToBeConfirmed) == LoginSessionStatus.ToBeConfirmed)
             {
                 string sessionStatusText = AppUtils.Translations["FRAME.MAINFORM_ConfirmSession_Text"];
                 // With forceReconnect set, the takeover is confirmed without asking the user.
@@ -797,11 +798,11 @@ namespace MarketManager.Ui.Frame
                     }
                 }
             }
-            else if ((e.CurrentStatus & LoginSessionStatus.ConnectionDisabled) == LoginSessionStatus.ConnectionDisabled)
+            else if ((e.CurrentStatus & LoginSessionStatus.Offline) == LoginSessionStatus.Offline)
             {
                 this.ShowOverlay(MainFormOverlay.Trigger.SessionServerUnreachable);
             }
-            else if ((e.CurrentStatus & LoginSessionStatus.SessionTaken) == LoginSessionStatus.SessionTaken)
+            else if ((e.CurrentStatus & LoginSessionStatus.Rejected) == LoginSessionStatus.Rejected)
             {
                 // neue Sessionübernahme
                 if (this.dataCore.AdditionalPermissions.IsPermissioned(PermissionableFunction.DisplayNewSession))
@@ -809,13 +810,13 @@ namespace MarketManager.Ui.Frame
                     this.ShowOverlay(MainFormOverlay.Trigger.SessionTaken);
                 }
             }
-            else if (e.CurrentStatus == LoginSessionStatus.Timeout)
+            else if (e.CurrentStatus == LoginSessionStatus.ApiTimeout)
             {
                 string sessionTimeout = AppUtils.Translations["FRAME.MAINFORM_SessionTimeout_Text"];
                 Look.Controls.ThemeMessageBox.ShowError(this, sessionTimeout); 
                 Application.Exit();
             }
-            else if (e.CurrentStatus == LoginSessionStatus.Okay)
+            else if (e.CurrentStatus == LoginSessionStatus.Accepted)
             {
                 this.HideOverlay();
             }

@@ -1,4 +1,5 @@
 using System;
+using MarketManager.Ui.Frame.Controls;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;

@@ -401,7 +401,7 @@ namespace MarketManager.Ui.Frame
                 {
                     // loading: false tells the target that these panes come from a live move, not
                     // from a workspace file.
-                    selectedWorksheet.GroupForm.AddPagesForExistingControl(floatingPaneElements, loading: false);
+                    selectedWorksheet.GroupForm.AddPagesForExistingControl(floatingPaneElements, false);
                 }
 
                 // Clear the Lists of the Old DockManager (Window.Close on finalize would remove the pane)
@@ -947,7 +947,7 @@ namespace MarketManager.Ui.Frame
             // jedesmal alles überschreiben!
             yesToAllFlag = MarketManager.Ui.Frame.Controls.SaveWorksheetAnswer.YesAll;
 
-            string originBankordnerControlData;
+            Workspace.Serialize.SingleWorksheetElement originBankordnerControlData;
 
             List<Exception> controlUpdateException;
 
@@ -1046,7 +1046,7 @@ namespace MarketManager.Ui.Frame
             }
         }
 
-        private void CreateAndShowPdfViewer(Control popupControl, PdfType pdfType, string title,DataObject dataObject)
+        private void CreateAndShowPdfViewer(Control popupControl, PdfType pdfType, string title,MarketManager.Ui.DataObject dataObject)
         {
             string instrument = GetSelectedInstrument(dataObject);
 
@@ -1055,7 +1055,7 @@ namespace MarketManager.Ui.Frame
             {
                 PdfDisplayControl pdfViewer = new PdfDisplayControl(pdfType);
                 pdfViewer.Instrument = instrument;
-                AddItemToWorkspace(title, pdfViewer, boundToBanking: true, shownInPopUp: true);
+                AddItemToWorkspace(title, pdfViewer, true, true);
             }
         }
 

@@ -276,7 +276,7 @@ namespace MarketManager.Ui.Frame
 
                     if ((targetControl is ISetDataObjectControl) && (dataObject != null) && (dataObject.HasValidCreateControlValue == true))
                     {
-                        ((targetControl as ISetDataObjectControl).SetDataObject(dataObject));
+                        (targetControl as ISetDataObjectControl).SetDataObject(dataObject);
                         isDataObjectSet = true;
                     }
                     else if (isInputPreferred == true)
@@ -314,7 +314,7 @@ namespace MarketManager.Ui.Frame
                     {
                         if ((targetControl is ISetDataObjectControl) && (dataObject != null))
                         {
-                            ((targetControl as ISetDataObjectControl).SetDataObject(dataObject));
+                            (targetControl as ISetDataObjectControl).SetDataObject(dataObject);
                             isDataObjectSet = true;
                         }
                     }

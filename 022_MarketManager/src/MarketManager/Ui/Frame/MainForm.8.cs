@@ -8,6 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
+using MarketManager.Core;
 using static MarketManager.Core.AppUtils;
 
 

@@ -75,9 +75,9 @@ namespace MarketManager.Ui.Frame
             public string CompositeKey { get { return Get<string>("CompositeKey"); } }
             public string FileName { get { return Get<string>("FileName"); } }
             public string StyleFileName { get { return Get<string>("StyleFileName"); } }
-            public string AbsolutFileName { get { return Get<string>("AbsolutFileName"); } }
-            public string AbsolutStyleFileName { get { return Get<string>("AbsolutStyleFileName"); } }
-            public string ControlFileName { get { return Get<string>("ControlFileName"); } }
+            public string AbsolutFileName { get { return Get<string>("AbsolutFileName"); } set { Set("AbsolutFileName", value); } }
+            public string AbsolutStyleFileName { get { return Get<string>("AbsolutStyleFileName"); } set { Set("AbsolutStyleFileName", value); } }
+            public string ControlFileName { get { return Get<string>("ControlFileName"); } set { Set("ControlFileName", value); } }
             public string StyleStream { get { return Get<string>("StyleStream"); } set { Set("StyleStream", value); } }
             public string ControlStream { get { return Get<string>("ControlStream"); } }
             public string UDMStream { get { return Get<string>("UDMStream"); } }
