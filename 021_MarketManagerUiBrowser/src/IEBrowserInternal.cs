@@ -307,6 +307,24 @@ namespace MarketManager.Ui.Browser
       }
     }
 
+    /// <summary>
+    /// Joins the page control's events to this window's handlers: navigation, load progress,
+    /// status text, the state of back and forward, and new windows (through the managed NewWindow
+    /// event: Mono's WebBrowser gives no ActiveX instance). Back and forward start disabled.
+    /// </summary>
+    private void Initialize()
+    {
+      BrowserControl.Navigated += WebBrowser_Navigated;
+      BrowserControl.DocumentCompleted += WebBrowser_DocumentCompleted;
+      BrowserControl.NewWindow += WebBrowser_NewWindow;
+      BrowserControl.ProgressChanged += WebBrowser_ProgressChanged;
+      BrowserControl.CanGoBackChanged += WebBrowser_CanGoBackChanged;
+      BrowserControl.CanGoForwardChanged += WebBrowser_CanGoForwardChanged;
+      BrowserControl.StatusTextChanged += WebBrowser_StatusTextChanged;
+      UTM_BROWSER.Tools["BT_BACK"].SharedProps.Enabled = false;
+      UTM_BROWSER.Tools["BT_FORWARD"].SharedProps.Enabled = false;
+    }
+
     #endregion
     #region Public Methods
 
@@ -326,10 +344,10 @@ namespace MarketManager.Ui.Browser
     public void GetReport(string market, string currency, string isin)
     {
       WebClient wc = new WebClient();
-      string fileName = MainUi.Instance.ControlFileInfos[ControlType.TheReport].Directory;
+      string fileName = MainUi.Instance.ControlFileInfos[ControlType.TheScreenerPdf].Directory;
       fileName = Path.Combine(fileName, isin + ".PDF");
 
-      string htmlName = MainUi.Instance.ControlFileInfos[ControlType.TheReport].Directory;
+      string htmlName = MainUi.Instance.ControlFileInfos[ControlType.TheScreenerPdf].Directory;
       htmlName = Path.Combine(htmlName, isin + ".HTML");
 
 
@@ -445,7 +463,7 @@ namespace MarketManager.Ui.Browser
     {
       this.ContentAppearance = b.Appearances.Content;
 
-      this.STATUS_BAR.ApplyAppearance(ContentAppearance);
+      AppearanceUtil.ApplyAppearance(this.STATUS_BAR, ContentAppearance);
 
       helper.AppearanceManager.ApplyAppearance(this.UTM_BROWSER);
     }
@@ -807,29 +825,29 @@ namespace MarketManager.Ui.Browser
     private void InitializeComponent()
     {
       this.components = new System.ComponentModel.Container();
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolBack = new ThemeImageButtonTool("BT_BACK", ImageId.IEBack);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolForward = new ThemeImageButtonTool("BT_FORWARD", ImageId.IEForward);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolStop = new ThemeImageButtonTool("BT_STOP", ImageId.IEStop);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolRefresh = new ThemeImageButtonTool("BT_REFRESH", ImageId.IERefreshe);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolHome = new ThemeImageButtonTool("BT_HOME", ImageId.IEHome);     
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolSearch = new ThemeImageButtonTool("BT_SEARCH", ImageId.IESearche);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolPrint = new ThemeImageButtonTool("BT_PRINT", ImageId.IEPrint);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolBookmark = new ThemeImageButtonTool("BOOKMARK", ImageId.IEBookmark);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolBack = new ThemeImageButtonTool("BT_BACK", ImageId.Navigation_Browser_Back);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolForward = new ThemeImageButtonTool("BT_FORWARD", ImageId.Navigation_Browser_Forward);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolStop = new ThemeImageButtonTool("BT_STOP", ImageId.Command_StopNavigation);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolRefresh = new ThemeImageButtonTool("BT_REFRESH", ImageId.Command_Refresh);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolHome = new ThemeImageButtonTool("BT_HOME", ImageId.Command_Home);     
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolSearch = new ThemeImageButtonTool("BT_SEARCH", ImageId.Command_Search);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolPrint = new ThemeImageButtonTool("BT_PRINT", ImageId.Command_Print);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolBookmark = new ThemeImageButtonTool("BOOKMARK", ImageId.Command_Bookmark);
       Infragistics.Win.UltraWinToolbars.UltraToolbar ultraToolbar1 = new Infragistics.Win.UltraWinToolbars.UltraToolbar("Toolbar");
       Infragistics.Win.UltraWinToolbars.ComboBoxTool cbt_Link = new Infragistics.Win.UltraWinToolbars.ComboBoxTool("CBT_LINK");
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolBackSmall = new ThemeImageButtonTool("BT_BACK", ImageId.IEBack);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolForwardSmall = new ThemeImageButtonTool("BT_FORWARD", ImageId.IEForward);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolStopSmall = new ThemeImageButtonTool("BT_STOP", ImageId.IEStop);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolBackSmall = new ThemeImageButtonTool("BT_BACK", ImageId.Navigation_Browser_Back);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolForwardSmall = new ThemeImageButtonTool("BT_FORWARD", ImageId.Navigation_Browser_Forward);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolStopSmall = new ThemeImageButtonTool("BT_STOP", ImageId.Command_StopNavigation);
       Infragistics.Win.Appearance appearanceSmallImage2 = new Infragistics.Win.Appearance();
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolRefreshSmall = new ThemeImageButtonTool("BT_REFRESH", ImageId.IERefreshe);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolHomeSmall = new ThemeImageButtonTool("BT_HOME", ImageId.IEHome);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolPrintSmall = new ThemeImageButtonTool("BT_PRINT", ImageId.IEPrint);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolSearchSmall = new ThemeImageButtonTool("BT_SEARCH", ImageId.IESearche);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolRefreshSmall = new ThemeImageButtonTool("BT_REFRESH", ImageId.Command_Refresh);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolHomeSmall = new ThemeImageButtonTool("BT_HOME", ImageId.Command_Home);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolPrintSmall = new ThemeImageButtonTool("BT_PRINT", ImageId.Command_Print);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolSearchSmall = new ThemeImageButtonTool("BT_SEARCH", ImageId.Command_Search);
       Infragistics.Win.UltraWinToolbars.ComboBoxTool cbt_LinkSmall = new Infragistics.Win.UltraWinToolbars.ComboBoxTool("CBT_LINK");
       Infragistics.Win.ValueList valueList1 = new Infragistics.Win.ValueList(0);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolBookmarkSmall = new ThemeImageButtonTool("BOOKMARK", ImageId.IEBookmark);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolPrintPreview = new ThemeImageButtonTool("BT_PRINTPREVIEW", ImageId.DocumentPreview);
-      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolPrintPreviewSmall = new ThemeImageButtonTool("BT_PRINTPREVIEW", ImageId.DocumentPreview);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolBookmarkSmall = new ThemeImageButtonTool("BOOKMARK", ImageId.Command_Bookmark);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolPrintPreview = new ThemeImageButtonTool("BT_PRINTPREVIEW", ImageId.Control_PrintPreview);
+      Infragistics.Win.UltraWinToolbars.ButtonTool buttonToolPrintPreviewSmall = new ThemeImageButtonTool("BT_PRINTPREVIEW", ImageId.Control_PrintPreview);
       Infragistics.Win.Appearance appearance11 = new Infragistics.Win.Appearance();
       Infragistics.Win.UltraWinStatusBar.UltraStatusPanel statusBarPanelStatusMessage = new Infragistics.Win.UltraWinStatusBar.UltraStatusPanel();
       Infragistics.Win.UltraWinStatusBar.UltraStatusPanel statusBarPanelStatusProgress = new Infragistics.Win.UltraWinStatusBar.UltraStatusPanel();

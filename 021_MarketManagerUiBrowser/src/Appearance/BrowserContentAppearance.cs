@@ -3,7 +3,7 @@ using MarketManager.Ui.Look;
 
 namespace MarketManager.Ui.Browser.Appearance
 {
-    public struct BrowserContentAppearance : IContentAppearance
+    public struct BrowserContentAppearance : IContentAppearance, IProgressBarColorsAppearance, IDefaultFontAppearance, IDefaultColorsAppearance, IDisabledColorsAppearance, IBorderColorAppearance
     {
         #region IContentAppearance Members
 

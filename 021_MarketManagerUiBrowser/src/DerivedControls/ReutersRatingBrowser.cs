@@ -52,7 +52,7 @@ namespace MarketManager.Ui.Browser.DerivedControls
             password = "";
 
             userId = MainUi.Instance.DataCore.GalsatoMasterData.CitrixUser;
-            password = ApplicationSettings.GetString(SettingsPasswordKey, string.Empty);
+            password = AppUtils.ApplicationSettings.GetString(SettingsPasswordKey, string.Empty);
 
             if (!string.IsNullOrEmpty(userId) &&
                 !string.IsNullOrEmpty(password)
@@ -131,8 +131,8 @@ namespace MarketManager.Ui.Browser.DerivedControls
         {
             get
             {
-                int width = ApplicationSettings.GetInt("REUTERS_RATING_BROWSER_INITIAL_WIDTH", 1000);
-                int height = ApplicationSettings.GetInt("REUTERS_RATING_BROWSER_INITIAL_HEIGHT", 650);
+                int width = AppUtils.ApplicationSettings.GetInt("REUTERS_RATING_BROWSER_INITIAL_WIDTH", 1000);
+                int height = AppUtils.ApplicationSettings.GetInt("REUTERS_RATING_BROWSER_INITIAL_HEIGHT", 650);
 
                 return new System.Drawing.Rectangle( System.Drawing.Point.Empty, new System.Drawing.Size( width, height ));
             }

@@ -332,11 +332,12 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class AppearancesSmall
     {
-        private readonly Appearance appearance = new Appearance();
+        private Appearance appearance = new Appearance();
 
         public Appearance Appearance
         {
             get { return appearance; }
+            set { appearance = value; }
         }
 
         /// <summary>The appearance of the tool on toolbars (its image there is the toolbar image).</summary>
