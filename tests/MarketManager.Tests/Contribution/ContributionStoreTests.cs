@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using System.Drawing;
+using MarketManager.Data.Contribution.Controls;
+using Xceed.Grid;
 using MarketManager.Data.Contribution;
 using MarketManager.Data.Contribution.Core;
 using MarketManager.Data.Contribution.Pages;
@@ -156,6 +159,27 @@ namespace MarketManager.Tests.Contribution
             Assert.Equal(RequestType.Page, s.Store.GetPageStatistics().Single(p => p.Instrument == "MYPAGE").Type);
             Assert.True(s.Store.PageExists("MYPAGE"));
             Assert.Equal("MYQUOTE 12.50", s.Store.GetPage("MYPAGE").GetCellValue(1, 0));
+        }
+
+        [Fact]
+        public void TheStatePanelsShowTheStoresStateAndItsContributions()
+        {
+            Assert.True(s.PutUntilContributed("MYPANEL.OTC", () => s.Store.PutField("MYPANEL.OTC", "OTC", 1, "80", 3.5, "OTC", 2)));
+            using (ContributionStatePanel state = new ContributionStatePanel { Store = s.Store })
+            using (QuoteStatePanel quotes = new QuoteStatePanel { Store = s.Store })
+            {
+                // The lights of the store's state: available is lit green, unavailable stays gray.
+                Assert.Equal(Color.Green.ToArgb(), Light(state, "IAvailable").ToArgb());
+                Assert.Equal(Color.Gray.ToArgb(), Light(state, "IUnavailable").ToArgb());
+                // The quote panel lists each contributed instrument once, at its refresh.
+                GridControl grid = (GridControl)quotes.Controls.Find("BaseGrid1", true).Single();
+                Assert.True(ContributionStoreSession.Pump(() => grid.DataRows.Cast<Xceed.Grid.DataRow>().Any(r => "MYPANEL.OTC".Equals(r.Cells["INSTRUMENT"].Value))));
+            }
+        }
+
+        private static Color Light(Control panel, string name)
+        {
+            return ((Bitmap)((PictureBox)panel.Controls.Find(name, true).Single()).Image).GetPixel(8, 8);
         }
     }
 }
