@@ -48,6 +48,23 @@ namespace MarketManager.Ui.Addin.Helpers
             }
         }
 
+        /// <summary>
+        /// The language id (LCID) of Office's user interface as Excel last used it; when Office
+        /// names none, the current UI culture's when fallBackToUiCulture is set, else 0.
+        /// </summary>
+        public static int GetExcelLastUILang(bool fallBackToUiCulture)
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\16.0\Common\LanguageResources"))
+            {
+                int language;
+                if (key != null && int.TryParse(Convert.ToString(key.GetValue("UILanguage")), out language))
+                {
+                    return language;
+                }
+            }
+            return fallBackToUiCulture ? System.Globalization.CultureInfo.CurrentUICulture.LCID : 0;
+        }
+
         private static string OpenValueName(int index)
         {
             return index == 0 ? "OPEN" : "OPEN" + index;

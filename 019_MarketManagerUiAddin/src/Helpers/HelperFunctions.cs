@@ -787,6 +787,53 @@ namespace MarketManager.Ui.Addin.Helpers
 
 		#region ExecuteGalsatoAggregatedIntraday
 
+		/// <summary>
+		/// Requests the aggregated intraday values of every galsatoIntradayHistoryAggregated
+		/// formula (of the active sheet or of all sheets) in one batch, each to be written at the
+		/// target cell of its formula.
+		/// </summary>
+		[ComVisible(false)]
+		public static void ExecuteGalsatoIntradayAggregatedFunction(bool onlyCurrentWorksheet)
+		{
+			List<global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayAggregatedParameters> parameterList = new List<global::Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayAggregatedParameters>();
+			try
+			{
+				foreach (Range range in FindGalsatoFunction(onlyCurrentWorksheet, UDFFunctions.IntradayAggregationName))
+				{
+					string fx = range.Formula as string;
+					MarketManager.Ui.Addin.Data.UDF.IntradayAggregatedParameters args = new MarketManager.Ui.Addin.Data.UDF.IntradayAggregatedParameters();
+					if (args.Parse(fx, ExcelContributionAddin.ContributionAddinInstance.ExcelApp).Error)
+					{
+						ExcelAddin.Instance.AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Error, fx + " " + ExcelContributionAddin.ContributionAddinInstance.TranslateWithCurrentCulture("WORKSHEET_LOCATION") + " " + range.Worksheet.Name));
+						continue;
+					}
+					global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterAggregatedSet parameters = new global::Galsato.DataAnalyticsXL.Data.Web.Parameters.IntradayParameterAggregatedSet();
+					AddAuthentication(parameters);
+					parameters.Instrument = args.Instrument;
+					parameters.DateTimeFrom = args.From;
+					parameters.DateTimeTo = args.To;
+					parameters.RequestedFields = args.RequestedFields;
+					parameters.AdvancedOptions = args.AdvancedOptions;
+					parameters.SetAdditionalParameter("DIRECT_TO_WORKSHEET", true);
+					parameters.SetAdditionalParameter("TARGET_CELL", args.TargetCell);
+					parameterList.Add(parameters);
+				}
+
+				if (parameterList.Count > 0)
+				{
+					global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper requestHelper = new global::Galsato.DataAnalyticsXL.Data.Web.WebRequestHelper(ExcelContributionAddin.ContributionAddinInstance.DataCore.WebRequestServer);
+					requestHelper.IntradayAggregatedDataCompleted += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayAggregatedCompletedEventArgs>(requestHelper_IntradayAggregatedDataCompleted);
+					requestHelper.IntradayDataFailed += new EventHandler<global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayFailedEventArgs>(requestHelper_IntradayAggregatedDataFailed);
+					requestHelper.GetIntradayAggregatedData(parameterList);
+					ExcelContributionAddin.ContributionAddinInstance.RefreshWebRequestInfos(global::Galsato.DataAnalyticsXL.Data.Web.RunningRequestInfo.RequestInfoTypeEnum.IntradayData);
+				}
+			}
+			catch (Exception ex)
+			{
+				Trace.WriteLine(ex);
+			}
+		}
+
 		private static void requestHelper_IntradayAggregatedDataFailed(object sender, global::Galsato.DataAnalyticsXL.Data.Web.Events.IntradayFailedEventArgs e)
 		{
 			var commandQueueEntry = new CommandQueueEntry(ExcelContributionAddin.ContributionAddinInstance, "ProcessFailedIntradayAggregatedData", new List<object>(new object[] { sender, e }), System.DateTime.Now);

@@ -704,6 +704,102 @@ namespace MarketManager.Ui.Addin.Helpers
             }
         }
 
+        /// <summary>
+        /// Writes one row a request below the target cell of its formula: the requested fields
+        /// (RequestedFields, "OT;OB;OA" style codes; the close of bid, ask and trade when none is
+        /// given) in their order.
+        /// </summary>
+        public static void SetIntradayAggregatedData(IntradayAggregatedCompletedEventArgs e)
+        {
+            try
+            {
+                foreach (global::Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData data in e.Values)
+                {
+                    object targetCellTemp = null;
+                    IntradayParameterAggregatedSet parameters = data.IntradayParameterAggregatedSet;
+                    if (parameters == null || !parameters.TryGetAdditionalParameter("TARGET_CELL", out targetCellTemp) || !(targetCellTemp is Microsoft.Office.Interop.Excel.Range))
+                        continue;
+
+                    List<AggregatedFieldId> fields = new List<AggregatedFieldId>();
+                    if (string.IsNullOrEmpty(parameters.RequestedFields))
+                    {
+                        fields.AddRange(new[] { AggregatedFieldId.CloseBid, AggregatedFieldId.CloseAsk, AggregatedFieldId.CloseTrade });
+                    }
+                    else
+                    {
+                        foreach (string code in parameters.RequestedFields.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                        {
+                            fields.Add(code.Trim().GetValueFromDescription<AggregatedFieldId>());
+                        }
+                    }
+
+                    object[,] cellData = new object[1, fields.Count];
+                    for (int i = 0; i < fields.Count; i++)
+                    {
+                        cellData[0, i] = GetValue(fields[i], data);
+                    }
+                    Microsoft.Office.Interop.Excel.Range targetCell = (Microsoft.Office.Interop.Excel.Range)targetCellTemp;
+                    targetCell.Worksheet[targetCell, targetCell.Offset[0, fields.Count - 1]].Value2 = cellData;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// Writes the members of the index one a row from the target cell down.
+        /// </summary>
+        public static void SetIndexCompositionData(IndexCompositionCompletedEventArgs e)
+        {
+            try
+            {
+                object targetCellTemp = null;
+                if (e.Instruments.Count > 0 && e.Parameters.TryGetAdditionalParameter("TARGET_CELL", out targetCellTemp) && targetCellTemp is Microsoft.Office.Interop.Excel.Range)
+                {
+                    Microsoft.Office.Interop.Excel.Range targetCell = (Microsoft.Office.Interop.Excel.Range)targetCellTemp;
+                    object[,] cellData = new object[e.Instruments.Count, 1];
+                    for (int i = 0; i < e.Instruments.Count; i++)
+                    {
+                        cellData[i, 0] = e.Instruments[i];
+                    }
+                    targetCell.Worksheet[targetCell, targetCell.Offset[e.Instruments.Count - 1, 0]].Value2 = cellData;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// Writes the yield curve from the target cell on: one row a term, its term and its yield
+        /// (#N/A where the curve has no value).
+        /// </summary>
+        public static void SetYieldStructureData(YieldStructureCompletedEventArgs e)
+        {
+            try
+            {
+                object targetCellTemp = null;
+                if (e.Structure != null && e.Structure.Count > 0 && e.Parameters.TryGetAdditionalParameter("TARGET_CELL", out targetCellTemp) && targetCellTemp is Microsoft.Office.Interop.Excel.Range)
+                {
+                    Microsoft.Office.Interop.Excel.Range targetCell = (Microsoft.Office.Interop.Excel.Range)targetCellTemp;
+                    object[,] cellData = new object[e.Structure.Count, 2];
+                    for (int i = 0; i < e.Structure.Count; i++)
+                    {
+                        cellData[i, 0] = e.Structure[i].Term;
+                        cellData[i, 1] = e.Structure[i].IsNullValue ? (object)functionNV : (double)e.Structure[i].Value;
+                    }
+                    targetCell.Worksheet[targetCell, targetCell.Offset[e.Structure.Count - 1, 1]].Value2 = cellData;
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Instance.Error(ex);
+            }
+        }
+
         private static object GetValue(AggregatedFieldId field, global::Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData data)
         {
             // The flags are tested in this order, and the first flag that is set wins. A field

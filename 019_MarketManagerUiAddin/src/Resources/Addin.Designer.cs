@@ -750,6 +750,33 @@ namespace MarketManager.Ui.Addin.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The Convensys data is not complete..
+        /// </summary>
+        internal static string CONVENSYS_DATA_NOT_COMPLETE {
+            get {
+                return ResourceManager.GetString("CONVENSYS_DATA_NOT_COMPLETE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Convensys stopped because of these errors:.
+        /// </summary>
+        internal static string ERROR_CONVENSYS_STOPPED {
+            get {
+                return ResourceManager.GetString("ERROR_CONVENSYS_STOPPED", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Error while initialising Convensys.
+        /// </summary>
+        internal static string ERROR_INITIALIZE_CONVENSYS {
+            get {
+                return ResourceManager.GetString("ERROR_INITIALIZE_CONVENSYS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Permission Denied.
         /// </summary>
         internal static string NOT_PERMISSIONED {

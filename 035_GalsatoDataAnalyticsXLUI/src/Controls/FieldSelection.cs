@@ -233,12 +233,12 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
                             if (onlyYearValues)
                             {
-                                if (ElementType.Year.Equals(type))
+                                if (ElementType.YEAR.Equals(type))
                                         list.AddRow(new BasicListDataRow(basicCells));
                             }
                             if (!onlyYearValues)
                             {
-                                if (!ElementType.Year.Equals(type))
+                                if (!ElementType.YEAR.Equals(type))
                                     list.AddRow(new BasicListDataRow(basicCells));
                             }
                         }

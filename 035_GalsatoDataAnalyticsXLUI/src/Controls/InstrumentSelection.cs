@@ -13,6 +13,7 @@ using Galsato.DataAnalyticsXL.UI.Controls.BasicList.Interfaces;
 using Galsato.DataAnalyticsXL.UI.Data;
 using Galsato.DataAnalyticsXL.UI.Interfaces;
 using Galsato.DataAnalyticsXL.UI.Xls;
+using Galsato.DataAnalyticsXL.UI.Convensys;
 using Timer = System.Timers.Timer;
 using ElapsedEventArgs = System.Timers.ElapsedEventArgs;
 using Microsoft.CSharp.RuntimeBinder;
@@ -286,10 +287,10 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
         {
             // Writing into a protected sheet would fail, so the method returns without changing
             // anything.
-            if (PridanorExcelHelper.IsWorksheetProtected())
+            if (ConvensysExcelHelper.IsWorksheetProtected())
                 return;
 
-            var input = PridanorExcelHelper.CreatePridanorInputData(false);
+            var input = ConvensysExcelHelper.CreateConvensysInputData(false);
             int rows = instrumentListCtrl.BasicDataGridListImpl.NumberOfRows();
 
             if (input.Historical)
@@ -297,7 +298,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
                 // Counts the symbols already listed under the header cell, then adds the header
                 // row + 1 so endRangeRow becomes the first empty row below them. Example: header
                 // in row 4 with 7 symbols gives 7 + 5 = 12, so the new block starts in row 12.
-                int endRangeRow = PridanorExcelHelper.CountSymbols(input.SymbolRange.Column,
+                int endRangeRow = ConvensysExcelHelper.CountSymbols(input.SymbolRange.Column,
                                                                     input.SymbolRange.Row + 1);
                 endRangeRow += (input.SymbolRange.Row + 1);
 
@@ -312,7 +313,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
                     string symbol = instrumentListCtrl.BasicDataGridListImpl.RowDataList[i].RowData[INDEX_SYMBOL].GetStringValue();
                     // Each row refers to its own symbol cell, so row i points at the symbol column
                     // in row endRangeRow + i, e.g. "$C12", "$C13".
-                    PridanorExcelHelper.FillRowCellData(outList, i, symbol, symbolsRange + (endRangeRow + i), input);
+                    ConvensysExcelHelper.FillRowCellData(outList, i, symbol, symbolsRange + (endRangeRow + i), input);
                 }
 
                 int startRange = 0;
@@ -347,7 +348,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
                 // list order.
                 for (int i = 0; i < rows; i++) {
                     string symbol = instrumentListCtrl.BasicDataGridListImpl.RowDataList [i].RowData [INDEX_SYMBOL].GetStringValue ();
-                    PridanorExcelHelper.AddInstrumentFunction(symbol, input.SymbolRange);
+                    ConvensysExcelHelper.AddInstrumentFunction(symbol, input.SymbolRange);
                 }
             }
 

@@ -48,5 +48,11 @@ namespace Raldator.DataCore.RequestData.ProtoBuf.V2.Convensys
         /// </summary>
         [ProtoMember(10)]
         public bool Ignore { get; set; }
+
+        /// <summary>
+        /// A field that 035's field selection offers.
+        /// </summary>
+        [ProtoMember(11)]
+        public bool Selectable { get; set; }
     }
 }
