@@ -8,7 +8,7 @@ namespace MarketManager.Ui.Look
     [AttributeUsage(AttributeTargets.Property)]
     public class ContentAppearancePropertyAttribute : AppearancePropertyAttribute
     {
-        public ContentAppearancePropertyAttribute(string[] subPropertyNames, string[] appearancePropertyNames, AppearancePropertyDirection[] directions)
+        public ContentAppearancePropertyAttribute(string[] subPropertyNames, string[] appearancePropertyNames, params AppearancePropertyDirection[] directions)
             : base(subPropertyNames, appearancePropertyNames, directions)
         {
         }

@@ -48,5 +48,19 @@ namespace MarketManager.Ui.Look
 		BorderNormal = Border,
 		DetailBackground = Default,
 		FormBackground = Selection,
+
+		// Names the Reuters pages (028) and the search's suggestions, lists and group boxes (029) give
+		// them.
+		Text = Default,
+		Background = Default,
+		ContentBackground = Default,
+		DEFAULT = Default,
+		Regular = Default,
+		BrushOnly = Default,
+		SuggestionBold = Default,
+		SuggestionHighlight = Highlight,
+		Suggestion = Border,
+		ConfigListDividerLine = Border,
+		RESERVED = GroupBorder,
 	}
 }

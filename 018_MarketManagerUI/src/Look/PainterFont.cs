@@ -21,8 +21,11 @@ namespace MarketManager.Ui.Look
 		Header = 8,
 		Link = 9,
 
-		// Names the quote list (026) gives the default font.
+		// Names the quote list (026), the Reuters pages (028) and the search (029) give the default font.
 		Normal = Default,
 		NormalFont = Default,
+		Content = Default,
+		Regular = Default,
+		DEFAULT = Default,
 	}
 }
