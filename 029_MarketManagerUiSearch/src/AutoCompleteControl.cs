@@ -12,6 +12,7 @@ using MarketManager.Ui.Look;
 using MarketManager.Ui.Search.Wrapper;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 
+using Application = System.Windows.Forms.Application;
 using Color = System.Drawing.Color;
 using FontStyle = System.Drawing.FontStyle;
 using PointF = System.Drawing.PointF;

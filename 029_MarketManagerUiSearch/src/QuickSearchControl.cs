@@ -35,7 +35,7 @@ namespace MarketManager.Ui.Search
 	/// is picked, an arbitrage search that loads the instrument's listings and related chains into
 	/// the shared result panel.
 	/// </summary>
-	public class QuickSearchControl : UserControl, Look.Controls.IConfigDialogControl, IBookmarkControl, ISetDataObjectControl, ISerializableControl, IControlType, IReportControl, IReportOwner, ITranslation, IConnectableControl, IToolEventHandler, IOpenSizeControl, Look.Controls.IThemeMyself, IDataContextOwner
+	public class QuickSearchControl : UserControl, Ui.Look.Controls.IConfigDialogControl, IBookmarkControl, ISetDataObjectControl, ISerializableControl, IControlType, IReportControl, IReportOwner, ITranslation, IConnectableControl, IToolEventHandler, IOpenSizeControl, Ui.Look.Controls.IThemeMyself, IDataContextOwner
 	{
 		#region member variables
 
@@ -116,16 +116,16 @@ namespace MarketManager.Ui.Search
 			ApplyAppearance(SerializableProperties.Appearances.Config);
 		}
 
-		private void ApplyAppearance(Look.IConfigAppearance configAppearance)
+		private void ApplyAppearance(Ui.Look.IConfigAppearance configAppearance)
 		{
-			Look.AppearanceUtil.ApplyAppearance(this, configAppearance, false);
-			Look.AppearanceUtil.ApplyAppearance(panel1, configAppearance, false);
-			Look.AppearanceUtil.ApplyAppearance(panel2, configAppearance, false);
-			Look.AppearanceUtil.ApplyAppearance(ultraGroupBoxResult, configAppearance, false);
-			Look.AppearanceUtil.ApplyAppearance(groupBoxHeader, configAppearance, false);
-			Look.AppearanceUtil.ApplyAppearance(ultraTextEditorSearchString, configAppearance, false);
-			Look.AppearanceUtil.ApplyAppearance(ultraLabelIsinWknName, configAppearance, false);
-			Look.AppearanceUtil.ApplyAppearance(butSearch, configAppearance, false);
+			Ui.Look.AppearanceUtil.ApplyAppearance(this, configAppearance, false);
+			Ui.Look.AppearanceUtil.ApplyAppearance(panel1, configAppearance, false);
+			Ui.Look.AppearanceUtil.ApplyAppearance(panel2, configAppearance, false);
+			Ui.Look.AppearanceUtil.ApplyAppearance(ultraGroupBoxResult, configAppearance, false);
+			Ui.Look.AppearanceUtil.ApplyAppearance(groupBoxHeader, configAppearance, false);
+			Ui.Look.AppearanceUtil.ApplyAppearance(ultraTextEditorSearchString, configAppearance, false);
+			Ui.Look.AppearanceUtil.ApplyAppearance(ultraLabelIsinWknName, configAppearance, false);
+			Ui.Look.AppearanceUtil.ApplyAppearance(butSearch, configAppearance, false);
 		}
 
 		private void AddAutoComplete()
@@ -136,7 +136,7 @@ namespace MarketManager.Ui.Search
 			autocomplete.ItemMouseClicked += new AutoCompleteControl.ItemClickedHandler(autocomplete_ItemClicked);
 		}
 
-		void autocomplete_ItemClicked(object sender, Ui.SearchInstrumentObject eventArgs)
+		void autocomplete_ItemClicked(object sender, SearchInstrumentObject eventArgs)
 		{
 			// The handler is attached to both ItemKeyPressed and ItemMouseClicked of the shared
 			// autocomplete control, so it only acts when the sender has the editor's hash code and
@@ -873,14 +873,14 @@ namespace MarketManager.Ui.Search
 		public void ButtonClicked(string buttonId)
 		{ }
 
-		public ICollection<Look.Controls.CustomButtonDefinition> ButtonCollection
+		public ICollection<Ui.Look.Controls.CustomButtonDefinition> ButtonCollection
 		{
 			get
 			{
 				return new List<Ui.Look.Controls.CustomButtonDefinition>() 
 				{ 
-					new Ui.Look.Controls.CustomButtonDefinition("ok", AppUtils.Translations["UNIVERSAL.OK"], System.Windows.Forms.DialogResult.OK, Look.Controls.DefaultAction.Ok),
-					Look.Controls.CustomButtonDefinition.Cancel
+					new Ui.Look.Controls.CustomButtonDefinition("ok", AppUtils.Translations["UNIVERSAL.OK"], System.Windows.Forms.DialogResult.OK, Ui.Look.Controls.DefaultAction.Ok),
+					Ui.Look.Controls.CustomButtonDefinition.Cancel
 				};
 			}
 		}

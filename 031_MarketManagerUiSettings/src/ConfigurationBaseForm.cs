@@ -72,10 +72,12 @@ namespace MarketManager.Ui.Settings
 		}
 
 		/// <summary>
-		/// Lets every proxy page write its (unsaved) choices into the given proxy settings.
+		/// Fills the given proxy settings with the stored ones (the user agent among them), then
+		/// lets every proxy page write its (unsaved) choices into them.
 		/// </summary>
 		internal void SetProxy(ref Proxy proxy)
 		{
+			proxy.ReadSettings();
 			foreach (ConfigurationBaseControl page in pages)
 			{
 				ISetProxy proxyPage = page as ISetProxy;

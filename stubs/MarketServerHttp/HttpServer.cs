@@ -10,7 +10,8 @@ namespace MarketServer.Http
 {
     /// <summary>
     /// Listens on http://127.0.0.1:port/ and hands each request to the service its path names:
-    /// /xmlinterface/, /middleware/, /requestserver/ (Convensys), /update/ (config update).
+    /// /xmlinterface/, /middleware/, /requestserver/ (Convensys), /update/ (config update), /files/
+    /// (documents).
     /// </summary>
     public class HttpServer : IDisposable
     {
@@ -20,6 +21,7 @@ namespace MarketServer.Http
         private readonly MiddlewareService middleware;
         private readonly ConvensysService convensys;
         private readonly ConfigUpdateService configUpdate = new ConfigUpdateService();
+        private readonly FileService files;
         private Thread thread;
 
         public HttpServer(string dataFolder, int port)
@@ -28,6 +30,7 @@ namespace MarketServer.Http
             xmlInterface = new XmlInterfaceService(data);
             middleware = new MiddlewareService(data);
             convensys = new ConvensysService(data);
+            files = new FileService(data);
             Port = port;
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         }
@@ -90,6 +93,10 @@ namespace MarketServer.Http
                 else if (path.StartsWith("/update/", StringComparison.OrdinalIgnoreCase))
                 {
                     reply = configUpdate.Answer(context.Request.Headers["SOAPAction"], body);
+                }
+                else if (path.StartsWith("/files/", StringComparison.OrdinalIgnoreCase))
+                {
+                    reply = files.Answer(path);
                 }
                 else
                 {

@@ -51,6 +51,14 @@ namespace MarketManager.Ui.Search.Wrapper
         {
         }
 
+        /// <summary>
+        /// For the first page (PageIndex 0).
+        /// </summary>
+        public InputData(string id, string query, int offset, int count, string sortBy, bool ascending) :
+            this(id, query, offset, count, sortBy, ascending, 0)
+        {
+        }
+
         public string Id
         {
             get

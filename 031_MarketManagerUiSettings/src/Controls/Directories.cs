@@ -308,7 +308,7 @@ namespace MarketManager.Ui.Settings.Controls
         private string GetStandardStyleDirectory(string control)
         {
             string _ControlFileInfosFileName = "ControlFileInfos.xml";
-            ControlFileInfos _ControlFileInfos = new ControlFileInfos();
+            MarketManager.Ui.Xml.Schemes.ControlFileInfos _ControlFileInfos = new MarketManager.Ui.Xml.Schemes.ControlFileInfos();
 
             if (!XmlSerializationHelper.LoadXmlFile(Path.Combine(AppUtils.Settings.GetDirectory(Core.Settings.Directory.LayoutsInternal), _ControlFileInfosFileName), _ControlFileInfos))
             {
@@ -316,7 +316,7 @@ namespace MarketManager.Ui.Settings.Controls
                 throw new ApplicationException("Failed to read control file infos file '" + _ControlFileInfosFileName + "'.");
             }
 
-            foreach (ControlFileInfos.ControlFileInfoRow row in _ControlFileInfos.ControlFileInfo.Rows)
+            foreach (MarketManager.Ui.Xml.Schemes.ControlFileInfos.ControlFileInfoRow row in _ControlFileInfos.ControlFileInfo.Rows)
             {
                 if (control == row.control)
                 {
