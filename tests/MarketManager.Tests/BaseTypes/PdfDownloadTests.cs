@@ -1,5 +1,6 @@
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using MarketManager.BaseTypes;
 using MarketManager.Tests.Core;
 using MarketManager.Tests.Data;
@@ -39,7 +40,12 @@ namespace MarketManager.Tests.BaseTypes
 
                 download.GetData("http://127.0.0.1:" + f.HttpServer.Port + "/files/", "report.pdf", local);
 
-                Assert.True(done.WaitOne(30000));
+                // Where a UI thread helper is present the callbacks come through the message loop.
+                for (int i = 0; i < 600 && !done.WaitOne(50); i++)
+                {
+                    Application.DoEvents();
+                }
+                Assert.True(completed != null, CoreFolders.Log);
                 Assert.Equal(local, completed);
                 Assert.Equal(document.Length, length);
                 Assert.Equal(document, File.ReadAllBytes(local));
