@@ -64,6 +64,8 @@ namespace MarketServer.Http
                     return InsertAlert(Read<InsertAlertRequest>(body).InsertAlertData);
                 case "GET_ALERTS":
                     return GetAlerts(Read<GetAlertsRequest>(body).InputGetAlerts);
+                case "INITIALIZE_USER":
+                    return InitializeUser(Read<InitializeUserRequest>(body));
                 case "DELETE_ALERT":
                     return DeleteAlert(Read<DeleteAlertRequest>(body).InputDeleteData);
                 case "UPDATE_ALERT":
@@ -188,8 +190,24 @@ namespace MarketServer.Http
             AlertReturnData alerts = data.Read<AlertReturnData>(data.UserFile(input.UserId, Alerts));
             alerts.DataRow = (alerts.DataRow ?? new AlertReturnDataRow[0])
                 .Where(r => string.IsNullOrEmpty(input.AlertID) || r.AlertID == input.AlertID).ToArray();
-            alerts.ReturnMessage = Message(alerts.DataRow.Length + " alerts.");
+            // Code 100: no record found.
+            alerts.ReturnMessage = alerts.DataRow.Length > 0 ? Message(alerts.DataRow.Length + " alerts.") : new ReturnMessage { ReturnCode = 100, ReturnText = "no alerts" };
             return new GetAlertsResponse { Error = Ok(), AlertData = alerts };
+        }
+
+        /// <summary>
+        /// A user's start: the alert server's languages, text-field operators and values as the
+        /// data folder's alerts/metadata.xml holds them (an InitializeUserResponse document), and
+        /// the user's alerts. The stand-in keeps no user properties.
+        /// </summary>
+        private InitializeUserResponse InitializeUser(InitializeUserRequest input)
+        {
+            InitializeUserResponse response = data.Read<InitializeUserResponse>(Path.Combine(data.Folder, "alerts", "metadata.xml"));
+            response.Error = Ok();
+            response.AlertData = GetAlerts(new GetAlertsInput { UserId = input.UserId }).AlertData;
+            response.UserInformation = new AlertUserInformation { UserId = input.UserId };
+            response.UserData = new ReturnUserDataV2 { ReturnMessage = new ReturnMessage { ReturnCode = 100, ReturnText = "no user properties" } };
+            return response;
         }
 
         /// <summary>

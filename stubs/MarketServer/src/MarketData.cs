@@ -7,6 +7,7 @@
 //                    36, 35 and 5)
 //   pages/<NAME>.txt a page: first line its title, the rest its text
 //   contributors/<USER>.xml the user's contributor permissions (ContributionService)
+// The clock instrument CLOCK.GALSATO gives the server's date and time.
 // Lines starting with '#' are comments. The instruments file is read again when it changes.
 using System;
 using System.Collections.Generic;
@@ -56,8 +57,23 @@ namespace MarketServerStandIn
         /// <summary>
         /// The fields of an instrument (a copy), or null when the file does not hold it.
         /// </summary>
+        /// <summary>
+        /// The server's clock, an instrument whose date (25) and time (26) are the server's now.
+        /// </summary>
+        public const string ClockSymbol = "CLOCK.GALSATO";
+
         public List<KeyValuePair<string, string>> Instrument(string strSymbol)
         {
+            if (string.Equals(strSymbol, ClockSymbol, StringComparison.OrdinalIgnoreCase))
+            {
+                DateTime now = DateTime.Now;
+                return new List<KeyValuePair<string, string>>
+                {
+                    new KeyValuePair<string, string>("Name", "Clock"),
+                    new KeyValuePair<string, string>("25", now.ToString("dd.MM.yyyy")),
+                    new KeyValuePair<string, string>("26", now.ToString("HH:mm:ss")),
+                };
+            }
             lock (m_Lock)
             {
                 List<KeyValuePair<string, string>> fields;

@@ -1,8 +1,8 @@
 // Stand-in for the market server (stubs/MarketServer): the MarketTalk side. Listens on
 // 127.0.0.1 and answers each client from the data folder: logon (users file), heartbeat, data
 // requests of the PRICE (instruments file and contributions), PAGE (page files), SEARCH (symbol
-// search over the instruments file) and CONTRIB (ContributionService) services, contributions,
-// release and logoff. A change of the instruments file goes out as
+// search over the instruments file), CONTRIB (ContributionService), NEWS (news files) and
+// VWDNOTIFY (a user's notification subscription) services, contributions, release and logoff. A change of the instruments file goes out as
 // updates to the instruments requested with updates.
 using System;
 using System.Collections.Generic;
@@ -17,9 +17,9 @@ namespace MarketServerStandIn
 {
     public partial class MarketTalkServer
     {
-        public const int ServicePrice = 1, ServicePage = 2, ServiceSearch = 3, ServiceContrib = 4;
-        private static readonly string[] ServiceNames = { "", "PRICE", "PAGE", "SEARCH", "CONTRIB" };
-        private static readonly string[] ServiceTypes = { "", "price", "pdl", "search", "contrib" };
+        public const int ServicePrice = 1, ServicePage = 2, ServiceSearch = 3, ServiceContrib = 4, ServiceNews = 5, ServiceNotify = 6;
+        private static readonly string[] ServiceNames = { "", "PRICE", "PAGE", "SEARCH", "CONTRIB", "NEWS", "VWDNOTIFY" };
+        private static readonly string[] ServiceTypes = { "", "price", "pdl", "search", "contrib", "news", "notify" };
 
         private readonly MarketData m_Data;
         private readonly ContributionService m_Contributions;
@@ -234,12 +234,15 @@ namespace MarketServerStandIn
                     case ServiceContrib:
                         ContributionRequest(request);
                         return;
+                    case ServiceNotify:
+                        // A subscription to the user's notifications; none is pending.
+                        break;
                     default:
                         Status(request, 'j', "unknown service " + request[11]);
                         return;
                 }
                 Send(response);
-                if (nService == ServicePrice && request[73] == "U")
+                if ((nService == ServicePrice || nService == ServiceNotify) && request[73] == "U")
                 {
                     lock (m_Subscriptions)
                         m_Subscriptions.Add(new Subscription { Request = strRequest, RequestID = request[2], UserData = request[7], RequestType = "U", Service = nService });

@@ -39,6 +39,16 @@ namespace MarketManager.Tests.Data
             WriteInstruments("101.5", "120345");
             // Page ids carry the language suffix, ".P" for English.
             CoreFolders.Write(Data, "pages/NEWS1.P.txt", "Market news\nDAX closes higher\n");
+            // The alert server's languages and text-field operators and values.
+            Galsato.Middleware.DataModel.Alert.InitializeUserResponse alertMetaData = new Galsato.Middleware.DataModel.Alert.InitializeUserResponse
+            {
+                LanguageList = new Galsato.Middleware.DataModel.Alert.GetAlertServerLanguagesResult { languages = new[] { new Galsato.Middleware.DataModel.Alert.LanguageEntry { language = "en" } } },
+                TextFieldOperators = new Galsato.Middleware.DataModel.Alert.OperatorList { operators = new[] { new Galsato.Middleware.DataModel.Alert.OperatorListEntry() } },
+                TextFieldValues = new Galsato.Middleware.DataModel.Alert.FieldValueList { fieldValues = new[] { new Galsato.Middleware.DataModel.Alert.FieldValueEntry() } },
+            };
+            Directory.CreateDirectory(Path.Combine(Data, "alerts"));
+            using (FileStream stream = File.Create(Path.Combine(Data, "alerts", "metadata.xml")))
+                new System.Xml.Serialization.XmlSerializer(alertMetaData.GetType()).Serialize(stream, alertMetaData);
             Server = new MarketTalkServer(new MarketData(Data));
             Server.Start(0);
             // The HTTP side (XML interface, middleware) over the same data, and AppUtils' URLs at it.
@@ -64,9 +74,10 @@ namespace MarketManager.Tests.Data
     <galsatoPermission type='Dataservice' service='PRICE'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
     <galsatoPermission type='Dataservice' service='PAGE'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
     <galsatoPermission type='Dataservice' service='SEARCH'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
+    <galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='2162' name='vwap'><mq qlt='1' mode='0'/></Sel><Sel id='2218' name='alert'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission>
   </galsatoPermissions>
 </galsatoTerminal></Response>");
-            CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, Server.Port, "PRICE", "PAGE", "SEARCH"));
+            CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, Server.Port, "PRICE", "PAGE", "SEARCH", "VWDNOTIFY"));
             ForgetCurrencies();
             DataCore = new DataCore(Folders.App, Folders.User);
             DataCore.InitializeAfterConfigUpdate();

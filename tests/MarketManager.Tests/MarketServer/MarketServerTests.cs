@@ -49,6 +49,8 @@ namespace MarketManager.Tests.MarketServer
                 { "PAGE", new[] { "PDL", "Page", "PDL" } },
                 { "SEARCH", new[] { "Price", "Search", "SYMBOLSEARCH" } },
                 { "CONTRIB", new[] { "Contrib", "Contrib", "CONTRIB" } },
+                { "NEWS", new[] { "News", "News", "NEWS" } },
+                { "VWDNOTIFY", new[] { "ClientNotify", "VWDNOTIFY", "CLIENTNOTIFY" } },
             };
             string strProviderServices = "", strMarketServices = "";
             foreach (string s in services)

@@ -28,16 +28,18 @@ namespace MarketManager.Data.Xml.Schemes
         protected void Nest(DataTable parent, DataTable child)
         {
             string key = parent.TableName + "_Id";
+            // The key columns are hidden before they join their tables: a table that holds its
+            // text (SimpleContent) takes no element column.
             if (!parent.Columns.Contains(key))
             {
-                DataColumn parentKey = parent.Columns.Add(key, typeof(int));
-                parentKey.ColumnMapping = MappingType.Hidden;
+                DataColumn parentKey = new DataColumn(key, typeof(int), null, MappingType.Hidden);
+                parent.Columns.Add(parentKey);
                 parentKey.AutoIncrement = true;
                 parentKey.AllowDBNull = false;
                 parentKey.Unique = true;
             }
-            DataColumn childKey = child.Columns.Add(key, typeof(int));
-            childKey.ColumnMapping = MappingType.Hidden;
+            DataColumn childKey = new DataColumn(key, typeof(int), null, MappingType.Hidden);
+            child.Columns.Add(childKey);
             Relations.Add(parent.TableName + "_" + child.TableName, parent.Columns[key], childKey).Nested = true;
         }
     }
