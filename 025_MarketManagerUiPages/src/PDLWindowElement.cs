@@ -7,7 +7,7 @@ using MarketManager.Ui.Pages.Style;
 
 namespace MarketManager.Ui.Pages {
 	[Serializable()]
-	public class PDLWindowElement : SerializablePropertiesWithStyle<PageContentAppearance, Look.EmptyConfigAppearance, PDLWindowStyle> {
+	public class PDLWindowElement : SerializablePropertiesWithStyle<PageContentAppearance, Look.EmptyConfigAppearance, PDLWindowStyle>, IControlProperties {
 
 		/// <summary>
 		/// Page numbers are kept as text, and the first constructor stores whatever it is given,
@@ -20,6 +20,7 @@ namespace MarketManager.Ui.Pages {
 		private bool showToolbar = true;
 		private string searchText = "";
 		private int searchType = 0;
+		private ControlProperties controlProperties;
 
 		public PDLWindowElement(PDLWindowStyle style, string pageNumber) {
 			Style = style;
@@ -59,6 +60,20 @@ namespace MarketManager.Ui.Pages {
 				if (this.searchText != value) {
 					this.searchText = value;
 				}
+			}
+		}
+		/// <summary>
+		/// The window's scroll offsets, bounds and container state; created on first read.
+		/// </summary>
+		public ControlProperties ControlProperties {
+			get {
+				if (this.controlProperties == null) {
+					this.controlProperties = new ControlProperties();
+				}
+				return this.controlProperties;
+			}
+			set {
+				this.controlProperties = value;
 			}
 		}
 		public int SearchType {

@@ -10,7 +10,7 @@ namespace MarketManager.Ui.Pages.Appearance
     /// earlier.
     /// </summary>
     [Serializable]
-    public struct PageContentAppearance : IContentAppearance
+    public struct PageContentAppearance : IContentAppearance, IMonospacedFontAppearance, IDefaultColorsAppearance, IAlternateColorsAppearance, ISelectionColorsAppearance, IDelayedColorAppearance, IFieldChangeColorsAppearance, IBorderColorAppearance, IBoldFontAppearance, IDefaultFontAppearance
     {
         /// <summary>
         /// Null in a default instance, whose colours are all Color.Empty.

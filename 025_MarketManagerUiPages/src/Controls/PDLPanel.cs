@@ -1735,7 +1735,7 @@ namespace MarketManager.Ui.Pages.Controls
 			Metafile contentMetafile = ReportHelper.PaintControl(this, true);
 			ReportImage contentText = new ReportImage(
 				contentMetafile,
-				ReportControlInsertType.Stretch,
+				ReportControlInsertType.ToBottomFitToPage,
 				false,
 				false);
 			result.Add(contentText);
@@ -2224,7 +2224,7 @@ namespace MarketManager.Ui.Pages.Controls
 
 					if (pdlControl.DrawChange && field.IsDoubleValue && ((Field.ChangeDirection)field.Change) != Field.ChangeDirection.None)
 					{
-						this.contentPainter.PaintFieldChange(graphics, text, (Field.ChangeDirection)field.Change, pdlControl.Bounds, 0, 0, textOptions, options);
+						this.contentPainter.PaintFieldChange(graphics, text, (FieldChange)field.Change, pdlControl.Bounds, 0, 0, textOptions, options);
 					}
 					else
 					{

@@ -778,6 +778,21 @@ namespace MarketManager.Ui.Pages.Controls
             return regex.IsMatch(pageNumber);
         }
 
+        /// <summary>
+        /// Next page and page back step a numeric page number only (IncrementPage, DecrementPage),
+        /// so they are enabled for a numeric page id and disabled for a search id or other text.
+        /// </summary>
+        private void SetNextForwardPageButtonEnableByPageId(string pageId)
+        {
+            int number;
+            bool numeric = Int32.TryParse(pageId, out number);
+            foreach (string key in new[] { toolKeyPageNext, toolKeyPageBack })
+            {
+                if (pdlToolbarsManager.Tools.Exists(key))
+                    pdlToolbarsManager.Tools[key].SharedProps.Enabled = numeric;
+            }
+        }
+
         private static bool IsPageSearch(string pageNumber)
         {
             return pageNumber.StartsWith(PageSearchPrefix);
