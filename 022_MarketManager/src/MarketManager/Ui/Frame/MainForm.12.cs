@@ -382,5 +382,21 @@ namespace MarketManager.Ui.Frame
         {
             SetRefreshSnapshotToolEnabled();
         }
+    
+
+        /// <summary>
+        /// A fresh chart of the type (or the embedded chart given); with showInNewWorksheet it is
+        /// put on a new worksheet, else the caller places it.
+        /// </summary>
+        public ChartControl AddChart(ControlType controlType, ChartControl embeddedChartControl, bool showInNewWorksheet)
+        {
+            ChartControl chart = embeddedChartControl ?? MarketManager.Ui.Chart.Service.ChartControlService.Instance.CreateChartControl(controlType, null);
+            if (showInNewWorksheet)
+            {
+                AddWorksheet();
+                AddItemToWorkspace("", chart, true, true, controlType);
+            }
+            return chart;
+        }
     }
 }

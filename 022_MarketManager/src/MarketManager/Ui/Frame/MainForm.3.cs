@@ -772,7 +772,7 @@ namespace MarketManager.Ui.Frame
         {
             // The flags are tested in a fixed order. A status with several bits set is handled
             // only by the first match, so an unconfirmed connection wins over disabled or taken.
-            if ((e.CurrentStatus & LoginSessionStatus.ToBeConfirmed) == LoginSessionStatus.ToBeConfirmed)
+            if ((e.CurrentStatus & LoginSessionStatus.UnconfirmedConnection) == LoginSessionStatus.UnconfirmedConnection)
             {
                 string sessionStatusText = AppUtils.Translations["FRAME.MAINFORM_ConfirmSession_Text"];
                 // With forceReconnect set, the takeover is confirmed without asking the user.
@@ -798,11 +798,11 @@ namespace MarketManager.Ui.Frame
                     }
                 }
             }
-            else if ((e.CurrentStatus & LoginSessionStatus.Offline) == LoginSessionStatus.Offline)
+            else if ((e.CurrentStatus & LoginSessionStatus.ConnectionDisabled) == LoginSessionStatus.ConnectionDisabled)
             {
                 this.ShowOverlay(MainFormOverlay.Trigger.SessionServerUnreachable);
             }
-            else if ((e.CurrentStatus & LoginSessionStatus.Rejected) == LoginSessionStatus.Rejected)
+            else if ((e.CurrentStatus & LoginSessionStatus.SessionTaken) == LoginSessionStatus.SessionTaken)
             {
                 // neue Sessionübernahme
                 if (this.dataCore.AdditionalPermissions.IsPermissioned(PermissionableFunction.DisplayNewSession))
@@ -810,13 +810,13 @@ namespace MarketManager.Ui.Frame
                     this.ShowOverlay(MainFormOverlay.Trigger.SessionTaken);
                 }
             }
-            else if (e.CurrentStatus == LoginSessionStatus.ApiTimeout)
+            else if (e.CurrentStatus == LoginSessionStatus.Timeout)
             {
                 string sessionTimeout = AppUtils.Translations["FRAME.MAINFORM_SessionTimeout_Text"];
                 Look.Controls.ThemeMessageBox.ShowError(this, sessionTimeout); 
                 Application.Exit();
             }
-            else if (e.CurrentStatus == LoginSessionStatus.Accepted)
+            else if (e.CurrentStatus == LoginSessionStatus.Okay)
             {
                 this.HideOverlay();
             }

@@ -17,7 +17,6 @@ using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Ui.Alerts;
 using MarketManager.Ui.Browser;
-using MarketManager.Ui.Chart.Controls;
 using MarketManager.Ui.galsatoCms;
 using MarketManager.Ui.DataObjects;
 using MarketManager.Ui.Look;
