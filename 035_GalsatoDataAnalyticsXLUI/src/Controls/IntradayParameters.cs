@@ -60,7 +60,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
                 comboAggregation.ValueChanged += new EventHandler(comboAggregation_ValueChanged);
 
-                instrumentInputData.InstrumentChanged += OnInstrumentChanged;
+                instrumentInputData.OnInputStateChanged += OnInstrumentChanged;
                 instrumentInputData.OnInputStateChanged += OnInputChanged;
                 intradayOutputFields.OnInputStateChanged += OnInputChanged;
 

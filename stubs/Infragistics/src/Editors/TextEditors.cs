@@ -182,5 +182,7 @@ namespace Infragistics.Win.UltraWinEditors
 
     public class UltraTextEditor : TextEditorControlBase
     {
+        /// <summary>Whether an ellipsis shows that the text runs past the box (drawn as the plain box here).</summary>
+        public bool ShowOverflowIndicator { get; set; }
     }
 }
