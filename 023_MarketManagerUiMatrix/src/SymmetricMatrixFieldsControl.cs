@@ -54,6 +54,23 @@ namespace MarketManager.Ui.Matrix
         }
 
         /// <summary>
+        /// The window's content appearance; the painters of the matrix's cells are made from it
+        /// when it is first set and follow it afterwards.
+        /// </summary>
+        public override IAppearance Appearance
+        {
+            get { return base.Appearance; }
+            set
+            {
+                if (Table.PainterCollection == null)
+                    Table.PainterCollection = new Painters(value);
+                else
+                    Table.PainterCollection.Appearance = value;
+                base.Appearance = value;
+            }
+        }
+
+        /// <summary>
         /// Decimal places of the value columns, given to them as an "N" format.
         /// </summary>
         public int DecimalPlaces

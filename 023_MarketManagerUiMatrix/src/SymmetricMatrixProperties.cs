@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Style;
 
 namespace MarketManager.Ui.Matrix
 {
@@ -10,11 +12,14 @@ namespace MarketManager.Ui.Matrix
     /// </summary>
     [Serializable]
     public class SymmetricMatrixProperties<TContent, TConfig, TStyle> : SerializablePropertiesWithStyle<TContent, TConfig, TStyle>, ISymmetricMatrixProperties
+        where TContent : IContentAppearance
+        where TConfig : IConfigAppearance
+        where TStyle : class, IStyle, new()
     {
         private List<String> rowHeader = new List<String>();
         private List<String> columnHeader = new List<String>();
         private Boolean symmetric;
-        private ControlProperties controlProperties;
+        private ControlProperties controlProperties = new ControlProperties();
 
         public List<String> RowHeader
         {

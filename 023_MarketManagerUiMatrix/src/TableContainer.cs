@@ -16,7 +16,7 @@ namespace MarketManager.Ui.Matrix
     /// buffered GdiGraphics of the control, hands the paint requests of its tables to them with
     /// that surface, and repaints them from OnPaint. The cell tooltip of its tables lives here.
     /// </summary>
-    public class TableContainer : UserControl
+    public class TableContainer : UserControl, ITooltipTableContainer
     {
         private GdiGraphicsObject gdiGraphicsObject;
         private CellToolTip cellToolTip;
@@ -52,6 +52,12 @@ namespace MarketManager.Ui.Matrix
         public CellToolTip CellToolTip
         {
             get { return cellToolTip; }
+        }
+
+        /// <summary>The size a cell's content needs on this control's surface (for its tooltip).</summary>
+        public Size GetFittedSize(ITooltipCell cell)
+        {
+            return cell.GetFittedSize(GdiGraphics);
         }
 
         /// <summary>

@@ -206,7 +206,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			if (cell is HeaderManagerCell && ((((ValueCell)cell).Row.RowType == RowType.HeaderRow) || (((ValueCell)cell).Column.ColumnType == ColumnType.HeaderColumn)))
 				return PainterFont.TableHeader;
 
-			return PainterFont.None;
+			return PainterFont.Default;
 		}
 
 		internal virtual PainterColors GetPainterColors(MatrixCell cell)

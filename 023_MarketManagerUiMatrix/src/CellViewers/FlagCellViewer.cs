@@ -19,7 +19,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			// Empty country text skips the flag and paints plain text.
 			if (!string.IsNullOrEmpty(country))
 			{
-				painter.PaintCountryFlag(graphics, ImageHelper.CountryFlagSize.small, country, GetDataQuality(cell), rect, base.GetOptions(cell));
+				painter.PaintCountryFlag(graphics, ImageHelper.CountryFlagSize.Px16, country, GetDataQuality(cell), rect, base.GetOptions(cell));
 			}
 			else
 			{

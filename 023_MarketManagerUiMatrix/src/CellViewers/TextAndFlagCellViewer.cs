@@ -39,15 +39,15 @@ namespace MarketManager.Ui.Matrix.CellViewers
                     painter.PaintDefault(graphics, text, Field.DataQuality.Good, (Rectangle)rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
                     break;
                 case ImageOrTextMode.Image:
-                    painter.PaintCountryFlag(graphics, ImageHelper.CountryFlagSize.Small, countryId, GetDataQuality(cell), (Rectangle)rect, GetOptions(cell));
+                    painter.PaintCountryFlag(graphics, ImageHelper.CountryFlagSize.Px16, countryId, GetDataQuality(cell), (Rectangle)rect, GetOptions(cell));
                     break;
                 case ImageOrTextMode.ImageAndText:
                     // This call and the next differ only in where the text sits among the
                     // arguments, which selects the overload.
-                    painter.PaintTextAndCountryFlag(graphics, ImageHelper.CountryFlagSize.Small, countryId, 30, text, (Rectangle)rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetDataQuality(cell), GetOptions(cell));
+                    painter.PaintTextAndCountryFlag(graphics, ImageHelper.CountryFlagSize.Px16, countryId, 30, text, (Rectangle)rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetDataQuality(cell), GetOptions(cell));
                     break;
                 case ImageOrTextMode.TextAndImage:
-                    painter.PaintTextAndCountryFlag(graphics, text, ImageHelper.CountryFlagSize.Small, countryId, 30, (Rectangle)rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetDataQuality(cell), GetOptions(cell));
+                    painter.PaintTextAndCountryFlag(graphics, text, ImageHelper.CountryFlagSize.Px16, countryId, 30, (Rectangle)rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetDataQuality(cell), GetOptions(cell));
                     break;
             }
         }

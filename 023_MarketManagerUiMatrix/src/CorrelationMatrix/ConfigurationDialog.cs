@@ -70,7 +70,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 			set { titleConfigControl.FieldId = value; }
 		}
 
-		public void AddConfigurationsProperties(DynamicElement[] elements)
+		public void AddConfigurationsProperties(params DynamicElement[] elements)
 		{
 			// A fixed size lets the group box follow the width that InitLocations assigns.
 			dynamicDialogControl.AddElements(elements, "UNIVERSAL.Optionen", true, false);

@@ -89,7 +89,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 			this.correlationMatrix.InitMatrix();
 			this.correlationMatrix.FieldIdHeader = this.serializableProperties.TitleFieldId;
 			this.correlationMatrix.DecimalPlaces = this.serializableProperties.DecimalPlaces;
-			this.correlationMatrix.Table.BorderType = this.serializableProperties.GridVisible ? BorderType.All : BorderType.None;
+			this.correlationMatrix.Table.BorderType = this.serializableProperties.GridVisible ? BorderType.AllLines : BorderType.None;
 			this.correlationMatrix.Table.ResumePaint();
 
 			// Builds the period combo and then calls InitComboBoxWithParameter on
@@ -137,8 +137,8 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 			ConfigurationDialog dialog = new ConfigurationDialog();
 
 			dialog.PerformanceInputControl.SetFieldID(this.correlationMatrix.SerializableProperties.Parameters);
-			// Offers every mode except current-day and fixed-date.
-			dialog.PerformanceInputControl.DisplayedMode = (PerfMode)(PerfMode.All & ~(PerfMode.CurrentDay | PerfMode.Date));
+			// Offers every mode.
+			dialog.PerformanceInputControl.DisplayedMode = PerfMode.Percentage | PerfMode.Dividends | PerfMode.Factors;
 			// The handler is removed on both the OK and cancel paths, so the dialog does not stay
 			// referenced by this control.
 			dialog.PerformanceInputControl.OnComboOffsetChanged += performanceInput_OnComboOffsetChanged;
@@ -176,7 +176,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 					{
 						case "GridVisible":
 							this.serializableProperties.GridVisible = ((DynamicBoolElement)element).Value;
-							this.correlationMatrix.Table.BorderType = (this.serializableProperties.GridVisible) ? BorderType.All : BorderType.None;
+							this.correlationMatrix.Table.BorderType = (this.serializableProperties.GridVisible) ? BorderType.AllLines : BorderType.None;
 							break;
 						case "DecimalPlaces":
 							this.serializableProperties.DecimalPlaces = ((DynamicIntegerElement)element).Value;
@@ -218,15 +218,15 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 					// stored alongside it.
 					cb.SelectedItem = cb.ValueList.ValueListItems[3];
 				}
-				else if (parameter.StartOffsetPeriod == TimePeriod.months && parameter.StartOffsetValue == 1)
+				else if (parameter.StartOffsetPeriod == TimePeriod.Month && parameter.StartOffsetValue == 1)
 				{
 					cb.SelectedItem = cb.ValueList.ValueListItems[1];
 				}
-				else if (parameter.StartOffsetPeriod == TimePeriod.weeks && parameter.StartOffsetValue == 1)
+				else if (parameter.StartOffsetPeriod == TimePeriod.Week && parameter.StartOffsetValue == 1)
 				{
 					cb.SelectedItem = cb.ValueList.ValueListItems[0];
 				}
-				else if (parameter.StartOffsetPeriod == TimePeriod.years && parameter.StartOffsetValue == 1)
+				else if (parameter.StartOffsetPeriod == TimePeriod.Year && parameter.StartOffsetValue == 1)
 				{
 					cb.SelectedItem = cb.ValueList.ValueListItems[2];
 				}
@@ -573,6 +573,14 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 			CMToolbar.Text = "UltraToolbar1";
 			this.ultraToolbarsManager1.Toolbars.AddRange(new Infragistics.Win.UltraWinToolbars.UltraToolbar[] {
             CMToolbar});
+			// The period label, the period combo (filled by InitToolbar) and the properties button.
+			Infragistics.Win.UltraWinToolbars.ButtonTool propertiesTool = new Infragistics.Win.UltraWinToolbars.ButtonTool(toolProperties);
+			propertiesTool.SharedProps.Caption = "...";
+			this.ultraToolbarsManager1.Tools.AddRange(new Infragistics.Win.UltraWinToolbars.ToolBase[] {
+            new Infragistics.Win.UltraWinToolbars.LabelTool(toolPeriodText), new Infragistics.Win.UltraWinToolbars.ComboBoxTool(toolPeriod), propertiesTool});
+			CMToolbar.Tools.AddTool(toolPeriodText);
+			CMToolbar.Tools.AddTool(toolPeriod);
+			CMToolbar.Tools.AddTool(toolProperties);
 			this.ultraToolbarsManager1.ToolbarSettings.AllowCustomize = Infragistics.Win.DefaultableBoolean.False;
 			this.ultraToolbarsManager1.ToolbarSettings.AllowDockBottom = Infragistics.Win.DefaultableBoolean.False;
 			this.ultraToolbarsManager1.ToolbarSettings.AllowDockLeft = Infragistics.Win.DefaultableBoolean.False;

@@ -72,7 +72,7 @@ namespace MarketManager.Ui.Matrix.CrossRateMatrix
             // Stored settings are applied after initialisation, the same way the settings dialog
             // applies them.
             matrix.DecimalPlaces = this.serializableProperties.DecimalPlaces;
-            matrix.Table.BorderType = this.serializableProperties.GridVisible ? BorderType.All : BorderType.None;
+            matrix.Table.BorderType = this.serializableProperties.GridVisible ? BorderType.AllLines : BorderType.None;
             (matrix.Table.HeaderColumns[0].CellViewer as CellViewers.ImageOrTextCellViewer).Mode = this.serializableProperties.HeaderCellViewerMode;
             (matrix.Table.HeaderRows[0].CellViewer as CellViewers.ImageOrTextCellViewer).Mode = this.serializableProperties.HeaderCellViewerMode;
         }
@@ -142,7 +142,7 @@ namespace MarketManager.Ui.Matrix.CrossRateMatrix
 
             // The report holds a fit-to-page title of width 600 followed by only the first report
             // object of the matrix.
-            result.Add(ReportTable.CreateHeader(MarketManager.Core.Translator.Translation(ControlType.CrossRateMatrix.ToString(), "ControlType."), 600, ReportControlInsertType.FitToPage, false));
+            result.Add(ReportTable.CreateHeader(Translator.Translation(ControlType.CrossRateMatrix.ToString(), "ControlType."), 600, ReportControlInsertType.ToBottomFitToPage, false));
             result.Add(matrix.GetReportObjects()[0]);
             return result.ToArray();
         }
@@ -277,7 +277,7 @@ namespace MarketManager.Ui.Matrix.CrossRateMatrix
                             break;
                         case "GridVisible":
                             serializableProperties.GridVisible = (dynElement as DynamicBoolElement).Value;
-                            this.matrix.Table.BorderType = serializableProperties.GridVisible ? BorderType.All : BorderType.None;
+                            this.matrix.Table.BorderType = serializableProperties.GridVisible ? BorderType.AllLines : BorderType.None;
                             break;
                         case "DecimalPlaces":
 

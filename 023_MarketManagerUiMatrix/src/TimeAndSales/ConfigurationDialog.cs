@@ -55,7 +55,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             }
         }
 
-        public void AddConfigurationsProperties(DynamicElement[] elements)
+        public void AddConfigurationsProperties(params DynamicElement[] elements)
         {
             // The options go on the first tab under the "UNIVERSAL.Optionen" key.
             dynamicDialogControl1.AddElements(elements, "UNIVERSAL.Optionen", true, true);

@@ -8,6 +8,7 @@ using MarketManager.Ui.ColumnConfiguration;
 using MarketManager.Ui.Reporting;
 using System.Drawing.Drawing2D;
 using Raldator.Gdi.Text;
+using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Ui.Matrix.TimeAndSales
 {

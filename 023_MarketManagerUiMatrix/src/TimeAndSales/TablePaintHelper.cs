@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using static MarketManager.Core.AppUtils;
 
 namespace MarketManager.Ui.Matrix.TimeAndSales
 {
@@ -177,12 +176,12 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
 
         private void TraceRectangle(Rectangle rect, string text)
         {
-            Logger.Info(text + ": " + rect.Left + "/" + rect.Top + " width: " + rect.Width + " height: " + rect.Height);
+            AppUtils.Logger.Info(text + ": " + rect.Left + "/" + rect.Top + " width: " + rect.Width + " height: " + rect.Height);
         }
 
         private void TracePoint(Point point)
         {
-            Logger.Info("Point: " + point.X + "/" + point.Y);
+            AppUtils.Logger.Info("Point: " + point.X + "/" + point.Y);
         }
 
         /// <summary>
@@ -360,7 +359,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             }
             catch (Exception e)
             {
-                Logger.Info("Fehler in PaintCell: " + e.ToString());
+                AppUtils.Logger.Info("Fehler in PaintCell: " + e.ToString());
             }
         }
         #endregion

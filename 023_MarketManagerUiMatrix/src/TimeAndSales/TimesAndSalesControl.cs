@@ -11,6 +11,7 @@ using Raldator.Common.Data;
 using Raldator.Util;
 using MarketManager.Core;
 using MarketManager.Data;
+using static MarketManager.Data.DataContext;
 using MarketManager.Data.Fields;
 using static MarketManager.Data.Fields.FieldCache;
 using MarketManager.Ui.ColumnConfiguration;
@@ -1335,9 +1336,9 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         /// <summary>
         /// Liefert den Typ des Controls.
         /// </summary>
-        public MarketManager.Device.ControlType ControlType
+        public ControlType ControlType
         {
-            get { return MarketManager.Device.ControlType.TimesAndSalesVertical; }
+            get { return ControlType.TimesAndSalesVertical; }
         }
         /// <summary>
         /// Liefert die serialisierbaren Eigenschaften des Steuerkommandos.
@@ -1395,7 +1396,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         {
             List<IReportObject> list = new List<IReportObject>();
 
-            ReportTable title = ReportTable.CreateHeader(Translator.Translation(MarketManager.Device.ControlType.TimesAndSalesVertical.ToString(), "ControlType.").Replace("&&", "&") +
+            ReportTable title = ReportTable.CreateHeader(Translator.Translation(ControlType.TimesAndSalesVertical.ToString(), "ControlType.").Replace("&&", "&") +
                 (string.IsNullOrEmpty(Instrument) ? "" : " " + AppUtils.Translations["UNIVERSAL.für"] + " " + base.Title), 600, ReportControlInsertType.SingleControl, false);
             title.TargetReportSection = ReportSection.Center;
             list.Add(title);

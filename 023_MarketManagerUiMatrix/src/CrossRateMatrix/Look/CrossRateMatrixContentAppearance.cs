@@ -9,7 +9,7 @@ namespace MarketManager.Ui.Matrix.CrossRateMatrix.Look
     /// DefaultBackground, DefaultForeground, TableHeaderBackground, TableHeaderForeground and
     /// TableGridColor. The rest keep their defaults, such as Color.Empty.
     /// </summary>
-    public struct CrossRateMatrixContentAppearance : IContentAppearance
+    public struct CrossRateMatrixContentAppearance : IContentAppearance, IDefaultFontAppearance, IDefaultColorsAppearance, ISelectionColorsAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IButtonAppearance, IInputAppearance, IDisabledColorsAppearance
     {
         #region IContentAppearance Members
 
