@@ -43,12 +43,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public string DisplayMember { get; set; }
 
-        /// <summary>The edit part of the combo, which takes the keys typed into it.</summary>
-        public Control Textbox
-        {
-            get { return comboBox; }
-        }
-
         /// <summary>Whether the selected row follows the data source's current position.</summary>
         public bool SyncWithCurrencyManager { get; set; }
 
