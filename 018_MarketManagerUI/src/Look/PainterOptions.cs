@@ -21,9 +21,9 @@ namespace MarketManager.Ui.Look
         {
         }
 
-        public PainterFont Font { get; private set; }
+        public PainterFont Font { get; set; }
 
-        public PainterColors Colors { get; private set; }
+        public PainterColors Colors { get; set; }
 
         public bool PrimaryAsBackground { get; private set; }
 
