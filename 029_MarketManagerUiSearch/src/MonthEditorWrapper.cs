@@ -2,7 +2,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using MarketManager.Core;
 using MarketManager.Ui.Search.Futures;
-using MarketManager.Ui.Search.Warrants;
 
 namespace MarketManager.Ui.Search
 {

@@ -6,8 +6,6 @@ using MarketManager.Ui.Search.Structures;
 using System.Xml.Serialization;
 using MarketManager.Ui.Search.Certificates.Serialize;
 using Xceed.Grid;
-using MarketManager.Ui.Search.Equities;
-using MarketManager.Ui.Search.Warrants;
 using MarketManager.Data.Metadata;
 using MarketManager.Ui.Search.Futures.Serialize;
 using MarketManager.Ui.Search.Wrapper;

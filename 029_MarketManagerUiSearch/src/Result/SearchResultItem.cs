@@ -86,7 +86,7 @@ namespace MarketManager.Ui.Search.Result
             get { return tag; }
             // Stores the translated text, not the raw value, so reading Tag back returns the
             // translation. The default is used untranslated until first set.
-            set { tag = Translations.Translator.Translation(value, translationPrefix); }
+            set { tag = Translator.Translation(value, translationPrefix); }
         }
 
         public virtual string HeaderText
@@ -97,7 +97,7 @@ namespace MarketManager.Ui.Search.Result
                 // regardless of AllRowsCount.
                 if (LastRunResult == LastRunStatus.Running)
                 {
-                    return Translations.Translator.Translation("UNIVERSAL.SearchResultPerformed");
+                    return Translator.Translation("UNIVERSAL.SearchResultPerformed");
                 }
                 else if (lastRunResult == LastRunStatus.ErrorOccured)
                 {
@@ -110,7 +110,7 @@ namespace MarketManager.Ui.Search.Result
                 }
                 else if (AllRowsCount > 0)
                 {
-                    string HeaderText = Translations.Translator.Translation("UNIVERSAL.SearchResultTotal");
+                    string HeaderText = Translator.Translation("UNIVERSAL.SearchResultTotal");
 
                     // Index 0 is displayed as page 1.
                     int currentPage = SelectedPageIndex == 0 ? 1 : SelectedPageIndex;
@@ -125,7 +125,7 @@ namespace MarketManager.Ui.Search.Result
                 {
 
                     // Reached for a finished run with no rows. {0} receives the count.
-                    string HeaderText = Translations.Translator.Translation("UNIVERSAL.SearchResultAll");
+                    string HeaderText = Translator.Translation("UNIVERSAL.SearchResultAll");
                     HeaderText = string.Format(HeaderText, AllRowsCount);
                     return Core.AppUtils.Translations[HeaderText];
                 }
