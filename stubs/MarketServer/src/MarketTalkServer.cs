@@ -234,6 +234,9 @@ namespace MarketServerStandIn
                     case ServiceContrib:
                         ContributionRequest(request);
                         return;
+                    case ServiceNews:
+                        NewsRequest(request);
+                        return;
                     case ServiceNotify:
                         // A subscription to the user's notifications; none is pending.
                         break;

@@ -77,7 +77,7 @@ namespace MarketManager.Tests.Data
     <galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='2162' name='vwap'><mq qlt='1' mode='0'/></Sel><Sel id='2218' name='alert'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission>
   </galsatoPermissions>
 </galsatoTerminal></Response>");
-            CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, Server.Port, "PRICE", "PAGE", "SEARCH", "VWDNOTIFY"));
+            CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, Server.Port, "PRICE", "PAGE", "SEARCH", "NEWS", "VWDNOTIFY"));
             ForgetCurrencies();
             DataCore = new DataCore(Folders.App, Folders.User);
             DataCore.InitializeAfterConfigUpdate();
