@@ -66,7 +66,8 @@ namespace MarketManager.Tests.Ui
         public void PrintControl(IReportControl control) { throw new NotSupportedException(); }
         public void ExportControlAsImage(IReportExportableControl control) { throw new NotSupportedException(); }
         public void AutoSizeRequest(Control control, Size newSize) { throw new NotSupportedException(); }
-        public void SetWindowTitle(Control control, string title) { throw new NotSupportedException(); }
+        public readonly Dictionary<Control, string> WindowTitles = new Dictionary<Control, string>();
+        public void SetWindowTitle(Control control, string title) { WindowTitles[control] = title; }
         public void SetWindowTitleWithControlName(Control control, string title) { throw new NotSupportedException(); }
         public void ShowControlInForm(Control control) { throw new NotSupportedException(); }
         public void SetCompositeInstrument(string instrument) { throw new NotSupportedException(); }
