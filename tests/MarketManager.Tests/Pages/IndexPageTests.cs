@@ -1,0 +1,107 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using MarketManager.Core;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Tests.Ui;
+using MarketManager.Ui;
+using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Pages;
+using MarketManager.Ui.Pages.Controls;
+using MarketManager.Ui.Pages.DZ;
+using MarketManager.Ui.Pages.DZ.Serialize;
+using MarketManager.Ui.Pages.Style;
+using MarketManager.Ui.Serialization;
+using Xunit;
+
+namespace MarketManager.Tests.Pages
+{
+    /// <summary>A session of a user whose permissions hold the DZ index pages (function 90025).</summary>
+    public class IndexPageSession : DataCoreFixture
+    {
+        public IndexPageSession()
+        {
+            string perm = Path.Combine(Folders.App, "Config", "perm_alice.xml");
+            File.WriteAllText(perm, File.ReadAllText(perm).Replace("</galsatoPermissions>",
+                "<galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='90025' name='dz'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission></galsatoPermissions>"));
+            LogOn("alice", "secret");
+        }
+    }
+
+    [Collection("DataCore")]
+    public class IndexPageTests : IClassFixture<IndexPageSession>
+    {
+        private readonly IndexPageSession f;
+
+        public IndexPageTests(IndexPageSession session)
+        {
+            f = session;
+        }
+
+        // A page id of the DZ index pages opens the index page, read from its XML at the
+        // DZ_INDEXPAGES address: its title and rows, which copy puts on the clipboard.
+        [Fact]
+        public void ADzIndexPageIsReadFromItsXml()
+        {
+            var element = new IndexPageElement { Identification = "DZ1", Title = "DZ indices" };
+            var column = new Column { ColumnIndex = 0 };
+            column.RowList.Add(new Row { RowIndex = 0, Text = "Euro Stoxx 50" });
+            column.RowList.Add(new Row { RowIndex = 1, Text = "DAX" });
+            element.ColumnList.Add(column);
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(IndexPageElement)).Serialize(xml, element);
+            byte[] answer = System.Text.Encoding.UTF8.GetBytes(xml.ToString().Replace("utf-16", "utf-8"));
+
+            AppUtils.ApplicationSettings["PAGES_VALID_PAGE_ID_REGEX"] = "^DZ";
+            string requested = null;
+            var theme = new MMF3Theme();
+            using (var server = new HttpListener())
+            using (var form = new Form())
+            {
+                server.Prefixes.Add(AppUtils.UrlManager.GetUrl("DZ_INDEXPAGES"));
+                server.Start();
+                Task serving = Task.Run(() =>
+                {
+                    HttpListenerContext context = server.GetContext();
+                    requested = context.Request.Url.AbsolutePath;
+                    context.Response.OutputStream.Write(answer, 0, answer.Length);
+                    context.Response.Close();
+                });
+                var host = new TestMainUi(form, new ThemeManager(new Defaults(), new ThemeManager.Themes(new Theme[] { theme }, theme, theme)), f.DataCore);
+                MainUi.Instance = host;
+                try
+                {
+                    using (var window = new PDLWindow(new PDLWindowElement(new PDLWindowStyle(), "100")))
+                    {
+                        form.Controls.Add(window);
+                        window.PageNumber = "DZ1";
+                        serving.Wait();
+                        IndexPage page = Descendants(window).OfType<IndexPage>().Single();
+                        Assert.Equal("DZ indices", host.WindowTitles[page]);
+                        page.CopyPageDataToClipBoard();
+                        Assert.Equal(new[] { "DZ indices", "Euro Stoxx 50", "DAX" }, Clipboard.GetText().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
+                    }
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                }
+            }
+            Assert.Equal("/indexpages/DZ1.XML", requested);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control descendant in Descendants(child)) yield return descendant;
+            }
+        }
+    }
+}
