@@ -201,7 +201,7 @@ namespace MarketManager.Ui.Addin
 
                this.configUpdater.UpdateFiles(
                   SettingsObject.Instance.Login.UserName
-                  , AppUtils.Settings.GetDirectory(Core.Settings.Directory.UserApp, false)
+                  , AppUtils.Settings.GetDirectory(Core.Settings.Directory.User, false)
                   , Properties.Settings.Default.AppConfigDirName);
             }
             catch (Exception e)
@@ -384,7 +384,7 @@ namespace MarketManager.Ui.Addin
       {
          LoginStatus status = m_dataCore.LoginStatus.Status;
 
-         if (status.Equals(LoginStatus.LoggedIn))
+         if (status.Equals(LoginStatus.Accepted))
          {
             // In the branch for that user type, the final login is expected to come from the
             // socket server's Login event instead. Since the check returns false, this path is
@@ -394,8 +394,8 @@ namespace MarketManager.Ui.Addin
                this.CreateDataContextAndInitializeFinalLogin(false);
             }
          }
-         else if (status.Equals(LoginStatus.InvalidCredentials) ||
-                  status.Equals(LoginStatus.InvalidUser))
+         else if (status.Equals(LoginStatus.WrongPass) ||
+                  status.Equals(LoginStatus.UnknownUser))
          {
             InitialiseAddinUi(false);
             m_dataCore.SessionStatusChanged -= this.m_dataCore_SessionStatusChanged;
@@ -404,7 +404,7 @@ namespace MarketManager.Ui.Addin
                             MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             DisposeWaitDialogStatus();
          }
-         else if (status.Equals(LoginStatus.Timeout))
+         else if (status.Equals(LoginStatus.ApiTimeout))
          {
             InitialiseAddinUi(false);
             m_dataCore.SessionStatusChanged -= this.m_dataCore_SessionStatusChanged;
@@ -413,7 +413,7 @@ namespace MarketManager.Ui.Addin
                             MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             DisposeWaitDialogStatus();
          }
-         else if (status.Equals(LoginStatus.DaxlConfigurationFailed))
+         else if (status.Equals(LoginStatus.FailedToLoadPermissions))
          {
             InitialiseAddinUi(false);
             m_dataCore.SessionStatusChanged -= this.m_dataCore_SessionStatusChanged;

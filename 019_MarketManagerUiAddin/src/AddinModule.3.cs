@@ -22,6 +22,8 @@ using MarketManager.Data.Update;
 using MarketManager.Ui.Addin.Interfaces;
 using MarketManager.Ui.Settings;
 using Galsato.DataAnalyticsXL.Logging;
+using static MarketManager.Data.DataCore;
+using static MarketManager.Data.DataCore.Permissions;
 using Galsato.DataAnalyticsXL.UI;
 using Galsato.DataAnalyticsXL.UI.Controls;
 using Galsato.DataAnalyticsXL.UI.Data;
@@ -128,7 +130,7 @@ namespace MarketManager.Ui.Addin
 
                 // For any login status other than NotResponding, the normal connect button is
                 // restored and the composite form stays open.
-                if (!m_dataCore.LoginStatus.Equals(DataCore.Login.LoginStatus.NotResponding))
+                if (!m_dataCore.LoginStatus.Equals(DataCore.Login.LoginStatus.ApiTimeout))
                 {
                     btReconnect.Visible = false;
                     B_CONNECT.Visible = true;

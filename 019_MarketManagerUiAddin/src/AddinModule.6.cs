@@ -16,6 +16,7 @@ using Microsoft.Office.Interop.Excel;
 
 using Galsato.DataAnalyticsXL.Data.Web;
 using Galsato.DataAnalyticsXL.Logging;
+using Logger = Galsato.DataAnalyticsXL.Logging.Logger;
 using Galsato.DataAnalyticsXL.UI.Data;
 
 using MarketManager.Core;
@@ -185,6 +186,19 @@ namespace MarketManager.Ui.Addin
       {
         ShowFunctionsInputWindow();
         this.compositeForm.SelectNode("CONVENSYS_INPUT");
+      }
+    }
+
+    /// <summary>
+    /// Opens the functions input window at the field map, as the Convensys buttons open it at
+    /// their nodes.
+    /// </summary>
+    private void InsertFieldMap()
+    {
+      if (HelperFunctions.WorksheetsInActiveWorkbook.Count > 0)
+      {
+        ShowFunctionsInputWindow();
+        this.compositeForm.SelectNode("FIELDMAP");
       }
     }
 
@@ -608,8 +622,8 @@ namespace MarketManager.Ui.Addin
     }
 
     /// <summary>
-    /// Updates the ribbon to match the store state. Start is offered only in NotConnected, Stopping
-    /// and Error. Stop is offered only in Ready. A Published event leaves both buttons as they are
+    /// Updates the ribbon to match the store state. Start is offered only in Unavailable, UserStop
+    /// and StoppedDueProcessingError. Stop is offered only in Available. A Published event leaves both buttons as they are
     /// and only changes the state image.
     /// </summary>
     private void m_contributionStore_CoreContributionStateChangedEvent(object sender, MarketManager.Data.Contribution.Core.CoreContributionStateChangedEventArgs e)
@@ -622,12 +636,12 @@ namespace MarketManager.Ui.Addin
         B_CONTRIBUTION_START.Enabled = false;
         B_CONTRIBUTION_STOP.Enabled = false;
       }
-      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.Connecting)
+      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.Initialising)
       {
         B_CONTRIBUTION_START.Enabled = false;
         B_CONTRIBUTION_STOP.Enabled = false;
       }
-      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.Ready)
+      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.Available)
       {
         B_CONTRIBUTION_START.Enabled = false;
         B_CONTRIBUTION_STOP.Enabled = true;
@@ -637,17 +651,17 @@ namespace MarketManager.Ui.Addin
         B_CONTRIBUTION_START.Enabled = false;
         B_CONTRIBUTION_STOP.Enabled = false;
       }
-      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.NotConnected)
+      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.Unavailable)
       {
         B_CONTRIBUTION_START.Enabled = true;
         B_CONTRIBUTION_STOP.Enabled = false;
       }
-      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.Stopping)
+      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.UserStop)
       {
         B_CONTRIBUTION_START.Enabled = true;
         B_CONTRIBUTION_STOP.Enabled = false;
       }
-      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.Error)
+      else if (e.Type == MarketManager.Data.Contribution.Core.StateType.StoppedDueProcessingError)
       {
         B_CONTRIBUTION_START.Enabled = true;
         B_CONTRIBUTION_STOP.Enabled = false;
@@ -655,7 +669,7 @@ namespace MarketManager.Ui.Addin
 
       // State image 0 means Ready and 1 means Published. Every other state, including Connected,
       // shows image 2.
-      if (e.Type == MarketManager.Data.Contribution.Core.StateType.Ready)
+      if (e.Type == MarketManager.Data.Contribution.Core.StateType.Available)
       {
         B_CONTRIBUTION_STATE.Image = 0;
       }

@@ -14,6 +14,10 @@ namespace MarketManager.Data.Contribution.Core
         ConfigHalt,
         ThrottleWarning,
         ThrottleExceeded,
+        // The add-in's ribbon (019) also names these states; the store raises none of them.
+        Connected,
+        NotStarted,
+        Published,
         None = 98,
         NotApplicable = 99
     }

@@ -3,6 +3,7 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Settings;
+using MarketManager.Ui.Settings.Controls;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -361,7 +361,22 @@ namespace Infragistics.Win.UltraWinGrid
 
         public bool Hidden { get; set; }
 
-        public bool Selected { get; set; }
+        private bool selected;
+
+        /// <summary>Selecting a row of a combo makes it the combo's selected row.</summary>
+        public bool Selected
+        {
+            get { return selected; }
+            set
+            {
+                selected = value;
+                UltraCombo combo = value && Band != null && Band.Layout != null ? Band.Layout.Grid as UltraCombo : null;
+                if (combo != null)
+                {
+                    combo.SelectedRow = this;
+                }
+            }
+        }
 
         public object Tag { get; set; }
 
