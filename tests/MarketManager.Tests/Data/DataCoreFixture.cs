@@ -104,6 +104,7 @@ namespace MarketManager.Tests.Data
             CoreFolders.Write(Data, "instruments.txt",
                 "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|SecType=1|PermissionType=RT|49=SAP SE|80=" + sapLast + "|53=" + sapVolume + "\n" +
                 "BMW.ETR|Name=BMW AG|Exchange=ETR|ISIN=DE0005190003|SecType=1|PermissionType=RT|49=BMW AG|80=88.2|53=80412\n" +
+                "BOND.ETR|Name=Bund 2030|Exchange=ETR|SecType=2|PermissionType=RT|49=Bund 2030|122=99.5\n" +
                 // Currencies as Core's Currencies.xml names them: the price of one euro.
                 "USD.FXVWD|Name=Euro/US-Dollar|Exchange=FXVWD|SecType=7|PermissionType=RT|49=EUR/USD|30=1.0850|28=1.0852|80=1.0851\n" +
                 "GBP.FXVWD|Name=Euro/Pound|Exchange=FXVWD|SecType=7|PermissionType=RT|49=EUR/GBP|30=0.8550|28=0.8552|80=0.8551\n");
