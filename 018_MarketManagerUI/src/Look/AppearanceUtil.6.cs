@@ -239,7 +239,7 @@ namespace MarketManager.Ui.Look
     /// tab unchanged, so callers can restyle only colour, font or image.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static void ApplyAppearance(UltraTab tab, Theme activeTheme, Color? foreGround, Color? backGround, FontInfo? font, ImageId? imageId) {
+    public static void ApplyAppearance(UltraTab tab, Theme activeTheme, Color? foreGround = null, Color? backGround = null, FontInfo? font = null, ImageId? imageId = null) {
       // The same foreground goes to the normal, active and selected states so the text colour does
       // not change when the tab is clicked.
       if (foreGround != null) {
