@@ -2,6 +2,8 @@
 
 using System;
 using MarketManager.Ui.Look;
+using MarketManager.Core;
+using MarketManager.Ui.Quotelist.Splitter;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -815,12 +817,12 @@ namespace MarketManager.Ui.Quotelist
                 headerControl.Visible = false;
                 AddHeaderControlEvents(headerControl);
 
-                footerControl = new QuotelistFooterControl((contentAppearance as Look.ITableTextRowAppearance));
+                footerControl = new QuotelistFooterControl((contentAppearance as MarketManager.Ui.Look.ITableTextRowAppearance));
                 footerControl.DoubleClick += headerControl_DoubleClick;
                 footerControl.CanEdit = CanTextRowBeEdited;
                 footerControl.Visible = false;
 
-                headerControlFix = new QuotelistHeaderControl((contentAppearance as Look.ITableTextRowAppearance));
+                headerControlFix = new QuotelistHeaderControl((contentAppearance as MarketManager.Ui.Look.ITableTextRowAppearance));
                 headerControlFix.Visible = false;
                 headerControlFix.CanEdit = CanTextRowBeEdited;
                 headerControlFix.Dock = DockStyle.None;

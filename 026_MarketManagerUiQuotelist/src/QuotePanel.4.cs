@@ -818,7 +818,7 @@ namespace MarketManager.Ui.Quotelist
         {
             if (appearance is QuoteListContentAppearance)
             {
-                ContentAppearance = appearance as QuoteListContentAppearance;
+                ContentAppearance = (QuoteListContentAppearance)appearance;
             }
         }
         #region deleting

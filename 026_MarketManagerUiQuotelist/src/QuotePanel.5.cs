@@ -1,4 +1,5 @@
 using Raldator.Common.Data;
+using Raldator.Util;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using MarketManager.Core;

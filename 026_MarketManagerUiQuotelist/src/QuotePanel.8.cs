@@ -44,7 +44,7 @@ namespace MarketManager.Ui.Quotelist
         ITooltipTableContainer    
     {
         #region Methoden
-        static List<HeadingCaptionRow> GetHeadings(DataRow[] rows, bool withSort)
+        static List<HeadingCaptionRow> GetHeadings(System.Data.DataRow[] rows, bool withSort)
         {
             List<HeadingCaptionRow> result = new List<HeadingCaptionRow>();
             foreach (DataRow row in rows)
@@ -503,7 +503,7 @@ namespace MarketManager.Ui.Quotelist
 
         void cell_MouseEnter(object sender, EventArgs e)
         {
-            var popup = GetPopupMenuTool(this.PopupMenuDerivates);
+            var popup = GetPopupMenuTool(PopupMenuDerivates);
             Point mouseLocation = this.gridControl.PointToClient(Cursor.Position);
             if (popup != null)
             {

@@ -230,7 +230,7 @@ namespace MarketManager.Ui.Quotelist
 
 			if (gridControl != null && gridControl.CanSelectedRowsEventSend)
 			{
-				DataObject dataObject = new DataObject();
+				MarketManager.Ui.DataObject dataObject = new MarketManager.Ui.DataObject();
 				dataObject.SetData(typeof(List<Row>), this.gridControl.SelectedRows);
 				base.FillDataObject(dataObject);
 

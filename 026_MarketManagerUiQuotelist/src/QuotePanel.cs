@@ -1,4 +1,5 @@
 using System;
+using Raldator.Util;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -9,9 +9,15 @@ namespace MarketManager.Ui.Quotelist
     /// </summary>
     public partial class QuotePanel
     {
-        public virtual void HandleToolClick(ToolClickEventArgs e)
+        /// <summary>
+        /// A tool of the panel's popup menus was clicked (the window hands the click on); what
+        /// the panel leaves unhandled goes to its ToolClick listeners.
+        /// </summary>
+        public virtual void ToolClickHandler(ToolClickEventArgs e)
         {
             HandleToolClickByKey(e);
+            if (!e.Handled && ToolClick != null)
+                ToolClick(this, e);
         }
 
         /// <summary>
@@ -79,6 +85,12 @@ namespace MarketManager.Ui.Quotelist
         {
             var row = cell.ParentRow as Rows.QuotelistValueRow;
             return row == null ? string.Empty : row.Instrument;
+        }
+
+        public virtual string PopupMenuKey
+        {
+            get { return popupMenuKey; }
+            set { popupMenuKey = value; }
         }
 
         public string HeaderPopupMenuKey

@@ -24,6 +24,11 @@ namespace MarketManager.Ui.Reporting
 		/// <summary>
 		/// Unter der letzten Position
 		/// </summary>
-		ToBottomFitToPage = 4
+		ToBottomFitToPage = 4,
+
+		// Names the quote list (026) and times and sales (032) give the same positions
+		CustomHeader = ToBottomFitToPage,
+		Normal = ToBottom,
+		InsertToNewLine = ToBottom
 	}
 }

@@ -23,6 +23,7 @@ namespace MarketManager.Ui.TimesAndSales
 	using MarketManager.Ui.TimesAndSales.Style;
 	using MarketManager.Ui.Tools;
 	using ToolbarsHelper = MarketManager.Ui.Tools.ToolbarsHelper;
+	using DataObject = MarketManager.Ui.DataObject;
 
 	/// <summary>
 	/// User control hosting one TimesAndSales grid; it forwards instrument, serialization, printing

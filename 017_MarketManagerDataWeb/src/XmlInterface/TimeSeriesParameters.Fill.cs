@@ -141,9 +141,10 @@ namespace MarketManager.Data.Web.XmlInterface
             }
             IDataValueMapping mapping = this.dataSeries.InnerValueMapping;
             this.dataSeries.DisambiguateTimeStamps = true;
-            FillPoints(trades.ToArray(), new DataValue[] { DataValue.Close },
+            // A trade's price is its last price and the close of its tick (032 reads the one, 023 the other).
+            FillPoints(trades.ToArray(), new DataValue[] { DataValue.Last, DataValue.Close },
                 t => t.HasVolume, t => t.Volume, t => t.GetFfmTime(),
-                (t, values) => values[mapping[DataValue.Close]] = GetPrice(t.HasPrice, t.Price, t.ExponentPrice), "TickEvent");
+                (t, values) => values[mapping[DataValue.Last]] = values[mapping[DataValue.Close]] = GetPrice(t.HasPrice, t.Price, t.ExponentPrice), "TickEvent");
             receivedCount = tickEvents.Length;
 
             if (this.additionalDataSeries != null && this.additionalDataSeries.Length >= 2)

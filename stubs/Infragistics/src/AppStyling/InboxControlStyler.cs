@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.AppStyling.Runtime
 {
-    public class InboxControlStyler : Component
+    public class InboxControlStyler : Component, ISupportInitialize
     {
         private readonly Dictionary<Control, InboxControlStyleSettings> settings = new Dictionary<Control, InboxControlStyleSettings>();
 
@@ -21,6 +21,14 @@ namespace Infragistics.Win.AppStyling.Runtime
         public void SetStyleSettings(Control control, InboxControlStyleSettings styleSettings)
         {
             settings[control] = styleSettings;
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
         }
     }
 

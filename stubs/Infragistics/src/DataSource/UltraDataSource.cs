@@ -9,7 +9,7 @@ using System.Data;
 
 namespace Infragistics.Win.UltraWinDataSource
 {
-    public class UltraDataSource : Component, IListSource
+    public class UltraDataSource : Component, IListSource, ISupportInitialize
     {
         private readonly DataTable table = new DataTable("Band 0");
         private readonly UltraDataBand band;
@@ -19,6 +19,14 @@ namespace Infragistics.Win.UltraWinDataSource
         {
             band = new UltraDataBand(table);
             rows = new UltraDataRowsCollection(table);
+        }
+
+        public void BeginInit()
+        {
+        }
+
+        public void EndInit()
+        {
         }
 
         public UltraDataSource(IContainer container)
@@ -81,14 +89,20 @@ namespace Infragistics.Win.UltraWinDataSource
                 dataType = value;
                 if (column != null)
                 {
-                    column.DataType = value;
+                    column.DataType = StorageType;
                 }
             }
         }
 
+        // The table stores a nullable type's values as that type, a missing one as DBNull.
+        private Type StorageType
+        {
+            get { return Nullable.GetUnderlyingType(dataType) ?? dataType; }
+        }
+
         internal DataColumn Attach(DataTable table)
         {
-            column = table.Columns.Add(Key, dataType);
+            column = table.Columns.Add(Key, StorageType);
             return column;
         }
     }

@@ -193,7 +193,14 @@ namespace Infragistics.Win.UltraWinGrid
 
         public string Caption { get; set; }
 
-        public int VisiblePosition { get; set; } = -1;
+        private int visiblePosition = -1;
+
+        /// <summary>The column's place among its band's columns, unless one was set.</summary>
+        public int VisiblePosition
+        {
+            get { return visiblePosition >= 0 ? visiblePosition : Column.Index; }
+            set { visiblePosition = value; }
+        }
 
         public Appearance Appearance { get; set; } = new Appearance();
 
@@ -291,6 +298,8 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Matches the columns to the properties of the bound list, keeping unbound columns.</summary>
         internal void Bind(PropertyDescriptorCollection properties)
         {
+            // Bound columns whose field the source no longer has go with it.
+            columns.RemoveAll(c => c.Property != null && (properties == null || properties.Find(c.Property.Name, true) == null));
             foreach (UltraGridColumn column in columns)
             {
                 column.Property = null;

@@ -32,7 +32,7 @@ namespace Infragistics.Win.UltraWinGrid
         }
     }
 
-    public class HeaderUIElement : Infragistics.Win.UIElement
+    public class HeaderUIElement : HeaderUIElementBase
     {
         public HeaderUIElement(Infragistics.Win.UIElement parent)
             : base(parent)

@@ -18,6 +18,8 @@ namespace Infragistics.Win.UltraWinGrid
         private readonly RowsCollection rows;
         private object dataSource;
         private string dataMember = string.Empty;
+        private IBindingList boundList;
+        private System.Data.DataColumnCollection boundColumns;
         private int updateCount;
         private bool initializing;
 
@@ -101,6 +103,17 @@ namespace Infragistics.Win.UltraWinGrid
                 list = ListBinding.GetList(dataSource, dataMember);
                 properties = ListBinding.GetItemProperties(list);
             }
+            // A column added to or removed from the source later shows at once, as the columns
+            // are read again then.
+            if (boundList != list)
+            {
+                if (boundList != null) boundList.ListChanged -= BoundList_ListChanged;
+                boundList = list as IBindingList;
+                if (boundList != null) boundList.ListChanged += BoundList_ListChanged;
+                if (boundColumns != null) boundColumns.CollectionChanged -= BoundColumns_CollectionChanged;
+                boundColumns = list is System.Data.DataView ? ((System.Data.DataView)list).Table.Columns : null;
+                if (boundColumns != null) boundColumns.CollectionChanged += BoundColumns_CollectionChanged;
+            }
             UltraGridBand band = displayLayout.Bands.Count > 0 ? displayLayout.Bands[0] : displayLayout.Bands.Add("Band 0");
             band.Columns.Bind(properties);
             rows.Bind(band, list);
@@ -109,6 +122,20 @@ namespace Infragistics.Win.UltraWinGrid
                 OnInitializeRow(new InitializeRowEventArgs(row));
             }
             RefreshView();
+        }
+
+        private void BoundColumns_CollectionChanged(object sender, CollectionChangeEventArgs e)
+        {
+            DataBind();
+        }
+
+        private void BoundList_ListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
+                || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
+            {
+                DataBind();
+            }
         }
 
         protected override void OnBeginInit()

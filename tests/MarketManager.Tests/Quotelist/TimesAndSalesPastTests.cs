@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Tests.Ui;
+using MarketManager.Ui;
+using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Serialization;
+using MarketManager.Ui.TimesAndSales;
+using MarketManager.Ui.TimesAndSales.Serialize;
+using Xunit;
+
+namespace MarketManager.Tests.Quotelist
+{
+    [Collection("DataCore")]
+    public class TimesAndSalesPastTests : IClassFixture<DataCoreSession>
+    {
+        private readonly DataCoreSession f;
+
+        public TimesAndSalesPastTests(DataCoreSession session)
+        {
+            f = session;
+        }
+
+        [Fact]
+        public void TheWindowShowsTheTradesOfTodayWithTheirVolumeWeightedAveragePrice()
+        {
+            // Each stored row is served as one trade: its close and volume.
+            string day = DateTime.Today.ToString("yyyy-MM-dd");
+            Directory.CreateDirectory(Path.Combine(f.Data, "timeseries"));
+            File.WriteAllText(Path.Combine(f.Data, "timeseries", "SAP.ETR.csv"),
+                day + "T09:00:00;10.00;10.00;10.00;10.00;100\n" +
+                day + "T09:01:00;12.00;12.00;12.00;12.00;300\n" +
+                day + "T09:02:00;11.00;11.00;11.00;11.00;100\n");
+            // The standard headings the program ships; none names the times-and-sales grids, which then show every value.
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
+                CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
+            using (var form = new Form())
+            {
+                var theme = new MMF3Theme();
+                var host = new TestMainUi(form, new ThemeManager(new Defaults(), new ThemeManager.Themes(new Theme[] { theme }, theme, theme)), f.DataCore);
+                MainUi.Instance = host;
+                try
+                {
+                    var window = new TimesAndSalesPast(new TimesAndSalesPastElement());
+                    form.Controls.Add(window);
+                    form.Show();
+                    window.Instrument = "SAP.ETR";
+                    var grids = window.Controls.OfType<TimesAndSales>().Single();
+                    for (int i = 0; i < 300 && grids.PageableGridTrade.Rows.Count == 0; i++)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
+
+                    Assert.Equal(new[] { "09:00 10 100", "09:01 12 300", "09:02 11 100" },
+                        grids.PageableGridTrade.Rows.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:HH:mm} {1} {2}",
+                            r[Column(grids, "time")], r[Column(grids, "last")], r[Column(grids, "volume")])).ToArray());
+                    // (100 * 10 + 300 * 12 + 100 * 11) / 500 = 5700 / 500 = 11.4
+                    Assert.Equal(11.4, grids.Vwap, 6);
+                    Assert.Equal("SAP.ETR", host.WindowTitles[window]);
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                }
+            }
+        }
+
+        private static int Column(TimesAndSales grids, string field)
+        {
+            return grids.PageableGridTrade.GetColumnPropertys().Single(c => c.FieldID == field).VisibleIndex;
+        }
+    }
+}
