@@ -10,6 +10,15 @@ namespace MarketManager.Ui.Quotelist
     [Serializable]
     public class QuoteIndexProperties : SerializablePropertiesWithStyle<QuoteListContentAppearance, EmptyConfigAppearance, QuoteWindowStyle>, ICloneable
     {
+        private ControlProperties controlProperties = new ControlProperties();
+
+        /// <summary>The window's bounds and scroll positions, saved with it.</summary>
+        public ControlProperties ControlProperties
+        {
+            get { return controlProperties; }
+            set { controlProperties = value; }
+        }
+
         #region Konstruktoren
 
         /// <summary>

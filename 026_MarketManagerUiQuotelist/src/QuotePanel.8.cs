@@ -47,7 +47,7 @@ namespace MarketManager.Ui.Quotelist
         static List<HeadingCaptionRow> GetHeadings(System.Data.DataRow[] rows, bool withSort)
         {
             List<HeadingCaptionRow> result = new List<HeadingCaptionRow>();
-            foreach (DataRow row in rows)
+            foreach (System.Data.DataRow row in rows)
             {
                 HeadingCaptionRow headingRow = (HeadingCaptionRow)row;
 

@@ -93,6 +93,12 @@ namespace MarketManager.Ui.Quotelist
             set { popupMenuKey = value; }
         }
 
+        /// <summary>The template menus of a panel without a default template.</summary>
+        public static void HandleBeforeTemplateToolDropdown(Infragistics.Win.UltraWinToolbars.ToolBase tool, ControlType controlType)
+        {
+            HandleBeforeTemplateToolDropdown(tool, controlType, null);
+        }
+
         public string HeaderPopupMenuKey
         {
             get { return headerPopupMenuKey; }

@@ -212,6 +212,15 @@ namespace MarketManager.Ui.Quotelist.CapitalMarketFavorites
     [Serializable]
     public class CapitalMarketFavoritesProperties : SerializablePropertiesWithStyle<CapitalMarketFavoritesContentAppearance, EmptyConfigAppearance, CapitalMarketFavoritesStyle>, ICloneable
     {
+        private ControlProperties controlProperties = new ControlProperties();
+
+        /// <summary>The window's bounds and scroll positions, saved with it.</summary>
+        public ControlProperties ControlProperties
+        {
+            get { return controlProperties; }
+            set { controlProperties = value; }
+        }
+
         private List<QuotelistColumnProperty> columnList = null;
 
         //Serialized variables

@@ -150,6 +150,11 @@ namespace MarketManager.Ui.Quotelist.Data
             return base.TryGetValue(FieldCellRelation.GetKey(field), out cells);
             }
 
+        public bool ContainsKey(Field field)
+            {
+            return base.ContainsKey(FieldCellRelation.GetKey(field));
+            }
+
         /// <summary>
         /// remove by field
         /// </summary>

@@ -14,6 +14,15 @@ namespace MarketManager.Ui.Quotelist.WatchLists
     [ProtoContract]
     public class WatchListSerializableProperties : SerializablePropertiesWithAppearances<QuoteListContentAppearance, EmptyConfigAppearance>
     {
+        private ControlProperties controlProperties = new ControlProperties();
+
+        /// <summary>The window's bounds and scroll positions, saved with it.</summary>
+        public ControlProperties ControlProperties
+        {
+            get { return controlProperties; }
+            set { controlProperties = value; }
+        }
+
         #region Constructor
 
         /// <summary>

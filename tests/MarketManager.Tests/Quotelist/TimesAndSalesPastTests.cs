@@ -7,6 +7,7 @@ using MarketManager.Tests.Data;
 using MarketManager.Tests.Ui;
 using MarketManager.Ui;
 using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Look;
 using MarketManager.Ui.Serialization;
 using MarketManager.Ui.TimesAndSales;
@@ -66,6 +67,10 @@ namespace MarketManager.Tests.Quotelist
                 finally
                 {
                     MainUi.Instance = null;
+                    // The standard headings are read once a process: the next test's folder reads its own.
+                    typeof(StandardQuoteListHeader).GetField("Loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
                 }
             }
         }
