@@ -58,6 +58,36 @@ namespace MarketManager.Tests.Xl
                 + "\",1,0,0,0,False,False,\"C6\",\"CBP\",\"\",False,False,\"CLEAR:{FALSE}LINEWISE:{FALSE}\")", sheet.Range["C5"].Formula);
         }
 
+        /// <summary>
+        /// The chain wizard: a chain name typed without its '#', Apply writes the chain formula into
+        /// the active cell, its output one row below.
+        /// </summary>
+        [Fact]
+        public void ChainWizardWritesTheChainFormulaIntoTheActiveCell()
+        {
+            ExcelApplication excel = new ExcelApplication();
+            Worksheet sheet = (Worksheet)excel.Workbooks.Add().Worksheets[1];
+            sheet.Range["B2"].Activate();
+            ExcelAddin.Instance = new AddinInTest(excel, xl.Core.DataCore);
+            try
+            {
+                using (ChainInputWizard wizard = new ChainInputWizard())
+                {
+                    Find<Control>(wizard, "tbChainName").Text = "DAX";
+                    Assert.Empty(wizard.ValidateInput());
+                    wizard.ApplyChanges();
+                }
+            }
+            finally
+            {
+                ExcelAddin.Instance = null;
+            }
+
+            // The name gets its '#', the output cell B3 goes as a reference, no fields ("") and the
+            // output options.
+            Assert.Equal("=galsatoChain(\"#DAX\",B3,\"\",\"CLEAR:{FALSE}LINEWISE:{FALSE}\")", sheet.Range["B2"].Formula);
+        }
+
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
