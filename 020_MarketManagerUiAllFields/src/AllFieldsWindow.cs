@@ -329,7 +329,7 @@ namespace MarketManager.Ui.AllFields
                 text = text + " " + this.Title;
             }
 
-            return ReportTable.CreateHeader(text, 500, ReportControlInsertType.BelowControl, false);
+            return ReportTable.CreateHeader(text, 500, ReportControlInsertType.ToBottom, false);
         }
         #endregion
         #region interface IFieldDataCopy
@@ -420,7 +420,7 @@ namespace MarketManager.Ui.AllFields
                     }
                     else
                     {
-                        MainUi.Instance.ShowControl(MarketManager.Ui.ControlType.Quotes, dataObject);
+                        MainUi.Instance.ShowControl(MarketManager.Ui.ControlType.Quote, dataObject);
                     }
                 }
             }

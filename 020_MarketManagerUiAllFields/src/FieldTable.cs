@@ -70,7 +70,7 @@ namespace MarketManager.Ui.AllFields
 
             this.table.CanMarkSelectedElement = true;
             this.table.CanMove = false;
-            this.table.SelectedType = SelectedType.Row;
+            this.table.SelectedType = SelectedType.Rows;
             var rowHeight = table.GetOptimizeRowHeight(false, table.PainterCollection.GetPainter(table), MarketManager.Ui.Look.PainterFont.Default, false);
             this.tableContainer.Grid.ResizeTable(rowHeight, 100, 100);
             this.tableContainer.Grid.SetSplits(5, 15, 0);

@@ -188,7 +188,7 @@ namespace MarketManager.Ui.Matrix
 
         #region mehhods
 
-        public void InitScrollbars(int? horizontalValue, int? verticalValue)
+        public void InitScrollbars(int? horizontalValue, int? verticalValue = null)
         {
             if (horizontalValue != null)
             {

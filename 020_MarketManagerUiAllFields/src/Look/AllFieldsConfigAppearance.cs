@@ -4,13 +4,14 @@ using System.Drawing;
 namespace MarketManager.Ui.AllFields.Look
 {
     /// <summary>
-    /// Appearance for the configuration side; it holds only the theme name, the font and the
-    /// default colours, without any highlight or row colours.
+    /// Appearance for the configuration side; it holds only the theme name, the font, the
+    /// default colours and those of the sort header, without any highlight or row colours.
     /// </summary>
     public struct AllFieldsConfigAppearance : 
         IConfigAppearance,
         IDefaultFontAppearance,
-        IDefaultColorsAppearance
+        IDefaultColorsAppearance,
+        ITableHeaderAppearance
     {
         #region IAppearance Members
 
@@ -41,6 +42,28 @@ namespace MarketManager.Ui.AllFields.Look
         }
 
         public Color DefaultForeground
+        {
+            get;
+            set;
+        }
+
+        #endregion
+
+        #region ITableHeaderAppearance Members
+
+        public FontInfo TableHeaderFont
+        {
+            get;
+            set;
+        }
+
+        public Color TableHeaderBackground
+        {
+            get;
+            set;
+        }
+
+        public Color TableHeaderForeground
         {
             get;
             set;

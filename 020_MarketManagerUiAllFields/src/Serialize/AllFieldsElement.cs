@@ -9,7 +9,7 @@ namespace MarketManager.Ui.AllFields.Serialize
     /// One saved entry of the view: the style and appearance settings together with a key and a
     /// sort value.
     /// </summary>
-    public class AllFieldsElement : SerializablePropertiesWithStyle<AllFieldsContentAppearance, AllFieldsConfigAppearance, AllFieldsStyle>
+    public class AllFieldsElement : SerializablePropertiesWithStyle<AllFieldsContentAppearance, AllFieldsConfigAppearance, AllFieldsStyle>, IControlProperties
     {
         /// <summary>
         /// Starts as an empty string rather than null, so a new element always has a key.
@@ -19,6 +19,7 @@ namespace MarketManager.Ui.AllFields.Serialize
         /// Holds a sort value and defaults to zero.
         /// </summary>
         private int sortierung = 0;
+        private ControlProperties controlProperties = new ControlProperties();
 
         /// <summary>
         /// A public constructor without parameters lets XmlSerializer create the element.
@@ -49,6 +50,21 @@ namespace MarketManager.Ui.AllFields.Serialize
             set
             {
                 this.sortierung = value;
+            }
+        }
+
+        /// <summary>
+        /// The window's scroll position and container settings, saved with the element.
+        /// </summary>
+        public ControlProperties ControlProperties
+        {
+            get
+            {
+                return this.controlProperties;
+            }
+            set
+            {
+                this.controlProperties = value;
             }
         }
     }
