@@ -36,7 +36,7 @@ namespace MarketManager.Ui.Frame
         /// </summary>
         private void Initialize()
         {
-            Login login = SettingsObject.Instance.Login;
+            MarketManager.Ui.Settings.Classes.Login login = SettingsObject.Instance.Login;
             if (string.IsNullOrEmpty(login.UserName) || string.IsNullOrEmpty(login.Password) || login.ShowNextTime)
             {
                 ConfigurationBaseForm loginDialog = this.controlCreator.CreateLoginDialog();
