@@ -199,7 +199,16 @@ namespace MarketManager.Core
                 case Directory.UserProperties: path = Path.Combine(userPath, "Properties"); break;
                 case Directory.User: path = userPath; break;
                 case Directory.Settings_FileDefaults: path = Path.Combine(userPath, "Settings", "FileDefaults"); break;
+                // The directories page (031) keeps the user's choice of these folders under these keys.
+                case Directory.Portfolio: path = GetString("PORTFOLIO_DIRECTORY", ""); break;
+                case Directory.Workspace: path = GetString("WORKSPACE_DIRECTORY", ""); break;
+                case Directory.Worksheetlayout: path = GetString("WORKSHEET_LAYOUT_DIRECTORY", ""); break;
                 default: path = Path.Combine(userPath, directory.ToString()); break;
+            }
+
+            if (string.IsNullOrEmpty(path))
+            {
+                path = Path.Combine(userPath, directory.ToString());
             }
 
             if (create && !System.IO.Directory.Exists(path))

@@ -81,6 +81,7 @@ namespace MarketManager.Tests.UiSettings
                 string workspace = AppUtils.Settings.GetString("WORKSPACE_DIRECTORY", "");
                 Assert.Equal(Path.Combine(Path.Combine(appData, @"galsato\Market Manager"), "Workspace"), workspace);
                 Assert.Equal("<Workspace />", File.ReadAllText(Path.Combine(workspace, "Mine.mmw")));
+                Assert.Equal(workspace, AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspace));
             }
             finally
             {
