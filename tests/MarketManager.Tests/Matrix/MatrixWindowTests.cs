@@ -49,12 +49,15 @@ namespace MarketManager.Tests.Matrix
             }
         }
 
-        /// <summary>Pumps the form's messages until the probe holds, at most 30 seconds.</summary>
+        /// <summary>
+        /// Waits until the probe holds, at most 30 seconds. With no UI-thread helper (the program's
+        /// DataCore.MagicCallFromUiThread) the rates arrive and are drawn on the market server's
+        /// thread, so this thread pumps no messages meanwhile: two threads drawing at once crash GDI+.
+        /// </summary>
         private static bool Until(Func<bool> probe)
         {
             for (int i = 0; i < 300; i++)
             {
-                System.Windows.Forms.Application.DoEvents();
                 if (probe())
                     return true;
                 System.Threading.Thread.Sleep(100);
@@ -73,7 +76,7 @@ namespace MarketManager.Tests.Matrix
                 CrossRateMatrix matrix = window.Controls.OfType<CrossRateMatrix>().Single();
                 Func<int, int, Field> rate = (row, column) => matrix.Rows[row].Cells[matrix.Columns[column]].Value as Field;
                 Assert.Equal(new[] { "EUR", "USD", "GBP" }, Enumerable.Range(0, 3).Select(i => matrix.Columns[i].Instrument));
-                Assert.True(Until(() => new[] { rate(1, 2), rate(2, 1), rate(0, 1) }.All(r => r != null && r.HasValidValue)));
+                Assert.True(Until(() => new[] { rate(0, 1), rate(0, 2), rate(1, 0), rate(1, 2), rate(2, 0), rate(2, 1) }.All(r => r != null && r.HasValidValue)));
                 // A euro costs 1.0851 dollars or 0.8551 pounds: a dollar 0.8551 / 1.0851 pounds.
                 Assert.Equal(1.0851, rate(0, 1).DoubleValue, 4);
                 Assert.Equal(0.788038, rate(1, 2).DoubleValue, 6);
