@@ -23,15 +23,16 @@ namespace MarketManager.Data.Fields
 
     /// <summary>
     /// Delegates are bound once to the base implementations so queued calls skip these overrides
-    /// and cannot re-dispatch forever.
+    /// and cannot re-dispatch forever. The recap ones call the base through a lambda: Mono's
+    /// Control.BeginInvoke invokes a delegate bound to base.SimulateRecap virtually, i.e. the override.
     /// </summary>
     public ExtendedFieldCache(System.Globalization.NumberFormatInfo numberFormatInfo, System.Globalization.DateTimeFormatInfo dateTimeFormatInfo, System.Globalization.NumberFormatInfo systemNumberFormatInfo, System.Globalization.DateTimeFormatInfo systemDateTimeFormatInfo)
       : base(numberFormatInfo, dateTimeFormatInfo, systemNumberFormatInfo, systemDateTimeFormatInfo)
     {
       addDelegate = base.Add;
       copyFieldsDelegate = base.CopyFields;
-      simulateRecapDelegate0 = base.SimulateRecap;
-      simulateRecapDelegate1 = base.SimulateRecap;
+      simulateRecapDelegate0 = (instrument, ignoreEmpty) => base.SimulateRecap(instrument, ignoreEmpty);
+      simulateRecapDelegate1 = (instrument, callback, ignoreEmpty) => base.SimulateRecap(instrument, callback, ignoreEmpty);
     }
 
     protected override FieldMetaDataDict CreateMetaDataDict()
