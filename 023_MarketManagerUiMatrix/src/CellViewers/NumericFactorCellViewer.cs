@@ -10,7 +10,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 	/// </summary>
 	public class NumericFactorCellViewer : CellViewer
 	{
-		protected int factor;
+		protected double factor;
 		/// <summary>
 		/// Defaults scale by 100 with two decimals: 0.1234 shows as "12.34".
 		/// </summary>
@@ -18,7 +18,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		{
 		}
 
-		public NumericFactorCellViewer(int factor, string suffix, string format, Painters painter):base(painter)
+		public NumericFactorCellViewer(double factor, string suffix, string format, Painters painter):base(painter)
 		{
 			this.factor = factor;
 			this.Suffix = suffix;
