@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using MarketManager.Data;
 using MarketManager.Data.Fields;
 using MarketManager.Tests.Data;
 using MarketManager.Tests.Ui;
@@ -33,6 +35,8 @@ namespace MarketManager.Tests.Matrix
             using (Form form = new Form())
             {
                 MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore);
+                // As the program does from its window's thread: the data core's events come to it.
+                f.DataCore.MagicCallFromUiThread();
                 try
                 {
                     T window = create();
@@ -45,19 +49,20 @@ namespace MarketManager.Tests.Matrix
                 finally
                 {
                     MainUi.Instance = null;
+                    // The other tests take the data core's events on the server's threads.
+                    FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                    ((Control)instance.GetValue(null)).Dispose();
+                    instance.SetValue(null, null);
                 }
             }
         }
 
-        /// <summary>
-        /// Waits until the probe holds, at most 30 seconds. With no UI-thread helper (the program's
-        /// DataCore.MagicCallFromUiThread) the rates arrive and are drawn on the market server's
-        /// thread, so this thread pumps no messages meanwhile: two threads drawing at once crash GDI+.
-        /// </summary>
+        /// <summary>Pumps the form's messages until the probe holds, at most 30 seconds.</summary>
         private static bool Until(Func<bool> probe)
         {
             for (int i = 0; i < 300; i++)
             {
+                System.Windows.Forms.Application.DoEvents();
                 if (probe())
                     return true;
                 System.Threading.Thread.Sleep(100);
