@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using System.Collections.Generic;
 using MarketManager.Data;
 using MarketManager.Data.Fields;
@@ -20,6 +22,19 @@ namespace MarketManager.Tests.Data
             {
                 f.LogOn("mallory", "secret");
                 Assert.Equal(DataCore.Login.LoginStatus.WrongPass, f.DataCore.LoginStatus.Status);
+            }
+        }
+
+        [Fact]
+        public void StopMarketServerLogsOffAndEndsTheConnection()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                Assert.Null(f.LogOn("alice", "secret"));
+                ICollection sessions = (ICollection)typeof(MarketServerStandIn.MarketTalkServer).GetField("m_Sessions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.Server);
+                Assert.NotEqual(0, sessions.Count);
+                f.DataCore.StopMarketServer();
+                Assert.NotNull(DataCoreFixture.Wait(() => sessions.Count == 0 ? "off" : null));
             }
         }
     }
