@@ -41,7 +41,15 @@ namespace MarketManager.Data.Fields
             /// <summary>
             /// Display only the time and ignore the date.
             /// </summary>
-            Time
+            Time,
+            /// <summary>
+            /// Display the date and the time in ISO 8601 order, e.g. 2008-11-19 17:50:00.
+            /// </summary>
+            ISO_Date_Time,
+            /// <summary>
+            /// Display both the date and the time (the name the times and sales window uses).
+            /// </summary>
+            TimeAndDate = DateTime
         }
 
 
@@ -187,6 +195,8 @@ namespace MarketManager.Data.Fields
                     return formatInfo.ShortDatePattern;
                 case DateTimeDisplayType.Time:
                     return formatInfo.LongTimePattern;
+                case DateTimeDisplayType.ISO_Date_Time:
+                    return "yyyy-MM-dd HH:mm:ss";
                 default:
                     // An unknown display type gives an empty format, which DateTime.ToString
                     // treats as the general format.

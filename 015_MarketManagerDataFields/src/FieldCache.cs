@@ -81,6 +81,9 @@ namespace MarketManager.Data.Fields
             ,PartialRecap
             ,Update
             ,SimulatedRecap
+            // The names the times and sales window (023) reads: no change, and the recap it asked for
+            ,None = Unknown
+            ,Requested = Recap
         }
 
         /// <summary>

@@ -29,6 +29,11 @@ namespace MarketManager.Ui.Reporting
 		// Names the quote list (026) and times and sales (032) give the same positions
 		CustomHeader = ToBottomFitToPage,
 		Normal = ToBottom,
-		InsertToNewLine = ToBottom
+		InsertToNewLine = ToBottom,
+
+		// Names the times and sales grid (023) gives them: its table starts a new line, the window
+		// prints as one control below its title
+		NewLine = ToBottom,
+		SingleControl = ToBottom
 	}
 }
