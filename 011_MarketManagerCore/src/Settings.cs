@@ -51,6 +51,8 @@ namespace MarketManager.Core
             ApplicationData, PersonalReports, DzTransferDirectory,
             // The layouts shipped with the program (031 reads ControlFileInfos.xml there).
             LayoutsInternal,
+            // The quote list (026) exports its CSV files under this one.
+            Variable,
         }
 
         /// <summary>

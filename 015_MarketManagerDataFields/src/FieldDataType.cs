@@ -14,5 +14,6 @@ namespace MarketManager.Data.Fields
         Date,
         Time,
         StringList,
+        Boolean,
     }
 }

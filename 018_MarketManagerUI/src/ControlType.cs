@@ -191,6 +191,9 @@ namespace MarketManager.Ui
 
         // Window kinds the browser (021), the pages (025), the quote list (026) and the settings (031) name
         TheReport, Pdl, OverviewChains, Detail, DiagramType, Portrait, ConfigurationChartWindow,
-        PDL_WINDOW = Pdl, Details = Detail
+        PDL_WINDOW = Pdl, Details = Detail,
+
+        // Window kinds the quote list (026) names
+        CapitalMarketFavoritesPanel, TickCharts, Infomask, ImpliedVolatility, UCTextbox, AppIssuersDistributionListing, AppIssuersWithoutTransactionsListing
     }
 }

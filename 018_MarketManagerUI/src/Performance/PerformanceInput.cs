@@ -359,6 +359,11 @@ namespace MarketManager.Ui.Performance
         /// unchanged. canInit stays false until the end so that the control events do not replace
         /// the parameter being loaded.
         /// </summary>
+        public void SetFieldID(string fieldId)
+        {
+            SetFieldID(new PerformanceParameter(fieldId));
+        }
+
         public void SetFieldID (PerformanceParameter performanceParameter)
         {
             if (performanceParameter != null)

@@ -29,6 +29,11 @@ namespace MarketManager.Ui.Look.Controls
             return Show(owner, message, ImageId.Misc_MessageBoxQuery, buttons);
         }
 
+        public static DialogResult ShowQuery(IWin32Window owner, string message)
+        {
+            return ShowQuery(owner, message, CustomButtonDefinition.Sets.YesNo);
+        }
+
         private static DialogResult Show(IWin32Window owner, string message, ImageId imageId, ICollection<CustomButtonDefinition> buttons)
         {
             using (ThemeMessageBox messageBox = new ThemeMessageBox())
