@@ -247,7 +247,7 @@ namespace MarketManager.Ui.Quotelist
 
                 this.arbitrageInstruments = new List<string>();
                 DataCore.WebRequestServer.BeginRequest(request);
-                MarketManager.Core.Util.Status.Status.WriteLine(StatusType.Information, AppUtils.Translations["ARBITRAGE.ARBITRAGE_PANEL_Die Arbitragetabelle für"] + instrument + AppUtils.Translations["ARBITRAGE.ARBITRAGE_PANEL_wird ermittelt"]);
+                MarketManager.Core.Util.Status.Status.WriteLine(StatusType.Info, AppUtils.Translations["ARBITRAGE.ARBITRAGE_PANEL_Die Arbitragetabelle für"] + instrument + AppUtils.Translations["ARBITRAGE.ARBITRAGE_PANEL_wird ermittelt"]);
                 this.Status = ArbitragePanelStatus.InstrumentsRequested;
             }
         }
@@ -307,7 +307,7 @@ namespace MarketManager.Ui.Quotelist
 
         public override ControlType ControlType
         {
-            get { return ControlType.Arbitrage; }
+            get { return ControlType.ArbitrageList; }
         }
 
         [Browsable(false),

@@ -232,7 +232,7 @@ namespace MarketManager.Ui.Quotelist
 
 
                 QuoteListCsvWriter csvWriter = new QuoteListCsvWriter();
-                bool result = csvWriter.Write(quotePanel, fileName, Raldator.Common.Data.DataSeriesDisplayModificationMode.OriginalData);
+                bool result = csvWriter.Write(quotePanel, fileName, Raldator.Common.Data.DataSeriesDisplayModificationMode.None);
                 if (!result)
                 {
                     AppUtils.Logger.Info("Beim Exportieren der QuoteList-Datei " + fileName + " kam es zum Fehler.");

@@ -182,7 +182,7 @@ namespace MarketManager.Ui.Quotelist
         }
         #endregion
 
-        public ControlType ControlType { get { return ControlType.QuoteListIndex; } }
+        public ControlType ControlType { get { return ControlType.QuoteIndex; } }
         private void quotePanelIndex_UserDragged(object sender, UserDraggedEventArgs eventArgs)
         {
             if (this.UserDragged != null && quotePanelIndex != null)

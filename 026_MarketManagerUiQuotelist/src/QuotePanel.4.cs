@@ -281,10 +281,10 @@ namespace MarketManager.Ui.Quotelist
                 newColumn.Title = fieldMetaData.Name;
                 switch (fieldMetaData.DataType)
                 {
-                    case FieldDataType.Decimal:
+                    case FieldDataType.Double:
                         newColumn.HorizontalAlignment = Xceed.Grid.HorizontalAlignment.Right;
                         break;
-                    case FieldDataType.Integer:
+                    case FieldDataType.Int:
                         newColumn.HorizontalAlignment = Xceed.Grid.HorizontalAlignment.Right;
                         break;
                     default:
@@ -424,10 +424,10 @@ namespace MarketManager.Ui.Quotelist
                 newColumn.Title = fieldMetaData.Name;
                 switch (fieldMetaData.DataType)
                 {
-                    case FieldDataType.Decimal:
+                    case FieldDataType.Double:
                         newColumn.HorizontalAlignment = Xceed.Grid.HorizontalAlignment.Right;
                         break;
-                    case FieldDataType.Integer:
+                    case FieldDataType.Int:
                         newColumn.HorizontalAlignment = Xceed.Grid.HorizontalAlignment.Right;
                         break;
                     default:

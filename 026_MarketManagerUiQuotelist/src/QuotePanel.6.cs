@@ -340,7 +340,7 @@ namespace MarketManager.Ui.Quotelist
                     FieldMetaData fieldMetaData = QuoteListColumn.GetMetaData(selectedColumn);
                     if (fieldMetaData != null)
                     {
-                        if (fieldMetaData.DataType == FieldDataType.Double || fieldMetaData.DataType == FieldDataType.Decimal)
+                        if (fieldMetaData.DataType == FieldDataType.Double)
                         {
                             var vl = new ToolbarsValueLists();
                             vl.SetDecimalFormatValueList(formatCB);

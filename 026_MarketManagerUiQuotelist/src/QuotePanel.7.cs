@@ -602,6 +602,25 @@ namespace MarketManager.Ui.Quotelist
             parentTool.Tools.AddTool(headerKey);
         }
 
+        /// <summary>
+        /// As above, as a state button with the image, checked when selected.
+        /// </summary>
+        public void CreateAndAddMenuItem(PopupMenuTool parentTool, string key, string caption, Image image, bool selected)
+        {
+            if (!parentTool.ToolbarsManager.Tools.Exists(key))
+            {
+                var tmpTool = new StateButtonTool(key);
+                tmpTool.SharedProps.Caption = caption;
+                tmpTool.SharedProps.AppearancesSmall.Appearance.Image = image;
+                parentTool.ToolbarsManager.Tools.Add(tmpTool);
+            }
+            if (!parentTool.Tools.Exists(key))
+                parentTool.Tools.AddTool(key);
+            var stateTool = parentTool.Tools[key] as StateButtonTool;
+            if (stateTool != null)
+                stateTool.Checked = selected;
+        }
+
         public static void CreateHeaderTools(PopupMenuTool parentTool, string prefix, ControlType type,
             string defaultTableTemplate)
         {

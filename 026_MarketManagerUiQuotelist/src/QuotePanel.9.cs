@@ -624,7 +624,7 @@ namespace MarketManager.Ui.Quotelist
 				// Horizontal-Align der Column abändern.
 				switch (field.DataType)
 				{
-					case FieldDataType.Numeric:
+					case FieldDataType.Double:
 						targetColumn.HorizontalAlignment = Xceed.Grid.HorizontalAlignment.Right;
 						break;
 					case FieldDataType.Boolean:

@@ -279,7 +279,7 @@ namespace MarketManager.Ui.Quotelist.CapitalMarketFavorites
 
         public ControlType ControlType
         {
-            get { return ControlType.CapitalMarketFavoritesControl; }
+            get { return ControlType.CapitalMarketFavorites; }
         }
 		
 		private void ShowSettingsDialog()

@@ -4,7 +4,7 @@ namespace MarketManager.Ui.Quotelist.Grid
 	/// <summary>
 	/// Table control of the quotelist
 	/// </summary>
-	public class QuoteTable : TableGridControl
+	public class QuoteTable : MarketManager.Ui.Matrix.TableGrid
 	{
 
 		/// <summary>

@@ -426,7 +426,7 @@ namespace MarketManager.Ui.Quotelist.WatchLists
         dataObject.SetFieldLists(fieldLists);
       }
 
-      quotePanel.ReplaceQuote(ControlType.QuotelistNormalContolId, dataObject);
+      quotePanel.ReplaceQuote(ControlType.Quote, dataObject);
     }
 
     public void CreateColumnsFromColumnList(List<QuotelistColumnProperty> columns, bool clearColumns)
@@ -436,7 +436,7 @@ namespace MarketManager.Ui.Quotelist.WatchLists
 
     public ControlType ControlType
     {
-      get { return ControlType.WatchListControl; }
+      get { return ControlType.WatchList; }
     }
 
     const string popupDefaultMenu = "PM_CHAIN_WATCH_LIST";
