@@ -30,5 +30,12 @@ namespace MarketManager.Data.Search.SearchServer
         DZ_RESEARCH = 0x20000,
         GARVELIA_RESEARCH = 0x40000,
         MSC_Chain = 0x80000,
+        /// <summary>
+        /// The search window's names (029): the kinds of underlying its base-value dialog searches
+        /// among, what it searches by, and a filter's unknown type; values of their own, since
+        /// the codes above are sent by name.
+        /// </summary>
+        NONE = 0x100000, STOCK = 0x200000, INDEX = 0x400000, BOND = 0x800000, FUNDS = 0x1000000, ETF = 0x2000000,
+        FUTURE = 0x4000000, OPTION = 0x8000000, DERIVATIVE = 0x10000000, CURRENCY = 0x20000000, WKN = 0x40000000, Unknown = -1,
     }
 }
