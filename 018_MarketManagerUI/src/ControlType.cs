@@ -186,6 +186,9 @@ namespace MarketManager.Ui
         // Window kinds, navigator entries and keys the main window (022) and its tools name
         Admin, All, ArbitrageWindow, BankLookup, BankOrdner, BenchmarkBondSpreadsCalculator, BondSpreadAnalysisCalculator, Bookmark, Browser, CalculatorAdvanced, CalendarControl, CertificateMatrixDZ, CertificateMatrixNewIssues, CertificateMatrixNewIssuesBELRELOR, CertificateMatrixNewIssuesDZ, Chart, Chart2, ChartTemplate, CommodityForwardSpreadsCalculator, Contact, Convensys, CrossRateMatrix, CustomPages, DepthOTC, DevControlThemeSample, Faq, FieldChooser, FirstSteps, FormulaChart, FundPortrait, GalsatoCms, GalsatoCmsPdfDisplay, GalsatoNews, GalsatoPdfDisplay, GenoTicker, Help, HintsAndTricks, History, HistoryDataView, HorizontalMarquee, IEBrowser, InterestRateCalculator, InterestRateWindow, MacroEconomicCalendar, MarketListTemplate, Matrix, MultiChart, Navigator, News2, News_Common, None, NotSet, Platow, PortfolioImport, PriceWatcher, SearchBox, SearchControl, ServiceTeam_GALSATO, ServiceTeam_GIS, Settings, SmallOptionCalculator, Snapshot, SnapshotSettings, THEScreener, TickerData, TimeSalesChart, TimeSalesPast, TimesAndSalesVertical, TopFondsWindow, Tradebase, TreeMap, Undefined, ValorDataInstrument, ValorDataInstrumentBrowser, VerticalMarquee, VerticalQuoteSource, VwapControl, WarrantMatrixMaturityStrike, WarrantMatrixNewIssues, WarrantMatrixNewIssuesStrikeMaturity, WarrantMatrixStrikeMaturity,
 
+        // Window kinds the top instruments (023) open a search in
+        DetailSearch, InstrumentSearchTableResult,
+
         // Window kinds the search (029) and the settings (031) name
         FundSearch, YieldStructureSearch, MSCFinderGroupsSearch, QuoteSearch, HebelExpressMassQuoteSearch, ChartWindow,
 

@@ -56,7 +56,7 @@ namespace MarketManager.Ui
         void ShowControlInForm(Control control);
 
         void SetCompositeInstrument(string instrument);
-        void HandleToolClick(Control popupControl, ToolbarsHelper.ToolClickEventArgs eventargs, DataObject dataObject);
+        void HandleToolClick(Control popupControl, ToolbarsHelper.ToolClickEventArgs eventargs, DataObject dataObject = null);
         void HandleBeforeToolDrowpDown(Control popupControl, ToolbarsHelper.BeforeToolDropDownEventArgs eventargs, DataObject dataObject);
         void HandleToolKeyDown(ToolKeyEventArgs e);
         ToolbarsCreator ToolbarsCreator { get; }

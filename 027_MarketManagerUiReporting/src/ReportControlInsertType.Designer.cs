@@ -26,6 +26,10 @@ namespace MarketManager.Ui.Reporting
 		/// </summary>
 		ToBottomFitToPage = 4,
 
+		// Names the matrix grids (023) give a title above and a group footer below
+		Matrix = ToBottom,
+		GROUPFOOTER = ToBottom,
+
 		// Names the quote list (026) and times and sales (032) give the same positions
 		CustomHeader = ToBottomFitToPage,
 		Normal = ToBottom,

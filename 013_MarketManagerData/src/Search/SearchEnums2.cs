@@ -26,7 +26,8 @@ namespace MarketManager.Data.Search
         Greater = GreaterThan, GT = GreaterThan,
         GE = GreaterEquals, GreaterOrEq = GreaterEquals, GreaterThanOrEqual = GreaterEquals, MoreOrEqual = GreaterEquals,
         Smaller = LowerThan, LT = LowerThan,
-        SmallerEquals = LowerEquals, LE = LowerEquals, LessOrEqual = LowerEquals, LowerThanOrEqual = LowerEquals, SmallerOrEq = LowerEquals
+        SmallerEquals = LowerEquals, LE = LowerEquals, LessOrEqual = LowerEquals, LowerThanOrEqual = LowerEquals, SmallerOrEq = LowerEquals,
+        LessThan = LowerThan, LessThanOrEqual = LowerEquals
     }
 
     /// <summary>
