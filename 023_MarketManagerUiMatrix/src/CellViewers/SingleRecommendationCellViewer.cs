@@ -23,7 +23,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
             if (field == null || !field.HasValidValue)
                 return double.NaN;
 
-            RSC_Finder.Recommendation rec = RSC_Finder.Recommendation.No_Recommendation;
+            RSC_Finder.Recommendation rec = RSC_Finder.Recommendation.Unknown;
             try
             {
                 rec = RSC_Finder.GetRecommendation(field.ToString());
@@ -40,19 +40,19 @@ namespace MarketManager.Ui.Matrix.CellViewers
             {
                 // Larger magnitudes mean stronger buy or sell signals: buy 10, add 2, partial sale
                 // -2, sell -10.
-                case RSC_Finder.Recommendation.Halten:
+                case RSC_Finder.Recommendation.Hold:
                     recommValue = 0;
                     break;
-                case RSC_Finder.Recommendation.Nachkaufen:
+                case RSC_Finder.Recommendation.Buy:
                     recommValue = 2;
                     break;
-                case RSC_Finder.Recommendation.Kaufen:
+                case RSC_Finder.Recommendation.StrongBuy:
                     recommValue = 10;
                     break;
-                case RSC_Finder.Recommendation.Verkaufen:
+                case RSC_Finder.Recommendation.StrongSell:
                     recommValue = -10;
                     break;
-                case RSC_Finder.Recommendation.Teilverkauf:
+                case RSC_Finder.Recommendation.Sell:
                     recommValue = -2;
                     break;
             }

@@ -28,7 +28,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
         /// </summary>
         public static bool FieldHasDzAny(Field field)
         {
-            return MarketManager.Data.DataCore.Permissions.IsDZUser && HasGisDerivativeType(field, GisDerivativeType.Any);
+            return MarketManager.Data.DataCore.Permissions.IsDZUser && HasGisDerivativeType(field, GisDerivativeType.DzAny);
         }
 
         /// <summary>
@@ -42,17 +42,17 @@ namespace MarketManager.Ui.Matrix.CellViewers
 
         public static bool HasGisCertificates(Field field)
         {
-            return MarketManager.Data.DataCore.Permissions.IsDZUser && HasGisDerivativeType(field, GisDerivativeType.Certificates);
+            return MarketManager.Data.DataCore.Permissions.IsDZUser && HasGisDerivativeType(field, GisDerivativeType.DzCertificate);
         }
 
         public static bool HasGisWarrants(Field field)
         {
-            return MarketManager.Data.DataCore.Permissions.IsDZUser && HasGisDerivativeType(field, GisDerivativeType.Warrants);
+            return MarketManager.Data.DataCore.Permissions.IsDZUser && HasGisDerivativeType(field, GisDerivativeType.DzWarrant);
         }
 
         public static bool HasGisLeverageProduct(Field field)
         {
-            return MarketManager.Data.DataCore.Permissions.IsDZUser && HasGisDerivativeType(field, GisDerivativeType.LeverageProducts);
+            return MarketManager.Data.DataCore.Permissions.IsDZUser && HasGisDerivativeType(field, GisDerivativeType.DzLeverageProduct);
         }
 
         public override bool IsToolTipSupported

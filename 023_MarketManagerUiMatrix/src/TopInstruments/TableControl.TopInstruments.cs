@@ -24,6 +24,7 @@ using MarketManager.Ui.Tools;
 using static MarketManager.Ui.Tools.ToolbarsHelper;
 
 using ToolClickEventArgs = MarketManager.Ui.Tools.ToolbarsHelper.ToolClickEventArgs;
+using SearchSubProperties = MarketManager.Ui.Serialization.SearchSubProperties;
 
 namespace MarketManager.Ui.Matrix.TopInstruments
 {
@@ -331,7 +332,7 @@ namespace MarketManager.Ui.Matrix.TopInstruments
                 case TopInstrumentsType.CertificateMiniFuture:
                     // Turbo and mini-future results open in the leverage matrix; all other types
                     // open in the instrument search result.
-                    searchProperties.SelectedSearchControlType = ControlType.LeverageMatrix;
+                    searchProperties.SelectedSearchControlType = ControlType.LeverageProductMatrix;
                     break;
                 default:
                     searchProperties.SelectedSearchControlType = ControlType.InstrumentSearchTableResult;

@@ -543,7 +543,7 @@ namespace MarketManager.Ui.Matrix.TopInstruments
 
         public ControlType ControlType
         {
-            get { return ControlType.TOPINSTRUMENTS; }
+            get { return ControlType.TopInstruments; }
         }
 
         #endregion
