@@ -33,6 +33,7 @@ using Galsato.DataAnalyticsXL.UI.Registry;
 using Galsato.DataAnalyticsXL.UI.Translations;
 using static MarketManager.Data.DataCore.Permissions;
 using MarketManager.Ui.Controls;
+using MarketManager.Ui.Frame.Appearance;
 
 namespace Galsato.DataAnalyticsXL.UI.Forms
 {

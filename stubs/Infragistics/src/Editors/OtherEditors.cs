@@ -341,6 +341,9 @@ namespace Infragistics.Win.UltraWinEditors
 
         public UIElementBorderStyle BorderStyle { get; set; }
 
+        /// <summary>The space kept around the image, as a size.</summary>
+        public new Size Padding { get; set; }
+
         public object Image
         {
             get { return image; }

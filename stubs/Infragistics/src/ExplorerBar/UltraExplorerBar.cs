@@ -47,6 +47,14 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public bool NavigationOverflowButtonAreaVisible { get; set; } = true;
 
+        public bool NavigationAllowGroupReorder { get; set; } = true;
+
+        public int NavigationMaxGroupHeaders { get; set; } = -1;
+
+        public int NavigationPaneExpansionThreshold { get; set; }
+
+        public System.Drawing.Size NavigationPaneFlyoutSize { get; set; }
+
         public DefaultableBoolean UseLargeGroupHeaderImages { get; set; }
 
         public UltraExplorerBarViewStyle ViewStyle { get; set; }
