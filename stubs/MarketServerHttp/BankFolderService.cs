@@ -108,8 +108,7 @@ namespace MarketServer.Http
             BANKORDNER_GLOBAL stored = data.Read<BANKORDNER_GLOBAL>(data.UserFile(bank, File));
             DataTable table = TableOf(stored);
             BANKORDNER_GLOBAL result = new BANKORDNER_GLOBAL();
-            DataTable rows = table.Clone();
-            result.Tables.Add(rows);
+            DataTable rows = TableOf(result);
             foreach (DataRow row in table.Rows.Cast<DataRow>().Where(which))
             {
                 rows.ImportRow(row);

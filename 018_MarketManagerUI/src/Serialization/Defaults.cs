@@ -134,6 +134,62 @@ namespace MarketManager.Ui.Serialization
         }
 
         /// <summary>
+        /// Takes the default styles that the user chose per window type (the style files of the
+        /// older versions, FileDefaults.xml's StyleDefault) into the defaults of the theme that
+        /// supports old styles: for the content and config appearance of the type's saved
+        /// settings, what the style sets that differs from the theme. An appearance that already
+        /// holds a user default keeps it, so the import runs at every start without undoing later
+        /// changes. A window type that cannot be created is only logged.
+        /// </summary>
+        public void ImportStyleDefaults(AppearanceManager appearanceManager, Theme theme, ControlFileInfos controlFileInfos)
+        {
+            string themeName = this.ThemeName;
+            this.ThemeName = theme.Name;
+            try
+            {
+                foreach (ControlType controlType in Enum.GetValues(typeof(ControlType)))
+                {
+                    ControlFileInfo info = controlFileInfos[controlType];
+                    if (info == null || !info.HasDefaultStyle || !File.Exists(info.DefaultStyleFileName) || MainUi.Instance == null)
+                        continue;
+                    try
+                    {
+                        ISerializableControl control = Activator.CreateInstance(MainUi.Instance.GetType(controlType)) as ISerializableControl;
+                        ISerializablePropertiesWithStyle properties = control == null ? null : control.SerializableProperties as ISerializablePropertiesWithStyle;
+                        if (properties != null)
+                        {
+                            StyleHolder holder = new StyleHolder { Style = properties.Style };
+                            SerializationHelper.DeserializeStyle(holder, File.ReadAllText(info.DefaultStyleFileName));
+                            Type contentType = properties.Appearances.Content.GetType();
+                            Type configType = properties.Appearances.Config.GetType();
+                            SerializableAppearance content, config;
+                            appearanceManager.GetDifferences(theme, holder.Style, contentType, configType, out content, out config);
+                            if (content != null && !ContainsUserAppearance(theme.Name, contentType))
+                                Set(new Type[] { contentType }, new SerializableAppearance[] { content });
+                            if (config != null && !ContainsUserAppearance(theme.Name, configType))
+                                Set(new Type[] { configType }, new SerializableAppearance[] { config });
+                        }
+                        if (control is IDisposable)
+                            ((IDisposable)control).Dispose();
+                    }
+                    catch (Exception ex)
+                    {
+                        AppUtils.Logger.Info("Defaults: style of '" + controlType + "' not imported: " + ex.Message);
+                    }
+                }
+            }
+            finally
+            {
+                this.ThemeName = themeName;
+            }
+        }
+
+        private class StyleHolder : MarketManager.Ui.Style.IStylable
+        {
+            public MarketManager.Ui.Style.IStyle Style { get; set; }
+        }
+
+        /// <summary>
         /// Writes the ids of the appearances that the user changed for the theme to the log.
         /// </summary>
         public void LogUserDefaults(Theme theme)

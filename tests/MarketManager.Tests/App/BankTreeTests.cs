@@ -39,6 +39,7 @@ namespace MarketManager.Tests.App
                 Assert.Equal("Bonds", next.GetNodeFromID(id).Text);
                 Assert.Equal("alice", next.GetNodeFromID(id).Parent.Key);
                 Assert.Equal("<Worksheet />", again.GetControlData(id));
+                Assert.Equal("Bonds", again.GetRowFromID(id).NAME);
                 Assert.False(again.IsGlobalEntry(id));
 
                 // Another user of the bank sees his own folder only: alice's entry is not there.
