@@ -17,6 +17,7 @@ using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Ui.Alerts;
 using MarketManager.Ui.Browser;
+using MarketManager.Ui.Browser.DerivedControls;
 using MarketManager.Ui.galsatoCms;
 using MarketManager.Ui.DataObjects;
 using MarketManager.Ui.Look;
