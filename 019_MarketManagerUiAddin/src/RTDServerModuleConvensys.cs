@@ -359,7 +359,7 @@ namespace MarketManager.Ui.Addin
         if (!this.error)
         {
           Trace.TraceError("Error while getting Convensys-data, all requests will be removed: " + ex);
-          ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Error, Addin.ERROR_REQUESTING_CONVENSYS + ex.Message));
+          ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Error, string.Format(Addin.ERROR_REQUESTING_PRIDANOR, ex.Message)));
           this.error = true;
           this.instrumentFieldRequests.Clear();
         }
@@ -377,7 +377,7 @@ namespace MarketManager.Ui.Addin
       // needed before it is polled again.
       if (!this.error && this.instrumentFieldRequests.Count > 0)
       {
-        ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, Addin.CONVENSYS_REQUEST_SUCCESSFULL));
+        ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, Addin.PRIDANOR_REQUEST_SUCCESSFULL));
         this.notifyCallback.UpdateNotify();
         this.instrumentFieldRequests.Clear();
         this.error = false;

@@ -1,5 +1,8 @@
 // Part of the HTTP stand-in (see HttpServer): the Convensys field map of the request server.
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml.Serialization;
 using ProtoBuf;
@@ -10,7 +13,8 @@ namespace MarketServer.Http
     /// <summary>
     /// Answers CONVENSYS_FIELDMAP.STATIC with convensys/fieldmap.xml and
     /// CONVENSYS_FIELDTRANSLATIONS.STATIC with convensys/translations_LOCALE.xml of the data
-    /// folder (both in the XML form of their messages), each as the protobuf message.
+    /// folder (both in the XML form of their messages), each as the protobuf message;
+    /// CONVENSYS_FIELDDATA.STATIC with the asked fields of instruments.txt's instruments.
     /// </summary>
     public class ConvensysService
     {
@@ -34,6 +38,10 @@ namespace MarketServer.Http
                 ConvensysFieldTranslationRequestMessage request = Serializer.Deserialize<ConvensysFieldTranslationRequestMessage>(new MemoryStream(body));
                 message = Read<ConvensysFieldTranslationMessage>("translations_" + request.Locale + ".xml");
             }
+            else if (path.EndsWith("/CONVENSYS_FIELDDATA.STATIC"))
+            {
+                message = FieldData(Serializer.Deserialize<ConvensysFieldDataRequestMessage>(new MemoryStream(body)));
+            }
             else
             {
                 return new Reply(404, "text/plain", Encoding.UTF8.GetBytes("No service at " + path));
@@ -47,6 +55,41 @@ namespace MarketServer.Http
                 Serializer.NonGeneric.Serialize(stream, message);
                 return new Reply(200, "application/octet-stream", stream.ToArray());
             }
+        }
+
+        /// <summary>
+        /// The values of the asked fields of each instrument (found by symbol or ISIN): its fields in
+        /// instruments.txt that bear the field ids (e.g. CONVENSYS_SALES_2023=77769), numbers as
+        /// numbers, the others as text; a field the instrument lacks is left out.
+        /// </summary>
+        private ConvensysFieldDataListMessage FieldData(ConvensysFieldDataRequestMessage request)
+        {
+            List<DataFolder.Instrument> instruments = data.Instruments();
+            ConvensysFieldDataListMessage answer = new ConvensysFieldDataListMessage();
+            foreach (ConvensysFieldObject asked in request.fields)
+            {
+                DataFolder.Instrument instrument = instruments.FirstOrDefault(i => i.Symbol == asked.Instrument || (i.Isin != null && i.Isin == asked.Isin));
+                ConvensysFieldDataEntryMessage entry = new ConvensysFieldDataEntryMessage { instrument = asked.Instrument };
+                foreach (string fieldId in instrument == null ? new List<string>() : asked.FieldIds.Distinct())
+                {
+                    string value = instrument.Get(fieldId);
+                    double number;
+                    if (value == null)
+                    {
+                        continue;
+                    }
+                    if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                    {
+                        entry.doubleFieldValues.Add(new ValueObjectDouble { FieldId = fieldId, FieldValue = number });
+                    }
+                    else
+                    {
+                        entry.stringFieldValues.Add(new ValueObjectString { FieldId = fieldId, FieldValue = value });
+                    }
+                }
+                answer.list.Add(entry);
+            }
+            return answer;
         }
 
         private T Read<T>(string name) where T : class

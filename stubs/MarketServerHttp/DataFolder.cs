@@ -15,7 +15,7 @@ namespace MarketServer.Http
     /// without a count a row stands for one trade),
     /// yields/COUNTRY.csv (yield curves),
     /// users/USER/ (alerts.xml, watchlists.xml, permissions.xml) and convensys/ (fieldmap.xml,
-    /// translations_LOCALE.xml).
+    /// translations_LOCALE.xml; an instrument's Convensys values are its CONVENSYS_... fields).
     /// </summary>
     public class DataFolder
     {

@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using MarketManager.Core;
+using MarketManager.Ui.Addin.Helpers;
 using MineNex.Helper;
 using Raldator.DataCore.RequestData.ProtoBuf.V2.Convensys;
 using Xunit;
@@ -56,6 +57,25 @@ namespace MarketManager.Tests.DataWeb
                 Assert.Equal("CONVENSYS_SALES_2023#DOUBLE#77769", helper.GetYearValue(figures[0], helper.FieldDefinitions["SALES"]));
                 // A filter that the element does not pass gives no value.
                 Assert.Equal("", helper.GetSimpleValue(figures[1], helper.FieldDefinitions["SALES"]));
+            }
+        }
+        /// <summary>
+        /// The add-in's Convensys RTD server asks for the values of its topics' fields: numbers come
+        /// as numbers, texts as texts, a field the instrument lacks not at all.
+        /// </summary>
+        [Fact]
+        public void FieldValuesOfAnInstrumentAreRequested()
+        {
+            using (StandIn standIn = new StandIn())
+            {
+                standIn.Write("instruments.txt", "SAP.ETR|ISIN=DE0007164600|CONVENSYS_EMPLOYEES=311000|CONVENSYS_CEO=C. Klein|CONVENSYS_SALES_2023=31207.5\n");
+                ConvensysFieldObject asked = new ConvensysFieldObject { Instrument = "DE0007164600", Isin = "DE0007164600", FieldIds = new List<string> { "CONVENSYS_EMPLOYEES", "CONVENSYS_CEO", "CONVENSYS_SALES_2023", "CONVENSYS_PE" } };
+
+                ConvensysFieldDataEntryMessage entry = Assert.Single(Assert.Single(ConvensysConnector.GetConvensysData(new List<ConvensysFieldObject> { asked })).list);
+
+                Assert.Equal("DE0007164600", entry.instrument);
+                Assert.Equal(new[] { "CONVENSYS_EMPLOYEES=311000", "CONVENSYS_SALES_2023=31207.5" }, entry.doubleFieldValues.ConvertAll(v => v.FieldId + "=" + v.FieldValue.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                Assert.Equal("C. Klein", Assert.Single(entry.stringFieldValues).FieldValue);
             }
         }
     }
