@@ -44,7 +44,7 @@ namespace MarketManager.Ui.Look
 		AccentHintColor = Highlight,
 		BackSelectedColor = Default,
 		BorderSelectedColor = Selection,
-		OverlayLine = Highlight,
+		OverlayLine = Border,
 		BorderNormal = Border,
 		DetailBackground = Default,
 		FormBackground = Selection,
