@@ -345,7 +345,7 @@ namespace Infragistics.Win.UltraWinToolbars
             }
             textBox.Width = 120;
             ToolStripControlHost item = new ToolStripControlHost(textBox);
-            item.TextChanged += delegate
+            textBox.TextChanged += delegate
             {
                 if (text != textBox.Text)
                 {
