@@ -20,7 +20,8 @@ namespace MarketServer.Http
     /// per requested block, carrying the block's id as correlationId: finder blocks (XXX_Finder,
     /// MSC_BasicQuoteSearch) search instruments.txt, MSC_HistoricData and MSC_TickData cut and
     /// aggregate the symbol's series, MSC_List_Constituents, MSC_Quotes and BND_YieldStructure
-    /// (XmlInterfaceLists.cs) read the instruments and yield curves, any other key gets an error.
+    /// (XmlInterfaceLists.cs) read the instruments and yield curves, MSC_PageSearch
+    /// (XmlInterfacePages.cs) the page files, any other key gets an error.
     /// </summary>
     public partial class XmlInterfaceService
     {
@@ -78,6 +79,10 @@ namespace MarketServer.Http
                 else if (block.key == "MSC_Quotes")
                 {
                     answer = Quotes(Get(parameters, "symbol"));
+                }
+                else if (block.key == "MSC_PageSearch")
+                {
+                    answer = PageSearch(block, parameters);
                 }
                 else if (block.key == "BND_YieldStructure")
                 {

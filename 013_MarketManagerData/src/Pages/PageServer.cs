@@ -32,8 +32,8 @@ namespace MarketManager.Data.Pages
             SymbolAnd = 3,
             TextOr = 4,
             TextAnd = 5,
-            // The pages window (025) offers these; PageSearch answers them as it answers any
-            // type it has no search for.
+            // The pages window (025) offers these; PageSearch looks for pages whose text holds
+            // every term, as for TextAnd.
             ExactMatch = 6,
             ExactMatchMultiPage = 7,
             ExactMatchSimpleIterateCaseInsensitive = 8,
@@ -417,6 +417,11 @@ namespace MarketManager.Data.Pages
                     break;
 
                 case PageSearchType.TextAnd:
+                case PageSearchType.ExactMatch:
+                case PageSearchType.ExactMatchMultiPage:
+                case PageSearchType.ExactMatchSimpleIterateCaseInsensitive:
+                case PageSearchType.ExactMatchDirectNav:
+                case PageSearchType.ExactMatchSimpleIterateCaseInsensitiveMultiPage:
                     xmlInterfaceRequest.Add(new PageSearchParameters("PageServer", searchParameterValues, null, true, count, offset));
                     break;
 
