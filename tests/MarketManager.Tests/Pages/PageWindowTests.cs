@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Tests.Core;
@@ -14,6 +15,7 @@ using MarketManager.Ui.Pages;
 using MarketManager.Ui.Pages.Controls;
 using MarketManager.Ui.Pages.Style;
 using MarketManager.Ui.Serialization;
+using MarketManager.Ui.Tools;
 using Xunit;
 
 namespace MarketManager.Tests.Pages
@@ -48,33 +50,30 @@ namespace MarketManager.Tests.Pages
             return panel.GetPageData();
         }
 
-        // A page asked for by number shows its title, its text and the live last price of its
-        // instrument; copy puts the page's text on the clipboard.
-        [Fact]
-        public void APageByNumberShowsItsTextAndLiveFieldsAndCopiesItsText()
+        /// <summary>
+        /// A page window on the given page, in a form whose host holds the program's tools
+        /// (Config/Tools.xml), with the data core's events on the window's thread.
+        /// </summary>
+        private void WithPageWindow(string pageNumber, Action<PDLWindow, PDLPanel, TestMainUi> test)
         {
-            CoreFolders.Write(f.Data, "pages/100.P.txt", Page("100", "SAP SE", "SAP.ETR", "101"));
             AppUtils.ApplicationSettings["PAGES_VALID_PAGE_ID_REGEX"] = "^DZ";
             var theme = new MMF3Theme();
             using (var form = new Form())
+            using (var manager = new UltraToolbarsManager())
             {
                 var host = new TestMainUi(form, new ThemeManager(new Defaults(), new ThemeManager.Themes(new Theme[] { theme }, theme, theme)), f.DataCore);
+                host.ToolbarsManager = manager;
+                host.ToolbarsCreator = new ToolbarsCreator(manager);
                 MainUi.Instance = host;
                 // As the program does from its window's thread: the data core's events come to it.
                 f.DataCore.MagicCallFromUiThread();
                 try
                 {
-                    using (var window = new PDLWindow(new PDLWindowElement(new PDLWindowStyle(), "100")))
+                    using (var window = new PDLWindow(new PDLWindowElement(new PDLWindowStyle(), pageNumber)))
                     {
                         form.Controls.Add(window);
                         form.Show();
-                        PDLPanel panel = Descendants(window).OfType<PDLPanel>().Single();
-                        string page = WaitForPage(panel, "101.50");
-                        Assert.Contains("SAP SE", page);
-                        Assert.Equal("Equities 100", host.WindowTitles[panel]);
-
-                        panel.CopyPageDataToClipBoard();
-                        Assert.Equal(page, Clipboard.GetText());
+                        test(window, Descendants(window).OfType<PDLPanel>().Single(), host);
                     }
                 }
                 finally
@@ -86,6 +85,77 @@ namespace MarketManager.Tests.Pages
                     instance.SetValue(null, null);
                 }
             }
+        }
+
+        /// <summary>Clicks the tool of the page window's toolbar that has the given key.</summary>
+        private static void Click(PDLWindow window, string key)
+        {
+            System.Windows.Forms.Application.DoEvents();
+            Tool<ToolStripItem>(window, key).PerformClick();
+        }
+
+        /// <summary>The item that shows the tool of the page window's toolbar with the given key.</summary>
+        private static T Tool<T>(PDLWindow window, string key) where T : ToolStripItem
+        {
+            return (T)Descendants(window).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>())
+                .Single(i => i.Tag is ToolBase && ((ToolBase)i.Tag).Key == key);
+        }
+
+        // A page asked for by number shows its title, its text and the live last price of its
+        // instrument; copy puts the page's text on the clipboard.
+        [Fact]
+        public void APageByNumberShowsItsTextAndLiveFieldsAndCopiesItsText()
+        {
+            CoreFolders.Write(f.Data, "pages/100.P.txt", Page("100", "SAP SE", "SAP.ETR", "101"));
+            WithPageWindow("100", (window, panel, host) =>
+            {
+                string page = WaitForPage(panel, "101.50");
+                Assert.Contains("SAP SE", page);
+                Assert.Equal("Equities 100", host.WindowTitles[panel]);
+
+                Click(window, "CLIPBOARD");
+                Assert.Equal(page, Clipboard.GetText());
+            });
+        }
+
+        // Next page opens the page numbered one higher; back returns to the page shown before.
+        [Fact]
+        public void NextPageOpensTheFollowingPageAndBackReturnsToThePageBefore()
+        {
+            CoreFolders.Write(f.Data, "pages/200.P.txt", Page("200", "SAP SE", "SAP.ETR", "201"));
+            CoreFolders.Write(f.Data, "pages/201.P.txt", Page("201", "BMW AG", "BMW.ETR", "200"));
+            WithPageWindow("200", (window, panel, host) =>
+            {
+                WaitForPage(panel, "101.50");
+                Click(window, "NEXT_PAGE");
+                Assert.Contains("BMW AG", WaitForPage(panel, "88.20"));
+                Assert.Equal("201", window.PageNumber);
+
+                Click(window, "PREVIOUS_PAGE");
+                Assert.Contains("SAP SE", WaitForPage(panel, "101.50"));
+                Assert.Equal("200", window.PageNumber);
+            });
+        }
+
+        // Page search lists the pages whose text holds the words searched for, with their
+        // numbers (links to them) and titles.
+        [Fact]
+        public void PageSearchListsThePagesThatHoldTheText()
+        {
+            CoreFolders.Write(f.Data, "pages/300.P.txt", Page("300", "Bayer AG", "SAP.ETR", "301"));
+            CoreFolders.Write(f.Data, "pages/301.P.txt", Page("301", "BASF SE", "BMW.ETR", "300"));
+            WithPageWindow("301", (window, panel, host) =>
+            {
+                WaitForPage(panel, "BASF SE");
+                System.Windows.Forms.Application.DoEvents();
+                Tool<ToolStripControlHost>(window, "TEXTBOX_PAGE_SEARCH").Control.Text = "bayer";
+                Click(window, "PAGE_SEARCH");
+                string results = WaitForPage(panel, "Equities 300");
+                Assert.Contains("Equities 300", results);
+                Assert.Contains("300", results.Replace("Equities 300", ""));
+                Assert.DoesNotContain("301", results);
+                Assert.StartsWith("MMF_PS:bayer:", window.PageNumber);
+            });
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)

@@ -59,7 +59,9 @@ namespace MarketManager.Tests.Ui
         public DataContext DataContext { get { throw new NotSupportedException(); } }
         public void ShowPopupMenu(string key, IToolEventHandler control, int horizontalOffset, int verticalOffset) { throw new NotSupportedException(); }
         public void ShowPopupMenu(string key, IToolEventHandler control) { throw new NotSupportedException(); }
-        public bool TryGetTool(string key, out ToolBase tool) { throw new NotSupportedException(); }
+        /// <summary>The main window's toolbars manager, holding every tool of Tools.xml (as MainForm's).</summary>
+        public UltraToolbarsManager ToolbarsManager { get; set; }
+        public bool TryGetTool(string key, out ToolBase tool) { tool = null; return ToolbarsManager != null && ToolbarsHelper.TryGetTool(ToolbarsManager.Tools, key, out tool); }
         public Type GetType(ControlType controlType) { throw new NotSupportedException(); }
         public Control CreateControl(ControlType controlType, DataObject dataObject) { throw new NotSupportedException(); }
         public Control ShowControl(ControlType controlType, DataObject dataObject) { throw new NotSupportedException(); }
