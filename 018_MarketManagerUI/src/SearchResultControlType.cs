@@ -55,6 +55,12 @@ namespace MarketManager.Ui
         GisFinderBasic,
         CdsSearchBasic,
         GisResearchBasic,
-        GarveliaResearchBasic
+        GarveliaResearchBasic,
+        // The result layouts the search (029) names
+        Auto, ResultGrid, ANALYSIS, AnalysisSearch5, AnalysisAggregatedSearch5, BondSearch0, BondSearch1, BondSearch2, BondSearch3, CdsSearch,
+        CertificatesSearch, CertificatesSearchTRO, DzResearchSearch, EquitiesSearchForAsia, EquitiesSearchForEurope, EquitiesSearchForNorthAmerica,
+        EquitiesSearchForOtherRegion, EquitiesSearchForTop100, FundSearch, FundSearchArBitrage, FundSearchDaldelia, FundSearchEvtemex, FuturesSearch,
+        FuturesSearchSolbera, GarveliaResearchSearch, GisFinderSearch, IssuerRatingsSearch, WarrantsSearchArbitrage, WarrantsSearchCapitalProtection,
+        WarrantsSearchIndex, WarrantsSearchOther, WarrantsSearchTeilkapitalschutz
     }
 }

@@ -43,6 +43,10 @@ namespace MarketManager.Data.Search.SearchServer
         GARVELIA_ResearchFinder,
 
         MSC_Chains,
+
+        // The search window's kinds of search (029), values of their own: the finders above are sent by name.
+        CommonSearch, EquitiesSearch, BondsSearch, FundSearch, WarrantSearch, CertificatSearch, FutureSearch, LeverageProductsSearch, AnalysisSearch,
+        AggregatedAnalysisSearch, AnalysisAggregatedSearch, IssuerRatingsSearch, GisFinderSearch, RSCFinderSearch, GisResearchSearch, GarveliaResearchSearch,
     }
 
     /// <summary>
