@@ -107,6 +107,20 @@ namespace Infragistics.Win.UltraWinGrid
             get { return comboBox.DroppedDown; }
         }
 
+        /// <summary>The list shown when dropped down (the combo box's list here: its height is the drop-down's).</summary>
+        public Control ControlForGridDisplay
+        {
+            get { return new Control { Height = comboBox.DropDownHeight, Width = comboBox.DropDownWidth }; }
+        }
+
+        public CharacterCasing CharacterCasing { get; set; }
+
+        public bool PerformAction(UltraComboAction action)
+        {
+            comboBox.DroppedDown = action == UltraComboAction.Dropdown;
+            return true;
+        }
+
         public override string Text
         {
             get { return comboBox.Text; }
