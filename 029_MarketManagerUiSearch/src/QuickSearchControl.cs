@@ -236,87 +236,87 @@ namespace MarketManager.Ui.Search
 					// Each type flag that is not set in value hides its tab. Tabs are looked up by
 					// the translated caption plus "\n({0})", so they must be keyed by that same
 					// format string. Tabs are only ever hidden here, never shown again.
-					if ((value & InstrumentTypeEnum.StockStock) != InstrumentTypeEnum.StockStock)
+					if ((value & InstrumentTypeEnum.STK) != InstrumentTypeEnum.STK)
 					{
 						string tabAktien = AppUtils.Translations["RTS.SEARCHRESULT_Aktien"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabAktien))
 							resultTab.Tabs[tabAktien].Visible = false;
 					}
 
-					if ((value & InstrumentTypeEnum.StockBond) != InstrumentTypeEnum.StockBond)
+					if ((value & InstrumentTypeEnum.BND) != InstrumentTypeEnum.BND)
 					{
 						string tabAnleihen = AppUtils.Translations["RTS.SEARCHRESULT_Anleihen"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabAnleihen))
 							resultTab.Tabs[tabAnleihen].Visible = false;
 					}
 
-					if ((value & InstrumentTypeEnum.StockFund) != InstrumentTypeEnum.StockFund)
+					if ((value & InstrumentTypeEnum.FND) != InstrumentTypeEnum.FND)
 					{
 						string tabFonds = AppUtils.Translations["RTS.SEARCHRESULT_Fonds"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabFonds))
 							resultTab.Tabs[tabFonds].Visible = false;
 					}
 
-					if ((value & InstrumentTypeEnum.StockFuture) != InstrumentTypeEnum.StockFuture)
+					if ((value & InstrumentTypeEnum.FUT) != InstrumentTypeEnum.FUT)
 					{
 						string tabFutures = AppUtils.Translations["RTS.SEARCHRESULT_Futures"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabFutures))
 							resultTab.Tabs[tabFutures].Visible = false;
 					}
 
-					if ((value & InstrumentTypeEnum.StockIndication) != InstrumentTypeEnum.StockIndication)
+					if ((value & InstrumentTypeEnum.IND) != InstrumentTypeEnum.IND)
 					{
 						string tabIndizes = AppUtils.Translations["RTS.SEARCHRESULT_Indizes"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabIndizes))
 							resultTab.Tabs[tabIndizes].Visible = false;
 					}
 
-					if ((value & InstrumentTypeEnum.StockOption) != InstrumentTypeEnum.StockOption)
+					if ((value & InstrumentTypeEnum.OPT) != InstrumentTypeEnum.OPT)
 					{
 						string tabOptionen = AppUtils.Translations["RTS.SEARCHRESULT_Optionen"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabOptionen))
 							resultTab.Tabs[tabOptionen].Visible = false;
 					}
 
-					if ((value & InstrumentTypeEnum.StockWarrant) != InstrumentTypeEnum.StockWarrant)
+					if ((value & InstrumentTypeEnum.WNT) != InstrumentTypeEnum.WNT)
 					{
 						string tabOptionsScheine = AppUtils.Translations["RTS.SEARCHRESULT_Optionsscheine"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabOptionsScheine))
 							resultTab.Tabs[tabOptionsScheine].Visible = false;
 					}
 
-					if ((value & InstrumentTypeEnum.StockCertificate) != InstrumentTypeEnum.StockCertificate)
+					if ((value & InstrumentTypeEnum.CER) != InstrumentTypeEnum.CER)
 					{
 						string tabZertifikate = AppUtils.Translations["RTS.SEARCHRESULT_Zertifikate"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabZertifikate))
 							resultTab.Tabs[tabZertifikate].Visible = false;
 					}
 
-					if ((value & InstrumentTypeEnum.StockIndicationOfEconomicActivities) != InstrumentTypeEnum.StockIndicationOfEconomicActivities)
+					if ((value & InstrumentTypeEnum.MK) != InstrumentTypeEnum.MK)
 					{
 						string tabKonjunkturdaten = AppUtils.Translations["RTS.SEARCHRESULT_Konjunkturdaten"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabKonjunkturdaten))
 							resultTab.Tabs[tabKonjunkturdaten].Visible = false;
 					}
-					if ((value & InstrumentTypeEnum.StockMerchant) != InstrumentTypeEnum.StockMerchant)
+					if ((value & InstrumentTypeEnum.GNS) != InstrumentTypeEnum.GNS)
 					{
 						string tabGenussscheine = AppUtils.Translations["RTS.SEARCHRESULT_Genussscheine"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabGenussscheine))
 							resultTab.Tabs[tabGenussscheine].Visible = false;
 					}
-					if ((value & InstrumentTypeEnum.StockCommodity) != InstrumentTypeEnum.StockCommodity)
+					if ((value & InstrumentTypeEnum.MER) != InstrumentTypeEnum.MER)
 					{
 						string tabWarenRohstoffe = AppUtils.Translations["RTS.SEARCHRESULT_Waren_Rohstoffe"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabWarenRohstoffe))
 							resultTab.Tabs[tabWarenRohstoffe].Visible = false;
 					}
-					if ((value & InstrumentTypeEnum.StockGeneral) != InstrumentTypeEnum.StockGeneral)
+					if ((value & InstrumentTypeEnum.MSC) != InstrumentTypeEnum.MSC)
 					{
 						string tabSonstigeTreffer = AppUtils.Translations["RTS.SEARCHRESULT_Sonstige Treffer"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabSonstigeTreffer))
 							resultTab.Tabs[tabSonstigeTreffer].Visible = false;
 					}
-					if ((value & InstrumentTypeEnum.StockCurrency) != InstrumentTypeEnum.StockCurrency)
+					if ((value & InstrumentTypeEnum.CUR) != InstrumentTypeEnum.CUR)
 					{
 						string tabDevisen = AppUtils.Translations["RTS.SEARCHRESULT_Devisen"] + "\n({0})";
 						if (resultTab.Tabs.Exists(tabDevisen))
@@ -583,43 +583,43 @@ namespace MarketManager.Ui.Search
 
 				switch (instrument)
 				{
-					case InstrumentTypeEnum.StockGeneral:
+					case InstrumentTypeEnum.MSC:
 						this.searchEngine.searchResultCache.QuickSearch.CountMSC = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockCommodity:
+					case InstrumentTypeEnum.MER:
 						this.searchEngine.searchResultCache.QuickSearch.CountMER = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockMerchant:
+					case InstrumentTypeEnum.GNS:
 						this.searchEngine.searchResultCache.QuickSearch.CountGNS = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockBond:
+					case InstrumentTypeEnum.BND:
 						this.searchEngine.searchResultCache.QuickSearch.CountBND = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockFund:
+					case InstrumentTypeEnum.FND:
 						this.searchEngine.searchResultCache.QuickSearch.CountFND = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockFuture:
+					case InstrumentTypeEnum.FUT:
 						this.searchEngine.searchResultCache.QuickSearch.CountFUT = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockIndication:
+					case InstrumentTypeEnum.IND:
 						this.searchEngine.searchResultCache.QuickSearch.CountIND = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockOption:
+					case InstrumentTypeEnum.OPT:
 						this.searchEngine.searchResultCache.QuickSearch.CountOPT = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockWarrant:
+					case InstrumentTypeEnum.WNT:
 						this.searchEngine.searchResultCache.QuickSearch.CountWNT = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockCertificate:
+					case InstrumentTypeEnum.CER:
 						this.searchEngine.searchResultCache.QuickSearch.CountCER = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockStock:
+					case InstrumentTypeEnum.STK:
 						this.searchEngine.searchResultCache.QuickSearch.CountSTK = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockIndicationOfEconomicActivities:
+					case InstrumentTypeEnum.MK:
 						this.searchEngine.searchResultCache.QuickSearch.CountMK = wkns.Count;
 						break;
-					case InstrumentTypeEnum.StockCurrency:
+					case InstrumentTypeEnum.CUR:
 						this.searchEngine.searchResultCache.QuickSearch.CountCUR = wkns.Count;
 						break;
 					default:

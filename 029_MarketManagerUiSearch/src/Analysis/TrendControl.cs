@@ -112,8 +112,8 @@ namespace MarketManager.Ui.Search.Analysis
             // Nothing is drawn until ContentAppearance has been set.
             if (contentPainter != null)
             {
-                RSC_Finder.Recommendation recommendation = RSC_Finder.Recommendation.NONE;
-                // If GetRecommendation throws, the value stays NONE and no icon is drawn, so bad
+                RSC_Finder.Recommendation recommendation = RSC_Finder.Recommendation.Unknown;
+                // If GetRecommendation throws, the value stays Unknown and no icon is drawn, so bad
                 // input never stops the paint.
                 try
                 {
@@ -129,10 +129,10 @@ namespace MarketManager.Ui.Search.Analysis
                     new GdiGraphics(graphics, false))
                 {
                     // --- SELL --- //
-                    if (recommendation == RSC_Finder.Recommendation.SELL)
+                    if (recommendation == RSC_Finder.Recommendation.StrongSell)
                     {
                         // Each recognized value draws its medium icon into the whole client area.
-                        // NONE or any other value draws nothing, leaving only what base.OnPaint
+                        // Unknown or any other value draws nothing, leaving only what base.OnPaint
                         // drew.
                         contentPainter.PaintImage(gdiGraphics,
                             ImageId.FormatSellMedium,
@@ -141,7 +141,7 @@ namespace MarketManager.Ui.Search.Analysis
                             painterOptions);
                     }
                     // --- SELL_ASK --- //
-                    else if (recommendation == RSC_Finder.Recommendation.SELL_ASK)
+                    else if (recommendation == RSC_Finder.Recommendation.Sell)
                     {
                         contentPainter.PaintImage(gdiGraphics,
                             ImageId.FormatSellAskMedium,
@@ -150,7 +150,7 @@ namespace MarketManager.Ui.Search.Analysis
                             painterOptions);
                     }
                     // --- HOLD --- //
-                    else if (recommendation == RSC_Finder.Recommendation.HOLD)
+                    else if (recommendation == RSC_Finder.Recommendation.Hold)
                     {
                         contentPainter.PaintImage(gdiGraphics,
                             ImageId.FormatHoldMedium,
@@ -159,7 +159,7 @@ namespace MarketManager.Ui.Search.Analysis
                             painterOptions);
                     }
                     // --- BUY_BID --- //
-                    else if (recommendation == RSC_Finder.Recommendation.BUY_BID)
+                    else if (recommendation == RSC_Finder.Recommendation.Buy)
                     {
                         contentPainter.PaintImage(gdiGraphics,
                             ImageId.FormatBuyBidMedium,
@@ -168,7 +168,7 @@ namespace MarketManager.Ui.Search.Analysis
                             painterOptions);
                     }
                     // --- BUY --- //
-                    else if (recommendation == RSC_Finder.Recommendation.BUY)
+                    else if (recommendation == RSC_Finder.Recommendation.StrongBuy)
                     {
                         contentPainter.PaintImage(gdiGraphics,
                             ImageId.FormatBuyMedium,
