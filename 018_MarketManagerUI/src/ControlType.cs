@@ -200,7 +200,7 @@ namespace MarketManager.Ui
         CapitalMarketFavoritesPanel, TickCharts, Infomask, ImpliedVolatility, UCTextbox, AppIssuersDistributionListing, AppIssuersWithoutTransactionsListing,
 
         // Window, tab and result kinds the search (029) names (values of their own: the kinds are saved and shown by name)
-        MainSearch, DetailSearch, DetailSearch_Neu_IntelligenteSuche, GlobalSearch, InstrumentSearch, StockSearch, IssuerSearch, EquitiesSearch, WarrantsSearch,
+        MainSearch, DetailSearch_Neu_IntelligenteSuche, GlobalSearch, InstrumentSearch, StockSearch, IssuerSearch, EquitiesSearch, WarrantsSearch,
         CertificatesSearch, CertificatesSearchSolbera, WarrantCertificateSearch, FuturesSearch, FuturesSearchSolbera, FutureOptionSearch, DzResearchSearch,
         RtsSearchControlDz, CDSSearch, IssuerRatings, GarveliaResearch, RTS_ANALYSISSEARCH, RtsctFunds, RtsctWarrants, SearchRelatedControls, ResearchView,
         Bookmarks, Blank, NONE, Damag, EXCHANGE_CALENDAR, COMMON_SEARCH, DERIVATE_SEARCH, SEARCH_NON_SET, SEARCH_CERTIFICATES, SEARCH_FUTURES, SEARCH_OPTIONS
