@@ -71,6 +71,7 @@ namespace MarketManager.Ui
         FundsTopPerformer,
         ExchangeCalendar,
         SearchResultGrid,
+        RESULT_GRID = SearchResultGrid, // the result grid's (030) own name; the next value follows on
         Derivate, //Suchergebnis zur Derivate-Suche
         HistoricalChart, //Historische Charts
         IntradayChart, //Intraday Charts
@@ -156,6 +157,7 @@ namespace MarketManager.Ui
         HtmlPage,
         // FinancePortal Search
         GisFinderSearch,
+        IntaSearchControl = GisFinderSearch, // 030: the finder whose results carry the OffertenSearch_* fields
         CapitalMarketFavorites,
         CdsSearch,
         DZResearchSearch,

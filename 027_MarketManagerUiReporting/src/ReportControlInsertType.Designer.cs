@@ -38,6 +38,10 @@ namespace MarketManager.Ui.Reporting
 		// Names the times and sales grid (023) gives them: its table starts a new line, the window
 		// prints as one control below its title
 		NewLine = ToBottom,
-		SingleControl = ToBottom
+		SingleControl = ToBottom,
+
+		// Names the search result grid (030) gives its page header and pager line
+		Next = ToRight,
+		BelowOnly = ToBottom
 	}
 }

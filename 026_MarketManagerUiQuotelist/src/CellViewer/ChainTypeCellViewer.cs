@@ -3,6 +3,7 @@ using MarketManager.Data.Fields;
 using MarketManager.Ui.Look;
 using System;
 using Xceed.Grid;
+using ChainType = MarketManager.Data.ChainUtils.ChainType;
 
 namespace MarketManager.Ui.Quotelist.CellViewer {
     public class ChainTypeCellViewer : TranslateCellViewer {

@@ -16,6 +16,12 @@ namespace MarketManager.Ui.Matrix.BaseComponents.Base
 
         PaintBorder = 4,
         IsSelected = 5,        
-        Format = 6
+        Format = 6,
+
+        // The quote list's (026) names for the keys above: blinking is change painting.
+        BLINK = ChangePainting,
+        COLORS = PainterColors,
+        FONT = PainterFont,
+        FORMAT_STRING = Format
     }
 }

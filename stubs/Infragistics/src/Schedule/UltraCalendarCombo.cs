@@ -47,6 +47,9 @@ namespace Infragistics.Win.UltraWinSchedule
 
         public event EventHandler ValueChanged;
 
+        /// <summary>Raised when the calendar drop-down has closed.</summary>
+        public event EventHandler AfterCloseUp;
+
         public Appearance Appearance { get; set; } = new Appearance();
 
         public Appearance DateButtonAppearance { get; set; } = new Appearance();
@@ -179,7 +182,14 @@ namespace Infragistics.Win.UltraWinSchedule
                 Value = e.Start;
                 dropDown.Close();
             };
-            dropDown.Closed += delegate { dropDown.BeginInvoke(new MethodInvoker(dropDown.Dispose)); };
+            dropDown.Closed += delegate
+            {
+                dropDown.BeginInvoke(new MethodInvoker(dropDown.Dispose));
+                if (AfterCloseUp != null)
+                {
+                    AfterCloseUp(this, EventArgs.Empty);
+                }
+            };
             dropDown.Show(this, new Point(0, Height));
         }
     }

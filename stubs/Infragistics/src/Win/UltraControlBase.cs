@@ -20,6 +20,8 @@ namespace Infragistics.Win
 
         public bool UseAppStyling { get; set; }
 
+        public AppearancesCollection Appearances { get; } = new AppearancesCollection();
+
         public DefaultableBoolean UseOsThemes { get; set; }
 
         public DefaultableBoolean UseFlatMode { get; set; }
