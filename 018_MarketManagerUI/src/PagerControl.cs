@@ -9,8 +9,8 @@ namespace MarketManager.Ui
 {
     /// <summary>
     /// The page bar under a paged table: buttons to the first, previous, next and last page, and
-    /// the current page, which the user may type in. The buttons raise PagingActionChanged, a typed
-    /// page PageNumberChanged; the owner then shows the page and sets CurrentPage.
+    /// the current page, which the user may type in. The buttons raise PagingActionChanged, on which
+    /// the owner sets CurrentPage; a new current page (typed or set) raises PageNumberChanged.
     /// </summary>
     public class PagerControl : UserControl
     {
@@ -70,15 +70,19 @@ namespace MarketManager.Ui
         }
 
         /// <summary>
-        /// The page shown, from 1 to PageCount.
+        /// The page shown, from 1 to PageCount. A new page raises PageNumberChanged (030 and 023
+        /// show or request the page there).
         /// </summary>
         public int CurrentPage
         {
             get { return currentPage; }
             set
             {
+                bool changed = currentPage != value;
                 currentPage = value;
                 UpdateView();
+                if (changed)
+                    PageNumberChanged?.Invoke(value);
             }
         }
 
@@ -123,7 +127,7 @@ namespace MarketManager.Ui
         {
             int number;
             if (e.KeyCode == Keys.Enter && int.TryParse(page.Text, out number) && number >= 1 && number <= PageCount)
-                PageNumberChanged?.Invoke(number);
+                CurrentPage = number;
         }
 
         private void UpdateView()
