@@ -7,7 +7,7 @@ namespace MarketManager.Ui.Navigator
     /// Being a struct, a copy is independent: setting a property on a copy leaves the original
     /// unchanged.
     /// </summary>
-    public struct FieldMapConfigAppearance : IConfigAppearance
+    public struct FieldMapConfigAppearance : IConfigAppearance, IDefaultFontAppearance, IEnlargedFontAppearance, IDefaultColorsAppearance, ISelectionColorsAppearance, IBorderColorAppearance
     {
         public string ThemeName { get; set; }
 

@@ -7,7 +7,7 @@ namespace MarketManager.Ui.Navigator
     /// Unlike FieldMapConfigAppearance, no property here carries a ThemeProperty key. A default
     /// instance has Color.Empty for every color until assigned.
     /// </summary>
-    public struct FieldMapContentAppearance : IContentAppearance
+    public struct FieldMapContentAppearance : IContentAppearance, IDefaultFontAppearance, IDefaultColorsAppearance, IAlternateColorsAppearance, ISelectionColorsAppearance, ITableHeaderAppearance, ITableGridColorAppearance, ITableBodyFontAppearance, IBorderColorAppearance, IInputAppearance
     {
         public string ThemeName { get; set; }
 
