@@ -44,9 +44,14 @@ namespace MarketManager.Ui.Frame.Controls
             return new AboutBoxBase();
         }
 
+        /// <summary>
+        /// The settings dialog with the login page alone, opened on that page.
+        /// </summary>
         public ConfigurationBaseForm CreateLoginDialog()
         {
-            return CreateSettingsDialog(ConfigNode.Login);
+            ConfigurationBaseForm form = CreateSettingsDialog(ConfigNode.Login);
+            form.OptionsTreeView.ActiveNode = form.OptionsTreeView.Nodes[0];
+            return form;
         }
 
         /// <summary>
