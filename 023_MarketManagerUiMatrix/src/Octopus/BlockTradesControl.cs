@@ -796,7 +796,7 @@ namespace MarketManager.Ui.Matrix.Octopus
 		{
 			get
 			{
-				return ControlType.BlockTrades;
+				return ControlType.OctopusBlockTrades;
 			}
 		}
 		

@@ -33,6 +33,7 @@ namespace MarketManager.Ui.Matrix.Octopus
         /// block-trades filter.
         /// </summary>
         private BlockTradesConfig dataConfig = null;
+        private ControlProperties controlProperties = new ControlProperties();
         #endregion
 
         #region static properties
@@ -49,6 +50,12 @@ namespace MarketManager.Ui.Matrix.Octopus
         {
             get { return dataConfig; }
             set { dataConfig = value; }
+        }
+
+        public ControlProperties ControlProperties
+        {
+            get { return controlProperties; }
+            set { controlProperties = value; }
         }
 
         #endregion        

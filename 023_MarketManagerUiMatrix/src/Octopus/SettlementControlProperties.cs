@@ -18,6 +18,7 @@ namespace MarketManager.Ui.Matrix.Octopus
         /// Null until a definition has been chosen for the settlement view.
         /// </summary>
         private string definitionId = null;
+        private ControlProperties controlProperties = new ControlProperties();
 
         #endregion Variable
         #region Konstruktor
@@ -40,6 +41,12 @@ namespace MarketManager.Ui.Matrix.Octopus
         {
             get { return definitionId; }
             set { definitionId = value; }
+        }
+
+        public ControlProperties ControlProperties
+        {
+            get { return controlProperties; }
+            set { controlProperties = value; }
         }
 
         #endregion

@@ -320,7 +320,7 @@ namespace MarketManager.Ui.Matrix.Octopus
         {
             get
             {
-                return ControlType.OctopusVolumeInfoControl;
+                return ControlType.OctopusVolumeInformation;
             }
         }
 
@@ -341,14 +341,14 @@ namespace MarketManager.Ui.Matrix.Octopus
                 // saving.
                 if (scrollableHelper != null)
                 {
-                    IScrollBar hSB = scrollableHelper.ScrollbarHelper.HorizontalScrollBar;
+                    Ui.Scrolling.IScrollBar hSB = scrollableHelper.ScrollbarHelper.HorizontalScrollBar;
                     if (hSB != null)
                     {
                         // The scroll bar value is cast to int before it is stored.
                         this.serializableProperties.ControlProperties.HorizontalScrollPosition = (int)hSB.Value;
                     }
 
-                    IScrollBar vSB = scrollableHelper.ScrollbarHelper.VerticalScrollBar;
+                    Ui.Scrolling.IScrollBar vSB = scrollableHelper.ScrollbarHelper.VerticalScrollBar;
                     if (vSB != null)
                     {
                         this.serializableProperties.ControlProperties.VerticalScrollPosition = (int)vSB.Value;

@@ -19,6 +19,7 @@ namespace MarketManager.Ui.Matrix.Octopus
         /// </summary>
         private string marketId = null;
         private bool totalVolumes = false;
+        private ControlProperties controlProperties = new ControlProperties();
 
         #endregion Variable
 
@@ -52,6 +53,12 @@ namespace MarketManager.Ui.Matrix.Octopus
         {
             get { return totalVolumes; }
             set { totalVolumes = value; }
+        }
+
+        public ControlProperties ControlProperties
+        {
+            get { return controlProperties; }
+            set { controlProperties = value; }
         }
 
         #endregion Properties

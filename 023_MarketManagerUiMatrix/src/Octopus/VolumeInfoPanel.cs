@@ -409,6 +409,13 @@ namespace MarketManager.Ui.Matrix.Octopus
 
             public readonly Field Field = null;
             private readonly string text = null;
+            /// <summary>
+            /// A title or column head shows its own text, a value cell the field's current value.
+            /// </summary>
+            public string Text
+            {
+                get { return this.text ?? (this.Field != null ? this.Field.ToString() : null); }
+            }
             public bool Bold
             {
                 // Titles, column heads and date cells are bold; other values are normal.

@@ -139,7 +139,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         /// <param name="withBid">with bid data</param>
         /// <param name="withAsk">with ask data</param>
         /// <param name="maxCount">max count to read</param>
-        public void GetIntradayData(string instrument, DateTime dateTimeFrom, DateTime dateTimeTo, int timeUnitValue, bool withTrade, bool withBid, bool withAsk, int maxCount, object userObject, bool gap)
+        public void GetIntradayData(string instrument, DateTime dateTimeFrom, DateTime dateTimeTo, int timeUnitValue, bool withTrade, bool withBid, bool withAsk, int maxCount, object userObject, bool gap = false)
         {
             if (string.IsNullOrEmpty(instrument))
                 return;

@@ -133,6 +133,20 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             ultraToolbar1.Text = "UltraToolbar1";
             this.ultraToolbarsManager1.Toolbars.AddRange(new global::Infragistics.Win.UltraWinToolbars.UltraToolbar[] {
             ultraToolbar1});
+            // Intraday, the tick count and its update, the period shown and the period dialog.
+            global::Infragistics.Win.UltraWinToolbars.ButtonTool intradayTool = new global::Infragistics.Win.UltraWinToolbars.ButtonTool(toolIntraday);
+            intradayTool.SharedProps.Caption = "Intraday";
+            global::Infragistics.Win.UltraWinToolbars.ButtonTool updateTool = new global::Infragistics.Win.UltraWinToolbars.ButtonTool(toolUpdate);
+            updateTool.SharedProps.Caption = "Update";
+            global::Infragistics.Win.UltraWinToolbars.ButtonTool periodTool = new global::Infragistics.Win.UltraWinToolbars.ButtonTool(toolPeriod);
+            periodTool.SharedProps.Caption = "...";
+            this.ultraToolbarsManager1.Tools.AddRange(new global::Infragistics.Win.UltraWinToolbars.ToolBase[] {
+            intradayTool, new global::Infragistics.Win.UltraWinToolbars.ComboBoxTool(toolTicks), updateTool, new global::Infragistics.Win.UltraWinToolbars.LabelTool(toolPeriodText), periodTool});
+            ultraToolbar1.Tools.AddTool(toolIntraday);
+            ultraToolbar1.Tools.AddTool(toolTicks);
+            ultraToolbar1.Tools.AddTool(toolUpdate);
+            ultraToolbar1.Tools.AddTool(toolPeriodText);
+            ultraToolbar1.Tools.AddTool(toolPeriod);
             this.ultraToolbarsManager1.ToolbarSettings.AllowCustomize = global::Infragistics.Win.DefaultableBoolean.False;
             this.ultraToolbarsManager1.ToolbarSettings.AllowDockBottom = global::Infragistics.Win.DefaultableBoolean.False;
             this.ultraToolbarsManager1.ToolbarSettings.AllowDockLeft = global::Infragistics.Win.DefaultableBoolean.False;

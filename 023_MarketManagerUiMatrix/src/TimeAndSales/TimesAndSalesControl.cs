@@ -139,6 +139,57 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         {
         }
 
+        /// <summary>
+        /// Erzeugt eine Instanz mit den gespeicherten Eigenschaften: die drei Tabellen (alle Werte,
+        /// Trades, Bid/Ask) auf ihren Reitern, die Spalten aus den Headings, die Toolbar und das
+        /// gespeicherte Instrument, dessen Felder und Intraday-Daten angefordert werden.
+        /// </summary>
+        public TimesAndSalesControl(TimesAndSalesProperties serializableProperties)
+        {
+            this.serializableProperties = serializableProperties;
+            // The tables take the changes of the whole field cache (OnFieldCacheChanged).
+            this.UseFieldChanged = false;
+
+            InitializeComponent();
+
+            this.timer = new Timer();
+            this.intradayHelper = new IntradayHelper();
+            this.maxRowLimit = AppUtils.ApplicationSettings.GetInt(TIME_AND_SALES_LIMIT_ROWS, 10000);
+
+            this.timesAndSalesTableAll = CreateTable(this.ultraTabPageControl1);
+            this.timesAndSalesTableTrade = CreateTable(this.ultraTabPageControl2);
+            this.timesAndSalesTableBidAsk = CreateTable(this.ultraTabPageControl3);
+
+            this.DataContext = MainUi.Instance.DataCore.DataContextManager.GetContext(this);
+            // New rows are painted until the connection drops (OnConnectionStatusChanged).
+            this.canPaint = true;
+
+            InitTables(false);
+            this.themeManagerHelper = new ThemeManagerHelper(ApplyAppearanceChanges, this.serializableProperties);
+            InitToolbar();
+            AddEvents();
+
+            if (serializableProperties.SelectedTab >= 0 && serializableProperties.SelectedTab < this.ultraTabControl1.Tabs.Count)
+            {
+                this.ultraTabControl1.SelectedTab = this.ultraTabControl1.Tabs[serializableProperties.SelectedTab];
+            }
+
+            // The saved period decides whether live ticks follow the requested history.
+            this.updateType = TimeAndSalesUpdateType.Period;
+            this.Instrument = serializableProperties.Instrument;
+        }
+
+        private TimesAndSalesTable CreateTable(Control page)
+        {
+            TimesAndSalesTable table = new TimesAndSalesTable();
+            table.Dock = DockStyle.Fill;
+            table.ParentIToolEventHandler = this;
+            table.PopupMenu = popupMenu;
+            table.PopupMenuHeader = popupMenuHeader;
+            page.Controls.Add(table);
+            return table;
+        }
+
 
         #endregion
 

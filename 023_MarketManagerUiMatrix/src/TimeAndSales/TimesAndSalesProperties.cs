@@ -76,6 +76,12 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
       get { return alternateRowsColored; }
       set { alternateRowsColored = value; }
     }
+
+    public ControlProperties ControlProperties
+    {
+      get { return controlProperties; }
+      set { controlProperties = value; }
+    }
     #endregion public
 
     #region private
@@ -105,6 +111,8 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     private int decimalPlaces = 4;
 
     private bool alternateRowsColored = true;
+
+    private ControlProperties controlProperties = new ControlProperties();
     #endregion private
 
     #endregion Eigenschaften
