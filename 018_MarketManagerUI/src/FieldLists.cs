@@ -75,6 +75,17 @@ namespace MarketManager.Ui
         }
 
         /// <summary>
+        /// Adds each field to the list of its instrument.
+        /// </summary>
+        public void Add(IEnumerable<Field> fields)
+        {
+            foreach (Field field in fields)
+            {
+                Add(field);
+            }
+        }
+
+        /// <summary>
         /// Adds the instrument's field from the field cache of the application's DataCore.
         /// </summary>
         public void Add(string instrument, string fieldId)

@@ -42,6 +42,9 @@ namespace MarketManager.Ui.Reporting
 
 		// Names the search result grid (030) gives its page header and pager line
 		Next = ToRight,
-		BelowOnly = ToBottom
+		BelowOnly = ToBottom,
+
+		// The Reuters chain's picture (028), fitted to the page as the pages' content picture
+		Image = ToBottomFitToPage
 	}
 }

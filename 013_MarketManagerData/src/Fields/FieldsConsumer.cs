@@ -11,7 +11,9 @@ namespace MarketManager.Data.Fields
         {
             ProviderAvailable,
             ProviderUnavailable,
-            InstrumentUnavailable
+            InstrumentUnavailable,
+            // The name the Reuters window (028) gives it: fields of an instrument became unavailable.
+            FieldsUnavailable = InstrumentUnavailable
         }
 
         public delegate void AvailabilityChangedDelegate(AvailabilityChangedReason reason, Dictionary<string, FieldList> fields);

@@ -13,6 +13,12 @@ namespace MarketManager.Data.Fields
 
         Bid = 4,
 
-        Ask = 8
+        Ask = 8,
+
+        // What the Reuters page (028) asks of a dragged fragment: Shift keeps the default column
+        // width, Ctrl removes the hyperlink.
+        KeepDefaultColumnWidth = 16,
+
+        RemoveHyperlink = 32
     }
 }

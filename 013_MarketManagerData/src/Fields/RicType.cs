@@ -33,6 +33,11 @@ namespace MarketManager.Data.Fields
         Quote,
 
         /// <summary>
+        /// The name the Reuters window (028) gives Quote.
+        /// </summary>
+        QuoteItem = Quote,
+
+        /// <summary>
         /// RIC which is not available anymore, but sucessfully validated at least once
         /// </summary>
         Unavailable

@@ -13,5 +13,13 @@ namespace MarketManager.Ui.Look.Controls
 
     public bool IsHighlighted { get; set; }
     public bool IsError { get; set; }
+
+    /// <summary>
+    /// Takes the colours and font of the appearance (AppearanceUtil), as the other themed controls.
+    /// </summary>
+    public void ApplyAppearance(IAppearance appearance)
+    {
+      AppearanceUtil.ApplyAppearance(this, appearance);
+    }
   }
 }
