@@ -46,6 +46,12 @@ namespace MarketManager.Ui.Reporting
 		}
 
 		/// <summary>
+		/// A picture of a window (028's Reuters page), fitted to the page as the other window pictures.
+		/// </summary>
+		public ReportImage(Metafile metafile) : this(metafile, ReportControlInsertType.Image, false)
+		{
+		}
+		/// <summary>
 		/// ctor
 		/// </summary>
 		public ReportImage(Metafile metafile, ReportControlInsertType insertBehavior, bool pageBreak, bool isReportableChart = false) : this(metafile, insertBehavior, pageBreak, false, 1.0f, isReportableChart)

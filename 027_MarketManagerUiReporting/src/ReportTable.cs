@@ -63,6 +63,12 @@ namespace MarketManager.Ui.Reporting
 
 		#region Constructors
 
+		/// <summary>
+		/// A table below the last position (026's analog instruments).
+		/// </summary>
+		public ReportTable(ReportGrid grid) : this(grid, ReportControlInsertType.ToBottom, false) {
+		}
+
 		public ReportTable(ReportGrid grid, ReportControlInsertType insertBehavior, bool pageBreak) : this(grid, insertBehavior, pageBreak, 0, 0) {
 		}
 
