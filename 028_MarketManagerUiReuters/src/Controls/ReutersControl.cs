@@ -29,7 +29,7 @@ namespace MarketManager.Ui.Reuters.Controls {
         ISerializableControl, 
         IControlType, 
 		IToolEventHandler, 
-		IReportControl, 
+		IReportControl, IReportOwner, IDataContextOwner,
 		IDisplayedNotificationControl,
 		IEventControl
     {

@@ -21,7 +21,7 @@ namespace MarketManager.Ui.Reuters.Controls
     /// style held by the base class.
     /// </summary>
     [Serializable]
-    public class ReutersControlProperties : SerializablePropertiesWithStyle<ReutersPageContentAppearance, EmptyConfigAppearance, ReutersControlStyle>
+    public class ReutersControlProperties : SerializablePropertiesWithStyle<ReutersPageContentAppearance, EmptyConfigAppearance, ReutersControlStyle>, IControlProperties
     {
         public event EventHandler<ToolBarVisisbleChangedEventArgs>  ToolBarVisisbleChanged;
 
@@ -61,6 +61,15 @@ namespace MarketManager.Ui.Reuters.Controls
         {
             get { return this.ric; }
             set { this.ric = value; }
+        }
+
+        /// <summary>
+        /// The window's scroll offsets, bounds and container state.
+        /// </summary>
+        public ControlProperties ControlProperties
+        {
+            get { return this.controlProperties; }
+            set { this.controlProperties = value; }
         }
 
         public bool ToolbarVisible
