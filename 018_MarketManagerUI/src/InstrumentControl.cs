@@ -27,6 +27,14 @@ namespace MarketManager.Ui
             get { return Instrument; }
         }
 
+        /// <summary>
+        /// A window's title from the field that names its instrument.
+        /// </summary>
+        public static string GetTitle(MarketManager.Data.Fields.Field field)
+        {
+            return field.ToString(false);
+        }
+
         protected virtual void OnBeforeInstrumentChange()
         {
         }

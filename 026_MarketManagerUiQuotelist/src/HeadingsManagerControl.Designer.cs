@@ -167,7 +167,7 @@ namespace MarketManager.Ui.Quotelist
 
         private StandardHeadingsGrid quoteListHeadingsGrid;
         private UserHeadingsGrid userHeadingsGrid1;
-        private Look.Controls.ThemeTabControl ultraTabControl1;
+        private MarketManager.Ui.Look.Controls.ThemeTabControl ultraTabControl1;
         private Infragistics.Win.UltraWinTabControl.UltraTabSharedControlsPage ultraTabSharedControlsPage1;
         private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl1;
         private Infragistics.Win.UltraWinTabControl.UltraTabPageControl ultraTabPageControl2;

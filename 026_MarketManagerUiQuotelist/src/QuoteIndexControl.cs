@@ -1,6 +1,7 @@
 using MarketManager.Data;
 using static MarketManager.Data.DataCore;
 using MarketManager.Data.Fields;
+using static MarketManager.Data.Fields.QuotationFlagCache;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Look;
@@ -509,7 +510,7 @@ namespace MarketManager.Ui.Quotelist
                 bool result = false;
                 if (MainUi.Instance != null)
                 {
-                    result = MainUi.Instance.DataCore.AdditionalPermissions.IsPermissioned(QuotelistFunctions.QL_I18);
+                    result = MainUi.Instance.DataCore.AdditionalPermissions.IsPermissioned(Permissions.PermissionableFunction.IndexListExchangeSelection);
                 }
                 return result;
             }
@@ -1022,6 +1023,18 @@ namespace MarketManager.Ui.Quotelist
                 DataObject dataObject = e.Data as DataObject;
 
                 this.SetDataObject(dataObject);
+            }
+        }
+
+        /// <summary>
+        /// A dropped or handed-on data object shows the index of its first instrument.
+        /// </summary>
+        public void SetDataObject(DataObject dataObject)
+        {
+            FieldLists fieldLists = dataObject.GetFieldLists();
+            if (fieldLists != null && fieldLists.Instruments.Length > 0)
+            {
+                Instrument = fieldLists.Instruments[0];
             }
         }
 

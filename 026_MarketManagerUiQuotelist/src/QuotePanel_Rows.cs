@@ -141,6 +141,15 @@ namespace MarketManager.Ui.Quotelist
             OnWorkspaceItemHasChanged();
         }
 
+        /// <summary>
+        /// The grid is no longer sorted: the rows keep the order they were added in.
+        /// </summary>
+        public void DeleteSortColumn()
+        {
+            if (sortColumn != null)
+                SetSortColumn(sortColumn, SortDirection.None);
+        }
+
         private void SORT_TIMER_Tick(object sender, EventArgs e)
         {
             if (sortColumn != null && sortColumn.SortDirection != SortDirection.None)

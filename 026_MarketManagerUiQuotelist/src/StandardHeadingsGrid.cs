@@ -5,6 +5,8 @@ using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Matrix.BaseComponents;
 using MarketManager.Ui.Matrix.CellEditors;
 using MarketManager.Ui.Matrix.CellViewers;
+using HeadingCaptionDataTable = MarketManager.Core.Xml.Schemes.Headings.HeadingCaptionDataTable;
+using HeadingCaptionRow = MarketManager.Core.Xml.Schemes.Headings.HeadingCaptionRow;
 using MarketManager.Ui.Quotelist;
 using System;
 using System.Collections.Generic;
@@ -51,15 +53,15 @@ namespace MarketManager.Ui.Quotelist
             InitializeComponent();
 
             gridControl = new MarketManager.Ui.Matrix.TableControl<MarketManager.Ui.Matrix.TableGrid>();
-            Grid.SelectedType = MarketManager.Ui.Matrix.SelectedType.CurProperty;
-            Grid.ColumnWidthType = MarketManager.Ui.Matrix.ColumnWidthType.Explicit;
+            Grid.SelectedType = MarketManager.Ui.Matrix.SelectedType.Rows;
+            Grid.ColumnWidthType = MarketManager.Ui.Matrix.ColumnWidthType.Table;
             this.gridControl.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Controls.Add(this.gridControl);
-            Grid.BorderType = Matrix.BorderType.Thin3D;
+            Grid.BorderType = Matrix.BorderType.AllLines;
             Grid.CanMoveRows = false;
             Grid.CanMoveColumns = false;
             Grid.CanSortColumns = false;
-            Grid.SelectedType = Matrix.SelectedType.CurProperty;
+            Grid.SelectedType = Matrix.SelectedType.Rows;
             OptimizeColumnWidths();
 
             this.gridControl.SizeChanged += gridControl_SizeChanged;
@@ -139,7 +141,7 @@ namespace MarketManager.Ui.Quotelist
             Grid.Columns[2].MaxWidth = 20;
             Grid.Columns[2].ColumnProperty.IsExcplicitWidth = true;
 
-            Grid.Columns.AutoSizeMode = Matrix.AutoSizeMode.Both;
+            Grid.Columns.AutoSizeMode = Matrix.AutoSizeMode.FittedSize;
 
             Grid.OnCellClick += grid_OnCellClick;
 
@@ -154,7 +156,7 @@ namespace MarketManager.Ui.Quotelist
         {
             ValueCell cell = Grid.CurrentCell;
 
-            if (cell != null && (cell.Column.Index == 2) && cell.Row.RowType == RowType.Data)
+            if (cell != null && (cell.Column.Index == 2) && cell.Row.RowType == RowType.ValueRow)
             {
                 Grid.SuspendPaint();
                 cell.Value = ((int)cell.Value != 0) ? 0 : 1;

@@ -8,6 +8,8 @@ using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Matrix.BaseComponents;
 using MarketManager.Ui.Matrix.CellEditors;
 using MarketManager.Ui.Matrix.CellViewers;
+using HeadingCaptionDataTable = MarketManager.Core.Xml.Schemes.Headings.HeadingCaptionDataTable;
+using HeadingCaptionRow = MarketManager.Core.Xml.Schemes.Headings.HeadingCaptionRow;
 using DialogResult=System.Windows.Forms.DialogResult;
 using Keys=System.Windows.Forms.Keys;
 using MouseEventArgs=System.Windows.Forms.MouseEventArgs;
@@ -102,12 +104,12 @@ namespace MarketManager.Ui.Quotelist
 
             // Row and column moving and sorting are disabled, so row order stays the order built
             // by InitializeUserGrid, sorted by the caption table's first column.
-            this.Grid.BorderType = BorderType.Area | BorderType.Top | BorderType.Right | BorderType.Bottom | BorderType.Left | BorderType.All;
+            this.Grid.BorderType = BorderType.AllLines;
 
             this.Grid.CanMoveRows = false;
             this.Grid.CanMoveColumns = false;
             this.Grid.CanSortColumns = false;
-            this.Grid.SelectedType = SelectedType.Row;
+            this.Grid.SelectedType = SelectedType.Rows;
 
             this.panelTable.ClientArea.Controls.Add(this.gridControl);
         }
@@ -143,7 +145,7 @@ namespace MarketManager.Ui.Quotelist
             column3.MaxWidth = 20;
 
             column2.CellViewer = new ActiveAndUpdateCellViewer(gridControl.Table.PainterCollection);
-            column3.CellViewer = new ImageOrTextCellViewer(gridControl.Table.PainterCollection, ImageOrTextMode.ImageAlways, ImageId.Delete);
+            column3.CellViewer = new ImageOrTextCellViewer(gridControl.Table.PainterCollection, ImageOrTextMode.Image, ImageId.Delete);
 
             if (HeadingsManager.HeadingsManager.Instance != null)
             {
@@ -459,7 +461,7 @@ namespace MarketManager.Ui.Quotelist
         private void grid_OnCellClick(List<MarketManager.Ui.Matrix.BaseComponents.MatrixCell> selectedCells, MouseEventArgs e)
         {
             MarketManager.Ui.Matrix.BaseComponents.ValueCell valueCell = this.Grid.CurrentCell;
-            if (valueCell != null && valueCell.Row.RowType == RowType.Value)
+            if (valueCell != null && valueCell.Row.RowType == RowType.ValueRow)
             {
                
                 if (valueCell.Column.Index == 1)

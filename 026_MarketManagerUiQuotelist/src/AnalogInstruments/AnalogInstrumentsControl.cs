@@ -334,7 +334,7 @@ namespace MarketManager.Ui.Quotelist.AnalogInstruments
                 HeadingName = defaultHeadingName;
             }
 
-            MarketManager.Data.Fields.FieldLists flists = dataObject.GetFieldLists();
+            MarketManager.Ui.FieldLists flists = dataObject.GetFieldLists();
             if (flists != null && flists.Instruments != null && flists.Instruments.Length > 0)
             {
                 Instrument = flists.Instruments[0];

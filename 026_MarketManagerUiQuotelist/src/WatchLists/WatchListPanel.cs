@@ -123,7 +123,7 @@ namespace MarketManager.Ui.Quotelist.WatchLists
 
         public void DeleteTable()
         {
-            ClearGrid(clear: true);
+            ClearGrid(clearColumns: true);
         }
 
         /// <summary>

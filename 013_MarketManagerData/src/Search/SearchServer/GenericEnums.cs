@@ -47,6 +47,8 @@ namespace MarketManager.Data.Search.SearchServer
         // The search window's kinds of search (029), values of their own: the finders above are sent by name.
         CommonSearch, EquitiesSearch, BondsSearch, FundSearch, WarrantSearch, CertificatSearch, FutureSearch, LeverageProductsSearch, AnalysisSearch,
         AggregatedAnalysisSearch, AnalysisAggregatedSearch, IssuerRatingsSearch, GisFinderSearch, RSCFinderSearch, GisResearchSearch, GarveliaResearchSearch,
+        // The capital-market favourites (026) ask for the best sellers of a time span.
+        BestbellerControl,
     }
 
     /// <summary>

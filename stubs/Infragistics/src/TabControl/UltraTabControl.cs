@@ -68,6 +68,9 @@ namespace Infragistics.Win.UltraWinTabControl
         /// <summary>Whether a tab shows a close button (the stand-in's header shows none).</summary>
         public bool AllowTabClosing { get; set; }
 
+        /// <summary>Whether a tab shows its tool tip (the stand-in's header shows none).</summary>
+        public bool ShowToolTips { get; set; }
+
         public void BeginUpdate()
         {
             SuspendLayout();
