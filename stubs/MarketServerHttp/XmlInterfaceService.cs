@@ -21,7 +21,9 @@ namespace MarketServer.Http
     /// MSC_BasicQuoteSearch) search instruments.txt, MSC_HistoricData and MSC_TickData cut and
     /// aggregate the symbol's series, MSC_List_Constituents, MSC_Quotes and BND_YieldStructure
     /// (XmlInterfaceLists.cs) read the instruments and yield curves, MSC_PageSearch
-    /// (XmlInterfacePages.cs) the page files, any other key gets an error.
+    /// (XmlInterfacePages.cs) the page files, CER_AnalogInstruments and
+    /// MSC_AlternativeInstruments (XmlInterfaceRelated.cs) the instruments that one names, any
+    /// other key gets an error.
     /// </summary>
     public partial class XmlInterfaceService
     {
@@ -83,6 +85,14 @@ namespace MarketServer.Http
                 else if (block.key == "MSC_PageSearch")
                 {
                     answer = PageSearch(block, parameters);
+                }
+                else if (block.key == "CER_AnalogInstruments")
+                {
+                    answer = AnalogInstruments(Get(parameters, "symbol"));
+                }
+                else if (block.key == "MSC_AlternativeInstruments")
+                {
+                    answer = AlternativeInstruments(Get(parameters, "symbol"), parameters);
                 }
                 else if (block.key == "BND_YieldStructure")
                 {
