@@ -10,7 +10,7 @@ namespace MarketManager.Ui.Quotelist.Look
     /// grouping, not order of declaration, and fields are matched by tag alone.
     /// </summary>
     [ProtoContract]
-    public struct QuoteListContentAppearance : IContentAppearance
+    public struct QuoteListContentAppearance : IContentAppearance, IDefaultFontAppearance, IDefaultColorsAppearance, IAlternateColorsAppearance, ISelectionColorsAppearance, ITableAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IFieldChangeColorsAppearance, IDelayedColorAppearance, ITableTextRowAppearance, IInputAppearance, ITableSplitterColorAppearance, IDisabledColorsAppearance, IButtonAppearance, IBorderColorAppearance, ITableBodyFontAppearance
     {
         // the ordering is serializable and should not be changed
 
