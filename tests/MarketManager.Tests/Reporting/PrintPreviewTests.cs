@@ -92,5 +92,70 @@ namespace MarketManager.Tests.Reporting
                 Assert.Equal(expected, texts.Where(t => expected.Contains(t)).ToArray());
             }
         }
+
+        // MainForm hands a window that exports itself as an image (the chart window) to
+        // ReportManager.ExportControlAsImage: the export dialog's size, then the file dialog's
+        // name; the file opens as an image of that size. (A size other than the window's standard
+        // one: the picture is then drawn into a bitmap; saving the metafile as it is needs a
+        // metafile encoder, which Mono's GDI+ lacks.)
+        [Fact]
+        public void AWindowExportedAsAnImageFileHasTheSizeChosen()
+        {
+            new CoreFolders().Initialize();
+            var theme = new MMF3Theme();
+            var themeManager = new ThemeManager(new Defaults(), new ThemeManager.Themes(new Theme[] { theme }, theme, theme));
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".png");
+            using (var form = new Form())
+            using (var chart = new ChartControl { Size = new System.Drawing.Size(600, 400) })
+            {
+                form.Controls.Add(chart);
+                form.Show();
+                MainUi.Instance = new TestMainUi(form, themeManager, null);
+                EventHandler answer = (s, e) =>
+                {
+                    foreach (Form open in System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        var options = Descendants(open).OfType<ExportToGraphicPagelessForm>().FirstOrDefault();
+                        if (options != null && open.Visible)
+                        {
+                            ((Infragistics.Win.UltraWinEditors.UltraNumericEditor)options.Controls["numericUpDownImageWidth"]).Value = 300;
+                            ((Infragistics.Win.UltraWinEditors.UltraNumericEditor)options.Controls["numericUpDownImageHeight"]).Value = 200;
+                            open.DialogResult = DialogResult.OK;
+                        }
+                        var save = Descendants(open).OfType<System.Windows.Forms.Button>().FirstOrDefault(b => b.Text == "Save");
+                        if (save != null && open.Visible)
+                        {
+                            Descendants(open).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                            save.PerformClick();
+                        }
+                    }
+                };
+                try
+                {
+                    System.Windows.Forms.Application.Idle += answer;
+                    new ReportManager().ExportControlAsImage(chart);
+                }
+                finally
+                {
+                    System.Windows.Forms.Application.Idle -= answer;
+                    MainUi.Instance = null;
+                }
+
+                using (var image = new System.Drawing.Bitmap(file))
+                {
+                    Assert.Equal(new System.Drawing.Size(300, 200), image.Size);
+                }
+                System.IO.File.Delete(file);
+            }
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control descendant in Descendants(child)) yield return descendant;
+            }
+        }
     }
 }
