@@ -11,7 +11,7 @@ namespace MarketServer.Http
     /// <summary>
     /// Listens on http://127.0.0.1:port/ and hands each request to the service its path names:
     /// /xmlinterface/, /middleware/, /requestserver/ (Convensys), /update/ (config update), /files/
-    /// (documents).
+    /// (documents), /reuters/ (Reuters web service).
     /// </summary>
     public class HttpServer : IDisposable
     {
@@ -22,6 +22,7 @@ namespace MarketServer.Http
         private readonly ConvensysService convensys;
         private readonly ConfigUpdateService configUpdate = new ConfigUpdateService();
         private readonly FileService files;
+        private readonly ReutersService reuters;
         private Thread thread;
 
         public HttpServer(string dataFolder, int port)
@@ -31,6 +32,7 @@ namespace MarketServer.Http
             middleware = new MiddlewareService(data);
             convensys = new ConvensysService(data);
             files = new FileService(data);
+            reuters = new ReutersService(data);
             Port = port;
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         }
@@ -93,6 +95,10 @@ namespace MarketServer.Http
                 else if (path.StartsWith("/update/", StringComparison.OrdinalIgnoreCase))
                 {
                     reply = configUpdate.Answer(context.Request.Headers["SOAPAction"], body);
+                }
+                else if (path.StartsWith("/reuters/", StringComparison.OrdinalIgnoreCase))
+                {
+                    reply = reuters.Answer(body);
                 }
                 else if (path.StartsWith("/files/", StringComparison.OrdinalIgnoreCase))
                 {

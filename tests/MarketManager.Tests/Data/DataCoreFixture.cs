@@ -65,6 +65,9 @@ namespace MarketManager.Tests.Data
             // The settings and data files 013 ships in Config/ of the output.
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")))
                 CoreFolders.Write(config, Path.GetFileName(file), File.ReadAllText(file));
+            // And the Reuters field map 013 ships in FieldMaps/.
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FieldMaps")))
+                CoreFolders.Write(Path.Combine(Folders.App, "FieldMaps"), Path.GetFileName(file), File.ReadAllText(file));
             // Every user gets a permissions document; the market server decides who may log on.
             foreach (string user in new[] { "alice", "mallory" })
                 CoreFolders.Write(config, "perm_" + user + ".xml",
@@ -74,7 +77,7 @@ namespace MarketManager.Tests.Data
     <galsatoPermission type='Dataservice' service='PRICE'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
     <galsatoPermission type='Dataservice' service='PAGE'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
     <galsatoPermission type='Dataservice' service='SEARCH'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
-    <galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='2162' name='vwap'><mq qlt='1' mode='0'/></Sel><Sel id='2218' name='alert'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission>
+    <galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='2162' name='vwap'><mq qlt='1' mode='0'/></Sel><Sel id='2218' name='alert'><mq qlt='1' mode='0'/></Sel><Sel id='2015' name='reuters'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission>
   </galsatoPermissions>
 </galsatoTerminal></Response>");
             CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, Server.Port, "PRICE", "PAGE", "SEARCH", "NEWS", "VWDNOTIFY"));
