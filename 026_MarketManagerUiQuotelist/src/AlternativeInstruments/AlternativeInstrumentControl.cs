@@ -52,6 +52,8 @@ namespace MarketManager.Ui.Quotelist.AlternativeInstruments
 		private void Initialize()
 		{
 			table = new QuotePanel();
+			// The table follows its instruments' fields in the data core's context (nothing else hands it one).
+			table.DataContext = MainUi.Instance.DataCore.DataContext;
 			table.GridControl.CanSelectedRowsEventSend = false;
 			table.HeaderGrid.CanSelectedRowsEventSend = false;
 			table.canManualAddRows = false;

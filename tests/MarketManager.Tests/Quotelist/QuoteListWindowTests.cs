@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using MarketManager.Data;
+using MarketManager.Data.Chains;
+using MarketManager.Data.Fields;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Tests.Ui;
+using MarketManager.Ui;
+using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.HeadingsManager;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Quotelist;
+using MarketManager.Ui.Quotelist.Columns;
+using MarketManager.Ui.Quotelist.Rows;
+using MarketManager.Ui.Quotelist.WatchLists;
+using MarketManager.Ui.Serialization;
+using Xunit;
+using DataObject = MarketManager.Ui.DataObject;
+
+namespace MarketManager.Tests.Quotelist
+{
+    /// <summary>
+    /// The quote-list windows as the terminal shows them: in a form, with MainUi.Instance as their
+    /// host, fed by the market-server stand-in.
+    /// </summary>
+    [Collection("DataCore")]
+    public class QuoteListWindowTests : IClassFixture<DataCoreSession>
+    {
+        private readonly DataCoreSession f;
+
+        public QuoteListWindowTests(DataCoreSession session)
+        {
+            f = session;
+        }
+
+        /// <summary>The test host, placing windows in no container and on the first watch-list tab.</summary>
+        private class Host : TestMainUi, IMainUi
+        {
+            public Host(Form form, DataCore dataCore) : base(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), dataCore) { }
+            void IMainUi.SetContainerProperties(Control control, ContainerProperties properties) { }
+            ContainerProperties IMainUi.GetContainerProperties(Control control) { return null; }
+            int IMainUi.GetSelectedWatchlistIndex() { return 0; }
+            void IMainUi.OnWorkspaceItemChanged(object sender, WorkspaceItemHasChangedEventArgs eventArgs) { }
+        }
+
+        /// <summary>Shows the window in a form, as the worksheet does, and hands it to the test.</summary>
+        private void Show<T>(Func<T> create, Action<T> test) where T : Control
+        {
+            // The standard headings the program ships.
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
+                CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
+            using (Form form = new Form())
+            {
+                MainUi.Instance = new Host(form, f.DataCore);
+                // As the program does from its window's thread: the data core's events come to it.
+                f.DataCore.MagicCallFromUiThread();
+                try
+                {
+                    T window = create();
+                    window.Dock = DockStyle.Fill;
+                    form.Controls.Add(window);
+                    form.Show();
+                    test(window);
+                    window.Dispose();
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                    // The standard headings are read once a process: the next test's folder reads its own.
+                    typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
+                    FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                    ((Control)instance.GetValue(null)).Dispose();
+                    instance.SetValue(null, null);
+                }
+            }
+        }
+
+        /// <summary>Pumps the form's messages until the probe holds, at most 30 seconds.</summary>
+        private static bool Until(Func<bool> probe)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                if (probe())
+                    return true;
+                System.Threading.Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        private static List<QuotelistColumnProperty> Columns(params string[] fieldIds)
+        {
+            return fieldIds.Select((id, i) => new QuotelistColumnProperty { FieldID = id, FieldName = id, ColumnName = id, VisibleIndex = i, Visible = true }).ToList();
+        }
+
+        /// <summary>Each row of the panel: its instrument and the values of the given fields.</summary>
+        private static string[] Rows(QuotePanel panel, params string[] fieldIds)
+        {
+            return panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(row => string.Join(" ", new[] { row.Instrument }.Concat(fieldIds.Select(id =>
+            {
+                QuoteListColumn column = panel.GridControl.Columns.OfType<QuoteListColumn>().First(c => c.FieldID == id);
+                Field field = row.Cells[column].Value as Field;
+                return field != null && field.HasValidValue ? field.ToString(false) : "-";
+            })))).ToArray();
+        }
+
+        [Fact]
+        public void AQuoteListsColumnsAndSortAreSavedAndRestored()
+        {
+            string file = Path.Combine(f.Folders.User, "watchlist.xml");
+            Show(() => new WatchListControl(new WatchListSerializableProperties { ColumnList = Columns("80", "53", "49") }), window =>
+            {
+                QuotePanel panel = (QuotePanel)window.SelectedQuotePanel;
+                // The user sorts by volume, descending, and drops the name column.
+                panel.SetSortColumn(panel.GridControl.Columns.OfType<QuoteListColumn>().First(c => c.FieldID == "53"), Xceed.Grid.SortDirection.Descending);
+                panel.GridControl.Columns.OfType<QuoteListColumn>().First(c => c.FieldID == "49").Visible = false;
+                Assert.True(SerializationHelper.SerializeControl(MainUi.Instance.ThemeManager.AppearanceManager, window, file));
+            });
+            Show(() => (WatchListControl)SerializationHelper.DeserializeControlFromFile(MainUi.Instance.ThemeManager.AppearanceManager, typeof(WatchListControl), file), window =>
+            {
+                QuotePanel panel = (QuotePanel)window.SelectedQuotePanel;
+                Assert.Equal(new[] { "80", "53" }, panel.GridControl.Columns.OfType<QuoteListColumn>().Where(c => c.Visible && c.FieldID != "18").OrderBy(c => c.VisibleIndex).Select(c => c.FieldID));
+                Assert.Equal("53", panel.SortColumn.FieldID);
+                Assert.Equal(Xceed.Grid.SortDirection.Descending, panel.SortColumn.SortDirection);
+            });
+        }
+        [Fact]
+        public void AlternativeInstrumentsListWhatTheServerNamesForAnInstrumentByWeight()
+        {
+            // Allianz's alternatives as the server holds them; the bond has neither WKN nor ISIN and is left out.
+            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "ALV.ETR|Name=Allianz|Exchange=ETR|ISIN=DE0008404005|SecType=1|PermissionType=RT|Alternatives=BOND.ETR:0.9,SAP.ETR:0.5,BMW.ETR:0.7\n");
+            Show(() => new MarketManager.Ui.Quotelist.AlternativeInstruments.AlternativeInstrumentControl(), window =>
+            {
+                window.Instrument = "ALV.ETR";
+                QuotePanel table = window.Controls.OfType<QuotePanel>().Single();
+                Func<string[]> rows = () => table.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).ToArray();
+                // Heaviest first: BMW (0.7), then SAP (0.5), by their ISINs.
+                Assert.True(Until(() => rows().SequenceEqual(new[] { "DE0005190003", "DE0007164600" })), string.Join(", ", rows()));
+            });
+            f.WriteInstruments("101.5", "120345");
+        }
+    }
+}
