@@ -16,14 +16,17 @@ namespace MarketManager.Data.Common
             this.value = value;
         }
 
+        // Settable for the XML serializer, which stores a settlement definition's period.
         public TimeUnit Type
         {
             get { return this.type; }
+            set { this.type = value; }
         }
 
         public int Value
         {
             get { return this.value; }
+            set { this.value = value; }
         }
 
         /// <summary>

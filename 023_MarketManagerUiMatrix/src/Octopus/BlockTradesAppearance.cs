@@ -8,7 +8,7 @@ namespace MarketManager.Ui.Matrix.Octopus
     /// Theme values for the block trades configuration view. It is a struct, so copies are
     /// independent of each other.
     /// </summary>
-    public struct BlockTradesConfigAppearance : IConfigAppearance
+    public struct BlockTradesConfigAppearance : IConfigAppearance, IInputAppearance, IButtonAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IDefaultColorsAppearance, IDisabledColorsAppearance, ISelectionColorsAppearance, IBorderColorAppearance, IDefaultFontAppearance
     {
         #region IAppearance Members
 
@@ -114,7 +114,7 @@ namespace MarketManager.Ui.Matrix.Octopus
     /// <summary>
     /// Theme values for block trades content. It is a struct and copied on assignment.
     /// </summary>
-    public struct BlockTradesContentAppearance : IContentAppearance
+    public struct BlockTradesContentAppearance : IContentAppearance, ITableHeaderAppearance, IDefaultColorsAppearance, IBorderColorAppearance, IAlternateColorsAppearance, IDefaultFontAppearance, IBoldFontAppearance
     {
         #region IAppearance Members
 

@@ -7,7 +7,7 @@ namespace MarketManager.Ui.Matrix.Octopus
 	/// Mutable struct: copies are independent, so setting a property on a copy (for example one
 	/// taken from a collection or returned by a property) leaves the original unchanged.
 	/// </summary>
-	public struct VolumeInfoConfigAppearance : IConfigAppearance
+	public struct VolumeInfoConfigAppearance : IConfigAppearance, IInputAppearance, IButtonAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IDefaultColorsAppearance, IDisabledColorsAppearance, ISelectionColorsAppearance, IBorderColorAppearance, IDefaultFontAppearance
 	{
 		public string ThemeName { get; set; }
 
@@ -85,7 +85,7 @@ namespace MarketManager.Ui.Matrix.Octopus
 	/// Same member set as VolumeInfoConfigAppearance but a separate type, so each screen's settings
 	/// can diverge without affecting the other.
 	/// </summary>
-	public struct SettlementConfigAppearance : IConfigAppearance
+	public struct SettlementConfigAppearance : IConfigAppearance, IInputAppearance, IButtonAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IDefaultColorsAppearance, IDisabledColorsAppearance, ISelectionColorsAppearance, IBorderColorAppearance, IDefaultFontAppearance
 	{
 		public string ThemeName { get; set; }
 
@@ -152,7 +152,7 @@ namespace MarketManager.Ui.Matrix.Octopus
 	/// <summary>
 	/// Content styling; rows alternate between the Default and Alternate colour pairs.
 	/// </summary>
-	public struct VolumeInfoContentAppearance : IContentAppearance
+	public struct VolumeInfoContentAppearance : IContentAppearance, IDefaultColorsAppearance, IBorderColorAppearance, IAlternateColorsAppearance, IDefaultFontAppearance, IBoldFontAppearance
 	{
 
 		public string ThemeName { get; set; }

@@ -164,8 +164,9 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
             // New rows are painted until the connection drops (OnConnectionStatusChanged).
             this.canPaint = true;
 
-            InitTables(false);
+            // The tables measure their columns with the painter the appearance gives them.
             this.themeManagerHelper = new ThemeManagerHelper(ApplyAppearanceChanges, this.serializableProperties);
+            InitTables(false);
             InitToolbar();
             AddEvents();
 

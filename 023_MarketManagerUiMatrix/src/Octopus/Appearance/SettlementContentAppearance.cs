@@ -10,9 +10,16 @@ namespace MarketManager.Ui.Matrix.Octopus.Appearance
         , MarketManager.Ui.Look.IDefaultColorsAppearance
         , MarketManager.Ui.Look.ITableHeaderAppearance
         , MarketManager.Ui.Look.IAlternateColorsAppearance
+        , MarketManager.Ui.Look.ITableGridColorAppearance
+        , MarketManager.Ui.Look.IBorderColorAppearance
+        , MarketManager.Ui.Look.IBoldFontAppearance
     {
         public string ThemeName { get; set; }
         public MarketManager.Ui.Look.FontInfo DefaultFont { get; set; }
+        /// <summary>
+        /// The font the grid's column headers are measured and painted with.
+        /// </summary>
+        public MarketManager.Ui.Look.FontInfo BoldFont { get; set; }
         public System.Drawing.Color DefaultBackground { get; set; }
         public System.Drawing.Color DefaultForeground { get; set; }
         public System.Drawing.Color Border { get; set; }

@@ -9,11 +9,16 @@ namespace MarketManager.Ui.Matrix.TimeAndSales.Look
     /// </summary>
     public struct TimeAndSalesVerticalContentAppearance : IContentAppearance, IAppearance, IDefaultFontAppearance, IDefaultColorsAppearance,
         IAlternateColorsAppearance, ITableHeaderAppearance, IFieldChangeColorsAppearance, ITabControlAppearance, IDisabledColorsAppearance,
-        IBorderColorAppearance, ITableGridColorAppearance
+        IBorderColorAppearance, ITableGridColorAppearance, IBoldFontAppearance
     {
         public string ThemeName { get; set; }
 
         public FontInfo DefaultFont { get; set; }
+
+        /// <summary>
+        /// The font the column headers are measured and painted with.
+        /// </summary>
+        public FontInfo BoldFont { get; set; }
 
         public Color DefaultBackground { get; set; }
 

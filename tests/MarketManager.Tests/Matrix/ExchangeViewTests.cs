@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using MarketManager.Data;
+using MarketManager.Data.DataLinking.Settlement;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Tests.Ui;
+using MarketManager.Ui;
+using MarketManager.Ui.HeadingsManager;
+using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Matrix.Octopus;
+using MarketManager.Ui.Matrix.TimeAndSales;
+using MarketManager.Ui.Reporting;
+using MarketManager.Ui.Serialization;
+using Xunit;
+
+namespace MarketManager.Tests.Matrix
+{
+    /// <summary>
+    /// The times and sales window and the exchange views as the terminal shows them: in a form,
+    /// with MainUi.Instance as their host and the headings the program ships, fed by the
+    /// market-server stand-in.
+    /// </summary>
+    [Collection("DataCore")]
+    public class ExchangeViewTests : IClassFixture<DataCoreSession>
+    {
+        private readonly DataCoreSession f;
+
+        public ExchangeViewTests(DataCoreSession session)
+        {
+            f = session;
+        }
+
+        private void Show<T>(Func<T> create, Action<T> test) where T : Control
+        {
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
+                CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
+            using (Form form = new Form())
+            {
+                MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore);
+                f.DataCore.MagicCallFromUiThread();
+                try
+                {
+                    T window = create();
+                    window.Dock = DockStyle.Fill;
+                    form.Controls.Add(window);
+                    form.Show();
+                    test(window);
+                    window.Dispose();
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                    FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                    ((Control)instance.GetValue(null)).Dispose();
+                    instance.SetValue(null, null);
+                    // The standard headings are read once a process: the next test's folder reads its own.
+                    typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
+                }
+            }
+        }
+
+        /// <summary>Pumps the form's messages until the probe holds, at most 30 seconds.</summary>
+        private static bool Until(Func<bool> probe)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                if (probe())
+                    return true;
+                System.Threading.Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        /// <summary>The rows of a printed table, in the order it shows them, each its cells' texts.</summary>
+        private static string[] Printed(IReportObject table)
+        {
+            return ((ReportTable)table).ReportingGrid.Rows.Select(r => string.Join(" ", r.Cells.Select(c => Convert.ToString(c.CellValue)))).ToArray();
+        }
+
+        [Fact]
+        public void TimesAndSalesListTheTradesOfAnInstrumentNewestFirst()
+        {
+            string day = DateTime.Today.ToString("yyyy-MM-dd");
+            CoreFolders.Write(f.Data, "timeseries/DTE.ETR.csv",
+                day + "T09:00:00;20.00;20.00;20.00;20.00;100\n" +
+                day + "T09:01:00;20.50;20.50;20.50;20.50;300\n" +
+                day + "T09:02:00;20.40;20.40;20.40;20.40;200\n");
+            // The quote's date and time (25, 82) end the requested span of the day.
+            f.WriteInstruments("101.5", "120345");
+            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"),
+                "DTE.ETR|Name=Deutsche Telekom|Exchange=ETR|SecType=1|PermissionType=RT|49=Deutsche Telekom|80=20.40|81=200|25=" + day + "|82=09:02:00\n");
+            Show(() => new TimesAndSalesControl(new TimesAndSalesProperties { Instrument = "DTE.ETR" }), window =>
+            {
+                TimesAndSalesTable trades = AllControls(window).OfType<TimesAndSalesTable>().ElementAt(1);
+                Assert.True(Until(() => trades.TableManagement.RowCount >= 3));
+                Assert.Equal(new[] { "09:02:00 20.4000 200", "09:01:00 20.5000 300", "09:00:00 20.0000 100" }, Printed(trades.GetReportObjects()[0]));
+            });
+        }
+
+        [Fact]
+        public void TheSettlementIsTheMeanOfTheTradesAtItsTicks()
+        {
+            // A weekly settlement on yesterday's weekday: three ticks a minute apart up to 17:30,
+            // each the last trade at most 30 seconds before it.
+            DateTime day = DateTime.Today.AddDays(-1);
+            CoreFolders.Write(Path.Combine(f.Folders.App, "Config"), Settlement.FileName,
+                "<SettlementDefinitions><Definitions><SettlementDefinition><Id>WEEKLY</Id><Instrument>BMW.ETR</Instrument><Fuzziness>30</Fuzziness>" +
+                "<Period><Type>Week</Type><Value>3</Value></Period><CalculationEndTicks>" + new TimeSpan(17, 30, 0).Ticks + "</CalculationEndTicks>" +
+                "<Day>" + (int)day.DayOfWeek + "</Day><Week>0</Week></SettlementDefinition></Definitions></SettlementDefinitions>");
+            typeof(Settlement).GetField("definitions", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            string at = day.ToString("yyyy-MM-dd") + "T";
+            CoreFolders.Write(f.Data, "timeseries/BMW.ETR.csv",
+                at + "17:27:50;100.00;100.00;100.00;100.00;10\n" +
+                at + "17:28:40;101.00;101.00;101.00;101.00;10\n" +
+                at + "17:29:55;102.00;102.00;102.00;102.00;10\n");
+            Show(() => new SettlementControl(new SettlementControlProperties()), window =>
+            {
+                TableManagement table = AllControls(window).OfType<QuickGrid>().Single().TableManagement;
+                Func<int, string> row = i => string.Join(" ", Enumerable.Range(0, 3).Select(c => table.GetValueCell(i, c).Text));
+                Assert.True(Until(() => table.RowCount == 3 && row(2).EndsWith("101.00")));
+                // 17:28 takes the trade of 17:27:50, 17:29 that of 17:28:40, 17:30 that of 17:29:55.
+                Assert.Equal(new[] { "17:28:00 100.00 100.00", "17:29:00 101.00 100.50", "17:30:00 102.00 101.00" }, Enumerable.Range(0, 3).Select(row).ToArray());
+            });
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in AllControls(child))
+                    yield return grandChild;
+            }
+        }
+    }
+}
