@@ -261,7 +261,7 @@ namespace MarketServer.Http
         /// The bars of the symbol from start to end, aggregated to the requested period (P1D: one
         /// bar a day, PT15M: every 15 minutes), as protobuf Ohlcv records; MSC_TickData with PT0S
         /// gives each stored bar's close and volume as a trade (Tick), or with tickType
-        /// TRADE_BID_ASK as a tick event.
+        /// TRADE_BID_ASK as a tick event, beside the quotes' bid and ask events.
         /// </summary>
         private BlockType TimeSeries(string key, Dictionary<string, string> parameters)
         {
@@ -286,6 +286,12 @@ namespace MarketServer.Http
             }
             // TickType is the client's own note of the record type and is not sent.
             BinaryTimeseries items = new BinaryTimeseries { protobufNumItems = aggregated.Count, protobuf = Encode(aggregated, kind), TickType = null };
+            if (kind == RecordKind.TickEvent)
+            {
+                int count;
+                items.protobuf = EncodeTickEvents(aggregated, Quotes(symbol, start, end), out count);
+                items.protobufNumItems = count;
+            }
             if (key == "MSC_TickData")
             {
                 return new MSC_TickData { instrumentdata = InstrumentData(instrument), quotedata = QuoteData(instrument), type = type, aggregation = aggregation, items = items };

@@ -36,6 +36,10 @@ namespace MarketManager.Tests.Quotelist
                 day + "T09:00:00;10.00;10.00;10.00;10.00;100\n" +
                 day + "T09:01:00;12.00;12.00;12.00;12.00;300\n" +
                 day + "T09:02:00;11.00;11.00;11.00;11.00;100\n");
+            // The bids and asks quoted beside them: a bid and an ask at 08:59:30, a new bid at 09:01:30.
+            File.WriteAllText(Path.Combine(f.Data, "timeseries", "SAP.ETR.quotes.csv"),
+                day + "T08:59:30;9.90;500;10.10;400\n" +
+                day + "T09:01:30;11.90;200;;\n");
             // The standard headings the program ships; none names the times-and-sales grids, which then show every value.
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
                 CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
@@ -51,7 +55,7 @@ namespace MarketManager.Tests.Quotelist
                     form.Show();
                     window.Instrument = "SAP.ETR";
                     var grids = window.Controls.OfType<TimesAndSales>().Single();
-                    for (int i = 0; i < 300 && grids.PageableGridTrade.Rows.Count == 0; i++)
+                    for (int i = 0; i < 300 && (grids.PageableGridTrade.Rows.Count == 0 || grids.PageableGridBid.Rows.Count == 0); i++)
                     {
                         System.Windows.Forms.Application.DoEvents();
                         System.Threading.Thread.Sleep(50);
@@ -60,6 +64,8 @@ namespace MarketManager.Tests.Quotelist
                     Assert.Equal(new[] { "09:00 10 100", "09:01 12 300", "09:02 11 100" },
                         grids.PageableGridTrade.Rows.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:HH:mm} {1} {2}",
                             r[Column(grids, "time")], r[Column(grids, "last")], r[Column(grids, "volume")])).ToArray());
+                    Assert.Equal(new[] { "08:59:30 9.9 500", "09:01:30 11.9 200" }, Quotes(grids.PageableGridBid));
+                    Assert.Equal(new[] { "08:59:30 10.1 400" }, Quotes(grids.PageableGridAsk));
                     // (100 * 10 + 300 * 12 + 100 * 11) / 500 = 5700 / 500 = 11.4
                     Assert.Equal(11.4, grids.Vwap, 6);
                     Assert.Equal("SAP.ETR", host.WindowTitles[window]);
@@ -73,6 +79,14 @@ namespace MarketManager.Tests.Quotelist
                     StandardQuoteListHeader.SecTypeHeadings.Clear();
                 }
             }
+        }
+
+        private static string[] Quotes(PageableGrid grid)
+        {
+            var columns = grid.GetColumnPropertys();
+            Func<string, int> column = field => columns.Single(c => c.FieldID == field).VisibleIndex;
+            return grid.Rows.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:HH:mm:ss} {1} {2}",
+                r[column("time")], r[column("Close")], r[column("volume")])).ToArray();
         }
 
         private static int Column(TimesAndSales grids, string field)
