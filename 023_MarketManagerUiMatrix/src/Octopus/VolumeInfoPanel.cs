@@ -436,7 +436,7 @@ namespace MarketManager.Ui.Matrix.Octopus
                 // Clears the cell first, since field updates repaint it without a full background
                 // fill.
                 painter.FillRectangle(graphics, this.Rectangle, PainterColors.Default);
-                PainterOptions painterOptions = new PainterOptions(this.Bold ? PainterFont.Bold : PainterFont.Default, this.BackGround ? PainterColors.Highlight : PainterColors.Default);
+                PainterOptions painterOptions = new PainterOptions(this.Bold ? PainterFont.Bold : PainterFont.Default, this.BackGround ? PainterColors.Alternate : PainterColors.Default);
                 painter.PaintDefault(graphics, this.Text, Field.DataQuality.Normal, this.Rectangle, 1, 1, textOptionsRight, painterOptions);
 
                 // Only a single border side is drawn; combined flag values match no case and draw

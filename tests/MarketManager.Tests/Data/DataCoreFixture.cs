@@ -77,7 +77,7 @@ namespace MarketManager.Tests.Data
     <galsatoPermission type='Dataservice' service='PRICE'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
     <galsatoPermission type='Dataservice' service='PAGE'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
     <galsatoPermission type='Dataservice' service='SEARCH'><Selectors><Sel id='1' name='all'><mq qlt='1' mode='1'/></Sel></Selectors></galsatoPermission>
-    <galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='2162' name='vwap'><mq qlt='1' mode='0'/></Sel><Sel id='2218' name='alert'><mq qlt='1' mode='0'/></Sel><Sel id='2015' name='reuters'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission>
+    <galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='2162' name='vwap'><mq qlt='1' mode='0'/></Sel><Sel id='2218' name='alert'><mq qlt='1' mode='0'/></Sel><Sel id='2015' name='reuters'><mq qlt='1' mode='0'/></Sel><Sel id='2260' name='octopus'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission>
   </galsatoPermissions>
 </galsatoTerminal></Response>");
             CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, Server.Port, "PRICE", "PAGE", "SEARCH", "NEWS", "VWDNOTIFY"));

@@ -132,6 +132,26 @@ namespace MarketManager.Tests.Matrix
             });
         }
 
+        [Fact]
+        public void TheVolumeInformationShowsAnExchangesVolumesLessItsBlockTrades()
+        {
+            // Eurex's stock derivatives today: all trades and the block trades among them.
+            f.WriteInstruments("101.5", "120345");
+            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"),
+                "XEUESTOCK.XEQDV|Name=Eurex stock derivatives|Exchange=XEUE|PermissionType=RT|1525=300|1526=200|1527=500|1528=100|1529=50|1530=200\n");
+            Show(() => new VolumeInfoControl(new VolumeInfoControlProperties { MarketId = "XEUE" }), window =>
+            {
+                // The panel's cells of the stock row (generation 0), by field, with the text each shows.
+                VolumeInfoPanel panel = AllControls(window).OfType<VolumeInfoPanel>().Single();
+                System.Collections.IDictionary cells = (System.Collections.IDictionary)typeof(VolumeInfoPanel).GetField("fieldPaintInfos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                Func<string, string> cell = id => cells.Keys.Cast<MarketManager.Data.Fields.Field>().Where(k => k.Instrument == "XEUE.S.U.OCTOPUS.VI.MMF" && k.MetaData.Id == id)
+                    .Select(k => (string)cells[k].GetType().GetProperty("Text").GetValue(cells[k])).Single();
+                Assert.True(Until(() => cell("106305") == "650"));
+                // Calls 300 - 100, puts 200 - 50, futures 500 - 200; options 350, volume 650.
+                Assert.Equal(new[] { "200", "150", "350", "300", "650" }, new[] { "106300", "106301", "106303", "106304", "106305" }.Select(cell).ToArray());
+            });
+        }
+
         private static IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control child in parent.Controls)
