@@ -120,7 +120,7 @@ namespace MarketManager.Ui
         public void ApplyAppearance(IContentAppearance appearance)
         {
             if (appearance != null)
-                AppearanceUtil.ApplyAppearance(this, appearance);
+                AppearanceUtil.ApplyAppearance(this, appearance, false);
         }
 
         private void Page_KeyDown(object sender, KeyEventArgs e)
