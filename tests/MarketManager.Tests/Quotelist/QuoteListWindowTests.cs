@@ -146,5 +146,22 @@ namespace MarketManager.Tests.Quotelist
             });
             f.WriteInstruments("101.5", "120345");
         }
+
+        [Fact]
+        public void AnalogInstrumentsOfACfdListWhatTheServerNamesForIt()
+        {
+            // A CFD and its analog instruments as the server holds them (security type 21 is a CFD).
+            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "DAX.CFD|Name=DAX CFD|Exchange=CFD|SecType=21|PermissionType=RT|49=DAX CFD|80=15000|Analogs=BMW.ETR,SAP.ETR\n");
+            // The terminal knows an instrument's type once its fields have come.
+            f.DataCore.FieldServer.Request(this, "DAX.CFD", "80", true);
+            Assert.True(Until(() => f.DataCore.FieldServer.SecurityTypeCache.Contains("DAX.CFD")));
+            Show(() => new MarketManager.Ui.Quotelist.AnalogInstruments.AnalogInstrumentsControl(), window =>
+            {
+                window.Instrument = "DAX.CFD";
+                Func<string[]> rows = () => window.Controls.OfType<QuotePanel>().SelectMany(t => t.GridControl.HeaderRows.OfType<QuotelistValueRow>()).Select(r => r.Instrument).ToArray();
+                Assert.True(Until(() => rows().SequenceEqual(new[] { "BMW.ETR", "SAP.ETR" })), string.Join(", ", rows()));
+            });
+            f.WriteInstruments("101.5", "120345");
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace MarketManager.Ui.Quotelist.AnalogInstruments.Look
     /// <summary>
     /// Appearance of the analog instruments grid components.
     /// </summary>
-    public struct AnalogInstrumentsContentAppearance : IContentAppearance
+    public struct AnalogInstrumentsContentAppearance : IContentAppearance, IDefaultColorsAppearance, IDefaultFontAppearance, ISelectionColorsAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IAlternateColorsAppearance, IHighlightColorsAppearance, IFieldChangeColorsAppearance
     {
 
         /// <summary>

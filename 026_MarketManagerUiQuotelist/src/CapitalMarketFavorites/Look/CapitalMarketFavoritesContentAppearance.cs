@@ -8,7 +8,7 @@ namespace MarketManager.Ui.Quotelist.CapitalMarketFavorites.Look
     /// Colour and font set for the favourites panel content; each region matches one appearance
     /// interface that IContentAppearance brings together.
     /// </summary>
-    public struct CapitalMarketFavoritesContentAppearance : IContentAppearance
+    public struct CapitalMarketFavoritesContentAppearance : IContentAppearance, IDefaultFontAppearance, IDefaultColorsAppearance, IAlternateColorsAppearance, ISelectionColorsAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IFieldChangeColorsAppearance, IDelayedColorAppearance, ITableTextRowAppearance, IBorderColorAppearance
     {
         #region IAppearance Members 
 
