@@ -118,8 +118,13 @@ namespace ExcelHost
             }
         }
 
+        /// <summary>
+        /// Closing Excel: the workbook's cells let their RTD topics go (the servers are terminated
+        /// when no cell shows their topics), then the add-in is unloaded.
+        /// </summary>
         public void Dispose()
         {
+            Sheet.UsedRange.ClearContents();
             ADXLoader.Disconnect(Addin);
             messageBoxes.Dispose();
         }

@@ -15,23 +15,22 @@ namespace MarketManager.Tests.Addin
     }
 
     /// <summary>
-    /// The add-in in the host example's Excel, logging on to the market-server stand-in (prices of
-    /// instruments.txt) with the installation's settings pointing at it; alice may use RTD (function 219).
+    /// The add-in in the host example's Excel, logging on to the market-server stand-in (alice, with
+    /// the prices of instruments.txt); the add-in's installation points at it, and alice may use the
+    /// RTD plug-in (function 219).
     /// </summary>
     [Collection("ExcelHost")]
-    public class AddinHostTests
+    public class AddinHostTests : IDisposable
     {
-        private static string Instruments(string sapLast)
-        {
-            return "SAP.ETR|Name=SAP SE|ISIN=DE0007164600|SecType=1|PermissionType=RT|49=SAP SE|80=" + sapLast + "\n" +
-                   "BMW.ETR|Name=BMW AG|ISIN=DE0005190003|SecType=1|PermissionType=RT|49=BMW AG|80=88.2\n";
-        }
+        private readonly CoreFolders folders = new CoreFolders();
+        private readonly string data;
+        private readonly MarketTalkServer server;
+        private readonly HttpServer http;
+        private Host host;
 
-        [Fact]
-        public void AWrongPasswordIsRefusedAndTwoRtdCellsFollowTheirLastPrices()
+        public AddinHostTests()
         {
-            CoreFolders folders = new CoreFolders();
-            string data = Path.Combine(folders.App, "..", "marketdata");
+            data = Path.Combine(folders.App, "..", "marketdata");
             CoreFolders.Write(data, "users.txt", "alice secret\n");
             CoreFolders.Write(data, "instruments.txt", Instruments("101.5"));
             // The alert server's languages, which the data core's start asks for.
@@ -44,13 +43,13 @@ namespace MarketManager.Tests.Addin
             Directory.CreateDirectory(Path.Combine(data, "alerts"));
             using (FileStream stream = File.Create(Path.Combine(data, "alerts", "metadata.xml")))
                 new System.Xml.Serialization.XmlSerializer(alerts.GetType()).Serialize(stream, alerts);
-            MarketTalkServer server = new MarketTalkServer(new MarketData(data));
+            server = new MarketTalkServer(new MarketData(data));
             server.Start(0);
             System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             probe.Start();
             int httpPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            HttpServer http = new HttpServer(data, httpPort);
+            http = new HttpServer(data, httpPort);
             http.Start();
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             foreach (string file in Directory.GetFiles(Path.Combine(bin, "Properties")))
@@ -68,43 +67,84 @@ namespace MarketManager.Tests.Addin
   </galsatoPermissions>
 </galsatoTerminal></Response>");
             CoreFolders.Write(config, "MSApi.xml", MarketManager.Tests.MarketServer.MarketServerTests.MSApiXml(config, server.Port, "PRICE", "PAGE", "SEARCH", "NEWS", "VWDNOTIFY"));
-            Host host = null;
-            try
-            {
-                using (host = new Host(folders.App))
-                {
-                    // The add-in's configuration (its App.config) names the account of the exchange-names download.
-                    MarketManager.Core.AppUtils.ApplicationSettings["EXCHANGE_NAMES_USER"] = "";
-                    MarketManager.Core.AppUtils.ApplicationSettings["EXCHANGE_NAMES_PASSWORD"] = "";
-                    LogOnClock();
-                    Assert.True(host.Connect("alice", "secret"));
-                    host.Sheet.Range["A1"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"SAP.ETR\",\"80\")";
-                    host.Sheet.Range["A2"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"BMW.ETR\",\"80\")";
-                    Assert.True(host.Until(() => Equals(101.5, host.Sheet.Range["A1"].Value2) && Equals(88.2, host.Sheet.Range["A2"].Value2), 10000));
 
-                    CoreFolders.Write(data, "instruments.txt", Instruments("102.25"));
-                    File.SetLastWriteTimeUtc(Path.Combine(data, "instruments.txt"), DateTime.UtcNow.AddSeconds(5));
-                    Assert.True(host.Until(() => Equals(102.25, host.Sheet.Range["A1"].Value2), 10000));
-                }
-            }
-            finally
+            host = new Host(folders.App);
+            // The add-in's configuration (its App.config) names the account of the exchange-names download.
+            MarketManager.Core.AppUtils.ApplicationSettings["EXCHANGE_NAMES_USER"] = "";
+            MarketManager.Core.AppUtils.ApplicationSettings["EXCHANGE_NAMES_PASSWORD"] = "";
+            // 039 raises the logon event at most once every 30 seconds in a process (a static clock).
+            typeof(GALSATO.MarketServer.Subscriber.MarketServerProvider).GetField("lastLogonEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
+        }
+
+        private static string Instruments(string sapLast)
+        {
+            return "SAP.ETR|Name=SAP SE|ISIN=DE0007164600|SecType=1|PermissionType=RT|49=SAP SE|80=" + sapLast + "\n" +
+                   "BMW.ETR|Name=BMW AG|ISIN=DE0005190003|SecType=1|PermissionType=RT|49=BMW AG|80=88.2\n";
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefused()
+        {
+            Assert.False(host.Connect("alice", "wrong"));
+            Assert.Contains(host.Messages, m => m.Contains("check login data"));
+        }
+
+        [Fact]
+        public void TheAddinLogsOnAndTwoRtdCellsFollowTheirLastPrices()
+        {
+            Assert.True(host.Connect("alice", "secret"));
+            host.Sheet.Range["A1"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"SAP.ETR\",\"80\")";
+            host.Sheet.Range["A2"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"BMW.ETR\",\"80\")";
+            Assert.True(host.Until(() => Equals(101.5, host.Sheet.Range["A1"].Value2) && Equals(88.2, host.Sheet.Range["A2"].Value2), 10000));
+
+            CoreFolders.Write(data, "instruments.txt", Instruments("102.25"));
+            File.SetLastWriteTimeUtc(Path.Combine(data, "instruments.txt"), DateTime.UtcNow.AddSeconds(5));
+            Assert.True(host.Until(() => Equals(102.25, host.Sheet.Range["A1"].Value2), 10000));
+        }
+
+        /// <summary>
+        /// A macro asks the add-in's VBA connection for the daily history of a week (two days of trades); the answer
+        /// comes through the command queue, which the timer macro drains, as HistoryDataCompleted.
+        /// </summary>
+        [Fact]
+        public void VbaGetHistoryDataRaisesHistoryDataCompletedWithTheValues()
+        {
+            CoreFolders.Write(data, "timeseries/SAP.ETR.csv",
+                "2024-03-04T09:00:00;100.10;101.20;99.80;100.90;52000\n2024-03-04T17:30:00;100.90;101.60;100.50;101.30;61000\n" +
+                "2024-03-05T09:00:00;101.30;102.40;101.00;102.10;58000\n2024-03-05T17:30:00;102.10;102.20;100.70;101.00;64000\n");
+            Assert.True(host.Connect("alice", "secret"));
+            MarketManager.Ui.Addin.VBA.VBAConnection vba;
+            host.Addin.GetEventSink(out vba);
+            MarketManager.Ui.Addin.VBA.Data.HistoryData history = null;
+            vba.HistoryDataCompleted += data => history = data;
+
+            vba.GetHistoryData("SAP.ETR", new DateTime(2024, 3, 1), new DateTime(2024, 3, 8), 1, 0, 0, 0, false, false, false, false, "");
+
+            Assert.True(host.Until(() => history != null, 10000));
+            Assert.Equal(2, history.Count);
+            Assert.Equal(new[] { 101.30, 101.00 }, history.close);
+            Assert.Equal(new[] { 101.60, 102.40 }, history.High);
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            if (host.Addin.DataCore != null)
             {
-                server.Stop();
-                http.Dispose();
+                host.Addin.DataCore.StopMarketServer();
                 try { host.Addin.DataCore.Dispose(); } catch (MarketManager.Data.NotCleanlyDisposedException) { }
-                GALSATO.MarketServer.Core.MarketServerCore.Stop();
-                MarketManager.Ui.MainUi.Instance = null;
-                // The add-in takes the data core's events on its UI thread; the other tests on the server's threads.
-                FieldInfo instance = typeof(MarketManager.Data.UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+            }
+            GALSATO.MarketServer.Core.MarketServerCore.Stop();
+            server.Stop();
+            http.Dispose();
+            MarketManager.Ui.MainUi.Instance = null;
+            // The add-in takes the data core's events on its UI thread; the other tests on the server's threads.
+            FieldInfo instance = typeof(MarketManager.Data.UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+            if (instance.GetValue(null) != null)
+            {
                 ((System.Windows.Forms.Control)instance.GetValue(null)).Dispose();
                 instance.SetValue(null, null);
             }
-        }
-
-        /// <summary>039 raises the logon event at most once every 30 seconds in a process (a static clock).</summary>
-        private static void LogOnClock()
-        {
-            typeof(GALSATO.MarketServer.Subscriber.MarketServerProvider).GetField("lastLogonEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
         }
     }
 }
