@@ -2,31 +2,28 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinProgressBar;
 
 namespace BRANODOR.SplashScreen
 {
     /// <summary>
     /// A progress bar with its text above it, as the loading screen shows one for the workspace
-    /// and one for the worksheets: Text, Maximum and Value, one step at a time, back to zero.
+    /// and one for the worksheets: Text, Maximum and Value, one step at a time, back to zero. The
+    /// text is drawn above the themed bar, which the main window's theme reaches.
     /// </summary>
     public class LabeledStatusbar : UserControl
     {
-        private readonly Label label;
-        private readonly ProgressBar progressBar;
+        private string text = string.Empty;
+        private readonly UltraProgressBar progressBar;
 
         public LabeledStatusbar()
         {
-            this.label = new Label();
-            this.progressBar = new ProgressBar();
+            this.progressBar = new UltraProgressBar();
             this.SuspendLayout();
-            this.label.Dock = DockStyle.Top;
-            this.label.BackColor = Color.Transparent;
-            this.label.Height = 18;
-            this.progressBar.Dock = DockStyle.Top;
+            this.progressBar.Dock = DockStyle.Bottom;
             this.progressBar.Height = 16;
             this.progressBar.Step = 1;
             this.Controls.Add(this.progressBar);
-            this.Controls.Add(this.label);
             this.BackColor = Color.Transparent;
             this.Size = new Size(300, 40);
             this.ResumeLayout(false);
@@ -35,8 +32,14 @@ namespace BRANODOR.SplashScreen
         [Browsable(true)]
         public override string Text
         {
-            get { return this.label.Text; }
-            set { this.label.Text = value; }
+            get { return this.text; }
+            set { this.text = value ?? string.Empty; this.Invalidate(); }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            TextRenderer.DrawText(e.Graphics, this.text, this.Font, new Point(0, 2), this.ForeColor);
         }
 
         public int Maximum

@@ -270,15 +270,29 @@ namespace MarketManager.Ui.Frame
         }
 
         /// <summary>
-        /// The toolbars and menus of Config/Tools.xml in the main window's toolbars manager, and
-        /// the helper that hands their clicks to HandleToolClick.
+        /// The toolbars and menus of Config/Tools.xml in the main window's toolbars manager, the
+        /// helper that hands their clicks to HandleToolClick, and the data core's status drawn on
+        /// the DATACORE_STATUS tool.
         /// </summary>
         private void InitializeToolbars()
         {
             this.toolbarCreator = new ToolbarsCreator(this.toolbarsManager);
             this.toolbarsHelper = new ToolbarsHelper(this.toolbarsManager, this.toolbarCreator, this);
+            this.dataCoreStatusHelper = new DataCoreStatusHelper(this.dataCore, this.toolbarsManager.Tools["DATACORE_STATUS"]);
         }
     
+
+        /// <summary>
+        /// The control creator's brand control at the foot of the navigator, which the theme
+        /// reaches with the navigator's appearance.
+        /// </summary>
+        private void InitializeBrandControl()
+        {
+            this.brandControl = this.controlCreator.CreateBrandControl();
+            this.brandControl.Dock = DockStyle.Bottom;
+            this.brandControl.Height = 24;
+            this.splitContainer.Panel1.Controls.Add(this.brandControl);
+        }
 
         /// <summary>
         /// The bank folder's entries, which the admin bank-folder window shows.

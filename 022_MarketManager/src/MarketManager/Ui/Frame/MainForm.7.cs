@@ -849,6 +849,7 @@ namespace MarketManager.Ui.Frame
             this.BackColor = System.Drawing.SystemColors.Control;
             resources.ApplyResources(this, "$this");
             this.Controls.Add(this.MainForm_Fill_Panel);
+            this.Controls.Add(this.STATUSBAR);
             this.Controls.Add(this._MainForm_Toolbars_Dock_Area_Left);
             this.Controls.Add(this._MainForm_Toolbars_Dock_Area_Right);
             this.Controls.Add(this._MainForm_Toolbars_Dock_Area_Bottom);

@@ -465,6 +465,7 @@ namespace MarketManager.Ui.Frame
             this.InitializeThemeManager(themes);
             this.InitializeMainTab();
             this.InitializeToolbars();
+            this.InitializeBrandControl();
 
             this.desktopAlert = new Alerts.Controls.CustomDesktopAlert();
             // The file filters come from the translations, so they are set only after the language

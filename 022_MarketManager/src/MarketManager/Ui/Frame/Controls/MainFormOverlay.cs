@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using MarketManager.Core;
 using MarketManager.Ui.Look;
-using Button = System.Windows.Forms.Button;
+using Button = Infragistics.Win.Misc.UltraButton;
 
 namespace MarketManager.Ui.Frame.Controls
 {
