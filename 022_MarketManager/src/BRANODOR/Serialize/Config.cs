@@ -5,7 +5,7 @@ namespace BRANODOR.Serialize
     /// <summary>
     /// The main window's own settings of a user, kept in AppSettings.xml (MainForm reads and
     /// writes it with the XmlSerializer): its window properties and the five workspaces opened
-    /// last (WORKSPACE1 the newest).
+    /// last (WORKSPACE1 the newest), empty while there are none.
     /// </summary>
     [Serializable]
     public class Config
@@ -13,6 +13,7 @@ namespace BRANODOR.Serialize
         public Config()
         {
             AppWindowProperties = new AppWindowProperties();
+            WORKSPACE1 = WORKSPACE2 = WORKSPACE3 = WORKSPACE4 = WORKSPACE5 = string.Empty;
         }
 
         public AppWindowProperties AppWindowProperties { get; set; }
