@@ -58,7 +58,8 @@ namespace MarketManager.Ui.Frame
         }
 
         /// <summary>
-        /// Creates the config updater and the data core. With configUpdate the update service
+        /// Creates the config updater and the data core on the program folder AppUtils was
+        /// initialised with. With configUpdate the update service
         /// brings the user's files up to date first (it stays off without its configuration).
         /// </summary>
         private void InitializeDataCore(bool configUpdate)
@@ -69,7 +70,7 @@ namespace MarketManager.Ui.Frame
             {
                 this.configUpdater.UpdateFiles(SettingsObject.Instance.Login.UserName, userPath, "Properties");
             }
-            this.dataCore = new DataCore(Application.StartupPath, userPath);
+            this.dataCore = new DataCore(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.LauncherDir), userPath);
             this.dataCore.InitializeAfterConfigUpdate();
         }
 
