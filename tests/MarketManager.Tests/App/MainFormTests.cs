@@ -1,0 +1,202 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BRANODOR.Workspace;
+using MarketManager.Core;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Ui;
+using MarketManager.Ui.Frame;
+using MarketManager.Ui.Frame.Controls;
+using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.Settings.Classes;
+using DataObject = MarketManager.Ui.DataObject;
+using MarketManager.Ui.Tools;
+using Infragistics.Win.UltraWinToolbars;
+using Xunit;
+
+namespace MarketManager.Tests.App
+{
+    /// <summary>
+    /// The terminal as Program.Main starts it, logged on to the market-server stand-in.
+    /// </summary>
+    [Collection("DataCore")]
+    public class MainFormTests
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        /// <summary>
+        /// The program's folder with its settings and view files (from the test's output) beside
+        /// the stand-in's configuration, the user's UiPerso as Program.Main copies it, the login
+        /// kept in the settings; then the main window and the splash screen's first activation,
+        /// which logs on. Waits until the window is shown or the login handler has run.
+        /// </summary>
+        private static MainForm Start(DataCoreFixture f, string password)
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            foreach (string dir in new[] { "Config", "Manifest", "UiPerso", "Properties", "Translations" })
+                Copy(Path.Combine(bin, dir), Path.Combine(f.Folders.App, dir));
+            Copy(Path.Combine(bin, "UiPerso"), Path.Combine(f.Folders.User, "UiPerso"));
+            // The fixture's culture is English: the workspace dialogs' filter in its texts.
+            CoreFolders.Write(f.Folders.App, "Translations/Translations_en.xml", CoreFolders.Pairs("DateiFormat.wss Dateien", "Workspaces (*.wss)|*.wss"));
+            AppUtils.Initialize(f.Folders.App, f.Folders.User);
+            SettingsObject.Instance.Login.UserName = "alice";
+            SettingsObject.Instance.Login.Password = password;
+            SettingsObject.Instance.Login.ShowNextTime = false;
+            typeof(GALSATO.MarketServer.Subscriber.MarketServerProvider).GetField("lastLogonEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
+
+            MainForm form = new MainForm(false, SystemIcons.Application, new ControlCreator(), ThemeHelper.Themes);
+            Form splash = form.ApplicationContext.MainForm;
+            splash.Show();
+            typeof(Form).GetMethod("OnActivated", Any).Invoke(splash, new object[] { EventArgs.Empty });
+            Pump(() => form.Visible || (int)typeof(MainForm).GetField("initializedByLoginCount", Any).GetValue(form) > 0);
+            return form;
+        }
+
+        private static void Copy(string from, string to)
+        {
+            if (!Directory.Exists(from))
+                return;
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(to, file.Substring(from.Length + 1));
+                if (!File.Exists(target))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target);
+                }
+            }
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+        }
+
+        private static T Call<T>(MainForm form, string method, params object[] args)
+        {
+            return (T)typeof(MainForm).GetMethods(Any).First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(form, args);
+        }
+
+        private static string[] Sheets(MainForm form)
+        {
+            return ((System.Collections.Generic.List<Worksheet>)typeof(MainForm).GetField("worksheets", Any).GetValue(form)).Select(w => w.Tab.Text).ToArray();
+        }
+
+        private static readonly System.Text.StringBuilder Texts = new System.Text.StringBuilder();
+
+        /// <summary>
+        /// Answers the next modal box the window shows with the given result, keeping its texts.
+        /// </summary>
+        private static void Answer(DialogResult result)
+        {
+            Texts.Clear();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(o => o.Modal).ToArray())
+                {
+                    timer.Stop();
+                    Collect(open);
+                    open.DialogResult = result;
+                }
+            };
+            timer.Start();
+        }
+
+        private static void Collect(Control control)
+        {
+            Texts.AppendLine(control.Text);
+            foreach (Control child in control.Controls)
+                Collect(child);
+        }
+
+        private static void Close(MainForm form)
+        {
+            form.Dispose();
+            form.ApplicationContext.MainForm?.Dispose();
+        }
+
+        [Fact]
+        public void TheStartLogsOnAndShowsTheFirstWorksheet()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = Start(f, "secret");
+                try
+                {
+                    Assert.True(form.Visible);
+                    Assert.Equal(MarketManager.Data.DataCore.Login.LoginStatus.Accepted, form.DataCore.LoginStatus.Status);
+                    Assert.Single(Sheets(form));
+                    // The status bar is on the window.
+                    Assert.Contains(form.Controls.Cast<Control>(), c => c.Name == "STATUSBAR");
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefusedWithTheLoginMessage()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                Answer(DialogResult.OK);
+                MainForm form = Start(f, "wrong");
+                try
+                {
+                    Assert.Equal(MarketManager.Data.DataCore.Login.LoginStatus.WrongPass, form.DataCore.LoginStatus.Status);
+                    Assert.Contains("FRAME.MAINFORM_LoginFailed_Text_WrongPass", Texts.ToString());
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void AWorksheetIsAddedRenamedGetsAWindowFromItsToolAndIsDeleted()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = Start(f, "secret");
+                try
+                {
+                    Worksheet second = Call<Worksheet>(form, "AddWorksheet");
+                    Assert.Equal(2, Sheets(form).Length);
+                    // The worksheet menu's name box renames the selected (the new) sheet.
+                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
+                    TextBoxTool name = (TextBoxTool)tools.Tools["NAME"];
+                    name.Text = "Bonds";
+                    form.HandleToolValueChanged(new ToolEventArgs(name));
+                    Assert.Equal(new[] { "FRAME.Worksheet1", "Bonds" }, Sheets(form));
+
+                    // The all-fields tool of the toolbar opens its window on the selected sheet.
+                    form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools["TB_ALL_FIELDS"], null), new DataObject()), new DataObject());
+                    Assert.NotNull(second.GroupForm.UDM.ControlPanes.Cast<Infragistics.Win.UltraWinDock.DockableControlPane>()
+                        .SelectMany(p => p.Control.Controls.Cast<Control>()).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>().FirstOrDefault());
+
+                    // The sheet with its window is changed: the question is answered yes.
+                    Answer(DialogResult.Yes);
+                    Call<object>(form, "RemoveWorkSheet", second.Tab);
+                    Assert.Equal(new[] { "FRAME.Worksheet1" }, Sheets(form));
+                    Assert.Contains("FRAME.MAINFORM_Worksheet_geändert_schliessen", Texts.ToString());
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
+    }
+}
