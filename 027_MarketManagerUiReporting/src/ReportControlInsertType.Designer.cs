@@ -29,6 +29,8 @@ namespace MarketManager.Ui.Reporting
 		// Names the matrix grids (023) give a title above and a group footer below
 		Matrix = ToBottom,
 		GROUPFOOTER = ToBottom,
+		// The name the search's analysis report (029) gives its page-wide tables
+		Page = ToBottomFitToPage,
 
 		// Names the quote list (026) and times and sales (032) give the same positions
 		CustomHeader = ToBottomFitToPage,

@@ -33,7 +33,9 @@ namespace MarketManager.Data.Metadata
         {
             Unknown,
             Filter,
-            Sort
+            Sort,
+            // The first fill of a search window's select (029)
+            None
         }
 
         private MetadataConsumer searchType;
