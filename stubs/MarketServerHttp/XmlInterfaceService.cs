@@ -208,7 +208,9 @@ namespace MarketServer.Http
 
         /// <summary>
         /// A query is terms joined by "&amp;&amp;": field==value (whole value, * as wildcard),
-        /// field=~value (value contained), or a bare text contained in name, symbol, ISIN or WKN.
+        /// field=~value (value contained), field&gt;=value, &lt;=, &gt;, &lt; (numbers compared as numbers,
+        /// other values such as yyyy-MM-dd dates as text), or a bare text contained in name, symbol,
+        /// ISIN or WKN.
         /// Case is ignored; no query matches everything.
         /// </summary>
         public static bool Matches(DataFolder.Instrument instrument, string query)
@@ -220,7 +222,7 @@ namespace MarketServer.Http
             foreach (string rawTerm in query.Split(new[] { "&&" }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string term = rawTerm.Trim();
-                Match match = Regex.Match(term, @"^(\w+)\s*(==|=~)\s*(.*)$");
+                Match match = Regex.Match(term, @"^(\w+)\s*(==|=~|>=|<=|>|<)\s*(.*)$");
                 if (!match.Success)
                 {
                     string text = Unquote(term);
@@ -232,14 +234,37 @@ namespace MarketServer.Http
                 }
                 string value = instrument.Get(match.Groups[1].Value);
                 string wanted = Unquote(match.Groups[3].Value);
-                bool ok = match.Groups[2].Value == "=~" ? Contains(value, wanted)
-                    : value != null && Regex.IsMatch(value, "^" + Regex.Escape(wanted).Replace(@"\*", ".*") + "$", RegexOptions.IgnoreCase);
+                string op = match.Groups[2].Value;
+                bool ok = op == "=~" ? Contains(value, wanted)
+                    : op == "==" ? value != null && Regex.IsMatch(value, "^" + Regex.Escape(wanted).Replace(@"\*", ".*") + "$", RegexOptions.IgnoreCase)
+                    : value != null && CompareOk(Compare(value, wanted), op);
                 if (!ok)
                 {
                     return false;
                 }
             }
             return true;
+        }
+
+        private static int Compare(string value, string wanted)
+        {
+            decimal a, b;
+            if (decimal.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out a) && decimal.TryParse(wanted, NumberStyles.Float, CultureInfo.InvariantCulture, out b))
+            {
+                return a.CompareTo(b);
+            }
+            return string.Compare(value, wanted, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static bool CompareOk(int comparison, string op)
+        {
+            switch (op)
+            {
+                case ">=": return comparison >= 0;
+                case "<=": return comparison <= 0;
+                case ">": return comparison > 0;
+                default: return comparison < 0;
+            }
         }
 
         private static string Unquote(string text)

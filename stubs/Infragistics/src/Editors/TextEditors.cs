@@ -143,6 +143,11 @@ namespace Infragistics.Win.UltraWinEditors
             editBox.TextBox.SelectAll();
         }
 
+        public void Select(int start, int length)
+        {
+            editBox.TextBox.Select(start, length);
+        }
+
         protected virtual void OnValueChanged(EventArgs e)
         {
             if (ValueChanged != null)
