@@ -82,7 +82,7 @@ namespace MarketManager.Ui.Search
           themeSubFormManager.AddThemeSubForm(analysisDetailForm);
           if (MainUi.Instance != null)
           {
-            analysisDetailForm.Show(MainUi.Instance);
+            analysisDetailForm.Show(MainUi.Instance as IWin32Window);
           }
           // The request starts after the form is shown, so the wait text stays visible until a
           // callback replaces it.
@@ -107,7 +107,7 @@ namespace MarketManager.Ui.Search
             themeSubFormManager.AddThemeSubForm(analysisDetailForm);
             if (MainUi.Instance != null)
             {
-              analysisDetailForm.Show(MainUi.Instance);
+              analysisDetailForm.Show(MainUi.Instance as IWin32Window);
             }
           }
         }

@@ -230,8 +230,8 @@ namespace MarketManager.Ui.Search
         private bool isInitialized = false;
         private bool isAppliedAppearance = false;
 
-        private SearchConfigAppearance configAppearance = null;
-        private SearchContentAppearance contentAppearance = null;
+        private SearchConfigAppearance configAppearance = default(SearchConfigAppearance);
+        private SearchContentAppearance contentAppearance = default(SearchContentAppearance);
 
         private string key = "";
 

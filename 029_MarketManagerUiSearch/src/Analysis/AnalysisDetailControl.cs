@@ -163,7 +163,7 @@ namespace MarketManager.Ui.Search.Analysis
           MainUi.Instance.PrintControl(this);
           break;
         case toolKeyClipBoard:
-          MarketManager.Data.DataObject.CopyToClipBoard(this.richTextBox.Text, true);
+          MarketManager.Ui.DataObject.CopyToClipBoard(this.richTextBox.Text, true);
           break;
       }
     }

@@ -277,7 +277,7 @@ namespace MarketManager.Ui.Search.Wrapper
 
                             detailControl.SetData(instrumentId);
                             e.Handled = true;
-                            ruleWindow.Show(MainUi.Instance);
+                            ruleWindow.Show(MainUi.Instance as IWin32Window);
                         }
 
                     }

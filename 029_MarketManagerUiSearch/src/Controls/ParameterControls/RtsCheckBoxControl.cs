@@ -249,7 +249,7 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
             EnablingCause cause;
             bool isEnabled;
 
-            if (this.parameter.Validate(GetSearchParameterValue()) != ParameterValidateResult.Ok)
+            if (this.parameter.Validate(GetSearchParameterValue()) != SearchParameterValueValidation.Empty)
             {
                 isEnabled = true;
                 cause = EnablingCause.byValueChange;

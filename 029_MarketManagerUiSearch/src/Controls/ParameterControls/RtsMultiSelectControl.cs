@@ -357,7 +357,7 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
             {
                 // Layout is resumed in finally so it is not left suspended after a failure.
                 // Exceptions are logged and not rethrown.
-                this.SuspendLayoutExtendedToParent();
+                RtsMainSearchControlEx.SuspendLayoutExtendedToParent(this);
                 // After ClearControl no checkboxes remain, so CreateControls builds all of them
                 // anew.
                 this.ClearControl();
@@ -373,7 +373,7 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
             }
             finally
             {
-                this.ResumeLayoutExtendedToParent();
+                RtsMainSearchControlEx.ResumeLayoutExtendedToParent(this);
             }
         }
 
@@ -381,7 +381,7 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
         {
             try
             {
-                this.SuspendLayoutExtendedToParent();
+                RtsMainSearchControlEx.SuspendLayoutExtendedToParent(this);
                  // Unlike Initialize, existing controls are kept here and reused by
                  // CreateControls.
                  this.CreateControls(new List<SearchMetadataEntry>(Parameter.Metadata));
@@ -399,7 +399,7 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
             }
             finally
             {
-                this.ResumeLayoutExtendedToParent();
+                RtsMainSearchControlEx.ResumeLayoutExtendedToParent(this);
             }
         }
 

@@ -37,7 +37,7 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
         /// Just needed to show in Visual Designer.
         /// </summary>
         private RtsNumericControl() : this(new SearchParameterIntRange("Fake", "Fake", "Fake",
-                        SearchParameterInputType.NumericRange, "von", "bis", 0,""), null, null)
+                        SearchParameterInputType.NumericRange, "von", "bis", 0,""), null, default(SearchConfigAppearance))
         {
         }
 
