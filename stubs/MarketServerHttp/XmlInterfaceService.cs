@@ -70,6 +70,10 @@ namespace MarketServer.Http
                 {
                     answer = BasicQuoteSearch(Get(parameters, "searchstring"), parameters);
                 }
+                else if (block.key == "MSC_InstrumentSuggestion")
+                {
+                    answer = InstrumentSuggestion(Get(parameters, "query"), Get(parameters, "limit"));
+                }
                 else if (block.key == "MSC_HistoricData" || block.key == "MSC_TickData")
                 {
                     answer = TimeSeries(block.key, parameters);
@@ -178,6 +182,22 @@ namespace MarketServer.Http
             MSC_BasicQuoteSearch search = new MSC_BasicQuoteSearch { element = (MSC_BasicQuoteSearchElement[])elements, typecount = typeCounts };
             SetCounts(search, parameters, hits.Count, elements.Length);
             return search;
+        }
+
+        /// <summary>
+        /// The type-ahead's suggestions: the instruments whose name, symbol, ISIN or WKN contains
+        /// the typed text, at most limit of them.
+        /// </summary>
+        private BlockType InstrumentSuggestion(string query, string limit)
+        {
+            int max;
+            if (!int.TryParse(limit, out max) || max <= 0)
+            {
+                max = int.MaxValue;
+            }
+            InstrumentData[] found = data.Instruments().Where(i => !string.IsNullOrWhiteSpace(query) && Matches(i, query))
+                .Take(max).Select(InstrumentData).ToArray();
+            return new MSC_InstrumentSuggestion { instrumentdata = found };
         }
 
         private static Array Page(List<DataFolder.Instrument> hits, Dictionary<string, string> parameters, Type elementType, Action<DataFolder.Instrument, object> fill)
