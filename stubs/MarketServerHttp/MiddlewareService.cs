@@ -285,7 +285,8 @@ namespace MarketServer.Http
                 {
                     Id = id,
                     Name = name,
-                    GalsatoId = int.Parse(user),
+                    // The client sends its user name; a numeric one is the Galsato id.
+                    GalsatoId = int.TryParse(user, out int galsatoId) ? galsatoId : 0,
                     IsStandardWatchList = isStandard,
                     Position = position ?? lists.Count,
                     GalsatoCodes = codes ?? new List<string>()

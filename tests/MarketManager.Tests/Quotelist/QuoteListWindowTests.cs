@@ -112,6 +112,34 @@ namespace MarketManager.Tests.Quotelist
         }
 
         [Fact]
+        public void AWatchListShowsItsInstrumentsPricesUpdatesAndTakesAnAddedOneAndDropsARemovedOne()
+        {
+            f.WriteInstruments("101.5", "120345");
+            // The user's list as the create dialog makes it.
+            string symbol = Watchlist.Create(f.DataCore, new[] { "SAP.ETR", "BMW.ETR", "GBP.FXVWD" }, "Mine");
+            Assert.NotNull(symbol);
+            Show(() => new WatchListControl(new WatchListSerializableProperties { WatchListId = symbol, ColumnList = Columns("80", "53") }), window =>
+            {
+                QuotePanel panel = (QuotePanel)window.SelectedQuotePanel;
+                Func<string> rows = () => string.Join(", ", Rows(panel, "80", "53"));
+                Assert.True(Until(() => rows() == "SAP.ETR 101.5 120,345, BMW.ETR 88.2 80,412, GBP.FXVWD 0.8551 -"), rows());
+                f.WriteInstruments("102.25", "120400");
+                Assert.True(Until(() => rows() == "SAP.ETR 102.25 120,400, BMW.ETR 88.2 80,412, GBP.FXVWD 0.8551 -"), rows());
+
+                // The user drops an instrument on the list, then deletes BMW's row: the server's list follows.
+                DataObject dropped = new DataObject();
+                dropped.SetFieldLists(new FieldLists(new List<string> { "BOND.ETR" }));
+                panel.AddRowsFromDataObject(dropped);
+                panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Single(r => r.Instrument == "BMW.ETR").IsSelected = true;
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel.GridControl, new object[] { new KeyEventArgs(Keys.Delete) });
+                Func<string> stored = () => string.Join(", ", WatchlistUtils.GetWatchlist(f.DataCore.WebRequestServer, symbol).Value.GalsatoCodes);
+                Assert.True(Until(() => stored() == "SAP.ETR, GBP.FXVWD, BOND.ETR"), stored());
+                Assert.True(Until(() => rows() == "SAP.ETR 102.25 120,400, GBP.FXVWD 0.8551 -, BOND.ETR - -"), rows());
+            });
+            f.WriteInstruments("101.5", "120345");
+        }
+
+        [Fact]
         public void AQuoteListsColumnsAndSortAreSavedAndRestored()
         {
             string file = Path.Combine(f.Folders.User, "watchlist.xml");
