@@ -22,7 +22,8 @@ namespace MarketServer.Http
     /// aggregate the symbol's series, MSC_List_Constituents, MSC_Quotes and BND_YieldStructure
     /// (XmlInterfaceLists.cs) read the instruments and yield curves, MSC_PageSearch
     /// (XmlInterfacePages.cs) the page files, CER_AnalogInstruments and
-    /// MSC_AlternativeInstruments (XmlInterfaceRelated.cs) the instruments that one names, any
+    /// MSC_AlternativeInstruments (XmlInterfaceRelated.cs) the instruments that one names,
+    /// MSC_ProfessionalTrades (XmlInterfaceTrades.cs) an exchange's block trades, any
     /// other key gets an error.
     /// </summary>
     public partial class XmlInterfaceService
@@ -97,6 +98,10 @@ namespace MarketServer.Http
                 else if (block.key == "MSC_AlternativeInstruments")
                 {
                     answer = AlternativeInstruments(Get(parameters, "symbol"), parameters);
+                }
+                else if (block.key == "MSC_ProfessionalTrades")
+                {
+                    answer = ProfessionalTrades(Get(parameters, "market"), Get(parameters, "date"));
                 }
                 else if (block.key == "BND_YieldStructure")
                 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MarketManager.Data;
+using MarketManager.Data.DataLinking.BlockTrades;
 using MarketManager.Data.DataLinking.Settlement;
 using MarketManager.Tests.Core;
 using MarketManager.Tests.Data;
@@ -13,6 +14,7 @@ using MarketManager.Ui;
 using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Galsato.Look.Themes;
 using MarketManager.Ui.Look;
+using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Matrix.Octopus;
 using MarketManager.Ui.Matrix.TimeAndSales;
 using MarketManager.Ui.Reporting;
@@ -149,6 +151,44 @@ namespace MarketManager.Tests.Matrix
                 Assert.True(Until(() => cell("106305") == "650"));
                 // Calls 300 - 100, puts 200 - 50, futures 500 - 200; options 350, volume 650.
                 Assert.Equal(new[] { "200", "150", "350", "300", "650" }, new[] { "106300", "106301", "106303", "106304", "106305" }.Select(cell).ToArray());
+            });
+        }
+
+        [Fact]
+        public void TheBlockTradesOfAnExchangeShowTheTradesOfTheChosenClass()
+        {
+            // Eurex's block trades today: two of the ODAX options, one of OESX, one of ODAX yesterday.
+            string day = DateTime.Today.ToString("yyyy-MM-dd");
+            f.WriteInstruments("101.5", "120345");
+            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"),
+                "ODAX2703C12000.XEUE|Name=DAX call 12000|Exchange=XEUE|SecType=7|PermissionType=RT|96=ODAX|386=C|149=2027-03-19|95=12000\n" +
+                "ODAX2703P11500.XEUE|Name=DAX put 11500|Exchange=XEUE|SecType=7|PermissionType=RT|96=ODAX|386=P|149=2027-03-19|95=11500\n" +
+                "OESX2703C4000.XEUE|Name=Euro Stoxx call 4000|Exchange=XEUE|SecType=7|PermissionType=RT|96=OESX|386=C|149=2027-03-19|95=4000\n");
+            CoreFolders.Write(f.Data, "blocktrades/XEUE.csv",
+                DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "T16:00:00;ODAX2703C12000.XEUE;240.00;100;100\n" +
+                day + "T11:30:00;ODAX2703P11500.XEUE;80.25;300;1500\n" +
+                day + "T10:45:00;OESX2703C4000.XEUE;55.00;700;700\n" +
+                day + "T10:15:00;ODAX2703C12000.XEUE;250.50;500;1200\n");
+            // The exchanges' classes are asked for once a process, when the Octopus user logs on: asked again of this session.
+            foreach (string flag in new[] { "metadataIsRequested", "metadataIsInitialized" })
+                typeof(BlockTrades).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            typeof(BlockTrades).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { f.DataCore.WebRequestServer });
+            Type underlyings = typeof(BlockTrades).Assembly.GetType("MarketManager.Data.DataLinking.BlockTrades.UnderlyingDictionary");
+            underlyings.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            underlyings.GetMethod("Initialize").Invoke(null, new object[] { f.DataCore.DataContext });
+            Assert.True(Until(() => BlockTrades.CheckMetadata((s, e) => { })));
+            BlockTradesControlProperties properties = new BlockTradesControlProperties { DataConfig = new BlockTradesConfig("XEUE", MarketManager.Data.Common.SecType.Option, null) };
+            Show(() => new BlockTradesControl(properties), window =>
+            {
+                // The saved market is restored; the class is picked in its list, as the user does.
+                ThemeCombo classes = (ThemeCombo)typeof(BlockTradesControl).GetField("classSelector", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+                classes.SelectedItem = classes.Items.Single(c => c.Text == "ODAX");
+                TableManagement table = AllControls(window).OfType<QuickGrid>().Single().TableManagement;
+                Func<int, string> row = i => string.Join(" ", Enumerable.Range(0, 9).Select(c => table.GetValueCell(i, c).Text));
+                Assert.True(Until(() => table.RowCount == 2 && row(1).EndsWith("80.25")));
+                // Today's ODAX trades, oldest first, each with its option's type, class, maturity and strike.
+                Assert.Equal(new[] { day + " 10:15:00 C ODAX 2027 03 12,000.00 500 1,200 250.50", day + " 11:30:00 P ODAX 2027 03 11,500.00 300 1,500 80.25" },
+                    Enumerable.Range(0, 2).Select(row).ToArray());
             });
         }
 
