@@ -312,20 +312,20 @@ namespace MarketManager.Ui.SearchResultGrid
         }
 
         /// <summary>
-        /// Recaps always reach the base with false.
+        /// Recaps reach the quote panel as it takes them.
         /// </summary>
         protected override void OnRecapReceived()
         {
-            base.RecapReceived(false);
+            base.OnRecapReceived();
         }
 
         internal void SetSortToColumn(string fieldId, bool sortDirection, bool withSort)
         {
-            // A null or empty field id clears sorting entirely instead of matching a column;
-            // withSort is still passed on.
+            // A null or empty field id clears sorting entirely instead of matching a column. The
+            // quote panel sorts whenever it takes a sort column, so withSort is not handed on.
             if (string.IsNullOrEmpty(fieldId))
             {
-                base.SetSortColumn(null, SortDirection.None, withSort);
+                base.DeleteSortColumn();
                 return;
             }
 
@@ -349,7 +349,7 @@ namespace MarketManager.Ui.SearchResultGrid
                             return; //parallel wird auch alles sortiert. Letzter wins in diesem Fall muss die zweite Subscription rausgeflogen sein. Manchmal sind aber beide drin, deshalb checken wir die Sortierung bevor wir wieder sortieren und ggf. STACK OVERFULL 
                         }
 
-                        SetSortColumn(aktCol, sortDir, withSort);
+                        SetSortColumn(aktCol, sortDir);
                         break;
                     }
                 }

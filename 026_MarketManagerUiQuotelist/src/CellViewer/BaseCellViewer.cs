@@ -71,12 +71,12 @@ namespace MarketManager.Ui.Quotelist.CellViewer {
             if( cell.Value is Field ) {
                 valuePainter.PaintDefault( graphics, (Field)cell.Value,
                     bounds, this.HorizontalMargin, this.VerticalMargin, GetTextOptions( cell ),
-                    GetPainterOptions( cell as QuotelistValueCell ) );
+                    GetPainterOptions( cell ) );
             }
             else {
                 valuePainter.PaintDefault( graphics, GetCellText( cell ), Field.DataQuality.Undefined,
                     bounds, this.HorizontalMargin, this.VerticalMargin, GetTextOptions( cell ),
-                    GetPainterOptions( cell as QuotelistValueCell ) );
+                    GetPainterOptions( cell ) );
             }
 
             if ( paintBorder )
@@ -276,7 +276,7 @@ namespace MarketManager.Ui.Quotelist.CellViewer {
                 rectangle.Width = 2 * HorizontalMargin + 1;
             if( !String.IsNullOrEmpty( text ) && rectangle.Width > 2 * HorizontalMargin && rectangle.Height > 2 * VerticalMargin ) {
                 size = this.ValuePainter.MeasureString( gdiGraphics, text, rectangle, this.HorizontalMargin, this.VerticalMargin, textAlign,
-                                    this.GetPainterFont( cell as QuotelistValueCell ) );
+                                    this.GetPainterFont( cell as IValueCell ) );
                 // On a single line the height is the font's line height, whatever the wrapped
                 // measurement said.
                 if( textAlign.SingleLine )
