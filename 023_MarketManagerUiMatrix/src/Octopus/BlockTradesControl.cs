@@ -136,15 +136,16 @@ namespace MarketManager.Ui.Matrix.Octopus
 		private ContentPainter painter;
 
 		/// <summary>
-		/// Only BlockTradesControlProperties are accepted; the saved DataConfig is kept as
-		/// initialConfig to be applied once markets are loaded.
+		/// Only BlockTradesControlProperties are accepted; a copy of the saved DataConfig is kept as
+		/// initialConfig to be applied once markets are loaded (the first request clears DataConfig's class).
 		/// </summary>
 		public BlockTradesControl(ISerializableProperties serializableProperties)
 		{
 			if (serializableProperties is BlockTradesControlProperties)
 			{
 				this.serializableProperties = (BlockTradesControlProperties) serializableProperties;
-				initialConfig = this.serializableProperties.DataConfig;
+				BlockTradesConfig saved = this.serializableProperties.DataConfig;
+				initialConfig = saved == null ? null : new BlockTradesConfig(saved.MarketId, saved.SecType, saved.ClassId);
 			}
 			else
 			{

@@ -177,12 +177,10 @@ namespace MarketManager.Tests.Matrix
             underlyings.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             underlyings.GetMethod("Initialize").Invoke(null, new object[] { f.DataCore.DataContext });
             Assert.True(Until(() => BlockTrades.CheckMetadata((s, e) => { })));
-            BlockTradesControlProperties properties = new BlockTradesControlProperties { DataConfig = new BlockTradesConfig("XEUE", MarketManager.Data.Common.SecType.Option, null) };
+            BlockTradesControlProperties properties = new BlockTradesControlProperties { DataConfig = new BlockTradesConfig("XEUE", MarketManager.Data.Common.SecType.Option, "ODAX") };
             Show(() => new BlockTradesControl(properties), window =>
             {
-                // The saved market is restored; the class is picked in its list, as the user does.
-                ThemeCombo classes = (ThemeCombo)typeof(BlockTradesControl).GetField("classSelector", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
-                classes.SelectedItem = classes.Items.Single(c => c.Text == "ODAX");
+                // The saved market and class are restored.
                 TableManagement table = AllControls(window).OfType<QuickGrid>().Single().TableManagement;
                 Func<int, string> row = i => string.Join(" ", Enumerable.Range(0, 9).Select(c => table.GetValueCell(i, c).Text));
                 Assert.True(Until(() => table.RowCount == 2 && row(1).EndsWith("80.25")));
