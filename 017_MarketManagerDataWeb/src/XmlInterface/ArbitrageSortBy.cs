@@ -8,6 +8,8 @@ namespace MarketManager.Data.Web.XmlInterface
         GalsatoCode,
         MarketGalsato,
         MarketName,
-        CurrencyIso
+        CurrencyIso,
+        // The quick search's arbitrage list (029) sorts by the instruments' names
+        InstrumentName
     }
 }
