@@ -13,6 +13,7 @@ namespace MarketManager.Ui.Search
         private ControlType selectedSearchControlType = ControlType.Undefined;
         private List<SearchSerializableProperties> searchProperties = new List<SearchSerializableProperties>();
         private SearchWindowProperties windowProperties = new SearchWindowProperties();
+        private ControlProperties controlProperties = new ControlProperties();
 
         protected override void OnDeserializationCompleted()
         {
@@ -68,6 +69,12 @@ namespace MarketManager.Ui.Search
         {
             get { return searchProperties; }
             set { searchProperties = value; }
+        }
+
+        public ControlProperties ControlProperties
+        {
+            get { return controlProperties; }
+            set { controlProperties = value; }
         }
 
         public SearchWindowProperties WindowProperties

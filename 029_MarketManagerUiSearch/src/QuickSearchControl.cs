@@ -493,9 +493,9 @@ namespace MarketManager.Ui.Search
 
 				foreach (CommonPossibleSearchFields field in Ui.Search.Wrapper.SearchEngine.SearchFieldsForCommonSearch)
 				{
-					// StockName additionally searches the chain instrument field. It is added just
-					// before StockName, so each common field is still requested once.
-					if (field == CommonPossibleSearchFields.StockName)
+					// The symbol field (vwdsymbol) additionally searches the chain instrument field. It is added just
+					// before it, so each common field is still requested once.
+					if (field == CommonPossibleSearchFields.vwdsymbol)
 					{
 						chains.AdditionalParameters.Add(
 							new RequestedBlockTypeParameter("searchfield", "chainInstrument"));

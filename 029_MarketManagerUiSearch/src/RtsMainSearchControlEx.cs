@@ -1600,7 +1600,7 @@ namespace MarketManager.Ui.Search
                         case 13: d = InstrumentTypeEnum.MER.ToString(); currentCommonSearchFilterType = AppUtils.Translations["RTS.SEARCHRESULT_Ware und Rohstoffe"]; break;
                         case 12: d = InstrumentTypeEnum.GNS.ToString(); currentCommonSearchFilterType = AppUtils.Translations["RTS.SEARCHRESULT_Genussscheine"]; break;
                         case 11: d = InstrumentTypeEnum.CUR.ToString(); currentCommonSearchFilterType = AppUtils.Translations["RTS.SEARCHRESULT_Devisen"]; break;
-                        case 10: d = InstrumentTypeEnum.MKT.ToString(); currentCommonSearchFilterType = AppUtils.Translations["RTS.SEARCHRESULT_Konjunkturdaten"]; break;
+                        case 10: d = InstrumentTypeEnum.MK.ToString(); currentCommonSearchFilterType = AppUtils.Translations["RTS.SEARCHRESULT_Konjunkturdaten"]; break;
                         case 9: d = InstrumentTypeEnum.CER.ToString(); currentCommonSearchFilterType = AppUtils.Translations["RTS.SEARCHRESULT_Zertifikate"]; break;
                         case 8: d = InstrumentTypeEnum.WNT.ToString(); currentCommonSearchFilterType = AppUtils.Translations["RTS.SEARCHRESULT_Optionsscheine"]; break;
                         case 7: d = InstrumentTypeEnum.OPT.ToString(); currentCommonSearchFilterType = AppUtils.Translations["RTS.SEARCHRESULT_Optionen"]; break;
@@ -1636,7 +1636,7 @@ namespace MarketManager.Ui.Search
                         case "CommonMER": currentCommonSearchFilterType = InstrumentTypeEnum.MER.ToString(); break;
                         case "CommonGNS": currentCommonSearchFilterType = InstrumentTypeEnum.GNS.ToString(); break;
                         case "CommonCUR": currentCommonSearchFilterType = InstrumentTypeEnum.CUR.ToString(); break;
-                        case "CommonMK": currentCommonSearchFilterType = InstrumentTypeEnum.MKT.ToString(); break;
+                        case "CommonMK": currentCommonSearchFilterType = InstrumentTypeEnum.MK.ToString(); break;
                         case "CommonCertificate": currentCommonSearchFilterType = InstrumentTypeEnum.CER.ToString(); break;
                         case "CommonWarrant": currentCommonSearchFilterType = InstrumentTypeEnum.WNT.ToString(); break;
                         case "CommonOption": currentCommonSearchFilterType = InstrumentTypeEnum.OPT.ToString(); break;
@@ -1946,7 +1946,7 @@ namespace MarketManager.Ui.Search
                             
                             MarketManager.Ui.Search.Wrapper.SearchEngine.TraceQuery(query, ControlType.CommonSearch);
 
-                            InstrumentTypeEnum commonSearchFilter = InstrumentTypeEnum.NULL;
+                            InstrumentTypeEnum commonSearchFilter = InstrumentTypeEnum.Unspecified;
                             if (!string.IsNullOrEmpty(this.CurrentCommonSearchFilterType))
                                 commonSearchFilter = (InstrumentTypeEnum)Enum.Parse(typeof(InstrumentTypeEnum), CurrentCommonSearchFilterType, true);
 
@@ -2849,7 +2849,7 @@ namespace MarketManager.Ui.Search
                             case "CommonMK":
                                 tab.Text = RtsInnerTabsByControlType.GetTranslatedNameById(ControlType.CommonSearch, tab.Key).Replace("{0}", "\n(" + searchResultCache.CommonSearch.CountMK + ")");
                                 tab.Tag = searchResultCache.CommonSearch.CountMK;
-                                if (tab.Selected) this.subControl.Tag = InstrumentTypeEnum.MKT.ToString();
+                                if (tab.Selected) this.subControl.Tag = InstrumentTypeEnum.MK.ToString();
                                 break;
                             case "CommonCertificate":
                                 tab.Text = RtsInnerTabsByControlType.GetTranslatedNameById(ControlType.CommonSearch, tab.Key).Replace("{0}", "\n(" + searchResultCache.CommonSearch.CountCER + ")");

@@ -69,7 +69,7 @@ namespace MarketManager.Ui.Search.Wrapper
         private bool isDisposed = false;
         private Data.DataCore dataCore = null;
         private bool isSettingData = false;
-        private ControlType currentSearchType = Data.DataProvider.ControlType.Blank;
+        private ControlType currentSearchType = ControlType.Blank;
         private string currentSearchResultControlType = null;
         private SearchResultPanel searchResultPanel = null;
         private SearchEngineInputData searchInputData = null;
@@ -238,7 +238,7 @@ namespace MarketManager.Ui.Search.Wrapper
                 grid.Rows.Add(header);
 
                 // add the grid to the report
-                ReportTable table = new ReportTable(grid, ReportControlInsertType.PageBegin, false, 0, 0);
+                ReportTable table = new ReportTable(grid, ReportControlInsertType.Page, false, 0, 0);
                 table.BorderColor = Color.Transparent;
                 reportHeader = table;
             }
@@ -783,7 +783,7 @@ namespace MarketManager.Ui.Search.Wrapper
                 case (ControlType.CommonSearch):
                     #region CommonSearch
                     TraceQuery(query, ControlType.CommonSearch);
-                    Data.Search.SearchServer.InstrumentTypeEnum commonSearchFilter = Data.Search.SearchServer.InstrumentTypeEnum.None;
+                    Data.Search.SearchServer.InstrumentTypeEnum commonSearchFilter = Data.Search.SearchServer.InstrumentTypeEnum.Unspecified;
                     if (!String.IsNullOrEmpty(CurrentCommonSearchFilterType))
                     {
                         commonSearchFilter = (Data.Search.SearchServer.InstrumentTypeEnum)Enum.Parse(typeof(Data.Search.SearchServer.InstrumentTypeEnum), CurrentCommonSearchFilterType, true);
@@ -855,7 +855,7 @@ namespace MarketManager.Ui.Search.Wrapper
 
                     Data.Search.SearchServer.SearchRequestDataInfoObjectQuickSearch QuickSearchInfo = null; 
                      
-                    Data.Search.SearchServer.InstrumentTypeEnum quickSearchFilter = Data.Search.SearchServer.InstrumentTypeEnum.None;
+                    Data.Search.SearchServer.InstrumentTypeEnum quickSearchFilter = Data.Search.SearchServer.InstrumentTypeEnum.Unspecified;
                     string searchString = string.Empty;
                     if (!String.IsNullOrEmpty(searchFilterTag))
                     {
@@ -907,20 +907,20 @@ namespace MarketManager.Ui.Search.Wrapper
                             fieldsToCommonSearch,
                             new Data.Search.SearchServer.InstrumentTypeEnum[] { quickSearchFilter });
 
-                             if (quickSearchFilter == Data.Search.SearchServer.InstrumentTypeEnum.CHAIN)
+                             if (quickSearchFilter == Data.Search.SearchServer.InstrumentTypeEnum.MSC_Chain)
                              {
-                                 QuickSearchInfo.QuickSearchChainStatus = Data.Search.SearchServer.QuickSearchChainStatus.OnlyChains;
+                                 QuickSearchInfo.QuickSearchChainStatus = Data.Search.SearchServer.QuickSearchChainStatus.RequestOnlyChain;
                              }
                              else 
                              {
                                  if (!newSearch)
                                  {
-                                     QuickSearchInfo.QuickSearchChainStatus = Data.Search.SearchServer.QuickSearchChainStatus.Default;
+                                     QuickSearchInfo.QuickSearchChainStatus = Data.Search.SearchServer.QuickSearchChainStatus.RequestWithChain;
                                  }
                                  else
                                  {
                                      newSearch = false;
-                                     QuickSearchInfo.QuickSearchChainStatus = Data.Search.SearchServer.QuickSearchChainStatus.NoChains;
+                                     QuickSearchInfo.QuickSearchChainStatus = Data.Search.SearchServer.QuickSearchChainStatus.RequestWithoutChain;
                                  }
 
                              }
@@ -2151,7 +2151,7 @@ namespace MarketManager.Ui.Search.Wrapper
 
                                     if (tab.Selected)
                                     {
-                                        searchFilterTag = MarketManager.Data.Search.SearchServer.InstrumentTypeEnum.CHAIN.ToString();
+                                        searchFilterTag = MarketManager.Data.Search.SearchServer.InstrumentTypeEnum.MSC_Chain.ToString();
                                     }
                                     break;
                                     case 14:
@@ -3075,26 +3075,58 @@ namespace MarketManager.Ui.Search.Wrapper
             {
                 List<Data.Search.SearchServer.CommonPossibleSearchFields> resultCommonSearchFields = new List<Data.Search.SearchServer.CommonPossibleSearchFields>();
                 if (AppUtils.Settings.GetBool("DETAIL_SEARCH_USE_ADD_PARA_NAMES", true))
-                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.DESCRIPTION);
+                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.names);
                 if (AppUtils.Settings.GetBool("DETAIL_SEARCH_USE_ADD_PARA_TICKERS", true))
-                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.SYMBOL);
+                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.tickers);
                 if (AppUtils.Settings.GetBool("DETAIL_SEARCH_USE_ADD_PARA_ISIN", true))
-                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.ISIN);
+                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.isin);
                 if (AppUtils.Settings.GetBool("DETAIL_SEARCH_USE_ADD_PARA_WKN", true))
-                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.WKN);
+                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.wkn);
                 if (AppUtils.Settings.GetBool("DETAIL_SEARCH_USE_ADD_PARA_VWDSYMBOL", true))
                 {
-                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.SYMBOL_GALSATO);
-                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.SYMBOL_GALSATO_PRIMARY_MARKET);
+                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.vwdsymbol);
+                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.vwdcode);
                 }
                 if (AppUtils.Settings.GetBool("DETAIL_SEARCH_USE_ADD_PARA_VALOR", true))
-                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.VALOR);
+                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.valor);
                 if (AppUtils.Settings.GetBool("DETAIL_SEARCH_USE_ADD_PARA_LEI", true))
-                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.LEI);
+                    resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.lei);
 
                 return resultCommonSearchFields.ToArray();
             }
         }
+        /// <summary>
+        /// The instrument types the common search counts, one per result tab (TabIndex2SearchString);
+        /// MSC, the tab of all instruments, among them.
+        /// </summary>
+        internal static Data.Search.SearchServer.InstrumentTypeEnum[] InstrumentTypesForCommonSearch
+        {
+            get
+            {
+                List<Data.Search.SearchServer.InstrumentTypeEnum> types = new List<Data.Search.SearchServer.InstrumentTypeEnum>(InstrumentTypesForQuickSearch);
+                types.Add(Data.Search.SearchServer.InstrumentTypeEnum.MSC);
+                return types.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The instrument types the quick search's first page counts: the tabs' types without MSC,
+        /// which would switch the request to the search of all instruments.
+        /// </summary>
+        internal static Data.Search.SearchServer.InstrumentTypeEnum[] InstrumentTypesForQuickSearch
+        {
+            get
+            {
+                return new Data.Search.SearchServer.InstrumentTypeEnum[] {
+                    Data.Search.SearchServer.InstrumentTypeEnum.STK, Data.Search.SearchServer.InstrumentTypeEnum.BND,
+                    Data.Search.SearchServer.InstrumentTypeEnum.FND, Data.Search.SearchServer.InstrumentTypeEnum.FUT,
+                    Data.Search.SearchServer.InstrumentTypeEnum.IND, Data.Search.SearchServer.InstrumentTypeEnum.OPT,
+                    Data.Search.SearchServer.InstrumentTypeEnum.WNT, Data.Search.SearchServer.InstrumentTypeEnum.CER,
+                    Data.Search.SearchServer.InstrumentTypeEnum.MK, Data.Search.SearchServer.InstrumentTypeEnum.CUR,
+                    Data.Search.SearchServer.InstrumentTypeEnum.GNS, Data.Search.SearchServer.InstrumentTypeEnum.MER };
+            }
+        }
+
         /// <summary>
         /// Liefert die unveränderten Suchfelder für die Abriatragagesuche.
         /// </summary>
@@ -3104,7 +3136,7 @@ namespace MarketManager.Ui.Search.Wrapper
             get
             {
                 List<Data.Search.SearchServer.CommonPossibleSearchFields> resultCommonSearchFields = new List<Data.Search.SearchServer.CommonPossibleSearchFields>();
-                resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.ISIN);
+                resultCommonSearchFields.Add(Data.Search.SearchServer.CommonPossibleSearchFields.isin);
                 return resultCommonSearchFields.ToArray();
             }
         }
