@@ -198,5 +198,41 @@ namespace MarketManager.Tests.App
                 }
             }
         }
+
+        [Fact]
+        public void AWorkspaceSavedAsWssBringsBackItsWorksheets()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = Start(f, "secret");
+                try
+                {
+                    Worksheet second = Call<Worksheet>(form, "AddWorksheet");
+                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
+                    TextBoxTool name = (TextBoxTool)tools.Tools["NAME"];
+                    name.Text = "Bonds";
+                    form.HandleToolValueChanged(new ToolEventArgs(name));
+                    form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools["TB_ALL_FIELDS"], null), new DataObject()), new DataObject());
+                    string wss = Path.Combine(f.Folders.User, "Bonds.wss");
+                    Call<object>(form, "SaveApplication", wss);
+                    Assert.True(File.Exists(wss));
+
+                    // Opening a workspace first saves the open one under its name: the saved file is kept aside.
+                    string saved = Path.Combine(f.Folders.User, "Saved.wss");
+                    File.Copy(wss, saved);
+                    // The sheet goes; opening the file brings it back.
+                    Answer(DialogResult.Yes);
+                    Call<object>(form, "RemoveWorkSheet", second.Tab);
+                    Assert.Equal(new[] { "FRAME.Worksheet1" }, Sheets(form));
+                    Call<object>(form, "LoadApplication", saved);
+                    Pump(() => Sheets(form).Length == 2);
+                    Assert.Equal(new[] { "FRAME.Worksheet1", "Bonds" }, Sheets(form));
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
     }
 }

@@ -166,6 +166,11 @@ namespace Infragistics.Win.UltraWinTabControl
                     Controls.Add(tab.TabPage);
                 }
             }
+            if (selectedTab != null && tabs.Count == 0)
+            {
+                // The last tab is gone: none is selected.
+                selectedTab = null;
+            }
             if ((selectedTab == null || !tabs.Contains(selectedTab)) && tabs.Count > 0)
             {
                 selectedTab = null;

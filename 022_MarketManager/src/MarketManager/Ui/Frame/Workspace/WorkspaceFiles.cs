@@ -78,10 +78,10 @@ namespace MarketManager.Ui.Frame
             public string AbsolutFileName { get { return Get<string>("AbsolutFileName"); } set { Set("AbsolutFileName", value); } }
             public string AbsolutStyleFileName { get { return Get<string>("AbsolutStyleFileName"); } set { Set("AbsolutStyleFileName", value); } }
             public string ControlFileName { get { return Get<string>("ControlFileName"); } set { Set("ControlFileName", value); } }
-            public string StyleStream { get { return Get<string>("StyleStream"); } set { Set("StyleStream", value); } }
-            public string ControlStream { get { return Get<string>("ControlStream"); } }
-            public string UDMStream { get { return Get<string>("UDMStream"); } }
-            public string MaximizationStream { get { return Get<string>("MaximizationStream"); } }
+            public string StyleStream { get { return Null("StyleStream") ? null : Get<string>("StyleStream"); } set { Set("StyleStream", value); } }
+            public string ControlStream { get { return Null("ControlStream") ? null : Get<string>("ControlStream"); } }
+            public string UDMStream { get { return Null("UDMStream") ? null : Get<string>("UDMStream"); } }
+            public string MaximizationStream { get { return Null("MaximizationStream") ? null : Get<string>("MaximizationStream"); } }
 
             public bool IsBankordnerIdNull() { return Null("BankordnerId"); }
             public bool IsCompositeKeyNull() { return Null("CompositeKey"); }
