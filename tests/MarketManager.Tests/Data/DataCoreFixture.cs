@@ -65,9 +65,10 @@ namespace MarketManager.Tests.Data
             // The settings and data files 013 ships in Config/ of the output.
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")))
                 CoreFolders.Write(config, Path.GetFileName(file), File.ReadAllText(file));
-            // And the Reuters field map 013 ships in FieldMaps/.
-            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FieldMaps")))
-                CoreFolders.Write(Path.Combine(Folders.App, "FieldMaps"), Path.GetFileName(file), File.ReadAllText(file));
+            // And the Reuters field map 013 ships in FieldMaps/, the quote-list headings 018 ships in General/.
+            foreach (string folder in new[] { "FieldMaps", "General" })
+                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder)))
+                    CoreFolders.Write(Path.Combine(Folders.App, folder), Path.GetFileName(file), File.ReadAllText(file));
             // Every user gets a permissions document; the market server decides who may log on.
             foreach (string user in new[] { "alice", "mallory" })
                 CoreFolders.Write(config, "perm_" + user + ".xml",
