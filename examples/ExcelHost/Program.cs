@@ -1,14 +1,12 @@
 // The host example: plays Excel's part for the Excel add-in (part 019) over the in-memory Excel of
 // stubs/Office and the add-in framework stand-in of stubs/ObroVik, as Excel would: on an STA thread
-// with a message loop it opens a workbook, loads the add-in's worksheet-function module, enters the
-// formulas it was given, calculates them and prints the cells. The add-in module itself (AddinModule,
-// with its ribbon, log-on and RTD servers) is loaded here once part 019 compiles it.
-//   mono examples/ExcelHost/bin/Debug/ExcelHost.exe "A1=formula" ...
+// with a message loop it loads the add-in (Host: its module, worksheet functions, RTD servers and
+// timer macro, with the installation of this folder), logs on with the ribbon's connect button, enters
+// the formulas it was given, clicks the ribbon's refresh-all button, runs Excel's message loop for five
+// seconds and prints the cells.
+//   mono examples/ExcelHost/bin/Debug/ExcelHost.exe USER PASSWORD "A1=formula" ...
 using System;
 using System.Collections.Generic;
-using InMemoryExcel;
-using MarketManager.Ui.Addin;
-using Microsoft.Office.Interop.Excel;
 using ObroVik.MSO;
 
 namespace ExcelHost
@@ -18,37 +16,40 @@ namespace ExcelHost
         [STAThread]
         private static int Main(string[] args)
         {
-            ExcelApplication excel = new ExcelApplication();
-            Worksheet sheet = (Worksheet)excel.Workbooks.Add().Worksheets[1];
-
-            UDFFunctions functions = new UDFFunctions();
-            foreach (string name in ADXLoader.Connect(functions, excel))
+            if (args.Length < 2)
             {
-                string function = name;
-                excel.RegisterFunction(function, (caller, values) => ADXLoader.CallFunction(functions, function, caller, values));
+                Console.Error.WriteLine("usage: ExcelHost.exe USER PASSWORD \"A1=formula\" ...");
+                return 1;
             }
-
-            List<string> cells = new List<string>();
-            foreach (string arg in args)
+            using (Host host = new Host(AppDomain.CurrentDomain.BaseDirectory))
             {
-                int separator = arg.IndexOf('=');
-                if (separator <= 0)
+                if (!host.Connect(args[0], args[1]))
                 {
-                    Console.Error.WriteLine("usage: ExcelHost.exe \"A1=formula\" ...");
-                    return 1;
+                    Console.Error.WriteLine("not connected");
+                    return 2;
                 }
-                cells.Add(arg.Substring(0, separator));
-                sheet.Range[arg.Substring(0, separator)].Formula = arg.Substring(separator + 1);
-            }
 
-            // Excel calculates from its message loop.
-            excel.Calculate();
-            System.Windows.Forms.Application.DoEvents();
+                List<string> cells = new List<string>();
+                for (int i = 2; i < args.Length; i++)
+                {
+                    int separator = args[i].IndexOf('=');
+                    if (separator <= 0)
+                    {
+                        Console.Error.WriteLine("usage: ExcelHost.exe USER PASSWORD \"A1=formula\" ...");
+                        return 1;
+                    }
+                    cells.Add(args[i].Substring(0, separator));
+                    host.Sheet.Range[args[i].Substring(0, separator)].Formula = args[i].Substring(separator + 1);
+                }
 
-            foreach (string cell in cells)
-            {
-                Range range = sheet.Range[cell];
-                Console.WriteLine(cell + "\t" + range.Formula + "\t" + range.Value2);
+                ADXLoader.Click(host.Addin, "btRefreshAll");
+                host.Until(() => false, 5000);
+
+                foreach (string cell in cells)
+                {
+                    Microsoft.Office.Interop.Excel.Range range = host.Sheet.Range[cell];
+                    Console.WriteLine(cell + "\t" + range.Formula + "\t" + range.Value2);
+                }
             }
             return 0;
         }
