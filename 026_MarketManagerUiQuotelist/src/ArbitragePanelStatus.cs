@@ -12,6 +12,8 @@ namespace MarketManager.Ui.Quotelist
 		InstrumentsFailedCallback,
 		InstrumentsReceived,
 		RecapReceived,
-		SizeChangeCompleted
+		SizeChangeCompleted,
+		// The states the arbitrage window (022) and its Reuters panel set and read
+		SizeChanged, InstrumentChanged, ColumnsAutoSized, ParametersChanged, LoadingCpdlItems, Failed, CpdlItemsLoaded
 	}
 }

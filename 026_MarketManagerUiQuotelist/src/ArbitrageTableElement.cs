@@ -11,6 +11,14 @@ namespace MarketManager.Ui.Quotelist
     public class ArbitrageTableElement : QuoteTableElement, ISerializableProperties
     {
         private string instrument;
+        private ControlProperties controlProperties = new ControlProperties();
+
+        /// <summary>The window's scroll positions and container, as the arbitrage window (022) saves them.</summary>
+        public ControlProperties ControlProperties
+        {
+            get { return controlProperties; }
+            set { controlProperties = value; }
+        }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public string Instrument

@@ -156,11 +156,15 @@ namespace MarketManager.Ui.Quotelist
                 SortGrid();
         }
 
+        /// <summary>Raised when the columns have been fitted (the arbitrage window, 022, sizes itself then).</summary>
+        public event EventHandler AutoSizeColumnsCompleted;
+
         public void AutoSizeColumns(bool forceAutosize)
         {
             foreach (QuoteListColumn column in gridControl.Columns)
                 AutoSizeColumn(column, forceAutosize);
             SetControlsWidth();
+            AutoSizeColumnsCompleted?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ using MarketManager.Ui.Reporting;
 using MarketManager.Ui.Tools;
 using MarketManager.Ui.Quotelist;
 using MarketManager.Ui.Quotelist.Look;
+using MarketManager.Ui.Quotelist.Grid;
 using MarketManager.Ui.Frame.Quotes;
 using MarketManager.Ui.Matrix.DynamicDialogs;
 using MarketManager.Ui.Scrolling;
