@@ -226,6 +226,9 @@ namespace MarketManager.Ui.Quotelist
                 this.scrollableHelper.ScrollbarHelper.SizeChanged();
 
                 this.setInstrument = true;
+
+                // The index's quotation flags: their recap lets the composition be requested.
+                this.Fields.Add(Instrument, QuotationFlagCache.FieldId);
                 
                 GetIndexComposition();
             }
@@ -870,6 +873,8 @@ namespace MarketManager.Ui.Quotelist
         /// </summary>
         protected override void OnBeforeInstrumentChange()
         {
+            if (!string.IsNullOrEmpty(Instrument))
+                this.Fields.Remove(Instrument, QuotationFlagCache.FieldId);
             this.setInstrument = false;
             this.recapInstrument = false;
         }

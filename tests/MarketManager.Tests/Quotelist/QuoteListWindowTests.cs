@@ -140,6 +140,21 @@ namespace MarketManager.Tests.Quotelist
         }
 
         [Fact]
+        public void AQuoteIndexListsTheConstituentsOfAnIndex()
+        {
+            // The index as the server holds it: its quotation flags carry bit 0 (valid) and bit 34 (an index with constituents).
+            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "DAX.ETR|Name=DAX|Exchange=ETR|SecType=3|PermissionType=RT|49=DAX|80=15000|2039=AQAAAAQ=|Constituents=SAP.ETR,BMW.ETR\n");
+            Show(() => new QuoteIndexControl(), window =>
+            {
+                window.Instrument = "DAX.ETR";
+                QuotePanel panel = window.Controls.OfType<QuotePanel>().Single();
+                Func<string[]> rows = () => panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).ToArray();
+                Assert.True(Until(() => rows().Contains("SAP.ETR") && rows().Contains("BMW.ETR")), string.Join(", ", rows()));
+            });
+            f.WriteInstruments("101.5", "120345");
+        }
+
+        [Fact]
         public void AQuoteListsColumnsAndSortAreSavedAndRestored()
         {
             string file = Path.Combine(f.Folders.User, "watchlist.xml");
