@@ -1,9 +1,11 @@
 // Stand-in for Infragistics.Win.UltraWinTabControl: UltraTabControl with its tabs and tab pages.
-// The tab headers are buttons of a WinForms ToolStrip at the top; the selected tab's page fills
-// the rest, and the controls of the shared controls page move onto the selected page.
+// The tab headers are painted in a strip at the top (the control holds no other child than its
+// pages, as the themes expect) and a click selects one; the selected tab's page fills the rest,
+// and the controls of the shared controls page move onto the selected page.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTabs;
 
@@ -42,7 +44,6 @@ namespace Infragistics.Win.UltraWinTabControl
 
     public class UltraTabControl : UltraTabControlBase
     {
-        private readonly ToolStrip header = new ToolStrip();
         private readonly UltraTabsCollection tabs;
         private UltraTab selectedTab;
         private UltraTabSharedControlsPage sharedControlsPage;
@@ -50,10 +51,8 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTabControl()
         {
             tabs = new UltraTabsCollection(this);
-            header.Dock = DockStyle.Top;
-            header.GripStyle = ToolStripGripStyle.Hidden;
-            header.CanOverflow = true;
-            Controls.Add(header);
+            SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
+            Padding = new Padding(0, Font.Height + 8, 0, 0);
         }
 
         public event SelectedTabChangingEventHandler SelectedTabChanging;
@@ -150,17 +149,8 @@ namespace Infragistics.Win.UltraWinTabControl
         /// <summary>Shows the headers of the visible tabs and the page of the selected one.</summary>
         internal void RefreshTabs()
         {
-            header.Items.Clear();
             foreach (UltraTab tab in tabs)
             {
-                UltraTab current = tab;
-                ToolStripButton button = new ToolStripButton(tab.Text);
-                button.Visible = tab.Visible;
-                button.ToolTipText = tab.ToolTipText;
-                button.Checked = tab == selectedTab;
-                button.Enabled = tab.Enabled;
-                button.Click += delegate { SelectedTab = current; };
-                header.Items.Add(button);
                 if (tab.TabPage != null && tab.TabPage.Parent != this)
                 {
                     Controls.Add(tab.TabPage);
@@ -194,10 +184,7 @@ namespace Infragistics.Win.UltraWinTabControl
 
         private void ShowSelected()
         {
-            foreach (ToolStripItem item in header.Items)
-            {
-                ((ToolStripButton)item).Checked = false;
-            }
+            Invalidate();
             foreach (UltraTab tab in tabs)
             {
                 if (tab.TabPage == null)
@@ -210,8 +197,6 @@ namespace Infragistics.Win.UltraWinTabControl
                 if (selected)
                 {
                     tab.TabPage.BringToFront();
-                    // Docked last in z-order, the header takes the top edge before the page fills the rest.
-                    header.SendToBack();
                     if (sharedControlsPage != null)
                     {
                         foreach (Control shared in new ArrayList(sharedControlsPage.SharedControls))
@@ -221,10 +206,46 @@ namespace Infragistics.Win.UltraWinTabControl
                     }
                 }
             }
-            int index = selectedTab == null ? -1 : tabs.IndexOf(selectedTab);
-            if (index >= 0 && index < header.Items.Count)
+        }
+
+        /// <summary>The header of each visible tab, side by side as wide as its text.</summary>
+        private IEnumerable<KeyValuePair<UltraTab, Rectangle>> Headers()
+        {
+            int left = 0;
+            foreach (UltraTab tab in tabs)
             {
-                ((ToolStripButton)header.Items[index]).Checked = true;
+                if (tab.Visible)
+                {
+                    int width = TextRenderer.MeasureText(tab.Text ?? "", Font).Width + 12;
+                    yield return new KeyValuePair<UltraTab, Rectangle>(tab, new Rectangle(left, 0, width, Padding.Top));
+                    left += width;
+                }
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            foreach (KeyValuePair<UltraTab, Rectangle> header in Headers())
+            {
+                if (header.Key == selectedTab)
+                {
+                    e.Graphics.FillRectangle(SystemBrushes.Window, header.Value);
+                }
+                e.Graphics.DrawRectangle(SystemPens.ControlDark, header.Value.X, header.Value.Y, header.Value.Width - 1, header.Value.Height - 1);
+                TextRenderer.DrawText(e.Graphics, header.Key.Text, Font, header.Value, header.Key.Enabled ? ForeColor : SystemColors.GrayText);
+            }
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            foreach (KeyValuePair<UltraTab, Rectangle> header in Headers())
+            {
+                if (header.Key.Enabled && header.Value.Contains(e.Location))
+                {
+                    SelectedTab = header.Key;
+                }
             }
         }
     }
