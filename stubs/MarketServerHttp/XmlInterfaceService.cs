@@ -103,6 +103,10 @@ namespace MarketServer.Http
                 {
                     answer = ProfessionalTrades(Get(parameters, "market"), Get(parameters, "date"));
                 }
+                else if (block.key == "MSC_BestTool")
+                {
+                    answer = BestTool(parameters);
+                }
                 else if (block.key == "BND_YieldStructure")
                 {
                     answer = YieldStructure(Get(parameters, "countryCode"), Get(parameters, "date"));

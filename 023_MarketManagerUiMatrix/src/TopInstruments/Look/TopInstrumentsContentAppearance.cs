@@ -8,7 +8,7 @@ namespace MarketManager.Ui.Matrix.TopInstruments.Look
     /// Theme values for the best-of grid content. As a struct it is copied on assignment, so a
     /// property set on a copy does not reach the original.
     /// </summary>
-    public struct TopInstrumentsContentAppearance : IContentAppearance, ITableAppearance
+    public struct TopInstrumentsContentAppearance : IContentAppearance, ITableAppearance, IAlternateColorsAppearance, ITabControlAppearance, IDisabledColorsAppearance, IBorderColorAppearance, IBoldFontAppearance
     {
         #region IAppearance Members
 

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using MarketManager.Data;
+using MarketManager.Data.Fields;
+using MarketManager.Data.Web.XmlInterface;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Tests.Ui;
+using MarketManager.Ui;
+using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.HeadingsManager;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Matrix;
+using MarketManager.Ui.Matrix.TopInstruments;
+using MarketManager.Ui.Serialization;
+using Xunit;
+
+namespace MarketManager.Tests.Matrix
+{
+    /// <summary>
+    /// The top-instruments window: a tab's underlyings with their live prices, and the
+    /// instruments the XML interface ranks for them.
+    /// </summary>
+    [Collection("DataCore")]
+    public class TopInstrumentsTests : IClassFixture<DataCoreSession>
+    {
+        private readonly DataCoreSession f;
+
+        public TopInstrumentsTests(DataCoreSession session)
+        {
+            f = session;
+        }
+
+        /// <summary>The Dow Jones and three of its members with their change of the day in percent.</summary>
+        private void WriteIndex(string indexLast)
+        {
+            string path = Path.Combine(f.Data, "instruments.txt");
+            File.AppendAllText(path,
+                "INDU.IDX|Name=Dow Jones|ISIN=US2605661048|Exchange=IDX|SecType=5|PermissionType=RT|49=Dow Jones|80=" + indexLast + "\n" +
+                "MSFT.NYS|Name=Microsoft|ISIN=US5949181045|Exchange=NYS|SecType=1|PermissionType=RT|49=Microsoft|80=415.10|Index=INDU.IDX|ChangePercent=1.25\n" +
+                "AAPL.NYS|Name=Apple|ISIN=US0378331005|Exchange=NYS|SecType=1|PermissionType=RT|49=Apple|80=189.20|Index=INDU.IDX|ChangePercent=2.10\n" +
+                "KO.NYS|Name=Coca-Cola|ISIN=US1912161007|Exchange=NYS|SecType=1|PermissionType=RT|49=Coca-Cola|80=61.50|Index=INDU.IDX|ChangePercent=-0.40\n");
+            File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(new Random().Next(1, 1000)));
+        }
+
+        private static IEnumerable<T> Descendants<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T t in Descendants<T>(child))
+                    yield return t;
+            }
+        }
+
+        private static bool Until(Func<bool> probe)
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                if (probe())
+                    return true;
+                System.Threading.Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        [Fact]
+        public void TheMembersOfAnIndexAreRankedByTheirChangeAndTheIndexRowFollowsItsPrice()
+        {
+            f.WriteInstruments("101.5", "120345");
+            WriteIndex("34650.40");
+            // The tab's request: the index members (Index names their underlying), one column for
+            // each exchange, ranked by their change.
+            CoreFolders.Write(f.Folders.User, "TopInstrumentRequestsByKeys.xml",
+                "<TopInstrumentRequestsByKeys><ListSearchRequestsByKey><TopInstrumentRequestByKey>" +
+                "<TopInstrumentQueryParameterList /><Type>STK</Type><Key>DOW_JONES</Key><PrimaryField>Index</PrimaryField>" +
+                "<SecondaryField>Exchange</SecondaryField><SortField>ChangePercent</SortField><Factor>1</Factor>" +
+                "</TopInstrumentRequestByKey></ListSearchRequestsByKey></TopInstrumentRequestsByKeys>");
+            // The standard headings the program ships (BestOfDOW_JONES: name, last, the ranked columns).
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
+                CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
+            FieldInfo loaded = typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static);
+            loaded.SetValue(null, false);
+            using (Form form = new Form())
+            {
+                MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore);
+                f.DataCore.MagicCallFromUiThread();
+                try
+                {
+                    TopInstrumentsControl window = new TopInstrumentsControl(TopInstrumentsType.DOW_JONES);
+                    window.Dock = DockStyle.Fill;
+                    form.Controls.Add(window);
+                    form.Show();
+                    TableGrid grid = Descendants<PageableTableControl>(window).Single().TableControl.Table;
+                    Func<int, object> value = column => grid.GetValueCell(0, column).Value;
+                    Assert.True(Until(() => grid.Rows.Count == 1 && grid.Columns.Count == 3 && value(1) is Field && ((Field)value(1)).HasValidValue));
+                    Assert.Equal("INDU.IDX", grid.Rows[0].Instrument);
+                    Assert.Equal("Dow Jones", ((Field)value(0)).ToString());
+                    Assert.Equal(34650.4, ((Field)value(1)).DoubleValue, 2);
+                    // The exchange's column: its members by change, the best shown.
+                    Assert.Equal("NYS", grid.Columns[2].ColumnProperty.ColumnName);
+                    TopInstrumentsTable.TopInstruments ranked = (TopInstrumentsTable.TopInstruments)value(2);
+                    Assert.Equal(new[] { "AAPL.NYS 2.1", "MSFT.NYS 1.25", "KO.NYS -0.4" },
+                        Enumerable.Range(0, ranked.Count).Select(i => ranked[i].Instrument + " " + ranked[i].Value.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+                    Assert.Equal(2.1.ToString("0.00"), grid.GetValueCell(0, 2).Text);
+
+                    // The index moves: its row shows the new price.
+                    f.WriteInstruments("101.5", "120345");
+                    WriteIndex("34702.15");
+                    Assert.True(Until(() => ((Field)value(1)).DoubleValue == 34702.15));
+                    window.Dispose();
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                    FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                    ((Control)instance.GetValue(null)).Dispose();
+                    instance.SetValue(null, null);
+                    loaded.SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
+                    f.WriteInstruments("101.5", "120345");
+                }
+            }
+        }
+    }
+}
