@@ -480,7 +480,7 @@ namespace MarketManager.Data.Fields
           default:
             break;
         }
-        xmlInterfaceRequest.Add(new LongtermParameters(id, instrument, Common.SecType.Unknown, dateFrom, dateTo, new Common.Period(Common.TimeUnit.Year, 1), Common.TimeSeriesValues.All, true, new DataSeries(), "", dividend, performance, false));
+        xmlInterfaceRequest.Add(new LongtermParameters(id, instrument, Common.SecType.Unknown, dateFrom, dateTo, new Common.Period(Common.TimeUnit.Day, 1), Common.TimeSeriesValues.All, true, new DataSeries(), "", dividend, performance, false));
 
       }
 

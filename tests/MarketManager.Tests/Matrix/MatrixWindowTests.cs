@@ -9,6 +9,7 @@ using MarketManager.Tests.Ui;
 using MarketManager.Ui;
 using MarketManager.Ui.Galsato.Look.Themes;
 using MarketManager.Ui.Look;
+using MarketManager.Ui.Matrix.CorrelationMatrix;
 using MarketManager.Ui.Matrix.CrossRateMatrix;
 using MarketManager.Ui.Serialization;
 using Xunit;
@@ -86,6 +87,36 @@ namespace MarketManager.Tests.Matrix
                 Assert.Equal(1.0851, rate(0, 1).DoubleValue, 4);
                 Assert.Equal(0.788038, rate(1, 2).DoubleValue, 6);
                 Assert.Equal(1.268974, rate(2, 1).DoubleValue, 6);
+            });
+        }
+
+        [Fact]
+        public void TheCorrelationMatrixCorrelatesTheClosesOfThreeInstruments()
+        {
+            // Four daily closes each. SAP 10 11 12 13 and BMW 20 21 23 22 deviate from their means
+            // by (-1.5 -0.5 0.5 1.5) and (-1.5 -0.5 1.5 0.5), the bond's 5 3 4 2 by
+            // (1.5 -0.5 0.5 -1.5); each sums to 5 squared. Covariances: SAP/BMW 4, SAP/bond -4,
+            // BMW/bond -2, so the correlations are 0.8, -0.8 and -0.4.
+            string[] symbols = { "SAP.ETR", "BMW.ETR", "BOND.ETR" };
+            decimal[][] closes = { new[] { 10m, 11m, 12m, 13m }, new[] { 20m, 21m, 23m, 22m }, new[] { 5m, 3m, 4m, 2m } };
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(f.Data, "timeseries"));
+            for (int i = 0; i < 3; i++)
+                System.IO.File.WriteAllLines(System.IO.Path.Combine(f.Data, "timeseries", symbols[i] + ".csv"), Enumerable.Range(0, 4).Select(day =>
+                    string.Format(System.Globalization.CultureInfo.InvariantCulture, "2024-03-{0:00}T17:30:00;{1};{1};{1};{1};1000", 4 + day, closes[i][day])));
+            CorrelationMatrixProperties properties = new CorrelationMatrixProperties { Symmetric = false };
+            properties.Parameters = new MarketManager.Data.Fields.PerformanceParameter { DateStart = new DateTime(2024, 3, 1), DateEnd = new DateTime(2024, 3, 8) };
+            properties.RowHeader.AddRange(symbols);
+            properties.ColumnHeader.AddRange(symbols);
+            Show(() => new CorrelationMatrixControl(properties), window =>
+            {
+                CorrelationMatrix matrix = window.Controls.OfType<CorrelationMatrix>().Single();
+                Func<int, int, Field> value = (row, column) => matrix.Rows[row].Cells[matrix.Columns[column]].Value as Field;
+                Assert.True(Until(() => Enumerable.Range(0, 3).All(row => Enumerable.Range(0, 3).All(column => value(row, column) != null && value(row, column).HasValidValue))));
+                Assert.Equal(1.0, value(0, 0).DoubleValue, 6);
+                Assert.Equal(0.8, value(0, 1).DoubleValue, 6);
+                Assert.Equal(-0.8, value(0, 2).DoubleValue, 6);
+                Assert.Equal(-0.4, value(1, 2).DoubleValue, 6);
+                Assert.Equal(-0.4, value(2, 1).DoubleValue, 6);
             });
         }
     }
