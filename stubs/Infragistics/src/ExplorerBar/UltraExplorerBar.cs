@@ -253,7 +253,8 @@ namespace Infragistics.Win.UltraWinExplorerBar
         /// <summary>The control holding the group's content.</summary>
         public UltraExplorerBarContainerControl Container
         {
-            get { return container; }
+            // A group added in code gets an empty container when first asked, as the designer's get theirs.
+            get { return container ?? (container = new UltraExplorerBarContainerControl()); }
             set
             {
                 container = value;
