@@ -275,6 +275,15 @@ namespace MarketManager.Ui.Matrix.BaseComponents
             if (base.CellViewer != null) return true;
             return false;
         }
+
+        /// <summary>
+        /// Opens or closes a drop-down viewer of the cell at the cursor (DropDownComboCell's);
+        /// a plain value cell has none and returns false.
+        /// </summary>
+        public virtual bool ToggleCellViewerAtCursor()
+        {
+            return false;
+        }
         #endregion //Methods
 
         #region Constructor
@@ -290,6 +299,13 @@ namespace MarketManager.Ui.Matrix.BaseComponents
         /// yet; an existing cell for the same column stays in the map and this instance is not
         /// added.
         /// </summary>
+        /// <summary>
+        /// A cell of no row and column yet (DropDownComboCell).
+        /// </summary>
+        public ValueCell() : this(null, null)
+        {
+        }
+
         public ValueCell(Row row, Column column) : base(null)
         {
             this.row = row;
