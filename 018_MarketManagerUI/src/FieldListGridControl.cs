@@ -27,6 +27,8 @@ namespace MarketManager.Ui
         public FieldListGridControl()
         {
             grid.DisplayLayout.Bands.Add(new UltraGridBand("Band 0", -1));
+            // A click selects the field's row (the themes colour the grid by its click action).
+            grid.DisplayLayout.Override.CellClickAction = CellClickAction.RowSelect;
             grid.Dock = DockStyle.Fill;
             grid.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
             grid.MouseDown += delegate(object sender, MouseEventArgs e)

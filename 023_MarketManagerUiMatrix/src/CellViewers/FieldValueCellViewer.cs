@@ -22,9 +22,10 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		protected internal override void Paint(MatrixCell cell, GdiGraphics graphics, PainterBase painter, GdiRectangle rect)
 		{
 			FieldChange changeStatus = GetFieldChange(cell);
-			// Change colouring needs the column flag, the cell flag and an actual change; the cell
-			// must be a ValueCell.
-			if((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting && changeStatus != FieldChange.Neutral)
+			// Change colouring needs the column flag, the cell flag and an actual change (a field's
+			// first value has none: Undefined, which the painters do not colour); the cell must be
+			// a ValueCell.
+			if((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting && changeStatus != FieldChange.Neutral && changeStatus != FieldChange.Undefined)
 				painter.PaintFieldChange(graphics, GetCellText(cell), GetFieldChange(cell), rect, HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
 			else
 				base.Paint (cell, graphics, painter, rect);
@@ -55,7 +56,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 		{
 			PainterBase painter = PainterCollection.GetPainter(this);
 			FieldChange changeStatus = GetFieldChange(cell);
-			if((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting && changeStatus != FieldChange.Neutral)
+			if((cell as ValueCell).Column.ChangePainting && (cell as ValueCell).ChangePainting && changeStatus != FieldChange.Neutral && changeStatus != FieldChange.Undefined)
 				painter.ApplyFieldChange(obj, GetCellText(cell), GetFieldChange(cell), HorizontalMargin, VerticalMargin, GetTextOptions(cell), options);
 			else
 				base.ApplyCell (obj, cell, options);

@@ -65,8 +65,8 @@ namespace MarketManager.Tests.Data
             // The settings and data files 013 ships in Config/ of the output.
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config")))
                 CoreFolders.Write(config, Path.GetFileName(file), File.ReadAllText(file));
-            // And the Reuters field map 013 ships in FieldMaps/, the quote-list headings 018 ships in General/.
-            foreach (string folder in new[] { "FieldMaps", "General" })
+            // And the Reuters field map 013 ships in FieldMaps/, the quote-list headings 018 ships in General/, the fields of each security type 013 ships in Xml/.
+            foreach (string folder in new[] { "FieldMaps", "General", "Xml" })
                 foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder)))
                     CoreFolders.Write(Path.Combine(Folders.App, folder), Path.GetFileName(file), File.ReadAllText(file));
             // Every user gets a permissions document; the market server decides who may log on.

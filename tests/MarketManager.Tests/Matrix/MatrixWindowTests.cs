@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -9,6 +10,7 @@ using MarketManager.Tests.Ui;
 using MarketManager.Ui;
 using MarketManager.Ui.Galsato.Look.Themes;
 using MarketManager.Ui.Look;
+using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Matrix.CorrelationMatrix;
 using MarketManager.Ui.Matrix.CrossRateMatrix;
 using MarketManager.Ui.Serialization;
@@ -118,6 +120,52 @@ namespace MarketManager.Tests.Matrix
                 Assert.Equal(-0.4, value(1, 2).DoubleValue, 6);
                 Assert.Equal(-0.4, value(2, 1).DoubleValue, 6);
             });
+        }
+
+        [Fact]
+        public void TheAllFieldsWindowListsEveryFieldOfAnInstrumentWithItsValue()
+        {
+            // SAP's fields: those the stand-in sends (symbol, name, volume, last) and those the data
+            // core works out, all with a value, by field id.
+            Show(() => new MarketManager.Ui.AllFields.AllFieldsWindow(new MarketManager.Ui.AllFields.Serialize.AllFieldsElement { Key = "SAP.ETR" }), window =>
+            {
+                TableLayoutGrid table = Descendants<MatrixControl<TableLayoutGrid>>(window).Single().Grid;
+                Assert.True(Until(() => table.Elements.Count >= 3 && table.Elements.Any(e => e.Id == "53")));
+                string[] ids = table.Elements.Select(e => e.Id).ToArray();
+                Assert.Subset(new HashSet<string>(ids), new HashSet<string> { "49", "53", "80" });
+                Assert.Equal(ids.OrderBy(id => long.Parse(id)), ids);
+                Assert.All(table.Elements, e => Assert.True(((Field)e.ValueCell.Value).HasValidValue));
+                Assert.Equal("SAP SE", ((Field)table.Elements["49"].ValueCell.Value).ToString());
+                Assert.Equal(101.5, ((Field)table.Elements["80"].ValueCell.Value).DoubleValue);
+                Assert.Equal(120345, ((Field)table.Elements["53"].ValueCell.Value).IntegerValue);
+            });
+        }
+
+        [Fact]
+        public void TheFieldMapNavigatorShowsAllFieldsAndTheFieldsOfEachSecurityType()
+        {
+            // The program's field map and its fields by security type (SecTypeInfos.xml).
+            Show(() => new MarketManager.Ui.Navigator.FieldmapNavigator(), navigator =>
+            {
+                navigator.LoadFields(null, null);
+                Infragistics.Win.UltraWinExplorerBar.UltraExplorerBar bar = Descendants<Infragistics.Win.UltraWinExplorerBar.UltraExplorerBar>(navigator).Single();
+                Func<int, List<string>> fields = group => ((MarketManager.Ui.Navigator.FieldmapNavigatorHelper)bar.Groups[group].Container.Tag).Fields;
+                Assert.Equal(f.DataCore.GetFieldMetaData().Select(m => m.Id).OrderBy(id => id), fields(0).OrderBy(id => id));
+                Assert.Equal(new[] { "4", "5", "11" }, Enumerable.Range(1, bar.Groups.Count - 1).Select(i => bar.Groups[i].Key));
+                Assert.Equal(new[] { "49", "80", "30", "28", "53", "25", "26" }, fields(1));
+                Assert.Equal(new[] { "49", "122", "80", "25" }, fields(2));
+            });
+        }
+
+        private static IEnumerable<T> Descendants<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T t in Descendants<T>(child))
+                    yield return t;
+            }
         }
     }
 }
