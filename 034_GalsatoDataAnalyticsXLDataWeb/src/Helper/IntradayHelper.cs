@@ -553,9 +553,11 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Helper
             int indexHigh = -1;
             int indexLow = -1;
             int indexClose = -1;
-            if (intradayParametersTrade.DataSeries.InnerValueMapping.Contains(DataValue.Last))
+            // A series of single trades (017's tick fill) holds each trade's price as its Close.
+            DataValue lastColumn = intradayParametersTrade.DataSeries.InnerValueMapping.Contains(DataValue.Last) ? DataValue.Last : DataValue.Close;
+            if (intradayParametersTrade.DataSeries.InnerValueMapping.Contains(lastColumn))
             {
-                indexLast = intradayParametersTrade.DataSeries.InnerValueMapping[DataValue.Last];
+                indexLast = intradayParametersTrade.DataSeries.InnerValueMapping[lastColumn];
             }
             if (intradayParametersTrade.DataSeries.InnerValueMapping.Contains(DataValue.Close))
             {
@@ -583,7 +585,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Helper
                 {
                     AggregatedTradeValue aggregatedTradeValue = new AggregatedTradeValue();
                     aggregatedTradeValue.time = intradayParametersTrade.DataSeries[i].TimeStamp;
-                    if (intradayParametersTrade.DataSeries.InnerValueMapping.Contains(DataValue.Last))
+                    if (intradayParametersTrade.DataSeries.InnerValueMapping.Contains(lastColumn))
                     {
                         aggregatedTradeValue.last = intradayParametersTrade.DataSeries[i].Values[indexLast];
                         if (aggregatedTradeValue.last > maxLast)

@@ -24,7 +24,9 @@ namespace MarketManager.Tests.Xl
 
         // Field 18 is the primary symbol, by which a request checks the instrument.
         private const string Instruments =
-            "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|SecType=1|PermissionType=RT|18=SAP.ETR|49=SAP SE|80=101.5\n" +
+            "SAP.ETR|Name=SAP SE|Exchange=ETR|ISIN=DE0007164600|Currency=EUR|SecType=1|PermissionType=RT|18=SAP.ETR|49=SAP SE|80=101.5\n" +
+            "SAP.FFM|Name=SAP SE|Exchange=FFM|ISIN=DE0007164600|Currency=EUR|SecType=1|PermissionType=RT|18=SAP.ETR|49=SAP SE|80=101.4\n" +
+            "SAP.NYS|Name=SAP SE|Exchange=NYS|ISIN=DE0007164600|Currency=USD|SecType=1|PermissionType=RT|18=SAP.NYS|49=SAP SE|80=110.1\n" +
             "BMW.ETR|Name=BMW AG|Exchange=ETR|ISIN=DE0005190003|SecType=1|PermissionType=RT|18=BMW.ETR|49=BMW AG|80=88.2\n" +
             "DAX.ETR|Name=DAX|Exchange=ETR|SecType=5|PermissionType=RT|18=DAX.ETR|49=DAX|80=17800|Constituents=SAP.ETR,BMW.ETR\n";
 
@@ -123,6 +125,74 @@ namespace MarketManager.Tests.Xl
 
             Assert.Empty(e.Instruments);
             Assert.Empty(WebRequestHelper.GetCurrentRequestsFromType(RunningRequestInfo.RequestInfoTypeEnum.IndexComposition));
+        }
+
+        [Fact]
+        public void ArbitrageListOfAnInstrumentInItsCurrency()
+        {
+            // The listings that share SAP.ETR's ISIN; the one in USD is left out.
+            Galsato.DataAnalyticsXL.Data.Web.Data.ArbitrageData data = xl.Helper.RequestArbitrageSync("SAP.ETR", "EUR", "vwdcode", false);
+
+            Assert.True(data.HasData);
+            Assert.Equal("DE0007164600 SAP SE", data.Isin + " " + data.Name);
+            Assert.Equal(new[] { "SAP.ETR ETR EUR", "SAP.FFM FFM EUR" }, data.QuoteData.Select(q => q.GalsatoCode + " " + q.MarketCode + " " + q.Currency).ToArray());
+        }
+
+        [Fact]
+        public void IntradayTradesOfADay()
+        {
+            // Every trade of the 4th, none of the 5th: its price, its volume and whether it makes a
+            // new high or low of the day (the first one does not).
+            xl.Write("timeseries/SAP.ETR.csv",
+                "2024-03-04T09:00:00;10.00;10.00;10.00;10.00;100\n" +
+                "2024-03-04T09:01:00;10.20;10.20;10.20;10.20;50\n" +
+                "2024-03-04T09:03:00;9.90;9.90;9.90;9.90;20\n" +
+                "2024-03-04T09:06:00;10.10;10.10;10.10;10.10;30\n" +
+                "2024-03-05T09:00:00;10.40;10.40;10.40;10.40;60\n");
+            IntradayParameterSet parameters = new IntradayParameterSet
+            {
+                Instrument = "SAP.ETR", AppId = "6", User = "alice", AuthType = "",
+                DateTimeFrom = new DateTime(2024, 3, 4, 0, 0, 0), DateTimeTo = new DateTime(2024, 3, 4, 23, 59, 59), WithTrade = true
+            };
+            parameters.DetermineTimeUnit(0);
+
+            IntradayCompletedEventArgs e = XlStandIn.Await<IntradayCompletedEventArgs>(
+                done => xl.Helper.IntradayDataCompleted += (s, a) => { if (a.UserObject == parameters) done(a); }, () => xl.Helper.GetIntradayData(parameters));
+
+            Assert.Equal(new[] { "09:00 10 100 ", "09:01 10.2 50 High", "09:03 9.9 20 Low", "09:06 10.1 30 " },
+                e.TradeValues.Select(v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:HH:mm} {1} {2} {3}", v.time, v.last, v.volume, v.highLow)).ToArray());
+            // Weighted by volume: (10.00*100 + 10.20*50 + 9.90*20 + 10.10*30) / 200.
+            Assert.Equal(10.055, e.Vwap, 9);
+        }
+
+        [Fact]
+        public void HistoryBetweenTwoDatesDailyAndByMonth()
+        {
+            xl.Write("timeseries/SAP.ETR.csv",
+                "2024-01-31T00:00:00;9.00;9.20;8.90;9.10;10;1\n" +
+                "2024-02-27T00:00:00;10.00;10.50;9.80;10.40;100;2\n" +
+                "2024-02-29T00:00:00;10.40;10.60;10.10;10.20;200;3\n" +
+                "2024-03-01T00:00:00;10.20;11.00;10.00;10.90;50;4\n" +
+                "2024-03-04T00:00:00;10.90;11.20;10.70;11.10;70;5\n" +
+                "2024-04-02T00:00:00;11.10;11.30;11.00;11.20;30;6\n");
+            Func<MarketManager.Data.Common.TimeUnit, string[]> history = unit =>
+            {
+                HistoryParameterSet parameters = new HistoryParameterSet
+                {
+                    Instrument = "SAP.ETR", AppId = "6", User = "alice", AuthType = "",
+                    DateFrom = new DateTime(2024, 2, 1), DateTo = new DateTime(2024, 3, 31), TimeUnit = unit, TimeUnitValue = 1
+                };
+                HistoryDataCompletedEventArgs e = XlStandIn.Await<HistoryDataCompletedEventArgs>(
+                    done => xl.Helper.HistoryDataCompleted += (s, a) => done(a), () => xl.Helper.GetHistoryData(parameters));
+                return e.Values.Select(v => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-dd} {1} {2} {3} {4} {5} {6}", v.time, v.open, v.high, v.low, v.close, v.volume, v.count)).ToArray();
+            };
+
+            // The days from the 1st of February to the 31st of March, as stored.
+            Assert.Equal(new[] { "2024-02-27 10 10.5 9.8 10.4 100 2", "2024-02-29 10.4 10.6 10.1 10.2 200 3", "2024-03-01 10.2 11 10 10.9 50 4", "2024-03-04 10.9 11.2 10.7 11.1 70 5" },
+                history(MarketManager.Data.Common.TimeUnit.Day));
+            // February: open of the 27th, close of the 29th; March: the 1st and the 4th.
+            Assert.Equal(new[] { "2024-02-01 10 10.6 9.8 10.2 300 5", "2024-03-01 10.2 11.2 10 11.1 120 9" },
+                history(MarketManager.Data.Common.TimeUnit.Month));
         }
     }
 }
