@@ -34,7 +34,7 @@ namespace MarketManager.Tests.App
         /// kept in the settings; then the main window and the splash screen's first activation,
         /// which logs on. Waits until the window is shown or the login handler has run.
         /// </summary>
-        private static MainForm Start(DataCoreFixture f, string password)
+        internal static MainForm Start(DataCoreFixture f, string password)
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             foreach (string dir in new[] { "Config", "Manifest", "UiPerso", "Properties", "Translations" })
@@ -49,6 +49,9 @@ namespace MarketManager.Tests.App
             typeof(GALSATO.MarketServer.Subscriber.MarketServerProvider).GetField("lastLogonEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
 
             MainForm form = new MainForm(false, SystemIcons.Application, new ControlCreator(), ThemeHelper.Themes);
+            // The helpers Program.Main hands to the window.
+            form.SearchMetaDataLoadHelper = (MarketManager.Ui.Controls.ISearchMetaDataLoadHelper)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("MarketManager.Ui.Frame.Controls.SearchMetaDataLoadHelper"), true);
+            form.ContextMenuHelper = (MarketManager.Ui.Controls.IContextMenuHelper)Activator.CreateInstance(typeof(MainForm).Assembly.GetType("MarketManager.Ui.Frame.Controls.ContextMenuHelper"), true);
             Form splash = form.ApplicationContext.MainForm;
             splash.Show();
             typeof(Form).GetMethod("OnActivated", Any).Invoke(splash, new object[] { EventArgs.Empty });
@@ -71,7 +74,7 @@ namespace MarketManager.Tests.App
             }
         }
 
-        private static void Pump(Func<bool> done)
+        internal static void Pump(Func<bool> done)
         {
             for (int i = 0; i < 300 && !done(); i++)
             {
@@ -80,7 +83,7 @@ namespace MarketManager.Tests.App
             }
         }
 
-        private static T Call<T>(MainForm form, string method, params object[] args)
+        internal static T Call<T>(MainForm form, string method, params object[] args)
         {
             return (T)typeof(MainForm).GetMethods(Any).First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(form, args);
         }
@@ -95,7 +98,7 @@ namespace MarketManager.Tests.App
         /// <summary>
         /// Answers the next modal box the window shows with the given result, keeping its texts.
         /// </summary>
-        private static void Answer(DialogResult result)
+        internal static void Answer(DialogResult result)
         {
             Texts.Clear();
             Timer timer = new Timer { Interval = 100 };
@@ -118,7 +121,7 @@ namespace MarketManager.Tests.App
                 Collect(child);
         }
 
-        private static void Close(MainForm form)
+        internal static void Close(MainForm form)
         {
             form.Dispose();
             form.ApplicationContext.MainForm?.Dispose();
@@ -191,42 +194,6 @@ namespace MarketManager.Tests.App
                     Call<object>(form, "RemoveWorkSheet", second.Tab);
                     Assert.Equal(new[] { "FRAME.Worksheet1" }, Sheets(form));
                     Assert.Contains("FRAME.MAINFORM_Worksheet_geändert_schliessen", Texts.ToString());
-                }
-                finally
-                {
-                    Close(form);
-                }
-            }
-        }
-
-        [Fact]
-        public void AWorkspaceSavedAsWssBringsBackItsWorksheets()
-        {
-            using (DataCoreFixture f = new DataCoreFixture())
-            {
-                MainForm form = Start(f, "secret");
-                try
-                {
-                    Worksheet second = Call<Worksheet>(form, "AddWorksheet");
-                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
-                    TextBoxTool name = (TextBoxTool)tools.Tools["NAME"];
-                    name.Text = "Bonds";
-                    form.HandleToolValueChanged(new ToolEventArgs(name));
-                    form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools["TB_ALL_FIELDS"], null), new DataObject()), new DataObject());
-                    string wss = Path.Combine(f.Folders.User, "Bonds.wss");
-                    Call<object>(form, "SaveApplication", wss);
-                    Assert.True(File.Exists(wss));
-
-                    // Opening a workspace first saves the open one under its name: the saved file is kept aside.
-                    string saved = Path.Combine(f.Folders.User, "Saved.wss");
-                    File.Copy(wss, saved);
-                    // The sheet goes; opening the file brings it back.
-                    Answer(DialogResult.Yes);
-                    Call<object>(form, "RemoveWorkSheet", second.Tab);
-                    Assert.Equal(new[] { "FRAME.Worksheet1" }, Sheets(form));
-                    Call<object>(form, "LoadApplication", saved);
-                    Pump(() => Sheets(form).Length == 2);
-                    Assert.Equal(new[] { "FRAME.Worksheet1", "Bonds" }, Sheets(form));
                 }
                 finally
                 {

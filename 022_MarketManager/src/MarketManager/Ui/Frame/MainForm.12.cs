@@ -165,8 +165,8 @@ namespace MarketManager.Ui.Frame
         }
 
         /// <summary>
-        /// The commands of the workspace and worksheet menus (Config/Tools.xml); false for any
-        /// other tool.
+        /// The commands of the workspace, worksheet and help menus (Config/Tools.xml); false for
+        /// any other tool.
         /// </summary>
         private bool HandleCommandTool(string key)
         {
@@ -180,6 +180,18 @@ namespace MarketManager.Ui.Frame
                     return true;
                 case "OPEN_STANDARD_WORKSPACE":
                     this.LoadDefaultWorkspace();
+                    return true;
+                case "SET_STANDARD_WORKSPACE":
+                    this.SetStandardWorkspace();
+                    return true;
+                case "RESET_STANDARD_WORKSPACE":
+                    this.ResetStandardWorkspace();
+                    return true;
+                case "SETTINGS":
+                    this.ShowSettingsForm();
+                    return true;
+                case "ABOUT":
+                    this.ShowInfoScreen();
                     return true;
                 case "SAVE_WORKSPACE":
                     if (string.IsNullOrEmpty(this.workspaceFileName))

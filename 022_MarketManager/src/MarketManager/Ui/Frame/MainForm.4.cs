@@ -79,6 +79,7 @@ namespace MarketManager.Ui.Frame
                 System.Windows.Forms.Application.DoEvents();
 
                 selectedWorksheet = currentSelectedWorksheet;
+                LoadLazyWorksheet(currentSelectedWorksheet);
 
                 // While a worksheet is being loaded, floating windows are not moved between
                 // worksheets. Loading code moves them itself once the layout is in place.

@@ -468,6 +468,8 @@ namespace MarketManager.Ui.Frame
             this.InitializeBrandControl();
 
             this.desktopAlert = new Alerts.Controls.CustomDesktopAlert();
+            // The print preview and image export of the windows (PrintControls, ExportControlAsImage).
+            this.reportManager = new MarketManager.Ui.Reporting.ReportManager();
             // The file filters come from the translations, so they are set only after the language
             // has been set up above.
             this.SAVE_DIALOG.Filter = AppUtils.Translations["DateiFormat.wss Dateien"];
