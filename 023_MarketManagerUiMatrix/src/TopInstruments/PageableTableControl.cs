@@ -12,7 +12,7 @@ namespace MarketManager.Ui.Matrix.TopInstruments
     /// <summary>
     /// One tab of the top-instruments window: a TopInstrumentsTableControl with a pager. Each page
     /// asks the XML interface for the ranked instruments of its type (MSC_BestTool), with the
-    /// filters of the type's request in TopInstrumentRequestsByKeys.xml, and shows the answer.
+    /// filters of the type's request in the program's Xml/TopInstrumentRequestsByKeys.xml, and shows the answer.
     /// </summary>
     public class PageableTableControl : PageableTableControlBase<TableGrid>
     {
@@ -26,7 +26,7 @@ namespace MarketManager.Ui.Matrix.TopInstruments
         private TopInstrumentsTableControl topInstrumentsTableControl;
 
         /// <summary>
-        /// The requests of all types, read once from the user directory; empty when the file is
+        /// The requests of all types, read once from the program's Xml directory; empty when the file is
         /// missing.
         /// </summary>
         internal static TopInstrumentRequestsByKeys TopInstrumentRequestsByKey
@@ -35,7 +35,7 @@ namespace MarketManager.Ui.Matrix.TopInstruments
             {
                 if (topInstrumentRequestsByKey == null)
                 {
-                    string path = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.User), requestsFileName);
+                    string path = Path.Combine(AppUtils.Settings.GetDirectory(Settings.Directory.Xml), requestsFileName);
                     if (File.Exists(path))
                     {
                         XmlSerializer xmlSerializer = new XmlSerializer(typeof(TopInstrumentRequestsByKeys));

@@ -5,7 +5,7 @@ namespace MarketManager.Ui.Matrix.TopInstruments
 {
     /// <summary>
     /// The requests of the top-instruments tables, one for each TopInstrumentsType name (Key), as
-    /// TopInstrumentRequestsByKeys.xml in the user directory holds them.
+    /// TopInstrumentRequestsByKeys.xml in the program's Xml directory holds them.
     /// </summary>
     [Serializable]
     public class TopInstrumentRequestsByKeys : ISerializableProperties

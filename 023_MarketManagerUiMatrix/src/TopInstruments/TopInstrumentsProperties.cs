@@ -15,7 +15,8 @@ namespace MarketManager.Ui.Matrix.TopInstruments
     public class TopInstrumentsProperties : SerializablePropertiesWithStyle<TopInstrumentsContentAppearance, EmptyConfigAppearance, TopInstrumentsStyle>, IControlProperties
     {
         private string contentKey;
-        private TopInstrumentsType selectedTableType;
+        // A new window opens on the first tab (the control names no tab for Unknown).
+        private TopInstrumentsType selectedTableType = TopInstrumentsType.FTSE100;
         private bool gridVisible = true;
         private bool alternateRowsColored;
         private bool optimizeRowHeight;

@@ -35,15 +35,15 @@ namespace MarketManager.Tests.Matrix
             f = session;
         }
 
-        /// <summary>The Dow Jones and three of its members with their change of the day in percent.</summary>
+        /// <summary>The FTSE 100 and three of its members with their change of the day in percent.</summary>
         private void WriteIndex(string indexLast)
         {
             string path = Path.Combine(f.Data, "instruments.txt");
             File.AppendAllText(path,
-                "INDU.IDX|Name=Dow Jones|ISIN=US2605661048|Exchange=IDX|SecType=5|PermissionType=RT|49=Dow Jones|80=" + indexLast + "\n" +
-                "MSFT.NYS|Name=Microsoft|ISIN=US5949181045|Exchange=NYS|SecType=1|PermissionType=RT|49=Microsoft|80=415.10|Index=INDU.IDX|ChangePercent=1.25\n" +
-                "AAPL.NYS|Name=Apple|ISIN=US0378331005|Exchange=NYS|SecType=1|PermissionType=RT|49=Apple|80=189.20|Index=INDU.IDX|ChangePercent=2.10\n" +
-                "KO.NYS|Name=Coca-Cola|ISIN=US1912161007|Exchange=NYS|SecType=1|PermissionType=RT|49=Coca-Cola|80=61.50|Index=INDU.IDX|ChangePercent=-0.40\n");
+                "UKX.IDX|Name=FTSE 100|ISIN=GB0001383545|Exchange=IDX|SecType=5|PermissionType=RT|49=FTSE 100|80=" + indexLast + "\n" +
+                "VOD.LSE|Name=Vodafone|ISIN=GB00BH4HKS39|Exchange=LSE|SecType=1|PermissionType=RT|49=Vodafone|80=0.72|Index=UKX.IDX|ChangePercent=1.25\n" +
+                "HSBA.LSE|Name=HSBC|ISIN=GB0005405286|Exchange=LSE|SecType=1|PermissionType=RT|49=HSBC|80=6.45|Index=UKX.IDX|ChangePercent=2.10\n" +
+                "BP.LSE|Name=BP|ISIN=GB0007980591|Exchange=LSE|SecType=1|PermissionType=RT|49=BP|80=4.80|Index=UKX.IDX|ChangePercent=-0.40\n");
             File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(new Random().Next(1, 1000)));
         }
 
@@ -74,15 +74,10 @@ namespace MarketManager.Tests.Matrix
         public void TheMembersOfAnIndexAreRankedByTheirChangeAndTheIndexRowFollowsItsPrice()
         {
             f.WriteInstruments("101.5", "120345");
-            WriteIndex("34650.40");
-            // The tab's request: the index members (Index names their underlying), one column for
-            // each exchange, ranked by their change.
-            CoreFolders.Write(f.Folders.User, "TopInstrumentRequestsByKeys.xml",
-                "<TopInstrumentRequestsByKeys><ListSearchRequestsByKey><TopInstrumentRequestByKey>" +
-                "<TopInstrumentQueryParameterList /><Type>STK</Type><Key>DOW_JONES</Key><PrimaryField>Index</PrimaryField>" +
-                "<SecondaryField>Exchange</SecondaryField><SortField>ChangePercent</SortField><Factor>1</Factor>" +
-                "</TopInstrumentRequestByKey></ListSearchRequestsByKey></TopInstrumentRequestsByKeys>");
-            // The standard headings the program ships (BestOfDOW_JONES: name, last, the ranked columns).
+            WriteIndex("7650.40");
+            // The tabs' requests the program ships (the index members, one column an exchange, ranked by their change).
+            CoreFolders.Write(f.Folders.App, "Xml/TopInstrumentRequestsByKeys.xml", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Xml", "TopInstrumentRequestsByKeys.xml")));
+            // The standard headings the program ships (BestOfFTSE100: name, last, the ranked columns).
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
                 CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
             FieldInfo loaded = typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static);
@@ -93,27 +88,27 @@ namespace MarketManager.Tests.Matrix
                 f.DataCore.MagicCallFromUiThread();
                 try
                 {
-                    TopInstrumentsControl window = new TopInstrumentsControl(TopInstrumentsType.DOW_JONES);
+                    TopInstrumentsControl window = new TopInstrumentsControl(new TopInstrumentsProperties());
                     window.Dock = DockStyle.Fill;
                     form.Controls.Add(window);
                     form.Show();
                     TableGrid grid = Descendants<PageableTableControl>(window).Single().TableControl.Table;
                     Func<int, object> value = column => grid.GetValueCell(0, column).Value;
                     Assert.True(Until(() => grid.Rows.Count == 1 && grid.Columns.Count == 3 && value(1) is Field && ((Field)value(1)).HasValidValue));
-                    Assert.Equal("INDU.IDX", grid.Rows[0].Instrument);
-                    Assert.Equal("Dow Jones", ((Field)value(0)).ToString());
-                    Assert.Equal(34650.4, ((Field)value(1)).DoubleValue, 2);
+                    Assert.Equal("UKX.IDX", grid.Rows[0].Instrument);
+                    Assert.Equal("FTSE 100", ((Field)value(0)).ToString());
+                    Assert.Equal(7650.4, ((Field)value(1)).DoubleValue, 2);
                     // The exchange's column: its members by change, the best shown.
-                    Assert.Equal("NYS", grid.Columns[2].ColumnProperty.ColumnName);
+                    Assert.Equal("LSE", grid.Columns[2].ColumnProperty.ColumnName);
                     TopInstrumentsTable.TopInstruments ranked = (TopInstrumentsTable.TopInstruments)value(2);
-                    Assert.Equal(new[] { "AAPL.NYS 2.1", "MSFT.NYS 1.25", "KO.NYS -0.4" },
+                    Assert.Equal(new[] { "HSBA.LSE 2.1", "VOD.LSE 1.25", "BP.LSE -0.4" },
                         Enumerable.Range(0, ranked.Count).Select(i => ranked[i].Instrument + " " + ranked[i].Value.ToString(System.Globalization.CultureInfo.InvariantCulture)));
                     Assert.Equal(2.1.ToString("0.00"), grid.GetValueCell(0, 2).Text);
 
                     // The index moves: its row shows the new price.
                     f.WriteInstruments("101.5", "120345");
-                    WriteIndex("34702.15");
-                    Assert.True(Until(() => ((Field)value(1)).DoubleValue == 34702.15));
+                    WriteIndex("7702.15");
+                    Assert.True(Until(() => ((Field)value(1)).DoubleValue == 7702.15));
                     window.Dispose();
                 }
                 finally

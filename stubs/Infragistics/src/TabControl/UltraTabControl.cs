@@ -47,6 +47,9 @@ namespace Infragistics.Win.UltraWinTabControl
         private readonly UltraTabsCollection tabs;
         private UltraTab selectedTab;
         private UltraTabSharedControlsPage sharedControlsPage;
+        // The first tab, selected on its own when the tabs came before any SelectedTabChanged
+        // listener: choosing it in code later still raises the change, so the listener sees it.
+        private bool selectionUnheard;
 
         public UltraTabControl()
         {
@@ -118,10 +121,11 @@ namespace Infragistics.Win.UltraWinTabControl
             get { return selectedTab; }
             set
             {
-                if (selectedTab == value)
+                if (selectedTab == value && !selectionUnheard)
                 {
                     return;
                 }
+                selectionUnheard = false;
                 if (SelectedTabChanging != null)
                 {
                     SelectedTabChangingEventArgs changing = new SelectedTabChangingEventArgs(value);
@@ -131,7 +135,7 @@ namespace Infragistics.Win.UltraWinTabControl
                         return;
                     }
                 }
-                UltraTab previous = selectedTab;
+                UltraTab previous = selectedTab == value ? null : selectedTab;
                 selectedTab = value;
                 ShowSelected();
                 OnSelectedTabChanged(new SelectedTabChangedEventArgs(previous, value));
@@ -165,6 +169,7 @@ namespace Infragistics.Win.UltraWinTabControl
             {
                 selectedTab = null;
                 SelectedTab = FirstVisible();
+                selectionUnheard = SelectedTabChanged == null;
                 return;
             }
             ShowSelected();
