@@ -541,10 +541,18 @@ namespace MarketManager.Ui.Quotelist
                 }
 
                 fieldCellRelation.Clear();
-                minMaxList.Clear();
+                // The lists, the header grid and the helpers are built only when the panel was
+                // created under a MainUi (see the constructor).
+                if (minMaxList != null)
+                {
+                    minMaxList.Clear();
+                }
                 initialRowListBeforeSort.Clear();
                 lastGridElementOnLeftMouseDown = null;
-                fieldIdCellViewerList.Clear();
+                if (fieldIdCellViewerList != null)
+                {
+                    fieldIdCellViewerList.Clear();
+                }
                 Fields.Clear();
                 if (canTextRowBeEnabled)
                 {
@@ -574,6 +582,8 @@ namespace MarketManager.Ui.Quotelist
                 this.gridControl.GridDragEnter -= new QuoteGrid.GridDragEnterHandler(this.GridDragEnter);
                 this.gridControl.GridDragDrop -= new QuoteGrid.GridDragDropHandler(this.GridDragDrop);
                 this.gridControl.UserDragged -= new UserRowDraggedHandler(this.gridControl_UserDragged);
+                if (this.headerGrid != null)
+                {
                 this.headerGrid.SelectedRowsChanged -= new EventHandler(this.headerGrid_SelectedRowsChanged);
                 this.headerGrid.KeyDown -= new KeyEventHandler(this.QUOTE_GRID_KeyDown);
                 this.headerGrid.KeyUp -= new KeyEventHandler(this.QUOTE_GRID_KeyUp);
@@ -585,9 +595,10 @@ namespace MarketManager.Ui.Quotelist
                 this.headerGrid.GridMouseUp -= new QuoteGrid.GridMouseUpHandler(headerGrid_GridMouseUp);
                 this.headerGrid.GridMouseDown -= new QuoteGrid.GridMouseDownHandler(headerGrid_GridMouseDown);
                 this.headerGrid.GridMouseMove -= new QuoteGrid.GridMouseMoveHandler(headerGrid_GridMouseMove);
+                }
 
                 AppUtils.Logger.Info("Dispose gridControl: HashCode= " + gridControl.GetHashCode());
-                AppUtils.Logger.Info("Dispose headerGrid: HashCode= " + headerGrid.GetHashCode());
+                AppUtils.Logger.Info("Dispose headerGrid: HashCode= " + (headerGrid != null ? headerGrid.GetHashCode() : 0));
 
                 try
                 {

@@ -4,13 +4,15 @@
 //                    price fields of a quote, named ones (Name, ISIN, Exchange, SecType...) are
 //                    what a symbol search looks at and returns; a quote carries Name (or
 //                    the symbol), PermissionType (or RT) and SecType in its header (fields
-//                    36, 35 and 5)
+//                    36, 35 and 5); with last (80) and previous close (122) a quote also
+//                    carries the change (64), the one less the other
 //   pages/<NAME>.txt a page: first line its title, the rest its text
 //   contributors/<USER>.xml the user's contributor permissions (ContributionService)
 // The clock instrument CLOCK.GALSATO gives the server's date and time.
 // Lines starting with '#' are comments. The instruments file is read again when it changes.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -115,6 +117,12 @@ namespace MarketServerStandIn
                     if (nEq > 0)
                         fields.Add(new KeyValuePair<string, string>(parts[i].Substring(0, nEq).Trim(), parts[i].Substring(nEq + 1).Trim()));
                 }
+                // The change of the day (64), as the server serves it: last (80) less previous close (122).
+                decimal last, close;
+                if (!fields.Exists(f => f.Key == "64")
+                    && decimal.TryParse(fields.Find(f => f.Key == "80").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out last)
+                    && decimal.TryParse(fields.Find(f => f.Key == "122").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out close))
+                    fields.Add(new KeyValuePair<string, string>("64", (last - close).ToString(CultureInfo.InvariantCulture)));
                 read[parts[0].Trim()] = fields;
             }
             lock (m_Lock)

@@ -112,19 +112,28 @@ namespace MarketManager.Tests.Quotelist
         }
 
         [Fact]
-        public void AWatchListShowsItsInstrumentsPricesUpdatesAndTakesAnAddedOneAndDropsARemovedOne()
+        public void AWatchListShowsItsInstrumentsPricesAndChangesUpdatesAndTakesAnAddedOneAndDropsARemovedOne()
         {
-            f.WriteInstruments("101.5", "120345");
-            // The user's list as the create dialog makes it.
+            // The prices as the server holds them, SAP's and BMW's with the previous close (122)
+            // it serves their change (64) from: 101.5 - 100.25 = 1.25, 88.2 - 89 = -0.8.
+            Action<string, string> prices = (sapLast, sapVolume) =>
+            {
+                f.WriteInstruments(sapLast, sapVolume);
+                File.AppendAllText(Path.Combine(f.Data, "instruments.txt"),
+                    "SAP.ETR|Name=SAP SE|Exchange=ETR|SecType=1|PermissionType=RT|49=SAP SE|80=" + sapLast + "|53=" + sapVolume + "|122=100.25\n" +
+                    "BMW.ETR|Name=BMW AG|Exchange=ETR|SecType=1|PermissionType=RT|49=BMW AG|80=88.2|53=80412|122=89\n");
+            };
+            prices("101.5", "120345");
+            // The user's list as the create dialog makes it; its columns come from the standard heading of stocks.
             string symbol = Watchlist.Create(f.DataCore, new[] { "SAP.ETR", "BMW.ETR", "GBP.FXVWD" }, "Mine");
             Assert.NotNull(symbol);
-            Show(() => new WatchListControl(new WatchListSerializableProperties { WatchListId = symbol, ColumnList = Columns("80", "53") }), window =>
+            Show(() => new WatchListControl(new WatchListSerializableProperties { WatchListId = symbol }), window =>
             {
                 QuotePanel panel = (QuotePanel)window.SelectedQuotePanel;
-                Func<string> rows = () => string.Join(", ", Rows(panel, "80", "53"));
-                Assert.True(Until(() => rows() == "SAP.ETR 101.5 120,345, BMW.ETR 88.2 80,412, GBP.FXVWD 0.8551 -"), rows());
-                f.WriteInstruments("102.25", "120400");
-                Assert.True(Until(() => rows() == "SAP.ETR 102.25 120,400, BMW.ETR 88.2 80,412, GBP.FXVWD 0.8551 -"), rows());
+                Func<string> rows = () => panel.GridControl.Columns.Count == 0 ? "no columns" : string.Join(", ", Rows(panel, "80", "53", "64"));
+                Assert.True(Until(() => rows() == "SAP.ETR 101.5 120,345 1.25, BMW.ETR 88.2 80,412 -0.8, GBP.FXVWD 0.8551 - -"), rows());
+                prices("102.25", "120400");
+                Assert.True(Until(() => rows() == "SAP.ETR 102.25 120,400 2.00, BMW.ETR 88.2 80,412 -0.8, GBP.FXVWD 0.8551 - -"), rows());
 
                 // The user drops an instrument on the list, then deletes BMW's row: the server's list follows.
                 DataObject dropped = new DataObject();
@@ -134,7 +143,7 @@ namespace MarketManager.Tests.Quotelist
                 typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel.GridControl, new object[] { new KeyEventArgs(Keys.Delete) });
                 Func<string> stored = () => string.Join(", ", WatchlistUtils.GetWatchlist(f.DataCore.WebRequestServer, symbol).Value.GalsatoCodes);
                 Assert.True(Until(() => stored() == "SAP.ETR, GBP.FXVWD, BOND.ETR"), stored());
-                Assert.True(Until(() => rows() == "SAP.ETR 102.25 120,400, GBP.FXVWD 0.8551 -, BOND.ETR - -"), rows());
+                Assert.True(Until(() => rows() == "SAP.ETR 102.25 120,400 2.00, GBP.FXVWD 0.8551 - -, BOND.ETR - - -"), rows());
             });
             f.WriteInstruments("101.5", "120345");
         }
