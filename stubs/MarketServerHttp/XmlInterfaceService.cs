@@ -329,7 +329,9 @@ namespace MarketServer.Http
             DateTime start = ParseTime(Get(parameters, "start"), DateTime.MinValue);
             DateTime end = ParseTime(Get(parameters, "end"), DateTime.MaxValue);
             string aggregation = Get(parameters, "aggregation");
-            List<DataFolder.Bar> aggregated = Aggregate(bars.Where(b => b.Time >= start && b.Time <= end), aggregation);
+            // A bar counts up to the end when its period begins by then: the daily value of the end's date is in.
+            Func<DateTime, DateTime> bucket = BucketOf(aggregation);
+            List<DataFolder.Bar> aggregated = Aggregate(bars.Where(b => b.Time >= start && bucket(b.Time) <= end), aggregation);
             TickElementDataType type = TickElementDataType.OHLCV;
             RecordKind kind = RecordKind.Ohlcv;
             if (key == "MSC_TickData" && (aggregation == "PT0S" || string.IsNullOrEmpty(aggregation)))

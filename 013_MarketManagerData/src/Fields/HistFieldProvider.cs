@@ -224,11 +224,11 @@ namespace MarketManager.Data.Fields
                         IDataSeries dataSeries = longtermParameters.DataSeries;
                         if (dataSeries.Count > 0)
                         {
-                            // Bonds read the Yield column and all other types read Last, taken
-                            // from the most recent point in the series.
+                            // Bonds read the Yield column and all other types read Last (a daily
+                            // series holds it as its Close), taken from the most recent point.
                             DataValue key2 = longtermParameters.SecType == MarketManager.Data.Common.SecType.Bond ? DataValue.Close : DataValue.Last;
                             int value2;
-                            if (dataSeries.InnerValueMapping.TryGetValue(key2, out value2))
+                            if (dataSeries.InnerValueMapping.TryGetValue(key2, out value2) || dataSeries.InnerValueMapping.TryGetValue(DataValue.Close, out value2))
                             {
                                 value = dataSeries[dataSeries.Count - 1][value2];
                             }

@@ -103,6 +103,20 @@ namespace MarketManager.Tests.Addin
         }
 
         /// <summary>
+        /// A HIST topic asks for the close of a day of the history (SAP's last trade on 4 March 2024).
+        /// </summary>
+        [Fact]
+        public void HistTopicGetsTheCloseOfItsDate()
+        {
+            CoreFolders.Write(data, "timeseries/SAP.ETR.csv",
+                "2024-03-04T09:00:00;100.10;101.20;99.80;100.90;52000\n2024-03-04T17:30:00;100.90;101.60;100.50;101.30;61000\n" +
+                "2024-03-05T09:00:00;101.30;102.40;101.00;102.10;58000\n");
+            Assert.True(host.Connect("alice", "secret"));
+            host.Sheet.Range["A1"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"HIST\",\"SAP.ETR\",\"2024-03-04\",\"C\")";
+            Assert.True(host.Until(() => Equals(101.30, host.Sheet.Range["A1"].Value2), 10000), "A1: " + host.Sheet.Range["A1"].Value2);
+        }
+
+        /// <summary>
         /// A macro asks the add-in's VBA connection for the daily history of a week (two days of trades); the answer
         /// comes through the command queue, which the timer macro drains, as HistoryDataCompleted.
         /// </summary>
