@@ -23,7 +23,8 @@ namespace MarketServer.Http
     /// (XmlInterfaceLists.cs) read the instruments and yield curves, MSC_PageSearch
     /// (XmlInterfacePages.cs) the page files, CER_AnalogInstruments and
     /// MSC_AlternativeInstruments (XmlInterfaceRelated.cs) the instruments that one names,
-    /// MSC_ProfessionalTrades (XmlInterfaceTrades.cs) an exchange's block trades, any
+    /// MSC_ProfessionalTrades (XmlInterfaceTrades.cs) an exchange's block trades, MSC_HistoricData
+    /// of type VOLUME_AGGREGATION (XmlInterfaceVolumes.cs) its volumes a day, any
     /// other key gets an error.
     /// </summary>
     public partial class XmlInterfaceService
@@ -74,6 +75,10 @@ namespace MarketServer.Http
                 else if (block.key == "MSC_InstrumentSuggestion")
                 {
                     answer = InstrumentSuggestion(Get(parameters, "query"), Get(parameters, "limit"));
+                }
+                else if (block.key == "MSC_HistoricData" && Get(parameters, "type") == "VOLUME_AGGREGATION")
+                {
+                    answer = VolumeAggregation(Get(parameters, "symbol"));
                 }
                 else if (block.key == "MSC_HistoricData" || block.key == "MSC_TickData")
                 {

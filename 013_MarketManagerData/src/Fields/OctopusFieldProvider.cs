@@ -511,7 +511,7 @@ namespace MarketManager.Data.Fields
 			AddGenerations(metadata, viFieldIdOptions, "FS.OFP.VIO", FieldDataType.Int);
 			AddGenerations(metadata, viFieldIdFutures, "FS.OFP.VIF", FieldDataType.Int);
 			AddGenerations(metadata, viFieldIdVolume, "FS.OFP.VIV", FieldDataType.Int);
-			AddGenerations(metadata, viFieldIdDate, "FS.OFP.VID", FieldDataType.Time);
+			AddGenerations(metadata, viFieldIdDate, "FS.OFP.VID", FieldDataType.Date);
 
 			FieldServer.FieldCache.MetaData.Add(metadata);
 		}

@@ -137,20 +137,29 @@ namespace MarketManager.Tests.Matrix
         [Fact]
         public void TheVolumeInformationShowsAnExchangesVolumesLessItsBlockTrades()
         {
-            // Eurex's stock derivatives today: all trades and the block trades among them.
+            // Eurex's stock derivatives and all its derivatives today: all trades and the block trades among them.
             f.WriteInstruments("101.5", "120345");
             File.AppendAllText(Path.Combine(f.Data, "instruments.txt"),
-                "XEUESTOCK.XEQDV|Name=Eurex stock derivatives|Exchange=XEUE|PermissionType=RT|1525=300|1526=200|1527=500|1528=100|1529=50|1530=200\n");
+                "XEUESTOCK.XEQDV|Name=Eurex stock derivatives|Exchange=XEUE|PermissionType=RT|1525=300|1526=200|1527=500|1528=100|1529=50|1530=200\n" +
+                "XEUETOTAL.XEQDV|Name=Eurex derivatives|Exchange=XEUE|PermissionType=RT|1525=300|1526=200|1527=500|1528=100|1529=50|1530=200\n");
+            // The days before, all of Eurex: calls, puts, futures, then the block trades among them.
+            CoreFolders.Write(f.Data, "volumes/XEUETOTAL.XEQDV.csv", "2026-12-10;250;250;1000;50;50;0\n2026-12-11;400;100;900;100;20;300\n");
             Show(() => new VolumeInfoControl(new VolumeInfoControlProperties { MarketId = "XEUE" }), window =>
             {
-                // The panel's cells of the stock row (generation 0), by field, with the text each shows.
+                // The panel's cells, by instrument and field, with the text each shows.
                 VolumeInfoPanel panel = AllControls(window).OfType<VolumeInfoPanel>().Single();
                 System.Collections.IDictionary cells = (System.Collections.IDictionary)typeof(VolumeInfoPanel).GetField("fieldPaintInfos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
-                Func<string, string> cell = id => cells.Keys.Cast<MarketManager.Data.Fields.Field>().Where(k => k.Instrument == "XEUE.S.U.OCTOPUS.VI.MMF" && k.MetaData.Id == id)
+                Func<string, string, string> cellOf = (instrument, id) => cells.Keys.Cast<MarketManager.Data.Fields.Field>().Where(k => k.Instrument == instrument && k.MetaData.Id == id)
                     .Select(k => (string)cells[k].GetType().GetProperty("Text").GetValue(cells[k])).Single();
+                Func<string, string> cell = id => cellOf("XEUE.S.U.OCTOPUS.VI.MMF", id);
                 Assert.True(Until(() => cell("106305") == "650"));
-                // Calls 300 - 100, puts 200 - 50, futures 500 - 200; options 350, volume 650.
+                // The stock row (generation 0): calls 300 - 100, puts 200 - 50, futures 500 - 200; options 350, volume 650.
                 Assert.Equal(new[] { "200", "150", "350", "300", "650" }, new[] { "106300", "106301", "106303", "106304", "106305" }.Select(cell).ToArray());
+                // The total's day rows (generation g: field base + 10 g), newest first: date, volume, options, calls, puts, ratio, futures.
+                Func<int, string> day = g => string.Join(" ", new[] { 106306, 106305, 106303, 106300, 106301, 106302, 106304 }.Select(b => cellOf("XEUE.T.U.OCTOPUS.VI.MMF", (b + 10 * g).ToString())));
+                Assert.True(Until(() => day(2).Contains("1,400")));
+                // 11 Dec: calls 400 - 100, puts 100 - 20, futures 900 - 300; 10 Dec: 250 - 50, 250 - 50, 1000 - 0.
+                Assert.Equal(new[] { "12/11/2026 980 380 300 80 3.75 600", "12/10/2026 1,400 400 200 200 1.00 1,000" }, new[] { day(1), day(2) });
             });
         }
 
