@@ -43,6 +43,9 @@ namespace MarketManager.Tests.App
             // The fixture's culture is English: the workspace dialogs' filter in its texts.
             CoreFolders.Write(f.Folders.App, "Translations/Translations_en.xml", CoreFolders.Pairs("DateiFormat.wss Dateien", "Workspaces (*.wss)|*.wss"));
             AppUtils.Initialize(f.Folders.App, f.Folders.User);
+            // The program's appSettings (its MarketManager.exe.config; the test runner has its own).
+            foreach (System.Xml.Linq.XElement add in System.Xml.Linq.XDocument.Load(Path.Combine(bin, "MarketManager.exe.config")).Descendants("add"))
+                AppUtils.ApplicationSettings[(string)add.Attribute("key")] = (string)add.Attribute("value");
             SettingsObject.Instance.Login.UserName = "alice";
             SettingsObject.Instance.Login.Password = password;
             SettingsObject.Instance.Login.ShowNextTime = false;
@@ -123,8 +126,16 @@ namespace MarketManager.Tests.App
 
         internal static void Close(MainForm form)
         {
+            // The worksheets' windows, which the dock manager's panes hold.
+            foreach (Worksheet sheet in (System.Collections.Generic.List<Worksheet>)typeof(MainForm).GetField("worksheets", Any).GetValue(form))
+                foreach (Infragistics.Win.UltraWinDock.DockableControlPane pane in sheet.GroupForm.UDM.ControlPanes.Cast<Infragistics.Win.UltraWinDock.DockableControlPane>().ToArray())
+                    pane.Control?.Dispose();
             form.Dispose();
             form.ApplicationContext.MainForm?.Dispose();
+            // The other tests take the data core's events on the server's threads.
+            FieldInfo instance = typeof(MarketManager.Data.UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+            ((Control)instance.GetValue(null))?.Dispose();
+            instance.SetValue(null, null);
         }
 
         [Fact]

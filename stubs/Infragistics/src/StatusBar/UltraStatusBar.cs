@@ -7,7 +7,8 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinStatusBar
 {
-    public enum PanelStyle { Text, Progress, ProgressBar, ControlContainer }
+    // ProgressBar is the name the browser's status bar (021) gives the progress style that the themes (018) read as Progress.
+    public enum PanelStyle { Text, Progress, ProgressBar = Progress, ControlContainer }
 
     public enum PanelSizingMode { Fixed, Automatic, Spring }
 

@@ -150,10 +150,20 @@ namespace MarketManager.Ui.Frame
 
         /// <summary>
         /// A tool click that the popup's control left unhandled: the window of the tool's control
-        /// type is shown, or the main window's command runs.
+        /// type is shown, or the main window's command runs. A tool that Tools.xml gives a data
+        /// object (control type, title, parameters) hands that on, with what the popup filled in.
         /// </summary>
         public void HandleToolClick(Control popupControl, ToolbarsHelper.ToolClickEventArgs eventargs, DataObject dataObject)
         {
+            DataObject toolDataObject;
+            if (dataObject != null && !(dataObject is MarketManager.Ui.DataObjects.ToolbarDataObject) && this.toolbarCreator.TryGetToolDataObject(eventargs.Tool.Key, out toolDataObject))
+            {
+                foreach (string format in dataObject.GetFormats())
+                {
+                    toolDataObject.SetData(format, dataObject.GetData(format));
+                }
+                dataObject = toolDataObject;
+            }
             if (!eventargs.Handled)
             {
                 eventargs.Handled = this.HandleCommandTool(eventargs.Tool.Key);

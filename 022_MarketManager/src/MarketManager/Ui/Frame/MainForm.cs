@@ -769,14 +769,14 @@ namespace MarketManager.Ui.Frame
                                 dataObject.SetData(tag);
                             }
                             (this.toolbarsManager.Tools["TB_QUICK_SEARCH"] as TextBoxTool).Tag = null;
-                            ShowControl(ControlType.SearchControl, dataObject);
+                            ShowControl(ControlType.QuickSearch, dataObject);
                         }
                     }
                 }
                 else
                 {
                     dataObject.SetData(symbol);
-                    ShowControl(ControlType.SearchControl, dataObject);
+                    ShowControl(ControlType.QuickSearch, dataObject);
                 }
             }
         }

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using BRANODOR.Workspace;
+using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinToolbars;
+using MarketManager.Data.Fields;
+using MarketManager.Tests.Data;
+using MarketManager.Ui;
+using MarketManager.Ui.Frame;
+using MarketManager.Ui.Matrix;
+using MarketManager.Ui.Quotelist.Rows;
+using MarketManager.Ui.Tools;
+using Xunit;
+using DataObject = MarketManager.Ui.DataObject;
+
+namespace MarketManager.Tests.App
+{
+    /// <summary>
+    /// The windows of the build opened from the main window's tools (Config/Tools.xml) through its
+    /// own click dispatcher, and a worksheet's windows linked to one instrument.
+    /// </summary>
+    [Collection("DataCore")]
+    public class WindowToolTests
+    {
+        private static UltraToolbarsManager Tools(MainForm form)
+        {
+            return (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+        }
+
+        private static Control[] Windows(MainForm form)
+        {
+            Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");
+            return sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().SelectMany(p => p.Control.Controls.Cast<Control>()).ToArray();
+        }
+
+        /// <summary>The windows a click on the tool adds to the selected worksheet.</summary>
+        private static Control[] Click(MainForm form, string key)
+        {
+            Control[] before = Windows(form);
+            form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(Tools(form).Tools[key], null), new DataObject()), new DataObject());
+            return Windows(form).Except(before).ToArray();
+        }
+
+        private static T Click<T>(MainForm form, string key) where T : Control
+        {
+            return Click(form, key).OfType<T>().Single();
+        }
+
+        private static IEnumerable<T> Descendants<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T t in Descendants<T>(child))
+                    yield return t;
+            }
+        }
+
+        private static double? Last(MarketManager.Ui.AllFields.AllFieldsWindow window)
+        {
+            TableLayoutGrid table = Descendants<MatrixControl<TableLayoutGrid>>(window).Single().Grid;
+            return table.Elements.Any(e => e.Id == "80") && ((Field)table.Elements["80"].ValueCell.Value).HasValidValue ? ((Field)table.Elements["80"].ValueCell.Value).DoubleValue : (double?)null;
+        }
+
+        private static bool Until(Func<bool> probe)
+        {
+            for (int i = 0; i < 200 && !probe(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            return probe();
+        }
+
+        /// <summary>
+        /// Each window tool docks its window in the selected worksheet; the instrument typed in the
+        /// toolbar's quick-search box goes to the new windows, which show its data; Enter in the box
+        /// opens the quick search.
+        /// </summary>
+        [Fact]
+        public void EachWindowToolOpensItsWindowInTheSelectedWorksheet()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    TextBoxTool quickSearch = (TextBoxTool)Tools(form).Tools["TB_QUICK_SEARCH"];
+                    quickSearch.Text = "SAP.ETR";
+                    var windows = new Dictionary<string, Type>
+                    {
+                        { "TB_ALL_FIELDS", typeof(MarketManager.Ui.AllFields.AllFieldsWindow) },
+                        { "TB_WATCHLIST", typeof(MarketManager.Ui.Quotelist.WatchLists.WatchListControl) },
+                        { "TB_QUOTE_INDEX", typeof(MarketManager.Ui.Quotelist.QuoteIndexControl) },
+                        { "TB_ANALOG_INSTRUMENTS", typeof(MarketManager.Ui.Quotelist.AnalogInstruments.AnalogInstrumentsControl) },
+                        { "TB_ALTERNATIVE_INSTRUMENTS", typeof(MarketManager.Ui.Quotelist.AlternativeInstruments.AlternativeInstrumentControl) },
+                        { "TB_TOP_INSTRUMENTS", typeof(MarketManager.Ui.Matrix.TopInstruments.TopInstrumentsControl) },
+                        { "TB_TIMES_AND_SALES", typeof(MarketManager.Ui.Matrix.TimeAndSales.TimesAndSalesControl) },
+                        { "TB_TIMES_AND_SALES_PAST", typeof(MarketManager.Ui.TimesAndSales.TimesAndSalesPast) },
+                        { "TB_CORRELATION_MATRIX", typeof(MarketManager.Ui.Matrix.CorrelationMatrix.CorrelationMatrixControl) },
+                        { "TB_SETTLEMENT", typeof(MarketManager.Ui.Matrix.Octopus.SettlementControl) },
+                        { "TB_BLOCK_TRADES", typeof(MarketManager.Ui.Matrix.Octopus.BlockTradesControl) },
+                        { "TB_VOLUME_INFORMATION", typeof(MarketManager.Ui.Matrix.Octopus.VolumeInfoControl) },
+                        { "TB_PAGES", typeof(MarketManager.Ui.Pages.Controls.PDLWindow) },
+                        { "TB_REUTERS", typeof(MarketManager.Ui.Reuters.Controls.ReutersControl) },
+                        { "TB_BROWSER", typeof(MarketManager.Ui.Browser.IEBrowser) },
+                        { "TB_ARBITRAGE", typeof(BRANODOR.Quotes.ArbitrageWindow) },
+                    };
+                    var opened = new Dictionary<string, Control>();
+                    foreach (KeyValuePair<string, Type> tool in windows)
+                        opened[tool.Key] = Click(form, tool.Key).FirstOrDefault(tool.Value.IsInstanceOfType);
+                    Assert.Equal(windows.Keys, windows.Keys.Where(k => opened[k] != null));
+
+                    // The top instruments open on the tab the tool's data object names.
+                    Assert.Equal("FTSE100", ((MarketManager.Ui.Matrix.TopInstruments.TopInstrumentsProperties)((ISerializableControl)opened["TB_TOP_INSTRUMENTS"]).SerializableProperties).ContentKey);
+                    foreach (string key in new[] { "TB_ALL_FIELDS", "TB_TIMES_AND_SALES", "TB_ARBITRAGE" })
+                        Assert.Equal("SAP.ETR", ((IInstrumentControl)opened[key]).Instrument);
+                    // SAP's last price from the stand-in, and its venues (the quotes of its ISIN).
+                    var allFields = (MarketManager.Ui.AllFields.AllFieldsWindow)opened["TB_ALL_FIELDS"];
+                    Assert.True(Until(() => Last(allFields) == 101.5));
+                    MarketManager.Ui.Quotelist.ArbitragePanel venues = Descendants<MarketManager.Ui.Quotelist.ArbitragePanel>(opened["TB_ARBITRAGE"]).Single();
+                    Assert.True(Until(() => venues.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).SequenceEqual(new[] { "SAP.ETR" })));
+
+                    Control[] before = Windows(form);
+                    form.HandleToolKeyDown(new ToolKeyEventArgs(quickSearch, new KeyEventArgs(Keys.Enter)));
+                    Assert.Equal("SAP.ETR", Windows(form).Except(before).OfType<MarketManager.Ui.Search.QuickSearchControl>().Single().SerializableProperties.SearchString);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The instrument given in the worksheet menu goes to the worksheet's linked windows; a
+        /// window whose link is off keeps its own.
+        /// </summary>
+        [Fact]
+        public void TheWorksheetsInstrumentGoesToItsLinkedWindows()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    UltraToolbarsManager tools = Tools(form);
+                    ((TextBoxTool)tools.Tools["TB_QUICK_SEARCH"]).Text = "SAP.ETR";
+                    var allFields = Click<MarketManager.Ui.AllFields.AllFieldsWindow>(form, "TB_ALL_FIELDS");
+                    var trades = Click<MarketManager.Ui.Matrix.TimeAndSales.TimesAndSalesControl>(form, "TB_TIMES_AND_SALES");
+                    var past = Click<MarketManager.Ui.TimesAndSales.TimesAndSalesPast>(form, "TB_TIMES_AND_SALES_PAST");
+                    past.CompositeInstrumentEnabled = false;
+                    Assert.True(Until(() => Last(allFields) == 101.5));
+
+                    ((TextBoxTool)tools.Tools["TB_WORKSHEET_COMPOSITE_KEY"]).Text = "bmw.etr";
+                    form.HandleAfterToolCloseup(new ToolDropdownEventArgs(tools.Tools["PM_WORKSHEET"]));
+                    Assert.Equal("BMW.ETR", MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet").WorkSheetKey);
+                    Assert.Equal("BMW.ETR", allFields.Instrument);
+                    Assert.Equal("BMW.ETR", trades.Instrument);
+                    Assert.Equal("SAP.ETR", past.CompositeInstrument);
+                    Assert.True(Until(() => Last(allFields) == 88.2));
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+    }
+}
