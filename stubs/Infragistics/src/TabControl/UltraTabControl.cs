@@ -213,6 +213,19 @@ namespace Infragistics.Win.UltraWinTabControl
             }
         }
 
+        /// <summary>
+        /// The pages' area below the headers' strip (the padding): Mono docks children in the
+        /// display rectangle and leaves the padding out, so the pages covered the headers.
+        /// </summary>
+        public override Rectangle DisplayRectangle
+        {
+            get
+            {
+                Rectangle client = ClientRectangle;
+                return new Rectangle(client.X + Padding.Left, client.Y + Padding.Top, Math.Max(0, client.Width - Padding.Horizontal), Math.Max(0, client.Height - Padding.Vertical));
+            }
+        }
+
         /// <summary>The header of each visible tab, side by side as wide as its text.</summary>
         private IEnumerable<KeyValuePair<UltraTab, Rectangle>> Headers()
         {

@@ -344,6 +344,8 @@ namespace Infragistics.Win.UltraWinToolbars
                 textBox.MaxLength = MaxLength;
             }
             textBox.Width = 120;
+            // Mono's strip lays the host out at the text box's preferred width, a few pixels without this.
+            textBox.MinimumSize = new System.Drawing.Size(textBox.Width, 0);
             ToolStripControlHost item = new ToolStripControlHost(textBox);
             textBox.TextChanged += delegate
             {
