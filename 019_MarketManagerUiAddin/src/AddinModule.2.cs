@@ -492,6 +492,8 @@ namespace MarketManager.Ui.Addin
             {
                this.DataCoreInitialized(this, new EventArgs());
             }
+            // The add-in's UI with the data connection available: the module counts as initialised.
+            InitialiseAddinUi(true);
          }
          else
          {

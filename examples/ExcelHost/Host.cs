@@ -52,16 +52,15 @@ namespace ExcelHost
         }
 
         /// <summary>
-        /// The add-in's installation for all users: its settings folders (the market server's and the
-        /// web servers' addresses on this machine) in the add-in's common data folder, where the
-        /// installer puts them.
+        /// The add-in's installation for all users: its settings folders (among them the market server's
+        /// and the web servers' addresses on this machine, and the headings of its lists) in the add-in's
+        /// common data folder, where the installer puts them.
         /// </summary>
         private static void Install(string installation)
         {
-            foreach (string folder in new[] { "Properties", "Config" })
+            foreach (string source in System.IO.Directory.GetDirectories(installation))
             {
-                string source = System.IO.Path.Combine(installation, folder);
-                string target = System.IO.Path.Combine(MarketManager.Ui.Addin.Helpers.HelperFunctions.CommonAppDataPath, folder);
+                string target = System.IO.Path.Combine(MarketManager.Ui.Addin.Helpers.HelperFunctions.CommonAppDataPath, System.IO.Path.GetFileName(source));
                 System.IO.Directory.CreateDirectory(target);
                 foreach (string file in System.IO.Directory.GetFiles(source))
                 {

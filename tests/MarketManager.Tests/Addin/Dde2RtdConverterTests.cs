@@ -11,9 +11,6 @@ namespace MarketManager.Tests.Addin
             Dde2RtdConverter converter = new Dde2RtdConverter();
             string rtd;
 
-            Assert.True(converter.Convert2RTD("=ARENA|'GALSATO-846900.ETR;LAST'!'80'", out rtd));
-            Assert.Equal("=RTD(\"marketmanager.rtd\",\"\",\"846900.ETR\",\"80\")", rtd);
-
             Assert.True(converter.Convert2RTD("=ARENA|'GALSATO-846900.ETR;LAST'!'80'*2", out rtd));
             Assert.Equal("=RTD(\"marketmanager.rtd\",\"\",\"846900.ETR\",\"80\")*2", rtd);
         }

@@ -157,13 +157,31 @@ namespace Infragistics.Win.UltraWinGrid
                 UltraGridRow found = null;
                 foreach (UltraGridRow row in Rows)
                 {
-                    if (Equals(MemberValue(row, ValueMember), value) || (value != null && value.Equals(MemberValue(row, ValueMember))))
+                    if (Equals(MemberValue(row, ValueMember), value) || (value != null && value.Equals(MemberValue(row, ValueMember))) || EqualsAsText(value, MemberValue(row, ValueMember)))
                     {
                         found = row;
                         break;
                     }
                 }
                 SelectedRow = found;
+            }
+        }
+
+        /// <summary>A text value read as the type of the row's value: "1" or "OneMinute" for that member of an enum.</summary>
+        private static bool EqualsAsText(object value, object member)
+        {
+            string text = value as string;
+            if (text == null || member == null || member is string)
+            {
+                return false;
+            }
+            try
+            {
+                return Equals(System.ComponentModel.TypeDescriptor.GetConverter(member.GetType()).ConvertFromInvariantString(text), member);
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
 
