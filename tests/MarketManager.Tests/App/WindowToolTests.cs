@@ -88,8 +88,9 @@ namespace MarketManager.Tests.App
                 MainForm form = MainFormTests.Start(f, "secret");
                 try
                 {
-                    TextBoxTool quickSearch = (TextBoxTool)Tools(form).Tools["TB_QUICK_SEARCH"];
-                    quickSearch.Text = "SAP.ETR";
+                    // Typed into the box on the main toolbar (the tool's instance there).
+                    TextBoxTool quickSearch = (TextBoxTool)Tools(form).Toolbars["MAIN"].Tools["TB_QUICK_SEARCH"];
+                    quickSearch.Control.Text = "SAP.ETR";
                     var windows = new Dictionary<string, Type>
                     {
                         { "TB_ALL_FIELDS", typeof(MarketManager.Ui.AllFields.AllFieldsWindow) },

@@ -325,14 +325,20 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public int MaxLength { get; set; }
 
+        /// <summary>The text is one for all instances of the tool (toolbar, menu): the root tool keeps it.</summary>
         public string Text
         {
-            get { return text; }
+            get { return Shared.text; }
             set
             {
-                text = value ?? string.Empty;
+                Shared.text = value ?? string.Empty;
                 UpdateItems();
             }
+        }
+
+        private TextBoxTool Shared
+        {
+            get { return SharedProps.RootTool as TextBoxTool ?? this; }
         }
 
         internal override ToolStripItem CreateEditorItem()
@@ -349,9 +355,9 @@ namespace Infragistics.Win.UltraWinToolbars
             ToolStripControlHost item = new ToolStripControlHost(textBox);
             textBox.TextChanged += delegate
             {
-                if (text != textBox.Text)
+                if (Text != textBox.Text)
                 {
-                    text = textBox.Text;
+                    Text = textBox.Text;
                     UltraToolbarsManager manager = ManagerOfRoot;
                     if (manager != null)
                     {
@@ -385,9 +391,9 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             base.UpdateItem(item, inMenu);
             ToolStripControlHost host = item as ToolStripControlHost;
-            if (host != null && host.Control.Text != text)
+            if (host != null && host.Control.Text != Text)
             {
-                host.Control.Text = text;
+                host.Control.Text = Text;
             }
         }
     }
