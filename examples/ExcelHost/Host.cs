@@ -76,7 +76,7 @@ namespace ExcelHost
             SettingsObject.Instance.Login.Password = password;
             int messages = Messages.Count;
             ADXLoader.Click(Addin, "B_CONNECT");
-            return Until(() => Addin.IsConnected() || Messages.Count > messages, 20000) && Addin.IsConnected();
+            return Until(() => Addin.IsConnected() || Messages.Count > messages, 60000) && Addin.IsConnected();
         }
 
         /// <summary>Runs Excel's message loop and idle work until the condition holds or the time is up.</summary>

@@ -26,6 +26,11 @@ namespace MarketManager.Tests.Ui
             CoreFolders.Write(folders.User, "UserHeadingsMapping.xml",
                 "<ArrayOfUserHeadingMapping><UserHeadingMapping><UserHeaderName>Mine</UserHeaderName><StandardHeaderName>Kurse</StandardHeaderName></UserHeadingMapping></ArrayOfUserHeadingMapping>");
             folders.Initialize();
+            // The standard headings and the manager are read once a process: forget what a window of another test read.
+            StandardQuoteListHeader.StandardHeadings.Clear();
+            StandardQuoteListHeader.SecTypeHeadings.Clear();
+            typeof(StandardQuoteListHeader).GetField("Loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+            typeof(HeadingsManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 
             var header = new StandardQuoteListHeader();
             var standard = header.CreateColumnListFromHeading("Kurse", false);
