@@ -97,6 +97,10 @@ namespace MarketManager.Tests.Matrix
                 finally
                 {
                     MainUi.Instance = null;
+                    // The standard headings are read once a process: the next test's folder reads its own.
+                    typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
                     FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
                     ((Control)instance.GetValue(null)).Dispose();
                     instance.SetValue(null, null);
