@@ -54,7 +54,8 @@ namespace ExcelHost
         /// <summary>
         /// The add-in's installation for all users: its settings folders (among them the market server's
         /// and the web servers' addresses on this machine, and the headings of its lists) in the add-in's
-        /// common data folder, where the installer puts them.
+        /// common data folder, where the installer puts them, written now (the add-in copies them to the
+        /// user's folder when they are newer than the copies there).
         /// </summary>
         private static void Install(string installation)
         {
@@ -65,6 +66,7 @@ namespace ExcelHost
                 foreach (string file in System.IO.Directory.GetFiles(source))
                 {
                     System.IO.File.Copy(file, System.IO.Path.Combine(target, System.IO.Path.GetFileName(file)), true);
+                    System.IO.File.SetLastWriteTimeUtc(System.IO.Path.Combine(target, System.IO.Path.GetFileName(file)), DateTime.UtcNow);
                 }
             }
         }

@@ -269,6 +269,9 @@ namespace MarketManager.Tests.Addin
                 try { host.Addin.DataCore.Dispose(); } catch (MarketManager.Data.NotCleanlyDisposedException) { }
             }
             GALSATO.MarketServer.Core.MarketServerCore.Stop();
+            // The contribution service goes from the installed and the user's settings, which the host example shares.
+            foreach (string root in new[] { MarketManager.Ui.Addin.Helpers.HelperFunctions.CommonAppDataPath, MarketManager.Ui.Addin.Helpers.HelperFunctions.UserAppDataPath })
+                File.Delete(Path.Combine(root, "Config", "MSApiCustom.xml"));
             server.Stop();
             http.Dispose();
             MarketManager.Ui.MainUi.Instance = null;
