@@ -13,7 +13,8 @@ namespace MarketServer.Http
         /// <summary>
         /// MSC_HistoricData of type VOLUME_AGGREGATION: the symbol's (e.g. XEUETOTAL.XEQDV) volumes
         /// a day from volumes/SYMBOL.csv, lines "yyyy-MM-dd;call options;put options;futures;block
-        /// trade call options;block trade put options;block trade futures", one element a line.
+        /// trade call options;block trade put options;block trade futures", one element a line ("#" starts a
+        /// comment).
         /// </summary>
         private BlockType VolumeAggregation(string symbol)
         {
@@ -26,7 +27,7 @@ namespace MarketServer.Http
             foreach (string line in File.ReadAllLines(file))
             {
                 string[] parts = line.Split(';');
-                if (parts.Length < 7)
+                if (parts.Length < 7 || line.StartsWith("#"))
                 {
                     continue;
                 }
