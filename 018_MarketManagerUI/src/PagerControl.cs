@@ -115,12 +115,17 @@ namespace MarketManager.Ui
         }
 
         /// <summary>
-        /// Without an appearance the pager keeps its look.
+        /// Takes the colours of its table's look (AppearanceUtil leaves the pager alone: the
+        /// tables' looks carry no button look). Without an appearance the pager keeps its look.
         /// </summary>
         public void ApplyAppearance(IContentAppearance appearance)
         {
-            if (appearance != null)
-                AppearanceUtil.ApplyAppearance(this, appearance, false);
+            IDefaultColorsAppearance colors = appearance as IDefaultColorsAppearance;
+            if (colors != null)
+            {
+                BackColor = colors.DefaultBackground;
+                ForeColor = colors.DefaultForeground;
+            }
         }
 
         private void Page_KeyDown(object sender, KeyEventArgs e)

@@ -64,6 +64,9 @@ namespace MarketManager.Ui.Look
 			ignoredControlTypes.Add(typeof(ActiveInactiveEditor));
 			ignoredControlTypes.Add(typeof(ThemePreviewControl));
 			ignoredControlTypes.Add(typeof(LineWidthEditor));
+
+			// the page bar under paged tables themes itself: its buttons take no table look
+			ignoredControlTypes.Add(typeof(PagerControl));
 		}
 
 		/// <summary>
