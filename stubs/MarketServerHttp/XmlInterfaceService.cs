@@ -18,7 +18,8 @@ namespace MarketServer.Http
     /// <summary>
     /// Answers a POST of "request=&lt;request XML&gt;" with a &lt;response&gt; holding one item
     /// per requested block, carrying the block's id as correlationId: finder blocks (XXX_Finder,
-    /// MSC_BasicQuoteSearch) search instruments.txt, MSC_HistoricData and MSC_TickData cut and
+    /// MSC_BasicQuoteSearch) search instruments.txt, finder metadata blocks (XXX_FinderMetadata,
+    /// XmlInterfaceMetadata.cs) list the values of its fields, MSC_HistoricData and MSC_TickData cut and
     /// aggregate the symbol's series, MSC_List_Constituents, MSC_Quotes and BND_YieldStructure
     /// (XmlInterfaceLists.cs) read the instruments and yield curves, MSC_PageSearch
     /// (XmlInterfacePages.cs) the page files, CER_AnalogInstruments and
@@ -115,6 +116,10 @@ namespace MarketServer.Http
                 else if (block.key == "BND_YieldStructure")
                 {
                     answer = YieldStructure(Get(parameters, "countryCode"), Get(parameters, "date"));
+                }
+                else if (block.key != null && block.key.EndsWith("Metadata", StringComparison.OrdinalIgnoreCase))
+                {
+                    answer = FinderMetadata(block.key);
                 }
                 else if (block.key != null && block.key.EndsWith("_Finder"))
                 {

@@ -9,6 +9,8 @@ namespace MarketManager.Ui.Look.Controls
 		HeaderOnly,
 		Rounded,
 		Top, RoundedCornersTwoMiddleBlue, Line, Custom, ThemedBlue, ThemeBorder_Normal, SolidSingle, Solid, Normal, Theme,
-		RaisedSoft_NoRightBorder, None, Lines, HeaderAlone, Full, ExpandCollapse
+		RaisedSoft_NoRightBorder, None, Lines, HeaderAlone, Full,
+		// the search window's expandable result box (029), its border a header line
+		ExpandCollapse = HeaderOnly
 	}
 }

@@ -53,7 +53,8 @@ namespace Infragistics.Win.UltraWinScrollBar
         public int Value
         {
             get { return scrollBar.Value; }
-            set { scrollBar.Value = value; }
+            // Kept within the range, as its callers expect (a bar about to vanish is set to 0).
+            set { scrollBar.Value = Math.Max(scrollBar.Minimum, Math.Min(scrollBar.Maximum, value)); }
         }
 
         public int Minimum
