@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinTabControl;
+using Infragistics.Win.UltraWinToolbars;
+using MarketManager.Core;
+using MarketManager.Data;
+using MarketManager.Data.Metadata;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Tests.Ui;
+using MarketManager.Ui;
+using MarketManager.Ui.Galsato.Look.Themes;
+using MarketManager.Ui.Look;
+using MarketManager.Ui.Search;
+using MarketManager.Ui.Serialization;
+using MarketManager.Ui.Tools;
+using Xunit;
+using DataObject = MarketManager.Ui.DataObject;
+
+namespace MarketManager.Tests.Search
+{
+    [Collection("DataCore")]
+    public class SearchWindowTests : IClassFixture<DataCoreSession>
+    {
+        private readonly DataCoreSession f;
+
+        public SearchWindowTests(DataCoreSession session)
+        {
+            f = session;
+        }
+
+        [Fact]
+        public void CriteriaSavedForTheUserComeBackWhenTheSearchWindowOpensAgain()
+        {
+            CoreFolders.Write(f.Folders.App, "Properties/ControlFileInfos.xml", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Properties", "ControlFileInfos.xml")));
+            // The user's look (the old-style look has no disabled images for the criteria's header).
+            AppUtils.Settings["DISPLAY_THEME"] = "GALSATO";
+            using (Form form = new Form())
+            {
+                MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore) { ControlFileInfos = new ControlFileInfos() };
+                f.DataCore.MagicCallFromUiThread();
+                try
+                {
+                    bool metadata = false;
+                    SearchParameterMetadata.Initialize((sender, e) => metadata = true);
+                    if (!metadata)
+                        SearchParameterMetadata.Initialize(f.DataCore.WebRequestServer, f.DataCore);
+                    Pump(() => metadata);
+
+                    RtsBaseSearchSubControl equities = OpenEquities(form);
+                    SearchParameterText name = (SearchParameterText)equities.SearchParameters.GetSearchParamterByKey("STK_ISIN_WKN_NAME_TB");
+                    name.Value = new SearchParameterValueText("Siemens*");
+                    name.SetEnabling(true, EnablingCause.byUserInput);
+                    MainSearchControl window = (MainSearchControl)form.Controls[0];
+                    window.HandleToolClick(new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(new ButtonTool("SAVE_SETTINGS"), null), new DataObject()));
+                    window.Dispose();
+
+                    equities = OpenEquities(form);
+                    SearchParameterText restored = (SearchParameterText)equities.SearchParameters.GetSearchParamterByKey("STK_ISIN_WKN_NAME_TB");
+                    Assert.Equal("Siemens*", restored.Value.Text);
+                    Assert.True(restored.Enabled);
+                    form.Controls[0].Dispose();
+                }
+                finally
+                {
+                    AppUtils.Settings["DISPLAY_THEME"] = null;
+                    MainUi.Instance = null;
+                    FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                    ((Control)instance.GetValue(null)).Dispose();
+                    instance.SetValue(null, null);
+                    // The windows' result grids read the standard headings of this folder.
+                    QuickSearchTests.ForgetHeadings();
+                }
+            }
+        }
+
+        /// <summary>A new search window, as the main window creates it, on its equities tab.</summary>
+        private static RtsBaseSearchSubControl OpenEquities(Form form)
+        {
+            MainSearchControl window = new MainSearchControl();
+            window.Dock = DockStyle.Fill;
+            form.Controls.Add(window);
+            form.Show();
+            RtsMainSearchControlEx search = (RtsMainSearchControlEx)typeof(MainSearchControl).GetField("mainSearchSubControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
+            Pump(() => search.IsInitialized);
+            UltraTabControl tabs = (UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(search);
+            tabs.SelectedTab = tabs.Tabs["EquitySearch"];
+            return search.CurrentSearchSubControl;
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+    }
+}
