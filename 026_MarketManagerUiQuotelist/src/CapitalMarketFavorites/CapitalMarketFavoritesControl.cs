@@ -245,7 +245,7 @@ namespace MarketManager.Ui.Quotelist.CapitalMarketFavorites
 
         public SearchRequestFinder GetFinderType()
         {
-            return SearchRequestFinder.BestbellerControl;
+            return SearchRequestFinder.GIS_Finder;
         }
         /// <summary>
         /// Reading this refreshes the stored columns, container and scroll state before returning

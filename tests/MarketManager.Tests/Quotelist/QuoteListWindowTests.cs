@@ -184,6 +184,28 @@ namespace MarketManager.Tests.Quotelist
             });
         }
         [Fact]
+        public void CapitalMarketFavouritesListTheOffersTheServerMarksAsFavouritesTopProductsFirstThenByCategory()
+        {
+            // Offers (type GIS) as the server holds them: a top product, a bond and a certificate
+            // among the favourites, and a bond that is none.
+            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"),
+                "TOP1.GIS|Name=Top bond|Type=GIS|PermissionType=RT|49=Top bond|80=101|kapitalmarktFavorit=true|topProdukt=true|offertenkategorie=Renten\n" +
+                "REN1.GIS|Name=Bond one|Type=GIS|PermissionType=RT|49=Bond one|80=99|kapitalmarktFavorit=true|topProdukt=false|offertenkategorie=Renten\n" +
+                "REN2.GIS|Name=Bond two|Type=GIS|PermissionType=RT|49=Bond two|80=98|kapitalmarktFavorit=false|topProdukt=false|offertenkategorie=Renten\n" +
+                "ZER1.GIS|Name=Certificate|Type=GIS|PermissionType=RT|49=Certificate|80=12|kapitalmarktFavorit=true|topProdukt=false|offertenkategorie=Zertifikate\n");
+            // The search metadata, as the program asks for it once the user is logged on; the
+            // window builds its category lists when it has come.
+            MarketManager.Data.Metadata.SearchParameterMetadata.Initialize(f.DataCore.WebRequestServer, f.DataCore);
+            Show(() => new MarketManager.Ui.Quotelist.CapitalMarketFavorites.CapitalMarketFavoritesControl(), window =>
+            {
+                QuotePanel panel = window.Controls.OfType<QuotePanel>().Single();
+                Func<string[]> rows = () => panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).ToArray();
+                Assert.True(Until(() => rows().SequenceEqual(new[] { "TOP1.GIS", "REN1.GIS", "ZER1.GIS" })), string.Join(", ", rows()));
+            });
+            f.WriteInstruments("101.5", "120345");
+        }
+
+        [Fact]
         public void AlternativeInstrumentsListWhatTheServerNamesForAnInstrumentByWeight()
         {
             // Allianz's alternatives as the server holds them; the bond has neither WKN nor ISIN and is left out.

@@ -47,8 +47,6 @@ namespace MarketManager.Data.Search.SearchServer
         // The search window's kinds of search (029): the common search, the leverage products (a certificate finder, which
         // the window tells from the certificates) and the aggregated analyses are values of their own.
         CommonSearch, LeverageProductsSearch, AnalysisAggregatedSearch,
-        // The capital-market favourites (026) ask for the best sellers of a time span.
-        BestbellerControl,
         // The window's other kinds are the finders above under the window's names (the search server builds a finder's request).
         EquitiesSearch = STK_Finder, BondsSearch = BND_Finder, FundSearch = FND_Finder, WarrantSearch = WNT_Finder, CertificatSearch = CER_Finder,
         FutureSearch = FUT_Finder, AnalysisSearch = RSC_Finder, AggregatedAnalysisSearch = RSC_AggregatedFinder, IssuerRatingsSearch = BND_IssuerFinder,
