@@ -139,9 +139,10 @@ namespace MarketManager.Tests.Quotelist
                 DataObject dropped = new DataObject();
                 dropped.SetFieldLists(new FieldLists(new List<string> { "BOND.ETR" }));
                 panel.AddRowsFromDataObject(dropped);
+                Func<string> stored = () => string.Join(", ", WatchlistUtils.GetWatchlist(f.DataCore.WebRequestServer, symbol).Value.GalsatoCodes);
+                Assert.True(Until(() => stored() == "SAP.ETR, BMW.ETR, GBP.FXVWD, BOND.ETR"), stored());
                 panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Single(r => r.Instrument == "BMW.ETR").IsSelected = true;
                 typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel.GridControl, new object[] { new KeyEventArgs(Keys.Delete) });
-                Func<string> stored = () => string.Join(", ", WatchlistUtils.GetWatchlist(f.DataCore.WebRequestServer, symbol).Value.GalsatoCodes);
                 Assert.True(Until(() => stored() == "SAP.ETR, GBP.FXVWD, BOND.ETR"), stored());
                 Assert.True(Until(() => rows() == "SAP.ETR 102.25 120,400 2.00, GBP.FXVWD 0.8551 - -, BOND.ETR - - -"), rows());
             });
