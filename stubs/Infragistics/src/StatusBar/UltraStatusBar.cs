@@ -50,6 +50,22 @@ namespace Infragistics.Win.UltraWinStatusBar
             get { return panels; }
         }
 
+        /// <summary>A bar without panels shows its own text, in its appearance's colours.</summary>
+        public override string Text
+        {
+            get { return base.Text; }
+            set
+            {
+                base.Text = value;
+                if (panels.Count == 0)
+                {
+                    strip.Items.Clear();
+                    strip.Items.Add(new ToolStripStatusLabel(value));
+                    AppearanceApplier.Apply(strip, Appearance);
+                }
+            }
+        }
+
         /// <summary>Shows the panels again.</summary>
         internal void RefreshPanels()
         {
