@@ -59,14 +59,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public UltraExplorerBarViewStyle ViewStyle { get; set; }
 
-        private UltraExplorerBarStyle style;
-
-        /// <summary>The navigation pane fills the bar with the selected group's container.</summary>
-        public UltraExplorerBarStyle Style
-        {
-            get { return style; }
-            set { style = value; RefreshGroups(); }
-        }
+        public UltraExplorerBarStyle Style { get; set; }
 
         public NavigationPaneExpansionMode NavigationPaneExpansionMode { get; set; }
 
