@@ -32,7 +32,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
         private const int CharWidth = 7, TextMargin = 4;
 
         private object value;
-        private string text;
+        private string text = "";
         private int stringLength;
         private CellViewer cellViewer;
         private CellEditor cellEditor;

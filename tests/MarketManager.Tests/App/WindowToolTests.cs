@@ -102,6 +102,7 @@ namespace MarketManager.Tests.App
                         { "TB_TIMES_AND_SALES", typeof(MarketManager.Ui.Matrix.TimeAndSales.TimesAndSalesControl) },
                         { "TB_TIMES_AND_SALES_PAST", typeof(MarketManager.Ui.TimesAndSales.TimesAndSalesPast) },
                         { "TB_CORRELATION_MATRIX", typeof(MarketManager.Ui.Matrix.CorrelationMatrix.CorrelationMatrixControl) },
+                        { "TB_CROSSRATE_MATRIX", typeof(MarketManager.Ui.Matrix.CrossRateMatrix.CrossRateMatrixControl) },
                         { "TB_SETTLEMENT", typeof(MarketManager.Ui.Matrix.Octopus.SettlementControl) },
                         { "TB_BLOCK_TRADES", typeof(MarketManager.Ui.Matrix.Octopus.BlockTradesControl) },
                         { "TB_VOLUME_INFORMATION", typeof(MarketManager.Ui.Matrix.Octopus.VolumeInfoControl) },
