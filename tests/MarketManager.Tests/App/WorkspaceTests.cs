@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -6,7 +8,15 @@ using System.Windows.Forms;
 using BRANODOR.Workspace;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinToolbars;
+using DevExpress.XtraPrinting;
+using MarketManager.Core;
+using MarketManager.Data.Fields;
 using MarketManager.Tests.Data;
+using MarketManager.Ui;
+using MarketManager.Ui.Controls;
+using MarketManager.Ui.Matrix;
+using MarketManager.Ui.Reporting;
+using MarketManager.Ui.Settings;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Tools;
 using Xunit;
@@ -83,6 +93,183 @@ namespace MarketManager.Tests.App
                     Assert.Empty(Windows(bonds));
                     bonds.Tab.Selected = true;
                     Assert.Single(Windows(bonds).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>());
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control descendant in Descendants(child))
+                    yield return descendant;
+            }
+        }
+
+        /// <summary>
+        /// Runs the action while a timer hands each modal window that opens to the answer, once.
+        /// </summary>
+        private static void WithDialogs(Action action, Action<Form> answer)
+        {
+            HashSet<Form> answered = new HashSet<Form>();
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(o => o.Visible && o.Modal && answered.Add(o)).ToArray())
+                    answer(open);
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+        }
+
+        private static T Find<T>(Form form) where T : Control
+        {
+            return form as T ?? Descendants(form).OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The file dialog's answer: the file name typed in, then Save.
+        /// </summary>
+        private static void SaveAs(Form open, string file)
+        {
+            Button save = Descendants(open).OfType<Button>().FirstOrDefault(b => b.Text == "Save");
+            if (save != null)
+            {
+                Descendants(open).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                save.PerformClick();
+            }
+        }
+
+        [Fact]
+        public void AWorksheetLayoutSavedFromTheMenuIsAppliedAsANewWorksheetWithItsPanes()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    // A layout keeps the panes of the worksheet's two windows, not the windows.
+                    Click(form, "TB_ALL_FIELDS");
+                    Click(form, "TB_ALL_FIELDS");
+                    string wsl = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Layouts), "Fields.wsl");
+                    WithDialogs(() => Click(form, "SAVE_WORKSHEET_LAYOUT"), open => SaveAs(open, wsl));
+
+                    // The layout dialog lists the layouts of the folder, the first selected; Load.
+                    WorksheetLayoutDialog shown = null;
+                    WithDialogs(() => Click(form, "LOAD_WORKSHEET_LAYOUT"), open =>
+                    {
+                        shown = Find<WorksheetLayoutDialog>(open);
+                        open.DialogResult = DialogResult.OK;
+                    });
+                    Assert.Equal(wsl, shown.SelectedLayout.FileName);
+                    Assert.Equal(2, shown.SelectedLayout.Preview.Rectangles.Length);
+                    Assert.Equal(2, Worksheets(form).Count);
+                    Worksheet applied = Worksheets(form)[1];
+                    Assert.True(applied.Tab.Selected);
+                    DockableControlPane[] panes = applied.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().ToArray();
+                    Assert.Equal(2, panes.Length);
+                    Assert.All(panes, p => Assert.Empty(((QuickAccessPanel)p.Control).Controls.OfType<MarketManager.Ui.AllFields.AllFieldsWindow>()));
+                    Assert.Equal(2, Windows(Worksheets(form)[0]).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>().Count());
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheSettingsDialogAndTheAboutBoxOpenFromTheMenu()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    ConfigurationBaseForm settings = null;
+                    string[] pages = null;
+                    WithDialogs(() => Click(form, "SETTINGS"), open =>
+                    {
+                        settings = Find<ConfigurationBaseForm>(open);
+                        pages = settings.OptionsTreeView.Nodes.Cast<Infragistics.Win.UltraWinTree.UltraTreeNode>().Select(n => n.Text).ToArray();
+                        open.DialogResult = DialogResult.Cancel;
+                    });
+                    Assert.Subset(new HashSet<string>(pages), new HashSet<string> { "Login", "Proxy", "MSC" });
+
+                    string texts = null;
+                    WithDialogs(() => Click(form, "ABOUT"), open =>
+                    {
+                        texts = string.Join("|", Descendants(Find<AboutBoxBase>(open)).Select(c => c.Text));
+                        open.DialogResult = DialogResult.Cancel;
+                    });
+                    // The version of the program's manifest.
+                    Assert.Contains("UNIVERSAL.Version 1.0", texts);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The print preview of the selected worksheet (MainForm's PrintWorksheet, the key Ctrl+P)
+        /// shows its window's content; a chart window of the worksheet is exported as an image of
+        /// the size chosen in the export dialog (a size other than the chart's: Mono's GDI+ has no
+        /// metafile encoder).
+        /// </summary>
+        [Fact]
+        public void TheWorksheetIsPreviewedForPrintingAndAChartExportedAsAnImage()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    Click(form, "TB_ALL_FIELDS");
+                    MarketManager.Ui.AllFields.AllFieldsWindow window = Windows(Worksheets(form)[0]).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>().Single();
+                    window.Instrument = "SAP.ETR";
+                    TableLayoutGrid table = Descendants(window).OfType<MatrixControl<TableLayoutGrid>>().Single().Grid;
+                    MainFormTests.Pump(() => table.Elements.Any(e => e.Id == "49" && ((Field)e.ValueCell.Value).HasValidValue));
+                    string[] texts = null;
+                    WithDialogs(() => MainFormTests.Call<object>(form, "PrintWorksheet"), open =>
+                    {
+                        ReportPreviewForm preview = open as ReportPreviewForm;
+                        texts = preview.PrintingSystemBase.Pages.SelectMany(p => p.Bricks).OfType<TextBrick>().Select(b => b.Text).ToArray();
+                        preview.Close();
+                    });
+                    Assert.Contains("SAP SE", texts);
+
+                    ChartControl chart = form.AddChart(ControlType.Chart, new ChartControl { Size = new Size(600, 400) }, true);
+                    string file = Path.Combine(f.Folders.User, "chart.png");
+                    WithDialogs(() => form.ExportControlAsImage(chart), open =>
+                    {
+                        ExportToGraphicPagelessForm options = Find<ExportToGraphicPagelessForm>(open);
+                        if (options == null)
+                        {
+                            SaveAs(open, file);
+                            return;
+                        }
+                        ((Infragistics.Win.UltraWinEditors.UltraNumericEditor)options.Controls["numericUpDownImageWidth"]).Value = 300;
+                        ((Infragistics.Win.UltraWinEditors.UltraNumericEditor)options.Controls["numericUpDownImageHeight"]).Value = 200;
+                        open.DialogResult = DialogResult.OK;
+                    });
+                    using (Bitmap image = new Bitmap(file))
+                    {
+                        Assert.Equal(new Size(300, 200), image.Size);
+                    }
                 }
                 finally
                 {
