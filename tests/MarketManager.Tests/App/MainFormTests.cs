@@ -34,7 +34,7 @@ namespace MarketManager.Tests.App
         /// kept in the settings; then the main window and the splash screen's first activation,
         /// which logs on. Waits until the window is shown or the login handler has run.
         /// </summary>
-        internal static MainForm Start(DataCoreFixture f, string password)
+        internal static MainForm Start(DataCoreFixture f, string password, string user = "alice")
         {
             string bin = AppDomain.CurrentDomain.BaseDirectory;
             foreach (string dir in new[] { "Config", "Manifest", "UiPerso", "Properties", "Translations" })
@@ -46,7 +46,7 @@ namespace MarketManager.Tests.App
             // The program's appSettings (its MarketManager.exe.config; the test runner has its own).
             foreach (System.Xml.Linq.XElement add in System.Xml.Linq.XDocument.Load(Path.Combine(bin, "MarketManager.exe.config")).Descendants("add"))
                 AppUtils.ApplicationSettings[(string)add.Attribute("key")] = (string)add.Attribute("value");
-            SettingsObject.Instance.Login.UserName = "alice";
+            SettingsObject.Instance.Login.UserName = user;
             SettingsObject.Instance.Login.Password = password;
             SettingsObject.Instance.Login.ShowNextTime = false;
             typeof(GALSATO.MarketServer.Subscriber.MarketServerProvider).GetField("lastLogonEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, DateTime.MinValue);
