@@ -136,6 +136,8 @@ namespace MarketManager.Tests.App
             FieldInfo instance = typeof(MarketManager.Data.UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
             ((Control)instance.GetValue(null))?.Dispose();
             instance.SetValue(null, null);
+            // The quote-list headings the windows loaded from this test's folder.
+            typeof(MarketManager.Ui.HeadingsManager.StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         }
 
         [Fact]
