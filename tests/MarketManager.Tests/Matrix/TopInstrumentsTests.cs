@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using MarketManager.Core;
 using MarketManager.Data;
 using MarketManager.Data.Fields;
 using MarketManager.Data.Web.XmlInterface;
@@ -82,6 +83,10 @@ namespace MarketManager.Tests.Matrix
                 CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
             FieldInfo loaded = typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static);
             loaded.SetValue(null, false);
+            // The texts the program ships (its culture's file), which name the tabs.
+            FieldInfo translations = typeof(AppUtils).GetField("translations", BindingFlags.NonPublic | BindingFlags.Static);
+            object testTexts = translations.GetValue(null);
+            translations.SetValue(null, new Translations(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Translations", "Translations_de.xml")));
             using (Form form = new Form())
             {
                 MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore);
@@ -92,6 +97,7 @@ namespace MarketManager.Tests.Matrix
                     window.Dock = DockStyle.Fill;
                     form.Controls.Add(window);
                     form.Show();
+                    Assert.Equal(new[] { "FTSE 100", "FTSE 250", "Dow Jones", "SPI", "Devisen", "Rohstoffe", "Gold" }, Descendants<Infragistics.Win.UltraWinTabControl.UltraTabControl>(window).Single().Tabs.Select(t => t.Text));
                     TableGrid grid = Descendants<PageableTableControl>(window).Single().TableControl.Table;
                     Func<int, object> value = column => grid.GetValueCell(0, column).Value;
                     Assert.True(Until(() => grid.Rows.Count == 1 && grid.Columns.Count == 3 && value(1) is Field && ((Field)value(1)).HasValidValue));
@@ -114,6 +120,7 @@ namespace MarketManager.Tests.Matrix
                 finally
                 {
                     MainUi.Instance = null;
+                    translations.SetValue(null, testTexts);
                     FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
                     ((Control)instance.GetValue(null)).Dispose();
                     instance.SetValue(null, null);
