@@ -569,13 +569,14 @@ namespace Galsato.DataAnalyticsXL.UI.Forms
         }
 
         /// <summary>
-        /// Looks for the tag below each top-level node and selects the first match, which raises
-        /// AfterSelect and shows that panel.
+        /// Looks for the tag among the top-level nodes and below each of them and selects the first
+        /// match, which raises AfterSelect and shows that panel.
         /// </summary>
         public void SelectNode(string nodeTag)
         {
             foreach (var node in daxlTree.Nodes)
             {
+                if (nodeTag.Equals(node.Tag)) { node.Selected = true; return; }
                 SearchNode(node, nodeTag);
             }
         }

@@ -130,7 +130,7 @@ namespace MarketManager.Tests.Xl
         public bool IsInitialised => true;
         public string TranslateWithCurrentCulture(string key) => key;
         public string ListSeparator => ",";
-        public Galsato.DataAnalyticsXL.UI.Settings.Settings Settings => throw new NotSupportedException();
+        public Galsato.DataAnalyticsXL.UI.Settings.Settings Settings { get; } = new Galsato.DataAnalyticsXL.UI.Settings.Settings();
         public bool IsRTDLogginEnabled => false;
         public bool IsConnected() => true;
         public Galsato.DataAnalyticsXL.UI.Registry.RegistryHelper RegHelper => throw new NotSupportedException();
