@@ -26,6 +26,13 @@ namespace Infragistics.Win.Misc
             clientArea.MouseUp += delegate(object sender, MouseEventArgs e) { if (MouseUpClient != null) MouseUpClient(this, e); };
         }
 
+        /// <summary>The client area takes the panel's size at once, also while the panel's layout is suspended (designer code that resumes it without a layout).</summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            clientArea.Size = ClientSize;
+        }
+
         public event MouseEventHandler MouseDownClient;
 
         public event MouseEventHandler MouseMoveClient;
