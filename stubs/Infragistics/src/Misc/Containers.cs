@@ -44,6 +44,13 @@ namespace Infragistics.Win.Misc
             get { return clientArea; }
         }
 
+        /// <summary>Lays out its children once created: designer code sizes a container while its layout is suspended and resumes it without a layout.</summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            PerformLayout();
+        }
+
         public Appearance Appearance
         {
             get { return appearance; }
@@ -142,6 +149,13 @@ namespace Infragistics.Win.Misc
         public GroupBoxContentPadding ContentPadding { get; } = new GroupBoxContentPadding();
 
         public GroupBoxViewStyle ViewStyle { get; set; }
+
+        /// <summary>Lays out its children once created: designer code sizes a container while its layout is suspended and resumes it without a layout.</summary>
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            PerformLayout();
+        }
 
         public bool UseMnemonic { get; set; }
 
