@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BRANODOR.Workspace;
@@ -11,6 +13,7 @@ using MarketManager.Ui;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Quotelist.Rows;
+using MarketManager.Ui.Search;
 using MarketManager.Ui.Tools;
 using Xunit;
 using DataObject = MarketManager.Ui.DataObject;
@@ -24,6 +27,8 @@ namespace MarketManager.Tests.App
     [Collection("DataCore")]
     public class WindowToolTests
     {
+        private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
         private static UltraToolbarsManager Tools(MainForm form)
         {
             return (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
@@ -65,6 +70,16 @@ namespace MarketManager.Tests.App
             return table.Elements.Any(e => e.Id == "80") && ((Field)table.Elements["80"].ValueCell.Value).HasValidValue ? ((Field)table.Elements["80"].ValueCell.Value).DoubleValue : (double?)null;
         }
 
+        /// <summary>Paints the control and each control in it, as a window's repaint does.</summary>
+        private static void Paint(Control control)
+        {
+            if (control.Width > 0 && control.Height > 0)
+                using (Bitmap bitmap = new Bitmap(control.Width, control.Height))
+                    control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+            foreach (Control child in control.Controls)
+                Paint(child);
+        }
+
         private static bool Until(Func<bool> probe)
         {
             for (int i = 0; i < 200 && !probe(); i++)
@@ -76,7 +91,7 @@ namespace MarketManager.Tests.App
         }
 
         /// <summary>
-        /// Each window tool docks its window in the selected worksheet; the instrument typed in the
+        /// Each window tool docks its window in the selected worksheet, which paints; the instrument typed in the
         /// toolbar's quick-search box goes to the new windows, which show its data; Enter in the box
         /// opens the quick search.
         /// </summary>
@@ -85,6 +100,8 @@ namespace MarketManager.Tests.App
         {
             using (DataCoreFixture f = new DataCoreFixture())
             {
+                // An offer the server marks as a top product among the capital-market favourites.
+                File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "TOP1.GIS|Name=Top bond|Type=GIS|PermissionType=RT|49=Top bond|80=101|kapitalmarktFavorit=true|topProdukt=true|offertenkategorie=Renten\n");
                 MainForm form = MainFormTests.Start(f, "secret");
                 try
                 {
@@ -93,9 +110,11 @@ namespace MarketManager.Tests.App
                     quickSearch.Control.Text = "SAP.ETR";
                     var windows = new Dictionary<string, Type>
                     {
+                        { "TB_SEARCH", typeof(MarketManager.Ui.Search.MainSearchControl) },
                         { "TB_ALL_FIELDS", typeof(MarketManager.Ui.AllFields.AllFieldsWindow) },
                         { "TB_WATCHLIST", typeof(MarketManager.Ui.Quotelist.WatchLists.WatchListControl) },
                         { "TB_QUOTE_INDEX", typeof(MarketManager.Ui.Quotelist.QuoteIndexControl) },
+                        { "TB_FAVORITES", typeof(MarketManager.Ui.Quotelist.CapitalMarketFavorites.CapitalMarketFavoritesControl) },
                         { "TB_ANALOG_INSTRUMENTS", typeof(MarketManager.Ui.Quotelist.AnalogInstruments.AnalogInstrumentsControl) },
                         { "TB_ALTERNATIVE_INSTRUMENTS", typeof(MarketManager.Ui.Quotelist.AlternativeInstruments.AlternativeInstrumentControl) },
                         { "TB_TOP_INSTRUMENTS", typeof(MarketManager.Ui.Matrix.TopInstruments.TopInstrumentsControl) },
@@ -115,11 +134,17 @@ namespace MarketManager.Tests.App
                     foreach (KeyValuePair<string, Type> tool in windows)
                         opened[tool.Key] = Click(form, tool.Key).FirstOrDefault(tool.Value.IsInstanceOfType);
                     Assert.Equal(windows.Keys, windows.Keys.Where(k => opened[k] != null));
+                    foreach (Control window in opened.Values)
+                        Paint(window);
 
                     // The top instruments open on the tab the tool's data object names.
                     Assert.Equal("FTSE100", ((MarketManager.Ui.Matrix.TopInstruments.TopInstrumentsProperties)((ISerializableControl)opened["TB_TOP_INSTRUMENTS"]).SerializableProperties).ContentKey);
                     foreach (string key in new[] { "TB_ALL_FIELDS", "TB_TIMES_AND_SALES", "TB_ARBITRAGE" })
                         Assert.Equal("SAP.ETR", ((IInstrumentControl)opened[key]).Instrument);
+                    // The favourites' top product; the detail search is set up once the stand-in's search metadata has come.
+                    Assert.True(Until(() => Descendants<MarketManager.Ui.Quotelist.QuotePanel>(opened["TB_FAVORITES"]).Single().GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).SequenceEqual(new[] { "TOP1.GIS" })));
+                    RtsMainSearchControlEx search = (RtsMainSearchControlEx)typeof(MainSearchControl).GetField("mainSearchSubControl", Any).GetValue(opened["TB_SEARCH"]);
+                    Assert.True(Until(() => typeof(RtsMainSearchControlEx).GetField("searchParameters", Any).GetValue(search) != null));
                     // SAP's last price from the stand-in, and its venues (the quotes of its ISIN).
                     var allFields = (MarketManager.Ui.AllFields.AllFieldsWindow)opened["TB_ALL_FIELDS"];
                     Assert.True(Until(() => Last(allFields) == 101.5));
