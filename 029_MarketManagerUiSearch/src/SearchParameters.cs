@@ -205,6 +205,13 @@ namespace MarketManager.Ui.Search
                 if (container != null)
                     dataStructure[secType] = container;
             }
+            // A criterion is active (offered in the panel) unless it selects from values that the
+            // finders' metadata doesn't hold for it.
+            foreach (SearchParameterBase parameter in allParameters.Values)
+            {
+                ISearchParameterSelect select = parameter as ISearchParameterSelect;
+                parameter.IsActive = select == null || select.Metadata == null || select.Metadata.Count > 0;
+            }
             isInitialized = true;
             if (Initialized != null)
                 Initialized(this, EventArgs.Empty);

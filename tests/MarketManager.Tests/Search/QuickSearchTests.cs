@@ -80,7 +80,7 @@ namespace MarketManager.Tests.Search
             }
         }
 
-        private static IEnumerable<string> Shown(SearchResultGridContainer container)
+        internal static IEnumerable<string> Shown(SearchResultGridContainer container)
         {
             return container.ResultGrid.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).ToArray();
         }

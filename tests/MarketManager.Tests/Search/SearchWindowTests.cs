@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -35,6 +36,29 @@ namespace MarketManager.Tests.Search
         [Fact]
         public void CriteriaSavedForTheUserComeBackWhenTheSearchWindowOpensAgain()
         {
+            InSearchWindow(f, form =>
+            {
+                RtsBaseSearchSubControl equities = Open(form, "EquitySearch").CurrentSearchSubControl;
+                SearchParameterText name = (SearchParameterText)equities.SearchParameters.GetSearchParamterByKey("STK_ISIN_WKN_NAME_TB");
+                name.Value = new SearchParameterValueText("Siemens*");
+                name.SetEnabling(true, EnablingCause.byUserInput);
+                MainSearchControl window = (MainSearchControl)form.Controls[0];
+                window.HandleToolClick(new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(new ButtonTool("SAVE_SETTINGS"), null), new DataObject()));
+                window.Dispose();
+
+                equities = Open(form, "EquitySearch").CurrentSearchSubControl;
+                SearchParameterText restored = (SearchParameterText)equities.SearchParameters.GetSearchParamterByKey("STK_ISIN_WKN_NAME_TB");
+                Assert.Equal("Siemens*", restored.Value.Text);
+                Assert.True(restored.Enabled);
+            });
+        }
+
+        /// <summary>
+        /// Runs a test of the search window in a form of the main window's look, once the finders'
+        /// metadata has arrived as the main window loads it once the user is logged on.
+        /// </summary>
+        internal static void InSearchWindow(DataCoreSession f, Action<Form> test)
+        {
             CoreFolders.Write(f.Folders.App, "Properties/ControlFileInfos.xml", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Properties", "ControlFileInfos.xml")));
             // The user's look (the old-style look has no disabled images for the criteria's header).
             AppUtils.Settings["DISPLAY_THEME"] = "GALSATO";
@@ -49,20 +73,9 @@ namespace MarketManager.Tests.Search
                     if (!metadata)
                         SearchParameterMetadata.Initialize(f.DataCore.WebRequestServer, f.DataCore);
                     Pump(() => metadata);
-
-                    RtsBaseSearchSubControl equities = OpenEquities(form);
-                    SearchParameterText name = (SearchParameterText)equities.SearchParameters.GetSearchParamterByKey("STK_ISIN_WKN_NAME_TB");
-                    name.Value = new SearchParameterValueText("Siemens*");
-                    name.SetEnabling(true, EnablingCause.byUserInput);
-                    MainSearchControl window = (MainSearchControl)form.Controls[0];
-                    window.HandleToolClick(new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(new ButtonTool("SAVE_SETTINGS"), null), new DataObject()));
-                    window.Dispose();
-
-                    equities = OpenEquities(form);
-                    SearchParameterText restored = (SearchParameterText)equities.SearchParameters.GetSearchParamterByKey("STK_ISIN_WKN_NAME_TB");
-                    Assert.Equal("Siemens*", restored.Value.Text);
-                    Assert.True(restored.Enabled);
-                    form.Controls[0].Dispose();
+                    test(form);
+                    foreach (Control window in form.Controls.Cast<Control>().ToArray())
+                        window.Dispose();
                 }
                 finally
                 {
@@ -77,8 +90,8 @@ namespace MarketManager.Tests.Search
             }
         }
 
-        /// <summary>A new search window, as the main window creates it, on its equities tab.</summary>
-        private static RtsBaseSearchSubControl OpenEquities(Form form)
+        /// <summary>A new search window, as the main window creates it, on the tab of the given kind.</summary>
+        internal static RtsMainSearchControlEx Open(Form form, string tab)
         {
             MainSearchControl window = new MainSearchControl();
             window.Dock = DockStyle.Fill;
@@ -87,11 +100,11 @@ namespace MarketManager.Tests.Search
             RtsMainSearchControlEx search = (RtsMainSearchControlEx)typeof(MainSearchControl).GetField("mainSearchSubControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window);
             Pump(() => search.IsInitialized);
             UltraTabControl tabs = (UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(search);
-            tabs.SelectedTab = tabs.Tabs["EquitySearch"];
-            return search.CurrentSearchSubControl;
+            tabs.SelectedTab = tabs.Tabs[tab];
+            return search;
         }
 
-        private static void Pump(Func<bool> done)
+        internal static void Pump(Func<bool> done)
         {
             for (int i = 0; i < 300 && !done(); i++)
             {

@@ -27,7 +27,9 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
             this.dropdown.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
             this.Controls.Add(this.dropdown);
             this.Height = 28;
-            AppearanceUtil.ApplyAppearance(this.dropdown, this.configAppearance);
+            // A plain combo box takes no look's appearance (AppearanceUtil refuses its type): its colours are the look's input colours.
+            this.dropdown.BackColor = this.configAppearance.InputBackground;
+            this.dropdown.ForeColor = this.configAppearance.InputForeground;
             this.ApplyMetadata(parentParameter.Metadata, SearchParameterMetadata.SearchMetadataChangedType.None);
         }
 
