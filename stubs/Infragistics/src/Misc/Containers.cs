@@ -216,7 +216,7 @@ namespace Infragistics.Win.Misc
     /// <summary>A group box whose content panel can be collapsed to the caption by clicking it.</summary>
     public class UltraExpandableGroupBox : UltraGroupBox
     {
-        private readonly UltraExpandableGroupBoxPanel panel = new UltraExpandableGroupBoxPanel();
+        private UltraExpandableGroupBoxPanel panel = new UltraExpandableGroupBoxPanel();
         private bool expanded = true;
         private int expandedHeight;
 
@@ -229,6 +229,18 @@ namespace Infragistics.Win.Misc
         public UltraExpandableGroupBoxPanel Panel
         {
             get { return panel; }
+        }
+
+        /// <summary>A panel that designer code adds to the box takes the place of the box's own (which would cover it).</summary>
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            UltraExpandableGroupBoxPanel added = e.Control as UltraExpandableGroupBoxPanel;
+            if (added != null && added != panel)
+            {
+                Controls.Remove(panel);
+                panel = added;
+            }
         }
 
         public event EventHandler ExpandedStateChanged;
