@@ -44,13 +44,6 @@ namespace Infragistics.Win.Misc
             get { return clientArea; }
         }
 
-        /// <summary>Lays out its children once created: designer code sizes a container while its layout is suspended and resumes it without a layout.</summary>
-        protected override void OnCreateControl()
-        {
-            base.OnCreateControl();
-            PerformLayout();
-        }
-
         public Appearance Appearance
         {
             get { return appearance; }
