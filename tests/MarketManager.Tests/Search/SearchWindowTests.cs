@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Infragistics.Win.Misc;
+using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Core;
@@ -15,7 +18,9 @@ using MarketManager.Tests.Ui;
 using MarketManager.Ui;
 using MarketManager.Ui.Galsato.Look.Themes;
 using MarketManager.Ui.Look;
+using MarketManager.Ui.Look.Controls;
 using MarketManager.Ui.Search;
+using MarketManager.Ui.Search.Parameters.Config.Controls;
 using MarketManager.Ui.Serialization;
 using MarketManager.Ui.Tools;
 using Xunit;
@@ -51,6 +56,70 @@ namespace MarketManager.Tests.Search
                 Assert.Equal("Siemens*", restored.Value.Text);
                 Assert.True(restored.Enabled);
             });
+        }
+
+        [Fact]
+        public void ACriterionHiddenInTheConfigurationIsNotShownInTheCriteriaPanel()
+        {
+            CoreFolders.Write(f.Data, "instruments.txt",
+                "SIE.ETR|Name=Siemens AG|ISIN=DE0007236101|Exchange=ETR|Type=STK|Country=DE\n" +
+                "SIEL.LSE|Name=Siemens Ltd|ISIN=GB0007236101|Exchange=LSE|Type=STK|Country=GB\n");
+            InSearchWindow(f, form =>
+            {
+                RtsBaseSearchSubControl equities = Open(form, "EquitySearch").CurrentSearchSubControl;
+                // The stand-in's stocks have countries, so the finders' metadata offers the country; the configuration shows it.
+                Assert.Contains("STK_COUNTRY", ShownCriteria(equities));
+
+                EventHandler hide = null;
+                hide = (s, e) =>
+                {
+                    ThemeDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<ThemeDialog>().FirstOrDefault(d => d.Visible);
+                    if (dialog == null)
+                        return;
+                    System.Windows.Forms.Application.Idle -= hide;
+                    // The user takes the country out of the region's selected criteria and presses OK.
+                    foreach (ConfigControl config in Descendants<ConfigControl>(dialog))
+                    {
+                        UltraListView selected = (UltraListView)typeof(ConfigControl).GetField("lvwIn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(config);
+                        foreach (UltraListViewItem item in selected.Items.Cast<UltraListViewItem>().Where(i => i.Text == "Land").ToArray())
+                        {
+                            selected.SelectedItems.Add(item);
+                            Descendants<UltraButton>(config).Single(b => b.Name == "butRemove").PerformClick();
+                        }
+                    }
+                    Descendants<UltraButton>(dialog).Single(b => b.Tag is CustomButtonDefinition && ((CustomButtonDefinition)b.Tag).Result == DialogResult.OK).PerformClick();
+                };
+                System.Windows.Forms.Application.Idle += hide;
+                // As the region group's configuration icon does.
+                equities.ShowDisplayConfigForm("STK_REGION");
+                try
+                {
+                    Assert.DoesNotContain("STK_COUNTRY", ShownCriteria(equities));
+                    Assert.Empty(SearchParameters.UserConfig.GetDisplayConfigUser("STK_REGION"));
+                }
+                finally
+                {
+                    SearchParameters.UserConfig.GetDisplayConfigUser("STK_REGION").Fill(new[] { "STK_COUNTRY" });
+                    SearchParameters.UserConfig.Save();
+                }
+            });
+        }
+
+        /// <summary>The criteria whose controls the panel shows.</summary>
+        private static string[] ShownCriteria(Control panel)
+        {
+            return Descendants<Control>(panel).Where(c => c.Visible).OfType<MarketManager.Ui.Search.Controls.ParameterControls.IParameterControl>().Select(c => c.Parameter.Id).Distinct().ToArray();
+        }
+
+        internal static IEnumerable<T> Descendants<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T t in Descendants<T>(child))
+                    yield return t;
+            }
         }
 
         /// <summary>
