@@ -14,6 +14,7 @@ using MarketManager.Ui.Frame;
 using MarketManager.Ui.Matrix;
 using MarketManager.Ui.Quotelist.Rows;
 using MarketManager.Ui.Search;
+using Infragistics.Win.UltraWinTabControl;
 using MarketManager.Ui.Tools;
 using Xunit;
 using DataObject = MarketManager.Ui.DataObject;
@@ -100,8 +101,9 @@ namespace MarketManager.Tests.App
         {
             using (DataCoreFixture f = new DataCoreFixture())
             {
-                // An offer the server marks as a top product among the capital-market favourites.
-                File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "TOP1.GIS|Name=Top bond|Type=GIS|PermissionType=RT|49=Top bond|80=101|kapitalmarktFavorit=true|topProdukt=true|offertenkategorie=Renten\n");
+                // An offer the server marks as a top product among the capital-market favourites, and a stock with its country.
+                File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "TOP1.GIS|Name=Top bond|Type=GIS|PermissionType=RT|49=Top bond|80=101|kapitalmarktFavorit=true|topProdukt=true|offertenkategorie=Renten\n" +
+                    "ALV.ETR|Name=Allianz|Exchange=ETR|SecType=1|Country=DE|PermissionType=RT|49=Allianz|80=250\n");
                 MainForm form = MainFormTests.Start(f, "secret");
                 try
                 {
@@ -141,10 +143,15 @@ namespace MarketManager.Tests.App
                     Assert.Equal("FTSE100", ((MarketManager.Ui.Matrix.TopInstruments.TopInstrumentsProperties)((ISerializableControl)opened["TB_TOP_INSTRUMENTS"]).SerializableProperties).ContentKey);
                     foreach (string key in new[] { "TB_ALL_FIELDS", "TB_TIMES_AND_SALES", "TB_ARBITRAGE" })
                         Assert.Equal("SAP.ETR", ((IInstrumentControl)opened[key]).Instrument);
-                    // The favourites' top product; the detail search is set up once the stand-in's search metadata has come.
+                    // The favourites' top product; the detail search's equities tab (in the new user's look) with the
+                    // countries of the stand-in's stocks in its country criterion.
                     Assert.True(Until(() => Descendants<MarketManager.Ui.Quotelist.QuotePanel>(opened["TB_FAVORITES"]).Single().GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).SequenceEqual(new[] { "TOP1.GIS" })));
                     RtsMainSearchControlEx search = (RtsMainSearchControlEx)typeof(MainSearchControl).GetField("mainSearchSubControl", Any).GetValue(opened["TB_SEARCH"]);
                     Assert.True(Until(() => typeof(RtsMainSearchControlEx).GetField("searchParameters", Any).GetValue(search) != null));
+                    UltraTabControl tabs = (UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", Any).GetValue(search);
+                    tabs.SelectedTab = tabs.Tabs["EquitySearch"];
+                    SearchParameterSingleSelect country = (SearchParameterSingleSelect)search.CurrentSearchSubControl.SearchParameters.GetSearchParamterByKey("STK_COUNTRY");
+                    Assert.Contains("DE", country.Metadata.Select(entry => entry.Key));
                     // SAP's last price from the stand-in, and its venues (the quotes of its ISIN).
                     var allFields = (MarketManager.Ui.AllFields.AllFieldsWindow)opened["TB_ALL_FIELDS"];
                     Assert.True(Until(() => Last(allFields) == 101.5));
