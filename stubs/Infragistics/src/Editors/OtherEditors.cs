@@ -214,6 +214,8 @@ namespace Infragistics.Win.UltraWinEditors
         private readonly ComboBox comboBox = new ComboBox();
         private readonly ValueList valueList = new ValueList();
         private object dataSource;
+        private string displayMember;
+        private string valueMember;
         private bool refreshing;
 
         public UltraComboEditor()
@@ -256,9 +258,18 @@ namespace Infragistics.Win.UltraWinEditors
             get { return valueList.ValueListItems; }
         }
 
-        public string DisplayMember { get; set; }
+        /// <summary>Setting a member after the DataSource binds its rows again.</summary>
+        public string DisplayMember
+        {
+            get { return displayMember; }
+            set { displayMember = value; if (dataSource != null) DataSource = dataSource; }
+        }
 
-        public string ValueMember { get; set; }
+        public string ValueMember
+        {
+            get { return valueMember; }
+            set { valueMember = value; if (dataSource != null) DataSource = dataSource; }
+        }
 
         /// <summary>A bound list; its rows become the items (ValueMember as value, DisplayMember as text).</summary>
         public object DataSource
