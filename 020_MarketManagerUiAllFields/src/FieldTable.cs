@@ -330,7 +330,8 @@ namespace MarketManager.Ui.AllFields
 
         protected override void Dispose(bool disposing)
         {
-            if (table != null && table.PainterCollection != null)
+            // The container is gone when the table was disposed (or finalized) before.
+            if (tableContainer != null && table != null && table.PainterCollection != null)
             {
                 table.PainterCollection.Dispose();
                 table.PainterCollection = null;

@@ -465,7 +465,8 @@ namespace MarketManager.Ui.Matrix
             // Tableevents ausklinken
             this.SizeChanged -= new EventHandler( this.ScrollableControl_SizeChanged );
 
-            if (this.tableContainer != null)
+            // The container's grid is gone when the container was disposed (or finalized) first.
+            if (this.tableContainer != null && this.tableContainer.Grid != null)
             {
                 this.tableContainer.Grid.OnTableSizeChanged -= new TableGrid.OnTableSizeChangedHandler( this.matrixControl1_OnTableSizeChanged );
             }

@@ -100,10 +100,14 @@ namespace MarketManager.Ui.Navigator
 				// The constructor falls back to "FIELDMAP;ID" and "ID;1" when no value is saved.
 				fieldListCombo.InitSettings(FIELDMAP_NAVIGATOR_COLUMNS, FIELDMAP_NAVIGATOR_SORT_COLUMN);
 				AppUtils.Settings.Save();
-				fieldListCombo.GridControl.MouseMove -= GridControl_MouseMove;
-				fieldListCombo.GridControl.MouseDown -= GridControl_MouseDown;
-				fieldListCombo.GridControl.MouseUp -= GridControl_MouseUp;
-				fieldListCombo.GridControl.MouseLeave -= GridControl_MouseLeave;
+				// The combo lets go of its grid when it is disposed (or finalized) first.
+				if (fieldListCombo.GridControl != null)
+				{
+					fieldListCombo.GridControl.MouseMove -= GridControl_MouseMove;
+					fieldListCombo.GridControl.MouseDown -= GridControl_MouseDown;
+					fieldListCombo.GridControl.MouseUp -= GridControl_MouseUp;
+					fieldListCombo.GridControl.MouseLeave -= GridControl_MouseLeave;
+				}
 				fieldListCombo.Dispose();
 				fieldListCombo = null;
 			}
