@@ -36,6 +36,16 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
             dataGridView.CellMouseClick += DeleteCellClick;
         }
 
+        /// <summary>
+        /// Keeps the hosted grid filling the control, as its Dock asks: Mono's DataGridView, which
+        /// this control derives from, lays out no child controls.
+        /// </summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (dataGridView != null) dataGridView.Size = ClientSize;
+        }
+
         public BasicDataGridListImpl BasicDataGridListImpl
         {
             get
