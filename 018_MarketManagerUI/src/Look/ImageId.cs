@@ -374,6 +374,10 @@ namespace MarketManager.Ui.Look
 		ICON_SEARCH_UP                  = 11020,
 		ICON_SEARCH_INSERT_ALL          = 11021,
 		ICON_SEARCH_INSERT_SELECTED     = 11022,
+		// The search criteria header's and boxes' icons in a look without a disabled image set (Theme.GetImageDisabled).
+		ResetAll_BlueArrows_Disabled    = 11023,
+		MenuOverlay1_Disabled           = 11024,
+		SortMenuButton_Disabled         = 11025,
 
 		/// <summary>
 		/// Names other parts give images that stand above: the browser toolbar (021), the pane

@@ -427,6 +427,15 @@ namespace MarketManager.Ui.Look
 					case ImageId.NavigationTab_PreviousDown:
 						imageId = ImageId.NavigationTab_PreviousDown_Disabled;
 						break;
+					case ImageId.ResetAll_BlueArrows:
+						imageId = ImageId.ResetAll_BlueArrows_Disabled;
+						break;
+					case ImageId.MenuOverlay1:
+						imageId = ImageId.MenuOverlay1_Disabled;
+						break;
+					case ImageId.SortMenuButton:
+						imageId = ImageId.SortMenuButton_Disabled;
+						break;
 				}
 				if (imageId != ImageId.None)
 					return defaultImageSet[imageId, null];
