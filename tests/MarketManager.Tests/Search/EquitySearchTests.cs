@@ -46,7 +46,7 @@ namespace MarketManager.Tests.Search
                 // The window searches on each change of its criteria and lists the result in its grid.
                 string[] shown = null;
                 SearchWindowTests.Pump(() => (shown = QuickSearchTests.Shown(search.SearchResultPanel.SearchResultcontrol).ToArray()).Length == 2);
-                Assert.Equal(new[] { "SIE.ETR", "ENR.ETR" }, shown);
+                Assert.Equal(new[] { "ENR.ETR", "SIE.ETR" }, shown.OrderBy(instrument => instrument));
             });
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -123,24 +124,24 @@ namespace MarketManager.Tests.Search
         }
 
         /// <summary>
-        /// Runs a test of the search window in a form of the main window's look, once the finders'
+        /// Runs a test of the search window in a form of the main window's (default) look, once the finders'
         /// metadata has arrived as the main window loads it once the user is logged on.
         /// </summary>
         internal static void InSearchWindow(DataCoreSession f, Action<Form> test)
         {
             CoreFolders.Write(f.Folders.App, "Properties/ControlFileInfos.xml", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Properties", "ControlFileInfos.xml")));
-            // The user's look (the old-style look has no disabled images for the criteria's header).
-            AppUtils.Settings["DISPLAY_THEME"] = "GALSATO";
             using (Form form = new Form())
             {
                 MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore) { ControlFileInfos = new ControlFileInfos() };
                 f.DataCore.MagicCallFromUiThread();
                 try
                 {
+                    // The finders' metadata is loaded once a process: this test's instruments give it anew.
+                    typeof(SearchParameterMetadata).GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                    ((IDictionary)typeof(SearchParameterMetadata).GetField("metadata", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
                     bool metadata = false;
                     SearchParameterMetadata.Initialize((sender, e) => metadata = true);
-                    if (!metadata)
-                        SearchParameterMetadata.Initialize(f.DataCore.WebRequestServer, f.DataCore);
+                    SearchParameterMetadata.Initialize(f.DataCore.WebRequestServer, f.DataCore);
                     Pump(() => metadata);
                     test(form);
                     foreach (Control window in form.Controls.Cast<Control>().ToArray())
@@ -148,7 +149,6 @@ namespace MarketManager.Tests.Search
                 }
                 finally
                 {
-                    AppUtils.Settings["DISPLAY_THEME"] = null;
                     MainUi.Instance = null;
                     FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
                     ((Control)instance.GetValue(null)).Dispose();

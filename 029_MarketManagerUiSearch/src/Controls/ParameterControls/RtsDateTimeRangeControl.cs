@@ -31,11 +31,12 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
                 picker.Format = DateTimePickerFormat.Short;
                 picker.ShowCheckBox = true;
                 picker.Checked = false;
+                // A plain date picker takes no look's appearance (AppearanceUtil refuses its type): its colours are the look's input colours.
+                picker.BackColor = this.configAppearance.InputBackground;
+                picker.ForeColor = this.configAppearance.InputForeground;
             }
             this.Controls.AddRange(new Control[] { this.labelFrom, this.dateFrom, this.labelTo, this.dateTo });
             this.Height = 28;
-            AppearanceUtil.ApplyAppearance(this.dateFrom, this.configAppearance);
-            AppearanceUtil.ApplyAppearance(this.dateTo, this.configAppearance);
         }
 
         internal new SearchParameterDateTimeRange Parameter
