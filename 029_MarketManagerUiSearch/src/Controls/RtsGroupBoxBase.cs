@@ -35,6 +35,8 @@ namespace MarketManager.Ui.Search.Controls
             this.Panel1MinSize = 0;
             this.Panel2MinSize = 0;
             this.Height = HeaderHeight + 3;
+            // Groups stack in the criteria panel as its head controls do (docked at the top, the panel's height their sum).
+            this.Dock = DockStyle.Top;
 
             this.checkBox.Dock = DockStyle.Top;
             this.checkBox.Height = HeaderHeight;
