@@ -64,6 +64,8 @@ namespace MarketManager.Ui.Quotelist.AlternativeInstruments
 
 			Controls.Add(table);
 			this.AddControl(table, 0);
+			// The table's look is the theme's quote-list look (it has no settings of its own to take it from).
+			table.ContentAppearance = MainUi.Instance.ThemeManager.AppearanceManager.GetAppearance<Look.QuoteListContentAppearance>();
 
 			// Die QuoteTable muss immer an die Größe angepasst sein (Scrollbar bei zu vielen Zeilen)
 			table.SizeChanged += table_SizeChanged;

@@ -5,7 +5,8 @@
 //                    what a symbol search looks at and returns; a quote carries Name (or
 //                    the symbol), PermissionType (or RT) and SecType in its header (fields
 //                    36, 35 and 5); with last (80) and previous close (122) a quote also
-//                    carries the change (64), the one less the other
+//                    carries the change (64), the one less the other; a quote is asked for by
+//                    the symbol or by the ISIN
 //   pages/<NAME>.txt a page: first line its title, the rest its text
 //   contributors/<USER>.xml the user's contributor permissions (ContributionService)
 // The clock instrument CLOCK.GALSATO gives the server's date and time.
@@ -79,7 +80,10 @@ namespace MarketServerStandIn
             lock (m_Lock)
             {
                 List<KeyValuePair<string, string>> fields;
-                return m_Instruments.TryGetValue(strSymbol, out fields) ? new List<KeyValuePair<string, string>>(fields) : null;
+                if (!m_Instruments.TryGetValue(strSymbol, out fields))
+                    // An instrument asked for by its ISIN (as the alternative instruments' list names them).
+                    fields = new List<List<KeyValuePair<string, string>>>(m_Instruments.Values).Find(i => i.Exists(f => f.Key == "ISIN" && string.Equals(f.Value, strSymbol, StringComparison.OrdinalIgnoreCase)));
+                return fields != null ? new List<KeyValuePair<string, string>>(fields) : null;
             }
         }
 

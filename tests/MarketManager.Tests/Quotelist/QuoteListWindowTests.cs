@@ -111,6 +111,11 @@ namespace MarketManager.Tests.Quotelist
             })))).ToArray();
         }
 
+        private static IEnumerable<string> VisibleColumns(QuotePanel panel)
+        {
+            return panel.GridControl.Columns.OfType<QuoteListColumn>().Where(c => c.Visible).OrderBy(c => c.VisibleIndex).Select(c => c.FieldID).ToArray();
+        }
+
         [Fact]
         public void AWatchListShowsItsInstrumentsPricesAndChangesUpdatesAndTakesAnAddedOneAndDropsARemovedOne()
         {
@@ -218,6 +223,10 @@ namespace MarketManager.Tests.Quotelist
                 Func<string[]> rows = () => table.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).ToArray();
                 // Heaviest first: BMW (0.7), then SAP (0.5), by their ISINs.
                 Assert.True(Until(() => rows().SequenceEqual(new[] { "DE0005190003", "DE0007164600" })), string.Join(", ", rows()));
+                // The shipped heading's columns, drawn with the server's names and prices.
+                Assert.Equal(new[] { "18", "49", "80", "30", "28" }, VisibleColumns(table));
+                Func<string> shown = () => string.Join(", ", Rows(table, "49", "80"));
+                Assert.True(Until(() => shown() == "DE0005190003 BMW AG 88.2, DE0007164600 SAP SE 101.5"), shown());
             });
             f.WriteInstruments("101.5", "120345");
         }
@@ -233,8 +242,10 @@ namespace MarketManager.Tests.Quotelist
             Show(() => new MarketManager.Ui.Quotelist.AnalogInstruments.AnalogInstrumentsControl(), window =>
             {
                 window.Instrument = "DAX.CFD";
-                Func<string[]> rows = () => window.Controls.OfType<QuotePanel>().SelectMany(t => t.GridControl.HeaderRows.OfType<QuotelistValueRow>()).Select(r => r.Instrument).ToArray();
-                Assert.True(Until(() => rows().SequenceEqual(new[] { "BMW.ETR", "SAP.ETR" })), string.Join(", ", rows()));
+                // The shipped heading's columns, drawn with the server's names and prices.
+                Func<string[]> rows = () => window.Controls.OfType<QuotePanel>().SelectMany(t => Rows(t, "49", "80")).ToArray();
+                Assert.True(Until(() => rows().SequenceEqual(new[] { "BMW.ETR BMW AG 88.2", "SAP.ETR SAP SE 101.5" })), string.Join(", ", rows()));
+                Assert.Equal(new[] { "18", "49", "80", "30", "28" }, VisibleColumns(window.Controls.OfType<QuotePanel>().Single()));
             });
             f.WriteInstruments("101.5", "120345");
         }

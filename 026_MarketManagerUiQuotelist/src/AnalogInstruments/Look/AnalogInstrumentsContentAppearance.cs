@@ -7,7 +7,7 @@ namespace MarketManager.Ui.Quotelist.AnalogInstruments.Look
     /// <summary>
     /// Appearance of the analog instruments grid components.
     /// </summary>
-    public struct AnalogInstrumentsContentAppearance : IContentAppearance, IDefaultColorsAppearance, IDefaultFontAppearance, ISelectionColorsAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IAlternateColorsAppearance, IHighlightColorsAppearance, IFieldChangeColorsAppearance
+    public struct AnalogInstrumentsContentAppearance : IContentAppearance, IDefaultColorsAppearance, IDefaultFontAppearance, ISelectionColorsAppearance, ITableHeaderAppearance, ITableGridColorAppearance, IAlternateColorsAppearance, IHighlightColorsAppearance, IFieldChangeColorsAppearance, IBorderColorAppearance
     {
 
         /// <summary>
@@ -116,6 +116,12 @@ namespace MarketManager.Ui.Quotelist.AnalogInstruments.Look
         /// highlights.
         /// </summary>
         public Color Delayed { get; set; }
+
+
+        // IBorderColorAppearance
+
+        /// <summary> Border color of the grid lines </summary>
+        public Color Border { get; set; }
 
     }
 }
