@@ -17,7 +17,6 @@ using MarketManager.Ui.Search;
 using Infragistics.Win.UltraWinTabControl;
 using MarketManager.Ui.Tools;
 using Xunit;
-using DataObject = MarketManager.Ui.DataObject;
 
 namespace MarketManager.Tests.App
 {
@@ -41,11 +40,13 @@ namespace MarketManager.Tests.App
             return sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().SelectMany(p => p.Control.Controls.Cast<Control>()).ToArray();
         }
 
-        /// <summary>The windows a click on the tool adds to the selected worksheet.</summary>
+        /// <summary>The windows a click on the tool in the windows menu adds to the selected worksheet.</summary>
         private static Control[] Click(MainForm form, string key)
         {
             Control[] before = Windows(form);
-            form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(Tools(form).Tools[key], null), new DataObject()), new DataObject());
+            ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+            menu.ShowDropDown();
+            menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == key).PerformClick();
             return Windows(form).Except(before).ToArray();
         }
 

@@ -156,6 +156,8 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             // An instance shows the tools of its root menu.
             tools = ((PopupMenuTool)rootTool).tools;
+            shownTools = new System.Collections.Generic.List<ToolBase>();
+            ownTools = null;
         }
 
         protected internal override ToolStripItem CreateStripItem(bool inMenu)
@@ -193,14 +195,42 @@ namespace Infragistics.Win.UltraWinToolbars
                 items.Remove(old);
                 old.Dispose();
             }
+            foreach (ToolBase old in shownTools)
+            {
+                old.SharedProps.ToolInstances.Remove(old);
+            }
+            shownTools.Clear();
             foreach (ToolBase tool in tools)
             {
                 if (tool.InstanceProps.IsFirstInGroup && items.Count > 0)
                 {
                     items.Add(new ToolStripSeparator());
                 }
-                items.Add(tool.CreateItem(true));
+                items.Add(Shown(tool).CreateItem(true));
             }
+        }
+
+        private System.Collections.Generic.List<ToolBase> shownTools = new System.Collections.Generic.List<ToolBase>();
+        private ToolsCollection ownTools;
+
+        /// <summary>
+        /// The tool as this menu shows it: an instance of a menu (on a toolbar, in another menu)
+        /// shows the root menu's tools as instances of its own, so that the owners of a clicked
+        /// tool lead through this menu to its toolbar, as the tool events' receivers follow them.
+        /// </summary>
+        private ToolBase Shown(ToolBase tool)
+        {
+            if (tools.Owner == this)
+            {
+                return tool;
+            }
+            ToolBase instance = tool.CreateInstance();
+            instance.ParentCollection = ownTools ?? (ownTools = new ToolsCollection(this));
+            instance.InstanceProps.Caption = tool.InstanceProps.Caption;
+            instance.InstanceProps.Visible = tool.InstanceProps.Visible;
+            instance.InstanceProps.Width = tool.InstanceProps.Width;
+            shownTools.Add(instance);
+            return instance;
         }
     }
 
