@@ -153,6 +153,8 @@ namespace MarketManager.Tests.App
                     Assert.Single(Sheets(form));
                     // The status bar is on the window.
                     Assert.Contains(form.Controls.Cast<Control>(), c => c.Name == "STATUSBAR");
+                    // A new user's window fills the screen's working area (the status bar on the screen).
+                    Assert.Equal(Screen.PrimaryScreen.WorkingArea, form.Bounds);
                 }
                 finally
                 {
