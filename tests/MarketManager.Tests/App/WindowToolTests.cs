@@ -158,6 +158,10 @@ namespace MarketManager.Tests.App
                     Assert.True(Until(() => Last(allFields) == 101.5));
                     MarketManager.Ui.Quotelist.ArbitragePanel venues = Descendants<MarketManager.Ui.Quotelist.ArbitragePanel>(opened["TB_ARBITRAGE"]).Single();
                     Assert.True(Until(() => venues.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).SequenceEqual(new[] { "SAP.ETR" })));
+                    // A title a window gives itself through the main form (as pages and the quote index do) shows in the
+                    // title bar of its floating window.
+                    form.SetWindowTitle(opened["TB_ARBITRAGE"], "SAP.ETR");
+                    Assert.Equal("SAP.ETR", opened["TB_ARBITRAGE"].FindForm().Text);
 
                     Control[] before = Windows(form);
                     form.HandleToolKeyDown(new ToolKeyEventArgs(quickSearch, new KeyEventArgs(Keys.Enter)));

@@ -68,7 +68,8 @@ namespace BRANODOR.Workspace
             set
             {
                 this.defaultTitle = value ?? string.Empty;
-                DockableControlPane pane = this.mainForm != null ? this.mainForm.GetDockPaneForControl(this) : null;
+                // The main form finds a pane by the window the panel holds (its first child).
+                DockableControlPane pane = this.mainForm != null && this.Controls.Count > 0 ? this.mainForm.GetDockPaneForControl(this.Controls[0]) : null;
                 if (pane != null)
                 {
                     pane.Text = this.FullTitle;

@@ -347,6 +347,11 @@ namespace Infragistics.Win.UltraWinDock
             {
                 window.Caption = Text;
             }
+            DockAreaPane area = ParentFloating as DockAreaPane;
+            if (area != null)
+            {
+                area.ShowFloatingText();
+            }
         }
 
         internal override Control CreateView()
@@ -544,6 +549,30 @@ namespace Infragistics.Win.UltraWinDock
             floating = value;
         }
 
+        /// <summary>
+        /// The floating window's caption: the text of the one pane the area holds, through the group
+        /// panes that hold only it (a window's control pane sits in a group pane), else the area's.
+        /// </summary>
+        private string FloatingText()
+        {
+            DockablePaneBase pane = this;
+            while (pane is DockableGroupPane && ((DockableGroupPane)pane).Panes.Count == 1)
+            {
+                pane = ((DockableGroupPane)pane).Panes[0];
+            }
+            return pane.Text;
+        }
+
+        /// <summary>The floating window's caption follows its pane's text.</summary>
+        internal void ShowFloatingText()
+        {
+            Form form = container as Form;
+            if (floating && form != null && !form.IsDisposed)
+            {
+                form.Text = FloatingText();
+            }
+        }
+
         /// <summary>Shows the area: a panel at its edge of the host, or a floating tool window.</summary>
         internal void Arrange(Control host, bool showFloating)
         {
@@ -564,7 +593,7 @@ namespace Infragistics.Win.UltraWinDock
                 }
                 form.Location = FloatingLocation;
                 form.ClientSize = Size.IsEmpty ? new Size(300, 200) : Size;
-                form.Text = Panes.Count == 1 ? Panes[0].Text : Text;
+                form.Text = FloatingText();
                 Arrange(form);
                 bool show = showFloating && Panes.Count > 0;
                 if (show && !form.Visible && host.FindForm() != null && host.FindForm().Visible)
