@@ -374,8 +374,8 @@ namespace MarketManager.Ui.Look
 				return disabledImageSet[id, null];
 			else
 			{
-				// Without a disabled set, only ids with a dedicated _Disabled icon have one; for any
-				// other id there is none (null), and the callers show the normal icon.
+				// Without a disabled set, only ids with a dedicated _Disabled icon are supported.
+				// Any other id throws.
 				var imageId = ImageId.None;
 				switch (id)
 				{
@@ -440,7 +440,7 @@ namespace MarketManager.Ui.Look
 				if (imageId != ImageId.None)
 					return defaultImageSet[imageId, null];
 				else
-					return null;
+					throw new ArgumentException("Invalid image id in Theme.GetImageDisabled.");
 			}
 		}
 
