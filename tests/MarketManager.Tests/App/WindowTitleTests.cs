@@ -1,0 +1,63 @@
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Ui.Frame;
+using Xunit;
+
+namespace MarketManager.Tests.App
+{
+    /// <summary>
+    /// The main window's tools and the windows they open, in the program's own culture (German),
+    /// with the texts and tools the program ships (011's Translations_de.xml, 022's Config/Tools.xml).
+    /// </summary>
+    [Collection("DataCore")]
+    public class WindowTitleTests
+    {
+        /// <summary>
+        /// The toolbar and the windows menu show the tools' texts, not their keys; a window opened
+        /// from the windows menu takes its title from its tool.
+        /// </summary>
+        [Fact]
+        public void TheToolsShowTheirTextsAndAWindowOpenedFromItsToolHasItsTitle()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                CoreFolders.Write(f.Folders.App, "Properties/Settings.xml", CoreFolders.Pairs("CULTURE", "de", "CHART_UPDATE_INTERVAL", "300"));
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                    Assert.Equal("Neues Arbeitsblatt", tools.Toolbars["MAIN"].Tools["ADD_WORKSHEET"].CaptionResolved);
+                    Assert.Equal("Alle Felder", tools.Toolbars["MAIN"].Tools["TB_ALL_FIELDS"].CaptionResolved);
+
+                    ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    Assert.Equal("Fenster", menu.Text);
+                    menu.ShowDropDown();
+                    ToolStripItem item = menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_CROSSRATE_MATRIX");
+                    Assert.Equal("Kreuzkurse", item.Text);
+                    item.PerformClick();
+                    BRANODOR.Workspace.Worksheet sheet = MainFormTests.Call<BRANODOR.Workspace.Worksheet>(form, "GetSelectedWorksheet");
+                    Control window = sheet.GroupForm.UDM.ControlPanes.Cast<Infragistics.Win.UltraWinDock.DockableControlPane>().SelectMany(p => p.Control.Controls.Cast<Control>()).OfType<MarketManager.Ui.Matrix.CrossRateMatrix.CrossRateMatrixControl>().Single();
+                    Assert.Equal("Kreuzkurse", window.FindForm().Text);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<T> Descendants<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T t in Descendants<T>(child))
+                    yield return t;
+            }
+        }
+    }
+}
