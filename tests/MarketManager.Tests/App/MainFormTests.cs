@@ -164,6 +164,31 @@ namespace MarketManager.Tests.App
         }
 
         [Fact]
+        public void TheNavigatorBarShowsOneGroupAtATimeAndTheFieldListHoldsTheFields()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = Start(f, "secret");
+                try
+                {
+                    var bar = (Infragistics.Win.UltraWinExplorerBar.UltraExplorerBar)typeof(MainForm).GetField("explorerBar", Any).GetValue(form);
+                    Control bankFolder = bar.Groups[0].Container, fieldList = bar.Groups[1].Container;
+                    // The selected group, the bank folder, fills the bar; the field list shows when its group is selected.
+                    Assert.Equal(DockStyle.Fill, bankFolder.Dock);
+                    Assert.DoesNotContain(fieldList, bar.Controls.Cast<Control>());
+                    bar.SelectedGroup = bar.Groups[1];
+                    Assert.Contains(fieldList, bar.Controls.Cast<Control>());
+                    var fields = (Infragistics.Win.UltraWinExplorerBar.UltraExplorerBar)fieldList.Controls[0].Controls.Cast<Control>().Single(c => c is Infragistics.Win.UltraWinExplorerBar.UltraExplorerBar);
+                    Assert.Equal(form.DataCore.GetFieldMetaData().Count, ((MarketManager.Ui.Navigator.FieldmapNavigatorHelper)fields.Groups[0].Container.Tag).Fields.Count);
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordIsRefusedWithTheLoginMessage()
         {
             using (DataCoreFixture f = new DataCoreFixture())

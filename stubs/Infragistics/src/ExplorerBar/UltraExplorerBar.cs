@@ -59,7 +59,14 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public UltraExplorerBarViewStyle ViewStyle { get; set; }
 
-        public UltraExplorerBarStyle Style { get; set; }
+        private UltraExplorerBarStyle style;
+
+        /// <summary>The navigation pane fills the bar with the selected group's container.</summary>
+        public UltraExplorerBarStyle Style
+        {
+            get { return style; }
+            set { style = value; RefreshGroups(); }
+        }
 
         public NavigationPaneExpansionMode NavigationPaneExpansionMode { get; set; }
 

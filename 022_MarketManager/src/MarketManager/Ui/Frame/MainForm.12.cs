@@ -410,6 +410,7 @@ namespace MarketManager.Ui.Frame
             this.fieldmapNavigator1 = new MarketManager.Ui.Navigator.FieldmapNavigator();
             this.fieldmapNavigator1.Dock = DockStyle.Fill;
             this.P_FIELDMAP_NAVIGATOR.Controls.Add(this.fieldmapNavigator1);
+            this.fieldmapNavigator1.LoadFields(null, null);
         }
 
         /// <summary>
