@@ -923,7 +923,8 @@ namespace MarketManager.Ui.Search
                 ControlType typeToSelect = this.Owner.serializableProperties.SelectedSearchControlType;
                 SearchResultPanel.LoadSearchResultControl(typeToSelect);
                 this.Deserialize(ref typeToSelect);
-                if (typeToSelect == ControlType.Unknown)
+                // A new window's properties name no type as Undefined (MainSearchControl).
+                if (typeToSelect == ControlType.Unknown || typeToSelect == ControlType.Undefined)
                 {
                     typeToSelect = ControlType.CommonSearch;
                 }
@@ -2483,6 +2484,12 @@ namespace MarketManager.Ui.Search
                 if (this.subControl != null)
                 {
                     this.CurrentSearchSubControl.SetAppearance(this.configAppearance, this.contentAppearance);
+                }
+                else if (this.CurrentSearchSubControl != null)
+                {
+                    // The tab selected while the window had no look yet (Initialize ran in the constructor,
+                    // the metadata being there) made no sub control: it is made now, and its page.
+                    tabInput_SelectedTabChanged(this.tabInput, new SelectedTabChangedEventArgs(null, this.tabInput.SelectedTab));
                 }
 
                 if (this.rtsTextBox != null)

@@ -38,7 +38,19 @@ namespace MarketServer.Http
                     list.SetValue(metadata, new FinderMetaList { element = elements }, null);
                 }
             }
+            MSC_SearchMetadata msc = metadata as MSC_SearchMetadata;
+            if (msc != null)
+            {
+                // The common search's lists: the exchanges and the currencies of all instruments.
+                msc.market = Values(instruments, i => i.Market).Select(v => new SearchMetadataMarket { vwdsymbol = v, name = v }).ToArray();
+                msc.currency = Values(instruments, i => i.Currency).Select(v => new SearchMetadataCurrency { isosymbol = v, name = v }).ToArray();
+            }
             return metadata;
+        }
+
+        private static IEnumerable<string> Values(List<DataFolder.Instrument> instruments, Func<DataFolder.Instrument, string> value)
+        {
+            return instruments.Select(value).Where(v => !string.IsNullOrEmpty(v)).Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(v => v, StringComparer.OrdinalIgnoreCase);
         }
     }
 }

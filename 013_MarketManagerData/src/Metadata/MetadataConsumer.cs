@@ -28,8 +28,9 @@ namespace MarketManager.Data.Metadata
         DataCore,
         DataCoreFossileCarriers,
         DataListColumn,
-        WebserverMarketstars,
-        ResearchTS,
+        // The common search's sub control names its kind so (029 RtsCommonSearch); the numbers after it stay.
+        WebserverMarketstars = RTS_COMMON,
+        ResearchTS = DataListColumn + 2,
         CFD,
         CURRENCY,
         ETF,

@@ -107,7 +107,7 @@ namespace MarketManager.Tests.Search
         }
 
         /// <summary>The criteria whose controls the panel shows.</summary>
-        private static string[] ShownCriteria(Control panel)
+        internal static string[] ShownCriteria(Control panel)
         {
             return Descendants<Control>(panel).Where(c => c.Visible).OfType<MarketManager.Ui.Search.Controls.ParameterControls.IParameterControl>().Select(c => c.Parameter.Id).Distinct().ToArray();
         }

@@ -1,0 +1,66 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinTabControl;
+using Infragistics.Win.UltraWinToolbars;
+using MarketManager.Tests.App;
+using MarketManager.Data.Metadata;
+using MarketManager.Tests.Data;
+using MarketManager.Ui.Frame;
+using MarketManager.Ui.Search;
+using MarketManager.Ui.Search.Common;
+using Xunit;
+
+namespace MarketManager.Tests.Search
+{
+    [Collection("DataCore")]
+    public class DetailSearchStartTests
+    {
+        private const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        /// <summary>
+        /// The detail search opened from the main window's windows menu shows the common search on
+        /// its page: the tab it selects is shown, with the criteria of the finders' metadata.
+        /// </summary>
+        [Fact]
+        public void TheDetailSearchOpenedFromTheWindowsMenuShowsTheCommonSearchWithItsCriteria()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                System.IO.File.AppendAllText(System.IO.Path.Combine(f.Data, "instruments.txt"), "VOD.LSE|Name=Vodafone|Exchange=LSE|Currency=GBP|SecType=1|49=Vodafone\n");
+                // The finders' metadata is loaded once a process: the logon loads this test's anew.
+                typeof(SearchParameterMetadata).GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                ((System.Collections.IDictionary)typeof(SearchParameterMetadata).GetField("metadata", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    // As in the started terminal, the metadata that the logon asked for is there before the window opens.
+                    bool metadata = false;
+                    SearchParameterMetadata.Initialize((sender, e) => metadata = true);
+                    SearchWindowTests.Pump(() => metadata);
+                    ToolStripMenuItem menu = SearchWindowTests.Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    menu.ShowDropDown();
+                    menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_SEARCH").PerformClick();
+                    MainSearchControl window = Application.OpenForms.Cast<Form>().SelectMany(SearchWindowTests.Descendants<MainSearchControl>).Single();
+                    // The window makes its search control anew when it takes its properties.
+                    RtsMainSearchControlEx search = null;
+                    SearchWindowTests.Pump(() => (search = (RtsMainSearchControlEx)typeof(MainSearchControl).GetField("mainSearchSubControl", Any).GetValue(window)).IsInitialized && !search.IsDisposed);
+
+                    UltraTab tab = ((UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", Any).GetValue(search)).SelectedTab;
+                    Assert.Equal("CommonSearch", tab.Key);
+                    Assert.True(tab.Visible);
+                    RtsCommonSearch common = SearchWindowTests.Descendants<RtsCommonSearch>(tab.TabPage).Single();
+                    Assert.True(common.Visible);
+                    // The stand-in's exchanges and currencies in the market and currency criteria.
+                    SearchParameterMultiSelect markets = (SearchParameterMultiSelect)common.SearchParameters.GetSearchParamterByKey("COMMON_MARKET");
+                    Assert.Equal(new[] { "ETR", "FXVWD", "LSE" }, markets.Metadata.Select(entry => entry.Key));
+                    Assert.Contains("COMMON_CURRENCY", SearchWindowTests.ShownCriteria(common));
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+    }
+}
