@@ -548,7 +548,8 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             ToolStripComboBox item = new ToolStripComboBox();
             shownItem = item;
-            item.DropDownStyle = DropDownStyle == DropDownStyle.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+            // The default style is the edit box with its list: the page and RIC boxes take typed entries.
+            item.DropDownStyle = DropDownStyle == DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
             if (SharedProps.Width > 0)
             {
                 item.Width = SharedProps.Width;
@@ -567,6 +568,19 @@ namespace Infragistics.Win.UltraWinToolbars
                 text = item.Text;
                 selectedIndex = -1;
                 ValueChanged();
+            };
+            // The keys typed into the box go to the manager's ToolKeyDown; Enter clicks the tool.
+            item.KeyDown += delegate(object sender, KeyEventArgs e)
+            {
+                UltraToolbarsManager manager = ManagerOfRoot;
+                if (manager != null)
+                {
+                    manager.OnToolKeyDown(this, e);
+                }
+                if (e.KeyCode == Keys.Enter)
+                {
+                    OnToolClick();
+                }
             };
             return item;
         }

@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using BRANODOR.Workspace;
+using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinToolbars;
+using MarketManager.Tests.App;
+using MarketManager.Tests.Core;
+using MarketManager.Tests.Data;
+using MarketManager.Ui.Frame;
+using MarketManager.Ui.Pages.Controls;
+using Xunit;
+
+namespace MarketManager.Tests.Quotelist
+{
+    /// <summary>
+    /// The windows of the started terminal, opened from its windows menu and used as a user does.
+    /// </summary>
+    [Collection("DataCore")]
+    public class StartedWindowsTests
+    {
+        /// <summary>The window a click on the tool in the windows menu adds to the selected worksheet.</summary>
+        private static T Open<T>(MainForm form, string key) where T : Control
+        {
+            ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+            menu.ShowDropDown();
+            menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == key).PerformClick();
+            Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");
+            return sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().Select(p => p.Control).SelectMany(c => new[] { c }.Concat(Descendants<Control>(c))).OfType<T>().Last();
+        }
+
+        private static System.Collections.Generic.IEnumerable<T> Descendants<T>(Control control) where T : Control
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T t in Descendants<T>(child))
+                    yield return t;
+            }
+        }
+
+        /// <summary>Enter pressed in the box of a window's toolbar tool.</summary>
+        private static void Enter(Control window, string key, string text)
+        {
+            ToolStripComboBox box = Descendants<ToolStrip>(window).SelectMany(s => s.Items.OfType<ToolStripComboBox>()).Single(i => ((ToolBase)i.Tag).Key == key);
+            ((ComboBoxTool)box.Tag).Text = text;
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box.ComboBox, new object[] { new KeyEventArgs(Keys.Enter) });
+        }
+
+        // A page number typed into the page window's box and entered opens that page.
+        [Fact]
+        public void APageNumberEnteredInThePageWindowsBoxOpensThatPage()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                CoreFolders.Write(f.Data, "pages/100.P.txt", "Equities 100\n<PDL V=1.000000>\n<PH>\n<PN>100</PN>\n<PT>Equities 100</PT>\n</PH>\n<PB W=40 H=2>\n<OB O=T X=0 Y=1 W=8 H=1 DW=8 DH=1 A=0 >SAP SE</OB>\n</PB>\n</PDL>\n");
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    PDLWindow window = Open<PDLWindow>(form, "TB_PAGES");
+                    Enter(window, "TB_PAGE_HISTORY", "100");
+                    PDLPanel panel = Descendants<PDLPanel>(window).Single();
+                    MainFormTests.Pump(() => panel.GetPageData().Contains("SAP SE"));
+                    Assert.Contains("SAP SE", panel.GetPageData());
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+    }
+}
