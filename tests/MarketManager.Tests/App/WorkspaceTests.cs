@@ -164,7 +164,8 @@ namespace MarketManager.Tests.App
                     Click(form, "TB_ALL_FIELDS");
                     Click(form, "TB_ALL_FIELDS");
                     string wsl = Path.Combine(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Layouts), "Fields.wsl");
-                    WithDialogs(() => Click(form, "SAVE_WORKSHEET_LAYOUT"), open => SaveAs(open, wsl));
+                    // The name typed in the save dialog, in the folder it starts in.
+                    WithDialogs(() => Click(form, "SAVE_WORKSHEET_LAYOUT"), open => SaveAs(open, "Fields"));
 
                     // The layout dialog lists the layouts of the folder, the first selected; Load.
                     WorksheetLayoutDialog shown = null;
