@@ -378,6 +378,8 @@ namespace MarketManager.Ui.Look
 		ResetAll_BlueArrows_Disabled    = 11023,
 		MenuOverlay1_Disabled           = 11024,
 		SortMenuButton_Disabled         = 11025,
+		Arrow11_Disabled                = 11026,
+		Arrow17_Disabled                = 11027,
 
 		/// <summary>
 		/// Names other parts give images that stand above: the browser toolbar (021), the pane

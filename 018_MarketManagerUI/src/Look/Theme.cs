@@ -436,6 +436,12 @@ namespace MarketManager.Ui.Look
 					case ImageId.SortMenuButton:
 						imageId = ImageId.SortMenuButton_Disabled;
 						break;
+					case ImageId.Arrow11:
+						imageId = ImageId.Arrow11_Disabled;
+						break;
+					case ImageId.Arrow17:
+						imageId = ImageId.Arrow17_Disabled;
+						break;
 				}
 				if (imageId != ImageId.None)
 					return defaultImageSet[imageId, null];

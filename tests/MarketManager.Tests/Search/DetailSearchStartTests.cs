@@ -54,6 +54,8 @@ namespace MarketManager.Tests.Search
                     // The stand-in's exchanges and currencies in the market and currency criteria.
                     SearchParameterMultiSelect markets = (SearchParameterMultiSelect)common.SearchParameters.GetSearchParamterByKey("COMMON_MARKET");
                     Assert.Equal(new[] { "ETR", "FXVWD", "LSE" }, markets.Metadata.Select(entry => entry.Key));
+                    // The criterion's list shows them.
+                    Assert.Contains("ETR FXVWD LSE", SearchWindowTests.Descendants<MarketManager.Ui.Search.Controls.SelectControl>(common).Select(list => string.Join(" ", list.DataSource.Select(entry => entry.Key))));
                     Assert.Contains("COMMON_CURRENCY", SearchWindowTests.ShownCriteria(common));
                 }
                 finally
