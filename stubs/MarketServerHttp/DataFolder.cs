@@ -43,7 +43,7 @@ namespace MarketServer.Http
                     case "name": return Name;
                     case "type": return Type;
                     case "iid": return Iid;
-                    case "market": return Market;
+                    case "market": case "markets": return Market;
                     case "currency": return Currency;
                     default: string value; return Fields.TryGetValue(field, out value) ? value : null;
                 }

@@ -37,6 +37,8 @@ namespace MarketManager.Tests.Search
                 SearchParameterSingleSelect country = (SearchParameterSingleSelect)parameters.GetSearchParamterByKey("STK_COUNTRY");
                 // The countries of the stand-in's stocks.
                 Assert.Equal(new[] { "DE", "GB" }, country.Metadata.Select(entry => entry.Key));
+                // The exchanges of its stocks, in the list of the stock finder's metadata that the market criterion names.
+                Assert.Equal(new[] { "ETR", "LSE" }, ((SearchParameterSingleSelect)parameters.GetSearchParamterByKey("STK_MARKET")).Metadata.Select(entry => entry.Key));
                 country.Value = new SearchParameterValueSingleSelect("DE");
                 country.SetEnabling(true, EnablingCause.byUserInput);
                 SearchParameterText name = (SearchParameterText)parameters.GetSearchParamterByKey("STK_ISIN_WKN_NAME_TB");
