@@ -49,6 +49,37 @@ namespace MarketManager.Tests.App
             }
         }
 
+        /// <summary>
+        /// The main toolbar's connection display shows the active theme's image of the data core's
+        /// state (a green dot when connected, a red one when the server is gone) and names each
+        /// server with its state in its tooltip.
+        /// </summary>
+        [Fact]
+        public void TheMainToolbarShowsTheConnection()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                CoreFolders.Write(f.Folders.App, "Properties/Settings.xml", CoreFolders.Pairs("CULTURE", "de", "CHART_UPDATE_INTERVAL", "300"));
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    ToolStripItem status = Descendants<ToolStrip>(form).SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Tag is ToolBase && ((ToolBase)i.Tag).Key == "DATACORE_STATUS");
+                    Assert.Equal(string.Join(System.Environment.NewLine, "Kursserver verfügbar", "Seitenserver verfügbar", "Nachrichtenserver verfügbar"), status.ToolTipText);
+                    Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 128, 0), ((System.Drawing.Bitmap)status.Image).GetPixel(8, 8));
+
+                    f.Server.Stop();
+                    string down = string.Join(System.Environment.NewLine, "Kursserver nicht verfügbar", "Seitenserver nicht verfügbar", "Nachrichtenserver nicht verfügbar");
+                    MainFormTests.Pump(() => status.ToolTipText == down);
+                    Assert.Equal(down, status.ToolTipText);
+                    Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0), ((System.Drawing.Bitmap)status.Image).GetPixel(8, 8));
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<T> Descendants<T>(Control control) where T : Control
         {
             foreach (Control child in control.Controls)

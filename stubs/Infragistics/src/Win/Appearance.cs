@@ -43,7 +43,15 @@ namespace Infragistics.Win
         public HAlign ImageHAlign { get; set; }
         public VAlign ImageVAlign { get; set; }
         public BackHatchStyle BackHatchStyle { get; set; }
-        public object Image { get; set; }
+        private object image;
+
+        /// <summary>The image; a tool shown on a toolbar redraws with it when it is set.</summary>
+        public object Image
+        {
+            get { return image; }
+            set { image = value; OnChanged(); }
+        }
+
         public Image ImageBackground { get; set; }
         public ImageBackgroundStyle ImageBackgroundStyle { get; set; }
         public HAlign TextHAlign { get; set; }
