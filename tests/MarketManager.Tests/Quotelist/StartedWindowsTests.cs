@@ -9,6 +9,7 @@ using MarketManager.Tests.Core;
 using MarketManager.Tests.Data;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Pages.Controls;
+using MarketManager.Ui.Quotelist;
 using Xunit;
 
 namespace MarketManager.Tests.Quotelist
@@ -46,6 +47,28 @@ namespace MarketManager.Tests.Quotelist
             ToolStripComboBox box = Descendants<ToolStrip>(window).SelectMany(s => s.Items.OfType<ToolStripComboBox>()).Single(i => ((ToolBase)i.Tag).Key == key);
             ((ComboBoxTool)box.Tag).Text = text;
             typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(box.ComboBox, new object[] { new KeyEventArgs(Keys.Enter) });
+        }
+
+        // The venues' list shows its column titles: no bar of its header grid covers them.
+        [Fact]
+        public void AQuoteListsColumnTitlesShow()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    ((TextBoxTool)((UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Toolbars["MAIN"].Tools["TB_QUICK_SEARCH"]).Control.Text = "SAP.ETR";
+                    QuotePanel venues = Open<ArbitragePanel>(form, "TB_ARBITRAGE");
+                    Control header = (Control)typeof(QuotePanel).GetField("headerGrid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(venues);
+                    Assert.True(header.Height >= 18);
+                    Assert.DoesNotContain(header.Controls.Cast<Control>(), c => c.Visible);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
         }
 
         // A page number typed into the page window's box and entered opens that page.

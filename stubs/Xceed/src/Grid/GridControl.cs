@@ -480,9 +480,10 @@ namespace Xceed.Grid
             foreach (var row in VisibleRows()) scrollHeight += row.Height;
 
             var client = ClientSize;
-            bool forced = scrollBars == GridScrollBars.ForcedBoth;
-            bool needV = forced || fixedHeight + scrollHeight > client.Height;
-            bool needH = scrollBars != GridScrollBars.Vertical && (forced || contentWidth > client.Width - (needV ? verticalScrollBar.Width : 0));
+            // A bar shows only where the content exceeds the view, ForcedBoth too: the quote list's header grid,
+            // exactly as tall as its rows, shows them (its forced bars covered all but 4 pixels of them).
+            bool needV = fixedHeight + scrollHeight > client.Height;
+            bool needH = scrollBars != GridScrollBars.Vertical && contentWidth > client.Width - (needV ? verticalScrollBar.Width : 0);
             verticalScrollBar.Visible = needV;
             horizontalScrollBar.Visible = needH;
             int viewWidth = Math.Max(0, client.Width - (needV ? verticalScrollBar.Width : 0));
