@@ -662,7 +662,7 @@ namespace Infragistics.Win.UltraWinDock
     }
 
     /// <summary>The WinForms container a control pane shows its control in.</summary>
-    public class DockableWindow : ContainerControl
+    public partial class DockableWindow : ContainerControl
     {
         private Control control;
         private DockableControlPane pane;

@@ -187,6 +187,18 @@ namespace Infragistics.Win
         {
         }
 
+        /// <summary>A press on the element, as the control that hosts it passes it on.</summary>
+        internal bool RaiseMouseDown(MouseEventArgs e)
+        {
+            UIElement capture = null;
+            return OnMouseDown(e, false, ref capture);
+        }
+
+        internal bool RaiseMouseUp(MouseEventArgs e)
+        {
+            return OnMouseUp(e);
+        }
+
         /// <summary>Draws this element and its children onto the given graphics.</summary>
         public void Draw(Graphics graphics)
         {
