@@ -22,6 +22,15 @@ namespace MarketManager.Tests.Search
         /// The detail search opened from the main window's windows menu shows the common search on
         /// its page: the tab it selects is shown, with the criteria of the finders' metadata.
         /// </summary>
+        /// <summary>The window that holds the control's window, as Mono keeps it.</summary>
+        private static System.IntPtr ParentWindow(Control control)
+        {
+            System.Type hwnd = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd");
+            object window = hwnd.GetMethod("ObjectFromHandle", BindingFlags.Public | BindingFlags.Static).Invoke(null, new object[] { control.Handle });
+            object parent = hwnd.GetProperty("Parent", BindingFlags.Public | BindingFlags.Instance).GetValue(window, null);
+            return parent == null ? System.IntPtr.Zero : (System.IntPtr)hwnd.GetProperty("Handle", BindingFlags.Public | BindingFlags.Instance).GetValue(parent, null);
+        }
+
         [Fact]
         public void TheDetailSearchOpenedFromTheWindowsMenuShowsTheCommonSearchWithItsCriteria()
         {
@@ -57,6 +66,8 @@ namespace MarketManager.Tests.Search
                     // The criterion's list shows them.
                     Assert.Contains("ETR FXVWD LSE", SearchWindowTests.Descendants<MarketManager.Ui.Search.Controls.SelectControl>(common).Select(list => string.Join(" ", list.DataSource.Select(entry => entry.Key))));
                     Assert.Contains("COMMON_CURRENCY", SearchWindowTests.ShownCriteria(common));
+                    // The result panel's window lies in its place in the search window, where its results show.
+                    Assert.Equal(search.SearchResultPanel.Parent.Handle, ParentWindow(search.SearchResultPanel));
                 }
                 finally
                 {

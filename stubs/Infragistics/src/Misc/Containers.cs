@@ -3,6 +3,7 @@
 // UltraExpandableGroupBox with its panel, and UltraSplitter (drag it to resize the control docked
 // next to it).
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinScrollBar;
@@ -301,6 +302,22 @@ namespace Infragistics.Win.Misc
 
     public class UltraExpandableGroupBoxPanel : Panel
     {
+        /// <summary>
+        /// A control put in the panel with a handle of its own before the panel had one (the search's
+        /// result panel makes its handle at once) is handed to the panel's handle: Mono leaves it on its
+        /// hidden parking window, where it never shows.
+        /// </summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            foreach (Control child in Controls.Cast<Control>().Where(c => c.IsHandleCreated).ToArray())
+            {
+                int index = Controls.GetChildIndex(child);
+                Controls.Remove(child);
+                Controls.Add(child);
+                Controls.SetChildIndex(child, index);
+            }
+        }
     }
 
     public class UltraSplitter : UltraControlBase
