@@ -134,6 +134,8 @@ namespace MarketManager.Ui.AllFields
             painter.PaintDefault(Gdigraphics, this.headerFieldName, MarketManager.Data.Fields.Field.DataQuality.Normal, FieldNameBounds, HorizontalMargin, VerticalMargin, textOptions, new PainterOptions(PainterFont.Default, PainterColors.TableHeader));
 
             DrawArrow(Color.Orange);
+            // The surface is buffered (Raldator.Gdi): its drawing reaches the window when flushed.
+            Gdigraphics.Flush();
         }
 
         private Rectangle GetRectangle(int x, string text)

@@ -71,6 +71,31 @@ namespace MarketManager.Tests.Quotelist
             }
         }
 
+        // The all-fields window's sort bar shows on the screen: its titles are drawn over its header colour.
+        [Fact]
+        public void TheAllFieldsSortBarShows()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    Control sorter = Descendants<MarketManager.Ui.AllFields.Sorter>(Open<MarketManager.Ui.AllFields.AllFieldsWindow>(form, "TB_ALL_FIELDS")).Single();
+                    sorter.Refresh();
+                    using (System.Drawing.Bitmap shown = new System.Drawing.Bitmap(sorter.Width, sorter.Height))
+                    {
+                        using (System.Drawing.Graphics screen = System.Drawing.Graphics.FromImage(shown))
+                            screen.CopyFromScreen(sorter.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, sorter.Size);
+                        Assert.True(Enumerable.Range(0, shown.Width).Select(x => shown.GetPixel(x, sorter.Height / 2).ToArgb()).Distinct().Count() > 2);
+                    }
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
         // A page number typed into the page window's box and entered opens that page.
         [Fact]
         public void APageNumberEnteredInThePageWindowsBoxOpensThatPage()
