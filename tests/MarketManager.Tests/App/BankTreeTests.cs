@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -100,12 +99,7 @@ namespace MarketManager.Tests.App
                     // Filed under the active folder, the user's; the window's panel is bound to it.
                     Assert.True(tree.TryActivateNode(tree.GetNodeFromID("4711")));
                     // The bookmark button of the window's caption, clicked.
-                    DockableWindow dockable = (DockableWindow)panels()[0].Parent;
-                    var caption = (Infragistics.Win.UIElement)typeof(DockableWindow).GetMethod("CaptionElement", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dockable, null);
-                    Rectangle button = caption.ChildElements.OfType<CustomCaptionBookMarkElement>().Single().Rect;
-                    MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, button.X + 2, button.Y + 2, 0);
-                    foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
-                        typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dockable, new object[] { press });
+                    MainFormTests.ClickCaption<CustomCaptionBookMarkElement>((DockableWindow)panels()[0].Parent);
                     UltraTreeNode bookmark = tree.GetNodeFromID("4711").Nodes[0];
                     Assert.Equal(bookmark.Key, panels()[0].BankOrdnerId);
 

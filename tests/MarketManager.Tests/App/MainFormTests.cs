@@ -140,6 +140,43 @@ namespace MarketManager.Tests.App
             typeof(MarketManager.Ui.HeadingsManager.StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         }
 
+        /// <summary>
+        /// A click on the button of the given type in the window's caption.
+        /// </summary>
+        internal static void ClickCaption<T>(Infragistics.Win.UltraWinDock.DockableWindow window) where T : Infragistics.Win.UIElement
+        {
+            var caption = (Infragistics.Win.UIElement)window.GetType().GetMethod("CaptionElement", Any).Invoke(window, null);
+            Rectangle button = caption.ChildElements.OfType<T>().Single().Rect;
+            MouseEventArgs press = new MouseEventArgs(MouseButtons.Left, 1, button.X + 2, button.Y + 2, 0);
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(Control).GetMethod(handler, Any).Invoke(window, new object[] { press });
+        }
+
+        [Fact]
+        public void AWindowClosedByItsCaptionButtonTakesItsFloatingWindowAlong()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = Start(f, "secret");
+                try
+                {
+                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
+                    form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools["TB_ALL_FIELDS"], null), new DataObject()), new DataObject());
+                    var panes = ((System.Collections.Generic.List<Worksheet>)typeof(MainForm).GetField("worksheets", Any).GetValue(form))[0].GroupForm.UDM.ControlPanes;
+                    var window = (Infragistics.Win.UltraWinDock.DockableWindow)panes.Cast<Infragistics.Win.UltraWinDock.DockableControlPane>().Single().Control.Parent;
+                    Form floating = window.FindForm();
+                    Assert.True(floating.Visible);
+                    ClickCaption<CustomCloseWindowUIElement>(window);
+                    Assert.Equal(0, panes.Count);
+                    Assert.False(floating.Visible);
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
+
         [Fact]
         public void TheStartLogsOnAndShowsTheFirstWorksheet()
         {

@@ -595,7 +595,7 @@ namespace Infragistics.Win.UltraWinDock
                 form.ClientSize = Size.IsEmpty ? new Size(300, 200) : Size;
                 form.Text = FloatingText();
                 Arrange(form);
-                bool show = showFloating && Panes.Count > 0;
+                bool show = showFloating && HasOpenPane(this);
                 if (show && !form.Visible && host.FindForm() != null && host.FindForm().Visible)
                 {
                     form.Show(host.FindForm());
@@ -624,6 +624,20 @@ namespace Infragistics.Win.UltraWinDock
                 host.Controls.Add(panel);
             }
             panel.Visible = Panes.Count > 0;
+        }
+
+        /// <summary>Whether a control pane of the group, or of its groups, is open: a window whose panes are all closed shows no more.</summary>
+        private static bool HasOpenPane(DockableGroupPane group)
+        {
+            foreach (DockablePaneBase child in group.Panes)
+            {
+                DockableControlPane controlPane = child as DockableControlPane;
+                if (controlPane != null ? !controlPane.Closed : child is DockableGroupPane && HasOpenPane((DockableGroupPane)child))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         internal void DisposeContainer()
