@@ -68,6 +68,13 @@ namespace MarketManager.Tests.Search
                     Assert.Contains("COMMON_CURRENCY", SearchWindowTests.ShownCriteria(common));
                     // The result panel's window lies in its place in the search window, where its results show.
                     Assert.Equal(search.SearchResultPanel.Parent.Handle, ParentWindow(search.SearchResultPanel));
+
+                    // Back from the equities' tab, the common search's criteria show again: their panel is as high as they are.
+                    UltraTabControl tabs = (UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", Any).GetValue(search);
+                    tabs.SelectedTab = tabs.Tabs["EquitySearch"];
+                    tabs.SelectedTab = tabs.Tabs["CommonSearch"];
+                    Control criteria = SearchWindowTests.Descendants<MarketManager.Ui.Search.Controls.ParameterControls.RtsMultiTextBox>(tabs.SelectedTab.TabPage).Single().Parent;
+                    Assert.Equal(criteria.Controls.Cast<Control>().Sum(c => c.Height), criteria.Height);
                 }
                 finally
                 {

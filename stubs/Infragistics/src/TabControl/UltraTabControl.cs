@@ -137,8 +137,8 @@ namespace Infragistics.Win.UltraWinTabControl
                 }
                 UltraTab previous = selectedTab == value ? null : selectedTab;
                 selectedTab = value;
-                ShowSelected();
                 OnSelectedTabChanged(new SelectedTabChangedEventArgs(previous, value));
+                ShowSelected();
             }
         }
 
