@@ -10,6 +10,7 @@ using MarketManager.Tests.Data;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Pages.Controls;
 using MarketManager.Ui.Quotelist;
+using MarketManager.Ui.Reuters.Controls;
 using Xunit;
 
 namespace MarketManager.Tests.Quotelist
@@ -88,6 +89,29 @@ namespace MarketManager.Tests.Quotelist
                             screen.CopyFromScreen(sorter.PointToScreen(System.Drawing.Point.Empty), System.Drawing.Point.Empty, sorter.Size);
                         Assert.True(Enumerable.Range(0, shown.Width).Select(x => shown.GetPixel(x, sorter.Height / 2).ToArgb()).Distinct().Count() > 2);
                     }
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        // With the permissions document the stand-in gives every user, a RIC entered in the Reuters window's box shows its page.
+        [Fact]
+        public void WithTheShippedPermissionsARicEnteredInTheReutersWindowShowsItsPage()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                CoreFolders.Write(f.Data, "reuters/DE_MENU01.page.txt", "REUTERS MENU\n");
+                CoreFolders.Write(System.IO.Path.Combine(f.Folders.App, "Config"), "perm_alice.xml", System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MMConfig", "galsatoPermissionsUser.xml")));
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    ReutersControl window = Open<ReutersControl>(form, "TB_REUTERS");
+                    Enter(window, "CB_RIC", "DE/MENU01");
+                    MainFormTests.Pump(() => Descendants<ReutersPageControl>(window).Any(p => p.ClipBoardText.Contains("REUTERS MENU")));
+                    Assert.Contains(Descendants<ReutersPageControl>(window), p => p.ClipBoardText.Contains("REUTERS MENU"));
                 }
                 finally
                 {
