@@ -257,6 +257,8 @@ namespace MarketManager.Tests.App
                     // The worksheet menu's name box renames the selected (the new) sheet.
                     UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
                     TextBoxTool name = (TextBoxTool)tools.Tools["NAME"];
+                    // A typed name keeps its case (text boxes of the tools are upper case unless set).
+                    Assert.Equal(CharacterCasing.Normal, name.CharacterCasing);
                     name.Text = "Bonds";
                     form.HandleToolValueChanged(new ToolEventArgs(name));
                     Assert.Equal(new[] { "FRAME.Worksheet1", "Bonds" }, Sheets(form));
