@@ -144,6 +144,11 @@ namespace MarketServer.Http
             return new ErrorType { correlationId = block.id, key = block.key, description = description, level = 1 };
         }
 
+        private static bool Is(string value, string wanted)
+        {
+            return wanted == null || string.Equals(value, wanted, StringComparison.OrdinalIgnoreCase);
+        }
+
         private static string Get(Dictionary<string, string> parameters, string key)
         {
             string value;
@@ -190,14 +195,17 @@ namespace MarketServer.Http
 
         private BlockType BasicQuoteSearch(string searchString, Dictionary<string, string> parameters)
         {
-            List<DataFolder.Instrument> hits = data.Instruments().Where(i => Matches(i, searchString)).ToList();
+            // The instruments found (in the common search's market and currency); listed are those of the type a
+            // result tab asks for (filterType), counted are all by their type.
+            List<DataFolder.Instrument> found = data.Instruments().Where(i => Matches(i, searchString) && Is(i.Market, Get(parameters, "market")) && Is(i.Currency, Get(parameters, "currency"))).ToList();
+            List<DataFolder.Instrument> hits = found.Where(i => Is(i.Type, Get(parameters, "filterType"))).ToList();
             Array elements = Page(hits, parameters, typeof(MSC_BasicQuoteSearchElement), (instrument, element) =>
             {
                 ((MSC_BasicQuoteSearchElement)element).instrumentdata = InstrumentData(instrument);
                 ((MSC_BasicQuoteSearchElement)element).quotedata = QuoteData(instrument);
             });
             // The hits counted by instrument type.
-            SearchTypeCount[] typeCounts = hits.GroupBy(i => i.Type ?? "").Select(g => new SearchTypeCount { type = g.Key, Value = g.Count().ToString(CultureInfo.InvariantCulture) }).ToArray();
+            SearchTypeCount[] typeCounts = found.GroupBy(i => i.Type ?? "").Select(g => new SearchTypeCount { type = g.Key, Value = g.Count().ToString(CultureInfo.InvariantCulture) }).ToArray();
             MSC_BasicQuoteSearch search = new MSC_BasicQuoteSearch { element = (MSC_BasicQuoteSearchElement[])elements, typecount = typeCounts };
             SetCounts(search, parameters, hits.Count, elements.Length);
             return search;

@@ -36,7 +36,7 @@ namespace MarketManager.Tests.Search
         {
             using (DataCoreFixture f = new DataCoreFixture())
             {
-                System.IO.File.AppendAllText(System.IO.Path.Combine(f.Data, "instruments.txt"), "VOD.LSE|Name=Vodafone|Exchange=LSE|Currency=GBP|SecType=1|49=Vodafone\n");
+                System.IO.File.AppendAllText(System.IO.Path.Combine(f.Data, "instruments.txt"), "VOD.LSE|Name=Vodafone|Exchange=LSE|Currency=GBP|SecType=1|49=Vodafone\nSAPX.IDX|Name=SAP Index|Exchange=IDX|SecType=5|49=SAP Index\n");
                 // The finders' metadata is loaded once a process: the logon loads this test's anew.
                 typeof(SearchParameterMetadata).GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
                 ((System.Collections.IDictionary)typeof(SearchParameterMetadata).GetField("metadata", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
@@ -62,12 +62,18 @@ namespace MarketManager.Tests.Search
                     Assert.True(common.Visible);
                     // The stand-in's exchanges and currencies in the market and currency criteria.
                     SearchParameterMultiSelect markets = (SearchParameterMultiSelect)common.SearchParameters.GetSearchParamterByKey("COMMON_MARKET");
-                    Assert.Equal(new[] { "ETR", "FXVWD", "LSE" }, markets.Metadata.Select(entry => entry.Key));
+                    Assert.Equal(new[] { "ETR", "FXVWD", "IDX", "LSE" }, markets.Metadata.Select(entry => entry.Key));
                     // The criterion's list shows them.
-                    Assert.Contains("ETR FXVWD LSE", SearchWindowTests.Descendants<MarketManager.Ui.Search.Controls.SelectControl>(common).Select(list => string.Join(" ", list.DataSource.Select(entry => entry.Key))));
+                    Assert.Contains("ETR FXVWD IDX LSE", SearchWindowTests.Descendants<MarketManager.Ui.Search.Controls.SelectControl>(common).Select(list => string.Join(" ", list.DataSource.Select(entry => entry.Key))));
                     Assert.Contains("COMMON_CURRENCY", SearchWindowTests.ShownCriteria(common));
                     // The result panel's window lies in its place in the search window, where its results show.
                     Assert.Equal(search.SearchResultPanel.Parent.Handle, ParentWindow(search.SearchResultPanel));
+
+                    // A search for SAP counts its hits by type in the result tabs: a stock and an index, no bond.
+                    ((Infragistics.Win.UltraWinEditors.UltraTextEditor)typeof(MarketManager.Ui.Search.Controls.ParameterControls.RtsMultiTextBox).GetField("ultraTextEditor1", Any).GetValue(SearchWindowTests.Descendants<MarketManager.Ui.Search.Controls.ParameterControls.RtsMultiTextBox>(common).Single())).Text = "SAP";
+                    UltraTabControl results = (UltraTabControl)search.SearchResultPanel.Controls[0];
+                    SearchWindowTests.Pump(() => results.Tabs["CommonIndex"].Text.Contains("("));
+                    Assert.Equal(new[] { "Aktien\n(1)", "Anleihen\n(0)", "Indizes\n(1)" }, new[] { "CommonEquity", "CommonBond", "CommonIndex" }.Select(key => results.Tabs[key].Text));
 
                     // Back from the equities' tab, the common search's criteria show again: their panel is as high as they are.
                     UltraTabControl tabs = (UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", Any).GetValue(search);
