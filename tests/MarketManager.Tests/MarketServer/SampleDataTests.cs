@@ -37,6 +37,65 @@ namespace MarketManager.Tests.MarketServer
             ContainerProperties IMainUi.GetContainerProperties(Control control) { return null; }
         }
 
+        /// <summary>
+        /// Shows the window in a form with the shipped instruments and the shipped headings, and
+        /// gives it the instrument; returns the instruments its tables list once they have come.
+        /// </summary>
+        private static string Listed(Func<Control> create, Action<Control> setInstrument, string instrument, string expected)
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            using (Form form = new Form())
+            {
+                File.Copy(Shipped("instruments.txt"), Path.Combine(f.Data, "instruments.txt"), true);
+                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
+                    MarketManager.Tests.Core.CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
+                f.LogOn("alice", "secret");
+                // The terminal knows an instrument's type once its fields have come.
+                f.DataCore.FieldServer.Request(form, instrument, "80", true);
+                for (int i = 0; i < 100 && !f.DataCore.FieldServer.SecurityTypeCache.Contains(instrument); i++)
+                    System.Threading.Thread.Sleep(100);
+                MainUi.Instance = new Host(form, f.DataCore);
+                f.DataCore.MagicCallFromUiThread();
+                try
+                {
+                    Control window = create();
+                    form.Controls.Add(window);
+                    form.Show();
+                    setInstrument(window);
+                    Func<string> rows = () => string.Join(", ", window.Controls.OfType<QuotePanel>().SelectMany(p => p.GridControl.HeaderRows.OfType<QuotelistValueRow>()).Select(r => r.Instrument));
+                    for (int i = 0; i < 100 && rows() != expected; i++)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    string listed = rows();
+                    window.Dispose();
+                    return listed;
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                    typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
+                    FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                    ((Control)instance.GetValue(null)).Dispose();
+                    instance.SetValue(null, null);
+                }
+            }
+        }
+
+        [Fact]
+        public void SapsAlternativeInstrumentsAndTheSapCfdsAnalogInstrumentsListTheShippedOnes()
+        {
+            // SAP.ETR's alternatives, heaviest first, by their ISINs: Siemens, then BMW.
+            Assert.Equal("DE0007236101, DE0005190003", Listed(() => new MarketManager.Ui.Quotelist.AlternativeInstruments.AlternativeInstrumentControl(),
+                w => ((MarketManager.Ui.Quotelist.AlternativeInstruments.AlternativeInstrumentControl)w).Instrument = "SAP.ETR", "SAP.ETR", "DE0007236101, DE0005190003"));
+            // The window asks only for a CFD's analogs: the SAP CFD's are SAP on Xetra and Frankfurt.
+            Assert.Equal("SAP.ETR, SAP.FFM", Listed(() => new MarketManager.Ui.Quotelist.AnalogInstruments.AnalogInstrumentsControl(),
+                w => ((MarketManager.Ui.Quotelist.AnalogInstruments.AnalogInstrumentsControl)w).Instrument = "SAP.CFD", "SAP.CFD", "SAP.ETR, SAP.FFM"));
+        }
+
         [Fact]
         public void TheCapitalMarketFavouritesShowTheShippedOffersTheTopProductFirst()
         {
