@@ -7,7 +7,8 @@
 //                    36, 35 and 5); with last (80) and previous close (122) a quote also
 //                    carries the change (64), the one less the other; a quote is asked for by
 //                    the symbol or by the ISIN
-//   pages/<NAME>.txt a page: first line its title, the rest its text
+//   pages/<NAME>.txt a page under the id the terminal asks for (100.G: page 100 in German, 100.P
+//                    in other languages): first line its title, the rest its text
 //   contributors/<USER>.xml the user's contributor permissions (ContributionService)
 // The clock instrument CLOCK.GALSATO gives the server's date and time.
 // Lines starting with '#' are comments. The instruments file is read again when it changes.

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -116,6 +117,25 @@ namespace MarketManager.Tests.Pages
                 Click(window, "CLIPBOARD");
                 Assert.Equal(page, Clipboard.GetText());
             });
+        }
+
+        // The German terminal asks for page 100 as 100.G: the sample page the stand-in ships shows.
+        [Fact]
+        public void TheShippedSamplePageShowsInTheGermanTerminal()
+        {
+            string page = Path.Combine(f.Data, "pages", "100.G.txt");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data", "pages", "100.G.txt"), page, true);
+            string culture = AppUtils.Settings["CULTURE"];
+            AppUtils.Settings["CULTURE"] = "de";
+            try
+            {
+                WithPageWindow("100", (window, panel, host) => Assert.Contains("SAP SE", WaitForPage(panel, "SAP SE")));
+            }
+            finally
+            {
+                AppUtils.Settings["CULTURE"] = culture;
+                File.Delete(page);
+            }
         }
 
         // Next page opens the page numbered one higher; back returns to the page shown before.

@@ -157,11 +157,12 @@ namespace MarketManager.Tests.Quotelist
         [Fact]
         public void AQuoteIndexListsTheConstituentsOfAnIndex()
         {
-            // The index as the server holds it: its quotation flags carry bit 0 (valid) and bit 34 (an index with constituents).
-            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "DAX.ETR|Name=DAX|Exchange=ETR|SecType=3|PermissionType=RT|49=DAX|80=15000|2039=AQAAAAQ=|Constituents=SAP.ETR,BMW.ETR\n");
+            // The index as the shipped sample data holds it: its quotation flags (2039) carry bit 0 (valid) and bit 34 (an index with constituents).
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data", "instruments.txt");
+            File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), File.ReadLines(shipped).Single(l => l.StartsWith("DAX.IDX|")) + "\n");
             Show(() => new QuoteIndexControl(), window =>
             {
-                window.Instrument = "DAX.ETR";
+                window.Instrument = "DAX.IDX";
                 QuotePanel panel = window.Controls.OfType<QuotePanel>().Single();
                 Func<string[]> rows = () => panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument).ToArray();
                 Assert.True(Until(() => rows().Contains("SAP.ETR") && rows().Contains("BMW.ETR")), string.Join(", ", rows()));
