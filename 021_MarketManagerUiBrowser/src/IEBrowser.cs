@@ -75,5 +75,15 @@ namespace MarketManager.Ui.Browser
         }
 
         public String Title { get { return this.b.Title; } }
+
+        /// <summary>
+        /// The browser of the windows menu (tool TB_BROWSER) is ControlType.IEBrowser, under which
+        /// the main form maps it to this class; the base's ControlType.Browser is the old browser,
+        /// which the main form covers as removed.
+        /// </summary>
+        public override ControlType ControlType
+        {
+            get { return ControlType.IEBrowser; }
+        }
     }
 }
