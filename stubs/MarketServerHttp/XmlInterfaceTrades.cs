@@ -12,7 +12,8 @@ namespace MarketServer.Http
     {
         /// <summary>
         /// MSC_ProfessionalTrades: the block trades of the market on the date, from
-        /// blocktrades/MARKET.csv (lines "yyyy-MM-ddTHH:mm:ss;symbol;price;volume[;day volume]"), and
+        /// blocktrades/MARKET.csv (lines "yyyy-MM-ddTHH:mm:ss;symbol;price;volume[;day volume]"; a line without the date,
+        /// "THH:mm:ss;...", is a trade of every date asked for, as the shipped sample data has them), and
         /// the market's option and future classes: the market symbols (field 96) of the instruments
         /// of that exchange with SecType 7 (option) or 8 (future), in the order instruments.txt lists them.
         /// </summary>
@@ -23,6 +24,10 @@ namespace MarketServer.Http
             foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
             {
                 string[] parts = line.Split(';');
+                if (parts.Length >= 4 && parts[0].Trim().StartsWith("T", StringComparison.Ordinal))
+                {
+                    parts[0] = date + parts[0].Trim();
+                }
                 if (parts.Length < 4 || !parts[0].StartsWith(date, StringComparison.Ordinal))
                 {
                     continue;

@@ -97,6 +97,62 @@ namespace MarketManager.Tests.MarketServer
         }
 
         [Fact]
+        public void EurexsBlockTradesShowTheShippedTradesOfTheOdaxClassToday()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            using (Form form = new Form())
+            {
+                File.Copy(Shipped("instruments.txt"), Path.Combine(f.Data, "instruments.txt"), true);
+                Directory.CreateDirectory(Path.Combine(f.Data, "blocktrades"));
+                File.Copy(Shipped(Path.Combine("blocktrades", "XEUE.csv")), Path.Combine(f.Data, "blocktrades", "XEUE.csv"), true);
+                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
+                    MarketManager.Tests.Core.CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
+                f.LogOn("alice", "secret");
+                // The exchanges' classes are asked for once a process: asked again of this server.
+                Type blockTrades = typeof(MarketManager.Data.DataLinking.BlockTrades.BlockTrades);
+                foreach (string flag in new[] { "metadataIsRequested", "metadataIsInitialized" })
+                    blockTrades.GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                blockTrades.GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { f.DataCore.WebRequestServer });
+                Type underlyings = blockTrades.Assembly.GetType("MarketManager.Data.DataLinking.BlockTrades.UnderlyingDictionary");
+                underlyings.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                underlyings.GetMethod("Initialize").Invoke(null, new object[] { f.DataCore.DataContext });
+                for (int i = 0; i < 100 && !MarketManager.Data.DataLinking.BlockTrades.BlockTrades.CheckMetadata((s, e) => { }); i++)
+                    System.Threading.Thread.Sleep(100);
+                MainUi.Instance = new Host(form, f.DataCore);
+                f.DataCore.MagicCallFromUiThread();
+                try
+                {
+                    var properties = new MarketManager.Ui.Matrix.Octopus.BlockTradesControlProperties { DataConfig = new MarketManager.Ui.Matrix.Octopus.BlockTradesConfig("XEUE", MarketManager.Data.Common.SecType.Option, "ODAX") };
+                    var window = new MarketManager.Ui.Matrix.Octopus.BlockTradesControl(properties);
+                    form.Controls.Add(window);
+                    form.Show();
+                    Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+                    all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+                    var table = all(window).OfType<MarketManager.Ui.Matrix.TimeAndSales.QuickGrid>().Single().TableManagement;
+                    for (int i = 0; i < 100 && table.RowCount < 2; i++)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    // Today's two ODAX trades: the call and the put, each with its price last.
+                    Assert.Equal(2, table.RowCount);
+                    Assert.Equal(new[] { "412.50", "98.25" }, Enumerable.Range(0, 2).Select(r => table.GetValueCell(r, 8).Text).ToArray());
+                    window.Dispose();
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                    typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
+                    FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                    ((Control)instance.GetValue(null)).Dispose();
+                    instance.SetValue(null, null);
+                }
+            }
+        }
+
+        [Fact]
         public void TheCapitalMarketFavouritesShowTheShippedOffersTheTopProductFirst()
         {
             using (DataCoreFixture f = new DataCoreFixture())
