@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using MarketManager.Core;
 using MarketManager.Tests.Core;
 using MarketManager.Tests.Data;
 using MarketManager.Tests.Ui;
@@ -40,7 +42,7 @@ namespace MarketManager.Tests.Quotelist
             File.WriteAllText(Path.Combine(f.Data, "timeseries", "SAP.ETR.quotes.csv"),
                 day + "T08:59:30;9.90;500;10.10;400\n" +
                 day + "T09:01:30;11.90;200;;\n");
-            // The standard headings the program ships; none names the times-and-sales grids, which then show every value.
+            // The standard headings the program ships (each grid's columns at their places).
             foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
                 CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
             using (var form = new Form())
@@ -75,6 +77,38 @@ namespace MarketManager.Tests.Quotelist
                     MainUi.Instance = null;
                     // The standard headings are read once a process: the next test's folder reads its own.
                     typeof(StandardQuoteListHeader).GetField("Loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
+                }
+            }
+        }
+
+        [Fact]
+        public void TheTabsAndColumnsAreTheShippedTextsAndHeadings()
+        {
+            foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
+                CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
+            FieldInfo translations = typeof(AppUtils).GetField("translations", BindingFlags.NonPublic | BindingFlags.Static);
+            object testTexts = translations.GetValue(null);
+            translations.SetValue(null, new Translations(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Translations", "Translations_de.xml")));
+            using (var form = new Form())
+            {
+                MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore);
+                try
+                {
+                    var window = new TimesAndSalesPast(new TimesAndSalesPastElement());
+                    form.Controls.Add(window);
+                    var grids = window.Controls.OfType<TimesAndSales>().Single();
+                    Assert.Equal(new[] { "Alle", "Trades", "Geld", "Brief" }, grids.Controls.OfType<TabControl>().Single().TabPages.Cast<TabPage>().Select(p => p.Text));
+                    Assert.Equal(new[] { "last", "time", "volume" }, grids.SerializableProperties.TradeColumns.OrderBy(c => c.FieldID, StringComparer.Ordinal).Select(c => c.FieldID));
+                    Assert.Equal(new[] { "Close", "time", "volume" }, grids.SerializableProperties.AskColumns.OrderBy(c => c.FieldID, StringComparer.Ordinal).Select(c => c.FieldID));
+                    Assert.Equal(7, grids.SerializableProperties.AllDataColumns.Count);
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                    translations.SetValue(null, testTexts);
+                    typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
                     StandardQuoteListHeader.StandardHeadings.Clear();
                     StandardQuoteListHeader.SecTypeHeadings.Clear();
                 }
