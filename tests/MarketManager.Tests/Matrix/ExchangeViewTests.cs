@@ -109,6 +109,23 @@ namespace MarketManager.Tests.Matrix
         }
 
         [Fact]
+        public void TimesAndSalesFromTheSampleDayListTheShippedTradesOfThatDay()
+        {
+            // The sample data stubs/MarketServer ships: SAP.ETR's quote dated on its trades' last day (25, 82).
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data");
+            File.Copy(Path.Combine(shipped, "instruments.txt"), Path.Combine(f.Data, "instruments.txt"), true);
+            CoreFolders.Write(f.Data, "timeseries/SAP.ETR.csv", File.ReadAllText(Path.Combine(shipped, "timeseries", "SAP.ETR.csv")));
+            // A period from that day on, as the period dialog saves it; the quote's time ends it.
+            TimesAndSalesPeriod period = new TimesAndSalesPeriod(false, new DateTime(2024, 3, 6), "", true, DateTime.Now);
+            Show(() => new TimesAndSalesControl(new TimesAndSalesProperties { Instrument = "SAP.ETR", Period = period }), window =>
+            {
+                TimesAndSalesTable trades = AllControls(window).OfType<TimesAndSalesTable>().ElementAt(1);
+                Assert.True(Until(() => trades.TableManagement.RowCount >= 2));
+                Assert.Equal(new[] { "17:30:00 101.5000 51,000", "09:00:00 101.5000 49,000" }, Printed(trades.GetReportObjects()[0]));
+            });
+        }
+
+        [Fact]
         public void TheSettlementIsTheMeanOfTheTradesAtItsTicks()
         {
             // A weekly settlement on yesterday's weekday: three ticks a minute apart up to 17:30,
