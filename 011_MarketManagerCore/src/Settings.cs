@@ -205,8 +205,6 @@ namespace MarketManager.Core
                 case Directory.Portfolio: path = GetString("PORTFOLIO_DIRECTORY", ""); break;
                 case Directory.Workspace: path = GetString("WORKSPACE_DIRECTORY", ""); break;
                 case Directory.Worksheetlayout: path = GetString("WORKSHEET_LAYOUT_DIRECTORY", ""); break;
-                // 022 saves worksheet layouts where its dialog starts, in the workspace folder, and lists them from this one.
-                case Directory.Layouts: return GetDirectory(Directory.Workspace, create);
                 default: path = Path.Combine(userPath, directory.ToString()); break;
             }
 

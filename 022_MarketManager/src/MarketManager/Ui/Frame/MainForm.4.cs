@@ -476,7 +476,7 @@ namespace MarketManager.Ui.Frame
         {
             var extension = @"wsl";
             SAVE_DIALOG_LAYOUT.DefaultExt = extension;
-            SAVE_DIALOG_LAYOUT.InitialDirectory = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Workspace);
+            SAVE_DIALOG_LAYOUT.InitialDirectory = AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.Layouts);
             SAVE_DIALOG_LAYOUT.Filter = @"Worksheet Layout|*." + extension;
             SAVE_DIALOG_LAYOUT.Title = AppUtils.Translations[SAVE_DIALOG_LAYOUT.Title];
             if (SAVE_DIALOG_LAYOUT.ShowDialog() == DialogResult.OK)
