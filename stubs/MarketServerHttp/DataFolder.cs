@@ -12,7 +12,7 @@ namespace MarketServer.Http
     /// The files of the data folder:
     /// instruments.txt (shared with the MarketTalk side),
     /// timeseries/SYMBOL.csv (lines "yyyy-MM-ddTHH:mm:ss;open;high;low;close;volume[;count]", Frankfurt time;
-    /// without a count a row stands for one trade),
+    /// without a count a row stands for one trade; "THH:mm:ss;..." a row of every day asked for),
     /// yields/COUNTRY.csv (yield curves),
     /// users/USER/ (alerts.xml, watchlists.xml, permissions.xml) and convensys/ (fieldmap.xml,
     /// translations_LOCALE.xml; an instrument's Convensys values are its CONVENSYS_... fields).
@@ -105,9 +105,11 @@ namespace MarketServer.Http
         }
 
         /// <summary>
-        /// The series of a symbol in time order; null when the data folder has none.
+        /// The series of a symbol in time order; null when the data folder has none. A line without
+        /// the date, "THH:mm:ss;...", is a row at that time of every day from start to end, as the
+        /// shipped sample data has them (the settlement window asks for today's trades).
         /// </summary>
-        public List<Bar> Series(string symbol)
+        public List<Bar> Series(string symbol, DateTime start, DateTime end)
         {
             string file = Path.Combine(Folder, "timeseries", symbol + ".csv");
             if (!File.Exists(file))
@@ -122,16 +124,27 @@ namespace MarketServer.Http
                 {
                     continue;
                 }
-                bars.Add(new Bar
+                IEnumerable<DateTime> times;
+                if (f[0].StartsWith("T"))
                 {
-                    Time = DateTime.ParseExact(f[0], "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture),
+                    TimeSpan time = TimeSpan.ParseExact(f[0], "'T'hh':'mm':'ss", CultureInfo.InvariantCulture);
+                    int days = start == DateTime.MinValue || end == DateTime.MaxValue ? 0 : Math.Max(0, (end.Date - start.Date).Days + 1);
+                    times = Enumerable.Range(0, days).Select(d => start.Date.AddDays(d).Add(time));
+                }
+                else
+                {
+                    times = new[] { DateTime.ParseExact(f[0], "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture) };
+                }
+                bars.AddRange(times.Select(t => new Bar
+                {
+                    Time = t,
                     Open = decimal.Parse(f[1], CultureInfo.InvariantCulture),
                     High = decimal.Parse(f[2], CultureInfo.InvariantCulture),
                     Low = decimal.Parse(f[3], CultureInfo.InvariantCulture),
                     Close = decimal.Parse(f[4], CultureInfo.InvariantCulture),
                     Volume = long.Parse(f[5], CultureInfo.InvariantCulture),
                     Count = f.Length > 6 ? long.Parse(f[6], CultureInfo.InvariantCulture) : 1
-                });
+                }));
             }
             return bars.OrderBy(b => b.Time).ToList();
         }

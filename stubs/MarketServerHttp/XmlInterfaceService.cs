@@ -339,13 +339,13 @@ namespace MarketServer.Http
         {
             string symbol = Get(parameters, "symbol");
             DataFolder.Instrument instrument = data.Instruments().FirstOrDefault(i => i.Symbol == symbol);
-            List<DataFolder.Bar> bars = data.Series(symbol);
+            DateTime start = ParseTime(Get(parameters, "start"), DateTime.MinValue);
+            DateTime end = ParseTime(Get(parameters, "end"), DateTime.MaxValue);
+            List<DataFolder.Bar> bars = data.Series(symbol, start, end);
             if (instrument == null || bars == null)
             {
                 throw new InvalidOperationException("No time series for '" + symbol + "'.");
             }
-            DateTime start = ParseTime(Get(parameters, "start"), DateTime.MinValue);
-            DateTime end = ParseTime(Get(parameters, "end"), DateTime.MaxValue);
             string aggregation = Get(parameters, "aggregation");
             // A bar counts up to the end when its period begins by then: the daily value of the end's date is in.
             Func<DateTime, DateTime> bucket = BucketOf(aggregation);

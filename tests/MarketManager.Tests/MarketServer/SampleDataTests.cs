@@ -4,12 +4,14 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MarketManager.Data;
+using MarketManager.Data.DataLinking.Settlement;
 using MarketManager.Tests.Data;
 using MarketManager.Tests.Ui;
 using MarketManager.Ui;
 using MarketManager.Ui.Galsato.Look.Themes;
 using MarketManager.Ui.HeadingsManager;
 using MarketManager.Ui.Look;
+using MarketManager.Ui.Matrix.Octopus;
 using MarketManager.Ui.Quotelist;
 using MarketManager.Ui.Quotelist.CapitalMarketFavorites;
 using MarketManager.Ui.Quotelist.Rows;
@@ -141,6 +143,60 @@ namespace MarketManager.Tests.MarketServer
                 }
                 finally
                 {
+                    MainUi.Instance = null;
+                    typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                    StandardQuoteListHeader.StandardHeadings.Clear();
+                    StandardQuoteListHeader.SecTypeHeadings.Clear();
+                    FieldInfo instance = typeof(UiThreadHelper).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
+                    ((Control)instance.GetValue(null)).Dispose();
+                    instance.SetValue(null, null);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheSettlementWindowListsTheShippedDaxTradesAtItsTicks()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            using (Form form = new Form())
+            {
+                File.Copy(Shipped("instruments.txt"), Path.Combine(f.Data, "instruments.txt"), true);
+                Directory.CreateDirectory(Path.Combine(f.Data, "timeseries"));
+                File.Copy(Shipped(Path.Combine("timeseries", "DAX.IDX.csv")), Path.Combine(f.Data, "timeseries", "DAX.IDX.csv"), true);
+                foreach (string file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "General")))
+                    MarketManager.Tests.Core.CoreFolders.Write(f.Folders.App, "General/" + Path.GetFileName(file), File.ReadAllText(file));
+                // The shipped definition DAX (30 ticks up to 17:30) on yesterday's weekday: today's ticks may lie ahead.
+                string definitions = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Config", Settlement.FileName))
+                    .Replace("<Type>Day</Type>", "<Type>Week</Type>").Replace("<Day>0</Day>", "<Day>" + (int)DateTime.Today.AddDays(-1).DayOfWeek + "</Day>");
+                MarketManager.Tests.Core.CoreFolders.Write(Path.Combine(f.Folders.App, "Config"), Settlement.FileName, definitions);
+                FieldInfo read = typeof(Settlement).GetField("definitions", BindingFlags.NonPublic | BindingFlags.Static);
+                read.SetValue(null, null);
+                f.LogOn("alice", "secret");
+                MainUi.Instance = new Host(form, f.DataCore);
+                f.DataCore.MagicCallFromUiThread();
+                try
+                {
+                    // As the program creates it for its tool: the first definition is chosen.
+                    SettlementControl window = new SettlementControl();
+                    form.Controls.Add(window);
+                    form.Show();
+                    Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+                    all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+                    var table = all(window).OfType<MarketManager.Ui.Matrix.TimeAndSales.QuickGrid>().Single().TableManagement;
+                    Func<int, string> row = i => string.Join(" ", Enumerable.Range(0, 3).Select(c => table.GetValueCell(i, c).Text));
+                    for (int i = 0; i < 100 && !row(29).StartsWith("17:30:00"); i++)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(100);
+                    }
+                    // 17:01 takes the trade of 17:00:50, 17:30 that of 17:29:50; the settlement is the mean so far.
+                    Assert.Equal(30, table.RowCount);
+                    Assert.Equal(new[] { "17:01:00 15,998.40 15,998.40", "17:02:00 15,997.40 15,997.90", "17:30:00 16,012.40 16,005.83" }, new[] { row(0), row(1), row(29) });
+                    window.Dispose();
+                }
+                finally
+                {
+                    read.SetValue(null, null);
                     MainUi.Instance = null;
                     typeof(StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
                     StandardQuoteListHeader.StandardHeadings.Clear();
