@@ -50,6 +50,36 @@ namespace MarketManager.Tests.App
         }
 
         /// <summary>
+        /// A window that gives itself a title (ITitleControl) shows it in its caption: the past
+        /// times and sales name the quick-search box's instrument, which they take before they are
+        /// docked.
+        /// </summary>
+        [Fact]
+        public void AWindowOpenedWithAnInstrumentShowsTheTitleItGivesItself()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                    ((TextBoxTool)tools.Tools["TB_QUICK_SEARCH"]).Text = "SAP.ETR";
+                    ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    menu.ShowDropDown();
+                    menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_TIMES_AND_SALES_PAST").PerformClick();
+                    BRANODOR.Workspace.Worksheet sheet = MainFormTests.Call<BRANODOR.Workspace.Worksheet>(form, "GetSelectedWorksheet");
+                    Infragistics.Win.UltraWinDock.DockableControlPane pane = sheet.GroupForm.UDM.ControlPanes.Cast<Infragistics.Win.UltraWinDock.DockableControlPane>().Single(p => p.Control.Controls[0] is MarketManager.Ui.TimesAndSales.TimesAndSalesPast);
+                    Assert.Equal("SAP.ETR", pane.Text);
+                    Assert.Equal("SAP.ETR", pane.Control.FindForm().Text);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
         /// The main toolbar's connection display shows the active theme's image of the data core's
         /// state (a green dot when connected, a red one when the server is gone) and names each
         /// server with its state in its tooltip.

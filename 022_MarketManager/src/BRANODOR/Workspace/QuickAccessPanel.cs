@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using Infragistics.Win.UltraWinDock;
+using MarketManager.Ui;
 using MarketManager.Ui.Frame;
 
 namespace BRANODOR.Workspace
@@ -78,11 +79,21 @@ namespace BRANODOR.Workspace
         }
 
         /// <summary>
-        /// The title alone: the user's caption, else the default title.
+        /// The title alone: the user's caption, else the default title, else the title the window
+        /// gives itself (ITitleControl, "Text used as window title"), which a window such as the
+        /// past times and sales names before it is docked, where no title it sets can reach a pane.
         /// </summary>
         public string PlainTitle
         {
-            get { return this.IsUserCaption && !string.IsNullOrEmpty(this.userCaption) ? this.userCaption : this.defaultTitle; }
+            get
+            {
+                if (this.IsUserCaption && !string.IsNullOrEmpty(this.userCaption))
+                {
+                    return this.userCaption;
+                }
+                ITitleControl window = this.Controls.Count > 0 ? this.Controls[0] as ITitleControl : null;
+                return string.IsNullOrEmpty(this.defaultTitle) && window != null ? window.Title ?? string.Empty : this.defaultTitle;
+            }
         }
 
         /// <summary>
