@@ -7,6 +7,7 @@ namespace MarketManager.Ui.TimesAndSales
 	using MarketManager.Core;
 	using MarketManager.Data;
 	using MarketManager.Data.Common;
+	using MarketManager.Data.Fields;
 	using MarketManager.Ui.ColumnConfiguration;
 	using MarketManager.Ui.HeadingsManager;
 	using MarketManager.Ui.Look;
@@ -19,8 +20,9 @@ namespace MarketManager.Ui.TimesAndSales
 
 	/// <summary>
 	/// The past times and sales of one instrument that TimesAndSalesPast hosts: one tab each for
-	/// all values, trades, bid and ask, each a pageable grid, filled with the day's series that
-	/// IntradayHelper fetches when the instrument is set, and the VWAP of the trades.
+	/// all values, trades, bid and ask, each a pageable grid, filled with the series of the day of
+	/// the instrument's last quote that IntradayHelper fetches when the instrument is set, and the
+	/// VWAP of the trades.
 	/// </summary>
 	public class TimesAndSales : UserControl
 	{
@@ -30,6 +32,8 @@ namespace MarketManager.Ui.TimesAndSales
 		private const string headingAsk = "TimesAndSalesPast_Ask";
 		// The most values one answer brings; reaching it marks the answer as cut short.
 		private const int maxCount = 10000;
+		// The date of the instrument's last quote, the day whose values are asked for.
+		private const string dateFieldId = "25";
 
 		private readonly TimesAndSalesPastElement serializableProperties;
 		private readonly DataContext dataContext;
@@ -37,6 +41,7 @@ namespace MarketManager.Ui.TimesAndSales
 		private readonly TabControl tabControl = new TabControl();
 		private readonly Label vwapLabel = new Label();
 		private string instrument = string.Empty;
+		private FieldsConsumer dateFields;
 
 		public event EventHandler TitleChanged;
 
@@ -73,7 +78,10 @@ namespace MarketManager.Ui.TimesAndSales
 		/// <summary>The VWAP of the last answer, NaN without trade volume.</summary>
 		public double Vwap { get; private set; }
 
-		/// <summary>Setting it fetches the instrument's trades, bid and ask of today.</summary>
+		/// <summary>
+		/// Setting it asks for the date of the instrument's last quote (25), as the vertical times and
+		/// sales does; its recap fetches the trades, bid and ask of that day (of today without a date).
+		/// </summary>
 		public string Instrument
 		{
 			get { return this.instrument; }
@@ -81,11 +89,28 @@ namespace MarketManager.Ui.TimesAndSales
 			{
 				this.instrument = value ?? string.Empty;
 				this.serializableProperties.Key = this.instrument;
-				this.intradayHelper.GetIntradayData(this.instrument, DateTime.Today, DateTime.Today.AddDays(1).AddSeconds(-1),
-					TimeUnit.Minute, maxCount, true, true, true, this.instrument);
+				if (this.dateFields != null)
+					this.dateFields.Dispose();
+				this.dateFields = null;
+				if (this.instrument.Length > 0 && this.dataContext != null)
+				{
+					this.dateFields = new FieldsConsumer(this.dataContext, this, field => { }, DateReceived, null);
+					this.dateFields.Add(this.instrument, dateFieldId);
+				}
 				if (TitleChanged != null)
 					TitleChanged(this, EventArgs.Empty);
 			}
+		}
+
+		private void DateReceived()
+		{
+			FieldsConsumer fields = this.dateFields;
+			if (fields == null)
+				return;
+			Field date = fields.GetField(this.instrument, dateFieldId);
+			DateTime day = date != null && date.HasValidValue && date.DateTimeValue.Year > 1 ? date.DateTimeValue.Date : DateTime.Today;
+			this.intradayHelper.GetIntradayData(this.instrument, day, day.AddDays(1).AddSeconds(-1),
+				TimeUnit.Minute, maxCount, true, true, true, this.instrument);
 		}
 
 		public string Title
@@ -132,7 +157,15 @@ namespace MarketManager.Ui.TimesAndSales
 			grid.Clear();
 			grid.AddColumns<T>();
 			if (columns != null && columns.Count > 0)
+			{
+				// The heading's texts are the columns' captions.
+				foreach (QuotelistColumnProperty column in columns)
+				{
+					if (!string.IsNullOrEmpty(column.ColumnName))
+						grid.SetColumnOption(column.FieldID, column.ColumnName);
+				}
 				grid.SetColumnPropertys(columns);
+			}
 		}
 
 		/// <summary>The columns as the grids show them now go into the saved properties.</summary>
@@ -246,7 +279,12 @@ namespace MarketManager.Ui.TimesAndSales
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
+			{
 				this.intradayHelper.SucceededEvent -= intradayHelper_SucceededEvent;
+				if (this.dateFields != null)
+					this.dateFields.Dispose();
+				this.dateFields = null;
+			}
 			base.Dispose(disposing);
 		}
 	}

@@ -103,6 +103,9 @@ namespace MarketManager.Tests.Quotelist
                     Assert.Equal(new[] { "last", "time", "volume" }, grids.SerializableProperties.TradeColumns.OrderBy(c => c.FieldID, StringComparer.Ordinal).Select(c => c.FieldID));
                     Assert.Equal(new[] { "Close", "time", "volume" }, grids.SerializableProperties.AskColumns.OrderBy(c => c.FieldID, StringComparer.Ordinal).Select(c => c.FieldID));
                     Assert.Equal(7, grids.SerializableProperties.AllDataColumns.Count);
+                    // The grid shows the heading's texts as its columns' captions.
+                    var shown = grids.PageableGridTrade.GridControl.Controls.OfType<DataGridView>().Single().Columns.Cast<DataGridViewColumn>().ToDictionary(c => c.Name, c => c.HeaderText);
+                    Assert.Equal(new[] { "Time", "Last", "Volume" }, new[] { shown["time"], shown["last"], shown["volume"] });
                 }
                 finally
                 {
@@ -126,6 +129,53 @@ namespace MarketManager.Tests.Quotelist
         private static int Column(TimesAndSales grids, string field)
         {
             return grids.PageableGridTrade.GetColumnPropertys().Single(c => c.FieldID == field).VisibleIndex;
+        }
+    }
+    /// <summary>The past times and sales over the sample data stubs/MarketServer ships (a session of its own).</summary>
+    [Collection("DataCore")]
+    public class TimesAndSalesPastSampleDayTests : IClassFixture<DataCoreSession>
+    {
+        private readonly DataCoreSession f;
+
+        public TimesAndSalesPastSampleDayTests(DataCoreSession session)
+        {
+            f = session;
+        }
+
+        [Fact]
+        public void TheWindowListsTheTradesOfTheDayOfTheInstrumentsLastQuote()
+        {
+            // SAP.ETR's quote is dated 06.03.2024 (25), the last day of its shipped trades.
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data");
+            File.Copy(Path.Combine(shipped, "instruments.txt"), Path.Combine(f.Data, "instruments.txt"), true);
+            File.SetLastWriteTimeUtc(Path.Combine(f.Data, "instruments.txt"), DateTime.UtcNow.AddSeconds(5));
+            CoreFolders.Write(f.Data, "timeseries/SAP.ETR.csv", File.ReadAllText(Path.Combine(shipped, "timeseries", "SAP.ETR.csv")));
+            using (var form = new Form())
+            {
+                MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore);
+                try
+                {
+                    var window = new TimesAndSalesPast(new TimesAndSalesPastElement());
+                    form.Controls.Add(window);
+                    form.Show();
+                    window.Instrument = "SAP.ETR";
+                    var grids = window.Controls.OfType<TimesAndSales>().Single();
+                    for (int i = 0; i < 300 && grids.PageableGridTrade.Rows.Count < 2; i++)
+                    {
+                        System.Windows.Forms.Application.DoEvents();
+                        System.Threading.Thread.Sleep(50);
+                    }
+                    var columns = grids.PageableGridTrade.GetColumnPropertys();
+                    Func<string, int> column = field => columns.Single(c => c.FieldID == field).VisibleIndex;
+                    Assert.Equal(new[] { "06.03.2024 09:00 101.5 49000", "06.03.2024 17:30 101.5 51000" },
+                        grids.PageableGridTrade.Rows.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:dd.MM.yyyy HH:mm} {1} {2}",
+                            r[column("time")], r[column("last")], r[column("volume")])).ToArray());
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                }
+            }
         }
     }
 }
