@@ -1262,7 +1262,8 @@ namespace MarketManager.Ui.Search
                     // null for it.
                     if (activeTab != null && activeTab.TabPage != utpInitializeDummy)
                     {
-                        if (subControl == null)
+                        // Not before the window has its look: its header takes its icons from the look's theme.
+                        if (subControl == null && this.isAppliedAppearance)
                         {
                             // The sub-control is created lazily, for the selected tab, on first
                             // access. tabInput_SelectedTabChanging disposes it, so the next access
@@ -2793,12 +2794,12 @@ namespace MarketManager.Ui.Search
 
                         if (searchResultCache.CommonSearch.IsSearchRunningForFirstTime)
                         {
-                            // Moving to the next visible tab here is not a user action. The flag
+                            // Moving to the first tab with hits here is not a user action. The flag
                             // stops SearchResultPanel_TabSelectedChangedHandler from clearing the
                             // first-run flags.
                             isSimulatingUserAction = true;
                             Infragistics.Win.UltraWinTabControl.UltraTabControl searchResultTabControl = (Infragistics.Win.UltraWinTabControl.UltraTabControl)_searchResultPanel.Controls[0];
-                            searchResultTabControl.PerformAction(UltraTabControlAction.SelectNextVisibleTab);
+                            searchResultTabControl.PerformAction(UltraTabControlAction.SelectFirstTab);
                             isSimulatingUserAction = false;
                             searchResultCache.CommonSearch.IsSearchRunningForFirstTime = false;
                         }

@@ -18,10 +18,6 @@ namespace MarketManager.Tests.Search
     {
         private const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>
-        /// The detail search opened from the main window's windows menu shows the common search on
-        /// its page: the tab it selects is shown, with the criteria of the finders' metadata.
-        /// </summary>
         /// <summary>The window that holds the control's window, as Mono keeps it.</summary>
         private static System.IntPtr ParentWindow(Control control)
         {
@@ -31,6 +27,16 @@ namespace MarketManager.Tests.Search
             return parent == null ? System.IntPtr.Zero : (System.IntPtr)hwnd.GetProperty("Handle", BindingFlags.Public | BindingFlags.Instance).GetValue(parent, null);
         }
 
+        /// <summary>The sub controls that failed to build, as the log has them.</summary>
+        private static int Errors()
+        {
+            return System.Text.RegularExpressions.Regex.Matches(MarketManager.Tests.Core.CoreFolders.Log, "RtsBaseSearchSubControl: Fehler in ctor").Count;
+        }
+
+        /// <summary>
+        /// The detail search opened from the main window's windows menu shows the common search on
+        /// its page: the tab it selects is shown, with the criteria of the finders' metadata.
+        /// </summary>
         [Fact]
         public void TheDetailSearchOpenedFromTheWindowsMenuShowsTheCommonSearchWithItsCriteria()
         {
@@ -48,6 +54,7 @@ namespace MarketManager.Tests.Search
                     SearchParameterMetadata.Initialize((sender, e) => metadata = true);
                     SearchWindowTests.Pump(() => metadata);
                     ToolStripMenuItem menu = SearchWindowTests.Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    int errors = Errors();
                     menu.ShowDropDown();
                     menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_SEARCH").PerformClick();
                     MainSearchControl window = Application.OpenForms.Cast<Form>().SelectMany(SearchWindowTests.Descendants<MainSearchControl>).Single();
@@ -55,6 +62,8 @@ namespace MarketManager.Tests.Search
                     RtsMainSearchControlEx search = null;
                     SearchWindowTests.Pump(() => (search = (RtsMainSearchControlEx)typeof(MainSearchControl).GetField("mainSearchSubControl", Any).GetValue(window)).IsInitialized && !search.IsDisposed);
 
+                    // Its sub control is made once the window has its look, whose theme gives its header's icons.
+                    Assert.Equal(errors, Errors());
                     UltraTab tab = ((UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", Any).GetValue(search)).SelectedTab;
                     Assert.Equal("CommonSearch", tab.Key);
                     Assert.True(tab.Visible);
@@ -74,6 +83,8 @@ namespace MarketManager.Tests.Search
                     UltraTabControl results = (UltraTabControl)search.SearchResultPanel.Controls[0];
                     SearchWindowTests.Pump(() => results.Tabs["CommonIndex"].Text.Contains("("));
                     Assert.Equal(new[] { "Aktien\n(1)", "Anleihen\n(0)", "Indizes\n(1)" }, new[] { "CommonEquity", "CommonBond", "CommonIndex" }.Select(key => results.Tabs[key].Text));
+                    // The first tab with hits stays selected.
+                    Assert.Equal("CommonEquity", results.SelectedTab.Key);
 
                     // Back from the equities' tab, the common search's criteria show again: their panel is as high as they are.
                     UltraTabControl tabs = (UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", Any).GetValue(search);
