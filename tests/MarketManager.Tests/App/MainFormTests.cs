@@ -244,6 +244,30 @@ namespace MarketManager.Tests.App
             }
         }
 
+        /// <summary>
+        /// In the program's own culture the refusal and the splash screen's version show the
+        /// shipped German texts (011's Translations_de.xml), not their keys.
+        /// </summary>
+        [Fact]
+        public void AWrongPasswordIsRefusedWithTheGermanText()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                CoreFolders.Write(f.Folders.App, "Properties/Settings.xml", CoreFolders.Pairs("CULTURE", "de"));
+                Answer(DialogResult.OK);
+                MainForm form = Start(f, "wrong");
+                try
+                {
+                    Assert.Contains("Das Kennwort ist falsch.", Texts.ToString());
+                    Assert.StartsWith("Version 1.0 (", ((MarketManager.Ui.Controls.SplashScreenBase)form.ApplicationContext.MainForm).Version);
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
+
         [Fact]
         public void AWorksheetIsAddedRenamedGetsAWindowFromItsToolAndIsDeleted()
         {
