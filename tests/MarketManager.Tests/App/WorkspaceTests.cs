@@ -208,6 +208,8 @@ namespace MarketManager.Tests.App
                         open.DialogResult = DialogResult.Cancel;
                     });
                     Assert.Subset(new HashSet<string>(pages), new HashSet<string> { "Login", "Proxy", "MSC" });
+                    // It opens on its first page, not on an empty one.
+                    Assert.Equal("Login", settings.OptionsTreeView.ActiveNode.Text);
 
                     string texts = null;
                     WithDialogs(() => Click(form, "ABOUT"), open =>

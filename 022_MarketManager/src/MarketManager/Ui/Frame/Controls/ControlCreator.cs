@@ -27,9 +27,14 @@ namespace MarketManager.Ui.Frame.Controls
             return null;
         }
 
+        /// <summary>
+        /// The settings dialog with every page, opened on the first (as the login dialog is).
+        /// </summary>
         public ConfigurationBaseForm CreateSettingsForm()
         {
-            return CreateSettingsDialog(ConfigNode.All);
+            ConfigurationBaseForm form = CreateSettingsDialog(ConfigNode.All);
+            form.OptionsTreeView.ActiveNode = form.OptionsTreeView.Nodes[0];
+            return form;
         }
 
         public SplashScreenBase CreateSplashScreen(Icon appIcon)
