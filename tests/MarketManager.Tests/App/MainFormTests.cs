@@ -268,6 +268,31 @@ namespace MarketManager.Tests.App
             }
         }
 
+        /// <summary>
+        /// The workspace menu's exit stops the market server's client, whose worker threads would
+        /// keep the process after the last window.
+        /// </summary>
+        [Fact]
+        public void TheExitStopsTheMarketServerClient()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = Start(f, "secret");
+                FieldInfo started = typeof(GALSATO.MarketServer.Core.MarketServerCore).GetField("m_fStarted", BindingFlags.NonPublic | BindingFlags.Static);
+                try
+                {
+                    Assert.True((bool)started.GetValue(null));
+                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
+                    form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools["EXIT"], null), new DataObject()), new DataObject());
+                    Assert.False((bool)started.GetValue(null));
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
+
         [Fact]
         public void AWorksheetIsAddedRenamedGetsAWindowFromItsToolAndIsDeleted()
         {

@@ -72,6 +72,9 @@ namespace MarketManager.Ui.Frame
             }
             this.dataCore = new DataCore(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.LauncherDir), userPath);
             this.dataCore.InitializeAfterConfigUpdate();
+            // The program's exit stops the data core's market server, whose worker threads would
+            // keep the process running after the last window.
+            this.BeforeExit += (sender, e) => this.dataCore.StopMarketServer();
         }
 
         /// <summary>
