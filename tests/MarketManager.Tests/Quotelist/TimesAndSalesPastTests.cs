@@ -66,6 +66,8 @@ namespace MarketManager.Tests.Quotelist
                     Assert.Equal(new[] { "09:00 10 100", "09:01 12 300", "09:02 11 100" },
                         grids.PageableGridTrade.Rows.Select(r => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:HH:mm} {1} {2}",
                             r[Column(grids, "time")], r[Column(grids, "last")], r[Column(grids, "volume")])).ToArray());
+                    // The heading's format (HH:mm:ss) shapes the times the grid shows.
+                    Assert.Equal("09:00:00", grids.PageableGridTrade.GridControl.Controls.OfType<DataGridView>().Single().Rows[0].Cells["time"].FormattedValue);
                     Assert.Equal(new[] { "08:59:30 9.9 500", "09:01:30 11.9 200" }, Quotes(grids.PageableGridBid));
                     Assert.Equal(new[] { "08:59:30 10.1 400" }, Quotes(grids.PageableGridAsk));
                     // (100 * 10 + 300 * 12 + 100 * 11) / 500 = 5700 / 500 = 11.4

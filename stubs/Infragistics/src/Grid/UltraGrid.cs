@@ -301,7 +301,8 @@ namespace Infragistics.Win.UltraWinGrid
             UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
             if (cell != null)
             {
-                e.Value = cell.Column.Style == ColumnStyle.Button ? cell.Text : cell.Value;
+                // A column's format shapes what it shows.
+                e.Value = cell.Column.Style == ColumnStyle.Button || !string.IsNullOrEmpty(cell.Column.Format) ? cell.Text : cell.Value;
             }
         }
 
