@@ -71,7 +71,7 @@ namespace MarketServer.Http
                 BlockType answer = null;
                 if (block.key == "MSC_BasicQuoteSearch")
                 {
-                    answer = BasicQuoteSearch(Get(parameters, "searchstring"), parameters);
+                    answer = BasicQuoteSearch(Get(parameters, "searchstring"), parameters, (block.parameter ?? new RequestedBlockTypeParameter[0]).Where(p => p.key == "countType").Select(p => p.value).ToList());
                 }
                 else if (block.key == "MSC_InstrumentSuggestion")
                 {
@@ -193,12 +193,14 @@ namespace MarketServer.Http
             return finder;
         }
 
-        private BlockType BasicQuoteSearch(string searchString, Dictionary<string, string> parameters)
+        private BlockType BasicQuoteSearch(string searchString, Dictionary<string, string> parameters, List<string> countTypes)
         {
             // The instruments found (in the common search's market and currency); listed are those of the type a
-            // result tab asks for (filterType), counted are all by their type.
+            // result tab asks for (filterType), or with filterMSC the other hits, of none of the types counted
+            // apart (countType); counted are all by their type.
             List<DataFolder.Instrument> found = data.Instruments().Where(i => Matches(i, searchString) && Is(i.Market, Get(parameters, "market")) && Is(i.Currency, Get(parameters, "currency"))).ToList();
-            List<DataFolder.Instrument> hits = found.Where(i => Is(i.Type, Get(parameters, "filterType"))).ToList();
+            bool others = Get(parameters, "filterMSC") == "true";
+            List<DataFolder.Instrument> hits = found.Where(i => Is(i.Type, Get(parameters, "filterType")) && !(others && countTypes.Contains(i.Type, StringComparer.OrdinalIgnoreCase))).ToList();
             Array elements = Page(hits, parameters, typeof(MSC_BasicQuoteSearchElement), (instrument, element) =>
             {
                 ((MSC_BasicQuoteSearchElement)element).instrumentdata = InstrumentData(instrument);

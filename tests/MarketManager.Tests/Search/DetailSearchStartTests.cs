@@ -42,7 +42,7 @@ namespace MarketManager.Tests.Search
         {
             using (DataCoreFixture f = new DataCoreFixture())
             {
-                System.IO.File.AppendAllText(System.IO.Path.Combine(f.Data, "instruments.txt"), "VOD.LSE|Name=Vodafone|Exchange=LSE|Currency=GBP|SecType=1|49=Vodafone\nSAPX.IDX|Name=SAP Index|Exchange=IDX|SecType=5|49=SAP Index\n");
+                System.IO.File.AppendAllText(System.IO.Path.Combine(f.Data, "instruments.txt"), "VOD.LSE|Name=Vodafone|Exchange=LSE|Currency=GBP|SecType=1|49=Vodafone\nSAPX.IDX|Name=SAP Index|Exchange=IDX|SecType=5|49=SAP Index\nSAPA.ETR|Name=SAP Aktienanleihe|Exchange=ETR|Type=GIS|49=SAP Aktienanleihe\n");
                 // The finders' metadata is loaded once a process: the logon loads this test's anew.
                 typeof(SearchParameterMetadata).GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
                 ((System.Collections.IDictionary)typeof(SearchParameterMetadata).GetField("metadata", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
@@ -78,11 +78,12 @@ namespace MarketManager.Tests.Search
                     // The result panel's window lies in its place in the search window, where its results show.
                     Assert.Equal(search.SearchResultPanel.Parent.Handle, ParentWindow(search.SearchResultPanel));
 
-                    // A search for SAP counts its hits by type in the result tabs: a stock and an index, no bond.
+                    // A search for SAP counts its hits by type in the result tabs: a stock and an index, no bond; the
+                    // other hits are those of no such type, a reverse convertible.
                     ((Infragistics.Win.UltraWinEditors.UltraTextEditor)typeof(MarketManager.Ui.Search.Controls.ParameterControls.RtsMultiTextBox).GetField("ultraTextEditor1", Any).GetValue(SearchWindowTests.Descendants<MarketManager.Ui.Search.Controls.ParameterControls.RtsMultiTextBox>(common).Single())).Text = "SAP";
                     UltraTabControl results = (UltraTabControl)search.SearchResultPanel.Controls[0];
                     SearchWindowTests.Pump(() => results.Tabs["CommonIndex"].Text.Contains("("));
-                    Assert.Equal(new[] { "Aktien\n(1)", "Anleihen\n(0)", "Indizes\n(1)" }, new[] { "CommonEquity", "CommonBond", "CommonIndex" }.Select(key => results.Tabs[key].Text));
+                    Assert.Equal(new[] { "Aktien\n(1)", "Anleihen\n(0)", "Indizes\n(1)", "Sonstige Treffer\n(1)" }, new[] { "CommonEquity", "CommonBond", "CommonIndex", "CommonMSC" }.Select(key => results.Tabs[key].Text));
                     // The first tab with hits stays selected.
                     Assert.Equal("CommonEquity", results.SelectedTab.Key);
 
