@@ -157,6 +157,22 @@ namespace MarketManager.Tests.Matrix
             });
         }
 
+        [Fact]
+        public void TheSettlementWindowsComboShowsTheChosenDefinitionWithItsDate()
+        {
+            // The shipped definition DAX, chosen first; its settlement is today's (a Day period).
+            FieldInfo read = typeof(MarketManager.Data.DataLinking.Settlement.Settlement).GetField("definitions", BindingFlags.NonPublic | BindingFlags.Static);
+            read.SetValue(null, null);
+            Show(() => new MarketManager.Ui.Matrix.Octopus.SettlementControl(), window =>
+            {
+                MarketManager.Ui.Look.Controls.ThemeCombo combo = Descendants<MarketManager.Ui.Look.Controls.ThemeCombo>(window).Single();
+                string text = "DAX (" + DateTime.Today.ToString("d", MarketManager.Core.AppUtils.Settings.DateTimeFormatInfo) + ")";
+                Assert.Equal(text, combo.Text);
+                Assert.Equal(text, combo.SelectedItem.Text);
+            });
+            read.SetValue(null, null);
+        }
+
         private static IEnumerable<T> Descendants<T>(Control control) where T : Control
         {
             foreach (Control child in control.Controls)

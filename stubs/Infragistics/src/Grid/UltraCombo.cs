@@ -223,9 +223,11 @@ namespace Infragistics.Win.UltraWinGrid
                 object text = MemberValue(row, DisplayMember);
                 comboBox.Items.Add(text == null ? string.Empty : text.ToString());
             }
-            if (selectedRow != null && !ReferenceEquals(Rows.Count > selectedRow.Index ? Rows[selectedRow.Index] : null, selectedRow))
+            // Rows read again (a changed item text) keep the selection of the same list object.
+            if (selectedRow != null)
             {
-                selectedRow = null;
+                UltraGridRow current = Rows.Count > selectedRow.Index ? Rows[selectedRow.Index] : null;
+                selectedRow = current != null && Equals(current.ListObject, selectedRow.ListObject) ? current : null;
             }
             comboBox.SelectedIndex = selectedRow == null ? -1 : selectedRow.Index;
             refreshing = false;
