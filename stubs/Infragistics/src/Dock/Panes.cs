@@ -594,6 +594,9 @@ namespace Infragistics.Win.UltraWinDock
                 form.Location = FloatingLocation;
                 form.ClientSize = Size.IsEmpty ? new Size(300, 200) : Size;
                 form.Text = FloatingText();
+                // No close box where the manager shows no close button (022's windows close from
+                // their own captions): closed by it, a window came back empty with the next one.
+                form.ControlBox = manager == null || manager.ShowCloseButton;
                 Arrange(form);
                 bool show = showFloating && HasOpenPane(this);
                 if (show && !form.Visible && host.FindForm() != null && host.FindForm().Visible)

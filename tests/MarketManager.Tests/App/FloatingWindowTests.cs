@@ -1,0 +1,51 @@
+using System.Linq;
+using System.Windows.Forms;
+using BRANODOR.Workspace;
+using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinToolbars;
+using MarketManager.Tests.Data;
+using MarketManager.Ui.Frame;
+using Xunit;
+
+namespace MarketManager.Tests.App
+{
+    /// <summary>A window opened from its tool floats over the worksheet in a window of its own.</summary>
+    [Collection("DataCore")]
+    public class FloatingWindowTests
+    {
+        // The worksheet shows no close button on its windows (they close from their captions): the floating window has no
+        // close box of its own, which closed it and left it to come back empty with the next window.
+        [Fact]
+        public void AFloatingWindowHasNoCloseBoxOfItsOwn()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    ToolStripMenuItem menu = Descendants(form).OfType<MenuStrip>().Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    menu.ShowDropDown();
+                    menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_ALL_FIELDS").PerformClick();
+                    Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");
+                    Form window = sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().Single().Control.FindForm();
+                    Assert.NotSame(form, window);
+                    Assert.False(window.ControlBox);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control c in Descendants(child))
+                    yield return c;
+            }
+        }
+    }
+}
