@@ -177,7 +177,7 @@ namespace MarketManager.Ui.Quotelist
                 return;
             if (!forceAutosize && (column.IsExcplicitWidth || column.IsManualColumnWidthMode))
                 return;
-            column.Width = column.GetFittedWidth();
+            column.SetManualColumnWidth(column.GetFittedWidth());
             if (column.Index >= 0 && column.Index < headerGrid.Columns.Count)
                 headerGrid.Columns[column.Index].Width = column.Width;
         }

@@ -41,6 +41,15 @@ namespace MarketManager.Ui.Quotelist
             {
                 cell.Value = field;
                 var valueCell = cell as QuotelistValueCell;
+                // A value wider than its column widens it, unless the column has a width of its
+                // own: the columns are fitted when the rows are added, before their values come.
+                var column = cell.ParentColumn as QuoteListColumn;
+                if (valueCell != null && gridControl.Columns.Contains(column) && !column.IsExcplicitWidth && IsHandleCreated)
+                {
+                    CreateGdiGraphics();
+                    if (valueCell.GetFittedSize(gdiGraphics).Width > column.Width)
+                        AutoSizeColumn(column, false);
+                }
                 if (repaint && valueCell != null && valuePainter != null && valuePainter.RepaintEnabled)
                 {
                     lock (paintUpdateLock)

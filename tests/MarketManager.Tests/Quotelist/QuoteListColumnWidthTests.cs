@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using BRANODOR.Workspace;
+using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinToolbars;
+using MarketManager.Data.Fields;
+using MarketManager.Tests.App;
+using MarketManager.Tests.Data;
+using MarketManager.Ui.Frame;
+using MarketManager.Ui.Quotelist;
+using MarketManager.Ui.Quotelist.Cells;
+using MarketManager.Ui.Quotelist.Rows;
+using Xunit;
+
+namespace MarketManager.Tests.Quotelist
+{
+    /// <summary>A quote list of the started terminal, its columns fitted when its rows are added.</summary>
+    [Collection("DataCore")]
+    public class QuoteListColumnWidthTests
+    {
+        // A value that comes later and is wider than its column widens it (the venues' volume grows from 6 to 10 digits).
+        [Fact]
+        public void AColumnWidensToAValueThatComesAfterItsRows()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    ((TextBoxTool)((UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Tools["TB_QUICK_SEARCH"]).Text = "SAP.ETR";
+                    ToolStripMenuItem menu = Descendants(form).OfType<MenuStrip>().Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    menu.ShowDropDown();
+                    menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_ARBITRAGE").PerformClick();
+                    Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");
+                    QuotePanel venues = sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().SelectMany(p => Descendants(p.Control)).OfType<ArbitragePanel>().Single();
+                    Func<QuotelistValueCell> volume = () => venues.GridControl.HeaderRows.OfType<QuotelistValueRow>().SelectMany(r => r.Cells.OfType<QuotelistValueCell>())
+                        .SingleOrDefault(c => c.Value is Field && ((Field)c.Value).MetaData.Id == "53" && ((Field)c.Value).HasValidValue);
+                    Assert.True(Until(() => volume() != null));
+                    int width = volume().ParentColumn.Width;
+
+                    f.WriteInstruments("101.5", "1234567890");
+                    Assert.True(Until(() => ((Field)volume().Value).IntegerValue == 1234567890));
+                    using (var graphics = new Raldator.Gdi.GdiGraphics(venues.CreateGraphics(), false))
+                        Assert.True(volume().ParentColumn.Width >= volume().GetFittedSize(graphics).Width && volume().ParentColumn.Width > width);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        private static bool Until(Func<bool> probe)
+        {
+            for (int i = 0; i < 200 && !probe(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            return probe();
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            yield return control;
+            foreach (Control child in control.Controls)
+                foreach (Control c in Descendants(child))
+                    yield return c;
+        }
+    }
+}
