@@ -294,7 +294,7 @@ namespace Infragistics.Win.UltraWinToolbars
             return null;
         }
 
-        private static DockStyle ToDockStyle(DockedPosition position)
+        internal static DockStyle ToDockStyle(DockedPosition position)
         {
             switch (position)
             {
@@ -359,7 +359,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public UltraToolbarsManager ToolbarsManager { get; set; }
 
-        public DockedPosition DockedPosition { get; set; }
+        private DockedPosition dockedPosition;
+
+        /// <summary>The edge of its container the area docks to (the designers give it no Dock of its own).</summary>
+        public DockedPosition DockedPosition
+        {
+            get { return dockedPosition; }
+            set { dockedPosition = value; Dock = UltraToolbarsManager.ToDockStyle(value); }
+        }
 
         public AlphaBlendMode AlphaBlendMode { get; set; }
     }
