@@ -105,6 +105,9 @@ namespace MarketManager.Tests.App
                 // An offer the server marks as a top product among the capital-market favourites, and a stock with its country.
                 File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "TOP1.GIS|Name=Top bond|Type=GIS|PermissionType=RT|49=Top bond|80=101|kapitalmarktFavorit=true|topProdukt=true|offertenkategorie=Renten\n" +
                     "ALV.ETR|Name=Allianz|Exchange=ETR|SecType=1|Country=DE|PermissionType=RT|49=Allianz|80=250\n");
+                // The finders' metadata is loaded once a process: the logon loads this test's (Allianz's country) anew.
+                typeof(MarketManager.Data.Metadata.SearchParameterMetadata).GetField("isInitialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+                ((System.Collections.IDictionary)typeof(MarketManager.Data.Metadata.SearchParameterMetadata).GetField("metadata", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
                 MainForm form = MainFormTests.Start(f, "secret");
                 try
                 {
