@@ -8,7 +8,8 @@
 //                    carries the change (64), the one less the other; a quote is asked for by
 //                    the symbol or by the ISIN
 //   pages/<NAME>.txt a page under the id the terminal asks for (100.G: page 100 in German, 100.P
-//                    in other languages): first line its title, the rest its text
+//                    in other languages): first line its title, the rest its text; the file's
+//                    last write time is the page's time (fields 35 and 36 of its header)
 //   contributors/<USER>.xml the user's contributor permissions (ContributionService)
 // The clock instrument CLOCK.GALSATO gives the server's date and time.
 // Lines starting with '#' are comments. The instruments file is read again when it changes.
@@ -146,7 +147,8 @@ namespace MarketServerStandIn
         }
 
         /// <summary>
-        /// A page as title and text, or null when there is no file for it.
+        /// A page as title, text and the time its file was last written, or null when there is no
+        /// file for it.
         /// </summary>
         public string[] Page(string strName)
         {
@@ -156,8 +158,9 @@ namespace MarketServerStandIn
             if (strPath == null)
                 return null;
             string strText = File.ReadAllText(strPath, Encoding.UTF8).Replace("\r\n", "\n");
+            string strWritten = File.GetLastWriteTime(strPath).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             int nFirst = strText.IndexOf('\n');
-            return nFirst < 0 ? new[] { strText, "" } : new[] { strText.Substring(0, nFirst), strText.Substring(nFirst + 1) };
+            return nFirst < 0 ? new[] { strText, "", strWritten } : new[] { strText.Substring(0, nFirst), strText.Substring(nFirst + 1), strWritten };
         }
     }
 }

@@ -224,6 +224,8 @@ namespace MarketServerStandIn
                     case ServicePage:
                         string[] page = m_Server.m_Data.Page(strRequest);
                         if (page == null) { Status(request, 'i', "page " + strRequest + " not found"); return; }
+                        // The page's time (35) and date (36) in its header.
+                        response.Add(35, page[2].Substring(11)).Add(36, page[2].Substring(0, 10));
                         response.AddBodyField("24", page[1]);
                         response.AddBodyField("214", page[0]);
                         response.AddBodyField("219", strRequest);

@@ -102,16 +102,20 @@ namespace MarketManager.Tests.Pages
                 .Single(i => i.Tag is ToolBase && ((ToolBase)i.Tag).Key == key);
         }
 
-        // A page asked for by number shows its title, its text and the live last price of its
-        // instrument; copy puts the page's text on the clipboard.
+        // A page asked for by number shows its title, its text, the live last price of its
+        // instrument and the page's time (the stand-in's: when its file was written); copy puts
+        // the page's text on the clipboard.
         [Fact]
         public void APageByNumberShowsItsTextAndLiveFieldsAndCopiesItsText()
         {
             CoreFolders.Write(f.Data, "pages/100.P.txt", Page("100", "SAP SE", "SAP.ETR", "101"));
+            DateTime written = new DateTime(2024, 3, 6, 17, 45, 12);
+            File.SetLastWriteTime(Path.Combine(f.Data, "pages", "100.P.txt"), written);
             WithPageWindow("100", (window, panel, host) =>
             {
                 string page = WaitForPage(panel, "101.50");
                 Assert.Contains("SAP SE", page);
+                Assert.Contains(written.ToShortDateString() + " " + written.ToLongTimeString(), page);
                 Assert.Equal("Equities 100", host.WindowTitles[panel]);
 
                 Click(window, "CLIPBOARD");
