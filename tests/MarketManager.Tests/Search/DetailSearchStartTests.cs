@@ -86,6 +86,12 @@ namespace MarketManager.Tests.Search
                     Assert.Equal(new[] { "Aktien\n(1)", "Anleihen\n(0)", "Indizes\n(1)", "Sonstige Treffer\n(1)" }, new[] { "CommonEquity", "CommonBond", "CommonIndex", "CommonMSC" }.Select(key => results.Tabs[key].Text));
                     // The first tab with hits stays selected.
                     Assert.Equal("CommonEquity", results.SelectedTab.Key);
+                    // The other hits' tab lists its reverse convertible in its grid, with its name.
+                    results.SelectedTab = results.Tabs["CommonMSC"];
+                    Xceed.Grid.GridControl grid = search.SearchResultPanel.SearchResultcontrol.ResultGrid.GridControl;
+                    System.Func<string[]> rows = () => grid.HeaderRows.OfType<MarketManager.Ui.Quotelist.Rows.QuotelistValueRow>().Select(row => row.Instrument + " " + string.Join(" ", grid.Columns.OfType<MarketManager.Ui.Quotelist.Columns.QuoteListColumn>().Where(c => c.FieldID == "49").Select(c => row.Cells[c].Value as MarketManager.Data.Fields.Field).Select(name => name != null && name.HasValidValue ? name.ToString(false) : "-"))).ToArray();
+                    SearchWindowTests.Pump(() => rows().Contains("SAPA.ETR SAP Aktienanleihe"));
+                    Assert.Equal(new[] { "SAPA.ETR SAP Aktienanleihe" }, rows());
 
                     // Back from the equities' tab, the common search's criteria show again: their panel is as high as they are.
                     UltraTabControl tabs = (UltraTabControl)typeof(RtsMainSearchControlEx).GetField("tabInput", Any).GetValue(search);
