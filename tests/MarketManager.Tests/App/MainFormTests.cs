@@ -285,6 +285,7 @@ namespace MarketManager.Tests.App
                     UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
                     form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools["EXIT"], null), new DataObject()), new DataObject());
                     Assert.False((bool)started.GetValue(null));
+                    Assert.True(form.IsDisposed);
                 }
                 finally
                 {

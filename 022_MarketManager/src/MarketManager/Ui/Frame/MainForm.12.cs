@@ -73,8 +73,19 @@ namespace MarketManager.Ui.Frame
             this.dataCore = new DataCore(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.LauncherDir), userPath);
             this.dataCore.InitializeAfterConfigUpdate();
             // The program's exit stops the data core's market server, whose worker threads would
-            // keep the process running after the last window.
-            this.BeforeExit += (sender, e) => this.dataCore.StopMarketServer();
+            // keep the process running after the last window; a fault in what is released after
+            // them is logged and the exit goes on.
+            this.BeforeExit += (sender, e) =>
+            {
+                try
+                {
+                    this.dataCore.StopMarketServer();
+                }
+                catch (Exception ex)
+                {
+                    AppUtils.Logger.Info(ex);
+                }
+            };
         }
 
         /// <summary>
