@@ -89,7 +89,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
 
         private Timer timer;
 
-        private string[] DateTimeFieldIds = { "80", "281", "82" };
+        private string[] DateTimeFieldIds = { "80", "281", "82", "25" };
 
         private const string headingAllData = "TimeAndSalesVertical_AllData";
         private const string headingLast = "TimeAndSalesVertical_Last";
@@ -175,8 +175,9 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
                 this.ultraTabControl1.SelectedTab = this.ultraTabControl1.Tabs[serializableProperties.SelectedTab];
             }
 
-            // The saved period decides whether live ticks follow the requested history.
-            this.updateType = TimeAndSalesUpdateType.Period;
+            // The saved period decides whether live ticks follow the requested history; the current day's period is
+            // the intraday view (as its tool sets it), whose history ends at the recap's date and time.
+            this.updateType = serializableProperties.Period.IsCurrentDate && serializableProperties.Period.IsCurrent ? TimeAndSalesUpdateType.Intraday : TimeAndSalesUpdateType.Period;
             this.Instrument = serializableProperties.Instrument;
         }
 
