@@ -382,7 +382,7 @@ namespace Infragistics.Win.UltraWinToolbars
             textBox.Width = 120;
             // Mono's strip lays the host out at the text box's preferred width, a few pixels without this.
             textBox.MinimumSize = new System.Drawing.Size(textBox.Width, 0);
-            ToolStripControlHost item = new ToolStripControlHost(textBox);
+            ToolStripControlHost item = new TextBoxToolHost(textBox);
             textBox.TextChanged += delegate
             {
                 if (Text != textBox.Text)
@@ -420,6 +420,11 @@ namespace Infragistics.Win.UltraWinToolbars
         protected internal override void UpdateItem(ToolStripItem item, bool inMenu)
         {
             base.UpdateItem(item, inMenu);
+            TextBoxToolHost captioned = item as TextBoxToolHost;
+            if (captioned != null)
+            {
+                captioned.Caption = CaptionResolved;
+            }
             ToolStripControlHost host = item as ToolStripControlHost;
             if (host != null && host.Control.Text != Text)
             {
