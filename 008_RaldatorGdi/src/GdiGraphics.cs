@@ -252,11 +252,17 @@ namespace Raldator.Gdi
 
         /// <summary>
         /// Draws text with the selected Font into rectangle, laid out as options say; the
-        /// background stays as it is.
+        /// background stays as it is. The text is clipped at rectangle's right edge, as DrawText
+        /// clips it (Mono's TextRenderer clips 2 pixels before it, and the last pixel of a text as
+        /// wide as measured was lost), and on the left where Mono clips it.
         /// </summary>
         public void DrawString(string text, GdiRectangle rectangle, Color color, TextOptions options)
         {
-            TextRenderer.DrawText(this.graphics, text, this.DrawingFont, (Rectangle)rectangle, color, GetFlags(options));
+            Rectangle bounds = (Rectangle)rectangle;
+            GraphicsState state = this.graphics.Save();
+            this.graphics.IntersectClip(Rectangle.FromLTRB(bounds.Left - 2, bounds.Top, bounds.Right, bounds.Bottom));
+            TextRenderer.DrawText(this.graphics, text, this.DrawingFont, bounds, color, GetFlags(options) | TextFormatFlags.NoClipping);
+            this.graphics.Restore(state);
         }
 
         /// <summary>

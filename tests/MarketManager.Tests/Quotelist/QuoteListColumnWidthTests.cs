@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using BRANODOR.Workspace;
@@ -10,7 +11,9 @@ using MarketManager.Tests.Data;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Quotelist;
 using MarketManager.Ui.Quotelist.Cells;
+using MarketManager.Ui.Quotelist.CellViewer;
 using MarketManager.Ui.Quotelist.Rows;
+using Raldator.Gdi;
 using Xunit;
 
 namespace MarketManager.Tests.Quotelist
@@ -43,11 +46,30 @@ namespace MarketManager.Tests.Quotelist
                     Assert.True(Until(() => ((Field)volume().Value).IntegerValue == 1234567890));
                     using (var graphics = new Raldator.Gdi.GdiGraphics(venues.CreateGraphics(), false))
                         Assert.True(volume().ParentColumn.Width >= volume().GetFittedSize(graphics).Width && volume().ParentColumn.Width > width);
+                    // Painted in its column, the value shows whole: its last digit reaches as far as in a wide cell.
+                    Assert.Equal(RightmostInk(volume(), 300), RightmostInk(volume(), volume().ParentColumn.Width));
                 }
                 finally
                 {
                     MainFormTests.Close(form);
                 }
+            }
+        }
+
+        /// <summary>The rightmost column of the cell's text, the cell painted by its viewer in a cell of width.</summary>
+        private static int RightmostInk(QuotelistValueCell cell, int width)
+        {
+            using (var bitmap = new Bitmap(width, cell.Bounds.Height))
+            {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                using (var gdiGraphics = new GdiGraphics(graphics, false))
+                    ((BaseCellViewer)cell.CellViewerManager).PaintCellInternal(cell, cell.ParentColumn, gdiGraphics, new Rectangle(0, 0, width, cell.Bounds.Height), false);
+                int right = -1;
+                for (int x = 0; x < width; x++)
+                    for (int y = 0; y < bitmap.Height; y++)
+                        if (bitmap.GetPixel(x, y) != bitmap.GetPixel(0, 0))
+                            right = x;
+                return right;
             }
         }
 
