@@ -1,5 +1,5 @@
 // Stand-in for Infragistics.Win.Misc.UltraLabel and UltraAutoSizingLabel: a label drawn with its
-// appearance (colours, font, alignment, image).
+// appearance (colours, font, alignment, image); with AutoSize it takes the size of its text.
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -85,7 +85,42 @@ namespace Infragistics.Win.Misc
         protected override void OnTextChanged(System.EventArgs e)
         {
             base.OnTextChanged(e);
+            if (AutoSize && Parent != null)
+            {
+                Parent.PerformLayout(this, "Text");
+            }
             Invalidate();
+        }
+
+        /// <summary>
+        /// With AutoSize, the size of the text in its font (wrapped at the maximum width when the
+        /// text wraps), its image and padding, within the minimum and maximum size; else the size
+        /// as it is set.
+        /// </summary>
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            if (!AutoSize)
+            {
+                return base.GetPreferredSize(proposedSize);
+            }
+            Image image = appearance.Image as Image;
+            int extra = base.Padding.Horizontal + (image != null ? image.Width + 2 : 0);
+            Size text = Size.Empty;
+            if (!string.IsNullOrEmpty(Text))
+            {
+                Font font = appearance.FontData.HasValues ? appearance.FontData.CreateFont(Font) : Font;
+                int width = wrapText && MaximumSize.Width > extra ? MaximumSize.Width - extra : int.MaxValue;
+                text = TextRenderer.MeasureText(Text, font, new Size(width, int.MaxValue),
+                    TextFormatFlags.NoPrefix | (wrapText ? TextFormatFlags.WordBreak : TextFormatFlags.SingleLine));
+                if (!ReferenceEquals(font, Font))
+                {
+                    font.Dispose();
+                }
+            }
+            Size size = new Size(text.Width + extra, System.Math.Max(text.Height, image != null ? image.Height : 0) + base.Padding.Vertical);
+            if (MaximumSize.Width > 0) size.Width = System.Math.Min(size.Width, MaximumSize.Width);
+            if (MaximumSize.Height > 0) size.Height = System.Math.Min(size.Height, MaximumSize.Height);
+            return new Size(System.Math.Max(size.Width, MinimumSize.Width), System.Math.Max(size.Height, MinimumSize.Height));
         }
 
         protected override void OnPaint(PaintEventArgs e)
