@@ -181,6 +181,31 @@ namespace MarketManager.Tests.Matrix
         }
 
         [Fact]
+        public void TheVolumeInformationFromItsToolShowsTheShippedVolumesOfTheFirstMarketOfItsList()
+        {
+            // The sample data stubs/MarketServer ships: MFOX's derivatives today and its volumes of the days before.
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data");
+            File.Copy(Path.Combine(shipped, "instruments.txt"), Path.Combine(f.Data, "instruments.txt"), true);
+            CoreFolders.Write(f.Data, "volumes/MFOXTOTAL.XEQDV.csv", File.ReadAllText(Path.Combine(shipped, "volumes", "MFOXTOTAL.XEQDV.csv")));
+            // As the program opens it from its tool: no market chosen, the first of its list (by its text, the bare code) is shown.
+            Show(() => new VolumeInfoControl(), window =>
+            {
+                Assert.Equal("MFOX", window.MarketId);
+                VolumeInfoPanel panel = AllControls(window).OfType<VolumeInfoPanel>().Single();
+                System.Collections.IDictionary cells = (System.Collections.IDictionary)typeof(VolumeInfoPanel).GetField("fieldPaintInfos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                Func<string, string, string> cellOf = (instrument, id) => cells.Keys.Cast<MarketManager.Data.Fields.Field>().Where(k => k.Instrument == instrument && k.MetaData.Id == id)
+                    .Select(k => (string)cells[k].GetType().GetProperty("Text").GetValue(cells[k])).Single();
+                // The stock row less its block trades: calls 52,000 - 4,000, puts 48,000 - 3,500, futures 21,000 - 1,000.
+                Assert.True(Until(() => cellOf("MFOX.S.U.OCTOPUS.VI.MMF", "106305") == "112,500"));
+                Assert.Equal(new[] { "48,000", "44,500", "92,500", "20,000" }, new[] { "106300", "106301", "106303", "106304" }.Select(id => cellOf("MFOX.S.U.OCTOPUS.VI.MMF", id)).ToArray());
+                // The newest day of all MFOX (8 March 2024): calls 71,400 - 5,600, puts 72,600 - 6,300, futures 64,100 - 7,400.
+                Func<string> day = () => string.Join(" ", new[] { 106316, 106315, 106313, 106310, 106311, 106312, 106314 }.Select(b => cellOf("MFOX.T.U.OCTOPUS.VI.MMF", b.ToString())));
+                Assert.True(Until(() => day().Contains("188,800")));
+                Assert.Equal("3/8/2024 188,800 132,100 65,800 66,300 0.99 56,700", day());
+            });
+        }
+
+        [Fact]
         public void TheBlockTradesOfAnExchangeShowTheTradesOfTheChosenClass()
         {
             // Eurex's block trades today: two of the ODAX options, one of OESX, one of ODAX yesterday.
