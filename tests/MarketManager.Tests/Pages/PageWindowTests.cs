@@ -52,8 +52,9 @@ namespace MarketManager.Tests.Pages
         }
 
         /// <summary>
-        /// A page window on the given page, in a form whose host holds the program's tools
-        /// (Config/Tools.xml), with the data core's events on the window's thread.
+        /// A page window on the given page (null: a new one, as the program opens it from its tool),
+        /// in a form whose host holds the program's tools (Config/Tools.xml), with the data core's
+        /// events on the window's thread.
         /// </summary>
         private void WithPageWindow(string pageNumber, Action<PDLWindow, PDLPanel, TestMainUi> test)
         {
@@ -70,7 +71,7 @@ namespace MarketManager.Tests.Pages
                 f.DataCore.MagicCallFromUiThread();
                 try
                 {
-                    using (var window = new PDLWindow(new PDLWindowElement(new PDLWindowStyle(), pageNumber)))
+                    using (var window = pageNumber == null ? new PDLWindow() : new PDLWindow(new PDLWindowElement(new PDLWindowStyle(), pageNumber)))
                     {
                         form.Controls.Add(window);
                         form.Show();
@@ -123,22 +124,34 @@ namespace MarketManager.Tests.Pages
             });
         }
 
-        // The German terminal asks for page 100 as 100.G: the sample page the stand-in ships shows.
+        // A new page window starts on page 1; the German terminal asks for it as 1.G: the start
+        // page the stand-in ships shows, with pointers to its sample pages, and page 100 (100.G).
         [Fact]
-        public void TheShippedSamplePageShowsInTheGermanTerminal()
+        public void ANewPageWindowShowsTheShippedStartPageAndSamplePageInTheGermanTerminal()
         {
-            string page = Path.Combine(f.Data, "pages", "100.G.txt");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data", "pages", "100.G.txt"), page, true);
+            string[] pages = { "1.G.txt", "100.G.txt" };
+            Directory.CreateDirectory(Path.Combine(f.Data, "pages"));
+            foreach (string page in pages)
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data", "pages", page), Path.Combine(f.Data, "pages", page), true);
             string culture = AppUtils.Settings["CULTURE"];
             AppUtils.Settings["CULTURE"] = "de";
             try
             {
-                WithPageWindow("100", (window, panel, host) => Assert.Contains("SAP SE", WaitForPage(panel, "SAP SE")));
+                WithPageWindow(null, (window, panel, host) =>
+                {
+                    string start = WaitForPage(panel, "Equities 2/2");
+                    Assert.Equal("1", window.PageNumber);
+                    Assert.Contains("Equities 1/2", start);
+                    Assert.Contains("100", start);
+                    window.PageNumber = "100";
+                    Assert.Contains("SAP SE", WaitForPage(panel, "SAP SE"));
+                });
             }
             finally
             {
                 AppUtils.Settings["CULTURE"] = culture;
-                File.Delete(page);
+                foreach (string page in pages)
+                    File.Delete(Path.Combine(f.Data, "pages", page));
             }
         }
 
