@@ -155,6 +155,18 @@ namespace MarketManager.Tests.Pages
             }
         }
 
+        // A page the market server doesn't have (status NotFound) shows the code's own
+        // "page not available" page instead of staying blank.
+        [Fact]
+        public void APageTheServerDoesNotHaveShowsTheUnavailablePage()
+        {
+            WithPageWindow("999", (window, panel, host) =>
+            {
+                string text = string.Format(AppUtils.Translations["DATA.PAGE_UNAVAILABLE_TEXT"], "999");
+                Assert.Contains(text, WaitForPage(panel, text));
+            });
+        }
+
         // Next page opens the page numbered one higher; back returns to the page shown before.
         [Fact]
         public void NextPageOpensTheFollowingPageAndBackReturnsToThePageBefore()
