@@ -122,5 +122,24 @@ namespace MarketManager.Tests.Reuters
             });
             Assert.Equal(new[] { "$SAP.DE|SAP SE|101.50||", "$BMWG.DE|BMW AG|88.20||" }, rows);
         }
+
+        // The status bar tells, in the program's texts (011's Translations_de.xml), that the RIC
+        // was fetched.
+        [Fact]
+        public void TheStatusBarTellsThatTheRicWasFetched()
+        {
+            FieldInfo translations = typeof(AppUtils).GetField("translations", BindingFlags.NonPublic | BindingFlags.Static);
+            object testTexts = translations.GetValue(null);
+            translations.SetValue(null, new Translations(null, System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Translations", "Translations_de.xml")));
+            try
+            {
+                string text = ShowRic("DE/MENU01", window => Descendants(window).OfType<MarketManager.Ui.Look.Controls.ThemeStatusBar>().Select(b => b.Text).FirstOrDefault(t => t.Contains("abgerufen")));
+                Assert.Equal("RIC 'DE/MENU01' wurde erfolgreich abgerufen", text);
+            }
+            finally
+            {
+                translations.SetValue(null, testTexts);
+            }
+        }
     }
 }

@@ -32,7 +32,8 @@ namespace MarketManager.Tests.Search
             f = session;
         }
 
-        // The stand-in's instruments: two stocks and a bond named Siemens, and BMW.
+        // The stand-in's instruments: two stocks and a bond named Siemens, and BMW; the window
+        // in the program's texts (011's Translations_de.xml).
         [Fact]
         public void AWordListsTheStocksWhoseNamesHoldItInTheResultGrid()
         {
@@ -44,6 +45,9 @@ namespace MarketManager.Tests.Search
                 "SIE29.FFM|Name=Siemens Financieringsmaat 2029|ISIN=XS1955187692|Exchange=FFM|Type=BND|PermissionType=RT|49=Siemens 2029\n");
             File.SetLastWriteTimeUtc(path, DateTime.UtcNow.AddSeconds(new Random().Next(1000, 2000)));
             ForgetHeadings();
+            FieldInfo translations = typeof(MarketManager.Core.AppUtils).GetField("translations", BindingFlags.NonPublic | BindingFlags.Static);
+            object testTexts = translations.GetValue(null);
+            translations.SetValue(null, new MarketManager.Core.Translations(null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Translations", "Translations_de.xml")));
             using (Form form = new Form())
             {
                 MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), ThemeHelper.Themes), f.DataCore);
@@ -66,9 +70,12 @@ namespace MarketManager.Tests.Search
                         Thread.Sleep(20);
                     }
                     Assert.Equal(new[] { "SIE.ETR", "ENR.ETR" }, shown);
+                    Assert.Contains("ISIN/WKN/Name", Descendants(search).Select(c => c.Text));
+                    Assert.Contains("Seite 1 von 1, 2 Treffer", Descendants(search).Select(c => c.Text));
                 }
                 finally
                 {
+                    translations.SetValue(null, testTexts);
                     if (search != null)
                         search.Dispose();
                     MainUi.Instance = null;
@@ -78,6 +85,11 @@ namespace MarketManager.Tests.Search
                     ForgetHeadings();
                 }
             }
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         internal static IEnumerable<string> Shown(SearchResultGridContainer container)
