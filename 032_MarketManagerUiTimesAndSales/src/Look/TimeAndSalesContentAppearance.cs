@@ -9,7 +9,9 @@ namespace MarketManager.Ui.TimesAndSales.Look
     /// Value-type set of colours and fonts for the feature's content area: tables, tabs, groups and
     /// inputs.
     /// </summary>
-    public struct TimeAndSalesContentAppearance : IContentAppearance
+    public struct TimeAndSalesContentAppearance : IContentAppearance, IDefaultColorsAppearance, IDefaultFontAppearance, ITableHeaderAppearance, ITableGridColorAppearance,
+        ISelectionColorsAppearance, IBorderColorAppearance, IGroupAppearance, IAlternateColorsAppearance, ITabControlAppearance, IBoldFontAppearance, IDisabledColorsAppearance,
+        ITableBodyFontAppearance, IInputAppearance
     {
         /// <summary>
         /// A change to the theme name makes a property grid refresh all the other displayed values.

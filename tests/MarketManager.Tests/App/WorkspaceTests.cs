@@ -65,15 +65,18 @@ namespace MarketManager.Tests.App
                 MainForm form = MainFormTests.Start(f, "secret");
                 try
                 {
-                    // A window on each of two worksheets; the first is the selected one.
+                    // A window on each of two worksheets, on the second also the past times and
+                    // sales (their look kept in their old-style settings); the first is selected.
                     Click(form, "TB_ALL_FIELDS");
                     Click(form, "ADD_WORKSHEET");
                     TextBoxTool name = (TextBoxTool)Tools(form).Tools["NAME"];
                     name.Text = "Bonds";
                     form.HandleToolValueChanged(new ToolEventArgs(name));
                     Click(form, "TB_ALL_FIELDS");
+                    Click(form, "TB_TIMES_AND_SALES_PAST");
                     Worksheets(form)[0].Tab.Selected = true;
-                    MainFormTests.Call<object>(form, "SaveApplication", wss);
+                    // A window that fails to save is left out and told in a message box.
+                    WithDialogs(() => MainFormTests.Call<object>(form, "SaveApplication", wss), open => open.Close());
                     Click(form, "SET_STANDARD_WORKSPACE");
                 }
                 finally
@@ -93,6 +96,8 @@ namespace MarketManager.Tests.App
                     Assert.Empty(Windows(bonds));
                     bonds.Tab.Selected = true;
                     Assert.Single(Windows(bonds).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>());
+                    // The floating past times and sales go with the selected worksheet.
+                    Assert.Single(Worksheets(form).SelectMany(Windows).OfType<MarketManager.Ui.TimesAndSales.TimesAndSalesPast>());
                 }
                 finally
                 {
