@@ -582,11 +582,11 @@ namespace MarketManager.Ui.Matrix.Octopus
 			{
 				if (lhsInfo.SecType != rhsInfo.SecType)
 				{
-					if (lhsInfo.SecType == SecType.Stock)
+					if (lhsInfo.SecType == SecType.None)
 					{
 						return -1;
 					}
-					if (rhsInfo.SecType == SecType.Stock)
+					if (rhsInfo.SecType == SecType.None)
 					{
 						return 1;
 					}
@@ -624,7 +624,7 @@ namespace MarketManager.Ui.Matrix.Octopus
 					{
 						// A market yields up to three entries, one each for all, options and
 						// futures classes, and only where that list is non-empty.
-						marketInfo = new MarketInfo(market.Id, marketText, textForAll, SecType.Stock, market.AllClasses);
+						marketInfo = new MarketInfo(market.Id, marketText, textForAll, SecType.None, market.AllClasses);
 						markets.Add(new ThemeComboItem(marketInfo, marketInfo.Text));
 					}
 					if (market.OptionClasses.Length > 0)

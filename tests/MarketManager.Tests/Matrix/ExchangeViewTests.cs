@@ -239,6 +239,13 @@ namespace MarketManager.Tests.Matrix
                 Assert.Equal(new[] { day + " 10:15:00 C ODAX 2027 03 12,000.00 500 1,200 250.50", day + " 11:30:00 P ODAX 2027 03 11,500.00 300 1,500 80.25" },
                     Enumerable.Range(0, 2).Select(row).ToArray());
             });
+            // A new window shows the exchange's first entry, all its classes: today's three trades.
+            Show(() => new BlockTradesControl(new BlockTradesControlProperties()), window =>
+            {
+                TableManagement table = AllControls(window).OfType<QuickGrid>().Single().TableManagement;
+                Assert.True(Until(() => table.RowCount == 3));
+                Assert.Equal(new[] { "ODAX", "OESX", "ODAX" }, Enumerable.Range(0, 3).Select(i => table.GetValueCell(i, 2).Text).ToArray());
+            });
         }
 
         private static IEnumerable<Control> AllControls(Control parent)
