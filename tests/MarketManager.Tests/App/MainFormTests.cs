@@ -225,6 +225,17 @@ namespace MarketManager.Tests.App
             }
         }
 
+        /// <summary>
+        /// The program's message boxes (018's ThemeMessageBox) are captioned with its product name,
+        /// Application.ProductName of MarketManager.exe; without it Mono names the last part of
+        /// Main's namespace ("Frame").
+        /// </summary>
+        [Fact]
+        public void TheProgramNamesItsProductForTheCaptionsOfItsMessageBoxes()
+        {
+            Assert.Equal("MarketManager", ((System.Reflection.AssemblyProductAttribute)Attribute.GetCustomAttribute(typeof(MainForm).Assembly, typeof(System.Reflection.AssemblyProductAttribute))).Product);
+        }
+
         [Fact]
         public void AWrongPasswordIsRefusedWithTheLoginMessage()
         {
