@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
@@ -102,6 +103,32 @@ namespace MarketManager.Tests.App
                     MainFormTests.Pump(() => status.ToolTipText == down);
                     Assert.Equal(down, status.ToolTipText);
                     Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0), ((System.Drawing.Bitmap)status.Image).GetPixel(8, 8));
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The navigator's field list names its columns, and the program's own fields (013's
+        /// MiscFieldProvider: the news flag 106101), in the shipped German texts.
+        /// </summary>
+        [Fact]
+        public void TheFieldListNamesItsColumnAndTheProgramsOwnFieldsInGerman()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                CoreFolders.Write(f.Folders.App, "Properties/Settings.xml", CoreFolders.Pairs("CULTURE", "de", "CHART_UPDATE_INTERVAL", "300"));
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    var bar = (Infragistics.Win.UltraWinExplorerBar.UltraExplorerBar)typeof(MainForm).GetField("explorerBar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                    bar.SelectedGroup = bar.Groups[1];
+                    MarketManager.Ui.FieldListCombo list = Descendants<MarketManager.Ui.FieldListCombo>(bar.Groups[1].Container).First();
+                    Assert.Equal("Feldname", list.GridControl.Columns["FIELDNAME"].Header.Caption);
+                    Assert.Equal("Nachrichten vorhanden", list.DataTable.Rows.Cast<System.Data.DataRow>().Single(r => Convert.ToString(r["ID"]) == "106101")["FIELDNAME"]);
                 }
                 finally
                 {
