@@ -72,6 +72,9 @@ namespace MarketManager.Tests.Search
                     Assert.Equal(new[] { "SIE.ETR", "ENR.ETR" }, shown);
                     Assert.Contains("ISIN/WKN/Name", Descendants(search).Select(c => c.Text));
                     Assert.Contains("Seite 1 von 1, 2 Treffer", Descendants(search).Select(c => c.Text));
+                    // The theme reaches all of its parts: its label takes the theme's text colour.
+                    Infragistics.Win.Misc.UltraLabel label = Descendants(search).OfType<Infragistics.Win.Misc.UltraLabel>().Single(l => l.Text == "ISIN/WKN/Name");
+                    Assert.Equal(search.SerializableProperties.Appearances.Config.DefaultForeground, label.Appearance.ForeColor);
                 }
                 finally
                 {

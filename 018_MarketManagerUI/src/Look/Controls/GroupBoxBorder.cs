@@ -8,9 +8,11 @@ namespace MarketManager.Ui.Look.Controls
 		Rectangular,
 		HeaderOnly,
 		Rounded,
-		Top, RoundedCornersTwoMiddleBlue, Line, Custom, ThemedBlue, ThemeBorder_Normal, SolidSingle, Solid, Normal, Theme,
+		Top, RoundedCornersTwoMiddleBlue, Line, Custom, ThemedBlue, ThemeBorder_Normal, SolidSingle, Solid, Theme,
 		RaisedSoft_NoRightBorder, None, Lines, HeaderAlone, Full,
 		// the search window's expandable result box (029), its border a header line
-		ExpandCollapse = HeaderOnly
+		ExpandCollapse = HeaderOnly,
+		// the quick search's group boxes (029), a plain frame
+		Normal = Rectangular
 	}
 }
