@@ -99,9 +99,10 @@ namespace MarketManager.Tests.App
         private static readonly System.Text.StringBuilder Texts = new System.Text.StringBuilder();
 
         /// <summary>
-        /// Answers the next modal box the window shows with the given result, keeping its texts.
+        /// Answers the next modal box the window shows with the given result, keeping its texts;
+        /// with a password, a login dialog gets it typed in and its OK button pressed.
         /// </summary>
-        internal static void Answer(DialogResult result)
+        internal static void Answer(DialogResult result, string password = null)
         {
             Texts.Clear();
             Timer timer = new Timer { Interval = 100 };
@@ -111,7 +112,14 @@ namespace MarketManager.Tests.App
                 {
                     timer.Stop();
                     Collect(open);
-                    open.DialogResult = result;
+                    Control passwordBox = open.Controls.Find("txtPasswort", true).FirstOrDefault();
+                    if (password != null && passwordBox != null)
+                    {
+                        passwordBox.Text = password;
+                        open.AcceptButton.PerformClick();
+                    }
+                    else
+                        open.DialogResult = result;
                 }
             };
             timer.Start();
@@ -247,6 +255,35 @@ namespace MarketManager.Tests.App
                 {
                     Assert.Equal(MarketManager.Data.DataCore.Login.LoginStatus.WrongPass, form.DataCore.LoginStatus.Status);
                     Assert.Contains("FRAME.MAINFORM_LoginFailed_Text_WrongPass", Texts.ToString());
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A refused password (kept in the user's login) is not tried again at the next start: the
+        /// login dialog shows, and the password typed there logs on.
+        /// </summary>
+        [Fact]
+        public void TheStartAfterARefusedPasswordShowsTheLoginDialog()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                Answer(DialogResult.OK);
+                MainForm refused = Start(f, "wrong");
+                // The refused program ends (its market server client with it); its login stays in
+                // the user's Login.xml, as its dialog saved it.
+                refused.DataCore.StopMarketServer();
+                Close(refused);
+                SettingsObject.Instance.Login.SaveSettings();
+                Answer(DialogResult.OK, "secret");
+                MainForm form = Start(f, "wrong");
+                try
+                {
+                    Assert.Equal(MarketManager.Data.DataCore.Login.LoginStatus.Accepted, form.DataCore.LoginStatus.Status);
                 }
                 finally
                 {

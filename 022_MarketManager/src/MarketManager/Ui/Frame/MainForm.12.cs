@@ -31,13 +31,14 @@ namespace MarketManager.Ui.Frame
     {
         /// <summary>
         /// Runs on the first activation of the splash screen: shows the login dialog while no user
-        /// and password are kept (or the user asked to see it next time) and logs on with them.
+        /// and password are kept, the user asked to see it next time or the last login was refused
+        /// (LAST_LOGIN_FAILED), and logs on with them.
         /// The login status handler goes on from there (InitializeOnLogon) or ends the program.
         /// </summary>
         private void Initialize()
         {
             MarketManager.Ui.Settings.Classes.Login login = SettingsObject.Instance.Login;
-            if (string.IsNullOrEmpty(login.UserName) || string.IsNullOrEmpty(login.Password) || login.ShowNextTime)
+            if (string.IsNullOrEmpty(login.UserName) || string.IsNullOrEmpty(login.Password) || login.ShowNextTime || AppUtils.Settings.GetBool("LAST_LOGIN_FAILED", false))
             {
                 ConfigurationBaseForm loginDialog = this.controlCreator.CreateLoginDialog();
                 DialogResult result = ThemeDialog.ShowConfigControl(loginDialog, Translator.Translation("UNIVERSAL.Settings"));
