@@ -138,6 +138,11 @@ namespace MarketManager.Tests.App
             foreach (Worksheet sheet in (System.Collections.Generic.List<Worksheet>)typeof(MainForm).GetField("worksheets", Any).GetValue(form))
                 foreach (Infragistics.Win.UltraWinDock.DockableControlPane pane in sheet.GroupForm.UDM.ControlPanes.Cast<Infragistics.Win.UltraWinDock.DockableControlPane>().ToArray())
                     pane.Control?.Dispose();
+            // The menus' drop-downs, which Mono leaves when their strips are disposed: their text
+            // boxes' finalizers would lay them out after the display is gone.
+            if (!form.IsDisposed)
+                foreach (ToolStrip strip in Descendants(form).OfType<ToolStrip>())
+                    DisposeDropDowns(strip.Items);
             form.Dispose();
             form.ApplicationContext.MainForm?.Dispose();
             // The other tests take the data core's events on the server's threads.
@@ -146,6 +151,20 @@ namespace MarketManager.Tests.App
             instance.SetValue(null, null);
             // The quote-list headings the windows loaded from this test's folder.
             typeof(MarketManager.Ui.HeadingsManager.StandardQuoteListHeader).GetField("Loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
+        }
+
+        private static void DisposeDropDowns(ToolStripItemCollection items)
+        {
+            foreach (ToolStripDropDownItem item in items.OfType<ToolStripDropDownItem>().ToArray())
+            {
+                DisposeDropDowns(item.DropDownItems);
+                item.DropDown.Dispose();
+            }
         }
 
         /// <summary>
