@@ -457,6 +457,7 @@ namespace GALSATO.MarketServer.Core
 			{
 				reqStatus.Header.ServiceID = ServiceID;	// Ensure status Service ID does identify us
 			}
+			requestID.RequestStatus = reqStatus.Status;
 
 			// A handler's exception is logged and swallowed, so one failing client cannot break
 			// the publisher's status delivery.

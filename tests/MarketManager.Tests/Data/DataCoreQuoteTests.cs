@@ -1,3 +1,4 @@
+using System;
 using MarketManager.Data.Fields;
 using Xunit;
 
@@ -41,6 +42,23 @@ namespace MarketManager.Tests.Data
             Assert.Equal(102.25, cache["SAP.ETR", "80"].DoubleValue);
             fieldServer.Release(consumer);
             f.WriteInstruments("101.5", "120345");
+        }
+
+        // An instrument the market server doesn't know (status NotFound) is reported unavailable
+        // with the reason NotFound instead of being awaited forever.
+        [Fact]
+        public void AnInstrumentTheServerDoesNotKnowIsReportedUnavailableAsNotFound()
+        {
+            FieldServer fieldServer = f.DataCore.FieldServer;
+            FieldServer.InstrumentUnavailableEventArgs unavailable = null;
+            EventHandler<FieldServer.InstrumentUnavailableEventArgs> handler = (sender, e) => { if (e.Instrument == "FOO.ETR") unavailable = e; };
+            fieldServer.InstrumentUnavailable += handler;
+            object consumer = new object();
+            fieldServer.Request(consumer, "FOO.ETR", "80", true);
+            Assert.NotNull(DataCoreFixture.Wait(() => unavailable));
+            Assert.Equal(UnavailabilityReason.NotFound, unavailable.Reason);
+            fieldServer.InstrumentUnavailable -= handler;
+            fieldServer.Release(consumer);
         }
 
         [Fact]
