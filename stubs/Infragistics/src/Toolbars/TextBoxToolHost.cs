@@ -13,6 +13,19 @@ namespace Infragistics.Win.UltraWinToolbars
         public TextBoxToolHost(Control control)
             : base(control)
         {
+            ControlAlign = ContentAlignment.MiddleRight;
+        }
+
+        /// <summary>
+        /// Finalized (not disposed), the host leaves its box alone: disposing it there laid out the
+        /// menu again on the finalizer thread, through a closed display, and threw.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                base.Dispose(disposing);
+            }
         }
 
         public string Caption { get; set; }
@@ -26,15 +39,6 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             Size size = base.GetPreferredSize(constrainingSize);
             return new Size(size.Width + CaptionWidth, size.Height);
-        }
-
-        protected override void OnBoundsChanged()
-        {
-            base.OnBoundsChanged();
-            if (CaptionWidth > 0)
-            {
-                Control.Left = Bounds.Right - Control.Width - 2;
-            }
         }
 
         protected override void OnPaint(PaintEventArgs e)
