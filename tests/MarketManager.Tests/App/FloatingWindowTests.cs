@@ -38,6 +38,33 @@ namespace MarketManager.Tests.App
             }
         }
 
+        // A floating window follows the selected worksheet (MoveAllFloatingWindows): on the added sheet it floats again
+        // (it came docked into the new sheet, and its first sheet's layout had no window left).
+        [Fact]
+        public void AFloatingWindowGoesAlongToTheAddedWorksheetAndFloatsThere()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+                    form.HandleToolClick(form, new MarketManager.Ui.Tools.ToolbarsHelper.ToolClickEventArgs(new ToolClickEventArgs(tools.Tools["TB_ALL_FIELDS"], null), new MarketManager.Ui.DataObject()), new MarketManager.Ui.DataObject());
+                    Worksheet first = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");
+                    Worksheet second = MainFormTests.Call<Worksheet>(form, "AddWorksheet");
+                    Assert.Empty(first.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>());
+                    DockableControlPane pane = second.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().Single();
+                    Assert.Equal(DockedState.Floating, pane.DockedState);
+                    Assert.NotSame(form, pane.Control.FindForm());
+                    Assert.True(pane.Control.FindForm().Visible);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
         {
             foreach (Control child in control.Controls)

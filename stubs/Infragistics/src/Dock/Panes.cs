@@ -896,6 +896,13 @@ namespace Infragistics.Win.UltraWinDock
                 foreach (DockablePaneBase child in area.Panes)
                 {
                     RegisterAll(child);
+                    // A window made as a designer makes a floating one (its control in a window in a
+                    // window docking area) floats: 022 moves a worksheet's floating windows so.
+                    DockableControlPane controlPane = child as DockableControlPane;
+                    if (controlPane != null && controlPane.Control != null && controlPane.Control.Parent is DockableWindow && controlPane.Control.Parent.Parent is WindowDockingArea)
+                    {
+                        area.SetFloating(true);
+                    }
                 }
             }
             manager.LayoutPanes();
