@@ -65,14 +65,17 @@ namespace MarketManager.Tests.App
                 MainForm form = MainFormTests.Start(f, "secret");
                 try
                 {
-                    // A window on each of two worksheets, on the second also the past times and
-                    // sales (their look kept in their old-style settings); the first is selected.
+                    // A window docked in each of two worksheets, on the second also the past times
+                    // and sales (their look kept in their old-style settings), floating: floating
+                    // windows go along with the selected worksheet; the first is selected.
                     Click(form, "TB_ALL_FIELDS");
+                    Worksheets(form)[0].GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().Single().Dock(true);
                     Click(form, "ADD_WORKSHEET");
                     TextBoxTool name = (TextBoxTool)Tools(form).Tools["NAME"];
                     name.Text = "Bonds";
                     form.HandleToolValueChanged(new ToolEventArgs(name));
                     Click(form, "TB_ALL_FIELDS");
+                    Worksheets(form)[1].GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().Single().Dock(true);
                     Click(form, "TB_TIMES_AND_SALES_PAST");
                     Worksheets(form)[0].Tab.Selected = true;
                     // A window that fails to save is left out and told in a message box.
