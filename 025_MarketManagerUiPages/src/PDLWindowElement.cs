@@ -23,7 +23,9 @@ namespace MarketManager.Ui.Pages {
 		private ControlProperties controlProperties;
 
 		public PDLWindowElement(PDLWindowStyle style, string pageNumber) {
-			Style = style;
+			// A new window passes no style: the base's own stays, which saving the window fills.
+			if (style != null)
+				Style = style;
 			this.pageNumber = pageNumber;
 		}
 		/// <summary>
