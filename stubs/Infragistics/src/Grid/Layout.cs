@@ -31,7 +31,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         public ViewStyle ViewStyle { get; set; }
 
-        /// <summary>An element covering the grid (the stand-in builds no finer elements).</summary>
+        /// <summary>An element covering the grid (it builds the elements of a cell or header only at a point asked for).</summary>
         public UIElement UIElement
         {
             get
@@ -57,13 +57,24 @@ namespace Infragistics.Win.UltraWinGrid
                 get { return grid; }
             }
 
-            /// <summary>The element of the cell under the point (its context is the cell).</summary>
+            /// <summary>
+            /// The element of the cell under the point (its context is the cell); on a column's
+            /// header the text of the header's element (its context is the column's header).
+            /// </summary>
             internal override UIElement HitTest(System.Drawing.Point point)
             {
                 UltraGridCell cell = grid.CellFromPoint(point);
                 if (cell == null)
                 {
-                    return null;
+                    UltraGridColumn column = grid.HeaderFromPoint(point);
+                    if (column == null)
+                    {
+                        return null;
+                    }
+                    HeaderUIElement header = new HeaderUIElement(this) { Tag = column.Header };
+                    TextUIElement text = new TextUIElement(header) { Text = column.Header.Caption };
+                    header.ChildElements.Add(text);
+                    return text;
                 }
                 CellUIElement element = new CellUIElement(this) { Cell = cell, Column = cell.Column };
                 element.Tag = cell;

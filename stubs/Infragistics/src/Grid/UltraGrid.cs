@@ -181,17 +181,24 @@ namespace Infragistics.Win.UltraWinGrid
         {
             return null;
         }
+
+        /// <summary>The column whose header is shown at a point of the grid's client area; null off the headers.</summary>
+        internal virtual UltraGridColumn HeaderFromPoint(System.Drawing.Point point)
+        {
+            return null;
+        }
     }
 
     /// <summary>The grid, shown in a DataGridView in virtual mode.</summary>
     public class UltraGrid : UltraGridBase
     {
-        private readonly DataGridView view = new DataGridView();
+        private readonly DataGridView view;
         private UltraGridRow activeRow;
         private bool refreshing;
 
         public UltraGrid()
         {
+            view = new GridView(this);
             view.Dock = DockStyle.Fill;
             view.VirtualMode = true;
             view.AllowUserToAddRows = false;
@@ -209,10 +216,40 @@ namespace Infragistics.Win.UltraWinGrid
                 }
             };
             view.MouseDown += delegate(object sender, MouseEventArgs e) { OnMouseDown(e); };
-            view.MouseUp += delegate(object sender, MouseEventArgs e) { OnMouseUp(e); };
             view.DoubleClick += delegate { OnDoubleClick(EventArgs.Empty); };
             view.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
             Controls.Add(view);
+        }
+
+        /// <summary>
+        /// The view of the grid's rows. The real grid is one control, so a mouse-up over it is the
+        /// grid's alone: the view's own MouseUp goes to none of the handlers that a window hangs
+        /// on every child of its controls (it would open their menus twice), only to the grid's.
+        /// </summary>
+        private sealed class GridView : DataGridView
+        {
+            private static readonly object MouseUpKey = typeof(Control).GetField("MouseUpEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            private readonly UltraGrid grid;
+
+            public GridView(UltraGrid grid)
+            {
+                this.grid = grid;
+            }
+
+            protected override void OnMouseUp(MouseEventArgs e)
+            {
+                Delegate handlers = Events[MouseUpKey];
+                Events.RemoveHandler(MouseUpKey, handlers);
+                try
+                {
+                    base.OnMouseUp(e);
+                }
+                finally
+                {
+                    Events.AddHandler(MouseUpKey, handlers);
+                }
+                grid.OnMouseUp(e);
+            }
         }
 
         public event CellEventHandler ClickCellButton;
@@ -287,6 +324,12 @@ namespace Infragistics.Win.UltraWinGrid
         {
             DataGridView.HitTestInfo hit = view.HitTest(point.X - view.Left, point.Y - view.Top);
             return hit.Type == DataGridViewHitTestType.Cell ? CellAt(hit.RowIndex, hit.ColumnIndex) : null;
+        }
+
+        internal override UltraGridColumn HeaderFromPoint(System.Drawing.Point point)
+        {
+            DataGridView.HitTestInfo hit = view.HitTest(point.X - view.Left, point.Y - view.Top);
+            return hit.Type == DataGridViewHitTestType.ColumnHeader && hit.ColumnIndex >= 0 ? view.Columns[hit.ColumnIndex].Tag as UltraGridColumn : null;
         }
 
         private UltraGridCell CellAt(int rowIndex, int columnIndex)
