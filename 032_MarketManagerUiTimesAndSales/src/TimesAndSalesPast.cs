@@ -427,9 +427,9 @@ namespace MarketManager.Ui.TimesAndSales
 			} // if (e.Tool.Key == "PM_TIMES_AND_SALES")
 			else if (e.Tool.Key == "PM_TIMES_AND_SALES_VERTICAL_TEMPLATE")
             {
-                // The custom-heading lookup uses this fixed service name; delete and load are
-                // shown only when a saved user heading exists for it.
-                var serviceName = "TimeAndSales_All";
+                // The custom-heading lookup uses the all-values table's heading, under which
+                // TimesAndSales keeps the user's; delete and load are shown only when it exists.
+                var serviceName = "TimesAndSalesPast_AllData";
                 HeadingsManager.UserHeadingMapping map;
                 bool customHeadingExists = HeadingsManager.HeadingsManager.Instance.TryGetUnderlyingMapping(serviceName, out map);
 
