@@ -664,13 +664,14 @@ namespace MarketManager.Ui.Matrix
                     else
                     {
                         // Once every element is placed, the remaining rows of the current column
-                        // pair get the dummy viewer so they paint empty. cellIndex still advances,
+                        // pair get the dummy viewer so they paint empty (a row CellsArrange made
+                        // holds no cell there: it gets an empty one). cellIndex still advances,
                         // so every later pair is dummy-filled as well.
                         if (countCellsImElement == 2)
                         {
-                            GetValueCell(Rows[j], Columns[i]).CellViewer = dummyCellViewer;
+                            (GetValueCell(Rows[j], Columns[i]) ?? new ValueCell(Rows[j], Columns[i])).CellViewer = dummyCellViewer;
                         }
-                        GetValueCell(Rows[j], Columns[valueCellColumnIndex]).CellViewer = dummyCellViewer;
+                        (GetValueCell(Rows[j], Columns[valueCellColumnIndex]) ?? new ValueCell(Rows[j], Columns[valueCellColumnIndex])).CellViewer = dummyCellViewer;
                         cellIndex++;
                         continue;
                     }
