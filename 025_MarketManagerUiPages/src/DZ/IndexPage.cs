@@ -432,7 +432,8 @@ public class IndexPage : FieldsControl, IToolEventHandler, IPageControl, IReport
 
     /// <summary>
     /// Before the page menu opens, the box is filled with the current page number and the toolbar
-    /// caption is set to match its visibility.
+    /// item is checked and captioned to match its visibility (its click shows the toolbar when
+    /// checked).
     /// </summary>
     public void HandleBeforeToolDropdown(BeforeToolDropdownEventArgs e)
     {
@@ -449,6 +450,8 @@ public class IndexPage : FieldsControl, IToolEventHandler, IPageControl, IReport
 
             if (e.Tool.ToolbarsManager.Tools.Exists("SHOW_TOOLBAR"))
             {
+                if ((e.Tool as PopupMenuTool).Tools.Exists("SHOW_TOOLBAR"))
+                    ((e.Tool as PopupMenuTool).Tools["SHOW_TOOLBAR"] as StateButtonTool).Checked = GetPageFrameParent().ToolbarVisible;
                 if (GetPageFrameParent().ToolbarVisible)
                     e.Tool.ToolbarsManager.Tools["SHOW_TOOLBAR"].SharedProps.Caption =
                         AppUtils.Translations["PAGE.Toolbar ausblenden"];
@@ -979,6 +982,8 @@ public class IndexPage : FieldsControl, IToolEventHandler, IPageControl, IReport
 
         Metafile file = new Metafile(memStream, hdc,
                                      EmfType.EmfPlusOnly, "");
+        tmpGraph.ReleaseHdc(hdc);
+        tmpGraph.Dispose();
 
         using (GdiGraphics metafileGraphics = new GdiGraphics(file))
         {
