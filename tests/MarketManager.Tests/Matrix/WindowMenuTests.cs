@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -9,6 +10,8 @@ using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Tests.App;
 using MarketManager.Tests.Core;
 using MarketManager.Tests.Data;
+using MarketManager.Data.DataLinking.BlockTrades;
+using MarketManager.Ui.Matrix.Octopus;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Matrix.TimeAndSales;
 using MarketManager.Ui.TimesAndSales;
@@ -82,7 +85,7 @@ namespace MarketManager.Tests.Matrix
                 Action rightClickHeader = () =>
                 {
                     System.Drawing.Rectangle header = view.GetCellDisplayRectangle(1, -1, false);
-                    typeof(Control).GetMethod("OnMouseUp", Any).Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Right, 1, header.X + 5, header.Y + 5, 0) });
+                    RightClick(view, header.X + 5, header.Y + 5);
                 };
 
                 rightClickHeader();
@@ -102,29 +105,108 @@ namespace MarketManager.Tests.Matrix
         }
 
         /// <summary>
+        /// The exchange views' menus (a right click on a settlement, a block trade, a volume)
+        /// open a window of the instrument clicked on: the settlement's index, the block trade's
+        /// option, the volume's figures.
+        /// </summary>
+        [Fact]
+        public void TheExchangeViewsMenusOpenAWindowOfTheInstrumentClickedOn()
+        {
+            Session(f =>
+            {
+                // The sample data stubs/MarketServer ships: DAX.IDX's trades, Eurex's block trades of each day, MFOX's volumes.
+                string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data");
+                File.Copy(Path.Combine(shipped, "instruments.txt"), Path.Combine(f.Data, "instruments.txt"), true);
+                foreach (string file in new[] { "timeseries/DAX.IDX.csv", "blocktrades/XEUE.csv", "volumes/MFOXTOTAL.XEQDV.csv" })
+                    CoreFolders.Write(f.Data, file, File.ReadAllText(Path.Combine(shipped, file)));
+            }, form =>
+            {
+                SettlementControl settlement = Open<SettlementControl>(form, "TB_SETTLEMENT");
+                QuickGrid grid = MarketManager.Tests.Search.SearchWindowTests.Descendants<QuickGrid>(settlement).Single();
+                MainFormTests.Pump(() => grid.TableManagement.RowCount > 0);
+                RightClick(grid, 10, grid.TableManagement.GetVisibleRows()[0].RelativeLocation.Y + 5);
+                ContextMenuStrip menu = OpenMenu();
+                Assert.Equal(new[] { "Times and Sales", "Times and Sales (historisch)" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+                Item(menu.Items, "TB_TIMES_AND_SALES").PerformClick();
+                Assert.Equal("DAX.IDX", Windows<TimesAndSalesControl>(form).Single().Instrument);
+
+                // The exchanges' classes are asked for once a process, when the Octopus user logs on: asked again of this session.
+                foreach (string flag in new[] { "metadataIsRequested", "metadataIsInitialized" })
+                    typeof(BlockTrades).GetField(flag, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+                typeof(BlockTrades).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { MainUi.Instance.DataCore.WebRequestServer });
+                Type underlyings = typeof(BlockTrades).Assembly.GetType("MarketManager.Data.DataLinking.BlockTrades.UnderlyingDictionary");
+                underlyings.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                underlyings.GetMethod("Initialize").Invoke(null, new object[] { MainUi.Instance.DataCore.DataContext });
+                MainFormTests.Pump(() => BlockTrades.CheckMetadata((s, e) => { }));
+                BlockTradesControl blockTrades = Open<BlockTradesControl>(form, "TB_BLOCK_TRADES");
+                grid = MarketManager.Tests.Search.SearchWindowTests.Descendants<QuickGrid>(blockTrades).Single();
+                MainFormTests.Pump(() => grid.TableManagement.RowCount > 0);
+                RightClick(grid, 10, grid.TableManagement.GetVisibleRows()[0].RelativeLocation.Y + 5);
+                Item(OpenMenu().Items, "TB_TIMES_AND_SALES_PAST").PerformClick();
+                // The day's first trade, in an ODAX call.
+                Assert.Equal("ODAX2703C16000.XEUE", Windows<TimesAndSalesPast>(form).Single().Instrument);
+
+                VolumeInfoControl volumes = Open<VolumeInfoControl>(form, "TB_VOLUME_INFORMATION");
+                VolumeInfoPanel panel = MarketManager.Tests.Search.SearchWindowTests.Descendants<VolumeInfoPanel>(volumes).Single();
+                System.Collections.IDictionary cells = (System.Collections.IDictionary)typeof(VolumeInfoPanel).GetField("fieldPaintInfos", Any).GetValue(panel);
+                MainFormTests.Pump(() => cells.Count > 0);
+                MarketManager.Data.Fields.Field field = cells.Keys.Cast<MarketManager.Data.Fields.Field>().First(k => k.Instrument == "MFOX.S.U.OCTOPUS.VI.MMF");
+                System.Drawing.Rectangle cell = (System.Drawing.Rectangle)cells[field].GetType().GetField("Rectangle").GetValue(cells[field]);
+                RightClick(panel, cell.X + cell.Width / 2, cell.Y + cell.Height / 2);
+                Item(OpenMenu().Items, "TB_TIMES_AND_SALES").PerformClick();
+                Assert.Equal(new[] { "DAX.IDX", "MFOX.S.U.OCTOPUS.VI.MMF" }, Windows<TimesAndSalesControl>(form).Select(w => w.Instrument).ToArray());
+            });
+        }
+
+        /// <summary>
         /// The terminal started in German, the window opened from its tool as the main window
         /// opens it, the test run on it.
         /// </summary>
         private static void Run<T>(string tool, Action<MainForm, T> test) where T : Control
         {
+            Session(f => { }, form => test(form, Open<T>(form, tool)));
+        }
+
+        /// <summary>The terminal started in German over the market server's data as given, the test run on it.</summary>
+        private static void Session(Action<DataCoreFixture> data, Action<MainForm> test)
+        {
             using (DataCoreFixture f = new DataCoreFixture())
             {
                 CoreFolders.Write(f.Folders.App, "Properties/Settings.xml", CoreFolders.Pairs("CULTURE", "de", "CHART_UPDATE_INTERVAL", "300"));
+                data(f);
                 MainForm form = MainFormTests.Start(f, "secret");
                 try
                 {
-                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
-                    form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools[tool], null), new DataObject()), new DataObject());
-                    Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");
-                    T window = sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().SelectMany(p => MarketManager.Tests.Search.SearchWindowTests.Descendants<T>(p.Control)).Single();
-                    Application.DoEvents();
-                    test(form, window);
+                    test(form);
                 }
                 finally
                 {
                     MainFormTests.Close(form);
                 }
             }
+        }
+
+        /// <summary>The window of a tool, opened as the main window opens it.</summary>
+        private static T Open<T>(MainForm form, string tool) where T : Control
+        {
+            UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
+            form.HandleToolClick(form, new ToolbarsHelper.ToolClickEventArgs(new Infragistics.Win.UltraWinToolbars.ToolClickEventArgs(tools.Tools[tool], null), new DataObject()), new DataObject());
+            T window = Windows<T>(form).Single();
+            Application.DoEvents();
+            return window;
+        }
+
+        /// <summary>The windows of a type in the selected worksheet.</summary>
+        private static IEnumerable<T> Windows<T>(MainForm form) where T : Control
+        {
+            Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");
+            return sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().SelectMany(p => MarketManager.Tests.Search.SearchWindowTests.Descendants<T>(p.Control)).ToArray();
+        }
+
+        /// <summary>A right click on a control, as the mouse gives it.</summary>
+        private static void RightClick(Control control, int x, int y)
+        {
+            typeof(Control).GetMethod("OnMouseUp", Any).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Right, 1, x, y, 0) });
         }
 
         /// <summary>The context menu the toolbars manager shows, with the menu's tools as its items.</summary>
