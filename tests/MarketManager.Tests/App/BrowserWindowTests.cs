@@ -41,7 +41,7 @@ namespace MarketManager.Tests.App
                 try
                 {
                     Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");
-                    ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
                     menu.ShowDropDown();
                     menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_BROWSER").PerformClick();
 

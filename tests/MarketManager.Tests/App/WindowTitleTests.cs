@@ -33,7 +33,7 @@ namespace MarketManager.Tests.App
                     Assert.Equal("Neues Arbeitsblatt", tools.Toolbars["MAIN"].Tools["ADD_WORKSHEET"].CaptionResolved);
                     Assert.Equal("Alle Felder", tools.Toolbars["MAIN"].Tools["TB_ALL_FIELDS"].CaptionResolved);
 
-                    ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
                     Assert.Equal("Fenster", menu.Text);
                     menu.ShowDropDown();
                     ToolStripItem item = menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_CROSSRATE_MATRIX");
@@ -65,7 +65,7 @@ namespace MarketManager.Tests.App
                 {
                     UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
                     ((TextBoxTool)tools.Tools["TB_QUICK_SEARCH"]).Text = "SAP.ETR";
-                    ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
                     menu.ShowDropDown();
                     menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_TIMES_AND_SALES_PAST").PerformClick();
                     BRANODOR.Workspace.Worksheet sheet = MainFormTests.Call<BRANODOR.Workspace.Worksheet>(form, "GetSelectedWorksheet");

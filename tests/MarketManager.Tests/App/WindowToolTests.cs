@@ -44,7 +44,7 @@ namespace MarketManager.Tests.App
         private static Control[] Click(MainForm form, string key)
         {
             Control[] before = Windows(form);
-            ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+            ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
             menu.ShowDropDown();
             menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == key).PerformClick();
             return Windows(form).Except(before).ToArray();

@@ -33,7 +33,7 @@ namespace MarketManager.Tests.Matrix
                 MainForm form = MainFormTests.Start(f, "secret");
                 try
                 {
-                    ToolStripMenuItem menu = Descendants(form).OfType<MenuStrip>().Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
                     menu.ShowDropDown();
                     menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_TIMES_AND_SALES").PerformClick();
                     Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");

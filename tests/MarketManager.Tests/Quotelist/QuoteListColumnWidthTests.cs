@@ -32,7 +32,7 @@ namespace MarketManager.Tests.Quotelist
                 try
                 {
                     ((TextBoxTool)((UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form)).Tools["TB_QUICK_SEARCH"]).Text = "SAP.ETR";
-                    ToolStripMenuItem menu = Descendants(form).OfType<MenuStrip>().Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
                     menu.ShowDropDown();
                     menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_ARBITRAGE").PerformClick();
                     Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");

@@ -24,7 +24,7 @@ namespace MarketManager.Tests.Quotelist
         /// <summary>The window a click on the tool in the windows menu adds to the selected worksheet.</summary>
         private static T Open<T>(MainForm form, string key) where T : Control
         {
-            ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+            ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
             menu.ShowDropDown();
             menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == key).PerformClick();
             Worksheet sheet = MainFormTests.Call<Worksheet>(form, "GetSelectedWorksheet");

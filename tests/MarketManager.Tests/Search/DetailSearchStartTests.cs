@@ -53,7 +53,7 @@ namespace MarketManager.Tests.Search
                     bool metadata = false;
                     SearchParameterMetadata.Initialize((sender, e) => metadata = true);
                     SearchWindowTests.Pump(() => metadata);
-                    ToolStripMenuItem menu = SearchWindowTests.Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+                    ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
                     int errors = Errors();
                     menu.ShowDropDown();
                     menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_SEARCH").PerformClick();
