@@ -44,7 +44,7 @@ namespace MarketManager.Tests.Pages
         /// <summary>The window a click on the tool in the windows menu adds to the selected worksheet.</summary>
         private static PDLWindow OpenPageWindow(MainForm form)
         {
-            ToolStripMenuItem menu = Descendants<MenuStrip>(form).Single().Items.OfType<ToolStripMenuItem>().Single(i => ((ToolBase)i.Tag).Key == "PM_WINDOWS");
+            ToolStripMenuItem menu = MainMenuTests.WindowsMenu(form);
             menu.ShowDropDown();
             menu.DropDownItems.Cast<ToolStripItem>().Single(i => ((ToolBase)i.Tag).Key == "TB_PAGES").PerformClick();
             return Windows<PDLWindow>(form).Last();
