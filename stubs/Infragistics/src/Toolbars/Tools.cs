@@ -401,6 +401,12 @@ namespace Infragistics.Win.UltraWinToolbars
                 {
                     ToolKeyDown(this, new ToolKeyEventArgs(this, e));
                 }
+                // An instance's keys reach its root tool's handlers as well (a quote list hands the
+                // column menu's boxes the Return key through the root tools).
+                if (Shared != this && Shared.ToolKeyDown != null)
+                {
+                    Shared.ToolKeyDown(this, new ToolKeyEventArgs(this, e));
+                }
                 UltraToolbarsManager manager = ManagerOfRoot;
                 if (manager != null)
                 {
@@ -435,9 +441,23 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class ComboBoxTool : TextEditorToolBase
     {
-        private ValueList valueList = new ValueList();
-        private int selectedIndex = -1;
-        private string text = string.Empty;
+        /// <summary>
+        /// The value is one for all instances of the tool, as a text box tool's text: the root
+        /// tool's (a quote list fills and selects the column menu's alignment and format boxes
+        /// through the root tools, and reads what the menu's box selects).
+        /// </summary>
+        private class SharedValue
+        {
+            public ValueList ValueList = new ValueList();
+            public int SelectedIndex = -1;
+            public string Text = string.Empty;
+        }
+
+        // An instance (a copy of its root tool) keeps the root's object.
+        private SharedValue shared = new SharedValue();
+        private ValueList valueList { get { return shared.ValueList; } set { shared.ValueList = value; } }
+        private int selectedIndex { get { return shared.SelectedIndex; } set { shared.SelectedIndex = value; } }
+        private string text { get { return shared.Text; } set { shared.Text = value; } }
         private ToolStripComboBox shownItem;
 
         public ComboBoxTool(string key)
@@ -549,9 +569,55 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
+        /// <summary>
+        /// Finalized (not disposed), the item leaves its box alone, as a text box tool's host does:
+        /// disposing it there laid the box out on the finalizer thread, through a closed display, and threw.
+        /// </summary>
+        private class ComboBoxToolItem : ToolStripComboBox
+        {
+            /// <summary>Where the menu's items start their texts (right of the image margin).</summary>
+            private const int TextColumn = 41;
+
+            public ComboBoxToolItem()
+            {
+                ControlAlign = ContentAlignment.MiddleRight;
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                if (disposing)
+                {
+                    base.Dispose(disposing);
+                }
+            }
+
+            /// <summary>In a menu, the tool's caption shows left of the box, as a text box tool's does.</summary>
+            public string Caption { get; set; }
+
+            private int CaptionWidth
+            {
+                get { return IsOnDropDown && !string.IsNullOrEmpty(Caption) ? TextColumn + TextRenderer.MeasureText(Caption, Font).Width + 8 : 0; }
+            }
+
+            public override Size GetPreferredSize(Size constrainingSize)
+            {
+                Size size = base.GetPreferredSize(constrainingSize);
+                return new Size(size.Width + CaptionWidth, size.Height);
+            }
+
+            protected override void OnPaint(PaintEventArgs e)
+            {
+                base.OnPaint(e);
+                if (CaptionWidth > 0)
+                {
+                    TextRenderer.DrawText(e.Graphics, Caption, Font, new Rectangle(TextColumn, 0, CaptionWidth - TextColumn, Height), ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.HidePrefix);
+                }
+            }
+        }
+
         internal override ToolStripItem CreateEditorItem()
         {
-            ToolStripComboBox item = new ToolStripComboBox();
+            ToolStripComboBox item = new ComboBoxToolItem();
             shownItem = item;
             // The default style is the edit box with its list: the page and RIC boxes take typed entries.
             item.DropDownStyle = DropDownStyle == DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
@@ -598,6 +664,7 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 return;
             }
+            ((ComboBoxToolItem)combo).Caption = CaptionResolved;
             combo.Items.Clear();
             foreach (ValueListItem listItem in valueList.ValueListItems)
             {

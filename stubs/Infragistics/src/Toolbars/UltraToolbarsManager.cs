@@ -181,6 +181,8 @@ namespace Infragistics.Win.UltraWinToolbars
             ShowPopup(key, null, location);
         }
 
+        private ContextMenuStrip shownPopup;
+
         /// <summary>Opens the popup menu tool of the given key as a context menu at a screen point.</summary>
         public void ShowPopup(string key, Control control, Point location)
         {
@@ -189,11 +191,18 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 throw new ArgumentException("No popup menu tool with key " + key, "key");
             }
+            // One popup menu at a time: the one shown before closes (a quote list's grid and its
+            // panel both ask for their menu at a right click on a column's header).
+            if (shownPopup != null && shownPopup.Visible)
+            {
+                shownPopup.Close();
+            }
             if (!OnBeforeToolDropdown(popup, control))
             {
                 return;
             }
             ContextMenuStrip menu = new ContextMenuStrip();
+            shownPopup = menu;
             popup.FillDropDown(menu.Items);
             menu.Closed += delegate
             {
