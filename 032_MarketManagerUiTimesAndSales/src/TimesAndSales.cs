@@ -42,6 +42,8 @@ namespace MarketManager.Ui.TimesAndSales
 		private readonly Label vwapLabel = new Label();
 		private string instrument = string.Empty;
 		private FieldsConsumer dateFields;
+		// The last answer, whose values the tables show.
+		private SucceededEventArgs values;
 
 		public event EventHandler TitleChanged;
 
@@ -134,7 +136,7 @@ namespace MarketManager.Ui.TimesAndSales
 
 		/// <summary>
 		/// The columns of each grid: the saved ones, else those of the standard heading (the
-		/// user's own one when asked and there is one).
+		/// user's own one when asked and there is one); the values of the last answer under them.
 		/// </summary>
 		public void InitTables(bool userOverride)
 		{
@@ -150,6 +152,15 @@ namespace MarketManager.Ui.TimesAndSales
 			InitTable<AggregatedTradeValue>(PageableGridTrade, this.serializableProperties.TradeColumns);
 			InitTable<AggregatedTradeValue>(PageableGridBid, this.serializableProperties.BidColumns);
 			InitTable<AggregatedTradeValue>(PageableGridAsk, this.serializableProperties.AskColumns);
+			if (this.values != null)
+			{
+				PageableGridAll.AddDataRows(this.values.AllValues);
+				PageableGridTrade.AddDataRows(this.values.TradeValues);
+				PageableGridBid.AddDataRows(this.values.BidValues);
+				PageableGridAsk.AddDataRows(this.values.AskValues);
+				foreach (PageableGrid grid in Grids)
+					grid.ShowPage(1);
+			}
 		}
 
 		private static void InitTable<T>(PageableGrid grid, List<QuotelistColumnProperty> columns)
@@ -265,13 +276,8 @@ namespace MarketManager.Ui.TimesAndSales
 				return;
 			}
 			this.Vwap = e.Vwap;
+			this.values = e;
 			InitTables(false);
-			PageableGridAll.AddDataRows(e.AllValues);
-			PageableGridTrade.AddDataRows(e.TradeValues);
-			PageableGridBid.AddDataRows(e.BidValues);
-			PageableGridAsk.AddDataRows(e.AskValues);
-			foreach (PageableGrid grid in Grids)
-				grid.ShowPage(1);
 			this.vwapLabel.Text = string.Format("VWAP: {0:F" + this.serializableProperties.Nachkommastellen + "}   {1}: {2}",
 				e.Vwap, AppUtils.Translations["UNIVERSAL.Volumen"], e.AggregatedVolume);
 		}
