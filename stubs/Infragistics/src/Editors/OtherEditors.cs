@@ -38,6 +38,12 @@ namespace Infragistics.Win.UltraWinEditors
             appearance.Changed += delegate { AppearanceApplier.Apply(checkBox, appearance); };
         }
 
+        /// <summary>The size of an editor made in code, which shows its box and a line of text (a control's default is empty).</summary>
+        protected override Size DefaultSize
+        {
+            get { return new Size(120, 20); }
+        }
+
         public event EventHandler CheckedChanged;
 
         public event EventHandler CheckedValueChanged;
