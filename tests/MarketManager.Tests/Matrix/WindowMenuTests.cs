@@ -42,6 +42,8 @@ namespace MarketManager.Tests.Matrix
         {
             Run("TB_TIMES_AND_SALES", (MainForm form, TimesAndSalesControl window) =>
             {
+                // The menu hands the instrument's fields of the table's columns on.
+                window.Instrument = "SAP.ETR";
                 TimesAndSalesTable table = (TimesAndSalesTable)typeof(TimesAndSalesControl).GetField("timesAndSalesTableAll", Any).GetValue(window);
                 Func<string[]> shown = () => table.TableManagement.GetVisibleColumns().Select(c => c.ColumnProperty.ColumnName).ToArray();
                 string[] columns = shown();
@@ -54,6 +56,10 @@ namespace MarketManager.Tests.Matrix
                 rightClickSecondHeader();
                 ContextMenuStrip menu = OpenMenu();
                 Assert.Equal(new[] { "Spalten konfigurieren...", "Spalte ausblenden", "Tabellenvorlage" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+                // The column configuration, each column of the first table a check box a line high.
+                Assert.Equal(new[] { "Spaltenkonfiguration", "Time", "Last", "Volume", "Bid", "Bid volume", "Ask", "Ask volume" }, Modal(() => Item(menu.Items, "COLUMNS_CONFIG").PerformClick()));
+                rightClickSecondHeader();
+                menu = OpenMenu();
                 Item(menu.Items, "COLUMN_HIDE").PerformClick();
                 Assert.Equal(columns.Where((c, i) => i != 1).ToArray(), shown());
 
@@ -73,14 +79,24 @@ namespace MarketManager.Tests.Matrix
 
         /// <summary>
         /// The past times and sales' header menu (a right click on a column's header): the tables
-        /// saved as the user's template, which the template menu then offers to load and delete.
+        /// saved as the user's template, which the template menu then offers to load and delete;
+        /// deleted, the standard template shows the same trades.
         /// </summary>
         [Fact]
         public void ThePastTimesAndSalesHeaderMenuKeepsTheTablesAsTheUsersTemplate()
         {
-            Run("TB_TIMES_AND_SALES_PAST", (MainForm form, TimesAndSalesPast window) =>
+            Session(f =>
             {
+                // The sample data stubs/MarketServer ships: SAP.ETR's quote and its trades of that day.
+                string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "stubs", "MarketServer", "data");
+                File.Copy(Path.Combine(shipped, "instruments.txt"), Path.Combine(f.Data, "instruments.txt"), true);
+                CoreFolders.Write(f.Data, "timeseries/SAP.ETR.csv", File.ReadAllText(Path.Combine(shipped, "timeseries", "SAP.ETR.csv")));
+            }, form =>
+            {
+                TimesAndSalesPast window = Open<TimesAndSalesPast>(form, "TB_TIMES_AND_SALES_PAST");
+                window.Instrument = "SAP.ETR";
                 PageableGrid grid = MarketManager.Tests.Search.SearchWindowTests.Descendants<PageableGrid>(window).First();
+                MainFormTests.Pump(() => grid.Rows.Count == 2);
                 DataGridView view = MarketManager.Tests.Search.SearchWindowTests.Descendants<DataGridView>(grid).Single();
                 Action rightClickHeader = () =>
                 {
@@ -101,6 +117,7 @@ namespace MarketManager.Tests.Matrix
                 Item(template, "DELETE_USER_HEADER").PerformClick();
                 MarketManager.Ui.HeadingsManager.UserHeadingMapping mapping;
                 Assert.False(MarketManager.Ui.HeadingsManager.HeadingsManager.Instance.TryGetUnderlyingMapping("TimesAndSalesPast_AllData", out mapping));
+                Assert.Equal(2, grid.Rows.Count);
             });
         }
 
@@ -207,6 +224,37 @@ namespace MarketManager.Tests.Matrix
         private static void RightClick(Control control, int x, int y)
         {
             typeof(Control).GetMethod("OnMouseUp", Any).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Right, 1, x, y, 0) });
+        }
+
+        /// <summary>
+        /// The texts of the dialog an action opens, which is cancelled: its title, then the texts
+        /// of the check boxes its first tab shows whole (as high as a line of their text).
+        /// </summary>
+        private static string[] Modal(Action action)
+        {
+            string[] texts = null;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.Modal);
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    texts = new[] { dialog.Text }.Concat(MarketManager.Tests.Search.SearchWindowTests.Descendants<Infragistics.Win.UltraWinEditors.UltraCheckEditor>(dialog)
+                        .Where(c => c.Visible && c.Height >= c.Font.Height).Select(c => c.Text)).ToArray();
+                    dialog.DialogResult = DialogResult.Cancel;
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return texts;
         }
 
         /// <summary>The context menu the toolbars manager shows, with the menu's tools as its items.</summary>
