@@ -514,7 +514,7 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>The selected item of the value list; setting it selects it.</summary>
         public ValueListItem SelectedItem
         {
-            get { return selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count ? valueList.ValueListItems[selectedIndex] : null; }
+            get { return Shared.selectedIndex >= 0 && Shared.selectedIndex < valueList.ValueListItems.Count ? valueList.ValueListItems[Shared.selectedIndex] : null; }
             set { SelectedIndex = value == null ? -1 : valueList.ValueListItems.IndexOf(value); }
         }
 
@@ -526,11 +526,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public int SelectedIndex
         {
-            get { return selectedIndex; }
+            get { return Shared.selectedIndex; }
             set
             {
-                selectedIndex = value;
-                text = selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count ? valueList.ValueListItems[selectedIndex].DisplayText : string.Empty;
+                Shared.selectedIndex = value;
+                Shared.text = value >= 0 && value < valueList.ValueListItems.Count ? valueList.ValueListItems[value].DisplayText : string.Empty;
                 UpdateItems();
             }
         }
@@ -539,8 +539,8 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             get
             {
-                return selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count
-                    ? valueList.ValueListItems[selectedIndex].DataValue
+                return Shared.selectedIndex >= 0 && Shared.selectedIndex < valueList.ValueListItems.Count
+                    ? valueList.ValueListItems[Shared.selectedIndex].DataValue
                     : null;
             }
             set
@@ -549,19 +549,22 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
-        /// <summary>The text in the edit box: the selected item's text or what was typed.</summary>
+        /// <summary>
+        /// The text in the edit box: the selected item's text or what was typed; like the selection,
+        /// one for all instances of the tool (the root tool keeps it).
+        /// </summary>
         public string Text
         {
-            get { return text; }
+            get { return Shared.text; }
             set
             {
-                text = value ?? string.Empty;
-                selectedIndex = -1;
+                Shared.text = value ?? string.Empty;
+                Shared.selectedIndex = -1;
                 for (int i = 0; i < valueList.ValueListItems.Count; i++)
                 {
-                    if (valueList.ValueListItems[i].DisplayText == text)
+                    if (valueList.ValueListItems[i].DisplayText == Shared.text)
                     {
-                        selectedIndex = i;
+                        Shared.selectedIndex = i;
                         break;
                     }
                 }
@@ -627,17 +630,17 @@ namespace Infragistics.Win.UltraWinToolbars
             }
             item.SelectedIndexChanged += delegate
             {
-                if (item.SelectedIndex != selectedIndex && item.SelectedIndex >= 0)
+                if (item.SelectedIndex != Shared.selectedIndex && item.SelectedIndex >= 0)
                 {
-                    selectedIndex = item.SelectedIndex;
-                    text = item.Text;
+                    Shared.selectedIndex = item.SelectedIndex;
+                    Shared.text = item.Text;
                     ValueChanged();
                 }
             };
             item.TextUpdate += delegate
             {
-                text = item.Text;
-                selectedIndex = -1;
+                Shared.text = item.Text;
+                Shared.selectedIndex = -1;
                 ValueChanged();
             };
             // The keys typed into the box go to the manager's ToolKeyDown; Enter clicks the tool.
@@ -670,11 +673,16 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 combo.Items.Add(listItem.DisplayText);
             }
-            combo.SelectedIndex = selectedIndex < combo.Items.Count ? selectedIndex : -1;
-            if (selectedIndex < 0 && combo.DropDownStyle == ComboBoxStyle.DropDown)
+            combo.SelectedIndex = Shared.selectedIndex < combo.Items.Count ? Shared.selectedIndex : -1;
+            if (Shared.selectedIndex < 0 && combo.DropDownStyle == ComboBoxStyle.DropDown)
             {
-                combo.Text = text;
+                combo.Text = Shared.text;
             }
+        }
+
+        private ComboBoxTool Shared
+        {
+            get { return SharedProps.RootTool as ComboBoxTool ?? this; }
         }
     }
 
