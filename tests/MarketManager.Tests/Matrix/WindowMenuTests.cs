@@ -176,6 +176,38 @@ namespace MarketManager.Tests.Matrix
         }
 
         /// <summary>
+        /// The analog instruments' menu (a right click on a column's title of the CFD's analogs)
+        /// highlights that column.
+        /// </summary>
+        [Fact]
+        public void TheAnalogInstrumentsMenuHighlightsTheColumnClickedOn()
+        {
+            Session(f =>
+            {
+                // A CFD and its analog instruments as the server holds them (security type 21 is a CFD).
+                File.AppendAllText(Path.Combine(f.Data, "instruments.txt"), "DAX.CFD|Name=DAX CFD|Exchange=CFD|SecType=21|PermissionType=RT|49=DAX CFD|80=15000|Analogs=BMW.ETR,SAP.ETR\n");
+            }, form =>
+            {
+                // The terminal knows an instrument's type once its fields have come.
+                MainUi.Instance.DataCore.FieldServer.Request(this, "DAX.CFD", "80", true);
+                MainFormTests.Pump(() => MainUi.Instance.DataCore.FieldServer.SecurityTypeCache.Contains("DAX.CFD"));
+                MarketManager.Ui.Quotelist.AnalogInstruments.AnalogInstrumentsControl window = Open<MarketManager.Ui.Quotelist.AnalogInstruments.AnalogInstrumentsControl>(form, "TB_ANALOG_INSTRUMENTS");
+                window.Instrument = "DAX.CFD";
+                MainFormTests.Pump(() => window.Controls.OfType<MarketManager.Ui.Quotelist.QuotePanel>().Any(t => t.GridControl.DataRows.Count == 2));
+                MarketManager.Ui.Quotelist.QuotePanel table = window.Controls.OfType<MarketManager.Ui.Quotelist.QuotePanel>().Single();
+                MarketManager.Ui.Quotelist.Columns.QuoteListColumn last = table.GridControl.Columns.OfType<MarketManager.Ui.Quotelist.Columns.QuoteListColumn>().Single(c => c.FieldID == "80");
+                Xceed.Grid.Cell title = table.GridControl.FixedHeaderRows.OfType<Xceed.Grid.ColumnManagerRow>().First().Cells[last.Index];
+                foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(Control).GetMethod(handler, Any).Invoke(table.GridControl, new object[] { new MouseEventArgs(MouseButtons.Right, 1, title.Bounds.X + 5, title.Bounds.Y + 3, 0) });
+
+                ContextMenuStrip menu = OpenMenu();
+                Assert.Equal(new[] { "Spalte hervorheben", "Spalte ersetzen..." }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+                Item(menu.Items, "HIGHLIGHT_COLUMN").PerformClick();
+                Assert.Equal(3, last.ColumnStyle.FontHeightDifference);
+            });
+        }
+
+        /// <summary>
         /// The terminal started in German, the window opened from its tool as the main window
         /// opens it, the test run on it.
         /// </summary>
