@@ -177,10 +177,10 @@ namespace MarketManager.Tests.Matrix
 
         /// <summary>
         /// The analog instruments' menu (a right click on a column's title of the CFD's analogs)
-        /// highlights that column.
+        /// replaces that column by the field chosen in the column dialog.
         /// </summary>
         [Fact]
-        public void TheAnalogInstrumentsMenuHighlightsTheColumnClickedOn()
+        public void TheAnalogInstrumentsMenuReplacesTheColumnClickedOn()
         {
             Session(f =>
             {
@@ -201,9 +201,22 @@ namespace MarketManager.Tests.Matrix
                     typeof(Control).GetMethod(handler, Any).Invoke(table.GridControl, new object[] { new MouseEventArgs(MouseButtons.Right, 1, title.Bounds.X + 5, title.Bounds.Y + 3, 0) });
 
                 ContextMenuStrip menu = OpenMenu();
-                Assert.Equal(new[] { "Spalte hervorheben", "Spalte ersetzen..." }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
-                Item(menu.Items, "HIGHLIGHT_COLUMN").PerformClick();
-                Assert.Equal(3, last.ColumnStyle.FontHeightDifference);
+                Assert.Equal(new[] { "Spalte ersetzen..." }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+                EventHandler pick = null;
+                pick = (s, e) =>
+                {
+                    MarketManager.Ui.Look.Controls.ThemeDialog dialog = Application.OpenForms.OfType<MarketManager.Ui.Look.Controls.ThemeDialog>().FirstOrDefault(d => d.Visible);
+                    if (dialog == null)
+                        return;
+                    Application.Idle -= pick;
+                    // The user types the name of the volume field and presses OK.
+                    MarketManager.Ui.FieldListCombo combo = MarketManager.Tests.Search.SearchWindowTests.Descendants<MarketManager.Ui.FieldListCombo>(dialog).Single();
+                    combo.Text = MainUi.Instance.DataCore.GetFieldMetaData("53").Name;
+                    MarketManager.Tests.Search.SearchWindowTests.Descendants<Infragistics.Win.Misc.UltraButton>(dialog).Single(b => ((MarketManager.Ui.Look.Controls.CustomButtonDefinition)b.Tag).DefaultAction == MarketManager.Ui.Look.Controls.DefaultAction.Accept).PerformClick();
+                };
+                Application.Idle += pick;
+                Item(menu.Items, "REPLACE_COLUMN").PerformClick();
+                Assert.Equal("53", last.FieldID);
             });
         }
 
