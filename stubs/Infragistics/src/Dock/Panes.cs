@@ -643,6 +643,16 @@ namespace Infragistics.Win.UltraWinDock
             return false;
         }
 
+        /// <summary>A floating area's window, disposed with the windows it holds.</summary>
+        internal void DisposeFloatingWindow()
+        {
+            if (container is Form)
+            {
+                container.Dispose();
+                container = null;
+            }
+        }
+
         internal void DisposeContainer()
         {
             if (container != null)

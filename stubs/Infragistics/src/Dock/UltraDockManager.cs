@@ -195,6 +195,22 @@ namespace Infragistics.Win.UltraWinDock
             LayoutPanes();
         }
 
+        /// <summary>
+        /// The floating areas' windows go with the manager, with the windows in them (they are forms
+        /// of their own, which Mono's Form.Dispose leaves when it disposes their owner).
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                foreach (DockAreaPane area in dockAreas)
+                {
+                    area.DisposeFloatingWindow();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
         private void HostVisibleChanged(object sender, EventArgs e)
         {
             if (hostControl.Visible)
