@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -10,6 +11,7 @@ using Infragistics.Win.UltraWinToolbars;
 using MarketManager.Tests.Core;
 using MarketManager.Tests.Data;
 using MarketManager.Ui.Frame;
+using MarketManager.Ui.Matrix.TimeAndSales;
 using MarketManager.Ui.Pages.Controls;
 using Xunit;
 
@@ -77,6 +79,46 @@ namespace MarketManager.Tests.App
                 finally
                 {
                     MainFormTests.Close(form);
+                }
+            }
+        }
+
+        // The exit (the file menu's exit, the workspace not saved) releases the open times-and-sales
+        // and page windows before the data core stops: nothing faults in their release (the user's
+        // log), their tables are disposed, and the finalizers find nothing to throw at.
+        [Fact]
+        public void TheExitReleasesTheWindowsBeforeTheDataCore()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                // The user's log, as the program's start copies its configuration.
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Properties", "NLog.config"), Path.Combine(f.Folders.User, "Properties", "NLog.config"), true);
+                Directory.CreateDirectory(Path.Combine(f.Folders.User, "Log"));
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    UltraToolbarsManager tools = (UltraToolbarsManager)typeof(MainForm).GetField("toolbarsManager", Any).GetValue(form);
+                    ((TextBoxTool)tools.Toolbars["MAIN"].Tools["TB_QUICK_SEARCH"]).Control.Text = "SAP.ETR";
+                    QuickGrid[] tables = Descendants<QuickGrid>(Open<TimesAndSalesControl>(form, "TB_TIMES_AND_SALES")).ToArray();
+                    PDLWindow page = Open<PDLWindow>(form, "TB_PAGES");
+                    MainFormTests.Pump(() => Descendants<PDLPanel>(page).Single().PageNumber.Length > 0);
+
+                    MainFormTests.Answer(DialogResult.No);
+                    form.HandleToolClick(form, new MarketManager.Ui.Tools.ToolbarsHelper.ToolClickEventArgs(new ToolClickEventArgs(tools.Tools["EXIT"], null), new MarketManager.Ui.DataObject()), new MarketManager.Ui.DataObject());
+                    GC.Collect();
+                    GC.WaitForPendingFinalizers();
+
+                    Assert.True(page.IsDisposed);
+                    Assert.All(tables, t => Assert.True(t.IsDisposed));
+                    NLog.LogManager.Flush();
+                    string log = File.ReadAllText(Path.Combine(f.Folders.User, "Log", "MMF.log"));
+                    Assert.DoesNotContain("Exception in Dispose", log);
+                    Assert.DoesNotContain("NotCleanlyDisposedException", log);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                    NLog.LogManager.Configuration = null;
                 }
             }
         }

@@ -74,13 +74,15 @@ namespace MarketManager.Ui.Frame
             this.dataCore = new DataCore(AppUtils.Settings.GetDirectory(MarketManager.Core.Settings.Directory.LauncherDir), userPath);
             this.dataCore.InitializeAfterConfigUpdate();
             // The program's exit stops the data core's market server, whose worker threads would
-            // keep the process running after the last window; a fault in what is released after
-            // them is logged and the exit goes on.
-            this.BeforeExit += (sender, e) =>
+            // keep the process running after the last window: after the window is disposed (which
+            // lets go of dataCore), so that its windows release their data first; a fault in what
+            // is released after them is logged and the exit goes on.
+            DataCore core = this.dataCore;
+            this.AfterDispose += (sender, e) =>
             {
                 try
                 {
-                    this.dataCore.StopMarketServer();
+                    core.StopMarketServer();
                 }
                 catch (Exception ex)
                 {
