@@ -17,6 +17,7 @@ namespace Infragistics.Win.UltraWinEditors
         {
             editBox = new EditBox(this, OnTextChanged, OnKeyDown, OnKeyPress, OnEnter, OnLeave, OnValidating);
             editBox.TextBox.TextChanged += delegate { OnValueChanged(EventArgs.Empty); };
+            editBox.TextBox.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
             appearance.Changed += delegate { editBox.Apply(appearance); };
             buttonsLeft.Changed += delegate { editBox.ShowButtons(buttonsLeft, false, ButtonClicked); };
             buttonsRight.Changed += delegate { editBox.ShowButtons(buttonsRight, true, ButtonClicked); };

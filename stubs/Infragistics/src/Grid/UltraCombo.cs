@@ -31,6 +31,7 @@ namespace Infragistics.Win.UltraWinGrid
             comboBox.DropDownClosed += delegate { OnAfterCloseUp(EventArgs.Empty); };
             comboBox.TextChanged += delegate { OnTextChanged(EventArgs.Empty); };
             comboBox.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
+            comboBox.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
             Controls.Add(comboBox);
             Height = comboBox.PreferredHeight;
         }
