@@ -22,6 +22,8 @@ namespace MarketManager.Ui.Matrix.BaseComponents
             columns = new Columns(parentControl, ColumnType.ValueColumn);
             headerColumns.OnCheckBorder += CheckBorder;
             columns.OnCheckBorder += CheckBorder;
+            // A header column grown by its text (StringLength) or a drag moves the value columns along.
+            headerColumns.OnSizeChanged += delegate { columns.BeginAbsolutePosition = GetHeaderEndPosition(); };
         }
 
         protected override BaseTableElementCollection<Column> HeaderCollection
