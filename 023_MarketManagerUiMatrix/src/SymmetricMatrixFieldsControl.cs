@@ -26,6 +26,18 @@ namespace MarketManager.Ui.Matrix
 
         private int decimalPlaces = 2;
 
+        /// <summary>
+        /// A click selects the cell clicked, a header row's or column's too, whose part's menu a
+        /// right click then opens (OnCellClick): the table's own row selection holds value cells
+        /// only, and a press on a column header would start moving the column, which a matrix whose
+        /// row i and column i go together does not take.
+        /// </summary>
+        protected SymmetricMatrixFieldsControl()
+        {
+            Table.SelectedType = SelectedType.Cells;
+            Table.CanMoveColumns = false;
+        }
+
         protected abstract ISymmetricMatrixProperties SymmetricMatrixProperties { get; }
 
         protected abstract string FieldId { get; }
