@@ -8,11 +8,15 @@ namespace MarketManager.Ui.Look.Controls
 		Rectangular,
 		HeaderOnly,
 		Rounded,
-		Top, RoundedCornersTwoMiddleBlue, Line, Custom, ThemedBlue, ThemeBorder_Normal, SolidSingle, Solid, Theme,
-		RaisedSoft_NoRightBorder, None, Lines, HeaderAlone, Full,
+		RoundedCornersTwoMiddleBlue, Line, Custom, ThemedBlue, ThemeBorder_Normal, SolidSingle, Solid, Theme,
+		RaisedSoft_NoRightBorder, Lines, HeaderAlone, Full,
 		// the search window's expandable result box (029), its border a header line
 		ExpandCollapse = HeaderOnly,
 		// the quick search's group boxes (029), a plain frame
-		Normal = Rectangular
+		Normal = Rectangular,
+		// the correlation matrix's title choice (023 TitleConfigControl), its caption over a line
+		Top = HeaderOnly,
+		// the matrices' settings (023 DynamicDialogControl), their caption without a frame
+		None = HeaderOnly
 	}
 }
