@@ -76,7 +76,7 @@ namespace MarketManager.Tests.Matrix
         [Fact]
         public void TheCrossRateMatrixShowsTheRatesBetweenThreeCurrencies()
         {
-            // The headers show the currencies' codes (018 ships no country flags yet).
+            // The headers show the currencies' codes.
             CrossRateMatrixProperties properties = new CrossRateMatrixProperties { Symmetric = true, FlagsVisible = false };
             properties.RowHeader.AddRange(new[] { "EUR", "USD", "GBP" });
             Show(() => new CrossRateMatrixControl(properties), window =>
