@@ -27,14 +27,16 @@ namespace MarketManager.Ui.Matrix
         private int decimalPlaces = 2;
 
         /// <summary>
-        /// A click selects the cell clicked, a header row's or column's too, whose part's menu a
-        /// right click then opens (OnCellClick): the table's own row selection holds value cells
-        /// only, and a press on a column header would start moving the column, which a matrix whose
-        /// row i and column i go together does not take.
+        /// A click, a right click too, selects the cell clicked, a header row's or column's too, so
+        /// that a right click opens the menu of the part clicked (OnCellClick): the table's own row
+        /// selection holds value cells only and a right click kept it, and a press on a column
+        /// header would start moving the column, which a matrix whose row i and column i go
+        /// together does not take.
         /// </summary>
         protected SymmetricMatrixFieldsControl()
         {
             Table.SelectedType = SelectedType.Cells;
+            Table.RightClickSelection = true;
             Table.CanMoveColumns = false;
         }
 
