@@ -39,8 +39,7 @@ namespace MarketManager.Tests.Matrix
         /// <summary>
         /// The user types SAP and BMW into the column and row headers (Enter takes each); the
         /// matrix correlates their closes of the last month and names them in its headers. A right
-        /// click on each part (after the click that selects it) opens its menu with the window's
-        /// tools; the column header menu's CONFIGURATION opens the settings, where four decimal
+        /// click on each part opens its menu with the window's tools; the column header menu's CONFIGURATION opens the settings, where four decimal
         /// places make the correlations show four.
         /// </summary>
         [Fact]
@@ -222,17 +221,13 @@ namespace MarketManager.Tests.Matrix
         }
 
         /// <summary>
-        /// A click on the cell, which selects it, and a right click there: the menu of the given
-        /// name opens with the given tools. The menu is left open for the caller when it clicks
-        /// one of them; closed otherwise before the next one opens.
+        /// A right click on the cell: the menu of the given name opens with the given tools. The
+        /// menu is left open for the caller to click one of them; closed before the next one opens.
         /// </summary>
         private static ContextMenuStrip AssertMenu(Control container, MatrixCell cell, string name, string[] tools)
         {
             foreach (ContextMenuStrip open in OpenMenus())
                 open.Close();
-            Click(container, cell, MouseButtons.Left);
-            foreach (Control editor in container.Controls.OfType<UltraTextEditor>().Cast<Control>().Concat(container.Controls.OfType<ThemeCombo>()).ToArray())
-                typeof(Control).GetMethod("OnKeyUp", Any).Invoke(editor is ThemeCombo ? ((ThemeCombo)editor).Textbox : Descendants<TextBox>(editor).Single(), new object[] { new KeyEventArgs(Keys.Return) });
             Click(container, cell, MouseButtons.Right);
             ContextMenuStrip menu = OpenMenus().Single();
             ToolBase[] items = menu.Items.Cast<ToolStripItem>().Select(i => (ToolBase)i.Tag).ToArray();
