@@ -8,7 +8,7 @@ namespace MarketManager.Ui.Look.Controls
 		Rectangular,
 		HeaderOnly,
 		Rounded,
-		RoundedCornersTwoMiddleBlue, Line, Custom, ThemedBlue, ThemeBorder_Normal, SolidSingle, Solid, Theme,
+		RoundedCornersTwoMiddleBlue, Line, Custom, ThemeBorder_Normal, SolidSingle, Solid, Theme,
 		RaisedSoft_NoRightBorder, Lines, HeaderAlone, Full,
 		// the search window's expandable result box (029), its border a header line
 		ExpandCollapse = HeaderOnly,
@@ -17,6 +17,8 @@ namespace MarketManager.Ui.Look.Controls
 		// the correlation matrix's title choice (023 TitleConfigControl), its caption over a line
 		Top = HeaderOnly,
 		// the matrices' settings (023 DynamicDialogControl), their caption without a frame
-		None = HeaderOnly
+		None = HeaderOnly,
+		// the times and sales' period boxes (023's PeriodDialog), a frame with the theme's caption
+		ThemedBlue = Rectangular
 	}
 }
