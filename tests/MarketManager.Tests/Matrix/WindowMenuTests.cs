@@ -63,6 +63,38 @@ namespace MarketManager.Tests.Matrix
                 Item(menu.Items, "COLUMN_HIDE").PerformClick();
                 Assert.Equal(columns.Where((c, i) => i != 1).ToArray(), shown());
 
+                // The table's menu: the window's settings, their first tab the general ones.
+                table.Table_MouseClick(table, new MouseEventArgs(MouseButtons.Right, 1, 5, table.Height - 5, 0));
+                menu = OpenMenu();
+                Assert.Equal(new[] { "Drucken...", "Konfiguration..." }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray());
+                string[] settings = null;
+                Timer timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.Modal);
+                    if (dialog != null)
+                    {
+                        timer.Stop();
+                        settings = MarketManager.Tests.Search.SearchWindowTests.Descendants<Infragistics.Win.UltraWinTabControl.UltraTabControl>(dialog)
+                            .SelectMany(t => t.Tabs.Cast<Infragistics.Win.UltraWinTabControl.UltraTab>().Where(tab => tab.Selected).Select(tab => tab.Index + " " + t.Tabs.Count)).ToArray();
+                        settings = settings.Concat(MarketManager.Tests.Search.SearchWindowTests.Descendants<Infragistics.Win.UltraWinTabControl.UltraTabControl>(dialog)
+                            .SelectMany(t => t.Tabs.Cast<Infragistics.Win.UltraWinTabControl.UltraTab>().Select(tab => tab.Text))).ToArray();
+                        dialog.DialogResult = DialogResult.Cancel;
+                    }
+                };
+                timer.Start();
+                try
+                {
+                    Item(menu.Items, "CONFIGURATION").PerformClick();
+                }
+                finally
+                {
+                    timer.Dispose();
+                }
+                // The general tab selected, the period the second.
+                Assert.Equal("0 2", settings[0]);
+                Assert.Equal("Zeitspanne", settings[2]);
+
                 rightClickSecondHeader();
                 ToolStripItemCollection template = SubMenu(OpenMenu(), "PM_TIMES_AND_SALES_VERTICAL_TEMPLATE");
                 Assert.Equal(new[] { "HEADER_DEFINE_AS_DEFAULT", "LOAD_DEFAULT_HEADER" }, Available(template));
