@@ -538,7 +538,10 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
                 tableManagement = null;
             }
             
-            if (scrollableHelper != null)
+            // The scroll helper's bars are controls with finalizers of their own: Dispose(false) (the
+            // finalizer) leaves them to theirs (disposed from here at the process end, they threw in
+            // Mono's X11 driver, which was gone).
+            if (disposing && scrollableHelper != null)
             {
 				scrollableHelper.OnColumnOffsetChanged -= new ScrollableHelper.OnColumnOffsetChangedHandler(scrollableHelper_OnColumnOffsetChanged);
 				scrollableHelper.OnRowOffsetChanged -= new ScrollableHelper.OnRowOffsetChangedHandler(scrollableHelper_OnRowOffsetChanged);

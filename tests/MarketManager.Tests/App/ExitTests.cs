@@ -122,5 +122,17 @@ namespace MarketManager.Tests.App
                 }
             }
         }
+
+        // A times-and-sales table left to its finalizer (Dispose(false)) leaves its scroll bars,
+        // controls with finalizers of their own, alone: disposed from there at the process end they
+        // threw in Mono's X11 driver, which was gone (a fatal NullReferenceException at the exit).
+        [Fact]
+        public void ATimesAndSalesTableFinalizedLeavesItsScrollBarsToTheirFinalizers()
+        {
+            TimesAndSalesTable table = new TimesAndSalesTable();
+            Control bar = (Control)table.ScrollableHelper.HorizontalScrollBar;
+            typeof(QuickGrid).GetMethod("Dispose", Any, null, new[] { typeof(bool) }, null).Invoke(table, new object[] { false });
+            Assert.False(bar.IsDisposed);
+        }
     }
 }
