@@ -32,10 +32,11 @@ namespace MarketManager.Tests.App
         /// <summary>
         /// A right click on the header of the venues' name column opens the column menu: its name,
         /// width and alignment boxes show the column's and change them, its highlight item
-        /// highlights it.
+        /// highlights it; a right click on a venue's row opens the list menu, whose configuration
+        /// item opens the window's configuration dialog.
         /// </summary>
         [Fact]
-        public void TheColumnMenuShowsAndChangesTheColumn()
+        public void TheColumnMenuChangesTheColumnAndTheListMenuOpensTheConfiguration()
         {
             using (DataCoreFixture f = new DataCoreFixture())
             {
@@ -71,6 +72,35 @@ namespace MarketManager.Tests.App
                     Assert.Equal(Xceed.Grid.HorizontalAlignment.Right, column.HorizontalAlignment);
                     Item(menu, "HIGHLIGHT_COLUMN").PerformClick();
                     Assert.True(column.ColumnStyle.FontHeightDifference > 0);
+
+                    QuotelistValueRow row = venues.GridControl.HeaderRows.OfType<QuotelistValueRow>().First();
+                    menu = RightClick(venues.GridControl, row.Cells[1].Bounds);
+                    Assert.Equal(new[] { "CONFIGURATION", "PRINT" }, menu.Items.Cast<ToolStripItem>().Select(i => ((ToolBase)i.Tag).Key));
+                    // The dialog shows the window's settings; the grid's lines switched off there and confirmed go
+                    // to the venue table.
+                    Assert.True(venues.GridVisible);
+                    Timer timer = new Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(o => o.Modal);
+                        if (dialog != null)
+                        {
+                            timer.Stop();
+                            MarketManager.Ui.Matrix.TableLayoutGrid settings = MarketManager.Tests.Search.SearchWindowTests.Descendants<MarketManager.Ui.Matrix.MatrixControl<MarketManager.Ui.Matrix.TableLayoutGrid>>(dialog).Single().Grid;
+                            settings.Elements["GridVisible"].ValueCell.Value = false;
+                            dialog.DialogResult = DialogResult.OK;
+                        }
+                    };
+                    timer.Start();
+                    try
+                    {
+                        Item(menu, "CONFIGURATION").PerformClick();
+                    }
+                    finally
+                    {
+                        timer.Dispose();
+                    }
+                    Assert.False(venues.GridVisible);
                 }
                 finally
                 {
