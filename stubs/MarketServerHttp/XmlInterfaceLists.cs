@@ -1,9 +1,10 @@
 // Part of the HTTP stand-in (see HttpServer): the XML interface's blocks that read lists out of
-// the data folder: an index's constituents, an instrument's quotes on every exchange, a country's
-// yield curve.
+// the data folder: an index's constituents, an instrument's quotes on every exchange, a chain's
+// members, a country's yield curve.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
 
@@ -56,6 +57,42 @@ namespace MarketServer.Http
                 : instruments.Where(i => i.Isin == instrument.Isin).ToList();
             MSC_Quotes block = new MSC_Quotes { instrumentdata = InstrumentData(instrument), quotedata = quotes.Select(QuoteData).ToArray() };
             SetCounts(block, new Dictionary<string, string>(), quotes.Count, quotes.Count);
+            return block;
+        }
+
+        /// <summary>
+        /// MSC_Chains: the chain that the query names (chainInstrument='"#ID"') from chains/#ID.txt,
+        /// its name on the first line and a member symbol on each further line, as a list chain
+        /// (chain flag 3) whose members sort by their names; with elements=False without its
+        /// members. A chain without a file gives an empty block (none found).
+        /// </summary>
+        private BlockType Chains(string query, string elements)
+        {
+            string id = query == null ? null : query.Split('"').Skip(1).FirstOrDefault();
+            string file = string.IsNullOrEmpty(id) || id.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 ? null : Path.Combine(data.Folder, "chains", id + ".txt");
+            MSC_Chains block = new MSC_Chains { query = query, chain = new MSCChain[0] };
+            if (file != null && File.Exists(file))
+            {
+                string[] lines = File.ReadAllLines(file).Where(l => l.Trim().Length > 0 && !l.StartsWith("# ")).Select(l => l.Trim()).ToArray();
+                List<DataFolder.Instrument> instruments = data.Instruments();
+                block.chain = new[]
+                {
+                    new MSCChain
+                    {
+                        chainInstrument = id,
+                        chainName = lines.FirstOrDefault() ?? id,
+                        chainFlag = "3",
+                        chainChangeDate = File.GetLastWriteTime(file).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture),
+                        element = string.Equals(elements, "false", StringComparison.OrdinalIgnoreCase) ? new MSCChainElement[0] : lines.Skip(1).Select(symbol =>
+                        {
+                            DataFolder.Instrument member = instruments.FirstOrDefault(i => string.Equals(i.Symbol, symbol, StringComparison.OrdinalIgnoreCase));
+                            return new MSCChainElement { qid = member == null ? null : member.Iid, galsatoCode = symbol, sortField = member == null ? symbol : member.Name };
+                        }).ToArray()
+                    }
+                };
+            }
+            block.offset = "0";
+            block.count = block.total = block.chain.Length.ToString(CultureInfo.InvariantCulture);
             return block;
         }
 

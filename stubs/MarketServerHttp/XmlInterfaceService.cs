@@ -20,8 +20,8 @@ namespace MarketServer.Http
     /// per requested block, carrying the block's id as correlationId: finder blocks (XXX_Finder,
     /// MSC_BasicQuoteSearch) search instruments.txt, finder metadata blocks (XXX_FinderMetadata,
     /// XmlInterfaceMetadata.cs) list the values of its fields, MSC_HistoricData and MSC_TickData cut and
-    /// aggregate the symbol's series, MSC_List_Constituents, MSC_Quotes and BND_YieldStructure
-    /// (XmlInterfaceLists.cs) read the instruments and yield curves, MSC_PageSearch
+    /// aggregate the symbol's series, MSC_List_Constituents, MSC_Quotes, MSC_Chains and
+    /// BND_YieldStructure (XmlInterfaceLists.cs) read the instruments, chains and yield curves, MSC_PageSearch
     /// (XmlInterfacePages.cs) the page files, CER_AnalogInstruments and
     /// MSC_AlternativeInstruments (XmlInterfaceRelated.cs) the instruments that one names,
     /// MSC_ProfessionalTrades (XmlInterfaceTrades.cs) an exchange's block trades, MSC_HistoricData
@@ -92,6 +92,10 @@ namespace MarketServer.Http
                 else if (block.key == "MSC_Quotes")
                 {
                     answer = Quotes(Get(parameters, "symbol"));
+                }
+                else if (block.key == "MSC_Chains")
+                {
+                    answer = Chains(Get(parameters, "query"), Get(parameters, "elements"));
                 }
                 else if (block.key == "MSC_PageSearch")
                 {

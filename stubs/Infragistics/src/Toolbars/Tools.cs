@@ -395,6 +395,8 @@ namespace Infragistics.Win.UltraWinToolbars
                     }
                 }
             };
+            // The keys typed into the box go to the tool's and the manager's ToolKeyDown; Enter
+            // clicks the tool, as it does a combo box tool's.
             textBox.KeyDown += delegate(object sender, KeyEventArgs e)
             {
                 if (ToolKeyDown != null)
@@ -411,6 +413,10 @@ namespace Infragistics.Win.UltraWinToolbars
                 if (manager != null)
                 {
                     manager.OnToolKeyDown(this, e);
+                }
+                if (e.KeyCode == Keys.Enter)
+                {
+                    OnToolClick();
                 }
             };
             textBox.KeyUp += delegate(object sender, KeyEventArgs e)
