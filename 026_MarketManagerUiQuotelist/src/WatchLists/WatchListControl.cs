@@ -882,6 +882,9 @@ namespace MarketManager.Ui.Quotelist.WatchLists
         themeManagerHelper = null;
       }
       RemoveScrollableEvents();
+      // The window's own scroll helper goes too, as the quote index's does: its scroll timer
+      // moved the disposed panel.
+      scrollableHelper.Dispose();
       DisposeWatchListHelper();
       DisposeQuotePanel(quotePanel);
 
