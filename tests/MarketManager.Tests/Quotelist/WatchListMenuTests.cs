@@ -345,7 +345,7 @@ namespace MarketManager.Tests.Quotelist
                     {
                         timer.Dispose();
                     }
-                    Assert.Contains("Gitternetz anzeigen", shown);
+                    Assert.Contains("Gitternetzlinien anzeigen", shown);
                 }
                 finally
                 {
