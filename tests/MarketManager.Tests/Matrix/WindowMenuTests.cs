@@ -253,6 +253,28 @@ namespace MarketManager.Tests.Matrix
         }
 
         /// <summary>
+        /// A right click on the times and sales' table as the mouse gives it (the button's
+        /// messages to the table's window, whose context-menu message goes on to the window's tab
+        /// control, themed with a menu without items) shows the table's menu alone: the empty menu
+        /// showed too, over the window's own.
+        /// </summary>
+        [Fact]
+        public void ARightClickOnTheTimesAndSalesTableShowsItsMenuAlone()
+        {
+            Run("TB_TIMES_AND_SALES", (MainForm form, TimesAndSalesControl window) =>
+            {
+                TimesAndSalesTable table = (TimesAndSalesTable)typeof(TimesAndSalesControl).GetField("timesAndSalesTableAll", Any).GetValue(window);
+                foreach (int message in new[] { 0x0204, 0x0205 })
+                    typeof(Control).GetMethod("WndProc", Any).Invoke(table, new object[] { Message.Create(table.Handle, message, IntPtr.Zero, (IntPtr)(20 | (table.Height / 2 << 16))) });
+                Application.DoEvents();
+                ContextMenuStrip menu = OpenMenu();
+                string[] items = Available(menu.Items);
+                menu.Close();
+                Assert.Equal(new[] { "PRINT", "CONFIGURATION" }, items);
+            });
+        }
+
+        /// <summary>
         /// The terminal started in German, the window opened from its tool as the main window
         /// opens it, the test run on it.
         /// </summary>

@@ -27,6 +27,23 @@ namespace Infragistics.Win
         public DefaultableBoolean UseFlatMode { get; set; }
 
         /// <summary>
+        /// A context menu without items stays closed, as in .NET, where such a strip's Opening
+        /// starts cancelled (018's theming gives the library's controls an empty one so that they
+        /// have no menu of their own); Mono showed it as an empty box, which a right click on a
+        /// window inside such a control opened over, or in place of, the window's own menu.
+        /// </summary>
+        public override ContextMenuStrip ContextMenuStrip
+        {
+            get { return base.ContextMenuStrip; }
+            set
+            {
+                if (value != null)
+                    value.Opening += delegate(object sender, CancelEventArgs e) { e.Cancel |= value.Items.Count == 0; };
+                base.ContextMenuStrip = value;
+            }
+        }
+
+        /// <summary>
         /// Hosts the WinForms control that takes the input (filling this control) and passes its
         /// mouse and key events on as this control's own, so overrides and handlers see them.
         /// </summary>
