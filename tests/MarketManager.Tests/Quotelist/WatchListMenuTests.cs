@@ -85,7 +85,6 @@ namespace MarketManager.Tests.Quotelist
             }
         }
 
-        /// <summary>The context menu that the toolbars manager shows, with the menu's tools as its items.</summary>
         /// <summary>The context menu (one the toolbars manager makes for each showing) that opening shows, holding the tool.</summary>
         private static ToolStripDropDown Shown(Action open, string key)
         {
