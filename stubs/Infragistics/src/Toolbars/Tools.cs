@@ -520,7 +520,7 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>The selected item of the value list; setting it selects it.</summary>
         public ValueListItem SelectedItem
         {
-            get { return Shared.selectedIndex >= 0 && Shared.selectedIndex < valueList.ValueListItems.Count ? valueList.ValueListItems[Shared.selectedIndex] : null; }
+            get { return selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count ? valueList.ValueListItems[selectedIndex] : null; }
             set { SelectedIndex = value == null ? -1 : valueList.ValueListItems.IndexOf(value); }
         }
 
@@ -532,11 +532,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public int SelectedIndex
         {
-            get { return Shared.selectedIndex; }
+            get { return selectedIndex; }
             set
             {
-                Shared.selectedIndex = value;
-                Shared.text = value >= 0 && value < valueList.ValueListItems.Count ? valueList.ValueListItems[value].DisplayText : string.Empty;
+                selectedIndex = value;
+                text = value >= 0 && value < valueList.ValueListItems.Count ? valueList.ValueListItems[value].DisplayText : string.Empty;
                 UpdateItems();
             }
         }
@@ -545,8 +545,8 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             get
             {
-                return Shared.selectedIndex >= 0 && Shared.selectedIndex < valueList.ValueListItems.Count
-                    ? valueList.ValueListItems[Shared.selectedIndex].DataValue
+                return selectedIndex >= 0 && selectedIndex < valueList.ValueListItems.Count
+                    ? valueList.ValueListItems[selectedIndex].DataValue
                     : null;
             }
             set
@@ -557,20 +557,20 @@ namespace Infragistics.Win.UltraWinToolbars
 
         /// <summary>
         /// The text in the edit box: the selected item's text or what was typed; like the selection,
-        /// one for all instances of the tool (the root tool keeps it).
+        /// one for all instances of the tool (they share the root tool's value).
         /// </summary>
         public string Text
         {
-            get { return Shared.text; }
+            get { return text; }
             set
             {
-                Shared.text = value ?? string.Empty;
-                Shared.selectedIndex = -1;
+                text = value ?? string.Empty;
+                selectedIndex = -1;
                 for (int i = 0; i < valueList.ValueListItems.Count; i++)
                 {
-                    if (valueList.ValueListItems[i].DisplayText == Shared.text)
+                    if (valueList.ValueListItems[i].DisplayText == text)
                     {
-                        Shared.selectedIndex = i;
+                        selectedIndex = i;
                         break;
                     }
                 }
@@ -636,17 +636,17 @@ namespace Infragistics.Win.UltraWinToolbars
             }
             item.SelectedIndexChanged += delegate
             {
-                if (item.SelectedIndex != Shared.selectedIndex && item.SelectedIndex >= 0)
+                if (item.SelectedIndex != selectedIndex && item.SelectedIndex >= 0)
                 {
-                    Shared.selectedIndex = item.SelectedIndex;
-                    Shared.text = item.Text;
+                    selectedIndex = item.SelectedIndex;
+                    text = item.Text;
                     ValueChanged();
                 }
             };
             item.TextUpdate += delegate
             {
-                Shared.text = item.Text;
-                Shared.selectedIndex = -1;
+                text = item.Text;
+                selectedIndex = -1;
                 ValueChanged();
             };
             // The keys typed into the box go to the manager's ToolKeyDown; Enter clicks the tool.
@@ -679,16 +679,11 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 combo.Items.Add(listItem.DisplayText);
             }
-            combo.SelectedIndex = Shared.selectedIndex < combo.Items.Count ? Shared.selectedIndex : -1;
-            if (Shared.selectedIndex < 0 && combo.DropDownStyle == ComboBoxStyle.DropDown)
+            combo.SelectedIndex = selectedIndex < combo.Items.Count ? selectedIndex : -1;
+            if (selectedIndex < 0 && combo.DropDownStyle == ComboBoxStyle.DropDown)
             {
-                combo.Text = Shared.text;
+                combo.Text = text;
             }
-        }
-
-        private ComboBoxTool Shared
-        {
-            get { return SharedProps.RootTool as ComboBoxTool ?? this; }
         }
     }
 
