@@ -14,7 +14,13 @@ namespace ExcelHost
     internal static class Program
     {
         [STAThread]
-        private static int Main(string[] args)
+        private static void Main(string[] args)
+        {
+            // Excel's process ends with the threads the add-in's data connection left running.
+            Environment.Exit(Run(args));
+        }
+
+        private static int Run(string[] args)
         {
             if (args.Length < 2)
             {

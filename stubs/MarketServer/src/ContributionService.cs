@@ -8,7 +8,8 @@
 // Registering (VWDCONTRIB\REG\<id>) is answered with that document and the throttle, or refused
 // without one; a session (VWDCONTRIB\REQ\<user>\<instrument>\<exchange>) is accepted when a rule's
 // symbols and exchanges match; the fields contributed on a session are kept and served as the
-// price fields of its instrument; VWDCONTRIB\DEL\... drops them.
+// price fields of its instrument, to requests made before or after; an instrument that a rule
+// permits is served without fields until then; VWDCONTRIB\DEL\... drops them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,16 +70,37 @@ namespace MarketServerStandIn
             string[] parts = strRequest.Split('\\');
             if (parts.Length < 5)
                 return false;
-            XmlDocument doc = Permissions(parts[2]);
+            if (!Permits(Permissions(parts[2]), parts[3], parts[4]))
+                return false;
+            lock (m_Lock) m_SessionInstruments[strRequest] = parts[3];
+            return true;
+        }
+
+        private static bool Permits(XmlDocument doc, string strInstrument, string strExchange)
+        {
             if (doc == null)
                 return false;
             foreach (XmlNode rule in doc.SelectNodes("//galsatoContributorPermission/PermissionRule"))
             {
-                if (Matches(rule, "symbols/symbol", parts[3]) && Matches(rule, "exchanges/exchange", parts[4]))
-                {
-                    lock (m_Lock) m_SessionInstruments[strRequest] = parts[3];
+                if (Matches(rule, "symbols/symbol", strInstrument) && Matches(rule, "exchanges/exchange", strExchange))
                     return true;
-                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// An instrument that some contributor may contribute to (its exchange the symbol's last
+        /// part, OTC of MYQUOTE.OTC).
+        /// </summary>
+        private bool Contributable(string strSymbol)
+        {
+            string strFolder = Path.Combine(m_Data.Folder, "contributors");
+            if (!Directory.Exists(strFolder))
+                return false;
+            foreach (string strFile in Directory.GetFiles(strFolder, "*.xml"))
+            {
+                if (Permits(Permissions(Path.GetFileNameWithoutExtension(strFile)), strSymbol, strSymbol.Substring(strSymbol.LastIndexOf('.') + 1)))
+                    return true;
             }
             return false;
         }
@@ -129,8 +151,8 @@ namespace MarketServerStandIn
 
         /// <summary>
         /// An instrument's fields with what was contributed to it in place of the file's values;
-        /// an instrument that only a contribution session opened has no fields yet; null when
-        /// there is none of these.
+        /// an instrument that a contributor may contribute to and that has none of these has no
+        /// fields yet (a request of it waits for the contributions); null when it is none of these.
         /// </summary>
         public List<KeyValuePair<string, string>> Merge(string strSymbol, List<KeyValuePair<string, string>> fields)
         {
@@ -138,7 +160,7 @@ namespace MarketServerStandIn
             {
                 List<KeyValuePair<string, string>> values;
                 if (!m_Values.TryGetValue(strSymbol, out values))
-                    return fields ?? (m_SessionInstruments.ContainsValue(strSymbol) ? new List<KeyValuePair<string, string>>() : null);
+                    return fields ?? (m_SessionInstruments.ContainsValue(strSymbol) || Contributable(strSymbol) ? new List<KeyValuePair<string, string>>() : null);
                 List<KeyValuePair<string, string>> merged = fields ?? new List<KeyValuePair<string, string>>();
                 merged.RemoveAll(f => values.Exists(v => v.Key == f.Key));
                 merged.AddRange(values);

@@ -56,11 +56,11 @@ namespace InMemoryExcel
             set { this.Write(value); }
         }
 
-        /// <summary>The formula, or the constant as text ("" for an empty cell).</summary>
+        /// <summary>The formula, or the constant as text ("" for an empty cell); a constant set that reads as a number is kept as the number.</summary>
         public object Formula
         {
             get { return this.Read(cell => cell == null ? "" : cell.Formula ?? FormulaText(cell.Value)); }
-            set { this.Write(value); }
+            set { double number; this.Write(value is string && double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? number : value); }
         }
 
         /// <summary>The format of the cells, or null when they differ.</summary>

@@ -175,29 +175,27 @@ namespace MarketManager.Tests.Addin
 
         /// <summary>
         /// With the contribution permission (2147), galsatoPutRecord in a cell sends its record (fields 30 and
-        /// 28 of the cells beside it) to the contribution server, which then serves them as MYQUOTE's prices;
-        /// Excel recalculates until the server has opened the instrument's contribution.
+        /// 28 of the cells beside it) to the contribution server, which then serves them as MYQUOTE's prices,
+        /// also to the RTD cells connected before the instrument's contribution session opened (Excel asks a
+        /// topic once).
         /// </summary>
         [Fact]
         public void PutRecordInACellContributesTheRecordWhichIsThenServedAsPrices()
         {
             WritePermissions("<Sel id='2147' name='contribution'><mq qlt='1' mode='0'/></Sel>");
             Assert.True(host.Connect("alice", "secret"));
-            host.Sheet.Range["B1"].Value2 = "30";
-            host.Sheet.Range["C1"].Value2 = "28";
-            host.Sheet.Range["B2"].Value2 = 12.4;
-            host.Sheet.Range["C2"].Value2 = 12.6;
-            host.Sheet.Range["A1"].Formula = "=galsatoPutRecord(\"MYQUOTE.OTC\",\"OTC\",1,\"OTC\",B1:C1,B2:C2,\"\",2)";
             host.Sheet.Range["A3"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"MYQUOTE.OTC\",\"30\")";
             host.Sheet.Range["A4"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"MYQUOTE.OTC\",\"28\")";
+            Assert.True(host.Until(() => host.Addin.DataCore.FieldServer.IsRequestedOnce("MYQUOTE.OTC"), 10000));
 
-            bool served = false;
-            for (int i = 0; i < 20 && !served; i++)
-            {
-                host.Excel.Calculate();
-                served = host.Until(() => Equals(12.4, host.Sheet.Range["A3"].Value2) && Equals(12.6, host.Sheet.Range["A4"].Value2), 500);
-            }
-            Assert.True(served, "A1: " + host.Sheet.Range["A1"].Value2 + " A3: " + host.Sheet.Range["A3"].Value2);
+            host.Sheet.Range["B1"].Formula = "30";
+            host.Sheet.Range["C1"].Formula = "28";
+            host.Sheet.Range["B2"].Formula = "12.4";
+            host.Sheet.Range["C2"].Formula = "12.6";
+            host.Sheet.Range["A1"].Formula = "=galsatoPutRecord(\"MYQUOTE.OTC\",\"OTC\",1,\"OTC\",B1:C1,B2:C2,\"\",2)";
+
+            Assert.True(host.Until(() => Equals(12.4, host.Sheet.Range["A3"].Value2) && Equals(12.6, host.Sheet.Range["A4"].Value2), 10000),
+                "A1: " + host.Sheet.Range["A1"].Value2 + " A3: " + host.Sheet.Range["A3"].Value2);
             Assert.StartsWith("Record: MYQUOTE.OTC", (string)host.Sheet.Range["A1"].Value2);
         }
 

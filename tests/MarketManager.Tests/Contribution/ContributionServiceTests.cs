@@ -82,22 +82,25 @@ namespace MarketManager.Tests.Contribution
         {
             MSAMarketService_Contrib contrib = LogOn();
             Assert.Equal(500, contrib.MyGlobalThrottle.InitialCredits);
+            MSAMarketService_Price price = (MSAMarketService_Price)m_Api.MarketServiceByName("Price");
+            MarketTalk quote = null;
+            price.OnQuoteUpdate += (rid, mt) => quote = mt;
+            // Asked for before its contribution session opens, the instrument is there without fields.
+            price.QuoteRequest("MYQUOTE.OTC", "q", enumDataRequestType.CONTINUOUS);
+            Assert.True(Wait(() => quote != null));
+            Assert.Null(quote.Body.GetField(25));
+
             bool fSessionAvailable = false;
             contrib.OnRequestStatusAvailable += (svc, ea) => fSessionAvailable = true;
             MarketServerRequestID session = contrib.RequestContributionSession("MYQUOTE.OTC", "OTC", "fmt=quote;sectype=1");
             Assert.True(Wait(() => fSessionAvailable));
-
             FastFieldDataSet fields = new FastFieldDataSet();
             fields.Permission = new galsatoSelectorPermission("0");
             Assert.True(fields.AddField(25, "12.5"));
             Assert.NotNull(contrib.ContributeOnSession(session, fields, "ctype=R"));
 
-            MSAMarketService_Price price = (MSAMarketService_Price)m_Api.MarketServiceByName("Price");
-            MarketTalk quote = null;
-            price.OnQuoteUpdate += (rid, mt) => quote = mt;
-            // The instrument is there, without fields, from the opening of the session on.
-            Func<bool> contributed = () => quote != null && quote.Body.GetField(25) != null;
-            Assert.True(Wait(() => { if (!contributed()) price.QuoteRequest("MYQUOTE.OTC", "q", enumDataRequestType.ONETIME); Thread.Sleep(200); return contributed(); }));
+            // The request takes the contribution as an update.
+            Assert.True(Wait(() => quote.Body.GetField(25) != null));
             Assert.Equal("12.5", quote.Body.GetField(25));
         }
 
