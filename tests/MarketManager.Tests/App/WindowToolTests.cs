@@ -178,6 +178,46 @@ namespace MarketManager.Tests.App
         }
 
         /// <summary>
+        /// A click on a quick search result's symbol, as the mouse gives it, opens no editor and no
+        /// message box: the result grid's symbol cells are read-only (an editor opened, whose
+        /// appearance failed with an error box).
+        /// </summary>
+        [Fact]
+        public void AClickOnAQuickSearchResultsSymbolOpensNoEditor()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    TextBoxTool quickSearch = (TextBoxTool)Tools(form).Toolbars["MAIN"].Tools["TB_QUICK_SEARCH"];
+                    quickSearch.Control.Text = "SAP";
+                    Control[] before = Windows(form);
+                    form.HandleToolKeyDown(new ToolKeyEventArgs(quickSearch, new KeyEventArgs(Keys.Enter)));
+                    var results = Windows(form).Except(before).OfType<QuickSearchControl>().Single().ResultPanel.SearchResultcontrol.ResultGrid;
+                    Assert.True(Until(() => results.GridControl.HeaderRows.OfType<QuotelistValueRow>().Any()));
+                    Xceed.Grid.Cell symbol = results.GridControl.HeaderRows.OfType<QuotelistValueRow>().First().Cells[results.GridControl.Columns.OfType<MarketManager.Ui.Quotelist.Columns.QuotelistInstrumentColumn>().Single().Index];
+                    MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, symbol.Bounds.X + 5, symbol.Bounds.Y + 5, 0);
+                    string box = null;
+                    using (Timer boxes = new Timer { Interval = 100 })
+                    {
+                        // A message box shown is noted and closed.
+                        boxes.Tick += (s, a) => Application.OpenForms.Cast<Form>().Where(o => o.Modal).ToList().ForEach(o => { box = string.Join(" ", Descendants<Control>(o).Select(c => c.Text)); o.DialogResult = DialogResult.OK; });
+                        boxes.Start();
+                        foreach (string handler in new[] { "OnMouseDown", "OnClick", "OnMouseUp" })
+                            typeof(MarketManager.Ui.Quotelist.Grid.QuoteGrid).GetMethod(handler, Any).Invoke(results.GridControl, new object[] { e });
+                    }
+                    Assert.Null(box);
+                    Assert.False(symbol.IsBeingEdited);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
         /// The instrument given in the worksheet menu goes to the worksheet's linked windows; a
         /// window whose link is off keeps its own.
         /// </summary>
