@@ -94,6 +94,31 @@ namespace MarketManager.Tests.Matrix
         }
 
         /// <summary>
+        /// A click on a column header opens its editor with the caret in its text: the editor's
+        /// text box holds the focus, so the keys the user types go into it.
+        /// </summary>
+        [Fact]
+        public void AClickOnAHeaderOfTheCorrelationMatrixGivesItsEditorsTextTheFocus()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    CorrelationMatrix matrix = Open<CorrelationMatrixControl>(form, "TB_CORRELATION_MATRIX").Controls.OfType<CorrelationMatrix>().Single();
+                    MatrixControl<TableGrid> container = Descendants<MatrixControl<TableGrid>>(matrix).Single();
+                    Click(container, matrix.Table.HeaderRows[0].Cells[matrix.Table.Columns[0]], MouseButtons.Left);
+                    UltraTextEditor editor = container.Controls.OfType<UltraTextEditor>().Single();
+                    Assert.True(Descendants<TextBox>(editor).Single().Focused);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
         /// The user picks euro and dollar in the column and row headers' lists (a new window shows
         /// the currencies' flags beside their codes); the matrix shows the cross rates. A right
         /// click on each part opens its menu; the column header menu's AUTOSIZE_COLUMNS fits the
@@ -210,11 +235,12 @@ namespace MarketManager.Tests.Matrix
             Assert.Empty(container.Controls.OfType<UltraTextEditor>());
         }
 
-        /// <summary>A click into the cell, the entry picked in the list that opens, and Enter.</summary>
+        /// <summary>A click into the cell, the entry picked in the list that opens (holding the focus), and Enter.</summary>
         private static void Pick(Control container, MatrixCell cell, string entry)
         {
             Click(container, cell, MouseButtons.Left);
             ThemeCombo combo = container.Controls.OfType<ThemeCombo>().Single();
+            Assert.True(combo.Textbox.Focused);
             combo.SelectedRow = combo.Rows.Cast<Infragistics.Win.UltraWinGrid.UltraGridRow>().Single(r => entry.Equals(r.Cells[0].Value));
             typeof(Control).GetMethod("OnKeyUp", Any).Invoke(combo.Textbox, new object[] { new KeyEventArgs(Keys.Return) });
             Assert.Empty(container.Controls.OfType<ThemeCombo>());

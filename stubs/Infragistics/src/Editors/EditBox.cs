@@ -15,8 +15,7 @@ namespace Infragistics.Win.UltraWinEditors
         private readonly Panel leftPanel = new Panel();
 
         public EditBox(Control owner, Action<EventArgs> onTextChanged, Action<KeyEventArgs> onKeyDown,
-            Action<KeyPressEventArgs> onKeyPress, Action<EventArgs> onEnter, Action<EventArgs> onLeave,
-            Action<System.ComponentModel.CancelEventArgs> onValidating)
+            Action<KeyPressEventArgs> onKeyPress)
         {
             this.owner = owner;
             textBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
@@ -28,9 +27,11 @@ namespace Infragistics.Win.UltraWinEditors
             textBox.TextChanged += delegate { onTextChanged(EventArgs.Empty); };
             textBox.KeyDown += delegate(object sender, KeyEventArgs e) { onKeyDown(e); };
             textBox.KeyPress += delegate(object sender, KeyPressEventArgs e) { onKeyPress(e); };
-            textBox.Enter += delegate { onEnter(EventArgs.Empty); };
-            textBox.Leave += delegate { onLeave(EventArgs.Empty); };
-            textBox.Validating += delegate(object sender, System.ComponentModel.CancelEventArgs e) { onValidating(e); };
+            // The editor given the focus passes it on to the box, where the typed keys go (Tab and
+            // Shift+Tab pass over the editor to the box and out of it); the editor's own Enter,
+            // Leave and Validating come as the focus enters or leaves the box.
+            owner.GotFocus += delegate { textBox.Focus(); };
+            owner.TabStop = false;
             owner.Controls.Add(textBox);
             owner.Controls.Add(rightPanel);
             owner.Controls.Add(leftPanel);

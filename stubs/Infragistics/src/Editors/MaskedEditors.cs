@@ -18,7 +18,7 @@ namespace Infragistics.Win.UltraWinEditors
 
         protected UltraWinEditorMaskedControlBase()
         {
-            editBox = new EditBox(this, OnTextChanged, OnKeyDown, OnKeyPress, OnEnter, OnLeave, OnValidating);
+            editBox = new EditBox(this, OnTextChanged, OnKeyDown, OnKeyPress);
             editBox.TextBox.TextChanged += delegate
             {
                 if (settingText)

@@ -15,7 +15,7 @@ namespace Infragistics.Win.UltraWinEditors
 
         protected TextEditorControlBase()
         {
-            editBox = new EditBox(this, OnTextChanged, OnKeyDown, OnKeyPress, OnEnter, OnLeave, OnValidating);
+            editBox = new EditBox(this, OnTextChanged, OnKeyDown, OnKeyPress);
             editBox.TextBox.TextChanged += delegate { OnValueChanged(EventArgs.Empty); };
             editBox.TextBox.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
             appearance.Changed += delegate { editBox.Apply(appearance); };

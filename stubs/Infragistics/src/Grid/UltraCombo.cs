@@ -32,6 +32,8 @@ namespace Infragistics.Win.UltraWinGrid
             comboBox.TextChanged += delegate { OnTextChanged(EventArgs.Empty); };
             comboBox.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
             comboBox.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
+            GotFocus += delegate { comboBox.Focus(); };
+            TabStop = false;
             Controls.Add(comboBox);
             Height = comboBox.PreferredHeight;
         }
