@@ -173,6 +173,37 @@ namespace MarketManager.Tests.Matrix
             }
         }
 
+        /// <summary>
+        /// A currency code typed into a cross-rate header's list selects its entry as the keys are
+        /// typed, and Enter names the column by it (the header stayed empty unless the entry was
+        /// clicked in the opened list).
+        /// </summary>
+        [Fact]
+        public void ACodeTypedIntoTheCrossRateHeadersListAndEnteredNamesTheColumn()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    CrossRateMatrix matrix = Open<CrossRateMatrixControl>(form, "TB_CROSSRATE_MATRIX").Controls.OfType<CrossRateMatrix>().Single();
+                    MatrixControl<TableGrid> container = Descendants<MatrixControl<TableGrid>>(matrix).Single();
+                    Click(container, matrix.Table.HeaderRows[0].Cells[matrix.Table.Columns[0]], MouseButtons.Left);
+                    Control box = container.Controls.OfType<ThemeCombo>().Single().Textbox;
+                    // The keys as the display gives them to the focused list (WM_CHAR).
+                    foreach (char key in "EUR")
+                        typeof(Control).GetMethod("WndProc", Any).Invoke(box, new object[] { Message.Create(box.Handle, 0x0102, (IntPtr)key, IntPtr.Zero) });
+                    Assert.Equal("EUR", box.Text);
+                    typeof(Control).GetMethod("OnKeyUp", Any).Invoke(box, new object[] { new KeyEventArgs(Keys.Return) });
+                    Assert.Equal("EUR", matrix.Table.Columns[0].Instrument);
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
         /// <summary>The window of the given type that the main window's tool opens in the worksheet.</summary>
         private static T Open<T>(MainForm form, string tool) where T : Control
         {

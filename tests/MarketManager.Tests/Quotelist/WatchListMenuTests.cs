@@ -207,6 +207,50 @@ namespace MarketManager.Tests.Quotelist
         }
 
         /// <summary>
+        /// A click on a watch list row's symbol, as the mouse gives it, opens the instrument
+        /// editor; BMW.ETR typed and Enter make the row BMW.ETR's, with its name, at once (the
+        /// editor kept the focus, and the row changed only with the user's next click).
+        /// </summary>
+        [Fact]
+        public void AnInstrumentTypedIntoARowsSymbolAndEnteredReplacesTheRowsInstrument()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    WatchListControl window = Open<WatchListControl>(form, "TB_WATCHLIST");
+                    QuotePanel panel = (QuotePanel)window.SelectedQuotePanel;
+                    DataObject dropped = new DataObject();
+                    dropped.SetFieldLists(new FieldLists(new List<string> { "SAP.ETR", "SAP.FFM" }));
+                    Answer("Software");
+                    window.HandleDragDrop(panel, new DragEventArgs(dropped, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                    MainFormTests.Pump(() => Rows(panel).Length == 2);
+                    QuotelistValueRow row = panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Last();
+                    Xceed.Grid.Cell symbol = row.Cells[panel.GridControl.Columns.OfType<QuotelistInstrumentColumn>().Single().Index];
+                    MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, symbol.Bounds.X + 5, symbol.Bounds.Y + 5, 0);
+                    foreach (string handler in new[] { "OnMouseDown", "OnClick", "OnMouseUp" })
+                        typeof(MarketManager.Ui.Quotelist.Grid.QuoteGrid).GetMethod(handler, Any).Invoke(panel.GridControl, new object[] { click });
+                    Assert.True(symbol.IsBeingEdited);
+                    TextBox box = MarketManager.Tests.Search.SearchWindowTests.Descendants<TextBox>(symbol.CellEditorManager.TemplateControl).Single();
+                    Assert.True(box.Focused);
+                    box.Text = "BMW.ETR";
+                    typeof(Control).GetMethod("OnKeyDown", Any).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+                    int nameColumn = panel.GridControl.Columns.OfType<QuoteListColumn>().Single(c => c.FieldID == "49").Index;
+                    Func<string> name = () => (panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Last().Cells[nameColumn].Value as Field)?.StringValue;
+                    MainFormTests.Pump(() => name() == "BMW AG");
+                    Assert.Equal(new[] { "SAP.ETR", "BMW.ETR" }, Rows(panel));
+                    Assert.Equal("BMW AG", name());
+                }
+                finally
+                {
+                    DisposeMenus();
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
         /// A chain id typed into the chain box of the watch list's menu (PM_CHAIN_WATCH_LIST) and
         /// entered shows the chain's members, which the market server's MSC_Chains names.
         /// </summary>

@@ -29,7 +29,14 @@ namespace Infragistics.Win.UltraWinGrid
                 OnAfterDropDown(EventArgs.Empty);
             };
             comboBox.DropDownClosed += delegate { OnAfterCloseUp(EventArgs.Empty); };
-            comboBox.TextChanged += delegate { OnTextChanged(EventArgs.Empty); };
+            comboBox.TextChanged += delegate
+            {
+                if (!refreshing && comboBox.Focused && comboBox.DropDownStyle == ComboBoxStyle.DropDown)
+                {
+                    SelectTypedRow();
+                }
+                OnTextChanged(EventArgs.Empty);
+            };
             comboBox.KeyDown += delegate(object sender, KeyEventArgs e) { OnKeyDown(e); };
             comboBox.KeyUp += delegate(object sender, KeyEventArgs e) { OnKeyUp(e); };
             GotFocus += delegate { comboBox.Focus(); };
@@ -143,11 +150,43 @@ namespace Infragistics.Win.UltraWinGrid
                 refreshing = true;
                 comboBox.SelectedIndex = value == null ? -1 : value.Index;
                 refreshing = false;
-                OnRowSelected(new RowSelectedEventArgs(value));
-                if (ValueChanged != null)
+                OnSelectedRowChanged();
+            }
+        }
+
+        private void OnSelectedRowChanged()
+        {
+            OnRowSelected(new RowSelectedEventArgs(selectedRow));
+            if (ValueChanged != null)
+            {
+                ValueChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// The text typed into the box selects the first row whose text begins with it, and no row
+        /// when none does; the typed text stays.
+        /// </summary>
+        private void SelectTypedRow()
+        {
+            string typed = comboBox.Text;
+            if (selectedRow != null && selectedRow.Index < comboBox.Items.Count && typed == comboBox.Items[selectedRow.Index].ToString())
+            {
+                return;
+            }
+            UltraGridRow found = null;
+            for (int i = 0; typed.Length > 0 && i < comboBox.Items.Count; i++)
+            {
+                if (comboBox.Items[i].ToString().StartsWith(typed, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    ValueChanged(this, EventArgs.Empty);
+                    found = Rows[i];
+                    break;
                 }
+            }
+            if (found != selectedRow)
+            {
+                selectedRow = found;
+                OnSelectedRowChanged();
             }
         }
 

@@ -165,7 +165,7 @@ namespace Xceed.Grid
             editor.ActivateControl(grid, this);
         }
 
-        /// <summary>Ends editing; with commit the editor's text becomes the value.</summary>
+        /// <summary>Ends editing: the editor's control is hidden and the grid gets the focus back.</summary>
         public void LeaveEdit(bool commit)
         {
             if (!IsBeingEdited) return;

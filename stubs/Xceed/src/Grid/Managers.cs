@@ -1,7 +1,6 @@
 // Stand-in for Xceed Grid's cell viewer and cell editor managers and the grid's editor controls:
 // the paint, measure and activation methods that the project's viewers and editors override.
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -115,27 +114,18 @@ namespace Xceed.Grid.Editors
             templateControl.Focus();
         }
 
+        /// <summary>
+        /// Hides the control and gives the focus back to the grid; the control's Leave is where the
+        /// editors write the cell (the manager does not).
+        /// </summary>
         internal void DeactivateControl(Cell cell, bool commit)
         {
-            if (commit)
-            {
-                cell.Value = ConvertText(templateControl.Text, cell.ParentColumn == null ? null : cell.ParentColumn.DataType);
-            }
             editingCell = null;
+            if (templateControl.ContainsFocus && templateControl.Parent != null)
+            {
+                templateControl.Parent.Focus();
+            }
             templateControl.Visible = false;
-        }
-
-        private static object ConvertText(string text, Type type)
-        {
-            if (type == null || type == typeof(string) || type == typeof(object)) return text;
-            try
-            {
-                return TypeDescriptor.GetConverter(type).ConvertFromString(text);
-            }
-            catch (Exception)
-            {
-                return text;
-            }
         }
 
         internal bool IsActivationKey(Cell cell, Keys keyData)
