@@ -170,7 +170,7 @@ namespace Infragistics.Win.UltraWinGrid
         private void SelectTypedRow()
         {
             string typed = comboBox.Text;
-            if (selectedRow != null && selectedRow.Index < comboBox.Items.Count && typed == comboBox.Items[selectedRow.Index].ToString())
+            if (selectedRow != null && typed == comboBox.Items[selectedRow.Index].ToString())
             {
                 return;
             }

@@ -171,7 +171,7 @@ namespace Xceed.Grid
             if (!IsBeingEdited) return;
             IsBeingEdited = false;
             var editor = CellEditorManager;
-            if (editor != null) editor.DeactivateControl(this, commit);
+            if (editor != null) editor.DeactivateControl();
         }
 
         /// <summary>The value as text, formatted with the format specifier.</summary>

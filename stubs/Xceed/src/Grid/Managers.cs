@@ -118,7 +118,7 @@ namespace Xceed.Grid.Editors
         /// Hides the control and gives the focus back to the grid; the control's Leave is where the
         /// editors write the cell (the manager does not).
         /// </summary>
-        internal void DeactivateControl(Cell cell, bool commit)
+        internal void DeactivateControl()
         {
             editingCell = null;
             if (templateControl.ContainsFocus && templateControl.Parent != null)
