@@ -688,7 +688,7 @@ namespace MineNex.Helper
                             else if (!String.IsNullOrEmpty(subElement.Value))
                             {
                                 value = subElement.Value;
-                                if (subElement.Attribute(subFDef.Attributes[0].AttributeName) != null && !String.IsNullOrEmpty(subElement.Attribute(subFDef.Attributes[0].AttributeName).Value))
+                                if (subFDef.Attributes != null && subFDef.Attributes.Count() > 0 && subElement.Attribute(subFDef.Attributes[0].AttributeName) != null && !String.IsNullOrEmpty(subElement.Attribute(subFDef.Attributes[0].AttributeName).Value))
                                 {
                                     value += "~" + subElement.Attribute(subFDef.Attributes[0].AttributeName).Value;
                                 }
