@@ -936,13 +936,13 @@ namespace Raldator.Analytics.Bonds {
 		/// <returns></returns>
 		protected bool CheckInputData() {
 			this.missingInputValues = new string[0];
-			// This rejects a missing counterpart to the target only when it holds double.MinValue.
-			// The fields start as NaN.
-			if(this.targetValue == TargetValueType.CleanPrice && this.yield == double.MinValue) {
+			// This rejects a missing counterpart to the target when it holds NaN or
+			// double.MinValue. The fields start as NaN.
+			if(this.targetValue == TargetValueType.CleanPrice && (this.yield == double.MinValue || double.IsNaN(this.yield))) {
 				Trace.WriteLine("Error: Failed to initialize bond figures calculation, because the clean price is defined as target value and the mandatory input value of the yield is not set.");
 				this.calculationResult = CalculationResult.FailedToInitialize;
 				return false;
-			} else if(this.targetValue == TargetValueType.Yield && this.cleanPrice == double.MinValue) {
+			} else if(this.targetValue == TargetValueType.Yield && (this.cleanPrice == double.MinValue || double.IsNaN(this.cleanPrice))) {
 				Trace.WriteLine("Error: Failed to initialize bond figures calculation, because the yield is defined as the target value and the mandatory input value of the clean price is not set.");
 				this.calculationResult = CalculationResult.FailedToInitialize;
 				return false;
@@ -1220,6 +1220,12 @@ namespace Raldator.Analytics.Bonds {
 								this.cashflowItems[i].PresentValue = this.nominalVolume * couponRate * couponMultiplier / 100.0;
 							}
 						} else if(i == this.cashflowItems.Count - 1) {
+							// floaters use the estimated interest rates for the following coupons
+							if(this.interestType == InterestType.Floater) {
+								if(i - 2 < this.estimatedInterestRates.Length) {
+									couponRate = this.estimatedInterestRates[i - 2] / couponFrequency;
+								}
+							}
 							// calculate the time-period till the next coupon-payment
 							this.cashflowItems[i].TimePeriod = this.cashflowItems[i - 1].TimePeriod + this.dayCountFractions.CalculateDayCountFraction(this.cashflowItems[i - 1].Date) / this.coupons.Frequency;
 							this.cashflowItems[i].CouponFactor = couponMultiplier;
@@ -1704,6 +1710,11 @@ namespace Raldator.Analytics.Bonds {
 			clone.MaturityDate = this.maturityDate;
 			clone.CouponDatePattern = this.couponDatePattern;
 			clone.InterestRunAnomaly = this.interestRunAnomaly;
+			clone.PreviousCouponDate = this.previousCouponDate;
+			clone.NextCouponDate = this.nextCouponDate;
+			clone.TaxationMethod = this.taxationMethod;
+			clone.MarginalTaxRate = this.marginalTaxRate;
+			clone.EstimatedInterestRates = (double[])this.estimatedInterestRates.Clone();
 			if(this.targetValue == TargetValueType.Yield) {
 				clone.CleanPrice = this.cleanPrice;
 			} else if(this.targetValue == TargetValueType.CleanPrice) {
@@ -1750,6 +1761,7 @@ namespace Raldator.Analytics.Bonds {
 		private static DateTime GetFirstCoupon_Annually(DateTime issueDate, DateTime maturityDate, int dayNumber, int[] monthNumbers, InterestRunAnomaly interestAnomaly) {
 			DateTime calculatedFirstCouponDate = DateTime.MinValue;
 			if(monthNumbers.Length == 1) {
+				try {
 				switch(interestAnomaly) {
 					case InterestRunAnomaly.FractionalFirst:
 					case InterestRunAnomaly.FractionalFirstFractionalLast:
@@ -1798,6 +1810,10 @@ namespace Raldator.Analytics.Bonds {
 							calculatedFirstCouponDate = issueDate.AddYears(1);
 						}
 						break;
+				}
+				} catch(Exception e) {
+					Trace.WriteLine("Exception when calculating first coupon-date for an Annual interval");
+					Trace.WriteLine(e.ToString());
 				}
 			}
 			return calculatedFirstCouponDate;
