@@ -330,10 +330,10 @@ namespace Raldator.Analytics.Bonds
            switch (bondAnalytics.InterestRunAnomaly) {
              case InterestRunAnomaly.FrontStubPeriod :
              case InterestRunAnomaly.FrontStubPeriodFractionalLast :
-             // With a front stub the backward run must stop at the first date after issue that
-             // still fits, so only maturity bounds it; otherwise it stops just after the issue
-             // date.
-             case InterestRunAnomaly.FrontStubPeriodBackStubPeriod :  endDate = bondAnalytics.MaturityDate.AddDays(-1); break;
+             // With a front stub the backward run stops one regular period after the issue date,
+             // so the first period is longer than a regular one; otherwise it stops just after the
+             // issue date.
+             case InterestRunAnomaly.FrontStubPeriodBackStubPeriod :  endDate = bondAnalytics.IssueDate.AddMonths(monthDistance); break;
              default : endDate = bondAnalytics.IssueDate.AddDays(1); break;
            } 
         }
@@ -376,7 +376,8 @@ namespace Raldator.Analytics.Bonds
           }
           // FirstCoupon: Calculate PeriodCalcDate: We could not do this during the iteration, 
           // because we need the MaturityDate of the "Fictitious-coupon" before the first real one
-          coupon.PeriodCalcDate = bondAnalytics.IssueDate;
+          if (coupons.Count > 0)
+            coupons[0].PeriodCalcDate = bondAnalytics.IssueDate;
         }
 
         switch (bondAnalytics.InterestType) {

@@ -38,6 +38,20 @@ namespace MarketManager.Tests.Analytics
         }
 
         [Fact]
+        public void LongFrontStubKeepsTheRegularCouponsBeforeTheLastCouponDate()
+        {
+            // issued 1 Mar 2020, last coupon 15 Jan 2024, long first period to 15 Jan 2022:
+            // on 15 Apr 2022 the interest runs from 15 Jan 2022, 90 days, 5 * 90 / 360 = 1.25
+            BondAnalytics bond = FivePercentBullet(new DateTime(2022, 4, 15));
+            bond.IssueDate = new DateTime(2020, 3, 1);
+            bond.LastCouponDate = new DateTime(2024, 1, 15);
+            bond.InterestRunAnomaly = InterestRunAnomaly.FrontStubPeriod;
+            bond.Yield = 5;
+            Assert.Equal(90, bond.AccruedInterestDays);
+            Assert.Equal(1.25, bond.AccruedInterest, 9);
+        }
+
+        [Fact]
         public void AccruedInterestRunsNinetyDaysOf360BetweenCoupons()
         {
             // 15 Jan to 15 Apr is 90 days on 30/360: accrued = 5 * 90 / 360 = 1.25;
