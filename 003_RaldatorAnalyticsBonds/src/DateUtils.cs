@@ -304,14 +304,15 @@ namespace Raldator.Analytics.Bonds
 						{	
 							for(; currentDateValue < adjustedEndDate && actualLoopDay <= 30; actualLoopDay++){
 
-								// Slots past the real end of February are topped up in one step,
-								// by 1 in a leap year or 2 otherwise. This keeps February at 30
-								// counted days.
-								if(actualLoopMonth == 2 && actualLoopDay > DateTime.DaysInMonth(day, 2)){
+								// The real last day of February is counted together with the
+								// missing slots in one step, 2 in a leap year or 3 otherwise, and
+								// the walk moves to 1 March. This keeps February at 30 counted days.
+								if(actualLoopMonth == 2 && actualLoopDay == DateTime.DaysInMonth(day, 2)){
 									if(DateTime.IsLeapYear(day))
-										numberOfDaysBy30_360Rule += 1;
-									else
 										numberOfDaysBy30_360Rule += 2;
+									else
+										numberOfDaysBy30_360Rule += 3;
+									currentDateValue = new DateTime(actualLoopYear, 3, 1);
 									break;
 								}else{
 									numberOfDaysBy30_360Rule += 1;

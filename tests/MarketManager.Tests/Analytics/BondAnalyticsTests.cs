@@ -76,5 +76,16 @@ namespace MarketManager.Tests.Analytics
             Assert.Equal(5 * 59 / 365.0, actual.AccruedInterest, 9);
             Assert.Equal(59, actual.AccruedInterestDays);
         }
+
+        [Fact]
+        public void ThirtyThreeSixtyCountsFebruaryAsThirtyDays()
+        {
+            // German 30/360 with coupons on 1 Feb: 1 Feb to 1 Mar 2021 is one month of 30 days
+            BondAnalytics bond = FivePercentBullet(new DateTime(2021, 3, 1), DayCountConvention.German_30_360);
+            bond.IssueDate = new DateTime(2020, 2, 1);
+            bond.MaturityDate = new DateTime(2025, 2, 1);
+            bond.Yield = 5;
+            Assert.Equal(30, bond.AccruedInterestDays);
+        }
     }
 }
