@@ -753,9 +753,8 @@ namespace Raldator.Analytics.Bonds
 						}
 					}
 
-					// This result is a year fraction and, unlike the other branches, is not scaled
-					// by the coupon frequency.
-					val = ( days365 / 365.0d + days366 / 366.0d );
+					// The year fraction is scaled by the coupon frequency, like the other branches.
+					val = ( days365 / 365.0d + days366 / 366.0d ) * (double)coupons.Frequency;
 
 					break;
 				default:

@@ -87,5 +87,15 @@ namespace MarketManager.Tests.Analytics
             bond.Yield = 5;
             Assert.Equal(30, bond.AccruedInterestDays);
         }
+
+        [Fact]
+        public void IsdaActualActualAccruesTheCouponOfASemiAnnualBond()
+        {
+            // 15 Jan to 15 Apr 2021 is 90 actual days of 365: accrued = 5 * 90 / 365
+            BondAnalytics bond = FivePercentBullet(new DateTime(2021, 4, 15), DayCountConvention.ISDA_act_act);
+            bond.CouponFrequency = CouponFrequency.SemiAnnually;
+            bond.Yield = 5;
+            Assert.Equal(5 * 90 / 365.0, bond.AccruedInterest, 9);
+        }
     }
 }
