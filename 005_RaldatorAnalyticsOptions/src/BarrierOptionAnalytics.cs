@@ -18,12 +18,12 @@ namespace Raldator.Analytics.Options {
 		protected BarrierOptionType barrierOptionType = BarrierOptionType.None;
 		/// <summary>
 		/// NaN until it is set. Every comparison with NaN is false, so a barrier variant falls
-		/// through to the rebate branch until Barrier is assigned.
+		/// through to its else branch until Barrier is assigned.
 		/// </summary>
 		protected double barrier = double.NaN;
 		/// <summary>
 		/// The rebate R used by terms E and F. It is also taken as the whole fair value when the
-		/// underlying is already on the far side of the barrier.
+		/// underlying of a knock-out is already on the far side of the barrier.
 		/// </summary>
 		private double predeterminedCashPayOff = 0.0;
 
@@ -132,8 +132,8 @@ namespace Raldator.Analytics.Options {
 			return this.Clone();
 		}
 		/// <summary>
-		/// The copy is built from the fields through the long constructor, and only the flags and
-		/// dividend yield listed below are carried across.
+		/// The copy is built from the fields through the long constructor, and only the flags,
+		/// dividend yield, barrier and rebate listed below are carried across.
 		/// </summary>
 		public BarrierOptionAnalytics Clone() {
 			BarrierOptionAnalytics optionAnalytics = new BarrierOptionAnalytics(
@@ -150,6 +150,8 @@ namespace Raldator.Analytics.Options {
 			optionAnalytics.CalculateImpliedVolatilityRequired = this.calculateImpliedVolatilityRequired;
 			optionAnalytics.CalculateFairValue_WithZeroVolaRequired = this.calculateFairValue_WithZeroVolaRequired;
 			optionAnalytics.DividendYield = this.dividendYield;
+			optionAnalytics.Barrier = this.barrier;
+			optionAnalytics.PredeterminedCashPayOff = this.predeterminedCashPayOff;
 			return optionAnalytics;
 		}
 
@@ -211,12 +213,12 @@ namespace Raldator.Analytics.Options {
 					// *******************************
 					this.fairValue = A_ - B_ + D_ + E_;
 				}
-				// This returns true just as the rebate branch does, so a NaN from any term still
+				// This returns true just as the else branch does, so a NaN from any term still
 				// reports success.
 				return true;
 			} else {
-				// precalculated cash pay off when barrier wasn't reached
-				this.fairValue = this.predeterminedCashPayOff;
+				// barrier already reached: worth the vanilla option
+				this.fairValue = CalculateA(1);
 			}
 			return true;
 		}
@@ -243,8 +245,8 @@ namespace Raldator.Analytics.Options {
 				}
 				return true;
 			} else {
-				// precalculated cash pay off when barrier wasn't reached
-				this.fairValue = this.predeterminedCashPayOff;
+				// barrier already reached: worth the vanilla option
+				this.fairValue = CalculateA(1);
 			}
 			return true;
 		}
@@ -270,8 +272,8 @@ namespace Raldator.Analytics.Options {
 					this.fairValue = A_ + E_;
 				}
 			} else {
-				// precalculated cash pay off when barrier wasn't reached
-				this.fairValue = this.predeterminedCashPayOff;
+				// barrier already reached: worth the vanilla option
+				this.fairValue = CalculateA(-1);
 			}
 			return true;
 		}
@@ -298,8 +300,8 @@ namespace Raldator.Analytics.Options {
 					this.fairValue = C_ + E_;
 				}
 			} else {
-				// precalculated cash pay off when barrier wasn't reached
-				this.fairValue = this.predeterminedCashPayOff;
+				// barrier already reached: worth the vanilla option
+				this.fairValue = CalculateA(-1);
 			}
 			return true;
 		}

@@ -22,6 +22,17 @@ namespace MarketManager.Tests.Analytics
         }
 
         [Fact]
+        public void KnockedInBarrierOptionIsWorthTheVanillaOption()
+        {
+            // down-and-in call with the spot 90 already below the barrier 95 is a plain call:
+            // K 100, r = b = 5 % simple, sigma 20 %, T = 1 gives 5.091222
+            BarrierOptionAnalytics call = new BarrierOptionAnalytics(OptionType.Call, BarrierOptionType.DownAndIn, 90, 100, 5, Today, InOneYear, double.NaN, 1, 20);
+            call.CostOfCarryRate = 5;
+            call.Barrier = 95;
+            Assert.Equal(5.091222, call.FairValue, 5);
+        }
+
+        [Fact]
         public void BlackScholesCallAndImpliedVolatilityBack()
         {
             // S = K = 100, 5 % a year (r = ln 1.05), sigma 20 %, T = 365/365:
