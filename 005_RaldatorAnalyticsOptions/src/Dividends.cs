@@ -31,9 +31,8 @@ namespace Raldator.Analytics.Options {
 		public Dividend this[DateTime searchedDate] {
 			get {
 				foreach (Dividend dividend in dividends) {
-					// Compares the stored Date, including its time of day, with the midnight of
-					// searchedDate. A dividend stored with a time component never matches.
-					if (dividend.Date == searchedDate.Date) {
+					// Compares the stored Date and searchedDate by day, ignoring the time of day.
+					if (dividend.Date.Date == searchedDate.Date) {
 						//found
 						return dividend;
 					}
@@ -113,7 +112,7 @@ namespace Raldator.Analytics.Options {
 		public void Delete(DateTime[] datesOfDividendsToDelete) {
 			//go through all "selected" dates
 			foreach (DateTime dateOfDividendToDelete in datesOfDividendsToDelete) {
-				// Lookups use the indexer, so the same time-of-day matching rule applies here.
+				// Lookups use the indexer, so they match by day as well.
 				if (this[dateOfDividendToDelete.Date] != null) {
 					dividends.Remove(this[dateOfDividendToDelete.Date]);
 				}
