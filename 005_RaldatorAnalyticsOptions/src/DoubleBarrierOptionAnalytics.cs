@@ -166,6 +166,8 @@ namespace Raldator.Analytics.Options {
                                                          subscriptionRatio,
                                                          volatility);
 
+            clone.CostOfCarry = this.costOfCarry;
+            clone.PredeterminedCashPayOff = this.predeterminedCashPayOff;
             clone.CalculateImpliedVolatilityRequired = this.calculateImpliedVolatilityRequired;
             clone.CalculateFairValue_WithZeroVolaRequired = this.calculateFairValue_WithZeroVolaRequired;
             clone.DividendYield = this.dividendYield;
@@ -315,10 +317,10 @@ namespace Raldator.Analytics.Options {
             double u = upperBarrier * Math.Exp(c * maturityYears);
             // The log argument needs positive barriers, spot and strike. Zero or negative inputs
             // give NaN or infinity here, which then propagates into fairValue.
-            double d1 = Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (strikePrice * Math.Pow(lowerBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d2 = Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (u * Math.Pow(lowerBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d1TickN = Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (strikePrice * underlyingPrice * Math.Pow(upperBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d2TickN = Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (u * underlyingPrice * Math.Pow(upperBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d1 = (Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (strikePrice * Math.Pow(lowerBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d2 = (Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (u * Math.Pow(lowerBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d1TickN = (Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (strikePrice * underlyingPrice * Math.Pow(upperBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d2TickN = (Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (u * underlyingPrice * Math.Pow(upperBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
             #endregion
 
 
@@ -375,10 +377,10 @@ namespace Raldator.Analytics.Options {
 
             #region Calculation of U, d1, d2, d1_^(nTick), d2_^(nTick)
             double u = upperBarrier * Math.Exp(c * maturityYears);
-            double d1 = Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (strikePrice * Math.Pow(lowerBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d2 = Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (u * Math.Pow(lowerBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d1TickN = Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (strikePrice * underlyingPrice * Math.Pow(upperBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d2TickN = Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (u * underlyingPrice * Math.Pow(upperBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d1 = (Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (strikePrice * Math.Pow(lowerBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d2 = (Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (u * Math.Pow(lowerBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d1TickN = (Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (strikePrice * underlyingPrice * Math.Pow(upperBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d2TickN = (Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (u * underlyingPrice * Math.Pow(upperBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
             #endregion
 
             // The second call sum lowers both exponents by 2 and shifts each d by sigma·sqrt(T).
@@ -435,10 +437,10 @@ namespace Raldator.Analytics.Options {
             // 0. The put integrates between L and K, hence the swapped roles of u and strike in d1
             // and d2.
             double u = lowerBarrier * Math.Exp(q * maturityYears);
-            double d1 = Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (u * Math.Pow(lowerBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d2 = Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (strikePrice * Math.Pow(lowerBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d1TickN = Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (u * underlyingPrice * Math.Pow(upperBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d2TickN = Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (strikePrice * underlyingPrice * Math.Pow(upperBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d1 = (Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (u * Math.Pow(lowerBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d2 = (Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (strikePrice * Math.Pow(lowerBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d1TickN = (Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (u * underlyingPrice * Math.Pow(upperBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d2TickN = (Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (strikePrice * underlyingPrice * Math.Pow(upperBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
             #endregion
 
             // This item goes with the strike term, so it takes the shifted exponents and d values.
@@ -492,10 +494,10 @@ namespace Raldator.Analytics.Options {
 
             #region Calculation of U, d1, d2, d1_^(nTick), d2_^(nTick)
             double u = lowerBarrier * Math.Exp(q * maturityYears);
-            double d1 = Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (u * Math.Pow(lowerBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d2 = Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (strikePrice * Math.Pow(lowerBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d1TickN = Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (u * underlyingPrice * Math.Pow(upperBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
-            double d2TickN = Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (strikePrice * underlyingPrice * Math.Pow(upperBarrier, 2 * n)) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d1 = (Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (u * Math.Pow(lowerBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d2 = (Math.Log(underlyingPrice * Math.Pow(upperBarrier, 2 * n) / (strikePrice * Math.Pow(lowerBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d1TickN = (Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (u * underlyingPrice * Math.Pow(upperBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
+            double d2TickN = (Math.Log(Math.Pow(lowerBarrier, 2 * n + 2) / (strikePrice * underlyingPrice * Math.Pow(upperBarrier, 2 * n))) + (costOfCarry + Math.Pow(volatility, 2) / 2) * maturityYears) / (volatility * Math.Sqrt(maturityYears));
             #endregion
 
             // This item goes with the underlying term, so it keeps the unshifted exponents and d

@@ -48,6 +48,15 @@ namespace MarketManager.Tests.Analytics
         }
 
         [Fact]
+        public void DoubleBarrierCallFollowsIkedaKunitomo()
+        {
+            // S = K = 100, barriers 80 and 130, r 5 %, b 0.05, sigma 20 %, T = 1: 3.247568
+            DoubleBarrierOptionAnalytics call = new DoubleBarrierOptionAnalytics(OptionType.Call, DoubleBarrierOptionType.UpAndOutDownAndOut, 100, 100, 130, 80, 5, Today, InOneYear, double.NaN, 1, 20);
+            call.CostOfCarry = 0.05;
+            Assert.Equal(3.2476, call.FairValue, 3);
+        }
+
+        [Fact]
         public void CurrencyOptionIsGarmanKohlhagenWithSimpleRates()
         {
             // as 013's currency-option fields set it: spot 1.10, strike 1.10, domestic 3 %, foreign 1 %,
