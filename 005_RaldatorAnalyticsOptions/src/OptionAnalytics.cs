@@ -801,9 +801,8 @@ namespace Raldator.Analytics.Options
             double cp = double.NaN;
             if (targetValue == TargetValueType.FairValue)
             {
-                // A fair value is computed only when none is stored yet. A stale but non-NaN value
-                // is used as it is.
-                if (double.IsNaN(fairValue) && !CalculateFairValue())
+                // A fair value is computed when none is stored yet or an input has changed.
+                if ((calculateFairValueRequired || double.IsNaN(fairValue)) && !CalculateFairValue())
                     throw new InvalidOperationException("Classic figures can not be calculated because of missing fair value.");
                 cp = fairValue;
             }
@@ -873,7 +872,7 @@ namespace Raldator.Analytics.Options
             effectiveLeverage = leverage / Math.Pow(1 + premium, 2);
             
             // profit equality
-            profitEquality = strikePrice / (underlyingPrice - optionPrice / subscriptionRatio * Math.Pow(1 + dividendYield / underlyingPrice, maturityYears)) - 1;
+            profitEquality = strikePrice / (underlyingPrice - cp / subscriptionRatio * Math.Pow(1 + dividendYield / underlyingPrice, maturityYears)) - 1;
 
             // profit equality & per annum
             annualizedProfitEquality = profitEquality / maturityYears;
@@ -882,7 +881,7 @@ namespace Raldator.Analytics.Options
             annualizedProfitEqualityPerformance = Math.Pow(strikePrice / (underlyingPrice - cp / subscriptionRatio * Math.Pow(1 + dividendYield / underlyingPrice, maturityYears)), 1 / maturityYears) - 1;
 
             // liquidity benefit
-            liquidityBenefit = strikePrice - strikePrice / Math.Pow(1 + riskFreeInterestRate, maturityYears);
+            liquidityBenefit = strikePrice - strikePrice / Math.Pow(1 + riskFreeInterestRate / 100, maturityYears);
 
             // homogenized spread
             double ap = 1;// ask;
@@ -996,14 +995,14 @@ namespace Raldator.Analytics.Options
                             double timeValue = q_ac / s1 * (1 - Math.Exp((b - r) * T) * criticalityFactorD1_ac);
                             // The surcharge grows with (S/q_ac)^s1, so it is largest when S
                             // approaches the critical price from below.
-                            fairValue = fairValue + timeValue * Math.Pow(S / q_ac, s1);
+                            fairValue = fairValue + timeValue * Math.Pow(S / q_ac, s1) * subscriptionRatio;
                         }
                         else
                         {
                             // At or above the critical price immediate exercise is optimal, so the
-                            // value is the exercise value S - K. It is not multiplied by the
-                            // subscription ratio, unlike the European value above.
-                            fairValue = S - K;
+                            // value is the exercise value S - K. It is multiplied by the
+                            // subscription ratio, like the European value above.
+                            fairValue = (S - K) * subscriptionRatio;
                         }
                     }
                     else if (optionType == OptionType.Put)
@@ -1043,7 +1042,7 @@ namespace Raldator.Analytics.Options
             double riskPreferance = (1 - Y + Math.Sqrt( Math.Pow(Y - 1, 2) + 4 * X)) / 2;
             double q_1 = K / ( 1 - (1 / riskPreferance));
             double riskGZ = 1 - 1 / erT;
-            double factor = -1 * (b * T + 2 * sigma * sqrtT) * K / (q_1 - riskGZ);
+            double factor = -1 * (b * T + 2 * sigma * sqrtT) * K / (q_1 - K);
             // The seed moves from K toward the long-maturity price q_1 by a factor between 0 and
             // 1, which depends on volatility and time.
             double q_2 = K + (q_1 - K) * (1 - Math.Exp(factor));
@@ -1465,6 +1464,8 @@ namespace Raldator.Analytics.Options
             // original see the same instance.
             clone.dividends = this.dividends;
             clone.DividendYield = this.dividendYield;
+            clone.ExerciseType = this.exerciseType;
+            clone.CostOfCarryRate = this.costOfCarryRate;
 
             
             return clone;

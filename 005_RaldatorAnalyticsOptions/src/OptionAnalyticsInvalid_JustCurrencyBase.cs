@@ -1278,7 +1278,7 @@ namespace Raldator.Analytics.Options
             double qInfinite = (1.0 - n + System.Math.Sqrt(System.Math.Pow(n - 1.0, 2.0) + 4.0 * m)) / 2.0;
             double priceInfinite = X / (1.0 - 1.0 / qInfinite);
             double k = 1.0 - 1.0 / erT;
-            double h = -1.0 * (b * T + 2.0 * sigma * sqrtT) * X / (priceInfinite - k);
+            double h = -1.0 * (b * T + 2.0 * sigma * sqrtT) * X / (priceInfinite - X);
             double criticalPrice = X + (priceInfinite - X) * (1.0 - System.Math.Exp(h));
             double d1 = (System.Math.Log(criticalPrice / X) + (b + sigmaSquared / 2.0) * T) / (sigma * sqrtT);
             double d2 = d1 - sigma * sqrtT;
@@ -1448,9 +1448,9 @@ namespace Raldator.Analytics.Options
             double price = double.NaN;
             if (targetValue == TargetValueType.FairValue)
             {
-                // Computes the fair value on demand only if none is cached. A NaN result counts as
-                // invalid input.
-                if (double.IsNaN(fairValue) && !CalculateFairValue())
+                // Computes the fair value on demand when none is cached or an input has changed. A
+                // NaN result counts as invalid input.
+                if ((calculateFairValueRequired || double.IsNaN(fairValue)) && !CalculateFairValue())
                 {
                     exception.InvalidParameters.Add("FairValue", fairValue);
                 }
@@ -1515,7 +1515,7 @@ namespace Raldator.Analytics.Options
             timeValue = price - intrinsicValue;
             // With the example values, 19.6 / 1.0714² ≈ 17.07.
             effectiveLeverage = leverage / System.Math.Pow(1.0 + premium, 2.0);
-            profitEquality = strikePrice / (underlyingPrice - optionPrice / subscriptionRatio * System.Math.Pow(1.0 + dividendYield / underlyingPrice, maturityYears)) - 1.0;
+            profitEquality = strikePrice / (underlyingPrice - price / subscriptionRatio * System.Math.Pow(1.0 + dividendYield / underlyingPrice, maturityYears)) - 1.0;
             annualizedProfitEquality = profitEquality / maturityYears;
             annualizedProfitEqualityPerformance = System.Math.Pow(strikePrice / (underlyingPrice - price / subscriptionRatio * System.Math.Pow(1.0 + dividendYield / underlyingPrice, maturityYears)), 1.0 / maturityYears) - 1.0;
             // Strike minus its present value at the annual rate. X = 100, 5% and T = 1 give 100 -
@@ -1798,6 +1798,8 @@ namespace Raldator.Analytics.Options
             clone.CalculateFairValue_WithZeroVolaRequired = calculateFairValue_WithZeroVolaRequired;
             clone.dividends = dividends;
             clone.DividendYield = dividendYield;
+            clone.ExerciseType = exerciseType;
+            clone.CostOfCarryRate = costOfCarryRate;
             return clone;
         }
 

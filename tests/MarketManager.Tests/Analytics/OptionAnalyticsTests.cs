@@ -76,5 +76,27 @@ namespace MarketManager.Tests.Analytics
             fx.OptionType = OptionType.Put;
             Assert.Equal(0.033073, fx.FairValue, 5);
         }
+
+        [Fact]
+        public void ClassicFiguresFollowAChangedUnderlying()
+        {
+            OptionAnalytics call = AtTheMoneyCall();
+            call.Volatility = 20;
+            Assert.Equal((10.386279 + 100 - 100) / 100, call.Premium, 6);
+            call.UnderlyingPrice = 110;
+            OptionAnalytics fresh = AtTheMoneyCall();
+            fresh.UnderlyingPrice = 110;
+            fresh.Volatility = 20;
+            Assert.Equal((fresh.FairValue + 100 - 110) / 110, call.Premium, 9);
+        }
+
+        [Fact]
+        public void LiquidityBenefitDiscountsTheStrikeAtThePercentRate()
+        {
+            // 100 - 100 / 1.05 = 4.761905
+            OptionAnalytics call = AtTheMoneyCall();
+            call.Volatility = 20;
+            Assert.Equal(4.761905, call.LiquidityBenefit, 5);
+        }
     }
 }
