@@ -213,7 +213,7 @@ namespace Raldator.Common.Data
 		/// </summary>
 		public double GetOriginalValue(double value, DateTime timeStamp)
 		{
-			for (int i = 0, count = innerList.Count; i < count; i++)
+			for (int i = innerList.Count - 1; i >= 0; i--)
 			{
 				value = innerList[i].GetOriginalValue(value, timeStamp);
 			}
