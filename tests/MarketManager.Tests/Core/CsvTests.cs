@@ -36,5 +36,28 @@ namespace MarketManager.Tests.Core
             Assert.Equal(99.5, read[1][read.InnerValueMapping[DataValue.Close]]);
             Assert.Equal(800UL, read[1].Volume);
         }
+
+        [Fact]
+        public void SeriesWrittenWithoutHeaderToABareFileNameIsReadBackByItsValueMapping()
+        {
+            DataSeries series = new DataSeries();
+            series.InnerValueMapping.Add(new[] { DataValue.Close, DataValue.Volume });
+            series.Add(new DateTime(2026, 3, 2, 17, 30, 0), new[] { 101.25 }, 1200);
+            string file = "csv-" + Guid.NewGuid().ToString("N") + ".csv";
+            try
+            {
+                Assert.True(new CsvWriter().Write(series, file));
+
+                DataSeries read = new DataSeries();
+                read.InnerValueMapping.Add(new[] { DataValue.Close, DataValue.Volume });
+                Assert.True(new CsvReader().Read(read, file));
+                Assert.Equal(101.25, read[0][read.InnerValueMapping[DataValue.Close]]);
+                Assert.Equal(1200UL, read[0].Volume);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

@@ -56,6 +56,14 @@ namespace Raldator.Common.Data.Util.IO
 						}
 						dataSeries.InnerValueMapping.Add(dataValues.ToArray());
 					}
+					else
+					{
+						// Without a header the columns follow the series' value mapping.
+						foreach (DataValue dataValue in dataSeries.InnerValueMapping.DataValues)
+						{
+							dataValues.Add(dataValue);
+						}
+					}
 					
 					string line = null;
 					
