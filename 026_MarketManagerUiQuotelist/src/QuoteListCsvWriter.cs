@@ -40,10 +40,10 @@ namespace MarketManager.Ui.Quotelist
 
             try
             {
-                // GetDirectoryName gives null or empty for a bare file name, and Directory.Exists
-                // then returns false.
+                // GetDirectoryName gives null or empty for a bare file name, and no directory is
+                // then created.
                 string directoryName = Path.GetDirectoryName(location);
-                if (!Directory.Exists(directoryName))
+                if (!string.IsNullOrEmpty(directoryName) && !Directory.Exists(directoryName))
                 {
                     Directory.CreateDirectory(directoryName);
                 }

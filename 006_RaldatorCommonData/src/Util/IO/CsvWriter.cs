@@ -20,10 +20,10 @@ namespace Raldator.Common.Data.Util.IO
 			try
 			{
 				// Creates a missing directory. A bare file name yields an empty directory path,
-				// and Directory.Exists and CreateDirectory are then called with it.
+				// and no directory is then created.
 				string directory = Path.GetDirectoryName(filename);
 
-				if (!Directory.Exists(directory))
+				if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
 				{
 					Directory.CreateDirectory(directory);
 				}
