@@ -151,11 +151,11 @@ namespace Raldator.Common.Data.Util
 						}
 						else
 						{
-							// Both differences are end minus target, so the low one is negative
-							// and always smaller; this branch therefore returns low.
-							long lowDiff = list.GetTimeStamp(low).Ticks - timeStamp.Ticks;
+							// Both differences are distances to the target; the nearer neighbour
+							// is returned, and low on a tie.
+							long lowDiff = timeStamp.Ticks - list.GetTimeStamp(low).Ticks;
 							long highDiff = list.GetTimeStamp(high).Ticks - timeStamp.Ticks;
-							return lowDiff < highDiff ? low : high;
+							return lowDiff <= highDiff ? low : high;
 						}
 					}
 				case TimeStampMatchType.Exact: return mid;
