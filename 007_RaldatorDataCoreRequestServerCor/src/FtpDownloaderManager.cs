@@ -16,15 +16,14 @@ using System.Timers;
 namespace Raldator.DataCore.RequestServer.Core
 {
     /// <summary>
-    /// Polls every 10 seconds and starts each configured FTP download once a day, when the current
-    /// time falls inside that task's daily window.
+    /// Polls every 10 seconds and starts each configured FTP download once a day, on the first tick
+    /// at or after that task's daily time.
     /// </summary>
     public class FtpDownloaderManager
     {
         private Timer m_downloadTimer;
         /// <summary>
-        /// Also sets the width of the match window in Execute, so changing the polling period
-        /// changes which ticks count as due.
+        /// Polling period; a task is due on the first tick at or after its daily time.
         /// </summary>
         private int m_donwloadTimerIntervallInSeconds = 10;
         private List<DownloadTask> m_downloadTasks;
@@ -40,8 +39,9 @@ namespace Raldator.DataCore.RequestServer.Core
         {
             if (!m_started)
             {
-                // Called only on the first Start; tasks are appended to the list, so reading the
-                // configuration again would duplicate every download.
+                // Tasks are appended to the list, so a fresh list is used on every Start to keep
+                // reading the configuration from duplicating every download.
+                m_downloadTasks = new List<DownloadTask>();
                 ReadConfiguration();
 
                 Logger.Log.Info("Start ftp download manager...");
@@ -56,7 +56,7 @@ namespace Raldator.DataCore.RequestServer.Core
 
         /// <summary>
         /// The timer is disabled while Execute runs so a slow download cannot overlap the next
-        /// tick, and it is re-enabled even after an exception.
+        /// tick, and it is re-enabled even after an exception, unless Stop was called meanwhile.
         /// </summary>
         private void m_downloadTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -73,7 +73,8 @@ namespace Raldator.DataCore.RequestServer.Core
             }
 
             // Timer starten
-            m_downloadTimer.Enabled = true;
+            if (m_started && sender == m_downloadTimer)
+                m_downloadTimer.Enabled = true;
         }
 
         public void Stop()
@@ -93,14 +94,15 @@ namespace Raldator.DataCore.RequestServer.Core
                 DownloadTask downloadTask = new DownloadTask();
                 downloadTask.Task = cfgTask;
                 downloadTask.DailyLoadTime = cfgTask.DailyLoadTime;
+                downloadTask.LastCheck = DateTime.Now;
 
                 m_downloadTasks.Add(downloadTask);
             }
         }
 
         /// <summary>
-        /// Runs on every tick and downloads each task whose daily time lies within the polling
-        /// window of now.
+        /// Runs on every tick and downloads each task whose daily time was passed since the
+        /// previous tick.
         /// </summary>
         private void Execute()
         {
@@ -119,10 +121,11 @@ namespace Raldator.DataCore.RequestServer.Core
             {
                 DateTime downloadTime = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day, task.DailyLoadTime.Hour.IntValue(), task.DailyLoadTime.Minute.IntValue(), task.DailyLoadTime.Second.IntValue());
                 
-                // The window covers both ends, so with a 10 second interval and a load time of
-                // 06:00:00, any tick from 06:00:00 to 06:00:10 matches. Two ticks landing inside
-                // one window download twice, and a tick delayed past the window skips that day.
-                if(dtNow >= downloadTime && dtNow <= downloadTime.AddSeconds(m_donwloadTimerIntervallInSeconds))
+                // The task is due on the first tick at or after its load time, so it runs once a
+                // day even when a tick is delayed.
+                bool due = task.LastCheck < downloadTime && dtNow >= downloadTime;
+                task.LastCheck = dtNow;
+                if(due)
                 {
                     DateTime dtPrevDay = dtNow.Subtract(new TimeSpan(1, 0, 0, 0));
                     DateTime fileDate = dtNow;
@@ -181,5 +184,7 @@ namespace Raldator.DataCore.RequestServer.Core
         public AbsoluteReloadType DailyLoadTime { get; set; }
 
         public FtpDownloadTask Task { get; set; }
+
+        public DateTime LastCheck { get; set; }
     }
 }
