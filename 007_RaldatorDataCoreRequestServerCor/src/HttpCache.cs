@@ -33,6 +33,8 @@ public class HttpCache : IDisposable
         // tick start a second pass alongside this one.
         _preventiveCachingTimer.Enabled = false;
 
+        try
+        {
         lock (lockObject)
         {
             // Work on a copy, because RemoveFromCache changes the dictionary during this loop and
@@ -101,7 +103,11 @@ public class HttpCache : IDisposable
             }
         }
 
-        _preventiveCachingTimer.Enabled = true;
+        }
+        finally
+        {
+            _preventiveCachingTimer.Enabled = true;
+        }
     }
 
     public void AddToCache(

@@ -53,6 +53,8 @@ namespace Raldator.DataCore.RequestServer.Core
             // disable Timer while execution
             _preventiveCachingTimer.Enabled = false;
 
+            try
+            {
             lock (this.lockObject)
             {
                 // Iterate over a copy because RemoveFromCache changes the dictionary inside the
@@ -129,8 +131,12 @@ namespace Raldator.DataCore.RequestServer.Core
                 } // foreach
             } // lock
 
-            // renable timer for next execution
-            _preventiveCachingTimer.Enabled = true;
+            }
+            finally
+            {
+                // renable timer for next execution
+                _preventiveCachingTimer.Enabled = true;
+            }
         }
 
         public void AddToCache(string url, QuotationInformation newCacheItem, TimeSpan absolutReloadTime, TimeSpan slidingReload, TimeSpan slidingExpiration, bool usePreventiveCaching, ReloadCallbackDelegate reloadCallback)
