@@ -207,6 +207,7 @@ namespace Raldator.DataCore.RequestServer.Core
                 responseData.StatusCode = response.StatusCode;
                 if ((int)response.StatusCode < 400)
                 {
+                    response.Close();
                     return;
                 }
                 else
@@ -214,6 +215,7 @@ namespace Raldator.DataCore.RequestServer.Core
                     responseData.ErrorText = "Delete command returns with result: " + response.StatusDescription;
                     responseData.StatusCode = response.StatusCode;
                     Logger.Log.Error(responseData.ErrorText);
+                    response.Close();
                 }
 
             }
@@ -600,6 +602,7 @@ namespace Raldator.DataCore.RequestServer.Core
                     responseData.StatusCode = (webEx1.Response as HttpWebResponse).StatusCode;
                     Logger.Log.Error(webEx1);
                 }
+                webEx1.Response.Close();
             }
             else
             {
