@@ -21,7 +21,7 @@ public class HttpCache : IDisposable
         _name = name;
         _cacheItems = new Dictionary<string, HttpCacheItem>();
         _preventiveCachingTimer = new System.Timers.Timer();
-        // Tick interval; also sets the width of the absolute reload window.
+        // Tick interval.
         _preventiveCachingTimer.Interval = 10000; //= 10 Sekunden
         _preventiveCachingTimer.Elapsed += preventiveCachingTimer_Elapsed;
         _preventiveCachingTimer.Enabled = true;
@@ -64,12 +64,16 @@ public class HttpCache : IDisposable
                 {
                     if (item.AbsoluteReloadEnabled)
                     {
-                        // Fires only within 10 seconds after the target time, the same as the tick
-                        // interval, so one tick normally falls in the window. AbsoluteReload is
-                        // not advanced here; only AddToCache moves it to the next day.
-                        if ((now >= absoluteReload) && (now <= absoluteReload.AddSeconds(10)))
+                        // Fires on the first tick at or after the target time, and the target
+                        // then moves on to its next daily occurrence.
+                        if (now >= absoluteReload)
                         {
                             Logger.Log.Debug("HttpCache absolute reload time for: " + item.Url + " reached");
+
+                            while (item.AbsoluteReload <= now)
+                            {
+                                item.AbsoluteReload = item.AbsoluteReload.AddDays(1);
+                            }
 
                             if(item.ReloadCallback != null)
                             {

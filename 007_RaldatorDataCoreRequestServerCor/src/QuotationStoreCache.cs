@@ -37,8 +37,7 @@ namespace Raldator.DataCore.RequestServer.Core
 
             // initialisiere PreventivCachingTimer
             _preventiveCachingTimer = new Timer();
-            // Ten seconds. This is also the width of the absolute-reload window checked in the
-            // Elapsed handler.
+            // Ten seconds.
             _preventiveCachingTimer.Interval = 10 * 1000;
             _preventiveCachingTimer.Elapsed += this._preventiveCachingTimer_Elapsed;
             _preventiveCachingTimer.Enabled = true;
@@ -85,12 +84,16 @@ namespace Raldator.DataCore.RequestServer.Core
                         continue;
                     }
 
-                    // The reload only fires if a tick falls within ten seconds after
-                    // AbsoluteReload. A tick that runs later than that misses the reload for this
-                    // cycle.
-                    if (actCacheItem.AbsoluteReloadEnabled && ((actNow >= absoluteReloadTimeEx) && (actNow <= absoluteReloadTimeEx.AddSeconds(10))))
+                    // The reload fires on the first tick at or after AbsoluteReload, and the
+                    // reload time then moves on to its next daily occurrence.
+                    if (actCacheItem.AbsoluteReloadEnabled && (actNow >= absoluteReloadTimeEx))
                     {
                         Logger.Log.Debug("QuotationStoreCache absolute reload time for: " + actCacheItem.Url + " reached");
+
+                        while (actCacheItem.AbsoluteReload <= actNow)
+                        {
+                            actCacheItem.AbsoluteReload = actCacheItem.AbsoluteReload.AddDays(1);
+                        }
 
                         if (actCacheItem.ReloadCallback != null)
                         {
@@ -146,9 +149,9 @@ namespace Raldator.DataCore.RequestServer.Core
                 var isItemAlreadyInCache = false;
                 QuotationInformation cacheItem;
 
-                // The key is stored exactly as given. Get and Remove upper-case their argument, so
-                // an entry is only found there if GalsatoCode is already upper case.
-                string cacheKey = newCacheItem.GalsatoCode;
+                // The key is stored upper case, matching Get and Remove, which upper-case their
+                // argument.
+                string cacheKey = newCacheItem.GalsatoCode.ToUpper();
 
                 // check if new CacheItem is already in cache
                 isItemAlreadyInCache = _galsatoCodeCacheItems.TryGetValue(cacheKey, out cacheItem);
@@ -327,8 +330,8 @@ namespace Raldator.DataCore.RequestServer.Core
             lock (this.lockObject)
             {
                 // Skips null and empty codes and keeps any duplicates in the input. ContainsKey
-                // compares exactly, without upper-casing.
-                ret.AddRange(galsatoCodes.Where(x => !string.IsNullOrEmpty(x) && !_galsatoCodeCacheItems.ContainsKey(x)));
+                // compares the upper-cased code, as keys are stored upper case.
+                ret.AddRange(galsatoCodes.Where(x => !string.IsNullOrEmpty(x) && !_galsatoCodeCacheItems.ContainsKey(x.ToUpper())));
             }
 
             return ret;
