@@ -48,6 +48,8 @@ namespace Raldator.Gdi {
             public BrushStyle BrushStyle;
             public UInt32 Color;
             public HatchStyle HatchStyle;
+            // Upper half of the pointer-sized native hatch field; always zero.
+            private UInt32 hatchStyleHigh;
 
             public LogBrush(BrushStyle brushStyle, Color color, HatchStyle hatchStyle) {
                 this.BrushStyle=brushStyle;
@@ -55,6 +57,7 @@ namespace Raldator.Gdi {
                 // marshalled as is.
                 this.Color=Gdi32.GetColor(color);
                 this.HatchStyle=hatchStyle;
+                this.hatchStyleHigh=0;
             }
         }
 
