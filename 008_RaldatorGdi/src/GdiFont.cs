@@ -87,17 +87,23 @@ namespace Raldator.Gdi
             {
                 get
                 {
-                    // Only the face name, height, weight, italic, underline, strikeout and
-                    // escapement go into the key. Fonts that differ only in orientation, width or
-                    // other fields get the same Id. For example, Arial at height -12, weight 400
-                    // with no style or escapement gives "Arial|-12|400|0|0|0|0".
+                    // Every LogFont field goes into the key, so fonts that differ in any field get
+                    // different Ids. For example, Arial at height -12, weight 400 with no style or
+                    // escapement gives "Arial|-12|400|0|0|0|0|0|0|1|0|0|0|0".
                     return (this.LogFont.FaceName + separator +
                             this.LogFont.Height.ToString() + separator +
                             this.LogFont.Weight.ToString() + separator +
                             this.LogFont.Italic.ToString() + separator +
                             this.LogFont.Underline.ToString() + separator +
                             this.LogFont.StrikeOut.ToString() + separator +
-                            this.LogFont.Escapement.ToString()).GetHashCode();
+                            this.LogFont.Escapement.ToString() + separator +
+                            this.LogFont.Orientation.ToString() + separator +
+                            this.LogFont.Width.ToString() + separator +
+                            this.LogFont.FontCharSet.ToString() + separator +
+                            this.LogFont.OutPrecision.ToString() + separator +
+                            this.LogFont.ClipPrecision.ToString() + separator +
+                            this.LogFont.Quality.ToString() + separator +
+                            this.LogFont.PitchAndFamily.ToString()).GetHashCode();
                 }
             }
 
