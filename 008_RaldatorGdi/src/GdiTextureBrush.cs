@@ -354,16 +354,19 @@ namespace Raldator.Gdi
 			graphicsPath.Construct(hdc);
 			IntPtr pathRegion = Gdi32.PathToRegion(hdc);
 
-			IntPtr prevRegion = IntPtr.Zero;
+			IntPtr prevRegion = Gdi32.CreateRectRgn(0, 0, 0, 0);
 			IntPtr newRegion = IntPtr.Zero;
 
-			if (Gdi32.GetClipRgn(hdc, prevRegion) != 0 && prevRegion != IntPtr.Zero)
+			if (Gdi32.GetClipRgn(hdc, prevRegion) == 1)
 			{
+				newRegion = Gdi32.CreateRectRgn(0, 0, 0, 0);
 				Gdi32.CombineRgn(newRegion, prevRegion, pathRegion, 1);
 			}
 
 			else
 			{
+				Gdi32.DeleteObject(prevRegion);
+				prevRegion = IntPtr.Zero;
 				newRegion = pathRegion;
 			}
 
@@ -430,16 +433,24 @@ namespace Raldator.Gdi
 			// measured against the path's box, not the whole surface.
 			Gdi32.GetRgnBox(pathRegion, out pathBounds);
 
-			IntPtr prevRegion = IntPtr.Zero;
+			// The region bounds are in device coordinates, so the fill runs without a world
+			// transform.
+			GdiTransform.XForm identityTransform = new GdiTransform().Transform;
+			Gdi32.SetWorldTransform(hdc, ref identityTransform);
+
+			IntPtr prevRegion = Gdi32.CreateRectRgn(0, 0, 0, 0);
 			IntPtr newRegion = IntPtr.Zero;
 
-			if (Gdi32.GetClipRgn(hdc, prevRegion) != 0 && prevRegion != IntPtr.Zero)
+			if (Gdi32.GetClipRgn(hdc, prevRegion) == 1)
 			{
+				newRegion = Gdi32.CreateRectRgn(0, 0, 0, 0);
 				Gdi32.CombineRgn(newRegion, prevRegion, pathRegion, 1);
 			}
 
 			else
 			{
+				Gdi32.DeleteObject(prevRegion);
+				prevRegion = IntPtr.Zero;
 				newRegion = pathRegion;
 			}
 
