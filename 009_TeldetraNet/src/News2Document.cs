@@ -23,10 +23,10 @@ namespace Teldetra.Net
         internal static Document Convert(NewsRecord r)
         {
             var d = new Document();
-            // Provider and language go through NoNorms without a null or empty check, so a null
-            // value throws from ToLower and aborts the whole document.
-            NoNorms(d, FieldAgency, r.Provider);
-            NoNorms(d, FieldLanguage, r.Language);
+            // Provider and language are skipped when null or empty, so a missing element adds
+            // no field instead of aborting the whole document.
+            AddSymbol(d, FieldAgency, r.Provider);
+            AddSymbol(d, FieldLanguage, r.Language);
             // WKNs and ISINs share the symbol field, so one query term matches either identifier
             // kind.
             AddSymbols(d, FieldSymbol, r.Wkns);

@@ -27,9 +27,9 @@ namespace GALSATO.MarketServer.MSASubscriber.News
     {
       var d = new Document();
 
-      // Provider and language must be present; a null value throws at ToLower.
-      NoNorms(d, FieldAgency, r.Provider);
-      NoNorms(d, FieldLanguage, r.Language);
+      // Provider and language are skipped when null or empty, so a missing element adds no field.
+      AddSymbol(d, FieldAgency, r.Provider);
+      AddSymbol(d, FieldLanguage, r.Language);
 
       AddSymbols(d, FieldSymbol, r.Wkns);
       AddSymbols(d, FieldSymbol, r.Isins);

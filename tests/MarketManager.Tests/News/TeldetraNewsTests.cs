@@ -39,6 +39,13 @@ namespace MarketManager.Tests.News
         }
 
         [Fact]
+        public void RecordWithoutProviderAndLanguageIsMatched()
+        {
+            var query = NewsQuery.Create("daimler");
+            Assert.True(query.Matches(NewsRecord.Create("<element><date>2010-09-15</date><headline>Daimler steigert Absatz</headline></element>")));
+        }
+
+        [Fact]
         public void AccentedWordsMatchPlainAsciiQuery()
         {
             var query = NewsQuery.CreateBuilder().WithAndOperator().Build("societe generale uber");
