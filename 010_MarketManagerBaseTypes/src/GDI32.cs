@@ -481,8 +481,8 @@ namespace MarketManager.BaseTypes
         [SuppressUnmanagedCodeSecurity]
         public static extern int DeleteDC(IntPtr hDC);
 
-        // The user32 GetCharWidth32 method
-        [DllImport("user32.dll", SetLastError = true)]
+        // The gdi32 GetCharWidth32 method
+        [DllImport("gdi32.dll", SetLastError = true)]
         [SuppressUnmanagedCodeSecurity]
         public static extern bool GetCharWidth32(IntPtr hdc, uint iFirstChar, uint iLastChar, [Out] int[] lpBuffer);
 
