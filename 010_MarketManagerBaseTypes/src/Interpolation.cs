@@ -25,11 +25,11 @@ namespace MarketManager.BaseTypes
     public partial class Interpolation
     {
         /// <summary>
-        /// Static, so every Interpolation instance shares one selection, and setting it through one
-        /// instance changes all others. -1 means nothing is selected, and any getter that indexes
+        /// Held per instance, so each Interpolation object keeps its own selection. -1 means nothing
+        /// is selected, and any getter that indexes
         /// with it throws IndexOutOfRangeException.
         /// </summary>
-        private static int aktuell = -1;                                    // Hier muss der Wert im Setup für jedes
+        private int aktuell = -1;                                    // Hier muss der Wert im Setup für jedes
         // Interpolationsgebiet einzeln beschrieben sein.
         private string[] interArray = { "none", "linear" };
         // Interpolationsarray ("Bezeichnung in Datenbank","Anzeigebezeichnung")

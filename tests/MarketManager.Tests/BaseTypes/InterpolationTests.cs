@@ -25,5 +25,16 @@ namespace MarketManager.Tests.BaseTypes
             interpolation.setInterpolation("none");
             Assert.True(double.IsNaN(interpolation.Wert_interpolieren(10, 16, 100, 103, 101)));
         }
+
+        [Fact]
+        public void EachInterpolationKeepsItsOwnMethod()
+        {
+            new CoreFolders().Initialize();
+            Interpolation linear = new Interpolation();
+            linear.setInterpolation("linear");
+            new Interpolation().setInterpolation("none");
+
+            Assert.Equal(12, linear.Wert_interpolieren(10, 16, 100, 103, 101));
+        }
     }
 }
