@@ -47,9 +47,9 @@ namespace MarketManager.BaseTypes
             this.pdfFileName = wwwPdfFileName;
             this.localFileName = localFileName;
 
-            // Path.Combine inserts a backslash unless baseUrl already ends with '/' or '\'. It
-            // returns wwwPdfFileName alone if that starts with a separator.
-            string resource = Path.Combine(this.baseUrl, this.pdfFileName);
+            // Joins baseUrl and wwwPdfFileName with exactly one '/'. An empty baseUrl leaves
+            // wwwPdfFileName as it is.
+            string resource = string.IsNullOrEmpty(this.baseUrl) ? this.pdfFileName : this.baseUrl.TrimEnd('/') + "/" + this.pdfFileName.TrimStart('/');
 
 
             DownloadRequestBase<object>.DownloadProgressCallbackDelegate progressCallback = new DownloadRequestBase<object>.DownloadProgressCallbackDelegate(progressCallBack);
