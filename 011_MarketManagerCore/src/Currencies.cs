@@ -107,7 +107,7 @@ namespace MarketManager.Core
                 {
                     if (!currency.Direct)
                     {
-                        newCurrency = currency.Clone(name, preferredBase, factorToPreferredBase);
+                        newCurrency = currency.Clone(name, preferredBase, factor * factorToPreferredBase);
                     }
                     else
                     {
@@ -164,11 +164,11 @@ namespace MarketManager.Core
                         {
                             // Return a clone of the preferred base, with adjusted value
                             // and currency 'name'.
-                            resCurrency = this[preferredBase, exchange];
+                            Currency preferredBaseCurrency = this[preferredBase, exchange];
 
-                            if (resCurrency != null)
+                            if (preferredBaseCurrency != null)
                             {
-                                return resCurrency.Clone(name, factor);
+                                return preferredBaseCurrency.Clone(name, factor);
                             }
                         }
                     }
@@ -199,7 +199,8 @@ namespace MarketManager.Core
 
                                     if (resCurrency == null)
                                     {
-                                        bool baseCurrencyDirect = GetCurrency(currency.BaseCurrencyName).Direct;
+                                        Currency baseCurrency = GetCurrency(currency.BaseCurrencyName);
+                                        bool baseCurrencyDirect = baseCurrency != null && baseCurrency.Direct;
 
                                         if (currency.Direct)
                                         {
