@@ -204,6 +204,9 @@ namespace MarketManager.Core.Util.Net
 					catch (Exception e)
 					{
 						AppUtils.Logger.Info("WebResourceStatus: Fehler in Update: " + e.Message + " (" + url + ").");
+						WebException we = e as WebException;
+						if (we != null && we.Response != null)
+							we.Response.Close();
 					}
 					// A failed request leaves webResponse null, which ProcessWebResponse counts as
 					// dead.
@@ -294,6 +297,9 @@ namespace MarketManager.Core.Util.Net
 			catch (Exception e)
 			{
 				AppUtils.Logger.Info("WebResourceStatus: Fehler in BeginGetResponseCallback: " + e.Message + " (" + url + ").");
+				WebException we = e as WebException;
+				if (we != null && we.Response != null)
+					we.Response.Close();
 			}
 			ProcessWebResponse(webResponse);
 		}
