@@ -148,6 +148,8 @@ namespace MarketManager.Data.Advertisement
 
         public void Dispose()
         {
+            dataCore.LoginStatusChanged -= DataCore_LoginStatusChanged;
+
             if (imageElement != null)
             {
                 imageElement.Dispose();
