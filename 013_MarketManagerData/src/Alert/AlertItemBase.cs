@@ -61,12 +61,14 @@ namespace MarketManager.Data.Alert
         }
         /// <summary>
         /// markModified false lets a change (Status) raise Changed without setting the item
-        /// modified. The flag is overwritten, not or-ed, so a later call with false clears an
-        /// earlier true.
+        /// modified. A later call with false leaves an earlier true in place.
         /// </summary>
         protected void OnChanged(bool markModified)
         {
-            this.isModified = markModified;
+            if (markModified)
+            {
+                this.isModified = true;
+            }
             // While any BeginEdit is open the event is only remembered; EndEdit fires it once when
             // the last edit closes.
             if (this.IsEditing)
@@ -597,8 +599,11 @@ namespace MarketManager.Data.Alert
             this.Market = referenceItem.market;
             this.MobileAlert = referenceItem.mobileAlert;
             // Parent is copied as well, so importing from a clone makes this item point to the
-            // same original.
-            this.Parent = referenceItem.parent;
+            // same original, unless this item is that original.
+            if (referenceItem.parent != this)
+            {
+                this.Parent = referenceItem.parent;
+            }
             this.SmsAlert = referenceItem.smsAlert;
             this.SoundAlert = referenceItem.soundAlert;
             this.Status = referenceItem.status;
