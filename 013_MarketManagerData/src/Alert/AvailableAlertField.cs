@@ -164,8 +164,10 @@ namespace MarketManager.Data.Alert
         {
             try
             {
-                StreamWriter serializationStream = new StreamWriter(FileName);
-                XmlSerializationHelper.Serialize(this, serializationStream);
+                using (StreamWriter serializationStream = new StreamWriter(FileName))
+                {
+                    XmlSerializationHelper.Serialize(this, serializationStream);
+                }
             }
             catch (Exception ex)
             {
