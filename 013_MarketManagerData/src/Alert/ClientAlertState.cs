@@ -79,7 +79,7 @@ namespace MarketManager.Data.Alert
             var result = 0;
             if (!State.Equals(other.State))
             {
-                result = 1;
+                result = State.CompareTo(other.State);
             }
             return result;
         }
