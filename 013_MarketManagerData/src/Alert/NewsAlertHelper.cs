@@ -85,6 +85,8 @@ namespace MarketManager.Data.Alert
 
         private bool isNewsAlertsXmlInitialized = false;
 
+        private bool isNewsAlertsXmlReadFailed = false;
+
         #region Fields for the XmlSchemaAnnotation
 
         private const uint FieldIdUser = 0;
@@ -349,6 +351,12 @@ namespace MarketManager.Data.Alert
         /// </summary>
         private void SaveNewsAlerts()
         {
+            if (isNewsAlertsXmlReadFailed)
+            {
+                AppUtils.Logger.Info("NewsAlert. Die NewsAlerts.xml wurde nicht gelesen und wird daher nicht überschrieben.");
+                return;
+            }
+
             XmlWriter writer = null;
             FileStream fileStream = null;
             try
@@ -390,6 +398,7 @@ namespace MarketManager.Data.Alert
                     throw new InvalidOperationException("Doppeltes Laden der NewsAlerts.xml");
                 }
                 isNewsAlertsXmlInitialized = true;
+                isNewsAlertsXmlReadFailed = true;
 
                 var fileName = Path.Combine(
                     AppUtils.Settings.GetDirectory(Core.Settings.Directory.Cache),
@@ -411,6 +420,7 @@ namespace MarketManager.Data.Alert
                     newsAlerts.Items = new List<NewsAlertItem>();
                 }
 
+                isNewsAlertsXmlReadFailed = false;
                 NewsAlertsRequest();
             }
             catch (Exception ex)
