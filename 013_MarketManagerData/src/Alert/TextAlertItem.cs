@@ -266,11 +266,13 @@ namespace MarketManager.Data.Alert
                 this.alertCharValues.InitialValue = alert.alertCharValues.InitialValue;
                 this.alertCharValues.galsatoSymbol = alert.alertCharValues.galsatoSymbol;
 
-                // When the source has field values, they are copied into this instance's existing
-                // fieldValues object, which must already be non-null. The values list is shared by
+                // When the source has field values, they are copied into this instance's
+                // fieldValues object, which is created first if missing. The values list is shared by
                 // reference, not copied.
                 if (alert.fieldValues != null)
                 {
+                    if (this.fieldValues == null)
+                        this.fieldValues = new FieldValueEntry();
                     this.fieldValues.fieldValueKey = alert.fieldValues.fieldValueKey;
                     this.fieldValues.operatorListIndex = alert.fieldValues.operatorListIndex;
                     this.fieldValues.operatorListIndexSpecified = alert.fieldValues.operatorListIndexSpecified;
