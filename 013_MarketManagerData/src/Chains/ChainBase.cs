@@ -208,6 +208,11 @@ namespace MarketManager.Data.Chains
             {
                 // Builds a fresh copy on each read, so callers of the untyped view never share the
                 // typed collection.
+                if (this.elemets == null)
+                {
+                    return null;
+                }
+
                 return new ReadOnlyCollection<object>(this.elemets.Select(p => (object)p).ToList());
             }
         }
