@@ -1024,6 +1024,7 @@ namespace MarketManager.Data
             }
             catch (MarketServerException ex)
             {
+                msApiLogonTimer.Stop();
                 string statusText = "Unbekannte Ursache";
                 switch (ex.ErrorCode)
                 {
