@@ -125,9 +125,9 @@ namespace MarketManager.Data.DataExchange
 		{
 			try
 			{
-				// The builder is created with no explicit capacity while LOCALE_NAME_MAX_LENGTH is
-				// passed as the buffer length.
-				StringBuilder lpLocaleName = new StringBuilder();
+				// The builder is created with LOCALE_NAME_MAX_LENGTH capacity, matching the buffer
+				// length passed.
+				StringBuilder lpLocaleName = new StringBuilder(LOCALE_NAME_MAX_LENGTH);
 				GetUserDefaultLocaleName(lpLocaleName, LOCALE_NAME_MAX_LENGTH);
 
 				return lpLocaleName.ToString();
@@ -299,9 +299,10 @@ namespace MarketManager.Data.DataExchange
 									valueListSeparator = new CultureInfo(GetUserDefaultLocaleName()).TextInfo.ListSeparator;
 								}
 
-								// RTD cells go into the text output only, never into
-								// unicodeStrList, so Unicode mode leaves these cells out.
+								// RTD cells go into both the text output and unicodeStrList, so
+								// Unicode mode keeps these cells in their columns.
 								str = "=" + GetRtdFormulaName() + "(\"MarketManager.RTD\"" + valueListSeparator + "\"\"" + valueListSeparator + "\"" + field.Instrument + "\"" + valueListSeparator + "\"" + field.MetaData.Id.ToString() + "\")";
+								unicodeStrList.Add(str);
 							}
 							else
 							{
