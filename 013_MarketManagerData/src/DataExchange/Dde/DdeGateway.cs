@@ -328,8 +328,27 @@ namespace MarketManager.Data.DataExchange.Dde
 				}
 			}
 			// Runs even when the field is not found, so an alias added just above is still
-			// dropped.
-			ReleaseCorrectedInstrument(originalInstrument, instrument);
+			// dropped, unless another item of the instrument is still advised.
+			if(!IsInstrumentAdvised(instrument))
+			{
+				ReleaseCorrectedInstrument(originalInstrument, instrument);
+			}
+		}
+
+		private bool IsInstrumentAdvised(string instrument)
+		{
+			lock(fieldInfosLock)
+			{
+				foreach(Field advisedField in fieldInfos.Keys)
+				{
+					if(advisedField.Instrument == instrument)
+					{
+						return true;
+					}
+				}
+			}
+
+			return false;
 		}
 
 		private void ddeGateway_OnDdeRequest(string ddeService, string ddeTopic, string ddeItem, ref bool handled)
@@ -392,8 +411,24 @@ namespace MarketManager.Data.DataExchange.Dde
         {
 			Stop();
 
+			lock(fieldInfosLock)
+			{
+				foreach(Field field in fieldInfos.Keys)
+				{
+					field.Changed -= field_Changed;
+					fieldServer.Release(this, field.Instrument, field.MetaData.Id);
+				}
+
+				fieldInfos.Clear();
+			}
+
 			if(ddeGateway != null)
 			{
+				ddeGateway.OnDdeAdviseStart -= new MarketManager.Data.DataExchange.Dde.Galsato.DdeGateway.OnDdeAdviseHandler(ddeGateway_OnDdeAdviseStart);
+				ddeGateway.OnDdeAdviseStop -= new MarketManager.Data.DataExchange.Dde.Galsato.DdeGateway.OnDdeAdviseHandler(ddeGateway_OnDdeAdviseStop);
+				ddeGateway.OnDdeRequest -= new MarketManager.Data.DataExchange.Dde.Galsato.DdeGateway.OnDdeRequestHandler(ddeGateway_OnDdeRequest);
+				ddeGateway.OnDdeError -= new MarketManager.Data.DataExchange.Dde.Galsato.DdeGateway.OnDdeErrorHandler(ddeGateway_OnDdeError);
+				ddeGateway.OnLogMsg -= new MarketManager.Data.DataExchange.Dde.Galsato.DdeGateway.OnLogMsgHandler(ddeGateway_OnLogMsg);
 				ddeGateway = null;
 			}
         }
