@@ -77,7 +77,7 @@ namespace MarketManager.Data.DataLinking.Chaining {
 				throw new ArgumentException("key must not be null", "key");
 			}
 
-			DateTime ts = timeStamp ?? this.CreateNextDateTimeValue();
+			DateTime ts = timeStamp ?? this.GetTimeStampForKey(key) ?? this.CreateNextDateTimeValue();
 
 			// An existing key keeps its stored timestamp. A new key first drops any entry already
 			// holding ts, so one timestamp never stands for two categories.
