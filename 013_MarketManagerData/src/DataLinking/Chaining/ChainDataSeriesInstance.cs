@@ -359,6 +359,7 @@ namespace MarketManager.Data.DataLinking.Chaining
                 // False keeps the chain, series, filter and chain subscriptions, dropping only the
                 // builder and provider.
                 this.TotalCleanup(false);
+                this.currentChainPeriod = null;
 
                 ((ICollection<IDataPoint>)this.dataSeries).Clear();
 
