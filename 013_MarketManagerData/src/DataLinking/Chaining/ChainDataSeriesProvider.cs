@@ -699,6 +699,7 @@ namespace MarketManager.Data.DataLinking.Chaining
             foreach (var jobToRemove in jobsToRemove)
             {
                 RemoveJobFromData(givenJobs, jobToRemove);
+                givenJobs.Remove(jobToRemove);
             }
         }
 
@@ -706,11 +707,9 @@ namespace MarketManager.Data.DataLinking.Chaining
         {
             if (originalJob != null)
             {
-                // This checks the first job in the list, not originalJob itself. In single mode
-                // they are the same job. In multiple mode a list whose first entry is a
-                // fields-consumer job routes every removal through the instrument count, and no
-                // interpolation job is taken out of interpolationCalculations.
-                var originalFieldsConsumerJob = givenJobs.FirstOrDefault() as FieldsConsumerRequestJob;
+                // This checks originalJob itself, so each removal releases the instrument count
+                // or the interpolation registration that belongs to that job.
+                var originalFieldsConsumerJob = originalJob as FieldsConsumerRequestJob;
                 if (originalFieldsConsumerJob != null)
                 {
                     RemoveJobFromFieldsConsumer(originalFieldsConsumerJob);
@@ -733,11 +732,12 @@ namespace MarketManager.Data.DataLinking.Chaining
             List<RequestJob> allJobs;
             if (workingDir.TryGetValue(timeStamp, out allJobs))
             {
-                // Only the fields-consumer counts are released here. Editable jobs are not
-                // disposed, so their PropertyChanged handlers stay attached.
+                // The fields-consumer counts and interpolation registrations are released here.
+                // Editable jobs are not disposed, so their PropertyChanged handlers stay attached.
                 foreach (var job in allJobs)
                 {
                     RemoveJobFromFieldsConsumer(job as FieldsConsumerRequestJob);
+                    interpolationCalculations.Remove(job as InterpolationRequestJob);
                 }
 
                 workingDir.Remove(timeStamp);
@@ -783,7 +783,7 @@ namespace MarketManager.Data.DataLinking.Chaining
                     if (jobToRemove.EqualsLink(timeStamp, link))
                     {
                         returnValue = true;
-                        RemoveJobFromFieldsConsumer(jobToRemove as FieldsConsumerRequestJob);
+                        RemoveJobFromData(allJobsAtTimestamp, jobToRemove);
                         allJobsAtTimestamp.Remove(jobToRemove);
                         if (allJobsAtTimestamp.Count > 0)
                         {
@@ -1112,11 +1112,13 @@ namespace MarketManager.Data.DataLinking.Chaining
             double? sum = null;
             double? max = null;
             double? min = null;
+            int valueCount = 0;
             foreach (var j in jobs)
             {
                 var value = j.CurrentValue;
                 if (value != null)
                 {
+                    valueCount++;
                     sum = (sum ?? 0) + value.Value;
                     if (max == null || max.Value < value.Value)
                     {
@@ -1140,10 +1142,10 @@ namespace MarketManager.Data.DataLinking.Chaining
             // point, or the cloned old values for an existing one.
             if (sum != null)
             {
-                // The average divides by every job at the timestamp, including jobs whose value is
-                // null, so two jobs worth 4 and null give a mid of 2, not 4. With
-                // allowMultipleValues off the loop stops after the first job.
-                sum /= jobs.Count;
+                // The average divides only by the jobs that have a value, so two jobs worth 4 and
+                // null give a mid of 4. With allowMultipleValues off the loop stops after the
+                // first job.
+                sum /= valueCount;
                 foreach (DataValue value in ManagedDataSeries.InnerValueMapping.DataValues)
                 {
                     var innerValue = ManagedDataSeries.InnerValueMapping[value];
@@ -1263,7 +1265,7 @@ namespace MarketManager.Data.DataLinking.Chaining
             double? returnValue = null;
             Field field;
             // A field that is invalid or not a double gives null. That job then adds nothing to
-            // the sum but still counts in the divisor.
+            // the sum and does not count in the divisor.
             if (!string.IsNullOrEmpty(this.runningFieldId) && fieldsConsumer.TryGetField(instrument, this.runningFieldId, out field) &&
                 field != null && field.HasValidValue && field.IsDoubleValue)
             {
