@@ -79,6 +79,7 @@ namespace MarketManager.Data.DataLinking.Chaining.Interpolation
       double[] v = GetDataPointValues(currentPoint.Value, null);
       double[] splineValues = GetDataPointValues(currentPoint.Value, null);
       double[] u = calculationValues[index - 1];
+      double[] prevSplineValues = splineBaseValues[prevPoint.Key];
 
       foreach (var item in dataSeries.InnerValueMapping)
       {
@@ -89,8 +90,8 @@ namespace MarketManager.Data.DataLinking.Chaining.Interpolation
 
         int valueIndex = item.Value;
 
-        // Pivot of the tridiagonal elimination; u is the previous point's reduced right-hand side.
-        double cDividend = sigma * u[valueIndex] + 2;
+        // Pivot of the tridiagonal elimination; prevSplineValues holds the previous point's factor.
+        double cDividend = sigma * prevSplineValues[valueIndex] + 2;
         splineValues[valueIndex] = (sigma - 1.0) / cDividend;
 
         // Difference of the forward and backward slopes, which drives the second derivative at the
@@ -205,7 +206,7 @@ namespace MarketManager.Data.DataLinking.Chaining.Interpolation
         else
         {
           GetXValues(givenPoint1.TimeStamp, givenPoint2.TimeStamp, timeStamp, out x_current, out x_prev, out x_next);
-          denominator = x_next - x_prev;
+          denominator = x_prev - x_next;
           validRange = denominator != 0 && x_next > x_current;
         }
 
