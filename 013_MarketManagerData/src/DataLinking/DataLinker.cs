@@ -880,7 +880,7 @@ namespace MarketManager.Data.DataLinking
 				
 				// The gap pull never starts before the current period border. It goes through the
 				// main pull path, so DataPoolDataReceivedMain handles its completion.
-				DateTime pullFrom = GetRequestBorderByPeriod(timeStampTo);
+				DateTime pullFrom = Info.Period.HasValue ? GetRequestBorderByPeriod(timeStampTo) : timeStampFrom;
 				if (timeStampFrom > pullFrom)
 					pullFrom = timeStampFrom;
 				PullFrom = pullFrom;
@@ -999,6 +999,8 @@ namespace MarketManager.Data.DataLinking
 						fields.Add(nameField);
 						if(tickField != null)
 							fields.Add(tickField);
+						if(tradeIdentifierField != null)
+							fields.Add(tradeIdentifierField);
 						if(volumeField != null)
 							fields.Add(volumeField);
 
