@@ -659,16 +659,16 @@ namespace MarketManager.Data.DataLinking
 
 			// A consumer added meanwhile keeps the pool; otherwise it is unlisted before disposal
 			// so Find never returns a disposed pool.
-			if (this.ranges.ConsumerCount == 0)
+			lock (staticSyncRoot)
 			{
-				WriteTraceLine(TraceLevel.Info, "Timeout mit null Konsumenten.");
-
-				lock (staticSyncRoot)
+				if (this.ranges.ConsumerCount == 0)
 				{
-					instances.Remove(this);
-				}
+					WriteTraceLine(TraceLevel.Info, "Timeout mit null Konsumenten.");
 
-				Dispose();
+					instances.Remove(this);
+
+					Dispose();
+				}
 			}
 		}
 
@@ -717,13 +717,16 @@ namespace MarketManager.Data.DataLinking
 		{
 			// Every pending job and its dependents receives each change of the shared series as it
 			// is inserted by the request.
-			foreach (DataPoolJobWithDependency jobWithDependency in pendingJobs)
+			lock (syncRoot)
 			{
-				FillJobDataSeries(jobWithDependency.Job, e);
-
-				foreach (DataPoolJob dependendJob in jobWithDependency.DependendJobs)
+				foreach (DataPoolJobWithDependency jobWithDependency in pendingJobs)
 				{
-					FillJobDataSeries(dependendJob, e);
+					FillJobDataSeries(jobWithDependency.Job, e);
+
+					foreach (DataPoolJob dependendJob in jobWithDependency.DependendJobs)
+					{
+						FillJobDataSeries(dependendJob, e);
+					}
 				}
 			}
 		}
@@ -807,8 +810,8 @@ namespace MarketManager.Data.DataLinking
 						{
 							IDataPoint dataPoint = this.dataSeries[i];
 
-							// A point is copied only when a validator exists and accepts it.
-							if (job.Validator != null && job.Validator.Validate(dataPoint))
+							// A point is copied when no validator exists or the validator accepts it.
+							if (job.Validator == null || job.Validator.Validate(dataPoint))
 							{
 								job.DataSeries.Add(dataPoint);
 							}
@@ -1041,9 +1044,8 @@ namespace MarketManager.Data.DataLinking
 
 			if (!isDisposed)
 			{
-				// The failing job's callback runs here and again in RemovePendingJob once it
+				// The failing job's callback runs in RemovePendingJob once it
 				// becomes the oldest released job.
-				request.UserData.Key.Job.DataReceivedCallback.Invoke(request.UserData.Key.Job, this.dataSeries, ex);
 				RemovePendingJob(request, ex);
 			}
 		}
@@ -1131,7 +1133,10 @@ namespace MarketManager.Data.DataLinking
 
 			DateTimeRangeTriple ranges = null;
 			// Job ranges use a one-second offset, the step by which adjacent ranges are split.
-			this.ranges.Add(job.Consumer, new DateTimeRange(job.TimeStampFrom, job.TimeStampTo, new TimeSpan(0, 0, 1)), out ranges);
+			lock (syncRoot)
+			{
+				this.ranges.Add(job.Consumer, new DateTimeRange(job.TimeStampFrom, job.TimeStampTo, new TimeSpan(0, 0, 1)), out ranges);
+			}
 
 			Request(job, ranges);
 		}
@@ -1162,25 +1167,25 @@ namespace MarketManager.Data.DataLinking
 
 		public static void Add(DataCore dataCore, DataPoolJob job)
 		{
-			// instanz gibts schon
-			DataPool dataPool = Find(job);
-
-			if (dataPool != null)
+			lock (staticSyncRoot)
 			{
-				// Add on an existing pool runs under the static lock so it cannot race with
-				// timeout removal.
-				lock (staticSyncRoot)
+				// instanz gibts schon
+				DataPool dataPool = Find(job);
+
+				if (dataPool != null)
 				{
+					// Add on an existing pool runs under the static lock so it cannot race with
+					// timeout removal.
 					dataPool.Add(job);
 				}
-			}
-			else
-			{
-				// Construction runs outside the lock, so two callers could both miss in Find for
-				// the same key.
-				dataPool = new DataPool(dataCore, job);
+				else
+				{
+					// Construction runs under the lock, so two callers cannot both miss in Find for
+					// the same key.
+					dataPool = new DataPool(dataCore, job);
 
-				instances.Add(dataPool);
+					instances.Add(dataPool);
+				}
 			}
 		}
 
