@@ -59,9 +59,9 @@ namespace MarketManager.Data.Fields
                     string priceId = null;
                     string dateId = null;
                     string timeId = null;
-                    // The price id is read only when the parent id is non-null, so a row without a
-                    // parent yields a null price id.
-                    if (!fieldIdRow.IsAnyYieldFieldIds_IdNull())
+                    // The price id is read only when it is non-null, so a row without a price id
+                    // yields a null price id.
+                    if (!fieldIdRow.IsYieldPriceIdNull())
                         priceId = fieldIdRow.YieldPriceId;
                     if (!fieldIdRow.IsYieldDateIdNull())
                         dateId = fieldIdRow.YieldDateId;

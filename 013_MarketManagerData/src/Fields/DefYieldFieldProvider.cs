@@ -65,8 +65,7 @@ namespace MarketManager.Data.Fields
                     string dateId = null;
                     string timeId = null;
 
-                    // This checks the parent relation's id column before reading YieldPriceId.
-                    if (!fieldRow.IsDefYieldFieldIds_IdNull())
+                    if (!fieldRow.IsYieldPriceIdNull())
                     {
                         priceId = fieldRow.YieldPriceId;
                     }

@@ -68,9 +68,7 @@ namespace MarketManager.Data.Fields
                     string dateId = null;
                     string timeId = null;
 
-                    // This checks the id column of the parent relation, not YieldPriceId itself,
-                    // before reading the price id.
-                    if (!fieldRow.IsISMAYieldFieldIds_IdNull())
+                    if (!fieldRow.IsYieldPriceIdNull())
                     {
                         priceId = fieldRow.YieldPriceId;
                     }

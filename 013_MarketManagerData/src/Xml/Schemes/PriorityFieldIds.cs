@@ -90,7 +90,7 @@ namespace MarketManager.Data.Xml.Schemes
 
             public int Quality { get { return Get<int>("Quality"); } }
 
-            public bool IsDefYieldFieldIds_IdNull() { return Null("DefYieldFieldIds_Id"); }
+            public bool IsYieldPriceIdNull() { return Null("YieldPriceId"); }
 
             public bool IsYieldDateIdNull() { return Null("YieldDateId"); }
 
@@ -120,7 +120,7 @@ namespace MarketManager.Data.Xml.Schemes
 
             public int Quality { get { return Get<int>("Quality"); } }
 
-            public bool IsAnyYieldFieldIds_IdNull() { return Null("AnyYieldFieldIds_Id"); }
+            public bool IsYieldPriceIdNull() { return Null("YieldPriceId"); }
 
             public bool IsYieldDateIdNull() { return Null("YieldDateId"); }
 
@@ -150,7 +150,7 @@ namespace MarketManager.Data.Xml.Schemes
 
             public int Quality { get { return Get<int>("Quality"); } }
 
-            public bool IsISMAYieldFieldIds_IdNull() { return Null("ISMAYieldFieldIds_Id"); }
+            public bool IsYieldPriceIdNull() { return Null("YieldPriceId"); }
 
             public bool IsYieldDateIdNull() { return Null("YieldDateId"); }
 
