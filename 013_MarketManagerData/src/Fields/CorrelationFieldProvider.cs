@@ -541,7 +541,7 @@ namespace MarketManager.Data.Fields
       /// </summary>
       private int GetWindowSize()
       {
-        if(null == CorrelationFieldProvider.RequestedLongtermParams[longtermSignatures[0]] || null == CorrelationFieldProvider.RequestedLongtermParams[longtermSignatures[1]])
+        if(null == LongtermParametersFrom || null == LongtermParametersTo)
         {
           return 1;
         }
@@ -590,7 +590,7 @@ namespace MarketManager.Data.Fields
       /// </summary>
       internal void StartCalculation()
       {
-        if (null == CorrelationFieldProvider.RequestedLongtermParams[longtermSignatures[0]] || null == CorrelationFieldProvider.RequestedLongtermParams[longtermSignatures[1]])
+        if (null == LongtermParametersFrom || null == LongtermParametersTo)
         {
           return;
         }
