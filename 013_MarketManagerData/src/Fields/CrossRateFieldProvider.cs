@@ -495,7 +495,7 @@ namespace MarketManager.Data.Fields
 						// from the from-currency list.
 						DateTime timeStamp = (toHasAsk || toHasBid || toHasLast) ?
 							GetTimeStamp(toFieldList, directToCurrency.Currency.Instrument)
-							: GetTimeStamp(fromFieldList, directToCurrency.Currency.Instrument);
+							: GetTimeStamp(fromFieldList, directFromCurrency.Currency.Instrument);
 
 						updatedFields = (resultFieldList == null) ? new FieldList() : resultFieldList;
 						bool isDelayed = directToCurrency.LastField.IsDelayed;
