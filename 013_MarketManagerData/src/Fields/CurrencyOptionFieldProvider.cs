@@ -668,7 +668,7 @@ namespace MarketManager.Data.Fields
 
             // With the timer running, inputs are only stored here and CalculateFields computes on
             // the next tick. Otherwise results go into this same change event.
-            if (provider.TimerInterval == 0)
+            if (provider.TimerInterval <= 0)
             {
               SetValuesForCalculateFields(e, null, instrumentList);
             }
