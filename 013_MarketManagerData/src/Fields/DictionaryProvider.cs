@@ -857,10 +857,27 @@ namespace MarketManager.Data.Fields
     {
       Field sourceField = this.GetSourceField(request);
       DictionaryFieldMapItem dictionaryFieldMapItem = (DictionaryFieldMapItem)this.FieldCache.MetaData[request.FieldId];
-      // Removing any one mapped field unsubscribes the source and drops its whole mapping,
-      // including other fields mapped from the same source.
-      this.fields.Remove(this.FieldCache[request.Instrument, dictionaryFieldMapItem.SourceId]);
-      this.fieldMapping.Remove(sourceField);
+      // The source is unsubscribed and its whole mapping dropped only when no other field mapped
+      // from the same source is still requested for the instrument.
+      bool sourceStillUsed = false;
+      List<string> sharedIds;
+
+      if (this.fieldMappingsWithSameSourceField.TryGetValue(dictionaryFieldMapItem.SourceId, out sharedIds))
+      {
+        foreach (string id in sharedIds)
+        {
+          if (id != request.FieldId && (this.GetFields(false).Contains(id, request.Instrument) || this.GetFields(true).Contains(id, request.Instrument)))
+          {
+            sourceStillUsed = true;
+          }
+        }
+      }
+
+      if (!sourceStillUsed)
+      {
+        this.fields.Remove(this.FieldCache[request.Instrument, dictionaryFieldMapItem.SourceId]);
+        this.fieldMapping.Remove(sourceField);
+      }
 
       // The cache entry is removed only when no remaining request still uses this field for the
       // instrument.
