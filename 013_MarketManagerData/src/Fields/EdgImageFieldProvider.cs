@@ -101,10 +101,12 @@ namespace MarketManager.Data.Fields
 
 		void XmlInterfaceFailed(XmlInterfaceRequestBase<object> xmlInterfaceRequest, Exception ex)
 		{
-			// On failure only the URL recap is cleared; the local image field gets no value from
-			// this path.
+			// On failure the URL recap is cleared and the local image field is completed with null.
 			foreach (EdgImageParameters parameters in xmlInterfaceRequest)
+			{
 				RemovePendingRecap(parameters.Instrument, FieldIdImageUrl);
+				DownloadCompleted(parameters.Instrument, null);
+			}
 		}
 
 		void ProcessRequests(List<FieldRequest> requests)
@@ -161,6 +163,8 @@ namespace MarketManager.Data.Fields
 
 		protected override void OnFieldRemoved(FieldRequest request)
 		{
+			if (request.FieldId != FieldIdTopScore)
+				return;
 			fields.Remove(request.Instrument);
 			RemovePendingRecap(request.Instrument, FieldIdTopScore);
 			RemoveFromCache(request.Instrument, new string[] { FieldIdTopScore });
@@ -232,9 +236,8 @@ namespace MarketManager.Data.Fields
 					string authentication, authenticationType;
 					XmlInterfaceRequest.GetDefaultAuthentication(dataCore, out authentication, out authenticationType);
 					var authParams = "authentication=" + authentication + "&authenticationType=" + authenticationType + "&";
-					// With no '?', ndx is -1, so the auth parameters are prefixed to the whole
-					// URL: "a.png" becomes "authentication=..&authenticationType=..&a.png".
-					url = url.Substring(0, ndx + 1) + authParams + url.Substring(ndx + 1);
+					// With no '?', a query part holding the auth parameters is appended to the URL.
+					url = ndx > -1 ? url.Substring(0, ndx + 1) + authParams + url.Substring(ndx + 1) : url + "?" + authParams;
 
 					string absoluteUrl = baseUrl + (baseUrl.EndsWith("/") ? "" : "/") + url;
 					// One file per instrument, so a new download overwrites the previous image,
