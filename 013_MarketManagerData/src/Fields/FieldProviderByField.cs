@@ -108,8 +108,12 @@ namespace MarketManager.Data.Fields
         /// instrument-based order.
         /// </summary>
         protected internal override void AddPendingRecapForAll() {
-            AddPendingRecapForAllInternal(this.recapFields);
-            AddPendingRecapForAllInternal(this.updateFields);
+            lock (this.recapFields.SyncRoot) {
+                AddPendingRecapForAllInternal(this.recapFields);
+            }
+            lock (this.updateFields.SyncRoot) {
+                AddPendingRecapForAllInternal(this.updateFields);
+            }
         }
 
         /// <summary>

@@ -420,12 +420,14 @@ namespace MarketManager.Data.Fields
         /// The update table is queued before the recap table.
         /// </summary>
         protected internal override void AddPendingRecapForAll() {
-            AddPendingRecapForAllInternal(this.updateInstruments);
-            AddPendingRecapForAllInternal(this.recapInstruments);
+            lock (this.cb) {
+                AddPendingRecapForAllInternal(this.updateInstruments);
+                AddPendingRecapForAllInternal(this.recapInstruments);
+            }
         }
 
         /// <summary>
-        /// The walk is not locked, so callers must not let Request or Release run at the same time.
+        /// The walk runs under cb, the lock Request and Release take.
         /// </summary>
         protected override void AddPendingRecapForAllInternal(IEnumerable<KeyValuePair<string, Dictionary<string, List<object>>>> dictionary) {
             foreach (KeyValuePair<string, Dictionary<string, List<object>>> i in dictionary) {
