@@ -497,9 +497,9 @@ namespace MarketManager.Data.Fields
 
 		internal void OnInstrumentUnavailable(InstrumentUnavailableEventArgs e)
 		{
-			// The handler is checked on the calling thread. If it is removed before the posted
-			// call runs, OnInstrumentUnavailableInternal throws a NullReferenceException on the
-			// interface thread.
+			// The handler is checked on the calling thread. It may be removed before the posted
+			// call runs, so OnInstrumentUnavailableInternal checks it again on the interface
+			// thread.
 			if (InstrumentUnavailable != null)
 			{
 				if (UiThreadHelper.HasInstance)
@@ -517,7 +517,11 @@ namespace MarketManager.Data.Fields
 
 		private void OnInstrumentUnavailableInternal(InstrumentUnavailableEventArgs e)
 		{
-			InstrumentUnavailable(this, e);
+			EventHandler<InstrumentUnavailableEventArgs> handler = InstrumentUnavailable;
+			if (handler != null)
+			{
+				handler(this, e);
+			}
 		}
 
 		public event EventHandler<NameChangedEventArgs> NameChanged;
@@ -539,7 +543,11 @@ namespace MarketManager.Data.Fields
 
 		private void OnNameChangedInternal(NameChangedEventArgs e)
 		{
-			NameChanged(this, e);
+			EventHandler<NameChangedEventArgs> handler = NameChanged;
+			if (handler != null)
+			{
+				handler(this, e);
+			}
 		}
 
 		public event EventHandler<ProviderAvailableEventArgs> ProviderAvailable;
@@ -1253,9 +1261,9 @@ namespace MarketManager.Data.Fields
 		{
 			FieldProvider fieldProvider;
 			// The && short-circuit stops IsSnapshotField from being called on a failed lookup. An
-			// inactive field, however, returns true with a null provider, and that call would
-			// throw here.
-			return this.GetFieldProvider(fieldMetaData, instrument, out fieldProvider) && fieldProvider.IsSnapshotField(fieldMetaData, instrument);
+			// inactive field, however, returns true with a null provider, which is excluded
+			// before the call.
+			return this.GetFieldProvider(fieldMetaData, instrument, out fieldProvider) && fieldProvider != null && fieldProvider.IsSnapshotField(fieldMetaData, instrument);
 		}
 
 		public bool IsSnapshotField(Field field)
@@ -2027,8 +2035,8 @@ namespace MarketManager.Data.Fields
             this.GetFieldProvider(fieldMetaData, instrument, out fieldProvider);
 
             // Calls the provider without checking the resolution result, so fieldProvider can be
-            // null for inactive or unresolvable fields.
-            return fieldProvider.IsMsApiDependent(instrument, fieldMetaData.Id);
+            // null for inactive or unresolvable fields; such fields are not dependent.
+            return fieldProvider != null && fieldProvider.IsMsApiDependent(instrument, fieldMetaData.Id);
         }
 
         #endregion MsApi Dependency
