@@ -64,8 +64,8 @@ namespace MarketManager.Data.Fields
             }
 
             /// <summary>
-            /// This replaces the pending data; it does not merge with it. Data is kept after a
-            /// tick, so the same changes are sent again on every tick until newer data arrives.
+            /// This replaces the pending data; it does not merge with it. Data is cleared once a
+            /// tick has delivered it.
             /// </summary>
             public void AddData(object sender, Dictionary<string, FieldList> data)
             {
@@ -91,6 +91,8 @@ namespace MarketManager.Data.Fields
             {
                 if (this.data != null)
                 {
+                    Dictionary<string, FieldList> data = this.data;
+                    this.data = null;
                     callback(sender, new FieldCache.FieldCacheChangedEventArgs(data, FieldCache.FieldCacheChangeType.Update));
                 }
             }
@@ -119,10 +121,20 @@ namespace MarketManager.Data.Fields
             {
                 if (this.data != null)
                 {
-                    // This copy holds the same FieldList instances as the pending data, so changes
-                    // the callback makes to a list can be seen when the lists are compared
-                    // afterwards.
-                    Dictionary<string, FieldList> fields = new Dictionary<string, FieldList>(this.data);
+                    Dictionary<string, FieldList> data = this.data;
+                    this.data = null;
+                    // This copy holds its own FieldList instances, so changes the callback makes
+                    // to a list can be seen when the lists are compared afterwards.
+                    Dictionary<string, FieldList> fields = new Dictionary<string, FieldList>();
+                    foreach (var pair in data)
+                    {
+                        FieldList copy = new FieldList();
+                        foreach (Field field in pair.Value)
+                        {
+                            copy.Add(field);
+                        }
+                        fields.Add(pair.Key, copy);
+                    }
                     callback(sender, new FieldCache.FieldCacheChangedEventArgs(fields, FieldCache.FieldCacheChangeType.Update));
 
                     var notifiedFields = new Dictionary<string, FieldList>();
