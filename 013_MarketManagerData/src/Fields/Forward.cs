@@ -92,8 +92,8 @@ namespace MarketManager.Data.Fields
         /// </summary>
         ICurrency ICurrency.Clone(double factor)
         {
-            // Builds a new instance from this instance's stored fields, including its own factor.
-            return new Forward(this.name, this.baseCurrencyName, this.instrument, this.factor, this.direct);
+            // Builds a new instance from this instance's stored fields, using the given factor.
+            return new Forward(this.name, this.baseCurrencyName, this.instrument, factor, this.direct);
         }
 	}
 }
