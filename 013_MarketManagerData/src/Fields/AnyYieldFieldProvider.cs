@@ -42,8 +42,8 @@ namespace MarketManager.Data.Fields
             metaData.Add(new FieldMetaData(qualityFieldId, AppUtils.Translations["FS.YFP.YieldQuality_Title"], "", AppUtils.Translations["FS.YFP.YieldQuality_Desc"], FieldDataType.Int, true, false));
             FieldCache.MetaData.Add(Id, metaData);
 
-            // dateFieldId is not in this list. The date output is still written during processing.
-            fieldIds = new string[] { priceFieldId, fieldIdFieldId, typeFieldId, timeFieldId, qualityFieldId };
+            // dateFieldId is included in this list, as its metadata is registered.
+            fieldIds = new string[] { priceFieldId, fieldIdFieldId, typeFieldId, dateFieldId, timeFieldId, qualityFieldId };
 
         }
 

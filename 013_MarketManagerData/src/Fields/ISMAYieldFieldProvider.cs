@@ -52,8 +52,8 @@ namespace MarketManager.Data.Fields
 
             FieldCache.MetaData.Add(this.Id, fieldMeta);
 
-            // dateFieldId is not included in this list, although its metadata is registered.
-            fieldIds = new string[] { priceFieldId, fieldIdFieldId, typeFieldId, timeFieldId, qualityFieldId };
+            // dateFieldId is included in this list, as its metadata is registered.
+            fieldIds = new string[] { priceFieldId, fieldIdFieldId, typeFieldId, dateFieldId, timeFieldId, qualityFieldId };
         }
 
         protected override List<FieldIdsData> FillListFieldIdData(PriorityFieldIds priorityFieldsIds)

@@ -43,8 +43,8 @@ namespace MarketManager.Data.Fields
             metaData.Add(new FieldMetaData(qualityFieldId, AppUtils.Translations["FS.LPFP.LastPriceQuality_Title"], "", AppUtils.Translations["FS.LPFP.LastPriceQuality_Desc"], FieldDataType.Int, true, false));
             FieldCache.MetaData.Add(Id, metaData);
 
-            // dateFieldId is defined in the metadata but is not part of fieldIds.
-            fieldIds = new string[] { priceFieldId, fieldIdFieldId, typeFieldId, timeFieldId, qualityFieldId };
+            // Every field defined in the metadata is part of fieldIds.
+            fieldIds = new string[] { priceFieldId, fieldIdFieldId, typeFieldId, dateFieldId, timeFieldId, qualityFieldId };
         }
 
         protected override List<FieldIdsData> FillListFieldIdData(PriorityFieldIds priorityFieldsIds)
