@@ -111,7 +111,7 @@ namespace MarketManager.Data.Fields
                     }
 
                     // Runs after any news field removal, including one for an unknown instrument.
-                    if (this.hasNewsRequests.Count == 0)
+                    if (this.hasNewsRequests.Count == 0 && clockRequest != null)
                     {
                         clockRequest.Dispose();
                         clockRequest = null;
@@ -780,11 +780,10 @@ namespace MarketManager.Data.Fields
                     hasNewsField.IntegerValue = 1;
                     timer.Stop();
                     TimeSpan wait = new TimeSpan(newsTimeInHours, 0, 0).Subtract(diff);
-                    // Only the hours, minutes and seconds of the wait are used, so whole days and
-                    // milliseconds are dropped. With a 2 hour window and news 30 minutes old, wait
-                    // is 1:30:00 and the interval is 5,400,000 ms. A zero wait would give an
-                    // interval of 0.
-                    timer.Interval = (wait.Hours * 3600 + wait.Minutes * 60 + wait.Seconds) * 1000;
+                    // The whole wait, days included, is used as the interval. With a 2 hour window
+                    // and news 30 minutes old, wait is 1:30:00 and the interval is 5,400,000 ms.
+                    // The interval is kept between 1 ms and the largest int value.
+                    timer.Interval = (int)Math.Max(1, Math.Min(int.MaxValue, wait.TotalMilliseconds));
                     timer.Start();
                 }
                 else
