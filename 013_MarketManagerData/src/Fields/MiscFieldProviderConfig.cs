@@ -36,9 +36,12 @@ namespace MarketManager.Data.Fields
 			string uri = GetConfigFileUri();
 			if (File.Exists(uri))
 			{
-				// A file that exists but holds no list leaves ConfiguratedFlagFieldIds null, and
-				// IsConfigured then throws.
+				// A file that exists but holds no list is treated as an empty list.
 				config = XmlSerializationHelper.Deserialize<MiscFieldProviderConfig>(File.ReadAllText(uri));
+				if (config.ConfiguratedFlagFieldIds == null)
+				{
+					config.ConfiguratedFlagFieldIds = new List<string>();
+				}
 			}
 			else
 			{
