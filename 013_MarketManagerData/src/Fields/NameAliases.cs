@@ -99,14 +99,18 @@ namespace MarketManager.Data.Fields
         nameAliasesTable.Remove(alias);
         // Guards make a repeated Add of the same pair leave no duplicate, though the event is
         // raised again.
+        string oldName;
+        List<string> oldAliases;
+        if (aliasNameTable.TryGetValue(alias, out oldName) && oldName != name
+          && nameAliasesTable.TryGetValue(oldName, out oldAliases))
+        {
+          oldAliases.Remove(alias);
+        }
         if (!aliases.Contains(alias))
         {
           aliases.Add(alias);
         }
-        if (!aliasNameTable.ContainsKey(alias))
-        {
-          aliasNameTable.Add(alias, name);
-        }
+        aliasNameTable[alias] = name;
         OnAliasAdded(new AliasAddedEventArgs(name, alias));
       }
     }
@@ -155,12 +159,14 @@ namespace MarketManager.Data.Fields
       return new string[0];
     }
     /// <summary>
-    /// Scans the forward table without the lock and returns the input itself when no master lists
+    /// Scans the forward table under the lock and returns the input itself when no master lists
     /// it.
     /// </summary>
     public string GetNameFromAlias(string name)
     {
       string realName = name;
+      lock (dictionariesLock)
+      {
       foreach (string masterAlias in nameAliasesTable.Keys)
       {
         foreach (string alias in nameAliasesTable[masterAlias])
@@ -171,6 +177,7 @@ namespace MarketManager.Data.Fields
             return realName;
           }
         }
+      }
       }
         return realName;
 
