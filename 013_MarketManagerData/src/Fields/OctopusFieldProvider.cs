@@ -233,7 +233,7 @@ namespace MarketManager.Data.Fields
 					// old value and is not reported.
 					resultFieldUpdated = SetDelta(fieldId1, fieldId2, target);
 				}
-				else
+				else if (Array.IndexOf(this.FieldIds, source.MetaData.Id) >= 0)
 				{
 					target.IntegerValue = source.IntegerValue;
 					resultFieldUpdated = true;
