@@ -100,7 +100,8 @@ namespace MarketManager.Data.Fields
 				TimePeriod timePeriod = period;
 				if (timePeriod == TimePeriod.Week)
 				{
-					return value;
+					// Week is folded into Days, so it is not counted here as well.
+					return 0;
 				}
 				return 0;
 			}
