@@ -454,12 +454,13 @@ namespace MarketManager.Data.Fields
         public static List<string> GetMatchingValutaList(string currencyIsoFrom, string currencyIsoTo, string prefferedExchange)
         {
             List<string> valutaList = new List<string>();
-            if (ValutaInterpolationFieldProvider.ValutasDict == null || ValutaInterpolationFieldProvider.ValutasDict.ValutasList == null)
+            if (ValutaInterpolationFieldProvider.ValutasDict == null || ValutaInterpolationFieldProvider.ValutasDict.ValutasList == null
+                || OutrightFieldProvider.spotInstruments == null)
             {
                 return valutaList;
             }
 
-            // spotInstruments is not checked for null here, unlike GetAvailableCurrencies.
+            // spotInstruments is checked for null above, as in GetAvailableCurrencies.
             ForwardRequestDict dict = (ForwardRequestDict)OutrightFieldProvider.spotInstruments;
 
             bool isFirstTime = true;
