@@ -180,7 +180,7 @@ namespace MarketManager.Data.Fields
 						while (checkConsumer is FieldProviderByInstrument.SubstituteConsumer)
 						{
 							checkConsumer = ((FieldProviderByInstrument.SubstituteConsumer)checkConsumer).Consumer;	// may be another SubstituteConsumer
-							if (!this.HasPendingProvidersAfterFieldRemoved(checkConsumer, fieldProvider, instrument, fieldId))
+							if (checkConsumer != null && !this.HasPendingProvidersAfterFieldRemoved(checkConsumer, fieldProvider, instrument, fieldId))
 							{
 								this.providers.Remove(checkConsumer);
 								consumers.Add(checkConsumer);
@@ -355,13 +355,16 @@ namespace MarketManager.Data.Fields
 							{
 								// all handled
 								List<object> consumers = new List<object>();
-								// Only the directly wrapped consumer is reported here, without
-								// checking whether it still has other pending providers.
+								// Only the directly wrapped consumer is reported here, and only
+								// when it has no other pending providers.
 								if (consumer is FieldProviderByInstrument.SubstituteConsumer)
 								{
 									object substConsumer = ((FieldProviderByInstrument.SubstituteConsumer)consumer).Consumer;
-									consumers.Add(substConsumer);
-									this.providers.Remove(substConsumer);
+									if (substConsumer != null && !this.HasPendingProvidersAfterFieldRemoved(substConsumer, fieldProvider, instrument, ""))
+									{
+										consumers.Add(substConsumer);
+										this.providers.Remove(substConsumer);
+									}
 								}
 
 								this.providers.Remove(consumer);
@@ -455,7 +458,7 @@ namespace MarketManager.Data.Fields
 		}
 
 		/// <summary>
-		/// Reads without taking providersLock.
+		/// Reads under providersLock.
 		/// </summary>
 		internal bool Contains(FieldProvider provider, object firstConsumer, string instrument, string fieldId)
 		{
@@ -463,10 +466,13 @@ namespace MarketManager.Data.Fields
 			Dictionary<string, List<string>> instruments;
 			List<string> fields;
 
-			return this.providers.TryGetValue(firstConsumer, out fieldProviders)
+			lock (this.providersLock)
+			{
+				return this.providers.TryGetValue(firstConsumer, out fieldProviders)
 					&& fieldProviders.TryGetValue(provider, out instruments)
 					&& instruments.TryGetValue(instrument, out fields)
 					&& fields.Contains(fieldId);
+			}
 		}
 	}
 }
