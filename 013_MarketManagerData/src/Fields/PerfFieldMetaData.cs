@@ -111,8 +111,9 @@ namespace MarketManager.Data.Fields
 			FieldMetaData value;
 			if (metaData.TryGetValue(perfFieldMetaData.Id, out value, false))
 			{
-				// The cast throws if a different metadata type was stored under the same id.
-				return (PerfFieldMetaData)value;
+				// If a different metadata type was stored under the same id, the new instance is
+				// returned without being registered.
+				return value as PerfFieldMetaData ?? perfFieldMetaData;
 			}
 			metaData.Add(perfFieldMetaData);
 			return perfFieldMetaData;
