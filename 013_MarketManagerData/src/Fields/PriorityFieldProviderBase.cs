@@ -81,11 +81,11 @@ namespace MarketManager.Data.Fields
         {
             string instrument = request.Instrument;
 
-            // Locks are taken in the order currentDataLock, then cb. Other paths take cb first and
-            // currentDataLock second. Changing either order risks a deadlock.
-            lock (currentDataLock)
+            // Locks are taken in the order cb, then currentDataLock, the same order as the other
+            // paths. Changing either order risks a deadlock.
+            lock (cb)
             {
-                lock (cb)
+                lock (currentDataLock)
                 {
                     if (requests.ContainsKey(instrument))
                     {
@@ -107,7 +107,8 @@ namespace MarketManager.Data.Fields
                 // Only update requests clear currentData. Once currentData holds an instrument,
                 // HasCurrentData reports it as served even though the value stored there is null.
                 if (request.Update)
-                    currentData.Remove(instrument);
+                    lock (currentDataLock)
+                        currentData.Remove(instrument);
             }
         }
 
@@ -303,12 +304,15 @@ namespace MarketManager.Data.Fields
         {
             if (e.Consumer == this)
             {
-                foreach (var request in requests)
+                lock (cb)
                 {
-                    RemovePendingRecap(request.Key);
+                    foreach (var request in requests)
+                    {
+                        RemovePendingRecap(request.Key);
 
-                    lock (currentDataLock)
-                        currentData[request.Key] = null;
+                        lock (currentDataLock)
+                            currentData[request.Key] = null;
+                    }
                 }
             }
         }
