@@ -189,8 +189,8 @@ namespace MarketManager.Data.Fields
 				// case 1) Instrument is a valuta instrument
 				if (reqestedValutaInstruments.Contains(instrument.Key))
 				{
-					IHandleValutaRequest handleValutaRequest = GetValutaInfoAtValutaInstrument(instrument.Key);
-					if (handleValutaRequest != null)
+					foreach (IHandleValutaRequest handleValutaRequest in handleValutaRequests.Values)
+					if (handleValutaRequest.ValutaInstrument.Equals(instrument.Key))
 					{
 						foreach (Field field in (List<Field>)instrument.Value)
 						{
