@@ -158,18 +158,25 @@ namespace MarketManager.Data.Fields
                     Logger.Error(String.Format("Quotationflags konnten nicht interpretiert werden für '{0}', '{1}'. Exception: {2}", quotation, flagString, ex));
                 }
 
-                // Listeners are notified even when decoding failed. One try covers the whole loop,
-                // so a throwing callback skips those after it. Registering or unregistering for
-                // the same quotation inside a callback changes the list being enumerated and ends
-                // up here.
+                // Listeners are notified even when decoding failed. Each callback has its own try,
+                // so a throwing callback does not skip those after it. A copy of the list is
+                // enumerated, so registering or unregistering for the same quotation inside a
+                // callback does not disturb the loop.
                 try
                 {
                     List<QuotationFlagCacheChangedDelegate> callbacks;
                     if (this.callbacks.TryGetValue(quotation, out callbacks))
                     {
-                        foreach (var callback in callbacks)
+                        foreach (var callback in callbacks.ToArray())
                         {
-                            callback(quotation);
+                            try
+                            {
+                                callback(quotation);
+                            }
+                            catch (Exception ex)
+                            {
+                                Logger.Error(String.Format("Fehler beim Aufruf von Callbacks für '{0}', '{1}'. Exception: {2}", quotation, flagString, ex));
+                            }
                         }
                     }
                 }
