@@ -59,7 +59,9 @@ namespace MarketManager.Data.Fields
 
     private void OnReceivedInternal(SecTypeReceivedEventArgs e)
     {
-      Received(this, e);
+      EventHandler<SecTypeReceivedEventArgs> handler = Received;
+      if (handler != null)
+        handler(this, e);
     }
 
     #endregion
