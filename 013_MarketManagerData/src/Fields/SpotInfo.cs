@@ -66,12 +66,11 @@ namespace MarketManager.Data.Fields
 		}
 
 		/// <summary>
-		/// The hash stays the base identity hash, so equal instances need not hash alike; hash
-		/// based collections will not treat them as equal.
+		/// The hash is taken from the spot instrument, so equal instances hash alike.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return spotInstrument != null ? spotInstrument.GetHashCode() : 0;
 		}
 	}
 	#endregion
@@ -123,7 +122,10 @@ namespace MarketManager.Data.Fields
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				return ((spotInstrumentTop != null ? spotInstrumentTop.GetHashCode() : 0) * 397) ^ (spotInstrumentBottom != null ? spotInstrumentBottom.GetHashCode() : 0);
+			}
 		}
 	}
 	#endregion
