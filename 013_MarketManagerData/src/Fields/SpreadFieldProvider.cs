@@ -293,15 +293,15 @@ namespace MarketManager.Data.Fields
         //Optimalen Zeitstempel ermitteln 
         if (minuendValueFieldPresent == true)
         {
-          // Both the date and the time of the spread are taken from the source time field,
-          // preferring the side whose value changed.
-          bestDateTime = minuendInstrument.TimeField.DateTimeValue;
-          bestTime = minuendInstrument.TimeField.DateTimeValue;
+          // The date of the spread is taken from the source date field and the time from the
+          // source time field, preferring the side whose value changed.
+          bestDateTime = minuendInstrument.Date;
+          bestTime = minuendInstrument.Time;
         }
         else
         {
-          bestDateTime = subtrahendInstrument.TimeField.DateTimeValue;
-          bestTime = subtrahendInstrument.TimeField.DateTimeValue;
+          bestDateTime = subtrahendInstrument.Date;
+          bestTime = subtrahendInstrument.Time;
         }
 
         //Zeitstempel als Field
@@ -521,11 +521,11 @@ namespace MarketManager.Data.Fields
 
       string instrument = request.Instrument;
 
-      // The instrument-list lock is always taken before cb here, matching the order used by
+      // cb is always taken before the instrument-list lock here, matching the order used by
       // HasCurrentData callers under cb.
-      lock (currentInstrumentsLock)
+      lock (cb)
       {
-        lock (cb)
+        lock (currentInstrumentsLock)
         {
           SpreadRequest spread;
 
