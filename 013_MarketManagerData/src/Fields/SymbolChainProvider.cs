@@ -345,6 +345,7 @@ namespace MarketManager.Data.Fields
 				// A failed request makes the instrument unknown again, so the next request for it
 				// triggers a fresh lookup.
 				knownInstruments.Remove(householdParameter.Instrument);
+				pendingAnswers.Remove(householdParameter.Instrument);
 
 				FieldServer.OnInstrumentUnavailable(new FieldServer.InstrumentUnavailableEventArgs(householdParameter.Instrument, null, UnavailabilityReason.NotFound));
 				RemovePendingRecap(householdParameter.Instrument);
