@@ -65,7 +65,10 @@ namespace MarketManager.Data.Fields
 						DataGenerator dataGenerator = new DataGenerator( parameters.dataParams );
 						dataGenerator.clock = ClockManager.CreateClock( parameters.clockParams );
 
-						ClockManager.generatorList.Add( dataGenerator );
+						lock ( ClockManager.generatorList )
+						{
+							ClockManager.generatorList.Add( dataGenerator );
+						}
 
 						// Ordering: the generator has to be in the list before the clock starts,
 						// or BeginTicking finds no generator and ends at once.
@@ -114,7 +117,10 @@ namespace MarketManager.Data.Fields
 						{
 							requestedInstruments.Remove( request.Instrument );
 						}
-						ClockManager.generatorList.TryRemove( request.Instrument );
+						lock ( ClockManager.generatorList )
+						{
+							ClockManager.generatorList.TryRemove( request.Instrument );
+						}
 					}
 					catch ( Exception exc )
 					{
@@ -474,7 +480,10 @@ namespace MarketManager.Data.Fields
 						// takes the elapsed time off every other generator.
 						lock ( syncObject )
 						{
-							generator = generatorList.GetNextDatagenerator();
+							lock ( generatorList )
+							{
+								generator = generatorList.GetNextDatagenerator();
+							}
 							if ( generator == null )
 							{
 								// With no generators left, the thread ends. Begin restarts it when
@@ -502,7 +511,10 @@ namespace MarketManager.Data.Fields
 							Push( generator.instrument, NextValue( generator, Calculation.GetDigitsForSecType( generator.secType ) ), generator.secType );
 
 							elapsedTicks = DateTime.Now.Ticks - startTicks;
-							generatorList.SubstractTime( generator, elapsedTicks );
+							lock ( generatorList )
+							{
+								generatorList.SubstractTime( generator, elapsedTicks );
+							}
 						}
 					}
 				}
@@ -512,6 +524,7 @@ namespace MarketManager.Data.Fields
 				}
 				catch ( Exception exc )
 				{
+					running = false;
 					AppUtils.Logger.Info( "MarketManager.Data.Fields.TestDataFieldProvider.ClockManager: Fehler in Verarbeitungsroutine: " + exc.Message );
 				}
 			}
@@ -846,7 +859,7 @@ namespace MarketManager.Data.Fields
 					{
 						// The wait is drawn evenly between 0 and twice the mean interval. With a
 						// mean of 1 s, that is 0 to 2 s, so the average stays 1 s.
-						int ticks = (int)( rnd.NextDouble() * 2d / averageTicksPerSecond * 1e+07 );
+						long ticks = (long)( rnd.NextDouble() * 2d / averageTicksPerSecond * 1e+07 );
 						currentInterval = new TimeSpan( (long)ticks );
 						timeToNextPush = currentInterval;
 					}
