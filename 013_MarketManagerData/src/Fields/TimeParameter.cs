@@ -488,8 +488,7 @@ namespace MarketManager.Data.Fields
             return GetStartDate(DateTime.Today);
         }
         /// <summary>
-        /// The currentDate argument is never used; the relative and offset branches always resolve
-        /// the end date against today.
+        /// The relative and offset branches resolve the end date against currentDate.
         /// </summary>
         public DateTime GetStartDate(DateTime currentDate)
         {
@@ -498,7 +497,7 @@ namespace MarketManager.Data.Fields
             {
                 // A relative start is counted back from the end date. For example, QTD with an end
                 // of 2024-05-20 gives 2024-04-01.
-                start = GetEndDate();
+                start = GetEndDate(currentDate);
                 switch (relativeStartDateKey)
                 {
                     case BeginningOfYear:
@@ -523,7 +522,7 @@ namespace MarketManager.Data.Fields
             }
             else if(startOffset.IsOffset)
             {
-                start = startOffset.ApplyOffset(GetEndDate());
+                start = startOffset.ApplyOffset(GetEndDate(currentDate));
             }
             else
             {
