@@ -361,7 +361,7 @@ namespace MarketManager.Data.Fields
 			}
 			// This tests the to-currency spot instrument's own fields, not crossrateToName. The
 			// to-leg values are still read from crossrateToName.
-			if (e.Fields.TryGetValue(foCurrencyTo.Instrument, out fields) && (fields.Contains(foCurrencyTo.Ask) || fields.Contains(foCurrencyTo.Bid) || fields.Contains(foCurrencyTo.Last)))
+			if (foCurrencyTo != null && e.Fields.TryGetValue(foCurrencyTo.Instrument, out fields) && (fields.Contains(foCurrencyTo.Ask) || fields.Contains(foCurrencyTo.Bid) || fields.Contains(foCurrencyTo.Last)))
 			{
 				SetCrossrateToValues();
 			}
@@ -638,12 +638,10 @@ namespace MarketManager.Data.Fields
 			{
 				if (directFromCurrency.Inverted)
 				{
-					// When the from currency is inverted, the values come from the intermediate
-					// currency's quotes, not the from currency's. Ask and bid still swap sides
-					// under 1/x.
-					this.swapFromAsk = 1 / directIntermediateCurrency.BidValue;
-					this.swapFromBid = 1 / directIntermediateCurrency.AskValue;
-					this.swapFromLast = 1 / directIntermediateCurrency.LastValue;
+					// When the from currency is inverted, ask and bid swap sides under 1/x.
+					this.swapFromAsk = 1 / directFromCurrency.BidValue;
+					this.swapFromBid = 1 / directFromCurrency.AskValue;
+					this.swapFromLast = 1 / directFromCurrency.LastValue;
 				}
 				else
 				{
@@ -1009,8 +1007,8 @@ namespace MarketManager.Data.Fields
 				swapIntermediateAsk + intermediateAsk, swapFromBid + fromBid, swapFromAsk + fromAsk, out retBid, out retAsk);
 
 			//Forward-Berechnung für den Ausschnitt Währung1 zu Zwischenwährung.
-			swapFromAsk = retAsk - fromCurrIntermCurrAsk;
-			swapFromBid = retBid - fromCurrIntermCurrBid;
+			double crossSwapFromAsk = retAsk - fromCurrIntermCurrAsk;
+			double crossSwapFromBid = retBid - fromCurrIntermCurrBid;
 
 			double toAsk = crossrateForForwardInfo.CrossrateToAskValue;
 			double toBid = crossrateForForwardInfo.CrossrateToBidValue;
@@ -1021,7 +1019,7 @@ namespace MarketManager.Data.Fields
 
 			if (double.IsNaN(toAsk) || double.IsNaN(toBid) || double.IsNaN(toLast) ||
 				double.IsNaN(ask) || double.IsNaN(bid) || double.IsNaN(last) ||
-				double.IsNaN(swapFromAsk) || double.IsNaN(swapFromBid) || double.IsNaN(swapToAsk) || double.IsNaN(swapToBid))
+				double.IsNaN(crossSwapFromAsk) || double.IsNaN(crossSwapFromBid) || double.IsNaN(swapToAsk) || double.IsNaN(swapToBid))
 			{
 				return;
 			}
@@ -1237,6 +1235,8 @@ namespace MarketManager.Data.Fields
 		/// </summary>
 		public new void Dispose()
 		{
+			if (Provider != null)
+				Provider.OutrightTimerTick -= Provider_OutrightTimerTick;
 			base.Dispose();
 			if (valutaInfo != null)
 				valutaInfo = null;
