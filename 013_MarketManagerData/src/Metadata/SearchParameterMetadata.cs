@@ -229,13 +229,12 @@ namespace MarketManager.Data.Metadata
                         }
                         else
                         {
-                            // This branch reads the rawData field, not data. Instances that rely
-                            // on the shared cache therefore ignore the whitelist when no filter is
-                            // set and copy all cached entries.
-                            if ((whiteList != null) && (rawData != null))
+                            // This branch reads data, so instances that rely on the shared cache
+                            // also apply the whitelist when no filter is set.
+                            if ((whiteList != null) && (data != null))
                             {
                                 current = new SearchMetadataEntries();
-                                foreach (SearchMetadataEntry entry in rawData)
+                                foreach (SearchMetadataEntry entry in data)
                                 {
                                     if (whiteList.Contains(entry.Key))
                                         current.Add(entry);
