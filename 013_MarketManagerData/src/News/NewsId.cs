@@ -223,13 +223,13 @@ namespace MarketManager.Data.News
 		}
 		
 		/// <summary>
-		/// Two NewsIds count as equal when the hash codes of their story ids match; other fields
+		/// Two NewsIds count as equal when their story ids match; other fields
 		/// are not compared.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
 			if(obj is NewsId) {
-				return this.GetHashCode() == ((NewsId)obj).GetHashCode();
+				return string.Equals(this.storyId, ((NewsId)obj).storyId);
 			}
 			return base.Equals(obj);
 		}
