@@ -148,8 +148,8 @@ namespace MarketManager.Data.News
         }
 
         /// <summary>
-        /// Non-recursive removal with two or more followers re-appends next.next at the chain end
-        /// via Last, which is still reached through next.
+        /// Non-recursive removal with two or more followers detaches next first, then appends
+        /// next.next directly after this node.
         /// </summary>
         public void Remove(bool recursive)
         {
@@ -164,7 +164,9 @@ namespace MarketManager.Data.News
                 }
                 else if (next.next != null)
                 {
-                    Append(next.next, next.Operator);
+                    NewsSearchParameter removed = next;
+                    next = null;
+                    Append(removed.next, removed.Operator);
                 }
             }
 
@@ -333,7 +335,7 @@ namespace MarketManager.Data.News
             if (value == null)
                 return newP;
 
-            newP.Value = this.value;
+            newP.value = this.value;
             var currentOp = this.logicalOperator;
             NewsSearchParameter copy = next;
             while (copy != null)
