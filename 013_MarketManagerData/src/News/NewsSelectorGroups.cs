@@ -559,7 +559,7 @@ namespace MarketManager.Data.News
 
 		#region member data
 		NewsSelectorGroups categories;
-		NewsSelectorGroups providerCodes;
+		NewsSelectorGroups providerCodes = new NewsSelectorGroups("");
 		NewsSelectorGroups.NewsSelectorGroup languages;
 		NewsSelectorGroups.NewsSelectorGroup providers;
 		#endregion
