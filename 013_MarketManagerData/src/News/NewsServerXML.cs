@@ -322,6 +322,7 @@ namespace MarketManager.Data.News
                             System.Console.WriteLine("Release: " + searchId);
                             service.Release(searchRequest.RequestId);
                             searchRequests.Remove(searchId);
+                            searchIds.Remove(searchRequest.RequestId.UniqueKey);
 
                             // Aus dem Cache löschen
                             searchCache.Remove(searchId);
@@ -500,6 +501,7 @@ namespace MarketManager.Data.News
                 service.OnNewsStoryUpdateXML -= service_OnNewsStoryUpdate;
 
                 service.OnRequestStatusUnavailableNoRetry -= service_OnRequestStatusUnavailableNoRetry;
+                service.OnRequestStatus -= service_OnRequestStatus;
 
                 UnregisterService(service);
 
