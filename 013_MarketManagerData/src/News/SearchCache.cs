@@ -159,15 +159,21 @@ namespace MarketManager.Data.News
         {
             get
             {
-                // Reads without taking dictionaryLock and throws KeyNotFoundException for an
+                // Reads under dictionaryLock and throws KeyNotFoundException for an
                 // unknown search id; returns a copy of the list.
-                return dictionary[searchId].ToArray();
+                lock (dictionaryLock)
+                {
+                    return dictionary[searchId].ToArray();
+                }
             }
         }
 
         public bool ContainsKey(int searchId)
         {
-            return dictionary.ContainsKey(searchId);
+            lock (dictionaryLock)
+            {
+                return dictionary.ContainsKey(searchId);
+            }
         }
 
         /// <summary>
