@@ -89,7 +89,8 @@ namespace MarketManager.Data.News
             }
             internal set
             {
-                dictionary[storyId] = value;
+                lock (dictionaryLock)
+                    dictionary[storyId] = value;
                 OnChanged(new StoryCacheChangedEventArgs(value));
             }
         }
@@ -100,7 +101,8 @@ namespace MarketManager.Data.News
         /// </summary>
         public void AddNews(string storyId, News news, int? searchId)
         {
-            dictionary[storyId] = news;
+            lock (dictionaryLock)
+                dictionary[storyId] = news;
 
             StoryCacheChangedEventArgs args = null;
             if (searchId.HasValue)
