@@ -204,9 +204,12 @@ namespace MarketManager.Data.Pages
 
         private void OnUnavailableInternal(UnavailableEventArgs e)
         {
-            // This runs only after OnUnavailable has checked for subscribers. It can still throw
-            // if all handlers are removed before the UI thread runs it.
-            Unavailable(this, e);
+            // Handlers may have been removed before the UI thread runs this, so check again.
+            var handler = Unavailable;
+            if (handler != null)
+            {
+                handler(this, e);
+            }
         }
 
         private void OnUnavailable(string pageId, PageAvailability pageAvailability)
@@ -282,17 +285,17 @@ namespace MarketManager.Data.Pages
 
             string pageId = pageUpdate.Request;
 
-            // The cache is updated and listeners are notified under cacheLock. Handlers run on the
-            // UI thread when a UiThreadHelper exists, and inline while holding the lock otherwise.
+            // The cache is updated under cacheLock and listeners are notified after it is released.
+            // Handlers run on the UI thread when a UiThreadHelper exists, and inline otherwise.
+            Page page = new Page(pageUpdate.PDL, GetTimeStamp(pageUpdate));
             lock (cacheLock)
             {
-                Page page = new Page(pageUpdate.PDL, GetTimeStamp(pageUpdate));
                 cache[pageId] = page;
+            }
 
-                foreach (string alias in pageAliases.GetNameAndAliases(pageId))
-                {
-                    OnPageChanged(alias, page);
-                }
+            foreach (string alias in pageAliases.GetNameAndAliases(pageId))
+            {
+                OnPageChanged(alias, page);
             }
         }
 
@@ -584,9 +587,11 @@ namespace MarketManager.Data.Pages
         private void GetPageSearchFailedCallback(XmlInterfaceRequestBase<PageSearchContainer> xmlInterfaceRequest, Exception ex)
         {
             AppUtils.Logger.Info("Page: PageSuche-Anfrage fehlgeschlagen: " + ex.Message + ".");
-            // The failure is raised as a page change with the exception text as page id and a null
-            // page. The search callback is not invoked.
-            OnPageChanged(ex.ToString(), null);
+            // The search callback receives a page stating that there are no results.
+            PageSearchContainer pageSearchContainer = xmlInterfaceRequest.UserData;
+            PDLPageBuilder pdlPageBuilder = new PDLPageBuilder(58, 130, strStoryLine);
+            pdlPageBuilder.Append('T', 10, 20, 45, 2, 45, 2, 1, strNoSearchResults);
+            pageSearchContainer.PageSearchReceiveDele.Invoke(new Page(pdlPageBuilder.ToString(), DateTime.Now), pageSearchContainer.PageNumber);
         }
 
 
