@@ -21,5 +21,16 @@ namespace MarketManager.Tests.Data
             Assert.Equal(new[] { "BMW.ETR" }, result.Instruments);
             Assert.Equal("1", result.TypeCount["STK"]);
         }
+
+        [Fact]
+        public void ACommonSearchOfStocksAndOtherHitsDeliversEachTypesResultOnce()
+        {
+            SearchRequestResult[] results = null;
+            SearchRequestDataInfoObjectCommonSearch query = new SearchRequestDataInfoObjectCommonSearch("common", "AG", 0, 10, null, true,
+                new[] { CommonPossibleSearchFields.names }, new[] { InstrumentTypeEnum.STK, InstrumentTypeEnum.MSC }, InstrumentTypeEnum.Unspecified);
+            f.DataCore.SearchServer.DoCommonSearch("common", (r, finder) => results = r, query);
+            Assert.NotNull(DataCoreFixture.Wait(() => results));
+            Assert.Equal(new[] { "STK", "MSC" }, results.Select(r => r.Id).ToArray());
+        }
     }
 }

@@ -473,8 +473,8 @@ namespace MarketManager.Data.Search.SearchServer
             {
                 AppUtils.Logger.Info("SearchServer.succeededCallbackFunctionED(): Can not read answer...");
                 AppUtils.Logger.Info(ex.ToString());
-                // Parse errors go through the common failure callback, which reports through
-                // DelegateSearchReceive and not the ED delegate.
+                // Parse errors go through the common failure callback, which reports ED requests
+                // through the ED delegate.
                 failedCallbackFunction(obj, ex);
             }
         }
@@ -591,6 +591,51 @@ namespace MarketManager.Data.Search.SearchServer
             AppUtils.Logger.Info("SearchServer.failedCallbackFunction(): Error...");
             AppUtils.Logger.Info(exception.ToString());
 
+            // A failed queued request frees its consumer key, so the next pending query is posted.
+            SearchRequestIdentifierUniqueId uniqueIdentifier = identifier as SearchRequestIdentifierUniqueId;
+            if (uniqueIdentifier != null)
+            {
+                lock (lockObject)
+                {
+                    Queue<QueueObject> temp = null;
+                    if (internalCache.TryGetValue(uniqueIdentifier.UniqueId, out temp))
+                    {
+                        if (temp.Count > 0 && temp.Peek().Identifier == uniqueIdentifier)
+                        {
+                            temp.Dequeue();
+                        }
+
+                        if (temp.Count == 0)
+                        {
+                            internalCache.Remove(uniqueIdentifier.UniqueId);
+                        }
+                        else
+                        {
+                            QueueObject tempQueueObj = temp.Peek();
+                            Web.XmlInterface.XmlInterfaceRequest<SearchRequestIdentifier> request = null;
+                            if (tempQueueObj.IsCommonSearch == false)
+                            {
+                                request = CreateRequestParameterAndXmlInterfaceRequest(tempQueueObj.DataInfo, tempQueueObj.Finder, tempQueueObj.Identifier);
+                            }
+                            else
+                            {
+                                bool doMscSearch = IsCommonSearchMSCSearch(tempQueueObj.DataInfoCommonSearch);
+                                request = CreateRequestParameterAndXmlInterfaceRequestCommonSearch(tempQueueObj.DataInfoCommonSearch, tempQueueObj.Identifier, doMscSearch);
+                            }
+
+                            dataCore.WebRequestServer.BeginRequest<SearchRequestIdentifier>(request);
+                        }
+                    }
+                }
+            }
+
+            // ED requests are informed through their own delegate with an empty result list.
+            if (identifier.DelegateSearchReceiveED != null)
+            {
+                identifier.DelegateSearchReceiveED(new SearchRequestResultED[0]);
+                return;
+            }
+
             // The failure is delivered as a single result built from the exception text, through
             // the same delegate that successful searches use.
             SearchRequestResult result = new SearchRequestResult(exception.ToString());
@@ -676,12 +721,6 @@ namespace MarketManager.Data.Search.SearchServer
                 query = sp.Query;
                 metadata = sp.Metadata;
 
-                // RSC instruments are read here and read again after WriteToCache below, so they
-                // are appended twice to the list.
-                foreach (string instrument in fieldManager.GetInstruments())
-                {
-                    allInstruments.Add(instrument);
-                }
             }
             else if (finder == SearchRequestFinder.RSC_AggregatedFinder)
             {
@@ -1052,13 +1091,16 @@ namespace MarketManager.Data.Search.SearchServer
             }
 
             fullId = string.Empty;
-            // Every requested type, MSC included, becomes a key unless only MSC is searched. For
-            // example, [STK, MSC] gives "STK<///>MSC<///>MSC", and the keys are STK, MSC and MSC.
+            // Every requested type except MSC becomes a key unless only MSC is searched. For
+            // example, [STK, MSC] gives "STK<///>MSC", and the keys are STK and MSC.
             if (dataInfo.DoOnlyMscSearch == false)
             {
                 foreach (InstrumentTypeEnum instrumentType in dataInfo.InstrumentTypesToSearch)
                 {
-                    fullId += instrumentType.ToString() + "<///>";
+                    if (instrumentType != InstrumentTypeEnum.MSC)
+                    {
+                        fullId += instrumentType.ToString() + "<///>";
+                    }
                 }
             }
 
@@ -1161,8 +1203,7 @@ namespace MarketManager.Data.Search.SearchServer
                             break;
                         case SearchRequestFinder.STK_Finder:
                             obj = new Web.XmlInterface.SearchParameters<Web.XmlInterface.GeneratedByXsd.STK_Finder>(dataInfo[i].Id, dataInfo[i].Query, dataInfo[i].Offset, dataInfo[i].Count, dataInfo[i].SortBy, dataInfo[i].Ascending, false);
-                            // The STK finder is built without AddAdditionalParameters, so the
-                            // caller's additional XML parameters are not sent for equity searches.
+                            AddAdditionalParameters(obj, dataInfo[i]);
                             request.Add(obj);
                             break;
                         case SearchRequestFinder.WNT_Finder:
@@ -1599,7 +1640,11 @@ namespace MarketManager.Data.Search.SearchServer
                 AppUtils.Logger.Info(ex.ToString());
                 // Exceptions from posting the next request or from parsing the answer end up here.
                 // The caller then receives a single error result.
-                failedCallbackFunction(obj, ex);
+                SearchRequestIdentifier failedIdentifier = obj.UserData as SearchRequestIdentifier;
+                if (failedIdentifier != null)
+                {
+                    failedIdentifier.DelegateSearchReceive(new SearchRequestResult[] { new SearchRequestResult(ex.ToString()) }, failedIdentifier.Finder);
+                }
             }
         }
 
