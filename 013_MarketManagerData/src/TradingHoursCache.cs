@@ -42,11 +42,14 @@ namespace MarketManager.Data
         {
             get
             {
-                if (innerDictionary.ContainsKey(instrument) && IsUpToDate(instrument))
+                lock (lockObject)
                 {
-                    return innerDictionary[instrument].tradingHoursSeries;
+                    if (innerDictionary.ContainsKey(instrument) && IsUpToDate(instrument))
+                    {
+                        return innerDictionary[instrument].tradingHoursSeries;
+                    }
+                    return null;
                 }
-                return null;
             }
         }
 
@@ -54,7 +57,10 @@ namespace MarketManager.Data
         {
             // A cached series counts only if it holds at least the requested number of days; a
             // shorter one forces a new request.
-            return innerDictionary.ContainsKey(instrument) && IsUpToDate(instrument) && innerDictionary[instrument].tradingHoursSeries.Count >= numberOfDays;
+            lock (lockObject)
+            {
+                return innerDictionary.ContainsKey(instrument) && IsUpToDate(instrument) && innerDictionary[instrument].tradingHoursSeries.Count >= numberOfDays;
+            }
         }
 
         public void Cache(TradingHoursSeries tradingHours)
@@ -93,8 +99,8 @@ namespace MarketManager.Data
                 {
                     TradingHoursSeries b = innerDictionary[requestedInstrument].tradingHoursSeries;
                     innerDictionary.Remove(requestedInstrument);
-                    // Add throws if an entry for the primary instrument already exists.
-                    innerDictionary.Add(primaryInstrument, new DatedTradingHoursSeries(DateTime.Today, b));
+                    // Replaces any entry that already exists for the primary instrument.
+                    innerDictionary[primaryInstrument] = new DatedTradingHoursSeries(DateTime.Today, b);
                 }
             }
         }
