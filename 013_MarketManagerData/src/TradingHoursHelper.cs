@@ -87,7 +87,7 @@ namespace MarketManager.Data
         {
             if (cachedTradingHours.IsCached(instrument, numberOfDays))
             {
-                TradingHoursRecieved.Invoke(cachedTradingHours, new TradingHoursReceivedEventArgs(identifier, cachedTradingHours[instrument]));
+                TradingHoursRecieved?.Invoke(cachedTradingHours, new TradingHoursReceivedEventArgs(identifier, cachedTradingHours[instrument]));
             }
             else
             {
