@@ -269,8 +269,13 @@ namespace MarketManager.Data
         /// </summary>
         public void EndBundling()
         {
-            maxCalls = -1;
-            maxInterval = -1;
+            lock (syncRoot)
+            {
+                maxCalls = -1;
+                maxInterval = -1;
+                bundlingTimer.Enabled = false;
+                InvokeMethodCallGroups("UiThreadHelper: %1 Call(s) für %2 ausgeführt wegen Beenden der Bündelung.");
+            }
         }
 
         delegate void CallEventHandlerInternalDelegate(EventHandler handler, object sender, EventArgs e, string traceClassId);
@@ -300,7 +305,7 @@ namespace MarketManager.Data
                 AppUtils.Logger.Info(
                     trace
                     .Replace("%1", item.Arguments.Count.ToString())
-                    .Replace("%2", item.Method.Target.GetType().Name + "." + item.Method.Method.Name)
+                    .Replace("%2", (item.Method.Target != null ? item.Method.Target.GetType().Name : item.Method.Method.DeclaringType.Name) + "." + item.Method.Method.Name)
                     );
                 base.BeginInvoke(invokeMethodCallGroupDelegate, item);
             }
