@@ -295,7 +295,7 @@ namespace MarketManager.Data
         private static void WatchlistCallFailed(MiddlewareRequestBase<WatchlistsResposeDelegate, GetWatchlistsFunction> middlewareRequest, Exception ex)
         {
             if (middlewareRequest.UserData != null)
-                middlewareRequest.UserData(false, middlewareRequest.Function.WatchLists.Select(p => new WatchlistProxy(p)).ToList());
+                middlewareRequest.UserData(false, null);
         }
         #endregion
 
@@ -388,7 +388,7 @@ namespace MarketManager.Data
         private static void WatchlistCallFailed(MiddlewareRequestBase<WatchlistResposeDelegate, CreateWatchlistFunction> middlewareRequest, Exception ex)
         {
             if (middlewareRequest.UserData != null)
-                middlewareRequest.UserData(false, new WatchlistProxy(middlewareRequest.Function.WatchLists.First()));
+                middlewareRequest.UserData(false, null);
         }
         #endregion
 
@@ -488,7 +488,7 @@ namespace MarketManager.Data
         private static void WatchlistCallFailed(MiddlewareRequestBase<WatchlistResposeDelegate, CreateWatchlistWithPositionFunction> middlewareRequest, Exception ex)
         {
             if (middlewareRequest.UserData != null)
-                middlewareRequest.UserData(false, new WatchlistProxy(middlewareRequest.Function.WatchLists.First()));
+                middlewareRequest.UserData(false, null);
         }
         #endregion
 
@@ -812,10 +812,11 @@ namespace MarketManager.Data
             if (webRequestServer.Request(function))
             {
                 // Send an event.
-                OnWatchlistChanged(symbol, Change.Delete);
+                if (function.CommandSucceeded)
+                    OnWatchlistChanged(symbol, Change.Delete);
 
-                // The Delete event is raised whenever the request itself returns true, while the
-                // return value reports the service's CommandSucceeded flag.
+                // The Delete event is raised only when the service reports CommandSucceeded, and
+                // the return value reports the same flag.
                 return function.CommandSucceeded;
 
             }
@@ -876,7 +877,8 @@ namespace MarketManager.Data
                 middlewareRequest.UserData.ResponseDelegate(true, middlewareRequest.UserData.Symbol);
 
             //send the event
-            OnWatchlistChanged(middlewareRequest.UserData.Symbol, Change.Delete);
+            if (middlewareRequest.Function.CommandSucceeded)
+                OnWatchlistChanged(middlewareRequest.UserData.Symbol, Change.Delete);
         }
 
         /// <summary>
