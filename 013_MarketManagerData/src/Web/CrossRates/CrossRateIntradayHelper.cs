@@ -61,6 +61,7 @@ namespace MarketManager.Data.Web.CrossRates
                         fromDataSeries = parameters.DataSeries;
                     // The as-is modes always force the direct path.
                     forceDirectCrossratePath = true;
+                    fromTickType = TickType;
                     break;
                 case CrossRateCalculationMode.OneCurrencyFromCurrencyInverted:
                     fromDataSeries = new DataSeries();
@@ -74,6 +75,7 @@ namespace MarketManager.Data.Web.CrossRates
                     else
                         toDataSeries = parameters.DataSeries;
                     forceDirectCrossratePath = true;
+                    toTickType = TickType;
                     break;
                 case CrossRateCalculationMode.OneCurrencyToCurrencyInverted:
                     toDataSeries = new DataSeries();
