@@ -186,12 +186,11 @@ namespace MarketManager.Data.Web.XmlInterface
         }
 
         /// <summary>
-        /// The clone passes ignoreCount and aggregateCount but goes through the overload that sets
-        /// ignoreTradeIdentifier to true.
+        /// The clone passes ignoreCount, ignoreTradeIdentifier and aggregateCount as they were given.
         /// </summary>
         public override IntradayParametersBase Clone()
         {
-            return new IntradayParameters(Id, Instrument, secType, startDateTime, endDateTime, aggregation, timeSeriesValues, ignoreCount, aggregateCount, dataSeries, tickType, fillDataSeriesSync);
+            return new IntradayParameters(Id, Instrument, secType, startDateTime, endDateTime, aggregation, timeSeriesValues, ignoreCount, ignoreTradeIdentifier, aggregateCount, dataSeries, tickType, fillDataSeriesSync);
         }
     }
 }
