@@ -527,6 +527,7 @@ namespace MarketManager.Data.Contribution
                             Logger.Instance.Info("Begin commit transaction: '" + transactionScope.Identifier + "'");
                         }
 
+                        result.SetSuccess(true);
                         foreach (ContributionTransaction transaction in transactionScope.Transactions)
                         {
                             if (transaction is ContributionQuoteTransaction)
@@ -569,10 +570,12 @@ namespace MarketManager.Data.Contribution
                             {
                                 ContributionPageTransaction pageTransaction = transaction as ContributionPageTransaction;
 
-                                // The page lock is not taken here, only the scope lock and the
+                                // The page lock is taken here, inside the scope lock and the
                                 // quote lock held above.
-                                PutPageInternal(pageTransaction.Page, pageTransaction.PageType, pageTransaction.DataMode);
-                                result.SetSuccess(true);
+                                lock (pageLockObject)
+                                {
+                                    result.SetSuccess(PutPageInternal(pageTransaction.Page, pageTransaction.PageType, pageTransaction.DataMode));
+                                }
 
                                 if (result.Success == false)
                                 {
@@ -1083,6 +1086,7 @@ namespace MarketManager.Data.Contribution
                 {
                     List<PageCell> changeList;
                     changeList = m_pageCache.PutPageDifferences(page.GetId(), page, pageType);
+                    success = true;
                     if (changeList.Count > 0)
                     {
                         updated = true;
@@ -1153,7 +1157,7 @@ namespace MarketManager.Data.Contribution
         {
             // Start is honoured only while the flag allows it. A configuration change clears the
             // flag until the new settings are accepted.
-            if (m_canManuallyStartContribtion)
+            if (m_canManuallyStartContribtion && m_contributionServiceHelper != null)
             {
                 m_contributionServiceHelper.UserTriggerdStart();
             }
@@ -1164,8 +1168,11 @@ namespace MarketManager.Data.Contribution
         /// </summary>
         public void StopContribution()
         {
-            // Stop is always forwarded, regardless of the start flag.
-            m_contributionServiceHelper.UserTriggerdStop();
+            // Stop is forwarded regardless of the start flag, once the helper exists.
+            if (m_contributionServiceHelper != null)
+            {
+                m_contributionServiceHelper.UserTriggerdStop();
+            }
         }
 
         /// <summary>

@@ -177,6 +177,14 @@ namespace MarketManager.Tests.Contribution
             }
         }
 
+        [Fact]
+        public void ATransactionWithoutChangesCommitsAndFreesItsName()
+        {
+            s.Store.BeginTransaction("nothing");
+            Assert.True(s.Store.CommitTransaction("nothing").Success);
+            Assert.False(s.Store.ContainsTransactionScope("nothing"));
+        }
+
         private static Color Light(Control panel, string name)
         {
             return ((Bitmap)((PictureBox)panel.Controls.Find(name, true).Single()).Image).GetPixel(8, 8);
