@@ -26,7 +26,7 @@ namespace MarketManager.Data.Contribution.Controls
         /// <summary>
         /// The row count is read before the new row is added, so it equals the number of existing
         /// configurations. The first one becomes DEFAULT / FR_DEFAULT, and with two existing rows
-        /// the next becomes CONFIGURATION-2 / FR_DEFAULT-2.
+        /// the next becomes CONFIGURATION-2 / FR_DEFAULT-2, unless a name with that number is taken.
         /// </summary>
         private void Settings_TableNewRow(object sender, DataTableNewRowEventArgs e)
         {
@@ -40,6 +40,11 @@ namespace MarketManager.Data.Contribution.Controls
             }
             else
             {
+                while ( contributionSettings.Settings.Select("Name = 'CONFIGURATION-" + numberOfConfigurations + "'").Length > 0 ||
+                        contributionSettings.FailReaction.Select("Name = 'FR_DEFAULT-" + numberOfConfigurations + "'").Length > 0 )
+                {
+                    numberOfConfigurations++;
+                }
                 newConfigurationName = "CONFIGURATION-" + numberOfConfigurations;
                 newFailReactionName = "FR_DEFAULT" + "-" + numberOfConfigurations;
             }
@@ -83,6 +88,10 @@ namespace MarketManager.Data.Contribution.Controls
             }
             set
             {
+                if (m_contributionStore != null)
+                {
+                    m_contributionStore.ConfigurationChangedEvent -= m_contributionStore_ConfigurationChangedEvent;
+                }
                 m_contributionStore = value;
                 if (value != null)
                 {
@@ -127,6 +136,10 @@ namespace MarketManager.Data.Contribution.Controls
                 {
                     foreach ( ContributionSettings.SettingsRow row in this.Settings.Settings.Rows )
                     {
+                        if ( row.RowState == DataRowState.Deleted )
+                        {
+                            continue;
+                        }
                         if ( ! row.Name.Equals(activeConfigurationName) )
                         {
                             row.Active = false;
