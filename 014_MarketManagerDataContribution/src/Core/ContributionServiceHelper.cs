@@ -787,14 +787,14 @@ namespace MarketManager.Data.Contribution.Core
                         // meaning AddField failed or threw. It does not receive a per-value type
                         // error.
                         ProcessQuoteValues(instrument, fieldIds, values, precision, ref success, ref contributionValue, fastFieldDataSet
-                            , ref countErrors, ref singleValueError);
+                            , ref countErrors, ref fieldDataSetError);
 
                         bool doContribute = true;
 
-                        // fieldDataSetError is never set in this method, so this branch runs
-                        // whenever a type error occurred and the reaction is not
-                        // IgnoreSingleFieldErrors. The branch that follows can then only run if
-                        // that local is changed.
+                        // fieldDataSetError is filled by ProcessQuoteValues. This branch runs
+                        // when a type error occurred without a data set error and the reaction
+                        // is not IgnoreSingleFieldErrors. The branch that follows handles a
+                        // data set error.
                         if (countErrors > 0 && !fieldDataSetError && m_failReaction != FailReactionType.IgnoreSingleFieldErrors)
                         {
                             doContribute = false;
@@ -809,10 +809,8 @@ namespace MarketManager.Data.Contribution.Core
                             FireCoreStateChangedEvent();
                             doContribute = false;
                         }
-                        // The non-short-circuit | evaluates both operands. The ref argument that
-                        // ProcessQuoteValues fills as "fieldDataSetError" lands in
-                        // singleValueError, so under StopOnAnyError a failed AddField also stops
-                        // processing.
+                        // The non-short-circuit | evaluates both operands. A failed AddField
+                        // under StopOnAnyError is already stopped by the branch above.
                         if((countErrors > 0 | singleValueError) && m_failReaction == FailReactionType.StopOnAnyError)
                         {
                             m_state = StateType.StoppedDueProcessingError;
@@ -1050,9 +1048,9 @@ namespace MarketManager.Data.Contribution.Core
 
                         if (error)
                         {
-                            // If valueType is null here, ToString throws a NullReferenceException,
-                            // for example with a bool value for a Price field.
-                            errorStr = "ValueTypeError > Expected: " + fmd.DataType.ToString() + ", Received: " + valueType.ToString();
+                            // The received type is taken from the value itself, because valueType
+                            // is null for unrecognised types such as bool.
+                            errorStr = "ValueTypeError > Expected: " + fmd.DataType.ToString() + ", Received: " + values[i].GetType().ToString();
                         }
 
                         if (!error)
