@@ -76,22 +76,22 @@ namespace MarketManager.Data.Contribution.Pages
         [ComVisible(false)]
         public void SetCells(Array index1BasedValue2Array, System.Array index1BasedFormulaArray)
         {
-            if (index1BasedValue2Array == null && index1BasedValue2Array == null)
+            if (index1BasedValue2Array == null && index1BasedFormulaArray == null)
             {
                 return;
             }
 
             // The upper bound of a 1-based array equals its row count.
-            int row = index1BasedValue2Array.GetUpperBound(0);
+            int row = (index1BasedValue2Array ?? index1BasedFormulaArray).GetUpperBound(0);
             int column = 1;
 
-            if (index1BasedValue2Array.Rank > 1)
+            if (index1BasedValue2Array != null && index1BasedValue2Array.Rank > 1)
             {
                 column = index1BasedValue2Array.GetUpperBound(1);
                 ResizeCellArrayIfNeeded(ref m_values, row, column);
                 Array.Copy(index1BasedValue2Array, m_values, index1BasedValue2Array.Length);
             }
-            if (index1BasedFormulaArray.Rank > 1)
+            if (index1BasedFormulaArray != null && index1BasedFormulaArray.Rank > 1)
             {
                 column = index1BasedFormulaArray.GetUpperBound(1);
                 ResizeCellArrayIfNeeded(ref m_formulas, row, column);
@@ -239,7 +239,13 @@ namespace MarketManager.Data.Contribution.Pages
         private void ResizeArray(ref PageCell[,] original, int cols, int rows)
         {
             PageCell[,] newArray = new PageCell[rows, cols];
-            Array.Copy(original, newArray, original.Length);
+            for (int r = 0; r < original.GetLength(0); r++)
+            {
+                for (int c = 0; c < original.GetLength(1); c++)
+                {
+                    newArray[r, c] = original[r, c];
+                }
+            }
             original = newArray;
         }
 
@@ -277,7 +283,7 @@ namespace MarketManager.Data.Contribution.Pages
         public void DeleteCell(int row, int column)
         {
             //there is no private access, so as a workaround we null the cell value.
-            if (row < array1Size && column < array2Size)
+            if (row < array1Size && column < array2Size && m_pageCells[row, column] != null)
             {
                 m_pageCells[row, column].Value = null;
             }
@@ -294,7 +300,7 @@ namespace MarketManager.Data.Contribution.Pages
 
         public void SetColumnCount(int count)
         {
-            this.m_columnCount = 0;
+            this.m_columnCount = count;
         }
 
         public int GetRowCount()

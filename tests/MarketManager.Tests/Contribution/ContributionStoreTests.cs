@@ -185,6 +185,16 @@ namespace MarketManager.Tests.Contribution
             Assert.False(s.Store.ContainsTransactionScope("nothing"));
         }
 
+        [Fact]
+        public void APageCellKeepsItsPlaceWhenALaterCellWidensThePage()
+        {
+            IContributionPage page = s.Store.CreateNonCachedPage("MYWIDE");
+            object below = "12.50", right = "13.00";
+            page.SetCell(1, 0, ref below, PageCellType.Text);
+            page.SetCell(0, 3, ref right, PageCellType.Text);
+            Assert.Equal("12.50", page.GetCellValue(1, 0));
+        }
+
         private static Color Light(Control panel, string name)
         {
             return ((Bitmap)((PictureBox)panel.Controls.Find(name, true).Single()).Image).GetPixel(8, 8);
