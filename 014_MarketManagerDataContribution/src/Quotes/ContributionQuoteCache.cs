@@ -141,6 +141,9 @@ namespace MarketManager.Data.Contribution.Quotes
             if (!m_instrumentFields.TryGetValue(instrument, exchange, secType, destination, out instrumentFields))
             {
                 instrumentFields = new InstrumentFieldDict();
+                instrumentFields.Exchange = exchange;
+                instrumentFields.SecType = secType;
+                instrumentFields.Destination = destination;
                 m_instrumentFields.Add(instrument, exchange, secType, destination, instrumentFields);
                 toAddChanged = true;
             }

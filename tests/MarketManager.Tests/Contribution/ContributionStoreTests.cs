@@ -195,6 +195,20 @@ namespace MarketManager.Tests.Contribution
             Assert.Equal("12.50", page.GetCellValue(1, 0));
         }
 
+        [Fact]
+        public void ARecordPutAfterARecordOfOnlyEmptyValuesIsAccepted()
+        {
+            string[] fields = { "80" };
+            object[] empty = { null }, values = { 7.5 };
+            QuoteRecord first = s.Store.CreateQuoteRecord(), second = s.Store.CreateQuoteRecord();
+            first.SetFieldList(ref fields);
+            first.SetValueList(ref empty);
+            second.SetFieldList(ref fields);
+            second.SetValueList(ref values);
+            s.Store.PutRecord("MYEMPTY.OTC", "OTC", 1, first, "OTC", 2, ContributionDataMode.OnlyChanges);
+            Assert.True(s.Store.PutRecord("MYEMPTY.OTC", "OTC", 1, second, "OTC", 2, ContributionDataMode.OnlyChanges));
+        }
+
         private static Color Light(Control panel, string name)
         {
             return ((Bitmap)((PictureBox)panel.Controls.Find(name, true).Single()).Image).GetPixel(8, 8);
