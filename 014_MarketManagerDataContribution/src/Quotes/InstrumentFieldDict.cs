@@ -89,13 +89,14 @@ namespace MarketManager.Data.Contribution.Quotes
     }
     
     /// <summary>
-    /// Swaps in a copy of the given dictionary. The old dictionary is cleared first, so anyone
-    /// still holding it through FieldValues sees it emptied.
+    /// Swaps in a copy of the given dictionary, taken before the old dictionary is cleared, so
+    /// anyone still holding the old one through FieldValues sees it emptied.
     /// </summary>
     public bool PutFieldValues(Dictionary<string, ContributionField> fieldValues)
     {
+        Dictionary<string, ContributionField> copy = new Dictionary<string, ContributionField>(fieldValues);
         m_fieldValues.Clear();
-        m_fieldValues = new Dictionary<string, ContributionField>(fieldValues);
+        m_fieldValues = copy;
 
         return true;
     }
