@@ -317,13 +317,18 @@ namespace MarketManager.Data.Fields
             {
                 return dataQuality == DataQuality.Delayed;
             }
-            // The assigned value is ignored: even assigning false sets the quality to Delayed, so
-            // passing false cannot clear it.
+            // Assigning true sets the quality to Delayed; assigning false clears a Delayed quality
+            // back to Unknown and leaves any other quality as it is.
             set
             {
                 // Note: This property setter should never be used to set the field's value. However this is the only
                 // way to enable XmlSerialization marking this a a setter-only property.
-                dataQuality = DataQuality.Delayed;
+                if (value){
+                    dataQuality = DataQuality.Delayed;
+                }
+                else if (dataQuality == DataQuality.Delayed){
+                    dataQuality = DataQuality.Unknown;
+                }
             }
         }
         /// <summary>
@@ -672,22 +677,24 @@ namespace MarketManager.Data.Fields
             }
             // 2. If both of the fields do not have valid values, they are equal.
             else if (!this.HasValidValue && !other.HasValidValue) {
-                // Fields without a value sort before fields with one; rule 3 and rule 4 together
-                // give that order.
+                // Fields without a value sort before fields with one; rule 3 gives that order.
                 return 0;
             }
-            // 3. If this field's value is invalid and the other is not, this one is "less".
+            // 3. If this field's value is invalid and the other is not, this one is "less",
+            //    and in the reverse case this one is "greater".
             else if (!this.HasValidValue && other.hasValidValue) {
                 // The lower-case hasValidValue is the same field that the HasValidValue property
                 // reads.
                 return -1;
             }
+            else if (this.HasValidValue && !other.HasValidValue) {
+                return 1;
+            }
             // 4. If both of the fields have valid values and their value does support IComparable,
             //    perform the comparing operation of their values.
             else if (this.Value is IComparable) {
-                // When this field is valid but the other is not, the other field's value is a
-                // sentinel such as NaN, Int64.MinValue or DateTime.MaxValue, and it is compared as
-                // an ordinary value.
+                // Both fields hold valid values here, so no sentinel value such as NaN,
+                // Int64.MinValue or DateTime.MaxValue is compared.
                 return (this.Value as IComparable).CompareTo(other.Value);
             }
             // 5. Last resort: the values cannot be compared, so the fields are treated as equal.
