@@ -336,8 +336,8 @@ namespace MarketManager.Data.Fields
             {
                 lock (this.syncRoot)
                 {
-                    var target = handler.Target.GetType();
-                    if (this.fieldCache.changing != null && this.dependencies.Contains(target))
+                    var target = handler.Target != null ? handler.Target.GetType() : null;
+                    if (this.fieldCache.changing != null && target != null && this.dependencies.Contains(target))
                     {
                         // pos is the position of the new handler's type in the order. The handler
                         // goes before the first existing handler whose type is ranked later or is
@@ -347,7 +347,8 @@ namespace MarketManager.Data.Fields
                         int index = -1;
                         for (int i = 0; i < delegates.Length; i++)
                         {
-                            var i2 = this.dependencies.OrderedItems.IndexOf(delegates[i].Target.GetType());
+                            var delegateTarget = delegates[i].Target;
+                            var i2 = delegateTarget != null ? this.dependencies.OrderedItems.IndexOf(delegateTarget.GetType()) : -1;
                             if (i2 > pos || i2 == -1)
                             {
                                 index = i;
