@@ -339,6 +339,7 @@ namespace MarketManager.Data.Fields
         {
             lock (fieldsInUseLock) {
                 List<FieldCache.FieldCacheChange> fieldCacheChanges = new List<FieldCache.FieldCacheChange>();
+                int firstNewField = fields.Count;
 
                 // Only public instance properties are read; the property set comes from
                 // typeOfRecord, so each record must be of that type or derived from it.
@@ -381,9 +382,9 @@ namespace MarketManager.Data.Fields
                     fieldCache.Add(fieldCacheChanges, MarketManager.Data.Fields.FieldCache.FieldCacheChangeType.Recap);
                 }
 
-                // This loop walks every field the manager has collected, so calling WriteToCache
-                // twice without RemoveFromCache counts the older entries again.
-                foreach (Field field in fields) {
+                // This loop walks only the fields collected by this call, so entries from an
+                // earlier WriteToCache are not counted again.
+                foreach (Field field in fields.GetRange(firstNewField, fields.Count - firstNewField)) {
                     int inUse;
                     if (fieldsInUse.TryGetValue(field, out inUse)) {
                         inUse++;
