@@ -148,7 +148,7 @@ namespace MarketManager.Data
             {
                 // A path from child back to parent means the new edge would close a cycle, so the
                 // edge is refused and the graph stays unchanged.
-                if (this.Exists(child, parent))
+                if (EqualityComparer<T>.Default.Equals(parent, child) || this.Exists(child, parent))
                 {
                     throw new InvalidOperationException("Invalid dependency because of circular reference.");
                 }
