@@ -62,6 +62,7 @@ namespace MarketManager.Data.Update.Util
         public void ProcessPath()
         {
             this.m_checksumList = new List<FileChecksum>();
+            this.m_valid = true;
             
             DirectoryInfo directoryInfo = new DirectoryInfo(this.m_basePath);
             
@@ -196,7 +197,11 @@ namespace MarketManager.Data.Update.Util
             bool areEqual = true;
 
             // Two null hashes count as equal.
-            if (md5Hash1 == null && md5Hash2 != null)
+            if (md5Hash1 == null && md5Hash2 == null)
+            {
+                return true;
+            }
+            else if (md5Hash1 == null && md5Hash2 != null)
             {
                 return false;
             }
