@@ -63,8 +63,8 @@ namespace MarketManager.Data.Web
         }
 
         /// <summary>
-        /// The resource part is HTML-encoded, not URL-encoded, before being appended to baseUrl, so
-        /// characters such as '&amp;' become "&amp;amp;" in the final URL.
+        /// The resource part is URL-escaped before being appended to baseUrl, so characters such
+        /// as '&amp;' become "%26" in the final URL.
         /// </summary>
         public DownloadRequestBase(
             string baseUrl,
@@ -78,7 +78,7 @@ namespace MarketManager.Data.Web
             ICredentials credentials
             )
             : this (
-            baseUrl + HttpUtility.HtmlEncode(resource),
+            baseUrl + Uri.EscapeDataString(resource),
             proxy,
             progressCallback,
             succeededCallback,
@@ -102,7 +102,7 @@ namespace MarketManager.Data.Web
             T userData,
             ICredentials credentials
             )
-            : this(url, null, proxy, progressCallback, succeededCallback, failedCallback, userData , credentials)
+            : this(url, proxy, progressCallback, succeededCallback, failedCallback, null, userData, credentials)
         { }
 
         public DownloadRequestBase(
@@ -140,7 +140,7 @@ namespace MarketManager.Data.Web
             string localFileName,
             T userData
             )
-            : this(baseUrl + HttpUtility.HtmlEncode(resource), proxy, progressCallback, succeededCallback, failedCallback, localFileName, userData)
+            : this(baseUrl + Uri.EscapeDataString(resource), proxy, progressCallback, succeededCallback, failedCallback, localFileName, userData)
         { }
         
         public DownloadRequestBase(
