@@ -131,7 +131,18 @@ namespace MarketManager.Data.Web
                 return;
             }
             // The body stream is closed by the using block before the response is requested.
-            webRequest.BeginGetResponse(new AsyncCallback(GetCallback), webRequest);
+            try
+            {
+                webRequest.BeginGetResponse(new AsyncCallback(GetCallback), webRequest);
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+                if (ContinueAfterWebException())
+                {
+                    RequestDelayed();
+                }
+            }
         }
         private void GetCallback(IAsyncResult asyncResult)
         {
@@ -187,6 +198,10 @@ namespace MarketManager.Data.Web
                     catch (Exception e)
                     {
                         Logger.Error(e);
+                        if (ContinueAfterWebException())
+                        {
+                            RequestDelayed();
+                        }
                     }
                 }
                 else
@@ -198,6 +213,10 @@ namespace MarketManager.Data.Web
                     catch (Exception e)
                     {
                         Logger.Error(e);
+                        if (ContinueAfterWebException())
+                        {
+                            RequestDelayed();
+                        }
                     }
                 }
             }
