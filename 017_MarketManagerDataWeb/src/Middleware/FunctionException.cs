@@ -9,7 +9,7 @@ namespace MarketManager.Data.Web.Middleware
     {
 		public readonly int Code;
 		public readonly string Message;
-		public FunctionException(int code, string message)
+		public FunctionException(int code, string message) : base(message)
 		{
 			this.Code = code;
 			this.Message = message;
