@@ -7,7 +7,7 @@ namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public class ED_Finder : BlockListType {
+    public partial class ED_Finder : BlockListType {
         
         private EdRelease[] releaseField;
         
