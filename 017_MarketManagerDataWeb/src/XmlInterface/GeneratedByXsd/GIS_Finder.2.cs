@@ -7,7 +7,7 @@ namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public class GIS_Finder : BlockListType, IFinder, IFinderWithMetadata {
+    public partial class GIS_Finder : BlockListType, IFinder, IFinderWithMetadata {
         
         private GISFinderElement[] elementField;
         
