@@ -269,6 +269,7 @@ namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd {
             }
         }
         
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
         public System.Type TickType {
             get {
                 return this.tickType;
