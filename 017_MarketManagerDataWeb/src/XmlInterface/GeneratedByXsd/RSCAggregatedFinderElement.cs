@@ -76,7 +76,7 @@ namespace MarketManager.Data.Web.XmlInterface.GeneratedByXsd
 
 		#region IFinderElement Members
 
-		public string Instrument { get { return this.quotedata.vwdcode; } }
+		public string Instrument { get { return this.quotedata == null ? null : this.quotedata.vwdcode; } }
 
         [XmlIgnore]
         public Dictionary<RSC_Finder.Recommendation, int> Values {
