@@ -176,9 +176,8 @@ namespace MarketManager.Data.Web.XmlInterface
 
                                             // Sub-Request setzen
                                             XmlInterfaceRequestBase<object> subRequest = CreateSubRequest<Object>(subRequest_SucceededCallback, subRequest_FailedCallback, null);
-                                            // The clone uses the shorter constructor, so the
-                                            // follow-up request always has ignoreTradeIdentifier
-                                            // set to true, whatever this instance holds.
+                                            // The clone keeps the ignoreTradeIdentifier value of
+                                            // this instance for the follow-up request.
                                             IntradayParametersBase subRequestParameters = Clone();
                                             // Only the end moves to the value sent by the service;
                                             // start, aggregation and aggregateCount stay the same
@@ -459,9 +458,8 @@ namespace MarketManager.Data.Web.XmlInterface
         /// </summary>
         public virtual IntradayParametersBase Clone()
         {
-            // ignoreTradeIdentifier and parentParameters are not copied; the caller sets the
-            // parent link itself.
-            return new IntradayParametersBase(Id, Instrument, secType, startDateTime, endDateTime, aggregation, timeSeriesValues, ignoreCount, aggregateCount, dataSeries, tickType);
+            // parentParameters is not copied; the caller sets the parent link itself.
+            return new IntradayParametersBase(Id, Instrument, secType, startDateTime, endDateTime, aggregation, timeSeriesValues, ignoreCount, ignoreTradeIdentifier, aggregateCount, dataSeries, tickType);
         }
 
         object ICloneable.Clone()
