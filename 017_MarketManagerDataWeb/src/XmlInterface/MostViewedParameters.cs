@@ -45,7 +45,7 @@ namespace MarketManager.Data.Web.XmlInterface {
                 var result = this.Result;
                 // Cleared on every set so repeated responses do not accumulate.
                 instruments.Clear();
-                if (result != null && result.element.Length > 0) {
+                if (result != null && result.element != null && result.element.Length > 0) {
 
                     foreach (MSCMostActiveElement element in result.element) {
                         // Case-insensitive match against the enum name; for example, vendor "b2c"
