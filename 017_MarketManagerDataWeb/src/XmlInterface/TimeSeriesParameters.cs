@@ -176,8 +176,8 @@ namespace MarketManager.Data.Web.XmlInterface
         }
 
         /// <summary>
-        /// Returns true when the value does NOT divide the day evenly. For example 7 minutes gives
-        /// 1440 % 7 = 5, so true; 15 minutes gives false. Every other unit always returns true. A
+        /// Returns true when the value divides the day evenly. For example 7 minutes gives
+        /// 1440 % 7 = 5, so false; 15 minutes gives true. Every other unit always returns true. A
         /// value of zero throws DivideByZeroException.
         /// </summary>
         public static bool IsValidAggregation(TimeUnit aggregationType, int aggregationValue)
@@ -186,14 +186,14 @@ namespace MarketManager.Data.Web.XmlInterface
             {
                 case TimeUnit.Second:
                     int secondsPerDay = 24 * 60 * 60;
-                    return (secondsPerDay % aggregationValue) > 0;
+                    return (secondsPerDay % aggregationValue) == 0;
                 case TimeUnit.Minute:
 
                     int minutesPerDay = 24 * 60;
-                    return (minutesPerDay % aggregationValue) > 0;
+                    return (minutesPerDay % aggregationValue) == 0;
                 case TimeUnit.Hour:
                     int hoursPerDay = 24;
-                    return (hoursPerDay % aggregationValue) > 0;
+                    return (hoursPerDay % aggregationValue) == 0;
                 default:
                     return true;
             }
