@@ -107,6 +107,11 @@ namespace MarketManager.Data.Web.XmlInterface
     private object requestBlocksLock = new object();
 
     /// <summary>
+    /// Wird gesetzt, sobald der Failed Callback gerufen wurde.
+    /// </summary>
+    private bool failedReported = false;
+
+    /// <summary>
     /// Request vom Module
     /// </summary>
     /// <param name="succeededCallback"></param>
@@ -324,12 +329,13 @@ namespace MarketManager.Data.Web.XmlInterface
 
     protected virtual void CallExternalFailedCallback(Exception ex)
     {
-      // Setting the pending list to null tells SucceededCallback and UnregisterSubRequestsPending
-      // that nothing is still waiting, so no later success is reported after a failure.
+      // Setting the pending list to null ends later UnregisterSubRequestsPending calls, and
+      // failedReported stops SucceededCallback, so no later success is reported after a failure.
       lock (requestBlocksLock)
       {
         // 1.) Anzahl der noch zu ladenden Blöcke auf 0 setzen.
         this.requestBlocksWithPendingSubRequests = null;
+        this.failedReported = true;
       }
       // 2.) Wenn registriert, externen Failed Callback aufrufen.
       if (this.failedCallback != null)
@@ -601,7 +607,7 @@ namespace MarketManager.Data.Web.XmlInterface
         }
         // When subrequests are still pending, success is left to the last
         // UnregisterSubRequestsPending call.
-        if (this.requestBlocksWithPendingSubRequests == null)
+        if (this.requestBlocksWithPendingSubRequests == null && !this.failedReported)
         {
           // Vor dem Return muss der CacheComplete Event rausgehauen werden.
           CallExternalSucceededCallback();
