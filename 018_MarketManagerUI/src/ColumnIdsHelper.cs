@@ -38,7 +38,7 @@ namespace MarketManager.Ui {
                 }
             }
 
-            if (!String.IsNullOrEmpty(sortedColumnId)) {
+            if (!String.IsNullOrEmpty(sortedColumnId) && columns.Exists(sortedColumnId)) {
                 columns[sortedColumnId].SortIndicator = (SortIndicator)sortDirection;
             }
         }
