@@ -192,9 +192,9 @@ namespace MarketManager.Ui
 					{
 						if (!string.IsNullOrEmpty(defaultFile))
 						{
-							// Built from Directory, not FileDirectory, so a name-only default
-							// resolves against the base directory.
-							return Path.Combine(Directory, defaultFile + "." + fileExtension);
+							// A name-only default resolves against the factory file directory,
+							// matching the rule used when it was stored.
+							return Path.Combine(factoryFileDirectory, defaultFile + "." + fileExtension);
 						}
 						else
 						{
