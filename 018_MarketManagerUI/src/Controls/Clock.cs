@@ -290,6 +290,8 @@ namespace MarketManager.Ui.Controls
             }
 
                 e.Graphics.DrawImage(handImage, new Point(0, 0));
+                handPen.Dispose();
+                handImage.Dispose();
         }
 
         /// <summary>
@@ -329,8 +331,9 @@ namespace MarketManager.Ui.Controls
 
                 m_topLeft.Y = rectangle.Y + rectangle.Height / 5;
 
-                e.Graphics.DrawString(messageString, new Font(
-                new FontFamily("Tahoma"), 6, FontStyle.Bold), sb2, m_topLeft);
+                using (Font font = new Font(new FontFamily("Tahoma"), 6, FontStyle.Bold))
+                    e.Graphics.DrawString(messageString, font, sb2, m_topLeft);
+                sb2.Dispose();
             }
             else
             {
@@ -349,11 +352,13 @@ namespace MarketManager.Ui.Controls
                     {
                         SolidBrush sb = new SolidBrush(RunSlowTimeDifference);
                         e.Graphics.FillPie(sb, r, this.DisplayTime.Second * 6 + 270, (float)timeDifferenceSec * 6);
+                        sb.Dispose();
                     }
                     else if (timeDifferenceSec > 0)  // If we run fast.
                     {
                         SolidBrush sb = new SolidBrush(RunFastTimeDifference);
                         e.Graphics.FillPie(sb, r, this.DisplayTime.Second * 6 - 90, (float)timeDifferenceSec * 6);
+                        sb.Dispose();
                     }
                 }
             }
