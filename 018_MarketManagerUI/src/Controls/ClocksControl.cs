@@ -482,6 +482,7 @@ namespace MarketManager.Ui.Controls
             if ((!string.IsNullOrEmpty(primaryInstrument)) && (!string.IsNullOrEmpty(this.timeFieldId)) && 
                 (this.Fields != null))
             {
+                systemTimer.Stop();
                 this.Fields.Add(primaryInstrument, this.timeFieldId);
             }
             else
