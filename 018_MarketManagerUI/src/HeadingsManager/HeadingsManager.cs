@@ -39,6 +39,10 @@ namespace MarketManager.Ui.HeadingsManager
         /// </summary>
         private Headings userHeadings = null;
         /// <summary>
+        /// true wenn die User-Headings zuletzt vollständig von der Festplatte gelesen wurden
+        /// </summary>
+        private bool userHeadingsLoaded = false;
+        /// <summary>
         /// Mappings von Standard-Headings auf die User-Headings
         /// </summary>
         private UserHeadingMappings userHeadingMappings = new UserHeadingMappings();
@@ -155,6 +159,7 @@ namespace MarketManager.Ui.HeadingsManager
                 // References taken from UserHeadings earlier do not see later loads, and after a
                 // failed read the field holds an empty or partly filled set rather than null.
                 this.userHeadings = new Headings();
+                this.userHeadingsLoaded = false;
                 if (string.IsNullOrEmpty(this.UserHeadingsFilePath)) return;
                 if (!File.Exists(this.UserHeadingsFilePath))
                 {
@@ -162,6 +167,7 @@ namespace MarketManager.Ui.HeadingsManager
                     this.userHeadings.WriteXml(this.UserHeadingsFilePath);
                 }
                 this.userHeadings.ReadXml(this.UserHeadingsFilePath);
+                this.userHeadingsLoaded = true;
             }
             catch (Exception ex)
             {
@@ -573,11 +579,11 @@ namespace MarketManager.Ui.HeadingsManager
                     this.userHeadings.EndInit();
                     this.userHeadings.AcceptChanges();
 
-                    // Reported before the file is written; SaveUserHeadings logs its own errors,
-                    // so the message and the true result also appear when writing fails.
-                    Status.WriteLine(StatusType.Success, AppUtils.Translations["UI.HEADINGS_MANAGER_Header"] + userHeadingName + AppUtils.Translations["UI.HEADINGS_MANAGER_wurde überschrieben"]);
-
+                    // Reported after the file is written; SaveUserHeadings rethrows write errors,
+                    // so a failed write returns false without the message.
                     this.SaveUserHeadings();
+
+                    Status.WriteLine(StatusType.Success, AppUtils.Translations["UI.HEADINGS_MANAGER_Header"] + userHeadingName + AppUtils.Translations["UI.HEADINGS_MANAGER_wurde überschrieben"]);
                 }
 
                 return true;
@@ -608,11 +614,16 @@ namespace MarketManager.Ui.HeadingsManager
             try 
             { 
                 // Overwrites the whole file with the current in-memory set.
+                if (!this.userHeadingsLoaded)
+                {
+                    throw new InvalidOperationException("Benutzer-Headings wurden nicht vollständig geladen.");
+                }
                 this.userHeadings.WriteXml(this.UserHeadingsFilePath);
             }
             catch (Exception ex)
             {
                 this.TraceException(ex);
+                throw;
             }
         }
 

@@ -52,5 +52,20 @@ namespace MarketManager.Tests.Ui
             Assert.Equal(new[] { "18", "80" }, saved.GetSingleHeadingRows().Select(r => r.GALSATOFieldNumber));
             Assert.Equal(new[] { "Symbol", "Last" }, header.CreateColumnListFromUserHeading("Mine").Select(c => c.ColumnName));
         }
+
+        [Fact]
+        public void SavingAHeadingWhenTheUserHeadingsFileCannotBeReadKeepsTheFile()
+        {
+            var folders = new CoreFolders();
+            CoreFolders.Write(folders.User, "UserHeadings.xml", "<Headings><HeadingCaption Name=\"Mine\" VisibleName=\"Mine\">");
+            folders.Initialize();
+            typeof(HeadingsManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            string file = Path.Combine(folders.User, "UserHeadings.xml");
+            string before = File.ReadAllText(file);
+
+            // The file is not written over with the empty set, and the save is reported as failed.
+            Assert.False(HeadingsManager.Instance.SaveUserHeading("Other", new System.Collections.Generic.List<QuotelistColumnProperty>()));
+            Assert.Equal(before, File.ReadAllText(file));
+        }
     }
 }
