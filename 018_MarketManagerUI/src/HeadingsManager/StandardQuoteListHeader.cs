@@ -414,7 +414,7 @@ namespace MarketManager.Ui.HeadingsManager
                         QLColumnProperty.CellEditorName = cr.CellEditor;
                     }
 
-                    if (cr.Text.Length == 0)
+                    if (cr.IsTextNull() || cr.Text.Length == 0)
                     {
                         FieldMetaData fmd = MainUi.Instance.DataCore.GetFieldMetaData(QLColumnProperty.FieldID);
                         if (fmd != null)
