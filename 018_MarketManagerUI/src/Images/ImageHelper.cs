@@ -48,7 +48,10 @@ namespace MarketManager.Ui.Images
 					{
 						if (stream != null)
 						{
-							image = new Bitmap(stream);
+							using (Bitmap loaded = new Bitmap(stream))
+							{
+								image = new Bitmap(loaded);
+							}
 							return true;
 						}
 					}
