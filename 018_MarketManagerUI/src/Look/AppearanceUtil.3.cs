@@ -241,16 +241,17 @@ namespace MarketManager.Ui.Look
 
             // drop down scroll colors
             IScrollbarColorsAppearance scrollbarColorsAppearance;
-            // The result of the Try call is ignored and the out value is read straight away; the
-            // lines below depend on that out value being usable whatever the call returns.
-            TryGetScrollbarColorsAppearance(appearance, out scrollbarColorsAppearance);
-            ultraCombo.DisplayLayout.ScrollBarLook.Appearance.BackColor = scrollbarColorsAppearance.ScrollbarBackground;
-            ultraCombo.DisplayLayout.ScrollBarLook.Appearance.ForeColor = scrollbarColorsAppearance.ScrollbarForeground;
-            ultraCombo.DisplayLayout.ScrollBarLook.Appearance.BorderColor = scrollbarColorsAppearance.ScrollbarBorder;
-            ultraCombo.DisplayLayout.ScrollBarLook.Appearance.BorderColor3DBase = scrollbarColorsAppearance.ScrollbarBorder;
-            // The scroll track is drawn in the colour produced by GetNegativ from the scroll-bar
-            // foreground, so the track stands apart from the thumb.
-            ultraCombo.DisplayLayout.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbarColorsAppearance.ScrollbarForeground);
+            // The scroll-bar colours are only set when the Try call finds them.
+            if (TryGetScrollbarColorsAppearance(appearance, out scrollbarColorsAppearance))
+            {
+                ultraCombo.DisplayLayout.ScrollBarLook.Appearance.BackColor = scrollbarColorsAppearance.ScrollbarBackground;
+                ultraCombo.DisplayLayout.ScrollBarLook.Appearance.ForeColor = scrollbarColorsAppearance.ScrollbarForeground;
+                ultraCombo.DisplayLayout.ScrollBarLook.Appearance.BorderColor = scrollbarColorsAppearance.ScrollbarBorder;
+                ultraCombo.DisplayLayout.ScrollBarLook.Appearance.BorderColor3DBase = scrollbarColorsAppearance.ScrollbarBorder;
+                // The scroll track is drawn in the colour produced by GetNegativ from the scroll-bar
+                // foreground, so the track stands apart from the thumb.
+                ultraCombo.DisplayLayout.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbarColorsAppearance.ScrollbarForeground);
+            }
 
             // drop down cells
             Infragistics.Win.Appearance cellAppearance = new Infragistics.Win.Appearance();
@@ -286,7 +287,8 @@ namespace MarketManager.Ui.Look
             // features, in this order, after the focus rectangle and image painter.
             drawFilterContainer.AddFeature(new DropDownGridFeature(appearance));
             drawFilterContainer.AddFeature(new FocusFeature(appearance));
-            drawFilterContainer.AddFeature(new ScrollBarFeature(scrollbarColorsAppearance));
+            if (scrollbarColorsAppearance != null)
+                drawFilterContainer.AddFeature(new ScrollBarFeature(scrollbarColorsAppearance));
 
             SetFilter(ultraCombo, drawFilterContainer);
         }
@@ -352,10 +354,10 @@ namespace MarketManager.Ui.Look
             ApplyButtonAppearance(comboEditor, comboEditor.ButtonAppearance, appearance);
 
 
-            // Like the grid combo, the scroll-bar colours are used without checking the Try
-            // result; here they only feed the scroll-bar draw feature.
+            // Like the grid combo, the scroll-bar colours are only used when the Try call finds
+            // them; here they only feed the scroll-bar draw feature.
             IScrollbarColorsAppearance scrollbarColorsAppearance;
-            TryGetScrollbarColorsAppearance(appearance, out scrollbarColorsAppearance);
+            bool hasScrollbarColorsAppearance = TryGetScrollbarColorsAppearance(appearance, out scrollbarColorsAppearance);
 
             IFocusAppearance focusAppearance;
             DrawFilterContainer drawFilterContainer = new DrawFilterContainer(comboEditor);
@@ -363,7 +365,10 @@ namespace MarketManager.Ui.Look
             {
                 drawFilterContainer.AddFeature(new FocusRectangleFeature(focusAppearance));
             }
-            drawFilterContainer.AddFeature(new ScrollBarFeature(scrollbarColorsAppearance));
+            if (hasScrollbarColorsAppearance)
+            {
+                drawFilterContainer.AddFeature(new ScrollBarFeature(scrollbarColorsAppearance));
+            }
 
             SetFilter(comboEditor, drawFilterContainer);
         }

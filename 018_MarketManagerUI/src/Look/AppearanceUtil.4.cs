@@ -371,16 +371,18 @@ namespace MarketManager.Ui.Look
             ultraPanel.Appearance.BackColor = defaultColors.DefaultBackground;
 
             IScrollbarColorsAppearance scrollbarColors;
-            // The return value is not checked; the colours are read from the out value whatever it
-            // returned.
-            TryGetScrollbarColorsAppearance(appearance, out scrollbarColors);
-            ultraPanel.ScrollBarLook.Appearance.BackColor = scrollbarColors.ScrollbarBackground;
-            ultraPanel.ScrollBarLook.Appearance.ForeColor = scrollbarColors.ScrollbarForeground;
-            ultraPanel.ScrollBarLook.Appearance.BorderColor = scrollbarColors.ScrollbarBorder;
-            ultraPanel.ScrollBarLook.Appearance.BorderColor3DBase = scrollbarColors.ScrollbarBorder;
-            // The track colour is derived from the thumb foreground through GetNegativ, unlike
-            // UltraScrollBar, which uses the foreground directly.
-            ultraPanel.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbarColors.ScrollbarForeground);
+            // The colours are only read from the out value when the lookup succeeds.
+            bool hasScrollbarColors = TryGetScrollbarColorsAppearance(appearance, out scrollbarColors);
+            if (hasScrollbarColors)
+            {
+                ultraPanel.ScrollBarLook.Appearance.BackColor = scrollbarColors.ScrollbarBackground;
+                ultraPanel.ScrollBarLook.Appearance.ForeColor = scrollbarColors.ScrollbarForeground;
+                ultraPanel.ScrollBarLook.Appearance.BorderColor = scrollbarColors.ScrollbarBorder;
+                ultraPanel.ScrollBarLook.Appearance.BorderColor3DBase = scrollbarColors.ScrollbarBorder;
+                // The track colour is derived from the thumb foreground through GetNegativ, unlike
+                // UltraScrollBar, which uses the foreground directly.
+                ultraPanel.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbarColors.ScrollbarForeground);
+            }
 
             IBorderColorAppearance borderColors = GetAppearance<IBorderColorAppearance>(ultraPanel, appearance);
             ultraPanel.Appearance.BorderColor = borderColors.Border;
@@ -389,7 +391,10 @@ namespace MarketManager.Ui.Look
             DrawFilterContainer drawFilters = new DrawFilterContainer(ultraPanel);
             // The scroll bar feature gets the same colours as ScrollBarLook, so the custom
             // painting matches the appearance values.
-            drawFilters.AddFeature(new ScrollBarFeature(scrollbarColors));
+            if (hasScrollbarColors)
+            {
+                drawFilters.AddFeature(new ScrollBarFeature(scrollbarColors));
+            }
             SetFilter(ultraPanel, drawFilters);
 
             // Panels that manage their own tooltips also get their tooltip manager themed.
@@ -564,18 +569,24 @@ namespace MarketManager.Ui.Look
             scrollBar.ButtonStyle = GetThemeButtonStyle(scrollBar, scrollBar.ButtonStyle);
 
             IScrollbarColorsAppearance scrollbarColors;
-            TryGetScrollbarColorsAppearance(appearance, out scrollbarColors);
+            bool hasScrollbarColors = TryGetScrollbarColorsAppearance(appearance, out scrollbarColors);
+            if (hasScrollbarColors)
+            {
 
-            scrollBar.Appearance.BackColor = scrollbarColors.ScrollbarBackground;
-            scrollBar.Appearance.ForeColor = scrollbarColors.ScrollbarForeground;
-            scrollBar.Appearance.BorderColor = scrollbarColors.ScrollbarBorder;
-            scrollBar.Appearance.BorderColor3DBase = scrollbarColors.ScrollbarBorder;
-            scrollBar.TrackAppearance.BackColor = scrollbarColors.ScrollbarForeground;
+                scrollBar.Appearance.BackColor = scrollbarColors.ScrollbarBackground;
+                scrollBar.Appearance.ForeColor = scrollbarColors.ScrollbarForeground;
+                scrollBar.Appearance.BorderColor = scrollbarColors.ScrollbarBorder;
+                scrollBar.Appearance.BorderColor3DBase = scrollbarColors.ScrollbarBorder;
+                scrollBar.TrackAppearance.BackColor = scrollbarColors.ScrollbarForeground;
+            }
 
             // The filter container is rebuilt on every call, so reapplying a theme replaces the
             // previous filter instead of stacking features.
             DrawFilterContainer drawFilters = new DrawFilterContainer(scrollBar);
-            drawFilters.AddFeature(new ScrollBarFeature(scrollbarColors));
+            if (hasScrollbarColors)
+            {
+                drawFilters.AddFeature(new ScrollBarFeature(scrollbarColors));
+            }
             SetFilter(scrollBar, drawFilters);
         }
 

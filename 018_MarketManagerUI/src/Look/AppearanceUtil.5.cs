@@ -74,17 +74,18 @@ namespace MarketManager.Ui.Look
             listView.ViewSettingsDetails.SubItemAppearance.BorderColor3DBase = tableGridColor.TableGridColor;
 
             IScrollbarColorsAppearance scrollbar;
-            TryGetScrollbarColorsAppearance(appearance, out scrollbar);
+            if (TryGetScrollbarColorsAppearance(appearance, out scrollbar))
+            {
+                // Scrollbar.
+                listView.ScrollBarLook.Appearance.BackColor = scrollbar.ScrollbarBackground;
+                listView.ScrollBarLook.Appearance.ForeColor = scrollbar.ScrollbarForeground;
+                listView.ScrollBarLook.Appearance.BorderColor = scrollbar.ScrollbarBorder;
+                listView.ScrollBarLook.Appearance.BorderColor3DBase = scrollbar.ScrollbarBorder;
 
-            // Scrollbar.
-            listView.ScrollBarLook.Appearance.BackColor = scrollbar.ScrollbarBackground;
-            listView.ScrollBarLook.Appearance.ForeColor = scrollbar.ScrollbarForeground;
-            listView.ScrollBarLook.Appearance.BorderColor = scrollbar.ScrollbarBorder;
-            listView.ScrollBarLook.Appearance.BorderColor3DBase = scrollbar.ScrollbarBorder;
-
-            // The scrollbar track is painted with the negative of the scrollbar foreground, so the
-            // thumb stands out against the track.
-            listView.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbar.ScrollbarForeground);
+                // The scrollbar track is painted with the negative of the scrollbar foreground, so the
+                // thumb stands out against the track.
+                listView.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbar.ScrollbarForeground);
+            }
 
             ISelectionColorsAppearance selectionColors = GetAppearance<ISelectionColorsAppearance>(listView, appearance);
 
@@ -109,7 +110,8 @@ namespace MarketManager.Ui.Look
             // visible against the themed input background.
             drawFilter.AddFeature(new ImagePainterFeature(appearance) { UseGuaranteedContranstCheckBox = true });
 
-            drawFilter.AddFeature(new ScrollBarFeature(scrollbar));
+            if (scrollbar != null)
+                drawFilter.AddFeature(new ScrollBarFeature(scrollbar));
 
             // List Features.
             if(listView.ShowGroups)
@@ -192,19 +194,20 @@ namespace MarketManager.Ui.Look
             ApplyFont(tree.Override.LabelEditAppearance.FontData, input.InputFont);
 
             IScrollbarColorsAppearance scrollbar;
-            TryGetScrollbarColorsAppearance(appearance, out scrollbar);
+            if (TryGetScrollbarColorsAppearance(appearance, out scrollbar))
+            {
+                // Scrollbar.
+                tree.ScrollBarLook.ViewStyle = ScrollBarViewStyle.Default;
+                tree.ScrollBarLook.Appearance.BackColor = scrollbar.ScrollbarBackground;
+                tree.ScrollBarLook.Appearance.BackGradientStyle = GradientStyle.None;
+                tree.ScrollBarLook.Appearance.ForeColor = scrollbar.ScrollbarForeground;
+                tree.ScrollBarLook.Appearance.BorderColor = scrollbar.ScrollbarBorder;
+                tree.ScrollBarLook.Appearance.BorderColor3DBase = scrollbar.ScrollbarBorder;
 
-            // Scrollbar.
-            tree.ScrollBarLook.ViewStyle = ScrollBarViewStyle.Default;
-            tree.ScrollBarLook.Appearance.BackColor = scrollbar.ScrollbarBackground;
-            tree.ScrollBarLook.Appearance.BackGradientStyle = GradientStyle.None;
-            tree.ScrollBarLook.Appearance.ForeColor = scrollbar.ScrollbarForeground;
-            tree.ScrollBarLook.Appearance.BorderColor = scrollbar.ScrollbarBorder;
-            tree.ScrollBarLook.Appearance.BorderColor3DBase = scrollbar.ScrollbarBorder;
-
-            // The track uses the negative of the foreground colour, the same as in the list view
-            // and the grid.
-            tree.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbar.ScrollbarForeground);
+                // The track uses the negative of the foreground colour, the same as in the list view
+                // and the grid.
+                tree.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbar.ScrollbarForeground);
+            }
 
             IGuidanceLineColorAppearance guidanceLine = GetAppearance<IGuidanceLineColorAppearance>(tree, appearance);
 
@@ -220,7 +223,8 @@ namespace MarketManager.Ui.Look
                 drawFilter.AddFeature(new FocusRectangleFeature(focus));
             }
 
-            drawFilter.AddFeature(new ScrollBarFeature(scrollbar));
+            if (scrollbar != null)
+                drawFilter.AddFeature(new ScrollBarFeature(scrollbar));
 
             SetFilter(tree, drawFilter);
         }
@@ -273,15 +277,16 @@ namespace MarketManager.Ui.Look
             ApplyFont(grid.DisplayLayout.Override.RowAppearance.FontData, tableFont.TableBodyFont);
 
             IScrollbarColorsAppearance scrollbar;
-            TryGetScrollbarColorsAppearance(appearance, out scrollbar);
+            if (TryGetScrollbarColorsAppearance(appearance, out scrollbar))
+            {
+                grid.DisplayLayout.ScrollBarLook.Appearance.BackColor = scrollbar.ScrollbarBackground;
+                grid.DisplayLayout.ScrollBarLook.Appearance.ForeColor = scrollbar.ScrollbarForeground;
+                grid.DisplayLayout.ScrollBarLook.Appearance.BorderColor = scrollbar.ScrollbarBorder;
+                grid.DisplayLayout.ScrollBarLook.Appearance.BorderColor3DBase = scrollbar.ScrollbarBorder;
 
-            grid.DisplayLayout.ScrollBarLook.Appearance.BackColor = scrollbar.ScrollbarBackground;
-            grid.DisplayLayout.ScrollBarLook.Appearance.ForeColor = scrollbar.ScrollbarForeground;
-            grid.DisplayLayout.ScrollBarLook.Appearance.BorderColor = scrollbar.ScrollbarBorder;
-            grid.DisplayLayout.ScrollBarLook.Appearance.BorderColor3DBase = scrollbar.ScrollbarBorder;
-
-            // The track colour is derived the same way as for the list view and the tree.
-            grid.DisplayLayout.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbar.ScrollbarForeground);
+                // The track colour is derived the same way as for the list view and the tree.
+                grid.DisplayLayout.ScrollBarLook.TrackAppearance.BackColor = GetNegativ(scrollbar.ScrollbarForeground);
+            }
 
             ITableHeaderAppearance tableHeader = GetAppearance<ITableHeaderAppearance>(grid, appearance);
 
@@ -458,8 +463,9 @@ namespace MarketManager.Ui.Look
 
             IFocusAppearance focus;
 
-            // The focus rectangle is only drawn when the appearance supplies focus settings. The
-            // scrollbar, image painter and grid features are always added.
+            // The focus rectangle is only drawn when the appearance supplies focus settings, the
+            // scrollbar feature only when scrollbar colours exist. The image painter and grid
+            // features are always added.
             DrawFilterContainer drawFilter = new DrawFilterContainer(grid);
 
             if(TryGetFocusAppearance(appearance, out focus))
@@ -467,7 +473,8 @@ namespace MarketManager.Ui.Look
                 drawFilter.AddFeature(new FocusRectangleFeature(focus));
             }
 
-            drawFilter.AddFeature(new ScrollBarFeature(scrollbar));
+            if (scrollbar != null)
+                drawFilter.AddFeature(new ScrollBarFeature(scrollbar));
             drawFilter.AddFeature(new ImagePainterFeature(appearance) { UseGuaranteedContranstCheckBox = true });
             // GridFeature receives the same border and default colours used for the layout, so the
             // lines it draws match the themed border.

@@ -190,19 +190,21 @@ namespace MarketManager.Ui.Look
 
       //UltraTabControlBase: ScrollbarColorsAppearance
       IScrollbarColorsAppearance scrollbarColorsAppearance;
-      // The result of this lookup is not checked; the scroll button and the image painter below
-      // read scrollbarColorsAppearance as returned here.
-      appearance.TryGetScrollbarColorsAppearance(out scrollbarColorsAppearance);
+      // The scroll button colours and the image painter below are only set when the lookup
+      // succeeds.
+      bool hasScrollbarColorsAppearance = appearance.TryGetScrollbarColorsAppearance(out scrollbarColorsAppearance);
 
       tabControl.ScrollButtonAppearance.BackColor = tabControlAppearance.TabControlBackground;
       tabControl.ScrollButtonAppearance.BackGradientStyle = GradientStyle.None;
-      tabControl.ScrollButtonAppearance.BorderColor = scrollbarColorsAppearance.ScrollbarBorder;
-      tabControl.ScrollButtonAppearance.BorderColor3DBase = scrollbarColorsAppearance.ScrollbarBorder;
-      tabControl.ScrollButtonAppearance.ForeColor = scrollbarColorsAppearance.ScrollbarForeground;
+      if (hasScrollbarColorsAppearance) {
+        tabControl.ScrollButtonAppearance.BorderColor = scrollbarColorsAppearance.ScrollbarBorder;
+        tabControl.ScrollButtonAppearance.BorderColor3DBase = scrollbarColorsAppearance.ScrollbarBorder;
+        tabControl.ScrollButtonAppearance.ForeColor = scrollbarColorsAppearance.ScrollbarForeground;
 
-      // The track border is the inverse of the scrollbar foreground, so the track outline stays
-      // visible against arrows drawn in that colour.
-      tabControl.ScrollTrackAppearance.BorderColor = scrollbarColorsAppearance.ScrollbarForeground.GetNegativ();
+        // The track border is the inverse of the scrollbar foreground, so the track outline stays
+        // visible against arrows drawn in that colour.
+        tabControl.ScrollTrackAppearance.BorderColor = scrollbarColorsAppearance.ScrollbarForeground.GetNegativ();
+      }
 
       //UltraTabControlBase: DisabledColorAppearance
       var disabledColorsAppearance = tabControl.GetAppearance<IDisabledColorsAppearance>(appearance);
@@ -231,7 +233,9 @@ namespace MarketManager.Ui.Look
       drawFilterContainer.AddFeature(
         new TabControlFeature(appearance, tabControlAppearance, disabledColorsAppearance)
       );
-      drawFilterContainer.AddFeature(new ImagePainterFeature(scrollbarColorsAppearance));
+      if (hasScrollbarColorsAppearance) {
+        drawFilterContainer.AddFeature(new ImagePainterFeature(scrollbarColorsAppearance));
+      }
       SetFilter(tabControl, drawFilterContainer);
     }
     /// <summary>
@@ -276,7 +280,7 @@ namespace MarketManager.Ui.Look
             var appearanceData = new AppearanceData(); //Just one way to access the color
             // ResolveAppearance fills appearanceData with the merged values for the tab; only its
             // ForeColor is read afterwards to tint the image.
-            tab.ResolveAppearance(ref appearanceData, AppearancePropFlags.BackColor);
+            tab.ResolveAppearance(ref appearanceData, AppearancePropFlags.ForeColor);
             image = activeTheme.GetImage(imageId.Value, appearanceData.ForeColor);
             activeTabImage = image;
           }

@@ -339,11 +339,10 @@ namespace MarketManager.Ui.Look
 			var borderColorAppearance = GetAppearance<IBorderColorAppearance>(ultraFormattedTextEditor, appearance);
 			ultraFormattedTextEditor.Appearance.BorderColor = borderColorAppearance.Border;
 
-			// The result of TryGetScrollbarColorsAppearance is not checked; the scroll bar feature
-			// is added with whatever value comes back, including when no scroll bar colours exist.
-			TryGetScrollbarColorsAppearance(appearance, out var scrollbarSpacerAppearance);
+			// The scroll bar feature is only added when scroll bar colours exist.
 			var drawFilter = new DrawFilterContainer(ultraFormattedTextEditor);
-			drawFilter.AddFeature(new ScrollBarFeature(scrollbarSpacerAppearance));
+			if (TryGetScrollbarColorsAppearance(appearance, out var scrollbarSpacerAppearance))
+				drawFilter.AddFeature(new ScrollBarFeature(scrollbarSpacerAppearance));
 
 			SetFilter(ultraFormattedTextEditor, drawFilter);
 		}
