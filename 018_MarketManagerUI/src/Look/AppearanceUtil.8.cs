@@ -652,7 +652,7 @@ namespace MarketManager.Ui.Look {
 				if (Elements != null) {
 					// An entry matches when its registered type is the element type itself or a
 					// base class of it.
-					IEnumerable<IUiElementCreationPhase> phases = Elements.Where(p => IsSameOrSubclass(p.UiElement, uiElementType));
+					IEnumerable<IUiElementCreationPhase> phases = Elements.Where(p => IsSameOrSubclass(uiElementType, p.UiElement));
 					// The phase is treated as a flag, so a single entry can cover both the before
 					// and the after phase.
 					return phases.Any(p => ExtensionMethods.EnumExtensions.IsFlagSet(p.CreationPhase, handlingPhase));
