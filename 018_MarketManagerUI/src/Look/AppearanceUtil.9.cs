@@ -63,11 +63,16 @@ namespace MarketManager.Ui.Look
 			}
 
 			/// <summary>
-			/// Every handled element gets its own tooltip item after its children are built, so
-			/// tabs, tools and grid headers all show themed tooltips.
+			/// When a tooltip appearance is available, every handled element gets its own tooltip
+			/// item after its children are built, so tabs, tools and grid headers all show themed tooltips.
 			/// </summary>
 			public override void AfterCreateChildElements(UIElement parent)
 			{
+				if (appearance == null)
+				{
+					return;
+				}
+
 				parent.ToolTipItem =
 					new ThemeToolTip(
 						appearance);
@@ -335,13 +340,16 @@ namespace MarketManager.Ui.Look
 			{
 				var tabAppearance = GetAppearance<ITabControlAppearance>(tabListButton, appearance);
 				IScrollbarColorsAppearance scrollbarAppearance;
-				TryGetScrollbarColorsAppearance(appearance, out scrollbarAppearance);
+				bool hasScrollbarAppearance = TryGetScrollbarColorsAppearance(appearance, out scrollbarAppearance);
 
 				tabListButton.Appearance = new Infragistics.Win.Appearance();
 				tabListButton.Appearance.BackColor = tabAppearance.TabControlBackground;
 				tabListButton.Appearance.BackGradientStyle = GradientStyle.None;
 				tabListButton.Appearance.BorderColor = Color.Transparent;
-				tabListButton.Appearance.BorderColor3DBase = scrollbarAppearance.ScrollbarBackground;
+				if (hasScrollbarAppearance && scrollbarAppearance != null)
+				{
+					tabListButton.Appearance.BorderColor3DBase = scrollbarAppearance.ScrollbarBackground;
+				}
 
 				Image image = null;
 				Theme theme;
