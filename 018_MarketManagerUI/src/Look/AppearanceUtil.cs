@@ -361,7 +361,8 @@ namespace MarketManager.Ui.Look
 
 		private static void ApplyAppearance(ScrollbarCornerPanel scrollbarCornerPanel, IAppearance appearance, bool recursive)
 		{
-			TryGetScrollbarColorsAppearance(appearance, out var scrollBarColorsAppearance);
+			if (!TryGetScrollbarColorsAppearance(appearance, out var scrollBarColorsAppearance))
+				return;
 
 			// The corner square between the scrollbars uses the scrollbar foreground so it matches
 			// the scroll thumbs.
