@@ -138,7 +138,7 @@ namespace MarketManager.Ui.Look.Controls.Dev
       {
         var value = this.Value;
 
-        code.AppendLine(prefix + this.propertyInfo.Name + " = " + value.ToString() + ";");
+        code.AppendLine(prefix + this.propertyInfo.Name + " = " + (value ? "true" : "false") + ";");
       }
     }
 
