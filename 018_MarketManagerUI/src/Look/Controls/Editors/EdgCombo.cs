@@ -82,6 +82,10 @@ namespace MarketManager.Ui.Look.Controls.Editors
         private void CreateUDS()
         {
             Dictionary<int, Image> imageDict = EdgImageDict;
+            if (imageDict == null)
+            {
+                return;
+            }
             foreach (KeyValuePair<int, Image> kvp in imageDict)
             {
                 object[] values = new object[] { kvp.Key, kvp.Value };
