@@ -601,7 +601,14 @@ namespace MarketManager.Ui.Look.Controls
             if (index == -1 && this.fontFamilies.Length != 0)
                 index = 0;
 
-            this.SelectedIndex = index;
+            // The same index can now hold another family, which the setter would not report.
+            if (index == this.selectedIndex && this.SelectedFontFamily != currFF)
+            {
+                this.EnsureVisible(index);
+                this.OnSelectedFontFamilyChanged();
+            }
+            else
+                this.SelectedIndex = index;
 
             this.Invalidate();
         }
