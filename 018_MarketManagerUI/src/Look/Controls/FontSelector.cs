@@ -334,7 +334,7 @@ namespace MarketManager.Ui.Look.Controls
             // A new GdiFont is built from the result and assigned on OK. The one passed in is not
             // disposed here.
             var fontInfo = FontInfo.FromFont(gdiFont.Font);
-            if (ShowDialog(monospacedOnly, ref fontInfo))
+            if (ShowDialog(monospacedOnly, ref fontInfo) && fontInfo != FontInfo.Empty)
             {
                 gdiFont = new Raldator.Gdi.GdiFont(
                     new Font(fontInfo.Name, fontInfo.Size, fontInfo.Style));

@@ -80,7 +80,7 @@ namespace MarketManager.Ui.Frame
                 fontInfo = AppearanceUtil.GetFontInfo(MAIN_TAB.SelectedTab.Appearance.FontData);
             }
 
-            if (FontSelector.ShowDialog(false, ref fontInfo))
+            if (FontSelector.ShowDialog(false, ref fontInfo) && fontInfo != FontInfo.Empty)
             {
                 AppearanceUtil.ApplyAppearance(MAIN_TAB.SelectedTab,
                     ThemeManager.ActiveTheme,
