@@ -31,10 +31,11 @@ namespace MarketManager.Ui.Look.Controls
             }
             set
             {
-                // The flag stays set after this setter. The TextChanged handler clears it once it
-                // has measured the new text against MaxHeight.
+                // The flag is cleared again once the text is assigned. The TextChanged handler sets
+                // it itself while it measures the new text against MaxHeight.
                 fromTextChange = true;
                 gdiLabel.Text = value;
+                fromTextChange = false;
             }
         }
 
