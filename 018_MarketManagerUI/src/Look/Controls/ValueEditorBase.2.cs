@@ -70,7 +70,7 @@ namespace MarketManager.Ui.Look.Controls
 
                 {
 
-                    return value.GetPropertyNames(0);
+                    return value.GetPropertyNames(SelectedRectangle.Value);
 
                 }
 
