@@ -2394,10 +2394,9 @@ namespace MarketManager.Ui.Look {
                     DrawString(graphics, GetFont(options.Font), textRectangle, horizontalMargin, verticalMargin, textOptions, text, background, foreground);
                 }
                 ValidateRectangle(imageRectangle, horizontalMargin, verticalMargin, out paint, out paintForeground);
-                if (paintForeground) {
+                if (paintForeground && image != null) {
                     ApplyMargin(ref imageRectangle, horizontalMargin, verticalMargin);
-                    // A missing image reaches this call as null and makes PaintImageUnscaled
-                    // throw, unless the image column is too narrow to pass validation.
+                    // A missing image is skipped, so only the text and background are painted.
                     this.PaintImageUnscaled(graphics, image, imageRectangle);
                 }
             }
