@@ -280,10 +280,11 @@ namespace MarketManager.Ui.Look
 					throw new ObjectDisposedException(nameof(ImageSet));
 			}
 
-			private static void DeleteImages(Dictionary<ImageId, Image> images)
+			private void DeleteImages(Dictionary<ImageId, Image> images)
 			{
 				foreach (var item in images.Values)
-					item.Dispose();
+					if (item != missingImage)
+						item.Dispose();
 				images.Clear();
 			}
 
