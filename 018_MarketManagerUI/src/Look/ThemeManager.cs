@@ -54,8 +54,8 @@ namespace MarketManager.Ui.Look
           this.Add(t);
         }
       }
-      // When there are no settings, neither setter runs, so ActiveTheme and PrintTheme stay null
-      // and the defaults handlers below would throw on ActiveTheme.Name.
+      // When there are no settings, the startup themes are applied after the settings block, so
+      // ActiveTheme and PrintTheme are never left null.
       var settings = AppUtils.Settings;
       if (settings != null)
       {
@@ -66,10 +66,13 @@ namespace MarketManager.Ui.Look
         string savedThemeName = settings.GetString(settingsKeyDisplayTheme, null);
         if (string.IsNullOrEmpty(savedThemeName))
         {
-          // SupportsOldStyle is null when no theme has SupportsOldStyles set, and the setter
-          // throws on null; it also throws if more than one theme has the flag, because
-          // SingleOrDefault is used.
-          this.ActiveTheme = this.SupportsOldStyle;
+          // SupportsOldStyle is null when no theme has SupportsOldStyles set, and then the
+          // startup display theme is used below; it throws if more than one theme has the flag,
+          // because SingleOrDefault is used.
+          if (this.SupportsOldStyle != null)
+          {
+            this.ActiveTheme = this.SupportsOldStyle;
+          }
         }
         else
         {
@@ -93,7 +96,10 @@ namespace MarketManager.Ui.Look
         savedThemeName = settings.GetString(settingsKeyPrintTheme, null);
         if (string.IsNullOrEmpty(savedThemeName))
         {
-          this.PrintTheme = this.SupportsOldStyle;
+          if (this.SupportsOldStyle != null)
+          {
+            this.PrintTheme = this.SupportsOldStyle;
+          }
         }
         else
         {
@@ -110,6 +116,14 @@ namespace MarketManager.Ui.Look
         {
           this.PrintTheme = themes.PrintTheme;
         }
+      }
+      if (this.activeTheme == null)
+      {
+        this.ActiveTheme = themes.DisplayTheme;
+      }
+      if (this.printTheme == null)
+      {
+        this.PrintTheme = themes.PrintTheme;
       }
     }
 

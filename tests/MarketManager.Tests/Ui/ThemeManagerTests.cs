@@ -47,5 +47,17 @@ namespace MarketManager.Tests.Ui
                 }
             }
         }
+
+        [Fact]
+        public void WithoutASavedChoiceAndNoThemeForTheOldStylesTheStartupThemesAreUsed()
+        {
+            new CoreFolders().Initialize();
+            var galsato = new GalsatoTheme();
+            var dark = new GALSATO_Dark();
+            var themeManager = new ThemeManager(new Defaults(), new ThemeManager.Themes(new Theme[] { galsato, dark }, dark, galsato));
+
+            Assert.Same(dark, themeManager.ActiveTheme);
+            Assert.Same(galsato, themeManager.PrintTheme);
+        }
     }
 }
