@@ -194,10 +194,10 @@ namespace MarketManager.Ui
             {
                 if (dataRowList.Count > 0)
                 {
-                    // Integer row count over rows per page, plus one, rounded down. For example,
-                    // 45 rows at 20 per page give floor(2.25 + 1) = 3 pages. An empty list reports
+                    // Row count over rows per page, rounded up. For example,
+                    // 45 rows at 20 per page give ceiling(2.25) = 3 pages. An empty list reports
                     // 0 pages rather than 1.
-                    return (int)Math.Floor((double)dataRowList.Count / (double)rowsPerPage + 1);
+                    return (int)Math.Ceiling((double)dataRowList.Count / (double)rowsPerPage);
                 }
                 else
                     return 0;
@@ -376,11 +376,10 @@ namespace MarketManager.Ui
                     {
                         if (field.Name == column.Key)
                         {
-                            // Each value lands at its column's header visible position, not at its
-                            // field order, so every visible position must be below the number of
-                            // public fields. Rows already stored keep this layout if columns are
-                            // reordered later.
-                            cells[column.Header.VisiblePosition] = field.GetValue(data);
+                            // Each value lands at its column's index in the band, which follows
+                            // the data source column order, independent of the header visible
+                            // position.
+                            cells[column.Index] = field.GetValue(data);
                             break;
                         }
                     }

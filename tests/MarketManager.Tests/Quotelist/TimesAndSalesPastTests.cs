@@ -120,6 +120,17 @@ namespace MarketManager.Tests.Quotelist
             }
         }
 
+        [Fact]
+        public void TradesFillingWholePagesGetNoEmptyPageAfterThem()
+        {
+            var grid = new PageableGrid();
+            grid.AddColumns<MarketManager.Ui.TimesAndSales.Data.AggregatedTradeValue>();
+            grid.AddDataRows(Enumerable.Range(0, 40).Select(i => new MarketManager.Ui.TimesAndSales.Data.AggregatedTradeValue()).ToList());
+
+            // 40 trades at 20 a page are two pages.
+            Assert.Equal(2, grid.PageCount);
+        }
+
         private static string[] Quotes(PageableGrid grid)
         {
             var columns = grid.GetColumnPropertys();
