@@ -213,7 +213,7 @@ namespace MarketManager.Ui.Scrolling
         /// </summary>
         private int GetPixelOffset(int offset, ElementPositionList positions)
         {
-            if (offset > 0)
+            if (offset >= 0)
             {
                 // Throws while the list has no end position set.
                 return positions[offset];
@@ -377,7 +377,7 @@ namespace MarketManager.Ui.Scrolling
                 }
             }
 
-            return largeValue;
+            return Math.Max(1, largeValue);
         }
 
 
