@@ -258,8 +258,8 @@ namespace MarketManager.Ui.Scrolling
 
         private bool ControlIsVisible(Control control)
         {
-            // Visible when the control overlaps the vertical range from 0 to the parent's bottom.
-            if (control.Top < this.parentControl.Bottom && control.Bottom > 0)
+            // Visible when the control overlaps the vertical range from 0 to the parent's height.
+            if (control.Top < this.parentControl.Height && control.Bottom > 0)
                 return true;
 
             return false;

@@ -497,20 +497,20 @@ namespace MarketManager.Ui.Scrolling
                     // rectangle taller than the view is not moved.
                     if (top < 0)
                     {
-                        if (bottom < parentControl.Bottom)
+                        if (bottom < parentControl.Height)
                         {
                             scrollbarHelper.VerticalScrollBar.Value += top;
                         }
                     }
                     else
                     {
-                        if (bottom > parentControl.Bottom)
+                        if (bottom > parentControl.Height)
                         {
-                            if (top > parentControl.Top)
+                            if (top > 0)
                             {
                                 // Scrolls down just enough to line the rectangle's bottom up with
                                 // the parent's bottom.
-                                scrollbarHelper.VerticalScrollBar.Value += bottom - parentControl.Bottom;
+                                scrollbarHelper.VerticalScrollBar.Value += bottom - parentControl.Height;
                             }
                         }
                     }
