@@ -61,7 +61,9 @@ namespace MarketManager.Ui.Scrolling
 
         public void BringControlIntoView(Control control)
         {
-            base.ScrollToControl(control);
+            var position = base.ScrollToControl(control);
+            this.HorizontalScrollProperties.Value = position.X * -1;
+            this.VerticalScrollProperties.Value = position.Y * -1;
         }
 
         public void ApplyScrollPostion(int horizontalScrollValue, int verticalScrollValue)
