@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Linq;
@@ -38,6 +39,10 @@ namespace MarketManager.Ui.Serialization
 
 		#region Serialisation
 
+		private static readonly Dictionary<Type, XmlSerializer> controlSerializers = new Dictionary<Type, XmlSerializer>();
+		private static readonly Dictionary<string, XmlSerializer> versionSerializers = new Dictionary<string, XmlSerializer>();
+		private static readonly Dictionary<Tuple<Type, string>, XmlSerializer> deserializationSerializers = new Dictionary<Tuple<Type, string>, XmlSerializer>();
+
 		public static string SerializeControl(AppearanceManager appearanceManager, ISerializableControl serializable)
 		{
 			if (appearanceManager == null)
@@ -56,8 +61,15 @@ namespace MarketManager.Ui.Serialization
 			// for the matching overrides by the saved version, so both sides must agree.
 			if (serializableProperties is ISerializableWithAttributeOverrides)
 			{
-				xaoAppearances = ((ISerializableWithAttributeOverrides) serializableProperties).GetSerializationOverrides();
-				xmlSerializer = new XmlSerializer(serializableProperties.GetType(), xaoAppearances);
+				lock (controlSerializers)
+				{
+					if (!controlSerializers.TryGetValue(serializableProperties.GetType(), out xmlSerializer))
+					{
+						xaoAppearances = ((ISerializableWithAttributeOverrides) serializableProperties).GetSerializationOverrides();
+						xmlSerializer = new XmlSerializer(serializableProperties.GetType(), xaoAppearances);
+						controlSerializers.Add(serializableProperties.GetType(), xmlSerializer);
+					}
+				}
 			}
 			else
 				xmlSerializer = new XmlSerializer(serializableProperties.GetType());
@@ -155,9 +167,16 @@ namespace MarketManager.Ui.Serialization
 
 					// A throwaway instance is created only to obtain the overrides, so the
 					// properties type needs a public parameterless constructor.
-					ISerializableWithAttributeOverrides s = (ISerializableWithAttributeOverrides) Activator.CreateInstance(propsType);
-					xaoAppearances = s.GetDeserializationOverrides(version);
-					xmlSerializer = new XmlSerializer(propsType, xaoAppearances);
+					lock (deserializationSerializers)
+					{
+						if (!deserializationSerializers.TryGetValue(Tuple.Create(propsType, version), out xmlSerializer))
+						{
+							ISerializableWithAttributeOverrides s = (ISerializableWithAttributeOverrides) Activator.CreateInstance(propsType);
+							xaoAppearances = s.GetDeserializationOverrides(version);
+							xmlSerializer = new XmlSerializer(propsType, xaoAppearances);
+							deserializationSerializers.Add(Tuple.Create(propsType, version), xmlSerializer);
+						}
+					}
 				}
 				else
 					xmlSerializer = new XmlSerializer(propsType);
@@ -230,8 +249,15 @@ namespace MarketManager.Ui.Serialization
 
 			if (style is ISerializableWithAttributeOverrides)
 			{
-				xaoAppearances = ((ISerializableWithAttributeOverrides) style).GetSerializationOverrides();
-				xmlSerializer = new XmlSerializer(style.GetType(), xaoAppearances);
+				lock (controlSerializers)
+				{
+					if (!controlSerializers.TryGetValue(style.GetType(), out xmlSerializer))
+					{
+						xaoAppearances = ((ISerializableWithAttributeOverrides) style).GetSerializationOverrides();
+						xmlSerializer = new XmlSerializer(style.GetType(), xaoAppearances);
+						controlSerializers.Add(style.GetType(), xmlSerializer);
+					}
+				}
 			}
 			else
 				xmlSerializer = new XmlSerializer(style.GetType());
@@ -277,8 +303,15 @@ namespace MarketManager.Ui.Serialization
 			{  
 				string version = SerializationHelper.GetVersion(serialization);
 
-				xaoAppearances = ((ISerializableWithAttributeOverrides) styleDummy).GetDeserializationOverrides(version);
-				xmlSerializer = new XmlSerializer(styleDummy.GetType(), xaoAppearances);
+				lock (deserializationSerializers)
+				{
+					if (!deserializationSerializers.TryGetValue(Tuple.Create(styleDummy.GetType(), version), out xmlSerializer))
+					{
+						xaoAppearances = ((ISerializableWithAttributeOverrides) styleDummy).GetDeserializationOverrides(version);
+						xmlSerializer = new XmlSerializer(styleDummy.GetType(), xaoAppearances);
+						deserializationSerializers.Add(Tuple.Create(styleDummy.GetType(), version), xmlSerializer);
+					}
+				}
 			}
 			else
 				xmlSerializer = new XmlSerializer(styleDummy.GetType());
@@ -404,11 +437,20 @@ namespace MarketManager.Ui.Serialization
 		private static string GetVersion(string serialization)
 		{
 			// Version bestimmen (falls möglich)
-			XmlAttributeOverrides xaoDummy = new XmlAttributeOverrides();
-			XmlAttributes xAttributes = new XmlAttributes();
-			xAttributes.XmlRoot = new XmlRootAttribute(GetRootElementName(serialization));
-			xaoDummy.Add(typeof(VersionDummy), xAttributes);
-			XmlSerializer xmlSerializerDummy = new XmlSerializer(typeof(VersionDummy), xaoDummy);
+			string rootName = GetRootElementName(serialization);
+			XmlSerializer xmlSerializerDummy;
+			lock (versionSerializers)
+			{
+				if (!versionSerializers.TryGetValue(rootName, out xmlSerializerDummy))
+				{
+					XmlAttributeOverrides xaoDummy = new XmlAttributeOverrides();
+					XmlAttributes xAttributes = new XmlAttributes();
+					xAttributes.XmlRoot = new XmlRootAttribute(rootName);
+					xaoDummy.Add(typeof(VersionDummy), xAttributes);
+					xmlSerializerDummy = new XmlSerializer(typeof(VersionDummy), xaoDummy);
+					versionSerializers.Add(rootName, xmlSerializerDummy);
+				}
+			}
 			using (StringReader stringReader = new StringReader(serialization))
 			{
 				VersionDummy vd = (VersionDummy) xmlSerializerDummy.Deserialize(stringReader);
