@@ -92,7 +92,7 @@ namespace MarketManager.Ui.Style
     public Color Hintergrundfarbe
     {
       get { return backColor; }
-      set { backColor = value; OnChanged(); }
+      set { backColor = value; backBrush = new SolidBrush(value); OnChanged(); }
     }
 
     /// <summary>Setzt bzw. gibt die Hintergrundfarbe der Werte.</summary>
