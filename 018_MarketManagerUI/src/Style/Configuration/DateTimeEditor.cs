@@ -37,10 +37,17 @@ namespace MarketManager.Ui.Style.Configuration
     {
       // The flag stops propertyData_ValueChanged from pushing the same value back into the editor
       // while this change is being written out.
+      if (propertyData == null || !(ultraDateTimeEditor.Value is DateTime)) { return; }
       isValueChanging = true;
-      // The cast requires the editor to hold a DateTime when this event fires.
-      propertyData.Value = (DateTime)ultraDateTimeEditor.Value;
-      isValueChanging = false;
+      try
+      {
+        // The value is only written out while the editor holds a DateTime.
+        propertyData.Value = (DateTime)ultraDateTimeEditor.Value;
+      }
+      finally
+      {
+        isValueChanging = false;
+      }
     }
 
     private void propertyData_ValueChanged(object sender, EventArgs e)
