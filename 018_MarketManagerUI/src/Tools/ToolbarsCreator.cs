@@ -161,9 +161,9 @@ namespace MarketManager.Ui.Tools
                             // not be this instance.
                             MainUi.Instance.ToolbarsCreator.CreateTool(toolbarsManager, menuItem.Name);
                         }
-                        // This existence check uses this instance's manager, not the parameter, so
-                        // items are added only when the tool exists here as well.
-                        if (this.toolbarsManager.Tools.Exists(menuItem.Name))
+                        // This existence check uses the given manager, so items are added only
+                        // when the tool exists there.
+                        if (toolbarsManager.Tools.Exists(menuItem.Name))
                         {
                             if (menuItem.InstanceCaption == null)
                             {
