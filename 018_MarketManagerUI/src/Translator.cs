@@ -427,9 +427,12 @@ namespace MarketManager.Ui
         {
             foreach (UltraGridColumn column in component)
             {
-                // Unlike the other handlers, the caption is overwritten even when the lookup is
-                // empty, so a column with no cached key loses its caption.
-                column.Header.Caption = Translate(culture, column, cache);
+                // As in the other handlers, the caption is only overwritten when the lookup is
+                // not empty, so a column with no cached key keeps its caption.
+                var translatedText = Translate(culture, column, cache);
+
+                if (!string.IsNullOrEmpty(translatedText))
+                    column.Header.Caption = translatedText;
             }
         }
 
@@ -451,9 +454,12 @@ namespace MarketManager.Ui
 
         private static void TranslateComponent(UltraGroupBox component, List<Control> blackList, string culture, Dictionary<object, string> cache)
         {
-            // The text is assigned without the empty check, so an UltraGroupBox with no cached key
-            // ends up with an empty title.
-            component.Text = Translate(culture, component, cache);
+            // The text is only assigned when the lookup is not empty, so an UltraGroupBox with no
+            // cached key keeps its title.
+            var translatedText = Translate(culture, component, cache);
+
+            if (!string.IsNullOrEmpty(translatedText))
+                component.Text = translatedText;
 
             TranslateComponent(component.Controls, blackList, culture, cache);
         }
@@ -1185,6 +1191,10 @@ namespace MarketManager.Ui
             string currentText = string.Empty;
             string nextText = string.Empty;
             string restOfText = string.Empty;
+            int searchFrom = 0;
+
+            if (allSubStrings.Length == 0)
+                return originalText;
 
             //this copies the first characters to the translated text if they are relevant, e.g. carriage returns
             int indexOfFirstChar = originalText.IndexOf(allSubStrings[0]);
@@ -1201,7 +1211,7 @@ namespace MarketManager.Ui
                 translatedText.Append(Translation(currentText, prefix));
 
                 //find the end of currentString. If text ends, break off
-                startIndex = originalText.IndexOf(currentText);
+                startIndex = originalText.IndexOf(currentText, searchFrom);
                 // When a piece ends exactly at the end of the original text there is no trailing
                 // separator left to copy, so the loop stops here.
                 if (startIndex + currentText.Length == originalText.Length)
@@ -1216,13 +1226,14 @@ namespace MarketManager.Ui
                     // to the start of the next one. For "Kurs\r\nWert", the piece "Kurs" ends at 4
                     // and "Wert" starts at 6, so the gap has length 2 and "\r\n" is copied
                     // unchanged.
-                    length = originalText.IndexOf(nextText) - startIndex;
+                    length = originalText.IndexOf(nextText, startIndex) - startIndex;
                 }
                 else
                     length = originalText.Length - startIndex;
 
                 restOfText = originalText.Substring(startIndex, length);
                 translatedText.Append(restOfText);
+                searchFrom = startIndex + length;
             }
 
             return translatedText.ToString();
