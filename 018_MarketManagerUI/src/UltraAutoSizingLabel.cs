@@ -132,8 +132,9 @@ namespace MarketManager.Ui
             set
             {
                 base.Text = value;
-                // Resizes on every text change, even when AutoSizingMode is false.
-                this.SetSize(this, value);
+                // Resizes on every text change while AutoSizingMode is true.
+                if (this.autoSizingMode == true)
+                    this.SetSize(this, value);
             }
         }
         #endregion
