@@ -603,8 +603,6 @@ namespace MarketManager.Ui.Addin
             {
                retVal = false;
             }
-            // This overwrites the result computed above, so the method always returns true.
-            retVal = true;
             if (IsConnected())
             {
                settingsForm.DisplaySettings.ManualSizeInputWindowChanged -= this.DisplaySettings_ManualSizeInputWindowChanged;
