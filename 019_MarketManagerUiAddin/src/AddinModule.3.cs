@@ -106,6 +106,7 @@ namespace MarketManager.Ui.Addin
                     SetButtonsStateAfterInitialise(true);
                     btReconnect.Visible = false;
                     B_CONNECT.Visible = true;
+                    connected = true;
                     AppUtils.Logger.Info(TranslateWithCurrentCulture("SESSION_TAKEN_BACK"));
                     AddMessage(new StatusMessage(global::Galsato.DataAnalyticsXL.UI.Controls.MessageType.Normal, TranslateWithCurrentCulture("SESSION_TAKEN_BACK")));
                 }
