@@ -538,13 +538,15 @@ namespace MarketManager.Ui.Addin {
                 this.m_settings.Write();
             }
 
-            // m_commandQueueCheckTimer is used here without a null check. If AddinInitialize
+            // m_commandQueueCheckTimer may be null here. If AddinInitialize
             // returned early, it was never created.
-            m_commandQueueCheckTimer.Stop();
-            m_commandQueueCheckTimer.Tick -= m_commandQueueCheckTimer_Tick;
-            m_commandQueueCheckTimer.Enabled = false;
-            m_commandQueueCheckTimer.Dispose();
-            m_commandQueueCheckTimer = null;
+            if (m_commandQueueCheckTimer != null) {
+                m_commandQueueCheckTimer.Stop();
+                m_commandQueueCheckTimer.Tick -= m_commandQueueCheckTimer_Tick;
+                m_commandQueueCheckTimer.Enabled = false;
+                m_commandQueueCheckTimer.Dispose();
+                m_commandQueueCheckTimer = null;
+            }
 
             // Subscribers are notified before the contribution store and the worksheet observer
             // are stopped.
