@@ -96,14 +96,16 @@ namespace MarketManager.Ui.Addin.Contribution {
                 // stays in the dictionary until the loop ends.
                 if (m_pageList.ContainsKey(result.PageId)) {
                     m_duplicates.Add(result);
-                    duplicateKeys.Add(result.PageId);
+                    if (!duplicateKeys.Contains(result.PageId)) {
+                        duplicateKeys.Add(result.PageId);
+                    }
                 } else {
                     m_pageList.Add(result.PageId, result);
                 }
             }
 
-            // An id seen three times is listed three times here; the first pass moves the original
-            // and removes the key, so a second pass would throw KeyNotFoundException.
+            // Each duplicated id is listed once here; its pass moves the original
+            // and removes the key.
             foreach (var item in duplicateKeys) {
                 m_duplicates.Add(m_pageList[item]);
                 m_pageList.Remove(item);

@@ -200,6 +200,26 @@ namespace MarketManager.Tests.Addin
         }
 
         /// <summary>
+        /// With the contribution permission, three galsatoPutPage formulas of one page id are gathered again
+        /// as three duplicates, which the page processor passes on to its listeners.
+        /// </summary>
+        [Fact]
+        public void PutPageFormulasOfOnePageIdThreeTimesAreAllPassedOnAsDuplicates()
+        {
+            WritePermissions("<Sel id='2147' name='contribution'><mq qlt='1' mode='0'/></Sel>");
+            Assert.True(host.Connect("alice", "secret"));
+            foreach (string cell in new[] { "A1", "A2", "A3" })
+                host.Sheet.Range[cell].Formula = "=galsatoPutPage(\"MYPAGE\",\"OTC\",\"OTC\",B1:C2,\"OnlyChanges\",-1)";
+            System.Collections.Generic.List<MarketManager.Ui.Addin.Contribution.GalsatoPutPageFormulaInfo> duplicates = null;
+            host.Addin.PageProcessor.ContributionPageDuplicatesChanged += (sender, e) => duplicates = e.FormulaList;
+
+            host.Addin.PageProcessor.ProcessWorksheetChange();
+
+            Assert.NotNull(duplicates);
+            Assert.Equal(3, duplicates.Count);
+        }
+
+        /// <summary>
         /// The ribbon's DDE-to-RTD button (through the command queue, once the user confirms) turns a cell's
         /// DDE link into the RTD formula of its instrument and field, and the cell then shows the price.
         /// </summary>
