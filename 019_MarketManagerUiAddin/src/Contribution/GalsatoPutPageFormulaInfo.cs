@@ -128,13 +128,14 @@ namespace MarketManager.Ui.Addin.Contribution {
         }
 
         /// <summary>
-        /// Reads m_pageId, m_exchange and m_destination unguarded, so it needs ProcessParameters to
-        /// have set all three first.
+        /// Reads m_pageId, m_exchange and m_destination; any of the three left unset by
+        /// ProcessParameters makes the formula invalid.
         /// </summary>
         public override bool IsValid {
             get {
                 bool result = false;
-                if (FormulaName.Equals(UDFFunctions.PutPageName) && !m_pageId.Equals(E_INVALID_PAGEID) &&
+                if (FormulaName.Equals(UDFFunctions.PutPageName) && m_pageId != null && m_exchange != null && m_destination != null &&
+                    !m_pageId.Equals(E_INVALID_PAGEID) &&
                     !m_exchange.Equals(E_INVALID_EXCHANGE) && !m_destination.Equals(E_INVALID_DESTINATION) &&
                     m_pageType != PageType.Unknown && m_dataMode != ContributionDataMode.Unknown) {
                     result = true;
@@ -150,13 +151,13 @@ namespace MarketManager.Ui.Addin.Contribution {
         public string ErrorDescription {
             get {
                 string result = string.Empty;
-                if (m_pageId.Equals(E_INVALID_PAGEID)) {
+                if (m_pageId == null || m_pageId.Equals(E_INVALID_PAGEID)) {
                     result = Ui.Addin.Resources.Addin.E_INVALID_PAGE;
                 }
-                if (m_exchange.Equals(E_INVALID_EXCHANGE)) {
+                if (m_exchange == null || m_exchange.Equals(E_INVALID_EXCHANGE)) {
                     result = Ui.Addin.Resources.Addin.E_INVALID_EXCHANGE;
                 }
-                if (m_destination.Equals(E_INVALID_DESTINATION)) {
+                if (m_destination == null || m_destination.Equals(E_INVALID_DESTINATION)) {
                     result = Ui.Addin.Resources.Addin.E_INVALID_DESTINATION;
                 }
                 if (m_pageType == PageType.Unknown) {
