@@ -197,6 +197,8 @@ namespace MarketManager.Ui.Addin.Contribution
 			int idx = 0;
 
 			m_rangeReferences.Clear();
+			m_fieldIdArray = null;
+			m_valueArray = null;
 
 			foreach (ParsedFormulaParameter p  in this.FormulaParameters)
 			{					
