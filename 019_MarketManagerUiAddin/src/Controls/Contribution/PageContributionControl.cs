@@ -171,8 +171,8 @@ namespace MarketManager.Ui.Addin.Controls.Contribution {
         }
 
         /// <summary>
-        /// formulaInfo must not be null; a check or update event for an id missing from the
-        /// snapshot throws here.
+        /// formulaInfo must not be null; check and update events for an id missing from the
+        /// snapshot do not call this.
         /// </summary>
         private void AddOrUpdate(GalsatoPutPageFormulaInfo formulaInfo) {
             MarketManager.Data.Contribution.Pages.IContributionPage page = ExcelContributionAddin.ContributionAddinInstance.ContributionStore.GetPage(formulaInfo.PageId);
@@ -192,12 +192,18 @@ namespace MarketManager.Ui.Addin.Controls.Contribution {
         private void PageProcessor_ContributionPageUpdate(object sender, MarketManager.Data.Contribution.Pages.PageUpdateEventArgs e) {
             // GetFormulaInfo may return null for a page added after the last snapshot, which
             // AddOrUpdate does not tolerate.
-            this.AddOrUpdate(this.GetFormulaInfo(e.PageId));
+            GalsatoPutPageFormulaInfo info = this.GetFormulaInfo(e.PageId);
+            if (info != null) {
+                this.AddOrUpdate(info);
+            }
             
         }
 
         private void PageProcessor_ContributionPageCheck(object sender, MarketManager.Data.Contribution.Pages.PageCheckEventArgs e) {
-            this.AddOrUpdate(this.GetFormulaInfo(e.PageId));
+            GalsatoPutPageFormulaInfo info = this.GetFormulaInfo(e.PageId);
+            if (info != null) {
+                this.AddOrUpdate(info);
+            }
         }
 
         private void PageProcessor_ContributionPageRemoved(object sender, MarketManager.Data.Contribution.Pages.PageRemovedEventArgs e) {
@@ -250,8 +256,11 @@ namespace MarketManager.Ui.Addin.Controls.Contribution {
             if (disposing && (components != null)) {
                 components.Dispose();
             }
-            // Only initialized controls subscribed to anything, so there is nothing to detach
-            // otherwise.
+            if (ExcelContributionAddin.ContributionAddinInstance != null) {
+                ExcelContributionAddin.ContributionAddinInstance.PageProcessorAvailable -= Instance_PageProcessorAvailable;
+            }
+            // Only initialized controls subscribed to the processor and panel, so there is nothing
+            // more to detach otherwise.
             if (m_initialized) {
                 m_pageStatePanel.PageContributionRequest -= m_pageStatePanel_PageContributionRequest;
                 m_pageStatePanel.RowDoubleClick -= m_pageStatePanel_RowDoubleClick;
