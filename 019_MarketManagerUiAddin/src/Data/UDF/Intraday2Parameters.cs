@@ -30,8 +30,8 @@ public class Intraday2Parameters : Parameter
         UDFParseResult res = new UDFParseResult();
         List<string> paramList = UDFParameterParser<string>.ParseFormulaParameters(formula);
         res.Error = false;
-        // No minimum argument count is enforced, so a short formula leaves later properties at
-        // their defaults and the target cell unchecked.
+        // A formula with fewer than eight arguments lacks the target cell and is rejected;
+        // optional later properties keep their defaults.
         if (excelApp != null)
         {
             int argNum = 0;
@@ -98,6 +98,12 @@ public class Intraday2Parameters : Parameter
                 }
 
                 argNum++;
+            }
+
+            if (!res.Error && argNum < 8)
+            {
+                res.Error = true;
+                res.Message = "Invalid format";
             }
         }
         else
