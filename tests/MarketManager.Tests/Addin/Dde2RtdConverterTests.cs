@@ -14,5 +14,15 @@ namespace MarketManager.Tests.Addin
             Assert.True(converter.Convert2RTD("=ARENA|'GALSATO-846900.ETR;LAST'!'80'*2", out rtd));
             Assert.Equal("=RTD(\"marketmanager.rtd\",\"\",\"846900.ETR\",\"80\")*2", rtd);
         }
+
+        [Fact]
+        public void ArenaLinkWithATimeFieldAndDashesInItsInstrumentKeepsOnlyTheMinusThatFollows()
+        {
+            Dde2RtdConverter converter = new Dde2RtdConverter();
+            string rtd;
+
+            Assert.True(converter.Convert2RTD("=ARENA|'GALSATO-DR-0006585070.EUROBASED;2011-07-04-17:07:00.000000000'!'30'-777", out rtd));
+            Assert.Equal("=RTD(\"marketmanager.rtd\",\"\",\"DR-0006585070.EUROBASED\",\"30\")-777", rtd);
+        }
     }
 }

@@ -47,18 +47,18 @@ namespace MarketManager.Ui.Addin.Helpers.Dde2RtdConverter
     public class MsOfficeDde2RTD
     {
         /// <summary>
-        /// Groups: 2 is the instrument after "GALSATO-", 3 is the word after ";", and 4 is the
+        /// Groups: 2 is the instrument after "GALSATO-", 3 is the field after ";", and 4 is the
         /// quoted digit field. Group 3 is not used in the output.
         /// </summary>
-        private readonly Regex _regExMsOffice = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);(\\w+)'\\!'(\\d+)'$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private readonly Regex _regExMsOffice = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);([\\w\\-\\:\\.]+)'\\!'(\\d+)'$)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-        private readonly Regex _regExMsOfficePlus = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);(\\w+)'\\!'(\\d+)'[+]+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private readonly Regex _regExMsOfficePlus = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);([\\w\\-\\:\\.]+)'\\!'(\\d+)'[+]+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-        private readonly Regex _regExMsOfficeMinus = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);(\\w+)'\\!'(\\d+)')[-]+", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private readonly Regex _regExMsOfficeMinus = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);([\\w\\-\\:\\.]+)'\\!'(\\d+)')[-]+", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-        private readonly Regex _regExMsOfficeMulti = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);(\\w+)'\\!'(\\d+)')[*]+", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private readonly Regex _regExMsOfficeMulti = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);([\\w\\-\\:\\.]+)'\\!'(\\d+)')[*]+", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
-        private readonly Regex _regExMsOfficeDiv = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);(\\w+)'\\!'(\\d+)')[/]+", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private readonly Regex _regExMsOfficeDiv = new Regex("(^=ARENA\\|'GALSATO-([\\w\\-\\.]+[\\-\\.][\\w\\-\\.]+);([\\w\\-\\:\\.]+)'\\!'(\\d+)')[/]+", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
         public bool Convert2Rtd(string dde, out string rtd)
         {
@@ -126,21 +126,21 @@ namespace MarketManager.Ui.Addin.Helpers.Dde2RtdConverter
         }
 
         /// <summary>
-        /// Skips parts[1] as well, because the "GALSATO-" prefix in the link already holds one '-'
-        /// before the operator.
+        /// Splits only the text after the matched link, because the link itself may hold '-'
+        /// characters before the operator.
         /// </summary>
         private string ParseToRtdMinus(Match match, string dde, char parsingSymbol)
         {
             string result = string.Empty;
-            string[] parts = dde.Split(parsingSymbol);
+            string[] parts = dde.Substring(match.Groups[1].Index + match.Groups[1].Length).Split(parsingSymbol);
             result = String.Format(
                         @"=RTD(""marketmanager.rtd"",""""," + @"""{0}"","
                         + @"""{1}"")", match.Groups[2], match.Groups[4]);
 
-            // Example: "...GALSATO-X.Y;T'!'30'-777" splits into ["...GALSATO", "X.Y;T'!'30'",
-            // "777"], and "-777" is appended. Extra dashes inside the instrument or the time would
-            // shift these parts.
-            for (int i = 2; i < parts.Length; i++)
+            // Example: "...GALSATO-X.Y;T'!'30'-777" leaves "-777", which splits into ["",
+            // "777"], and "-777" is appended. Dashes inside the instrument or the time are not
+            // part of this text.
+            for (int i = 1; i < parts.Length; i++)
                 result += parsingSymbol.ToString() + parts[i];
             
 
