@@ -572,7 +572,6 @@ namespace MarketManager.Ui.Look
             bool hasScrollbarColors = TryGetScrollbarColorsAppearance(appearance, out scrollbarColors);
             if (hasScrollbarColors)
             {
-
                 scrollBar.Appearance.BackColor = scrollbarColors.ScrollbarBackground;
                 scrollBar.Appearance.ForeColor = scrollbarColors.ScrollbarForeground;
                 scrollBar.Appearance.BorderColor = scrollbarColors.ScrollbarBorder;

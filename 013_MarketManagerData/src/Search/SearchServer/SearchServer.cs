@@ -597,35 +597,7 @@ namespace MarketManager.Data.Search.SearchServer
             {
                 lock (lockObject)
                 {
-                    Queue<QueueObject> temp = null;
-                    if (internalCache.TryGetValue(uniqueIdentifier.UniqueId, out temp))
-                    {
-                        if (temp.Count > 0 && temp.Peek().Identifier == uniqueIdentifier)
-                        {
-                            temp.Dequeue();
-                        }
-
-                        if (temp.Count == 0)
-                        {
-                            internalCache.Remove(uniqueIdentifier.UniqueId);
-                        }
-                        else
-                        {
-                            QueueObject tempQueueObj = temp.Peek();
-                            Web.XmlInterface.XmlInterfaceRequest<SearchRequestIdentifier> request = null;
-                            if (tempQueueObj.IsCommonSearch == false)
-                            {
-                                request = CreateRequestParameterAndXmlInterfaceRequest(tempQueueObj.DataInfo, tempQueueObj.Finder, tempQueueObj.Identifier);
-                            }
-                            else
-                            {
-                                bool doMscSearch = IsCommonSearchMSCSearch(tempQueueObj.DataInfoCommonSearch);
-                                request = CreateRequestParameterAndXmlInterfaceRequestCommonSearch(tempQueueObj.DataInfoCommonSearch, tempQueueObj.Identifier, doMscSearch);
-                            }
-
-                            dataCore.WebRequestServer.BeginRequest<SearchRequestIdentifier>(request);
-                        }
-                    }
+                    PostNextQueuedRequest(uniqueIdentifier);
                 }
             }
 
@@ -1558,6 +1530,58 @@ namespace MarketManager.Data.Search.SearchServer
         }
         
         /// <summary>
+        /// Takes the finished request off its consumer's queue and posts the next pending one.
+        /// Returns false when no queue exists for the consumer key. Called under lockObject.
+        /// </summary>
+        private bool PostNextQueuedRequest(SearchRequestIdentifierUniqueId identifier)
+        {
+            // check if there are pending requests
+            Queue<QueueObject> temp = null;
+            // A missing entry means no queue exists for this consumer key any more.
+            if (internalCache.TryGetValue(identifier.UniqueId, out temp))
+            {
+                // Remove the finished request, unless it has already been replaced by a newer one
+                if (temp.Count > 0 && temp.Peek().Identifier == identifier)
+                {
+                    temp.Dequeue();
+                }
+
+                // Once the finished request was the only entry, the key is dropped. The
+                // next DoSearch or DoCommonSearch for it then posts immediately instead of
+                // queueing.
+                if (temp.Count == 0)
+                {
+                    // If not -> delete internalCache entry
+                    internalCache.Remove(identifier.UniqueId);
+                }
+                else
+                {
+                    // If there is a new queue object, post it to the request
+                    QueueObject tempQueueObj = temp.Peek();
+                    // The rebuilt request reuses the queued identifier, so its answer
+                    // takes the queue path again.
+                    Web.XmlInterface.XmlInterfaceRequest<SearchRequestIdentifier> request = null;
+                    // A queue object built by the common-search constructor has
+                    // DataInfoCommonSearch set. It must be rebuilt through the
+                    // common-search builder; the finder-based builder needs DataInfo,
+                    // which is null for such objects.
+                    if (tempQueueObj.IsCommonSearch == false)
+                    {
+                        request = CreateRequestParameterAndXmlInterfaceRequest(tempQueueObj.DataInfo, tempQueueObj.Finder, tempQueueObj.Identifier);
+                    }
+                    else
+                    {
+                        bool doMscSearch = IsCommonSearchMSCSearch(tempQueueObj.DataInfoCommonSearch);
+                        request = CreateRequestParameterAndXmlInterfaceRequestCommonSearch(tempQueueObj.DataInfoCommonSearch, tempQueueObj.Identifier, doMscSearch);
+                    }
+
+                    dataCore.WebRequestServer.BeginRequest<SearchRequestIdentifier>(request);
+                }
+            }
+            return temp != null;
+        }
+
+        /// <summary>
         /// Callback function for succeeded requests from queue. 
         /// Checks if there are pending requests on internal cache.
         /// If so, post them to the request server.
@@ -1579,51 +1603,8 @@ namespace MarketManager.Data.Search.SearchServer
 
                 lock (lockObject)
                 {
-                    // check if there are pending requests
-                    Queue<QueueObject> temp = null;
-                    // A missing entry means no queue exists for this consumer key any more. Only a
-                    // log line is written, but the answer is still handed to the caller below.
-                    if (internalCache.TryGetValue(identifier.UniqueId, out temp))
-                    {
-                        // Remove the finished request, unless it has already been replaced by a newer one
-                        if (temp.Count > 0 && temp.Peek().Identifier == identifier)
-                        {
-                            temp.Dequeue();
-                        }
-
-                        // Once the finished request was the only entry, the key is dropped. The
-                        // next DoSearch or DoCommonSearch for it then posts immediately instead of
-                        // queueing.
-                        if (temp.Count == 0)
-                        {
-                            // If not -> delete internalCache entry
-                            internalCache.Remove(identifier.UniqueId);
-                        }
-                        else
-                        {
-                            // If there is a new queue object, post it to the request
-                            QueueObject tempQueueObj = temp.Peek();
-                            // The rebuilt request reuses the queued identifier, so its answer
-                            // takes the queue path again.
-                            Web.XmlInterface.XmlInterfaceRequest<SearchRequestIdentifier> request = null;
-                            // A queue object built by the common-search constructor has
-                            // DataInfoCommonSearch set. It must be rebuilt through the
-                            // common-search builder; the finder-based builder needs DataInfo,
-                            // which is null for such objects.
-                            if (tempQueueObj.IsCommonSearch == false)
-                            {
-                                request = CreateRequestParameterAndXmlInterfaceRequest(tempQueueObj.DataInfo, tempQueueObj.Finder, tempQueueObj.Identifier);
-                            }
-                            else
-                            {
-                                bool doMscSearch = IsCommonSearchMSCSearch(tempQueueObj.DataInfoCommonSearch);
-                                request = CreateRequestParameterAndXmlInterfaceRequestCommonSearch(tempQueueObj.DataInfoCommonSearch, tempQueueObj.Identifier, doMscSearch);
-                            }
-
-                            dataCore.WebRequestServer.BeginRequest<SearchRequestIdentifier>(request);
-                        }
-                    }
-                    else
+                    // An unknown consumer key is only logged; the answer is still handed to the caller below.
+                    if (!PostNextQueuedRequest(identifier))
                     {
                         AppUtils.Logger.Info("SearchServer.succeededCallbackFunction(): Unknown consumer. Can not process request");
                     }
