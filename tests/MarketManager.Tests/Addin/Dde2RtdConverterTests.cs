@@ -24,5 +24,15 @@ namespace MarketManager.Tests.Addin
             Assert.True(converter.Convert2RTD("=ARENA|'GALSATO-DR-0006585070.EUROBASED;2011-07-04-17:07:00.000000000'!'30'-777", out rtd));
             Assert.Equal("=RTD(\"marketmanager.rtd\",\"\",\"DR-0006585070.EUROBASED\",\"30\")-777", rtd);
         }
+
+        [Fact]
+        public void DdeCallBesideATextHoldingDdeBecomesTheRtdCallAndTheTextStays()
+        {
+            Dde2RtdConverter converter = new Dde2RtdConverter();
+            string rtd;
+
+            Assert.True(converter.Convert2RTD("=IF(A1=\"DDE\",0,DDE(\"GALSATO\",\"SAP.ETR\",\"80\"))", out rtd));
+            Assert.Equal("=IF(A1=\"DDE\",0,RTD(\"marketmanager.rtd\", \"\", \"SAP.ETR\", \"80\"))", rtd);
+        }
     }
 }

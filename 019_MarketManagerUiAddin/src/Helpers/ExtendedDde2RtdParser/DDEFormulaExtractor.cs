@@ -42,6 +42,7 @@ namespace MarketManager.Ui.Addin.Helpers.ExtendedDde2RtdParser
             if (_parameter.IsInQuotationMarks)
             {
                 ProcessIsInQuotationMarks();
+                return;
             }
 
             switch (character)
@@ -68,7 +69,7 @@ namespace MarketManager.Ui.Addin.Helpers.ExtendedDde2RtdParser
                 // open.
                 if (_formula.Length > nextIndex && _formula[nextIndex] == '\"')
                 {
-                    _parameter.CurrentIndex += 2;
+                    _parameter.CurrentIndex++;
                     return;
                 }
 
