@@ -231,9 +231,9 @@ namespace MarketManager.Ui.Addin.Helpers
 
 
 			// Both values are read through the en-US call helper so that formulas come back in
-			// English function names and separators. The value is also written back to the range.
-			object value2 = range.Value2 = ExcelContributionAddin.ContributionAddinInstance.GetProperty1033(range, "Value2");
-			object formula = range.Formula = ExcelContributionAddin.ContributionAddinInstance.GetProperty1033(range, "Formula");
+			// English function names and separators.
+			object value2 = ExcelContributionAddin.ContributionAddinInstance.GetProperty1033(range, "Value2");
+			object formula = ExcelContributionAddin.ContributionAddinInstance.GetProperty1033(range, "Formula");
 
 			// Value2 and Formula come back as a 2-D array for several cells, but as a bare value
 			// for one cell. Here a single value is wrapped in a 1x1 array so that callers always
@@ -502,7 +502,7 @@ namespace MarketManager.Ui.Addin.Helpers
 
 				// The search text includes the leading "=", so only cells whose formula text
 				// contains "=galsatoHistorie" are found.
-				Microsoft.Office.Interop.Excel.Range firstResult = ExcelContributionAddin.ContributionAddinInstance.InvokeMethod1033(sheetRange, "Find", "=galsatoHistorie", Type.Missing, Type.Missing, XlLookAt.xlPart,
+				Microsoft.Office.Interop.Excel.Range firstResult = ExcelContributionAddin.ContributionAddinInstance.InvokeMethod1033(sheetRange, "Find", "=galsatoHistorie", Type.Missing, XlFindLookIn.xlFormulas, XlLookAt.xlPart,
 					 Type.Missing, XlSearchDirection.xlNext, false, Type.Missing, Type.Missing) as Microsoft.Office.Interop.Excel.Range;
 				Microsoft.Office.Interop.Excel.Range result2 = firstResult;
 				while (firstResult != null)
@@ -555,7 +555,7 @@ namespace MarketManager.Ui.Addin.Helpers
 						}
 
 					}
-					firstResult = sheetRange.FindNext(Type.Missing);
+					firstResult = sheetRange.FindNext(firstResult);
 
 					// This stops the loop once FindNext wraps round to the first hit; without it
 					// the loop would never end.

@@ -220,6 +220,23 @@ namespace MarketManager.Tests.Addin
         }
 
         /// <summary>
+        /// Gathering a galsatoPutPage formula reads the cells of its page without writing to them, so a
+        /// formula among them stays a formula.
+        /// </summary>
+        [Fact]
+        public void PutPageFormulaLeavesTheFormulasOfItsPageCellsInPlace()
+        {
+            WritePermissions("<Sel id='2147' name='contribution'><mq qlt='1' mode='0'/></Sel>");
+            Assert.True(host.Connect("alice", "secret"));
+            host.Sheet.Range["B1"].Formula = "=1+1";
+            host.Sheet.Range["A1"].Formula = "=galsatoPutPage(\"MYPAGE\",\"OTC\",\"OTC\",B1:C2,\"OnlyChanges\",-1)";
+
+            host.Addin.PageProcessor.ProcessWorksheetChange();
+
+            Assert.Equal("=1+1", host.Sheet.Range["B1"].Formula);
+        }
+
+        /// <summary>
         /// The ribbon's DDE-to-RTD button (through the command queue, once the user confirms) turns a cell's
         /// DDE link into the RTD formula of its instrument and field, and the cell then shows the price.
         /// </summary>
