@@ -978,8 +978,8 @@ namespace MarketManager.Ui.Addin.Helpers
                 {
                     // In linewise mode there are no heading rows. Values start in the target
                     // cell's own row, and targetRange stays null, so AutoFormat is skipped.
-                    entireRange = targetCell.Worksheet[targetCell.Offset[rowFrom, columnFrom], targetCell.Offset[(rowFrom + values.Count) - 1, columnFrom + (countColumnsToInsert - 1)]];
-                    timeRange = targetCell.Worksheet[targetCell.Offset[rowFrom, columnFrom], targetCell.Offset[(rowFrom + values.Count) - 1, columnFrom]];
+                    entireRange = targetCell.Worksheet[targetCell.Offset[rowFrom, columnFrom], targetCell.Offset[(rowFrom + Math.Max(values.Count, 1)) - 1, columnFrom + (countColumnsToInsert - 1)]];
+                    timeRange = targetCell.Worksheet[targetCell.Offset[rowFrom, columnFrom], targetCell.Offset[(rowFrom + Math.Max(values.Count, 1)) - 1, columnFrom]];
                 }
                 else
                 {
@@ -1002,7 +1002,7 @@ namespace MarketManager.Ui.Addin.Helpers
 
                 // There is one row per tick. The columns follow the fixed order time, last,
                 // volume, high/low.
-                object[,] cellData = new object[values.Count, countColumnsToInsert];
+                object[,] cellData = new object[isLinewise ? Math.Max(values.Count, 1) : values.Count, countColumnsToInsert];
 
                 int index = 0;
 
@@ -1144,8 +1144,8 @@ namespace MarketManager.Ui.Addin.Helpers
 
                 if (isLinewise)
                 {
-                    entireRange = targetCell.Worksheet[targetCell.Offset[rowFrom, columnFrom], targetCell.Offset[(rowFrom + values.Count) - 1, columnFrom + (countColumnsToInsert - 1)]];
-                    timeRange = targetCell.Worksheet[targetCell.Offset[rowFrom, columnFrom], targetCell.Offset[(rowFrom + values.Count) - 1, columnFrom]];
+                    entireRange = targetCell.Worksheet[targetCell.Offset[rowFrom, columnFrom], targetCell.Offset[(rowFrom + Math.Max(values.Count, 1)) - 1, columnFrom + (countColumnsToInsert - 1)]];
+                    timeRange = targetCell.Worksheet[targetCell.Offset[rowFrom, columnFrom], targetCell.Offset[(rowFrom + Math.Max(values.Count, 1)) - 1, columnFrom]];
                 }
                 else
                 {
@@ -1163,7 +1163,7 @@ namespace MarketManager.Ui.Addin.Helpers
 
                 // The columns follow the fixed order time, open, high, low, close, volume. This
                 // order has to match the headings below.
-                object[,] cellData = new object[values.Count, countColumnsToInsert];
+                object[,] cellData = new object[isLinewise ? Math.Max(values.Count, 1) : values.Count, countColumnsToInsert];
 
                 int index = 0;
 
