@@ -375,7 +375,7 @@ namespace MarketManager.Ui.Addin
       // Runs only after a poll that did not throw. It asks Excel to call RefreshData and then
       // clears the pending requests, so each subscription is polled once. A later ConnectData is
       // needed before it is polled again.
-      if (!this.error && this.instrumentFieldRequests.Count > 0)
+      if (!this.error && this.instrumentFieldRequests != null && this.instrumentFieldRequests.Count > 0)
       {
         ExcelAddin.Instance.AddMessage(new StatusMessage(MessageType.Normal, Addin.PRIDANOR_REQUEST_SUCCESSFULL));
         this.notifyCallback.UpdateNotify();
@@ -421,8 +421,8 @@ namespace MarketManager.Ui.Addin
 
           topicCount = dataCount;
           // The array is sized from every value in the batch, but only values whose
-          // instrument-field key is still mapped get written. Trailing columns stay null, while
-          // topicCount still reports the full total.
+          // instrument-field key is still mapped get written. Afterwards the array is trimmed
+          // and topicCount is set to the number of values written.
           changedData = new object[2, dataCount];
 
           RTDData rtdData = null;
@@ -473,6 +473,17 @@ namespace MarketManager.Ui.Addin
           }
 
           conList.Clear();
+          topicCount = index;
+          if (index < dataCount)
+          {
+            object[,] trimmedData = new object[2, index];
+            for (int k = 0; k < index; k++)
+            {
+              trimmedData[0, k] = changedData[0, k];
+              trimmedData[1, k] = changedData[1, k];
+            }
+            changedData = trimmedData;
+          }
         }
         Trace.TraceInformation("RefreshData took : " + (DateTime.Now - d).TotalSeconds + " [secs].");
 
