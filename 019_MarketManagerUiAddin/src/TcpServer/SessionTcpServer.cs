@@ -52,17 +52,25 @@ namespace MarketManager.Ui.Addin.TcpServer
             {
                 while (_tcpServerLoop)
                 {
-                    using (TcpClient client = _listener.AcceptTcpClient())
-                    using (NetworkStream stream = client.GetStream())
+                    try
                     {
-                        var i = stream.Read(buffer, 0, buffer.Length);
+                        using (TcpClient client = _listener.AcceptTcpClient())
+                        using (NetworkStream stream = client.GetStream())
+                        {
+                            var i = stream.Read(buffer, 0, buffer.Length);
 
-                        var tcpResponse = Encoding.ASCII.GetString(buffer, 0, i);
-                        ProcessClientResponse(tcpResponse);
+                            var tcpResponse = Encoding.ASCII.GetString(buffer, 0, i);
+                            ProcessClientResponse(tcpResponse);
 
-                        Byte[] sendBytes = Encoding.ASCII.GetBytes(DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss"));
-                        stream.Write(sendBytes, 0, sendBytes.Length);
-                        client.Close();
+                            Byte[] sendBytes = Encoding.ASCII.GetBytes(DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss"));
+                            stream.Write(sendBytes, 0, sendBytes.Length);
+                            client.Close();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        if (!_tcpServerLoop || ex is InvalidOperationException || ex is ObjectDisposedException) break;
+                        Logger.Instance.Info($"Tcp client connection failed: {ex.Message}");
                     }
                 }
             });
@@ -123,7 +131,8 @@ namespace MarketManager.Ui.Addin.TcpServer
                 var indexHtmlPath = firstLine.IndexOf("HTTP");
 
                 var galsatoId = firstLine.Substring(indexGalsatoId + 6, indexPassword - (1 + indexGalsatoId + 6));
-                var password = firstLine.Substring(indexPassword + 9, 14);
+                var passwordEnd = indexHtmlPath > indexPassword ? indexHtmlPath : firstLine.Length;
+                var password = firstLine.Substring(indexPassword + 9, passwordEnd - (indexPassword + 9)).TrimEnd();
 
                 credentials.GalsatoId = galsatoId;
                 credentials.Password = password;
