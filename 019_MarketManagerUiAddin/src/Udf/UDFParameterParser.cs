@@ -80,7 +80,7 @@ namespace MarketManager.Ui.Addin.Udf
                         evaluateResult = input;
                     }
                 }
-                else
+                else if (!((evaluateResult is double && (t == typeof(double) || t == typeof(long) || t == typeof(int))) || (evaluateResult is bool && t == typeof(bool))))
                 {
                     evaluateResult = null;
                 }
@@ -259,7 +259,7 @@ namespace MarketManager.Ui.Addin.Udf
             {
                 try
                 {
-                    value = (T)(object)double.Parse(input);
+                    value = (T)(object)double.Parse((string)evaluateResult);
                     foundParserAnswer = true;
                 }
                 catch (Exception x)
