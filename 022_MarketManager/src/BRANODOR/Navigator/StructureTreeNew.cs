@@ -94,6 +94,7 @@ namespace BRANODOR.Navigator
 			this.UT_STRUCTURE.BeforeExpand += new Infragistics.Win.UltraWinTree.BeforeNodeChangedEventHandler(this.UT_STRUCTURE_BeforeExpand);
 			this.UT_STRUCTURE.SelectionDragStart += new System.EventHandler(this.UT_STRUCTURE_SelectionDragStart);
 			this.UT_STRUCTURE.QueryContinueDrag += new System.Windows.Forms.QueryContinueDragEventHandler(this.UT_STRUCTURE_QueryContinueDrag);
+			this.UT_STRUCTURE.KeyDown += new System.Windows.Forms.KeyEventHandler(this.UT_STRUCTURE_KeyDown);
 			// 
 			// StructureTreeNew
 			// 
@@ -163,9 +164,9 @@ namespace BRANODOR.Navigator
 							}
 						}
 					}
-					// Any index with children is also walked in full, so fields from the step
-					// above can be added a second time. The list may therefore hold duplicates.
-					if(tag.NodeType==StructureTreeNodeType.Index && currentNode.Nodes.Count>0)
+					// Any other index with children, not handled by the step above, is walked in
+					// full.
+					else if(tag.NodeType==StructureTreeNodeType.Index && currentNode.Nodes.Count>0)
 					{
 						CreateRecursiveElementList(currentNode,fieldList);
 					}				
