@@ -78,7 +78,7 @@ namespace BRANODOR.Quotes
         public ArbitrageWindow(ISerializableProperties properties)
         {
             this.InitializeComponent();
-            this.dataContext = MainUi.Instance.DataCore.DataContextManager.GetContext(this);
+            this.dataContext = MainUi.Instance?.DataCore.DataContextManager.GetContext(this);
             this.controlEventHelper = new ControlEventHelper(this);
 
             if (MainUi.Instance != null)
@@ -165,6 +165,7 @@ namespace BRANODOR.Quotes
             }
 
             this.arbitragePanel.InstrumentChanged += new EventHandler(this.arbitragePanel_InstrumentChanged);
+            this.arbitragePanel.UserDragged += new UserRowDraggedHandler(this.arbitragePanel_UserDragged);
             this.arbitragePanel.SizeChanged += new EventHandler(this.arbitragePanel_SizeChanged);
             this.arbitragePanel.ArbitrageInstrumentsReceived += new ArbitragePanel.ArbitrageInstrumentsReceivedHandler(this.arbitragePanel_ArbitrageInstrumentsReceived);
             this.arbitragePanel.AutoSizeColumnsCompleted += new EventHandler(this.arbitragePanel_AutoSizeColumnsCompleted);
@@ -433,7 +434,7 @@ namespace BRANODOR.Quotes
             this.DragEnter -= this.QuoteWindow_DragEnter;
             this.DragDrop -= this.QuoteWindow_DragDrop;
 
-            this.arbitrageObjects.Clear();
+            this.arbitrageObjects?.Clear();
 
             if (this.arbitragePanel != null)
             {
