@@ -365,7 +365,7 @@ namespace BRANODOR.Workspace
 
                             // The bookmark check runs only when the panel carries a bookmark id
                             // that still exists.
-                            if (!string.IsNullOrEmpty(quickAccessPanel.BankOrdnerId) && GroupForm.MainForm.IsBankOrdnerIdExists(quickAccessPanel.BankOrdnerId))
+                            if (quickAccessPanel != null && !string.IsNullOrEmpty(quickAccessPanel.BankOrdnerId) && GroupForm.MainForm.IsBankOrdnerIdExists(quickAccessPanel.BankOrdnerId))
                             {
                                 // A panel counts as changed when its serialized content differs
                                 // from the origin data or its pane caption differs from the
@@ -421,7 +421,7 @@ namespace BRANODOR.Workspace
                         worksheetElement.ControlFileName = "for compatibility only";
                         // Caption and bookmark id are written only for full saves, not layout-only
                         // ones.
-                        if (!layoutOnly)
+                        if (!layoutOnly && quickAccessPanel != null)
                         {
                             worksheetElement.IsUserCaption = quickAccessPanel.IsUserCaption;
                             worksheetElement.UserCaption = quickAccessPanel.UserCaption;
