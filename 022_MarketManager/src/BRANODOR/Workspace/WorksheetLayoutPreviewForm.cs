@@ -94,9 +94,9 @@ namespace BRANODOR.Workspace
         previewPanel.Width = previewWidth;
 
         // Integer ratio of the widest right edge to the preview width, shared by every layout. For
-        // example, 1600 / 100 gives 16, so a 400-pixel window becomes 25 pixels. It is nonzero
-        // only while absoluteWidth is at least previewWidth.
-        int zoom = absoluteWidth / previewPanel.Width;
+        // example, 1600 / 100 gives 16, so a 400-pixel window becomes 25 pixels. It is
+        // never below 1, so narrower layouts are drawn unscaled.
+        int zoom = Math.Max(1, absoluteWidth / previewPanel.Width);
 
         int maxXUsed = 0;
         int maxYUsed = 0;
