@@ -263,6 +263,20 @@ namespace MarketManager.Tests.App
             Assert.Equal("MarketManager", ((System.Reflection.AssemblyProductAttribute)Attribute.GetCustomAttribute(typeof(MainForm).Assembly, typeof(System.Reflection.AssemblyProductAttribute))).Product);
         }
 
+        /// <summary>
+        /// The main window's selected text takes the theme's selection foreground (the theme's
+        /// Config.SelectionForeground), not the theme's border colour.
+        /// </summary>
+        [Fact]
+        public void TheMainWindowsSelectionTextTakesTheThemesSelectionForeground()
+        {
+            new CoreFolders().Initialize();
+            var galsato = new MarketManager.Ui.Galsato.Look.Themes.GALSATO();
+            var themeManager = new MarketManager.Ui.Look.ThemeManager(new MarketManager.Ui.Serialization.Defaults(), new MarketManager.Ui.Look.ThemeManager.Themes(new MarketManager.Ui.Look.Theme[] { galsato }, galsato, galsato));
+            var appearance = themeManager.AppearanceManager.GetAppearance<MarketManager.Ui.Frame.Appearance.ApplicationConfigAppearance>();
+            Assert.Equal(galsato.Config.SelectionForeground.ToArgb(), appearance.SelectionForeground.ToArgb());
+        }
+
         [Fact]
         public void AWrongPasswordIsRefusedWithTheLoginMessage()
         {

@@ -84,7 +84,6 @@ namespace MarketManager.Ui.Frame.Appearance
 
         public Color SelectionBackground { get; set; }
 
-        [ThemeProperty("Config.Border")]
         public Color SelectionForeground { get; set; }
 
         #endregion
