@@ -128,6 +128,12 @@ namespace MarketManager.Ui.Frame.Controls
                 // Draw center logo 
                 Size imagePaintSize = this.GetImagePaintSize(imgLogo, rectPresentationArea);
                 e.Graphics.DrawImage(imgLogo, this.GetCenteredRectangle(imagePaintSize, rectPresentationArea));
+
+                // The rotated copy belongs to this paint only.
+                if (imgLogo != this.LogoSmall && imgLogo != this.LogoLarge)
+                {
+                    imgLogo.Dispose();
+                }
                 
             }
         }
