@@ -731,7 +731,7 @@ namespace MarketManager.Ui.Frame {
                         {
                             (pane.Control as QuickAccessPanel).Maximized = pane.Maximized;
                         }
-                        if (pane.Maximized)
+                        if (pane.Maximized && pane.Control is QuickAccessPanel)
                         {
                             SetWindowTitle(pane, (pane.Control as QuickAccessPanel).PlainTitle);
                         }
