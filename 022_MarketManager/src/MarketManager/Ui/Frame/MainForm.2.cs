@@ -266,8 +266,9 @@ namespace MarketManager.Ui.Frame
 
             bool succeed = true;
 
-            // quickAccessPanel is read here before the null test below, so it must not be null at
-            // this point.
+            if (quickAccessPanel == null) return;
+
+            // quickAccessPanel is known to be non-null at this point.
             if (string.IsNullOrEmpty(quickAccessPanel.BankOrdnerId))
             {
                 AppUtils.Logger.Info("Try to update a Bankordner entry with empty BankordnerID. Break execution.");
