@@ -842,7 +842,8 @@ namespace MarketManager.Ui.Frame
             // again with the new reason, without hiding windows twice.
             if (!this.Controls.Contains(this.Overlay))
             {
-                this.GetSelectedWorksheet().GroupForm.UDM.ShowFloatingWindows = false;
+                Worksheet worksheet = this.GetSelectedWorksheet();
+                if (worksheet != null) worksheet.GroupForm.UDM.ShowFloatingWindows = false;
                 this.externalWindows.ForEach(p => p.Visible = false);
                 this.Controls.Add(this.Overlay);
             }
@@ -856,7 +857,7 @@ namespace MarketManager.Ui.Frame
         private void HideOverlay()
         {
             Worksheet worksheet = this.GetSelectedWorksheet();
-            // The selected worksheet may be null here, unlike in ShowOverlay, so its floating
+            // The selected worksheet may be null here, as in ShowOverlay, so its floating
             // windows are restored only when one exists.
             if (worksheet != null) worksheet.GroupForm.UDM.ShowFloatingWindows = true;
             this.externalWindows.ForEach(p => p.Visible = true);
