@@ -419,9 +419,9 @@ namespace MarketManager.Ui.Frame
         {
             AboutBoxBase a = controlCreator.CreateAboutBox();
 
-            // The source tab is removed before the null check below, so a null about box would
-            // fail here when the status is OFFICE.
-            if (this.dataContext.CurrentConnectionStatus == DataContext.ConnectionStatus.OFFICE)
+            // The source tab is removed only when an about box was created and the status is
+            // OFFICE.
+            if (a != null && this.dataContext.CurrentConnectionStatus == DataContext.ConnectionStatus.OFFICE)
                 a.RemoveSourceTab();
 
             if (a != null)
