@@ -160,6 +160,30 @@ namespace MarketManager.Tests.App
             }
         }
 
+        /// <summary>
+        /// The exit of a changed workspace that has no file yet: Yes to saving the changes, then
+        /// the save dialog cancelled. Nothing was saved, so the program stays open.
+        /// </summary>
+        [Fact]
+        public void TheExitStaysOpenWhenTheSaveDialogForTheChangesIsCancelled()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    Click(form, "TB_ALL_FIELDS");
+                    WithDialogs(() => Click(form, "EXIT"), open => open.DialogResult = Descendants(open).OfType<Button>().Any(b => b.Text == "Save") ? DialogResult.Cancel : DialogResult.Yes);
+                    Assert.False(form.IsDisposed);
+                    Assert.Single(Windows(Worksheets(form)[0]).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>());
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
         [Fact]
         public void AWorksheetLayoutSavedFromTheMenuIsAppliedAsANewWorksheetWithItsPanes()
         {

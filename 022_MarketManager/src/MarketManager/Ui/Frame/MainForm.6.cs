@@ -159,9 +159,12 @@ namespace MarketManager.Ui.Frame
                 {
                     if (string.IsNullOrEmpty(this.workspaceFileName))
                     {
-                        this.SaveApplicationAs();
-                        // The exit goes ahead after the save-as path whether or not that path
-                        // actually wrote a file.
+                        // The exit only goes ahead when the save-as path actually wrote a file;
+                        // otherwise the application stays open like on Cancel.
+                        if (!this.SaveApplicationAs())
+                        {
+                            return false;
+                        }
                         exitApplication = true;
                     }
                     else
