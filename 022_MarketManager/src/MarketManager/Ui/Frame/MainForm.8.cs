@@ -187,9 +187,9 @@ namespace MarketManager.Ui.Frame
                     TextBoxTool quickSearchTool = this.toolbarsManager.Tools["TB_QUICK_SEARCH"] as TextBoxTool;
                     quickSearchTool.Text = string.Empty;
                     quickSearchTool.Tag = eventArgs;
-                    // The sender can also be a dock area or an embedded text box. In those cases
-                    // the cast gives null, and ShowQuickSearch receives null instead of the tool.
-                    this.ShowQuickSearch(sender as TextBoxTool);
+                    // The sender can also be a dock area or an embedded text box, so the tool
+                    // looked up above is passed instead of the sender.
+                    this.ShowQuickSearch(quickSearchTool);
                 }
             }
         }
