@@ -184,6 +184,31 @@ namespace MarketManager.Tests.App
             }
         }
 
+        /// <summary>
+        /// A save over a damaged workspace file (not a zip) fails: the workspace stays marked as
+        /// changed, so its changes are still offered for saving.
+        /// </summary>
+        [Fact]
+        public void AWorkspaceSaveThatFailsKeepsTheChanges()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                string wss = Path.Combine(f.Folders.User, "Bonds.wss");
+                File.WriteAllText(wss, "damaged");
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    Click(form, "TB_ALL_FIELDS");
+                    WithDialogs(() => MainFormTests.Call<object>(form, "SaveApplication", wss), open => open.Close());
+                    Assert.True((bool)typeof(MainForm).GetProperty("HasChanged", Any).GetValue(form));
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
         [Fact]
         public void AWorksheetLayoutSavedFromTheMenuIsAppliedAsANewWorksheetWithItsPanes()
         {

@@ -861,6 +861,7 @@ namespace MarketManager.Ui.Frame
       catch (Exception ex)
       {
         AppUtils.Logger.Info(ex);
+        throw;
       }
 
 
