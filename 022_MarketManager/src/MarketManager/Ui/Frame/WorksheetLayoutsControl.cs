@@ -254,6 +254,7 @@ namespace MarketManager.Ui.Frame
 				control.MouseClick -= new System.Windows.Forms.MouseEventHandler(control_MouseClick);
 				control.MouseDoubleClick -= new System.Windows.Forms.MouseEventHandler(control_MouseDoubleClick);
 				this.Controls.RemoveAt (0);
+				control.Dispose ();
 			}
 
 			// Every rebuild, whether from a resize or a list change, resets the selection to the
