@@ -327,7 +327,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
 
         /// <summary>
         /// Moves are applied in list order, each against the list as the previous move left it.
-        /// Indexes are renumbered from the smallest target index onward.
+        /// Indexes are renumbered from the smallest old or target index onward.
         /// </summary>
         protected void MoveElements(List<MoveElement<T>> moveElements)
         {
@@ -338,10 +338,11 @@ namespace MarketManager.Ui.Matrix.BaseComponents
                 T element = moveElement.GetElement(this);
                 if (element != null)
                 {
+                    int oldIndex = elements.IndexOf(element);
                     elements.Remove(element);
                     elements.Insert(moveElement.NewIndex, element);
                     fromCount++;
-                    minVal = Math.Min(minVal, moveElement.NewIndex);
+                    minVal = Math.Min(minVal, Math.Min(oldIndex, moveElement.NewIndex));
                 }
             }
 
@@ -482,6 +483,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
             {
                 if (idDict.ContainsKey(id))
                 {
+                    idDict[id].Id = String.Empty;
                     idDict[id] = element;
                 }
                 else
