@@ -128,8 +128,9 @@ namespace MarketManager.Ui.Matrix.BaseComponents
 
         /// <summary>
         /// On delete, a span that loses its last column is shrunk by one and resized to end at the
-        /// previous column. A span that loses its first column has its start moved up by one. A
-        /// span with a single column is removed. The loop runs over a copy, so removing spans
+        /// previous column. A span that loses its first column keeps its start and has its end
+        /// moved down by one. A span with a single column is removed. Spans to the right of the
+        /// deleted column are shifted down by one. The loop runs over a copy, so removing spans
         /// during it is allowed. Deleting a column inside a span, and the call made on insert,
         /// change nothing.
         /// </summary>
@@ -160,7 +161,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
                     {
                         if (toCorrectComplexColumn.ColumnIndexFrom < toCorrectComplexColumn.ColumnIndexTo)
                         {
-                            toCorrectComplexColumn.InitColumnRange(toCorrectComplexColumn.ColumnIndexFrom + 1, toCorrectComplexColumn.ColumnIndexTo);
+                            toCorrectComplexColumn.InitColumnRange(toCorrectComplexColumn.ColumnIndexFrom, toCorrectComplexColumn.ColumnIndexTo - 1);
                         }
                         else
                         {
@@ -168,6 +169,17 @@ namespace MarketManager.Ui.Matrix.BaseComponents
                         }
                     }
 
+                }
+            }
+
+            if (delete)
+            {
+                foreach (ComplexColumn complexColumn in complexColumns)
+                {
+                    if (complexColumn.ColumnIndexFrom > columnIndex)
+                    {
+                        complexColumn.InitColumnRange(complexColumn.ColumnIndexFrom - 1, complexColumn.ColumnIndexTo - 1);
+                    }
                 }
             }
         }
