@@ -25,9 +25,9 @@ namespace MarketManager.Ui.Matrix.BaseComponents.Helper
 
             if (columnMinMaxs.TryGetValue(column, out cmm))
             {
-                // For a known column only the row is replaced; the stored minimum value is kept as
-                // it was.
+                // For a known column the row and the stored minimum value are both replaced.
                 cmm.MinRow = row;
+                cmm.MinValue = (double)row.Cells[column].Value;
             }
             else
             {
@@ -47,6 +47,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents.Helper
             if (columnMinMaxs.TryGetValue(column, out cmm))
             {
                 cmm.MaxRow = row;
+                cmm.MaxValue = (double)row.Cells[column].Value;
             }
             else
             {
