@@ -101,7 +101,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
         /// </summary>
         public void ChangeValueCell(ValueCell cell)
         {
-            if (valueCell != null)
+            if (valueCell != null && cell != null)
             {
                 Row row = valueCell.Row;
                 Column column = valueCell.Column;
@@ -121,7 +121,7 @@ namespace MarketManager.Ui.Matrix.BaseComponents
 
         public void ChangeTitleCell(ValueCell cell)
         {
-            if (titleCell != null)
+            if (titleCell != null && cell != null)
             {
                 Row row = titleCell.Row;
                 Column column = titleCell.Column;
