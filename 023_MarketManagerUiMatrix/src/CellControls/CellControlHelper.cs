@@ -90,8 +90,8 @@ namespace MarketManager.Ui.Matrix.CellControls
             {
                 cellsDics[cell].Add(controlElement);
             }
-            // A control already hosted elsewhere moves to this cell, but its element stays listed
-            // under the old cell too.
+            // A control already hosted elsewhere moves to this cell, and its element is taken off
+            // the old cell's list.
             if (!editorDics.ContainsKey(controlElement.Control))
             {
                 editorDics.Add(controlElement.Control, cell);
@@ -101,6 +101,11 @@ namespace MarketManager.Ui.Matrix.CellControls
             }
             else
             {
+                MatrixCell oldCell = editorDics[controlElement.Control];
+                if (oldCell != cell && cellsDics.ContainsKey(oldCell))
+                {
+                    cellsDics[oldCell].RemoveAll(e => e.Control == controlElement.Control);
+                }
                 editorDics[controlElement.Control] = cell;
             }
             RefreshControlSizeAndLocation(cell, controlElement);
