@@ -48,7 +48,7 @@ namespace MarketManager.Ui.Matrix
 		{
 			if (obj is CellIndex)
 			{
-				return GetHashCode() == ((CellIndex)obj).GetHashCode();
+				return rowIndex == ((CellIndex)obj).RowIndex && columnIndex == ((CellIndex)obj).ColumnIndex;
 			}
 			else
 				return false;
@@ -56,7 +56,7 @@ namespace MarketManager.Ui.Matrix
 
 		public bool Equals(CellIndex obj)
 		{
-			return GetHashCode() == obj.GetHashCode();
+			return rowIndex == obj.RowIndex && columnIndex == obj.ColumnIndex;
 		}
 
 		/// <summary>
