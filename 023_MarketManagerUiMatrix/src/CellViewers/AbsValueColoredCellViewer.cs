@@ -138,7 +138,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
                     if (cell.Value is double)
                         painter.ApplyAbsolute(obj, GetCellText((MatrixCell)cell), ((double)cell.Value), HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
                     else if (cell.Value is long)
-                        painter.ApplyAbsolute(obj, GetCellFormat(cell), ((double)(long)cell.Value), HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
+                        painter.ApplyAbsolute(obj, GetCellText((MatrixCell)cell), ((double)(long)cell.Value), HorizontalMargin, VerticalMargin, GetTextOptions(cell), GetOptions(cell));
                     else if (cell.Value is NumericField)
                     {
                         var numericCell = (NumericField)cell.Value;
