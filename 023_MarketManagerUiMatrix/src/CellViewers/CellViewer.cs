@@ -289,11 +289,11 @@ namespace MarketManager.Ui.Matrix.CellViewers
 				if (!String.IsNullOrEmpty(format))
 				{
 					if (cell.Value is double)
-						return ((double)cell.Value).ToString(format) + this.suffix;
+						return ((double)cell.Value).ToString(format, this.formatProvider) + this.suffix;
 					if (cell.Value is int)
-						return ((int)cell.Value).ToString(format) + this.suffix;
+						return ((int)cell.Value).ToString(format, this.formatProvider) + this.suffix;
 					if (cell.Value is DateTime)
-						return ((DateTime)cell.Value).ToString(format) + this.suffix;
+						return ((DateTime)cell.Value).ToString(format, this.formatProvider) + this.suffix;
 
 					// A field without a valid value falls through to its own ToString plus the
 					// suffix, ignoring the format.
@@ -301,13 +301,13 @@ namespace MarketManager.Ui.Matrix.CellViewers
 					{
 						Field f = (Field)cell.Value;
 						if (f.IsDoubleValue)
-							return f.DoubleValue.ToString(format) + this.suffix;
+							return f.DoubleValue.ToString(format, this.formatProvider) + this.suffix;
 
 						if (f.IsIntegerValue)
-							return f.IntegerValue.ToString(format) + this.suffix;
+							return f.IntegerValue.ToString(format, this.formatProvider) + this.suffix;
 
 						if (f.IsDateTimeValue)
-							return f.DateTimeValue.ToString(format) + this.suffix;
+							return f.DateTimeValue.ToString(format, this.formatProvider) + this.suffix;
 
 						return f.ToString() + this.suffix;
 					}
