@@ -126,7 +126,7 @@ namespace MarketManager.Ui.Matrix.CellViewers
 			{
 				// The first row whose value matches wins; if none matches, the selection and
 				// colour stay as they were.
-				for (int i=0;i<dataTable.Rows.Count;i++)
+				for (int i=0;dataTable != null && i<dataTable.Rows.Count;i++)
 				{
 					if (EqualsValue(dataTable.Rows[i], Cell.Value))
 					{
