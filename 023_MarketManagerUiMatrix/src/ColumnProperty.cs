@@ -522,6 +522,11 @@ namespace MarketManager.Ui.Matrix
 			newProp.ValueType = ValueType;
 			newProp.Visible = Visible;
 			newProp.Width = Width;
+			newProp.CellViewerParameter = CellViewerParameter;
+			newProp.IsLocked = IsLocked;
+			newProp.ColumnType = ColumnType;
+			newProp.ColumnStyle = ColumnStyle;
+			newProp.FieldName = FieldName;
 
 			return newProp;
 		}
