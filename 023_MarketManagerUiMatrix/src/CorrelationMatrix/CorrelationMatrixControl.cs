@@ -160,7 +160,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 
 				if (updateComboBox) this.InitComboBoxWithParameter(dialog.PerformanceInputControl.PerformanceParameter);
 
-				if (this.serializableProperties.TitleFieldId != dialog.TitleFieldId)
+				if (dialog.TitleFieldId != null && this.serializableProperties.TitleFieldId != dialog.TitleFieldId)
 				{
 					this.serializableProperties.TitleFieldId = dialog.TitleFieldId;
 					this.correlationMatrix.FieldIdHeader = this.serializableProperties.TitleFieldId;

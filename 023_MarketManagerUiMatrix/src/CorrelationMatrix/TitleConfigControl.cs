@@ -36,7 +36,7 @@ namespace MarketManager.Ui.Matrix.CorrelationMatrix
 
         public string FieldId
         {
-            get { return titleOption.CheckedItem.DataValue.ToString(); }
+            get { return titleOption.CheckedItem == null ? null : titleOption.CheckedItem.DataValue.ToString(); }
             set { titleOption.CheckedIndex = GetItemIndex(value); }
         }
 
