@@ -160,7 +160,7 @@ namespace MarketManager.Ui.Matrix
             if (fieldRef.TryGetValue(instrument, out instrumentFieldDictionary))
             {
                 // When the instrument is found but the field id is not, TryGetValue leaves result
-                // null, so that case returns null, not an empty list.
+                // null, so that case is turned into an empty list at the return below.
                 if ((instrumentFieldDictionary != null) && (instrumentFieldDictionary.TryGetValue(fieldId, out result)))
                 {
                     List<ValueCell> copyList = new List<ValueCell>();
@@ -169,7 +169,7 @@ namespace MarketManager.Ui.Matrix
                 }
             }
 
-            return result;
+            return result ?? new List<ValueCell>();
         }
 
         internal void AddFieldRef(string instrument, string fieldId, ValueCell cell)
@@ -191,9 +191,14 @@ namespace MarketManager.Ui.Matrix
                     cell.OnValueChanged -= new ValueCell.OnValueChangedHandler(cell_OnValueChanged);
                 }
 
-                if (cell.Value is Field)
+                Field oldField = cell.Value as Field;
+                if (oldField == null)
                 {
-                    Field oldField = (Field)cell.Value;
+                    cellRef.TryGetValue(cell, out oldField);
+                }
+
+                if (oldField != null)
+                {
 
                     // Re-linking the same instrument and field id keeps the existing reference and
                     // the cell's value.
@@ -236,6 +241,7 @@ namespace MarketManager.Ui.Matrix
                     {
                         instrumentFieldDictionary[field.MetaData.Id].Add(cell);
                     }
+                    cellRef[cell] = field;
 
                     if (fieldAsCellValue)
                     {
@@ -281,6 +287,7 @@ namespace MarketManager.Ui.Matrix
                         if ((result != null) && (result.Contains(cell)))
                         {
                             result.Remove(cell);
+                            cellRef.Remove(cell);
                             cell.Value = null;
 
                             if (result.Count == 0)
@@ -312,8 +319,8 @@ namespace MarketManager.Ui.Matrix
         {
             Clear();
 
-            // cellRef is never filled by the code here, so this loop only unhooks cells recorded
-            // in it.
+            // cellRef holds every cell currently linked by AddFieldRef, so this loop unhooks them
+            // all.
             foreach (ValueCell cell in cellRef.Keys)
             {
                 cell.OnValueChanged -= new ValueCell.OnValueChangedHandler(cell_OnValueChanged);
