@@ -53,10 +53,11 @@ namespace MarketManager.Ui.Matrix
                 else
                 {
                     // A look of another kind replaces the default painter. If the value is neither
-                    // content nor config, the old painter is disposed but the reference stays set.
+                    // content nor config, the old painter is disposed and no default painter remains.
                     if (defaultPainter != null)
                     {
                         defaultPainter.Dispose();
+                        defaultPainter = null;
                     }
 
                     if (value is IContentAppearance)
