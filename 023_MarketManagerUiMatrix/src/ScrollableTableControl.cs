@@ -170,6 +170,11 @@ namespace MarketManager.Ui.Matrix
 
         private void ScrollableControl_SizeChanged(object sender, EventArgs e)
         {
+            if (this.tableContainer == null)
+            {
+                return;
+            }
+
             this.InitScrollbars();
         }
 
@@ -279,10 +284,13 @@ namespace MarketManager.Ui.Matrix
             if (this.tableContainer != null)
             {
             	((TableGrid)this.tableContainer.Grid).OnTableSizeChanged -= new TableGrid.OnTableSizeChangedHandler(this.matrixControl1_OnTableSizeChanged);
-                // A different control than the one being replaced is taken out of Controls here,
-                // and the old table container is disposed.
-                this.Controls.Remove(table);
-                this.tableContainer.Dispose();
+                // The current table container is taken out of Controls here and disposed, unless
+                // the same instance is passed again.
+                this.Controls.Remove(this.tableContainer);
+                if (!ReferenceEquals(this.tableContainer, table))
+                {
+                    this.tableContainer.Dispose();
+                }
                 this.tableContainer = null;
             }
 
