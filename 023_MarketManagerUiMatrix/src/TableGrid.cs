@@ -2207,7 +2207,8 @@ namespace MarketManager.Ui.Matrix
         }
 
         /// <summary>
-        /// The index isn't adjusted while deleting, so every delete shifts the later rows.
+        /// Every delete shifts the later rows, so the row at fromIndex is deleted once per row in
+        /// the range.
         /// </summary>
         internal void DeleteRows(Matrix.BaseComponents.Rows rows, int fromIndex, int toIndex)
         {
@@ -2215,7 +2216,7 @@ namespace MarketManager.Ui.Matrix
             rows.SuspendAddRemove();
             for (int i = fromIndex; i <= toIndex; i++)
             {
-                rows.DeleteRow(i);
+                rows.DeleteRow(fromIndex);
             }
             rows.ResumeAddRemove();
             ResumePaint();
@@ -3070,15 +3071,7 @@ namespace MarketManager.Ui.Matrix
                 {
                     foreach (ValueCell cell in newRow.Cells.AllCells)
                     {
-                        InitSelectedCells(cell.Row, cell.Column);
-                    }
-                }
-                ClearSelectedCells();
-                foreach (Matrix.BaseComponents.Row newRow in selectedRows)
-                {
-                    foreach (ValueCell cell in newRow.Cells.AllCells)
-                    {
-                        InitSelectedCells(cell.Row, cell.Column);
+                        AddSelectedCell(cell);
                     }
                 }
                 Flush(gdiGraphics);
