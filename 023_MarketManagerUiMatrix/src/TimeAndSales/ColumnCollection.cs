@@ -110,9 +110,9 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
                 && columnIndexEnd != columnIndexStart)
             {
                 var column = this[columnIndexStart];
-                // Remove and Insert each recompute positions, so nothing else is needed after the
+                // RemoveAt and Insert each recompute positions, so nothing else is needed after the
                 // move.
-                Remove(column);
+                RemoveAt(columnIndexStart);
                 Insert(columnIndexEnd, column);
             }
         }

@@ -8,6 +8,7 @@ using MarketManager.Tests.Data;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Matrix.TimeAndSales;
 using Xunit;
+using ColumnHeader = MarketManager.Ui.Matrix.TimeAndSales.ColumnHeader;
 
 namespace MarketManager.Tests.Matrix
 {
@@ -41,6 +42,20 @@ namespace MarketManager.Tests.Matrix
                     MainFormTests.Close(form);
                 }
             }
+        }
+
+        // A column dragged from the front to the end of a table: the columns behind it move up to the front and it starts
+        // where the last of them ends (they kept their places, leaving a gap at the front, and it came after them).
+        [Fact]
+        public void AColumnMovedToTheEndStartsWhereTheColumnsBeforeItEnd()
+        {
+            ColumnCollection columns = new ColumnCollection();
+            foreach (int width in new[] { 50, 60, 70 })
+                columns.Add(new ColumnHeader(null, true, IntradayHelper.TradeKey, width));
+            ColumnHeader moved = columns[0];
+            columns.MoveColumn(0, 2);
+            Assert.Same(moved, columns[2]);
+            Assert.Equal(new[] { 0, 60, 130 }, columns.Select(c => c.AbsoluteLocation.X));
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
