@@ -304,10 +304,8 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
                     globalDateTime = tradeDataSeries[0].TimeStamp;
             }
             
-            // The loop runs while trades remain, or while both asks and bids remain. When trades
-            // are done and one quote series runs out, the remaining entries of the other quote
-            // series are not read.
-            while ((askIndex != askDataSeries.Count && bidIndex != bidDataSeries.Count) || tradeIndex != tradeDataSeries.Count)
+            // The loop runs while any of the trade, ask or bid series still has entries left.
+            while (askIndex != askDataSeries.Count || bidIndex != bidDataSeries.Count || tradeIndex != tradeDataSeries.Count)
             {
                 DateTime nextDateTime = DateTime.MaxValue;
 

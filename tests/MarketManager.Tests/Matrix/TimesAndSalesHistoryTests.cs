@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -11,7 +12,9 @@ using MarketManager.Tests.Core;
 using MarketManager.Tests.Data;
 using MarketManager.Ui.Frame;
 using MarketManager.Ui.Matrix.TimeAndSales;
+using Raldator.Common.Data;
 using Xunit;
+using ColumnHeader = MarketManager.Ui.Matrix.TimeAndSales.ColumnHeader;
 
 namespace MarketManager.Tests.Matrix
 {
@@ -49,6 +52,29 @@ namespace MarketManager.Tests.Matrix
                     MainFormTests.Close(form);
                 }
             }
+        }
+
+        // A day whose asks go on after its last bid, with no trades: the all and bid/ask tables list every ask (those
+        // after the last bid were dropped once no trade and no bid was left).
+        [Fact]
+        public void TheAsksAfterTheDaysLastBidAreListed()
+        {
+            DateTime nine = new DateTime(2024, 3, 6, 9, 0, 0);
+            DataSeries asks = new DataSeries(), bids = new DataSeries();
+            asks.InnerValueMapping.Add(DataValue.Close);
+            bids.InnerValueMapping.Add(DataValue.Close);
+            asks.Add(nine, new[] { 101.0 }, 500);
+            asks.Add(nine.AddMinutes(1), new[] { 101.2 }, 300);
+            asks.Add(nine.AddMinutes(2), new[] { 101.4 }, 200);
+            bids.Add(nine, new[] { 100.8 }, 400);
+            ColumnHeader ask = new ColumnHeader(null, true, IntradayHelper.AskKey, 80);
+            List<ColumnHeader> columns = new List<ColumnHeader> { ask, new ColumnHeader(null, true, IntradayHelper.BidKey, 80) };
+            IntradayHelper helper = new IntradayHelper();
+            helper.InitColumns(columns, new List<ColumnHeader>(), columns);
+            object[] args = { new Rows(), new Rows(), new Rows(), asks, bids, new DataSeries() };
+            typeof(IntradayHelper).GetMethod("CombineAllData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(helper, args);
+            foreach (Rows rows in new[] { (Rows)args[0], (Rows)args[2] })
+                Assert.Equal(new[] { 101.0, 101.2, 101.4 }, Enumerable.Range(0, rows.Count).Select(r => (double)rows[r][ask].CellValue));
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
