@@ -124,6 +124,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
                 row.Dispose();                
             }
             rowList.Clear();    
+            InitYLocations(0);
             OnElementDeleted();
         }
 
@@ -226,6 +227,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         public object Clone()
         {
             Rows result = new Rows();
+            result.yOffset = yOffset;
             result.AddRange(rowList.ToArray());
             return result;
         }
