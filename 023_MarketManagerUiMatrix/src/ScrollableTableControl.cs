@@ -451,7 +451,7 @@ namespace MarketManager.Ui.Matrix
 
                 if (this.HScrollBar.LargeChange == this.HScrollBar.Maximum)
                 {
-                    this.InitScrollBar(false, verticalVisible);
+                    this.InitScrollBar(false, this.VScrollBar.Displayed);
                 }
 
                 if (this.tableContainer.Grid.Offset.ColumnIndex > 0)

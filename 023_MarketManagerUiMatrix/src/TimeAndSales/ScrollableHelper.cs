@@ -565,7 +565,10 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         // When one page covers every row the bar is pointless, so layout restarts with it hidden;
         // that call also resets RowOffset to 0.
         if (vScrollBar.LargeChange == vScrollBar.Maximum)
+        {
           InitScrollBar(horizontalVisible, false, ControlSize, tableManagement);
+          return;
+        }
       }
 
       if (horizontalVisible)
@@ -578,7 +581,10 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
 
         // The same check for columns; recursion ends because each call can only turn a bar off.
         if (hScrollBar.LargeChange == hScrollBar.Maximum)
+        {
           InitScrollBar(false, verticalVisible, ControlSize, tableManagement);
+          return;
+        }
       }
 
       if (verticalVisible & horizontalVisible)
