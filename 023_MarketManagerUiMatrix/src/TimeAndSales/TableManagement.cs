@@ -198,14 +198,15 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     }
 
     /// <summary>
-    /// Clearing the column collection does not empty dictColumns, so entries for removed columns
-    /// stay in the field-id index.
+    /// Clearing the column collection also empties dictColumns, so the field-id index holds only
+    /// the new columns.
     /// </summary>
     public void CreateColumnsFromHeading(string heading, bool userOverridable, bool clearColumns)
     {
       if (clearColumns)
       {
         Columns.Clear();
+        dictColumns.Clear();
       }
       CreateColumns(ReadColumnsFromHeading(heading, userOverridable), clearColumns);
     }
@@ -277,7 +278,7 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
           ColumnHeader newCol = new ColumnHeader(painter, true, columnProp.FieldID, 80);
           newCol.Text = columnProp.ColumnName;
           newCol.ColumnProperty = columnProp;
-          AddColumn(newCol);
+          AddColumn(newCol, index);
         }
         index++;
       }
@@ -1123,14 +1124,17 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
     /// </summary>
     public void DeleteRows(int index, int count)
     {
+      for (int i = index; i < index + count && i < rows.Count; i++)
+      {
+        fullTableSize.Height -= rows[i].Height;
+      }
       this.rows.DeleteRowsAt(index, count);
       firstVisibleRowNr = 0;
       lastVisibleRowNr = -1;
     }
 
     /// <summary>
-    /// Clears the slots to null instead of removing them, so Count stays the same and the
-    /// collection holds nulls afterwards. dictColumns is not cleared here.
+    /// Disposes every column, then empties the collection and dictColumns.
     /// </summary>
     public void DeleteAllColumns()
     {
@@ -1140,6 +1144,8 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
         Columns[i].Dispose();
         Columns[i] = null;
       }
+      Columns.Clear();
+      dictColumns.Clear();
     }
 
     /// <summary>
