@@ -80,6 +80,10 @@ namespace MarketManager.Ui.Matrix.TimeAndSales
       this.toTimestamp = toTimestamp;
       this.fromTimestamp = fromTimestamp;
       this.offset = offset;
+      if (offset != null)
+      {
+        InitOffset();
+      }
     }
 
     /// <summary>
