@@ -279,7 +279,8 @@ namespace MarketManager.Ui.Matrix.TopInstruments
                         cell.Value = row[col];
                         // The text shows only the first entry of the list, formatted with the
                         // column format; the full list stays in Value for search and selection.
-                        cell.Text = (row[col])[0].Value.ToString(Table.Columns[col + fieldColumnsCount].ColumnProperty.Format);
+                        if (row[col].Count > 0)
+                            cell.Text = (row[col])[0].Value.ToString(Table.Columns[col + fieldColumnsCount].ColumnProperty.Format);
                     }
                     rowID++;
                 }
