@@ -176,7 +176,7 @@ namespace MarketManager.Ui.Navigator
 					var flag = true;
 					if (secTypeFilters != null)
 					{
-						flag = false;
+						flag = secTypeFilters.Contains(fieldMetaType.Id);
 					}
 					if (flag)
 					{
@@ -208,8 +208,8 @@ namespace MarketManager.Ui.Navigator
 									viewFieldIds.Add(fieldId);
 								}
 							}
-							ultraExplorerBarContainerControl.Tag = new FieldmapNavigatorHelper(viewFieldIds);
 						}
+						ultraExplorerBarContainerControl.Tag = new FieldmapNavigatorHelper(viewFieldIds);
 					}
 				}
 				catch (System.Exception e)
