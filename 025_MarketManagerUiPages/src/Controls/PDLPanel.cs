@@ -630,6 +630,10 @@ namespace MarketManager.Ui.Pages.Controls
 							AppUtils.Logger.Info("PDLPanel: " + Environment.NewLine + fieldCacheException);
 							//Do nothing. Field is null
 						}
+						if (field == null)
+						{
+							continue;
+						}
 						PDLControlItem control = new PDLControlItem();
 						// int.Parse throws on a non-numeric value. The outer catch in ProcessPDL
 						// then stops building the remaining items, but the update-time label and
@@ -646,8 +650,8 @@ namespace MarketManager.Ui.Pages.Controls
 
 						this.controlList.Add(control);
 
-						// If the cache lookup failed, field is null here, and Dictionary throws on
-						// a null key. The outer catch then ends page building.
+						// Items whose cache lookup failed were skipped above, so field is not null
+						// here.
 						if (!this.fieldControlList.ContainsKey(field))
 						{
 							List<PDLControlItem> controlItemList = new List<PDLControlItem>();
