@@ -779,10 +779,10 @@ public class IndexPage : FieldsControl, IToolEventHandler, IPageControl, IReport
                 int                  left   = 0;
                 if (columnIndex > 0)
                 {
-                    // The offset comes only from column index minus one, plus two spaces, not from
-                    // a running sum. It also assumes column keys are consecutive from zero; a gap
+                    // The offset is the running sum of all earlier column widths, each plus two
+                    // spaces. It also assumes column keys are consecutive from zero; a gap
                     // throws a KeyNotFoundException, which the catch reports as a copy failure.
-                    left = maxElementSize[columnIndex - 1] + 2;
+                    for (int previous = 0; previous < columnIndex; previous++) left += maxElementSize[previous] + 2;
                 }
 
                 foreach (Row row in rowSet.Values)

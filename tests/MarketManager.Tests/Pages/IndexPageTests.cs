@@ -95,6 +95,56 @@ namespace MarketManager.Tests.Pages
             Assert.Equal("/indexpages/DZ1.XML", requested);
         }
 
+        // Copy puts each column two spaces after the widest text of every column before it.
+        [Fact]
+        public void CopyPutsEachColumnAfterAllColumnsBeforeIt()
+        {
+            var element = new IndexPageElement { Identification = "DZ2", Title = "DZ quotes" };
+            string[][] cells = { new[] { "Euro Stoxx 50", "DAX" }, new[] { "4890.12", "17800.50" }, new[] { "+0.5%", "-0.2%" } };
+            for (int c = 0; c < cells.Length; c++)
+            {
+                var column = new Column { ColumnIndex = c };
+                for (int r = 0; r < cells[c].Length; r++)
+                    column.RowList.Add(new Row { RowIndex = r, Text = cells[c][r] });
+                element.ColumnList.Add(column);
+            }
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(IndexPageElement)).Serialize(xml, element);
+            byte[] answer = System.Text.Encoding.UTF8.GetBytes(xml.ToString().Replace("utf-16", "utf-8"));
+
+            AppUtils.ApplicationSettings["PAGES_VALID_PAGE_ID_REGEX"] = "^DZ";
+            var theme = new MMF3Theme();
+            using (var server = new HttpListener())
+            using (var form = new Form())
+            {
+                server.Prefixes.Add(AppUtils.UrlManager.GetUrl("DZ_INDEXPAGES"));
+                server.Start();
+                Task serving = Task.Run(() =>
+                {
+                    HttpListenerContext context = server.GetContext();
+                    context.Response.OutputStream.Write(answer, 0, answer.Length);
+                    context.Response.Close();
+                });
+                MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), new ThemeManager.Themes(new Theme[] { theme }, theme, theme)), f.DataCore);
+                try
+                {
+                    using (var window = new PDLWindow(new PDLWindowElement(new PDLWindowStyle(), "100")))
+                    {
+                        form.Controls.Add(window);
+                        window.PageNumber = "DZ2";
+                        serving.Wait();
+                        Descendants(window).OfType<IndexPage>().Single().CopyPageDataToClipBoard();
+                        Assert.Equal(new[] { "DZ quotes", "Euro Stoxx 50  4890.12   +0.5%", "DAX            17800.50  -0.2%" },
+                            Clipboard.GetText().Split('\n').Select(l => l.TrimEnd()).Where(l => l != "").ToArray());
+                    }
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                }
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
         {
             foreach (Control child in control.Controls)
