@@ -39,16 +39,15 @@ namespace MarketManager.Ui.Quotelist.CapitalMarketFavorites
             DisposeRequests();
             
             SearchRequestIdentifier.SearchReceiveDelegate searchReceive = new SearchRequestIdentifier.SearchReceiveDelegate(SearchServer_SearchReceive);
-            // The search uses control.Parameters, not the stored parameters field.
-            control.DataCore.SearchServer.DoSearch("TimeRequestHelper", searchReceive, control.GetFinderType(), control.Parameters);
+            // The search uses the stored parameters field.
+            control.DataCore.SearchServer.DoSearch("TimeRequestHelper", searchReceive, control.GetFinderType(), parameters);
         }
 
         void SearchServer_SearchReceive(SearchRequestResult[] results, SearchRequestFinder finder)
         {
 
-            // Results arriving after Dispose still reach the control, because control is never
-            // cleared.
-            if (control != null)
+            // Results arriving after Dispose are ignored, because the timer is cleared there.
+            if (control != null && timer != null)
             {
                 this.results = results;
 
