@@ -36,6 +36,14 @@ namespace MarketManager.Ui.Quotelist.CellEditors
             SubscribeEvents();
         }
 
+        protected override void ActivateControlCore(Control control, Cell cell)
+        {
+            editingCell = cell as QuotelistValueCell;
+            editingRow = cell.ParentRow as QuotelistValueRow;
+            oldDate = (cell.Value is DateTime) ? (DateTime)cell.Value : new DateTime();
+            base.ActivateControlCore(control, cell);
+        }
+
 
         private void CalendarCellEditor_AfterCloseUp(object sender, EventArgs e)
         {
@@ -52,8 +60,8 @@ namespace MarketManager.Ui.Quotelist.CellEditors
 
             if (LeaveEdit != null)
             {
-                // A cleared date (DBNull) raises no LeaveEdit; oldDate stays at its default value
-                // because nothing here assigns it.
+                // A cleared date (DBNull) raises no LeaveEdit; oldDate holds the cell's date
+                // taken when the edit began.
                 if ((TemplateControl as UltraCalendarCombo).Value != DBNull.Value)
                     LeaveEdit(editingRow, oldDate, (DateTime)(TemplateControl as UltraCalendarCombo).Value);
                 
