@@ -24,10 +24,12 @@ namespace MarketManager.Ui.Quotelist.CellEditors
 
         /// <summary>
         /// Writes the text into the cell and forgets it, so a second Leave without a new activation
-        /// would throw on the null cell.
+        /// does nothing.
         /// </summary>
         protected virtual void TextCellEditor_Leave(object sender, EventArgs e)
         {
+            if (this.editingCell == null)
+                return;
             this.editingCell.Value = (TemplateControl as UltraTextEditor).Text;
             this.editingCell = null;
         }
