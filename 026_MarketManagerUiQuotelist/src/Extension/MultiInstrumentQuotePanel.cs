@@ -764,6 +764,9 @@ namespace MarketManager.Ui.Quotelist.Extension
                         {
                             MultiQLValueRow row = ((ValueCell)e.Sender).ParentRow as MultiQLValueRow;
 
+                            if (row.MultiInstruments.Count <= idx)
+                                return;
+
                             string instr = row.MultiInstruments[idx];
 
                             if (!string.IsNullOrEmpty(DummyInstrumentPost))
@@ -810,7 +813,7 @@ namespace MarketManager.Ui.Quotelist.Extension
         {
             if (cell.ParentRow is MultiQLValueRow && cell.ParentColumn is MultiQLColumn)
             {
-                string value = ((MultiQLValueRow)cell.ParentRow).MultiInstruments[((MultiQLColumn)cell.ParentColumn).InstrumentIndex];
+                string value = GetCellInstrument((MultiQLValueRow)cell.ParentRow, cell);
                 if (!string.IsNullOrEmpty(value))
                     return SymbolKeyIsUpperCasing ? value.ToUpper() : value;
             }
