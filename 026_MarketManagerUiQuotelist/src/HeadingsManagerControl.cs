@@ -216,7 +216,7 @@ namespace MarketManager.Ui.Quotelist
                     UnderlyingQuotePanel.CreateColumnsFromHeading(heading, true);
                 }
             }
-            else
+            else if (UnderlyingQuotePanel != null)
             {
                 UnderlyingQuotePanel.CreateColumnsFromColumnList(columnProperties, true);
             }
@@ -231,7 +231,7 @@ namespace MarketManager.Ui.Quotelist
             {
                 UnderlyingQuotePanel.CreateColumnsFromUserHeading(heading, true);
             }
-            else
+            else if (UnderlyingQuotePanel != null)
             {
                 UnderlyingQuotePanel.CreateColumnsFromColumnList(columnProperties, true);
             }
