@@ -226,9 +226,12 @@ namespace MarketManager.Ui.Quotelist
                 cellHeaderAppearance.TextVAlign = StringAlignment.Near;
                 cellHeaderAppearance.CellBackColor = footerControl.BackColor;
                 cellHeaderAppearance.CellForeColor = footerControl.ForeColor;
-                // The footer border colour is taken from headerControl, so this line needs
-                // headerControl to be non-null even when only the footer is shown.
-                cellHeaderAppearance.BorderColor = headerControl.BorderColor;
+                // The footer border colour is taken from headerControl when one exists; otherwise
+                // the default border colour is kept.
+                if (headerControl != null)
+                {
+                    cellHeaderAppearance.BorderColor = headerControl.BorderColor;
+                }
                 cellHeaderAppearance.CellTextWrap = true;
                 if (footerControl.Font != null)
                 {
