@@ -528,12 +528,12 @@ namespace MarketManager.Ui.Quotelist
                     data = data.Replace("\r\n", ";");
                     String[] codes = data.Split(';');
 
-                    // The last element after the split is skipped, so text ending in a line break
-                    // or ';' gives no empty code; with no trailing separator the last code is
-                    // dropped. For example "A\r\nB\r\n" becomes "A;B;" and splits to {"A","B",""},
-                    // and only A and B are looked up.
-                    for (int i = 0; i < codes.Length - 1; i++)
+                    // Empty elements after the split are skipped, so text ending in a line break
+                    // or ';' gives no empty code. For example "A\r\nB\r\n" becomes "A;B;" and
+                    // splits to {"A","B",""}, and only A and B are looked up.
+                    for (int i = 0; i < codes.Length; i++)
                     {
+                        if (codes[i].Length == 0) continue;
                         Field fld = FieldServer.FieldCache[codes[i], "49"];
                         dataToDrop.Add(fld);
                     }
