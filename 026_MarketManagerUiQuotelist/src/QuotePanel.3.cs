@@ -830,14 +830,13 @@ namespace MarketManager.Ui.Quotelist
                 AddHeaderControlEvents(headerControlFix);
 
                 headerPanelFix.Controls.Add(headerControlFix);
-                headerPanelFix.Controls.Add(topSplitterFix);
 
-                // The splitters are created only after topSplitterFix has been added to
-                // headerPanelFix above. That earlier add therefore uses whatever instance the
-                // field held at that point.
+                // The splitters are created here, and the new topSplitterFix is then added to
+                // headerPanelFix.
                 topSplitter = new QuotelistSplitterControl();
                 bottomSplitter = new QuotelistSplitterControl();
                 topSplitterFix = new QuotelistSplitterControl();
+                headerPanelFix.Controls.Add(topSplitterFix);
 
                 topSplitter.MouseDown += topSplitter_MouseDown;
                 topSplitter.MouseUp += topSplitter_MouseUp;

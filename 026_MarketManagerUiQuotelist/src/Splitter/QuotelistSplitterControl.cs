@@ -7,7 +7,7 @@ namespace MarketManager.Ui.Quotelist.Splitter
     /// The thin bar between a quote list's header or footer and its grid; the panel moves it on
     /// mouse down/up to resize the header or footer.
     /// </summary>
-    public class QuotelistSplitterControl : Control
+    public class QuotelistSplitterControl : Control, MarketManager.Ui.Look.IIgnoreApplyAppearance
     {
         public QuotelistSplitterControl()
         {
