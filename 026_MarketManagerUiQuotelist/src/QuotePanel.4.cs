@@ -125,12 +125,15 @@ namespace MarketManager.Ui.Quotelist
             newColumn.Title = columnTitle;
             (newColumn.CellViewerManager as IQuotelistCellViewer).ValuePainter = this.ValuePainter;
             (newColumn.CellViewerManager as BaseCellViewer).GridVisible = this.GridVisible;
-            // newColumn.Index is read before the column is added, so the header lookup depends on
-            // the value the column reports at that point.
+            // newColumn.Index is read before the column is added, so the header copy is only
+            // positioned when that index refers to an existing header column.
             if (selectedColumn != null)
             {
                 newColumn.VisibleIndex = selectedColumn.VisibleIndex + 1;
-                headerGrid.Columns[newColumn.Index].VisibleIndex = newColumn.VisibleIndex;
+                if (newColumn.Index >= 0 && headerGrid.Columns.Count > newColumn.Index)
+                {
+                    headerGrid.Columns[newColumn.Index].VisibleIndex = newColumn.VisibleIndex;
+                }
             }
             return newColumn;
         }
