@@ -296,6 +296,7 @@ namespace MarketManager.Ui.Quotelist
                     {
                         targetPopupMenu.Tools.RemoveAt(targetPopupMenu.Tools.IndexOf(toolToAdd.Key));
                         if (insertIndex > -1) targetPopupMenu.Tools.InsertTool(insertIndex, toolToAdd.Key);
+                        else targetPopupMenu.Tools.AddTool(toolToAdd.Key);
                     }
                     else if (insertIndex > -1) targetPopupMenu.Tools.InsertTool(insertIndex, toolToAdd.Key);
                     else targetPopupMenu.Tools.AddTool(toolToAdd.Key);
@@ -340,6 +341,7 @@ namespace MarketManager.Ui.Quotelist
                     {
                         targetPopupMenu.Tools.RemoveAt(targetPopupMenu.Tools.IndexOf(toolToAdd.Key));
                         if (insertIndex > -1) targetPopupMenu.Tools.InsertTool(insertIndex, toolToAdd.Key);
+                        else targetPopupMenu.Tools.AddTool(toolToAdd.Key);
                     }
                     else if (insertIndex > -1) targetPopupMenu.Tools.InsertTool(insertIndex, toolToAdd.Key);
                     else targetPopupMenu.Tools.AddTool(toolToAdd.Key);
