@@ -40,17 +40,18 @@ namespace MarketManager.Ui.Quotelist
                 try
                 {
                     // A multi-instrument row expands into one value row per non-empty instrument,
-                    // all inserted at the same index, so they end up in reverse order of the list.
+                    // each inserted after the previous one, so they keep the order of the list.
                     if (row is MultiQLValueRow)
                     {
                         var mi = (row as MultiQLValueRow).MultiInstruments;
+                        rowIndex--;
 
                         foreach (string instrument in mi)
                         {
                             if (!String.IsNullOrEmpty(instrument))
                             {
                                 // dabei bitte mit FieldSubscribing ausschalten
-                                QuotelistValueRow tmpRow = this.AddNewRow(false, rowIndex);
+                                QuotelistValueRow tmpRow = this.AddNewRow(false, ++rowIndex);
                                 tmpRow.Instrument = instrument;
                                 AssignRowCellFields(tmpRow);
                             }
@@ -94,8 +95,8 @@ namespace MarketManager.Ui.Quotelist
                     AppUtils.Logger.Info(ex);
                 }
 
-                // The index advances once per source row, even when that row failed or expanded
-                // into several rows.
+                // The index advances once per source row, even when that row failed; an expanded
+                // row advances it once per inserted row.
                 rowIndex++;
             }
 

@@ -190,6 +190,27 @@ namespace MarketManager.Tests.Quotelist
                 Assert.Equal(Xceed.Grid.SortDirection.Descending, panel.SortColumn.SortDirection);
             });
         }
+        /// <summary>
+        /// Rows dragged onto a list, the first a row of several instruments (a multi-instrument
+        /// list's): it gives a row per instrument in its order, the next row after them (they came
+        /// in reverse, the next row between them).
+        /// </summary>
+        [Fact]
+        public void ARowOfSeveralInstrumentsAddedToAListGivesARowPerInstrumentInItsOrder()
+        {
+            Show(() => new WatchListControl(new WatchListSerializableProperties { ColumnList = Columns("80") }), window =>
+            {
+                QuotePanel panel = (QuotePanel)window.SelectedQuotePanel;
+                var rows = new List<Xceed.Grid.Row>
+                {
+                    new MarketManager.Ui.Quotelist.Extension.MultiQLValueRow { MultiInstruments = MarketManager.Ui.Quotelist.Extension.MultiInstruments.FromKey("SAP.ETR|BMW.ETR") },
+                    new QuotelistValueRow { Instrument = "GBP.FXVWD" },
+                };
+                typeof(QuotePanel).GetMethod("AddRows", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { rows, -1 });
+                Assert.Equal(new[] { "SAP.ETR", "BMW.ETR", "GBP.FXVWD" }, panel.GridControl.HeaderRows.OfType<QuotelistValueRow>().Select(r => r.Instrument));
+            });
+        }
+
         [Fact]
         public void CapitalMarketFavouritesListTheOffersTheServerMarksAsFavouritesTopProductsFirstThenByCategory()
         {
