@@ -43,7 +43,10 @@ namespace MarketManager.Ui.Quotelist
                                         // Every comment column is already in use, so there is
                                         // nothing to remove and the scan can stop.
                                         if (commentColumnsWithRows.Count == commentColumns.Count)
+                                        {
+                                            this.DeleteAllRows();
                                             return;
+                                        }
                                     }
                                 }
                             }
