@@ -62,7 +62,7 @@ namespace MarketManager.Ui.Quotelist.Scrollbar
 		#region Methode public InitVerticalScrollBar
 		/// <summary>
 		/// The handler is detached so setting the value here does not move the grid. oldValue is
-		/// not updated, so the next user scroll gives a delta measured from the last user-driven
+		/// set to the new value, so the next user scroll gives a delta measured from that
 		/// value.
 		/// </summary>
 		public void InitVerticalScrollBar(int maximum, int value, int largeChange)
@@ -72,6 +72,7 @@ namespace MarketManager.Ui.Quotelist.Scrollbar
 			// Maximum is set before Value so the new value is not rejected by the old range.
 			this.vScrollBar.Value = value;
 			this.vScrollBar.LargeChange = largeChange;
+			this.oldValue = this.vScrollBar.Value;
 			this.vScrollBar.ValueChanged += this.vScrollBar_ValueChanged;
 		} 
 		#endregion Methode public InitVerticalScrollBar
