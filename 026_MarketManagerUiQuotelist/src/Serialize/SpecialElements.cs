@@ -277,9 +277,9 @@ namespace MarketManager.Ui.Quotelist.Serialize
                     // dann können die aus der alten Version übernommen werden
                     displayAppearance.BackColor = backColor;
                     displayAppearance.ForeColor = foreColor;
-                    // sfont must be non-null whenever DefaultAppearance is assigned without user
-                    // settings.
-                    displayAppearance.FontInfo = FontInfo.FromFont(sfont.Font);
+                    // Without a stored font, the font of the default appearance is kept.
+                    if (sfont != null)
+                        displayAppearance.FontInfo = FontInfo.FromFont(sfont.Font);
                 }
             }
         }
