@@ -143,6 +143,7 @@ namespace MarketManager.Ui.Quotelist
 
             Grid.Columns.AutoSizeMode = Matrix.AutoSizeMode.FittedSize;
 
+            Grid.OnCellClick -= grid_OnCellClick;
             Grid.OnCellClick += grid_OnCellClick;
 
 
@@ -280,6 +281,7 @@ namespace MarketManager.Ui.Quotelist
                 if (row.Cells[Grid.Columns[0]].Value.ToString().Equals(heading))
                 {
                     row.Cells[Grid.Columns[2]].Value = 1;
+                    activeHeading = heading;
                     if (!activeUserHeading.Equals(row.Cells[Grid.Columns[1]].Value.ToString()) && OnUpdateTable != null)
                     {
                         activeUserHeading = row.Cells[Grid.Columns[1]].Value.ToString();
