@@ -258,7 +258,7 @@ namespace MarketManager.Ui.Quotelist
         /// <summary>
         /// Returns false when the user declines to replace an existing heading with the same name,
         /// or when the delete handler refuses. In both cases the manager is left unchanged.
-        /// Replacing first deletes the old heading through OnDeleteUserHeading and then renames it.
+        /// Replacing first deletes the existing target heading through OnDeleteUserHeading and then renames the old one.
         /// </summary>
         private bool RenameHeader(string oldUserHeading, string newUserHeading)
         {
@@ -269,7 +269,7 @@ namespace MarketManager.Ui.Quotelist
                 DialogResult result = MarketManager.Ui.Look.Controls.ThemeMessageBox.ShowQuery(this, string.Format(AppUtils.Translations["QUOTELIST.SAVE_HEADER_Überschrift ersetzen"], newUserHeading));
                 if (result == DialogResult.Yes)
                 {
-                    bool succeedInDelete = OnDeleteUserHeading(oldUserHeading);
+                    bool succeedInDelete = OnDeleteUserHeading(newUserHeading);
                     if (succeedInDelete)
                     {
                         HeadingsManager.HeadingsManager.Instance.RenameUserHeading(oldUserHeading, newUserHeading);
