@@ -558,7 +558,7 @@ namespace MarketManager.Ui.Quotelist.WatchLists
 
     #region IBookmarkControl Members
 
-    bool isInitializedOnce = true;
+    bool isInitializedOnce = false;
     bool displayedOnce = false;
     System.ComponentModel.IContainer components = null;
 
