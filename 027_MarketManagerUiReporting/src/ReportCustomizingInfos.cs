@@ -80,8 +80,13 @@ namespace MarketManager.Ui.Reporting
 					byte[] test = Convert.FromBase64String(base64HeaderLogo);
 					var ms = new MemoryStream();
 					ms.Write(test, 0, test.Length);
+					ms.Position = 0;
 
-					var img = System.Drawing.Image.FromStream(ms);
+					System.Drawing.Image img;
+					using (var source = System.Drawing.Image.FromStream(ms))
+					{
+						img = new System.Drawing.Bitmap(source);
+					}
 					ms.Close();
 					return img;
 				}
@@ -585,6 +590,7 @@ namespace MarketManager.Ui.Reporting
 
 				MemoryStream stream = new MemoryStream();
 				printingSystemBase.ExportToImage(stream, imgExportOptions);
+				stream.Position = 0;
 				System.Drawing.Image img = System.Drawing.Image.FromStream(stream);
 				// The MIME type comes from the lowercased item text, for example "TIFF" becomes
 				// image/tiff.
