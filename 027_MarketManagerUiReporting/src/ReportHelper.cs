@@ -713,7 +713,7 @@ namespace MarketManager.Ui.Reporting
 
         /// <summary>
         /// Header captions and colours come from the first fixed header row, which is cast to a
-        /// ColumnManagerRow. Data rows are read from HeaderRows and cast to ValueRow. Only visible
+        /// ColumnManagerRow. Data rows are read from DataRows. Only visible
         /// columns are exported.
         /// </summary>
         public static ReportGrid ProcessGrid(Xceed.Grid.GridControl grid)
@@ -764,7 +764,7 @@ namespace MarketManager.Ui.Reporting
             }
 
             int rowCounter = 1;
-            foreach(Xceed.Grid.ValueRow row in grid.HeaderRows)
+            foreach(Xceed.Grid.DataRow row in grid.DataRows)
             {                
                 localReportGrid.Rows.Add(GetReportRow(row));
                 rowCounter++;
@@ -1659,6 +1659,9 @@ namespace MarketManager.Ui.Reporting
 
                         }                        
 
+
+                        if (image == null)
+                            return;
 
                         //Collect new sizes
                         Size controlSize = new Size((int)cellSize.Width, (int)cellSize.Height + 2);
