@@ -199,9 +199,9 @@ namespace MarketManager.Ui.Reporting {
 				PrintingSystemCommand command = (PrintingSystemCommand)Enum.Parse(typeof(PrintingSystemCommand), key, true);
 				bool visible = AppUtils.Settings.GetBool(e.Key, true);
 				if (visible) {
-					this.reportPreviewForm.PrintingSystemBase.SetCommandVisibility(command, CommandVisibility.All);
+					this.masterReport.PrintingSystem.SetCommandVisibility(command, CommandVisibility.All);
 				} else {
-					this.reportPreviewForm.PrintingSystemBase.SetCommandVisibility(command, CommandVisibility.None);
+					this.masterReport.PrintingSystem.SetCommandVisibility(command, CommandVisibility.None);
 				}
 			}
 		}
