@@ -298,11 +298,11 @@ namespace MarketManager.Ui.Reporting
                 }
                 
 
-                if (reportelementWidthtHeightRatio < effectiveReportDetailWidthtHeightRatio)
+                if (reportelementWidthtHeightRatio > effectiveReportDetailWidthtHeightRatio)
                 {
                     scalefactor = (float)effectiveReportDetailWidth / (float)reportObject.ReportingObject.Width;
                 }
-                else if (reportelementWidthtHeightRatio > effectiveReportDetailWidthtHeightRatio)
+                else if (reportelementWidthtHeightRatio < effectiveReportDetailWidthtHeightRatio)
                 {
                     if (subReport.MasterReportPriority == true)
                     {
@@ -370,8 +370,8 @@ namespace MarketManager.Ui.Reporting
         #endregion
         #region ProcessTableScalingToBottom
         /// <summary>
-        /// Fits a table into the remaining width and height, scaling each axis separately, so the
-        /// table fills the rest of the page and need not keep its shape.
+        /// Fits a table into the page width and the remaining height, scaling each axis
+        /// separately, so the table fills the rest of the page and need not keep its shape.
         /// </summary>
         private void ProcessTableScalingToBottom(SubReport subReport, ref ReportObject reportTable, int reportObjectIndex)
         {
@@ -383,13 +383,13 @@ namespace MarketManager.Ui.Reporting
             if (subReport.MasterReportPriority == true)
             {
                 MasterReport masterReport = (MasterReport)subReport.MasterReport;
-                effectiveReportDetailWidth = (masterReport.PageWidth - masterReport.Margins.Left - masterReport.Margins.Right) - localPageX;
+                effectiveReportDetailWidth = (masterReport.PageWidth - masterReport.Margins.Left - masterReport.Margins.Right);
 
                 effectiveReportDetailHeight = ReportHelper.GetEffectiveReportDetailHeightMasterReport(masterReport) - localPageY;
             }
             else
             {
-                effectiveReportDetailWidth = (subReport.PageWidth - subReport.Margins.Left - subReport.Margins.Right) - localPageX;
+                effectiveReportDetailWidth = (subReport.PageWidth - subReport.Margins.Left - subReport.Margins.Right);
 
                 effectiveReportDetailHeight = ReportHelper.GetEffectiveReportDetailHeight(subReport) - localPageY;
             }
