@@ -807,7 +807,7 @@ namespace MarketManager.Ui.Reporting
                 {
                     localReportGridCell.CellValue = Convert.ToDouble(cell.Value).ToString(cell.FormatSpecifier);
                 }
-                else if (cell.Value is float)
+                else if (cell.Value is float && !float.IsNaN((float)cell.Value) && !float.IsInfinity((float)cell.Value))
                 {
                     // A float is formatted through decimal, so the numeric format applies to the
                     // decimal value rather than to the float.
@@ -1052,7 +1052,7 @@ namespace MarketManager.Ui.Reporting
                 {
                     return Convert.ToDouble(value).ToString(format);
                 }
-                else if (value is float)
+                else if (value is float && !float.IsNaN((float)value) && !float.IsInfinity((float)value))
                 {
                     // As in GetReportRow, a float is formatted through decimal.
                     return Convert.ToDecimal(value).ToString(format);

@@ -384,6 +384,9 @@ namespace MarketManager.Ui.Reporting
 					if (string.IsNullOrEmpty(cell.Appearance.CellFormat)){
 						newXRCell.Text = cell.CellValue.ToString();
 					}
+					else if (float.IsNaN((float)cell.CellValue) || float.IsInfinity((float)cell.CellValue)){
+						newXRCell.Text = ((float)cell.CellValue).ToString(cell.Appearance.CellFormat);
+					}
 					else{
 						newXRCell.Text = Convert.ToDecimal(cell.CellValue).ToString(cell.Appearance.CellFormat);
 					}

@@ -149,6 +149,35 @@ namespace MarketManager.Tests.Reporting
             }
         }
 
+        /// <summary>A report table as it is built, its cells' texts row by row.</summary>
+        private class BuiltTable : ReportTable
+        {
+            public BuiltTable(ReportGrid grid) : base(grid) { }
+
+            public string[] Texts
+            {
+                get { return reportControl.Rows.Cast<DevExpress.XtraReports.UI.XRTableRow>().SelectMany(r => r.Cells.Cast<DevExpress.XtraReports.UI.XRTableCell>()).Select(c => c.Text).ToArray(); }
+            }
+        }
+
+        // A window's table with a price not known yet (a float NaN) in a column with a number
+        // format: the table is built, the cell shows the price as unknown.
+        [Fact]
+        public void ATableWithAnUnknownPriceInAFormattedColumnIsBuilt()
+        {
+            var grid = new ReportGrid();
+            grid.AddColumn(new ReportGridColumn("Name", new CellAppearance(), 100));
+            grid.AddColumn(new ReportGridColumn("Last", new CellAppearance(), 100));
+            var row = new ReportGridRow();
+            row.AddCell("SAP SE", new CellAppearance());
+            row.AddCell(float.NaN, new CellAppearance { CellFormat = "N2" });
+            grid.Rows.Add(row);
+
+            var table = new BuiltTable(grid);
+
+            Assert.Equal(new[] { "SAP SE", float.NaN.ToString() }, table.Texts.Where(t => !string.IsNullOrEmpty(t)).ToArray());
+        }
+
         private static IEnumerable<Control> Descendants(Control control)
         {
             foreach (Control child in control.Controls)
