@@ -283,12 +283,12 @@ namespace MarketManager.Ui.Reporting
 				else if (reportObject is ReportImage && reportObject.InsertBehavior == ReportControlInsertType.ToBottomFitToPage)
 				{
 					intReportHeaderY = reportObject.ReportingObject.Location.Y;
+					h = reportObject.ReportingObject.Height;
 					reportObject.ReportingObject.Location = new Point((int)(reportObject.ReportingObject.Location.X * sizingSituation), reportObject.ReportingObject.Location.Y + intLastYOffset);
 					reportObject.ReportingObject.Width = (int)(reportObject.ReportingObject.Width * sizingSituation);
 					reportObject.ReportingObject.Height = (int)(reportObject.ReportingObject.Height * sizingSituation);
-					// The offset grows by how far the image was moved down, not by the height it
-					// gained.
-					intLastYOffset = intLastYOffset + (reportObject.ReportingObject.Location.Y - intReportHeaderY);
+					// The offset grows by the height the image gained.
+					intLastYOffset = intLastYOffset + (reportObject.ReportingObject.Height - h);
 				}
 				else if (reportObject is ReportImage && reportObject.InsertBehavior == ReportControlInsertType.ToRightFitToPage)
 				{ /* Neglect */ }
