@@ -54,6 +54,7 @@ namespace MarketManager.Ui.Reuters.Controls
             set
             {
                 rics = value;
+                linkRectangles = null;
                 UpdateSize();
                 Invalidate();
             }
