@@ -348,6 +348,7 @@ namespace MarketManager.Ui.Reuters.Controls {
                     switch (FieldServer.GetRicType(chainInstrument)) {
                         case RicType.Chain:
                             ProcessQuotes(quoteRics);
+                            quoteRics = null;
                             if (chainRics == null) {
                                 chainRics = new List<string>();
                             }
@@ -355,11 +356,14 @@ namespace MarketManager.Ui.Reuters.Controls {
                             break;
                         case RicType.Page:
                             ProcessChains(chainRics);
+                            chainRics = null;
                             ProcessQuotes(quoteRics);
+                            quoteRics = null;
                             CreatePageControl(ric);
                             break;
                         case RicType.QuoteItem:
                             ProcessChains(chainRics);
+                            chainRics = null;
                             if (quoteRics == null) {
                                 quoteRics = new List<string>();
                             }

@@ -123,6 +123,20 @@ namespace MarketManager.Tests.Reuters
             Assert.Equal(new[] { "$SAP.DE|SAP SE|101.50||", "$BMWG.DE|BMW AG|88.20||" }, rows);
         }
 
+        // A chain whose members are a quote, a page and a quote shows a list of the first quote,
+        // the page, then a list of the last quote: each member once.
+        [Fact]
+        public void AChainOfQuotesAndAPageShowsEachMemberOnce()
+        {
+            CoreFolders.Write(f.Data, "reuters/0#.MIXED.chain.txt", "SAP.DE\nDE/MENU01\nBMWG.DE\n");
+            string[] lists = ShowRic("0#.MIXED", window =>
+            {
+                if (!Descendants(window).OfType<ReutersPageControl>().Any()) return null;
+                return Descendants(window).OfType<ReutersQuoteControl>().Select(q => string.Join(",", q.Rics)).OrderBy(r => r).ToArray();
+            });
+            Assert.Equal(new[] { "BMWG.DE", "SAP.DE" }, lists);
+        }
+
         // The status bar tells, in the program's texts (011's Translations_de.xml), that the RIC
         // was fetched.
         [Fact]
