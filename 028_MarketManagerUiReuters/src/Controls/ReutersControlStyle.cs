@@ -202,7 +202,7 @@ namespace MarketManager.Ui.Reuters.Controls
         {
             // The right side is a new Font each time, so the reference comparison is always true
             // and the current font is disposed.
-            if (this.font != new System.Drawing.Font("Lucida Console", 8.25f))
+            if (this.font != null && this.font != new System.Drawing.Font("Lucida Console", 8.25f))
             {
                 this.font.Dispose();
                 this.font = null;
