@@ -79,7 +79,11 @@ namespace MarketManager.Ui.Reuters.Controls
             // Width counts characters times the average character width, not measured text. For
             // example, "ABC.L" shows as "<ABC.L>", 7 characters, so at an average width of 8 that
             // is 56 px.
-            TextMetric tm = reutersControl.ContentPainter.GetTextMetric(new GdiGraphics(CreateGraphics(), true), PainterFont.Content);
+            Graphics graphics = CreateGraphics();
+            GdiGraphics gfx = new GdiGraphics(graphics, true);
+            TextMetric tm = reutersControl.ContentPainter.GetTextMetric(gfx, PainterFont.Content);
+            gfx.Dispose();
+            graphics.Dispose();
             int lineHeight = tm.Height + 1;
             int charWidth = tm.AveCharWidth;
             foreach (string ric in rics)

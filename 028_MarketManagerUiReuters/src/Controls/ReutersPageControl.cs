@@ -287,8 +287,11 @@ namespace MarketManager.Ui.Reuters.Controls
                 // metrics change. Otherwise it keeps its size.
                 bool pageTextChanged = !ReferenceEquals(pageText, lastPageText);
 
-                GdiGraphics gfx = new GdiGraphics(CreateGraphics(), true);
+                Graphics graphics = CreateGraphics();
+                GdiGraphics gfx = new GdiGraphics(graphics, true);
                 TextMetric textMetric = reutersControl.ContentPainter.GetTextMetric(gfx, PainterFont.Normal);
+                gfx.Dispose();
+                graphics.Dispose();
                 if (!pageTextChanged)
                 {
                     pageTextChanged = textMetric.Height != lastTextMetric.Height || textMetric.AveCharWidth != lastTextMetric.AveCharWidth;
@@ -330,6 +333,7 @@ namespace MarketManager.Ui.Reuters.Controls
         private void SetPageText(string pageText)
         {
             this.pageText = PageParser.ParsePageText(pageText);
+            linkRectangles = null;
             UpdateSize();
             Invalidate();
         }
