@@ -13,13 +13,15 @@ namespace MarketManager.Ui.Reuters.Data
         public override string ToString()
         {
             StringBuilder pageTextBuilder = new StringBuilder();
+            bool isFirstLine = true;
             foreach(PageLine pageLine in this)
             {
-                if(pageTextBuilder.Length > 0)
+                if(!isFirstLine)
                 {
                     pageTextBuilder.Append(Environment.NewLine);
                 }
                 pageTextBuilder.Append(pageLine.ToString());
+                isFirstLine = false;
             }
             return pageTextBuilder.ToString();
         }
