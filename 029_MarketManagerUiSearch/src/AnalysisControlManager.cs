@@ -93,7 +93,7 @@ namespace MarketManager.Ui.Search
           // Only the ".AI.MMF" suffix is stripped, so "ABC123.AI.MMF" becomes "ABC123".
           string isin = instrument.Replace(".AI.MMF", "");
           // Prüfe auf gültige ISIN
-          if (Regex.IsMatch(isin, "^[a-z0-9]+$"))
+          if (Regex.IsMatch(isin, "^[A-Za-z0-9]+$"))
           {
             Analysis.AnalysisDetailControl analysisDetailControl = new MarketManager.Ui.Search.Analysis.AnalysisDetailControl();
             AnalysisDetailForm analysisDetailForm = new AnalysisDetailForm(mainSearchControlProperties);
