@@ -484,7 +484,10 @@ namespace MarketManager.Ui.Search
 					this.Show();
 					// Gives focus back to the toolbar text box so typing continues after the popup
 					// opens.
-					textBoxOnToolBar.Focus();
+					if (textBoxOnToolBar != null)
+					{
+						textBoxOnToolBar.Focus();
+					}
 				}
 			}
 			else
@@ -1032,7 +1035,11 @@ namespace MarketManager.Ui.Search
 				{
 					// new Point(int) takes x from the low 16 bits and y from the high 16 bits of
 					// the packed LParam, so 0x00140032 becomes (50, 20).
-					lastDownLocation = PointToScreen(new Point((int)m.LParam));
+					Control downTarget = Control.FromHandle(m.HWnd);
+					Point downPoint = new Point((int)m.LParam);
+					bool nonClientDown = m.Msg == Win32Messages.WM_NCLBUTTONDOWN || m.Msg == Win32Messages.WM_NCRBUTTONDOWN ||
+						m.Msg == Win32Messages.WM_NCMBUTTONDOWN;
+					lastDownLocation = (nonClientDown || downTarget == null) ? downPoint : downTarget.PointToScreen(downPoint);
 					Rectangle monitoredControlBounds = Rectangle.Empty;
 					string currentControlName = String.Empty; 
 					if (Control.FromHandle(m.HWnd) != null)
@@ -1068,7 +1075,7 @@ namespace MarketManager.Ui.Search
 						// While the hide checkbox has focus, a click never closes the popup here.
 						if (!hideCheckEditor.Focused)
 						{
-							if (!monitoredControlBounds.Contains(lastDownLocation) && !new Rectangle(PointToScreen(Location), Size).Contains(lastDownLocation))
+							if (!monitoredControlBounds.Contains(lastDownLocation) && !new Rectangle(Location, Size).Contains(lastDownLocation))
 							{
 								Hide();
 							}
