@@ -29,7 +29,7 @@ namespace MarketManager.Ui.Search.Controls
                 // Width is the child plus the icon with a 2-pixel margin on each side, and height
                 // is the taller of the two. For example, a 100-wide child and a 16-wide icon give
                 // 120.
-                this.Size = new Size(control.Width + IconMargin + Icon.Width + IconMargin, Math.Max(control.Height, Icon.Height));
+                this.Size = new Size(control.Width + IconMargin + (Icon != null ? Icon.Width : 0) + IconMargin, Math.Max(control.Height, Icon != null ? Icon.Height : 0));
                 this.Controls.Add(Control);
                 // Anchored left and right, so the child stretches with this control while the icon
                 // stays docked on the right.
@@ -71,7 +71,8 @@ namespace MarketManager.Ui.Search.Controls
             // Must run before Icon is read below, because Icon returns the fields this call fills.
             UpdateImages(configAppearance);
             iconBox.Image = Icon;
-            iconBox.Size = Icon.Size;
+            if (Icon != null)
+                iconBox.Size = Icon.Size;
             // Three pixels wider than the image, as a small gap from the child.
             iconBox.Width += 3;
             iconBox.Dock = DockStyle.Right;
