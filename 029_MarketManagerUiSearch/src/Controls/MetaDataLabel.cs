@@ -34,10 +34,14 @@ namespace MarketManager.Ui.Search.Controls
                     {
                         // Text is taken to be Name, one separator character, then the count: Name
                         // "News" (4) and Text "News 12" give Remove(0, 5), which leaves "12". When
-                        // Text equals Name, the count text from an earlier entry is left as it
-                        // was.
+                        // Text equals Name, the count text is cleared.
                         this.hitCountText = this.metaDataEntry.Text.Remove(0, position + 1);
                         this.hitCountLabel.Text = this.hitCountText;
+                    }
+                    else
+                    {
+                        this.hitCountText = String.Empty;
+                        this.hitCountLabel.Text = String.Empty;
                     }
                     FitText();
                 }
@@ -141,20 +145,22 @@ namespace MarketManager.Ui.Search.Controls
             this.splitContainer.SplitterDistance = this.splitContainer.Width;
             if (!String.IsNullOrEmpty(this.hitCountText))
             {
-                Graphics g = this.CreateGraphics();
-                Single nameLabelSize =
-                    g.MeasureString(this.metaDataEntry.Text, this.nameLabel.Font).Width;
-                // The count panel is opened only when the full text would not fit. Otherwise the
-                // name label already shows the whole text, count included.
-                if (nameLabelSize > this.nameLabel.Width)
+                using (Graphics g = this.CreateGraphics())
                 {
-                    Single hitCountLabelSize =
-                        g.MeasureString(hitCountText, this.hitCountLabel.Font).Width;
-                    // This gives Panel2 exactly the measured count width plus 3 px, and Panel1
-                    // keeps the rest. For example, a width of 150 and a count of 20.4 px give 150
-                    // - 20 - 3 = 127. Math.Max keeps the distance at zero or above when the count
-                    // is wider than the row.
-                    this.splitContainer.SplitterDistance = Math.Max(this.splitContainer.Width - (Int32)hitCountLabelSize - 3, 0);
+                    Single nameLabelSize =
+                        g.MeasureString(this.metaDataEntry.Text, this.nameLabel.Font).Width;
+                    // The count panel is opened only when the full text would not fit. Otherwise the
+                    // name label already shows the whole text, count included.
+                    if (nameLabelSize > this.nameLabel.Width)
+                    {
+                        Single hitCountLabelSize =
+                            g.MeasureString(hitCountText, this.hitCountLabel.Font).Width;
+                        // This gives Panel2 exactly the measured count width plus 3 px, and Panel1
+                        // keeps the rest. For example, a width of 150 and a count of 20.4 px give 150
+                        // - 20 - 3 = 127. Math.Max keeps the distance at zero or above when the count
+                        // is wider than the row.
+                        this.splitContainer.SplitterDistance = Math.Max(this.splitContainer.Width - (Int32)hitCountLabelSize - 3, 0);
+                    }
                 }
             }
             // The labels are anchored on all sides, but their widths are set from the panels here
