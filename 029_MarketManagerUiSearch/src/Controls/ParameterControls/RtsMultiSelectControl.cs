@@ -183,6 +183,7 @@ namespace MarketManager.Ui.Search.Controls.ParameterControls
             }
 
             Controls.Clear();
+            this.selectControl = null;
         }
 
         
