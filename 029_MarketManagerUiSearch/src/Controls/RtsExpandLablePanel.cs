@@ -101,8 +101,14 @@ namespace MarketManager.Ui.Search.Controls {
 			UpdateLableText();
 
 			// NewState is the state after the toggle, matching the text the link now shows.
-			LableClick(this, new LableClickEventArgs(currentState));
-			RtsMainSearchControlEx.ResumeLayoutExtendedToParent(this);
+			try {
+				if (LableClick != null) {
+					LableClick(this, new LableClickEventArgs(currentState));
+				}
+			}
+			finally {
+				RtsMainSearchControlEx.ResumeLayoutExtendedToParent(this);
+			}
 		}
 
 		private void linkLableConfiguration_Click(object sender, EventArgs e) {
