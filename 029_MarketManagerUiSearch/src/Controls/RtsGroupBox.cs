@@ -332,6 +332,7 @@ namespace MarketManager.Ui.Search.Controls
                 // The clone is registered with the owner before its box is built.
                 this.owner.SearchParameters.RegisterClone(e.NewParameter);
                 RtsGroupBoxBase child = this.BuildParameterBox(e.NewParameter);
+                this.parameterControlDictionary.Add(e.NewParameter, (RtsParameterBox)child);
                 parent.InnerGroupBox.Panel.Controls.Add(child);
                 parent.SetChildIndex(child, index);
 
@@ -541,12 +542,12 @@ namespace MarketManager.Ui.Search.Controls
             if (this.useExpandLableConfiguration || this.UseExpandLable)
             {
                 int lablePosition = 0;
-                if (this.InnerGroupBox.Panel.Controls.Count > 4)
+                if (this.InnerGroupBox.Panel.Controls.Count > this.controlsBeforeMoreLable + 1)
                 {
-                    // Count - 4 leaves three controls after the panel in the collection. For
-                    // example, 8 controls gives index 4. With 4 or fewer controls the panel goes
-                    // to index 0.
-                    lablePosition = this.InnerGroupBox.Panel.Controls.Count - 3 - 1;
+                    // Count - 1 - controlsBeforeMoreLable leaves that many controls after the panel
+                    // in the collection. For example, with three kept, 8 controls gives index 4.
+                    // With controlsBeforeMoreLable + 1 or fewer controls the panel goes to index 0.
+                    lablePosition = this.InnerGroupBox.Panel.Controls.Count - this.controlsBeforeMoreLable - 1;
                 }
                 this.InnerGroupBox.Panel.Controls.SetChildIndex(this.expandLablePanel, lablePosition);
             }
