@@ -58,10 +58,12 @@ namespace MarketManager.Ui.Search.Controls
       // components container.
       InitializeComponent();
 
-      // CreateImages needs ImageId set beforehand; when it is null or unknown the constructor
-      // throws.
+      // CreateImages needs ImageId set beforehand; useStars selects the star images.
       if (useStars)
+      {
+        imageId = ImageIdStar;
         CreateImages(configAppearance);
+      }
 
       AppearanceUtil.ApplyAppearance(this, configAppearance);
     }
