@@ -43,7 +43,7 @@ namespace MarketManager.Ui.Search.Controls {
 		protected virtual int SortButtonXLocation {
 			// Right-aligned with a 4-pixel gap. For example, a width of 200 and a 16-pixel icon
 			// give x = 180.
-			get { return InnerGroupBox.Width - SortMenuIcon.Width - 4; }
+			get { return InnerGroupBox.Width - (SortMenuIcon != null ? SortMenuIcon.Width : 0) - 4; }
 		}
 
 		internal RtsParameterControlBase ParameterControl {
@@ -117,7 +117,7 @@ namespace MarketManager.Ui.Search.Controls {
 		}
 
 		protected override void InnerGroupBox_Paint(object sender, PaintEventArgs e) {
-			if (SortMenuButtonVisible) {
+			if (SortMenuButtonVisible && SortMenuIcon != null) {
 				e.Graphics.DrawImage(SortMenuIcon, sortMenuIconRectangle);
 			}
 		}
@@ -142,7 +142,7 @@ namespace MarketManager.Ui.Search.Controls {
 		protected void InitSortMenuButton() {
 			// At y = 0 the icon sits in the header row.
 			sortMenuIconRectangle.Location=new Point(SortButtonXLocation, 0);
-			sortMenuIconRectangle.Size=SortMenuIcon.Size;
+			sortMenuIconRectangle.Size=SortMenuIcon != null ? SortMenuIcon.Size : Size.Empty;
 		}
 		
 		protected override void Dispose(bool disposing) {
