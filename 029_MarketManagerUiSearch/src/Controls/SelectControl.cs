@@ -61,6 +61,11 @@ namespace MarketManager.Ui.Search.Controls
                         AddControl(value[i]);
                     }
                 }
+
+                if (DataSource != null)
+                {
+                    UpdateDropDownDataSource();
+                }
             }
         }
 
