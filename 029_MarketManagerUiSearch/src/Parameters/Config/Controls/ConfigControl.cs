@@ -59,9 +59,9 @@ namespace MarketManager.Ui.Search.Parameters.Config.Controls
 
     private static UltraListViewItem GetListViewItem(int id, string name)
     {
-      UltraListViewItem result = new UltraListViewItem(id.ToString());
+      UltraListViewItem result = new UltraListViewItem(name);
 
-      result.Value = name;
+      result.Key = id.ToString();
 
       return result;
     }
