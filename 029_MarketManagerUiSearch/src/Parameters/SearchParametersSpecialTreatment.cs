@@ -217,10 +217,9 @@ namespace MarketManager.Ui.Search.Parameters
                     switch (terms.InternalSearchField)
                     {
                         case SearchField.MIN_ALTER: //KD
-                            // For MIN_ALTER the two stored parts are handed over in reversed
-                            // order, matching the reversed order in which GetTerm writes this
-                            // field's dates.
-                            spir.Value = CreateIntRangeValue(to, from);
+                            // For MIN_ALTER the two stored parts are the lower and upper bound,
+                            // in the order in which GetTerm writes them.
+                            spir.Value = CreateIntRangeValue(from, to);
                             break;
 
                         case SearchField.ALTER: //FU
@@ -300,7 +299,10 @@ namespace MarketManager.Ui.Search.Parameters
                             break;
 
                         case SearchField.HEADQUARTER:
-                            linkedTerms.Add(new Term(sp.Field, SearchParameterBase.DefaultOperationKey, true.ToString(), sp.TermValuePrefix));
+                            if (value)
+                            {
+                                linkedTerms.Add(new Term(sp.Field, SearchParameterBase.DefaultOperationKey, true.ToString(), sp.TermValuePrefix));
+                            }
                             break;
 
                         case SearchField.FONDSVORGABEN:
@@ -319,7 +321,7 @@ namespace MarketManager.Ui.Search.Parameters
                             if (value)
                             {
                                 DateTime date = DateTime.Now;
-                                DateTime two_month_ago = date.AddYears(200);
+                                DateTime two_month_ago = date.AddMonths(-2);
                                 linkedTerms.Add(new Term(sp.Field, Operator.MoreOrEqual, two_month_ago.ToString(SearchParameterDateTimeRange.DateTimeformat)));
                             }
                             break;
@@ -437,7 +439,7 @@ namespace MarketManager.Ui.Search.Parameters
                                     break;
                                 case InputValue.ZUKÜNFTIGE_NUR_MORGEN:
                                     DateTime next_start = DateTime.Now;
-                                    DateTime morgen = next_start.Date.AddDays(-1);
+                                    DateTime morgen = next_start.Date.AddDays(1);
                                     linkedTerms = CreateDateTimeTerm(morgen.ToString(), null, sp);
                                     break;
                             }
@@ -464,7 +466,7 @@ namespace MarketManager.Ui.Search.Parameters
                                     break;
 
                                 case InputValue.ZWISCHEN_MINUS10_UND_0:
-                                    linkedTerms.Add(new Term(sp.Field, SearchParameterBase.DefaultOperationKey, "0", sp.TermValuePrefix));
+                                    linkedTerms.Add(new Term(sp.Field, Operator.Smaller, "0", sp.TermValuePrefix));
                                     break;
 
                                 case InputValue.NICHT_NULL:
@@ -639,8 +641,8 @@ namespace MarketManager.Ui.Search.Parameters
                         case SearchField.DOCUMENTDATE:
                             SearchParameterDateTimeRange spdtr = (SearchParameterDateTimeRange)sp;
                             // The saved string uses the default DateTime.ToString format of the
-                            // current culture, and SetTerm parses it back with an invariant
-                            // DateTimeFormatInfo.
+                            // current culture, and SetTerm parses it back with the same
+                            // culture.
                             mergeValue += spdtr.Value.LowerValue.HasValue ? spdtr.Value.LowerValue.ToString() : "";
                             mergeValue += _parser;
                             mergeValue += spdtr.Value.HigherValue.HasValue ? spdtr.Value.HigherValue.ToString() : "";
@@ -866,12 +868,12 @@ namespace MarketManager.Ui.Search.Parameters
         }
 
         /// <summary>
-        /// Unparseable or null inputs become open bounds, not errors. Parsing uses an
-        /// invariant-style DateTimeFormatInfo, not the current culture.
+        /// Unparseable or null inputs become open bounds, not errors. Parsing uses the
+        /// current culture, in which GetTerm writes the values.
         /// </summary>
         private static SearchParameterValueRangeBase<DateTime> CreateDateTimeRangeValue(String from, String to)
         {
-            System.Globalization.DateTimeFormatInfo dateInfo = new System.Globalization.DateTimeFormatInfo();
+            System.Globalization.DateTimeFormatInfo dateInfo = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
             DateTime? lignValue = null, higValue = null;
             DateTime lignValue1 =DateTime.MaxValue,higValue1=DateTime.MaxValue ;
 

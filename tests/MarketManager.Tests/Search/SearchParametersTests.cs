@@ -5,6 +5,7 @@ using System.Threading;
 using System.Xml.Serialization;
 using MarketManager.Core;
 using MarketManager.Data.Metadata;
+using MarketManager.Data.Search;
 using MarketManager.Data.Web;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
@@ -88,6 +89,37 @@ namespace MarketManager.Tests.Search
             Assert.Equal("name=='BMW'", Query(restored, MetadataConsumer.Equity));
             Assert.Equal("", Query(restored, MetadataConsumer.Bond));
             Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void AnEntryRatioBetweenMinusTenAndZeroAsksForRatiosBelowZero()
+        {
+            new CoreFolders().Initialize();
+            SearchMetadataEntries choices = new SearchMetadataEntries();
+            choices.Add(new SearchMetadataEntry(InputValue.ZWISCHEN_MINUS10_UND_0.ToString()));
+            SearchParameterSingleSelect ratio = new SearchParameterSingleSelect("WNT_RATIO", "Einstiegsratio", "entryRatio", new SearchParameterMetadata(MetadataConsumer.Warrant, "entryRatio", choices, null), MetadataConsumer.Warrant);
+            ratio.InternalSearchField = SearchField.EINSTIEGSRATIO;
+            ratio.IsSpecialParameter = true;
+            ratio.Value = new SearchParameterValueSingleSelect(InputValue.ZWISCHEN_MINUS10_UND_0.ToString());
+            ratio.SetEnabling(true, EnablingCause.byUserInput);
+
+            SearchQueryBuilder builder = new SearchQueryBuilder();
+            builder.Terms.AddRange(ratio.GetTerm());
+            Assert.Equal("entryRatio<'0'", builder.Query);
+        }
+
+        [Fact]
+        public void AMinimumAgeRangeSavedAsTermsIsRestoredWithItsBoundsInOrder()
+        {
+            Func<SearchParameterIntRange> create = () => new SearchParameterIntRange("FND_MIN_AGE", "Mindestalter", "launchDate", SearchParameterInputType.NumericRange, "von", "bis", MetadataConsumer.Fund, null) { InternalSearchField = SearchField.MIN_ALTER, IsSpecialParameter = true };
+            SearchParameterIntRange age = create();
+            age.Value = new SearchParameterValueRangeBase<int>(2, 5);
+            age.SetEnabling(true, EnablingCause.byUserInput);
+
+            SearchParameterIntRange restored = create();
+            restored.SetTerm(age.GetTerm().Single());
+            Assert.Equal(2, restored.Value.LowerValue);
+            Assert.Equal(5, restored.Value.HigherValue);
         }
 
         [Fact]
