@@ -146,7 +146,9 @@ namespace MarketManager.Ui.Search.Result {
             countWNT = 0;
             countCER = 0;
             countMK = 0;
+            countCUR = 0;
             countGNS = 0;
+            countMER = 0;
             countMSC = 0;
             countChains = 0;
             // Goes through the property so a subclass override of the setter would also run.
