@@ -489,6 +489,11 @@ namespace MarketManager.Ui.Search {
                 if( this.scrollablePanel.Controls.Count > 0 ) {
                     ResetScrollablePanel();
                 }
+                for( int i = this.footer.Controls.Count - 1; i >= 0; i-- ) {
+                    this.footer.Controls[i].Dispose();
+                }
+                this.footer.Controls.Clear();
+                this.footer.Height = 0;
 
                 RtsGroupBoxBase rtsGroup;
 
@@ -500,8 +505,8 @@ namespace MarketManager.Ui.Search {
                 foreach( SearchParameterContainer container in searchParameterContainers ) {
                     if( container.IsFooter ) {
                         foreach( SearchParameterBase parameter in container ) {
-                            // The footer height only grows here and is never reset, so each
-                            // rebuild adds another 20 px per footer parameter.
+                            // The footer is emptied and reset above, so each build adds
+                            // 20 px per footer parameter.
                             this.footer.Height += 20;
                             Control searchControl = RtsControlBuilder.CreateControl( parameter, SearchSecType, this, configAppearance, contentAppearance );
                             searchControl.Dock = DockStyle.Top;
