@@ -1122,7 +1122,7 @@ namespace MarketManager.Ui.Search
                     {
                         // Same split as in the default search: a certificate filter request with
                         // the leverage-product term updates the WarrantCertificate container.
-                        if (searchResult.Query.Contains("dzIsLeverageProduct=='True'"))
+                        if (searchResult != null && searchResult.Query.Contains("dzIsLeverageProduct=='True'"))
                             secType2 = MetadataConsumer.WarrantCertificate;
                     }
 
@@ -1869,6 +1869,7 @@ namespace MarketManager.Ui.Search
                                 sortInfo = new RtsBaseSearchSubControl.Sort("date", true);
                                 sortInfo.FieldId = "GisResearchSearch_date";
                                 CurrentSearchSubControl.UpdateSortInfo(CurrentSearchResultControlType, "date", false, "GisResearchSearch_date");
+                                sortField = sortInfo.SortField;
                             }
                             break;
                         case ControlType.GarveliaResearchSearch:
@@ -1877,6 +1878,7 @@ namespace MarketManager.Ui.Search
                                 sortInfo = new RtsBaseSearchSubControl.Sort("publicationDate", true);
                                 sortInfo.FieldId = "GarveliaResearchSearch_publicationDate";
                                 CurrentSearchSubControl.UpdateSortInfo(CurrentSearchResultControlType, "publicationDate", false, "GarveliaResearchSearch_publicationDate");
+                                sortField = sortInfo.SortField;
                             }
                             break;
                     }
@@ -2226,6 +2228,9 @@ namespace MarketManager.Ui.Search
             {
                 AppUtils.Logger.Info("MM.Ui.Search.SearchServer_CommonSearchSearchReceive: Fehler bei der Auswertung vom Suchergebnis.");
                 AppUtils.Logger.Info(ex.ToString());
+                EnableUserInputControl();
+                SearchResultPanelVisibleFalse();
+                CreateInfoTextLabel(null, null, null, true);
             }
         }
 
