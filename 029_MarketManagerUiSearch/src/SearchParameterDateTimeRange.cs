@@ -168,14 +168,14 @@ namespace MarketManager.Ui.Search
                     if (Value.LowerValue != null)
                     {
                         DateTime _lower = Convert.ToDateTime(Value.LowerValue);
-                        _term = new Term(Field, Operator.GE, _lower.ToString(DateTimeformat), TermValuePrefix);
+                        _term = new Term(Field, Operator.GE, _lower.ToString(DateTimeformat, CultureInfo.InvariantCulture), TermValuePrefix);
                         _linkedList.Add(_term);
                     }
 
                     if (Value.HigherValue != null)
                     {
                         DateTime _higher = Convert.ToDateTime(Value.HigherValue);
-                        _term = new Term(Field, Operator.LE, _higher.ToString(DateTimeformat), TermValuePrefix);
+                        _term = new Term(Field, Operator.LE, _higher.ToString(DateTimeformat, CultureInfo.InvariantCulture), TermValuePrefix);
                         _linkedList.Add(_term);
                     }
                 }
