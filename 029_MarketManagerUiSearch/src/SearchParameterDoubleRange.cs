@@ -82,12 +82,12 @@ namespace MarketManager.Ui.Search
 				{
 					// read value
 					curTerm = terms.Current;
-					lowerValue = Convert.ToDouble(curTerm.Value);
+					lowerValue = ParseTermValue(curTerm.Value);
 					if (terms.HasNext())
 					{
 						terms.MoveNext();
 						curTerm = terms.Current;
-						upperValue = Convert.ToDouble(curTerm.Value);
+						upperValue = ParseTermValue(curTerm.Value);
 					}
 				}
 
@@ -258,6 +258,16 @@ namespace MarketManager.Ui.Search
 
 		#region helper
 
+		/// <summary>
+		/// Terms are written with the invariant culture; terms saved before in the user's culture
+		/// (e.g. "2,5") are still read with it.
+		/// </summary>
+		private static double ParseTermValue(string value)
+		{
+			double result;
+			return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : Convert.ToDouble(value);
+		}
+
 		private Term GetTermForValue(double? value, MarketManager.Data.Search.Operator op)
 		{
 			decimal decimalValue = Convert.ToDecimal(value);
@@ -272,7 +282,7 @@ namespace MarketManager.Ui.Search
 					// The "0" format writes a whole number with no separators or decimals.
 					t = new Term(Field, op, decimalValue.ToString(_formatString), TermValuePrefix);
 					break;
-				default: t = new Term(Field, op, decimalValue.ToString(), TermValuePrefix);
+				default: t = new Term(Field, op, decimalValue.ToString(CultureInfo.InvariantCulture), TermValuePrefix);
 					break;
 			}
 			return t;

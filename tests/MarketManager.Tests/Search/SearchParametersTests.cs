@@ -123,6 +123,32 @@ namespace MarketManager.Tests.Search
         }
 
         [Fact]
+        public void ACouponRangeOfAGermanUserIsAskedForAndRestoredWithItsFraction()
+        {
+            new CoreFolders().Initialize();
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                SearchParameters saved = Create();
+                SearchParameterDoubleRange coupon = (SearchParameterDoubleRange)saved.GetSearchParamterByKey("BND_COUPON");
+                coupon.Value = new SearchParameterValueRangeBase<double>(2.5, null);
+                coupon.SetEnabling(true, EnablingCause.byUserInput);
+                Assert.Equal("coupon>='2.5'", Query(saved, MetadataConsumer.Bond));
+
+                SearchParameters restored = Create();
+                LinkedTermsCollection terms = new LinkedTermsCollection();
+                terms.AddRange(saved.GetAllTerms(MetadataConsumer.Bond));
+                restored.ApplySerializedTerms(terms, MetadataConsumer.Bond);
+                Assert.Equal(2.5, ((SearchParameterDoubleRange)restored.GetSearchParamterByKey("BND_COUPON")).Value.LowerValue);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void DisplayConfigurationOrdersAndHidesCriteriaAndIsReadBackForTheUser()
         {
             CoreFolders folders = new CoreFolders().Initialize();
