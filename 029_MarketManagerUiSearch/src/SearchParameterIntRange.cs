@@ -103,22 +103,22 @@ namespace MarketManager.Ui.Search
 
             // Default Behaviour
             Term term;
-            int? _lower = null;
-            int? _higher = null;
+            long? _lower = null;
+            long? _higher = null;
 
             if (terms.MoveFirst())
             {
 
                 term = terms.Current;
-                // Convert.ToInt32 throws on non-numeric text or on values outside the int range,
+                // Convert.ToInt64 throws on non-numeric text or on values outside the long range,
                 // and nothing in this method catches it.
-                _lower = Convert.ToInt32(term.Value);
+                _lower = Convert.ToInt64(term.Value);
 
                 if (terms.HasNext())
                 {
                     terms.MoveNext();
                     term = terms.Current;
-                    _higher = Convert.ToInt32(term.Value);
+                    _higher = Convert.ToInt64(term.Value);
                 }
             }
 
@@ -140,7 +140,7 @@ namespace MarketManager.Ui.Search
                 this.FieldIndex = IndexOfField(terms.Current.Field);
             }
 
-            this.Value = new SearchParameterValueRangeBase<int>(_lower, _higher);
+            this.Value = new SearchParameterValueRangeBase<int>(checked((int?)_lower), checked((int?)_higher));
         }
 
         /// <summary>
