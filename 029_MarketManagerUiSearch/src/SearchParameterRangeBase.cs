@@ -250,15 +250,15 @@ namespace MarketManager.Ui.Search
                 }
                 else
                 {
-                    // Both bounds are null here. A chosen field reports RangeInversion; otherwise
-                    // the result is Empty.
+                    // Both bounds are null here. The result is Empty whether or not a field is
+                    // chosen.
                     if (this.FieldIndex == -1 && (value.HigherValue != null || value.LowerValue != null))
                     {
                         return SearchParameterValueValidation.MissingFieldSelection;
                     }
                     if (this.FieldIndex > -1 && (value.HigherValue == null && value.LowerValue == null))
                     {
-                        return SearchParameterValueValidation.RangeInversion;
+                        return SearchParameterValueValidation.Empty;
                     }
                     return SearchParameterValueValidation.Empty;
                 }
