@@ -58,13 +58,19 @@ namespace MarketManager.Ui.Search
                 string to = null;
 
                 // The first term is read as "from" and the second, if present, as "to". A lone
-                // term therefore always becomes the lower bound, even if it was saved from an
-                // upper bound.
+                // smaller-or-equal term is read as the upper bound.
                 if (terms.MoveFirst())
                 {
                     //Gets the "from" Value
                     term = terms.Current;
-                    from = term.Value;
+                    if (term.Operator == Operator.SmallerOrEq)
+                    {
+                        to = term.Value;
+                    }
+                    else
+                    {
+                        from = term.Value;
+                    }
 
                     //If there is still another term we set the second searchvalue
                     if (terms.HasNext())
