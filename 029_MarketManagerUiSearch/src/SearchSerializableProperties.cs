@@ -320,7 +320,7 @@ namespace MarketManager.Ui.Search
                 }
 
                 // Only runs when there is a selected key or at least one specific property, and
-                // then adds a typeKey term built from the mapped selected key.
+                // then adds a typeKey term built from the mapped selected key unless one exists.
                 if (cerProperties != null && !(string.IsNullOrEmpty(cerProperties.SelectedCertificateSearchKey) && cerProperties.SpecificSearchProperties.Count <= 0))
                 {
                     var certificateFendaZoTypeSearch = new LinkedTerms();
@@ -334,7 +334,10 @@ namespace MarketManager.Ui.Search
 
                     var term = new Term("typeKey", Data.Search.Operator.EQ, cerProperties.SelectedCertificateSearchKey);
                     certificateFendaZoTypeSearch.Add(term);
-                    LinkedTerms.Add(certificateFendaZoTypeSearch);
+                    if (!this.linkedTerms.Cast<LinkedTerms>().Any(lt => lt.Count > 0 && lt[0].Field == "typeKey"))
+                    {
+                        LinkedTerms.Add(certificateFendaZoTypeSearch);
+                    }
                 }
             }
             #endregion
