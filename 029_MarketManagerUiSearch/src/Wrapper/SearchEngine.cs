@@ -250,7 +250,7 @@ namespace MarketManager.Ui.Search.Wrapper
             if (showFullQuoteByDoubleClick)
             {
 #if DEBUG
-                Debug.WriteLine(e.Instrument.ToString());
+                Debug.WriteLine(e.Instrument);
 #endif
 
                 // wenn Analyse SearchColumn Instrument Selected Event getriggert wird
