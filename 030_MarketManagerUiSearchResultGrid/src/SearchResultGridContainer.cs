@@ -535,9 +535,9 @@ namespace MarketManager.Ui.SearchResultGrid
                 // Handlers may replace the header or set it to null; it is included only when
                 // handled is true and the header is not null.
                 GetReportHeader(this, ref reportHeader, ref handled);
-                // The section is set before the null check, so a handler that sets the header to
-                // null causes an exception here.
-                reportHeader.TargetReportSection = ReportSection.PageHeader;
+                // The section is set only when a handler left a header in place.
+                if (reportHeader != null)
+                    reportHeader.TargetReportSection = ReportSection.PageHeader;
 
                 if (handled && reportHeader != null)
                 {
