@@ -204,6 +204,7 @@ namespace MarketManager.Ui.Settings.Classes
 				// Fields are assigned directly here, so no change events are raised and the lists
 				// are not reordered.
 				useAppAsSubLanguages = AppUtils.Settings.GetBool(USE_AS_SUBLANGUAGES_KEY, false);
+				useAppAsLanguageForTheScreenerPdf = AppUtils.Settings.GetBool(USE_AS_SUBLANGUAGE_FOR_THE_SCREENER_PDF, true);
                 // The default is the culture just read, so Culture must be assigned first.
                 theScreenerPdfLanguage = AppUtils.Settings.GetString(TheScreenerPdfLanguageKey, Culture);
 			}
