@@ -328,6 +328,7 @@ namespace MarketManager.Ui.Settings.Classes
             nTLMAuthenticationPassword = string.Empty;
             nTLMAuthenticationDomain = string.Empty;
             useCurrentLoginAsAutentication = false;
+            noProxyAuthentication = false;
             userAgentKey = string.Empty;
             automaticProxyIgnoreLocal = false;
             manualProxyIgnoreLocal = false;
