@@ -328,6 +328,7 @@ namespace MarketManager.Ui.Settings.Classes
                 MarketManager.Core.AppUtils.Settings.Remove("DETAIL_SEARCH_USE_ADD_PARA_SEDOL");
                 MarketManager.Core.AppUtils.Settings.Remove("DETAIL_SEARCH_USE_ADD_PARA_VALOR");
                 MarketManager.Core.AppUtils.Settings.Remove("RTS_MAX_COUNT_METADATA_CHECKBOX");
+                MarketManager.Core.AppUtils.Settings.Remove("DETAIL_SEARCH_MAX_COUNT_METADATA_CHECKBOX");
                 MarketManager.Core.AppUtils.Settings.Add("DETAIL_SEARCH_USE_ADD_PARA_NAMES", this.useAdditionalParameterNames.ToString());
                 MarketManager.Core.AppUtils.Settings.Add("DETAIL_SEARCH_USE_ADD_PARA_TICKERS", this.useAdditionalParameterTickers.ToString());
                 MarketManager.Core.AppUtils.Settings.Add("DETAIL_SEARCH_USE_ADD_PARA_ISIN", this.useAdditionalParameterIsin.ToString());
