@@ -227,6 +227,11 @@ namespace MarketManager.Ui.Settings.Controls
         /// </summary>
         private void CopyDirectory(DirectoryInfo sourceDirectory, DirectoryInfo targetDirectory)
         {
+            CopyDirectory(sourceDirectory, targetDirectory, targetDirectory.FullName);
+        }
+
+        private void CopyDirectory(DirectoryInfo sourceDirectory, DirectoryInfo targetDirectory, string rootTargetDirectory)
+        {
             // Create the target directory if it doesn't exist
             if (!Directory.Exists(targetDirectory.FullName))
             {
@@ -244,8 +249,12 @@ namespace MarketManager.Ui.Settings.Controls
                 // Copying directories recursively
                 foreach (DirectoryInfo diSourceDir in sourceDirectory.GetDirectories())
                 {
+                    if (string.Equals(diSourceDir.FullName.TrimEnd(Path.DirectorySeparatorChar), rootTargetDirectory.TrimEnd(Path.DirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
+                    {
+                        continue;
+                    }
                     DirectoryInfo nextTargetDir = targetDirectory.CreateSubdirectory(diSourceDir.Name);
-                    CopyDirectory(diSourceDir, nextTargetDir);
+                    CopyDirectory(diSourceDir, nextTargetDir, rootTargetDirectory);
                 }
             }
             else
