@@ -370,6 +370,11 @@ namespace MarketManager.Ui.Settings.Controls
         /// </summary>
         private void InitRangePercent()
         {
+            if (optionMatrixSettingsObject == null)
+            {
+                return;
+            }
+
             //versuchen Value aus Settings zu holen. 
             try
             {
