@@ -138,6 +138,11 @@ namespace MarketManager.Ui.Settings.Controls
                 ultraGroupBoxBondSearch.Visible = checkBND_SwissQuotes.Visible = IsUserSmfDataPermissioned;
             }
 
+            if (this.searchObject == null)
+            {
+                return;
+            }
+
             // The group is shown if either flag is set. Each checkbox inside is gated separately
             // below.
             if (this.searchObject.IsDzUser || this.searchObject.IsCapitalMarketFavoritesPermis)
