@@ -387,20 +387,19 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Helper
             volume = null;
             foreach (AggregatedTradeValue atv in allValues)
             {
-                // Low, High, Open and Close are read through .Value. A part without those columns
-                // throws, and the calling method's catch then leaves the remaining fields of the
-                // data unset.
+                // Low, High, Open and Close are taken as nullable values, so a part without those
+                // columns leaves the matching result unset.
                 if ((!lowValue.HasValue || (atv.Low.HasValue && lowValue > atv.Low.Value)))
                 {
-                    lowValue = atv.Low.Value;
+                    lowValue = atv.Low;
                 }
                 if ((!highValue.HasValue || (atv.High.HasValue && highValue < atv.High.Value)))
                 {
-                    highValue = atv.High.Value;
+                    highValue = atv.High;
                 }
                 if (first && !openValue.HasValue)
                 {
-                    openValue = atv.Open.Value;
+                    openValue = atv.Open;
                 }
                 if (!volume.HasValue)
                 {
@@ -415,7 +414,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Helper
             }
             if (allValues.Count > 0)
             {
-                lastValue = allValues[allValues.Count - 1].Close.Value;
+                lastValue = allValues[allValues.Count - 1].Close;
             }
         }
 

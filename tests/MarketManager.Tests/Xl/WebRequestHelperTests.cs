@@ -89,6 +89,28 @@ namespace MarketManager.Tests.Xl
         }
 
         [Fact]
+        public void AggregatedIntradayOfAPartWithCloseAndVolumeOnly()
+        {
+            // The hourly trade part of set "K" delivers close and volume, no open, high or low.
+            Raldator.Common.Data.DataSeries series = new Raldator.Common.Data.DataSeries();
+            series.InnerValueMapping.Add(new[] { Raldator.Common.Data.DataValue.Close, Raldator.Common.Data.DataValue.Volume });
+            series.Add(new DateTime(2024, 3, 4, 10, 0, 0), new[] { 10.5 }, 100);
+            series.Add(new DateTime(2024, 3, 4, 11, 0, 0), new[] { 10.8 }, 50);
+            MarketManager.Data.Web.XmlInterface.XmlInterfaceRequest<Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayAggregatedParameters> request =
+                new MarketManager.Data.Web.XmlInterface.XmlInterfaceRequest<Galsato.DataAnalyticsXL.Data.Web.Interfaces.IIntradayAggregatedParameters>(null, null, null);
+            request.Add(new IntradayAggregatedParameters("K~Trade-1", "SAP.ETR", MarketManager.Data.Common.SecType.UNDEFINED, new DateTime(2024, 3, 4, 10, 0, 0), new DateTime(2024, 3, 4, 11, 0, 1),
+                new MarketManager.Data.Common.Period(MarketManager.Data.Common.TimeUnit.Hour, 1), MarketManager.Data.Common.TimeSeriesValues.OHLCV, true, series, MarketManager.Data.Common.TickType.Trade, false, "CT;VT", null));
+            Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData data = new Galsato.DataAnalyticsXL.Data.Web.Data.IntradayAggregatedData();
+
+            new Galsato.DataAnalyticsXL.Data.Web.Helper.IntradayHelper().FillIntradayAggregatedData("K", data, request);
+
+            // The last close and the summed volume; open, high and low stay unset.
+            Assert.Equal(10.8, data.LastTrade);
+            Assert.Equal(150UL, data.VolumeTrade);
+            Assert.Null(data.OpenTrade);
+        }
+
+        [Fact]
         public void DailyHistoryAggregatedToWeeksWithTradeCounts()
         {
             // The last column is the row's trade count; a row without one stands for one trade.
