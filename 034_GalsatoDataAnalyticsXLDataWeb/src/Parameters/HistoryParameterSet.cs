@@ -158,7 +158,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Parameters
             get
             { 
                 if (m_timeUnit == TimeUnit.Day)
-                    return 1;
+                    return m_timeUnitValue;
                 return 0;
             } 
         }
@@ -171,7 +171,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Parameters
             get
             { 
                 if (m_timeUnit == TimeUnit.Week)
-                    return 1;
+                    return m_timeUnitValue;
                 return 0;
             } 
         }
@@ -184,7 +184,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Parameters
             get
             { 
                 if (m_timeUnit == TimeUnit.Month)
-                    return 1;
+                    return m_timeUnitValue;
                 return 0;
             } 
         }
@@ -197,7 +197,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web.Parameters
             get
             { 
                 if (m_timeUnit == TimeUnit.Year)
-                    return 1;
+                    return m_timeUnitValue;
                 return 0;
             } 
         }
