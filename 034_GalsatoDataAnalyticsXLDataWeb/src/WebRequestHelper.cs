@@ -281,7 +281,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                 RunningRequestInfo requestInfo = new RunningRequestInfo(parameter.Instrument, RunningRequestInfo.RequestInfoTypeEnum.YieldStructure, parameter.Id);
                 // The entry is registered before BeginRequest so the callbacks can find it by
                 // parameter id. Dictionary.Add throws on a key that is already present.
-                m_requestInfos.Add(requestInfo.Key, requestInfo);
+                lock (dictLock) { m_requestInfos.Add(requestInfo.Key, requestInfo); }
                 webRequestServer.BeginRequest<IYieldStructureParameter>(request);
             }
         }
@@ -360,7 +360,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
             if (webRequestServer != null)
             {
                 RunningRequestInfo requestInfo = new RunningRequestInfo(parameter.Instrument, RunningRequestInfo.RequestInfoTypeEnum.IndexComposition, parameter.Id);
-                m_requestInfos.Add(requestInfo.Key, requestInfo);
+                lock (dictLock) { m_requestInfos.Add(requestInfo.Key, requestInfo); }
                 webRequestServer.BeginRequest<IIndexCompositionParameter>(request);
             }
         }
@@ -413,7 +413,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                 XmlInterfaceRequestBase<IHistoryParameters> request = GetXmlInterfaceRequestHistory(parameter, false);
 
                 RunningRequestInfo requestInfo = new RunningRequestInfo(parameter.Instrument, RunningRequestInfo.RequestInfoTypeEnum.HistoryData, parameter.Id);
-                m_requestInfos.Add(requestInfo.Key, requestInfo);
+                lock (dictLock) { m_requestInfos.Add(requestInfo.Key, requestInfo); }
                 // Counts started async history requests. The success and failure callbacks count
                 // their outcomes.
                 ++counterHistoryRequests;
@@ -1205,7 +1205,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
             RunningRequestInfo requestInfo = new RunningRequestInfo(parameter.Instrument, RunningRequestInfo.RequestInfoTypeEnum.IntradayData, parameter.Id);
             // Registered before the helper starts, so IntradaySucceeded or IntradayFailed can find
             // the entry by parameter id.
-            m_requestInfos.Add(requestInfo.Key, requestInfo);
+            lock (dictLock) { m_requestInfos.Add(requestInfo.Key, requestInfo); }
 
             intradayHelper.GetIntradayData(webRequestServer, parameter.AppId, parameter.User, parameter.AuthType, parameter.Instrument, parameter.DateTimeFrom, parameter.DateTimeTo, parameter.TimeUnit, (int)parameter.TimeUnitValue, parameter.WithTrade, parameter.WithBid, parameter.WithAsk, parameter);
         }
@@ -1225,7 +1225,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
                 // added before any request starts.
                 IntradayParameterAggregatedSet para = intradayAggregatedParameter as IntradayParameterAggregatedSet;
                 RunningRequestInfo requestInfo = new RunningRequestInfo(para.Instrument, RunningRequestInfo.RequestInfoTypeEnum.IntradayData, intradayAggregatedParameter.Id);
-                m_requestInfos.Add(requestInfo.Key, requestInfo);
+                lock (dictLock) { m_requestInfos.Add(requestInfo.Key, requestInfo); }
             }
 
             List<XmlInterfaceRequestBase<IIntradayAggregatedParameters>> requests = intradayHelper.GetIntradayAggregatedDataRequests(this.webRequestServer, parameters, false);
@@ -1329,7 +1329,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
             var arbiData = new ArbitrageData();
             RequestParametersBase reqParam;
             // The result block is looked up by the request's UserData id. If no block has that id,
-            // HasData is still set to true, with no quotes and no instrument data.
+            // HasData is set to false, with no quotes and no instrument data.
             if (xmlInterfaceRequest.TryGetValue(xmlInterfaceRequest.UserData.Id, out reqParam))
             {
                 var arbitrageData = (ArbitrageParameters)reqParam;
@@ -1368,7 +1368,7 @@ namespace Galsato.DataAnalyticsXL.Data.Web
             }
             else
             {
-                arbiData.HasData = true;
+                arbiData.HasData = false;
             }
             return arbiData;
         }
