@@ -164,9 +164,9 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
         private void DeleteCellClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             // IndexDeleteColumn is one-based, hence the minus one. Clicking a header gives
-            // RowIndex -1, which is passed on unchanged. The row is only removed from the data
+            // RowIndex -1, which is ignored. The row is only removed from the data
             // source, and the grid is not refreshed here.
-            if (e.ColumnIndex.Equals(BasicDataGridListImpl.IndexDeleteColumn - 1) && dataGridView.CurrentCell != null)
+            if (e.ColumnIndex.Equals(BasicDataGridListImpl.IndexDeleteColumn - 1) && e.RowIndex >= 0 && dataGridView.CurrentCell != null)
             {
                 BasicDataGridListImpl.RemoveRow(e.RowIndex);
             }
