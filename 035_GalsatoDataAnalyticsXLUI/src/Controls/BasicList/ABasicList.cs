@@ -68,16 +68,14 @@ namespace Galsato.DataAnalyticsXL.UI.Controls.BasicList
         /// </summary>
         private int indexUniqueKey;
         /// <summary>
-        /// Starts at 0, not UNINITIALIZED, so FindRowIndex's uninitialized check never fires unless
-        /// -1 is set explicitly.
+        /// Starts at 0, not UNINITIALIZED, so FindRowIndex's uninitialized check never fires.
         /// </summary>
         public int IndexUniqueKey {
             get { return indexUniqueKey; }
             set {
                 if (ColumnCount() == 0) throw new BasicListConfigurationException("Number of Columns undefined. Please define it before setting uniquekey index.");
-                // The range test reads the current field, not the incoming value, so the new index
-                // is stored without being checked.
-                if (indexUniqueKey < 0 || indexUniqueKey > ColumnCount() - 1) throw new BasicListConfigurationException("Index for uniquekey column out of range (allowed 0-" + (ColumnCount() - 1) + ")");
+                // The range test checks the incoming value before it is stored.
+                if (value < 0 || value > ColumnCount() - 1) throw new BasicListConfigurationException("Index for uniquekey column out of range (allowed 0-" + (ColumnCount() - 1) + ")");
                 indexUniqueKey = value;
             }
         }
@@ -125,6 +123,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls.BasicList
         /// </summary>
         public virtual bool ContainsRowData(IBasicListDataRow rowData)
         {
+            if (RowDataList == null) return false;
             foreach(IBasicListDataRow r in RowDataList)
             {
                 if (r.GetHashCode().Equals(rowData.GetHashCode()))
@@ -321,8 +320,9 @@ namespace Galsato.DataAnalyticsXL.UI.Controls.BasicList
         public bool InsertRow(int index, IBasicListDataRow rowData)
         {
             if (ColumnCount() == 0) throw new BasicListConfigurationException("Number of Columns undefined. Please define it before inserting rows.");
-            // Count itself is allowed here, so index == Count appends; this dereferences
-            // RowDataList, which is null before the first row is added.
+            // Count itself is allowed here, so index == Count appends; the row list is created
+            // first if no row has been added yet.
+            if (RowDataList == null) RowDataList = new List<IBasicListDataRow>();
             if (index < 0 || index > RowDataList.Count) throw new BasicListConfigurationException("Index is out of range (allowed 0-" + RowDataList.Count + ")");
             if (rowData.RowData.Count != ColumnCount())
             {
