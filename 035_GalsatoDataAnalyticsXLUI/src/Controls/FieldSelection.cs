@@ -217,8 +217,8 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
                         List<IBasicCell> basicCells = new List<IBasicCell>();
 
                         // Field Id
-                        Int32.TryParse(fieldDefinition.FieldId, out fieldId);
-                        if (fieldId != Int32.MinValue)
+                        bool parsed = Int32.TryParse(fieldDefinition.FieldId, out fieldId);
+                        if (parsed && fieldId != Int32.MinValue)
                         {
                             basicCells.Add(new BasicCell<int>(fieldId));
 
