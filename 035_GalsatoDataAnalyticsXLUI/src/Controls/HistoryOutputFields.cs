@@ -415,7 +415,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
     /// <summary>
     /// Outside average mode the descriptions are joined with no separator, followed by the bond
-    /// price or yield suffix. In average mode each field except date gets a trailing ';', no bond
+    /// price or yield suffix. In average mode each field gets a trailing ';', no bond
     /// suffix is added, and the list is wrapped. For example, open and close give
     /// "AVG:{&lt;open&gt;;&lt;close&gt;}".
     /// </summary>
@@ -427,7 +427,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
         if (NonFondsOutputDate)
         {
-          result += BondFieldId.Date.ToDescription();
+          result += isAverage ? BondFieldId.Date.ToDescription() + ";" : BondFieldId.Date.ToDescription();
         }
         if (NonFondsOutputOpen)
         {
