@@ -117,11 +117,11 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
             // receives only instrument and target cell.
             if (!string.IsNullOrEmpty(TB_FUNCTIONTEXT.Value.ToString()))
             {
-                return "=galsatoIndexComposition(" + q + TB_INSTRUMENT.Text + q + separator + q + targetCell + q + separator + q + TB_FUNCTIONTEXT.Value.ToString() + q;
+                return "=galsatoIndexComposition(" + q + TB_INSTRUMENT.Text + q + separator + q + targetCell + q + separator + q + TB_FUNCTIONTEXT.Value.ToString() + q + ")";
             }
             else
             {
-                return "=galsatoIndexComposition(" + q + TB_INSTRUMENT.Text + q + separator + q + targetCell + q;
+                return "=galsatoIndexComposition(" + q + TB_INSTRUMENT.Text + q + separator + q + targetCell + q + ")";
             }
 
         }

@@ -41,9 +41,8 @@ namespace MarketManager.Tests.Xl
                 ExcelAddin.Instance = null;
             }
 
-            // No function text: instrument and output cell alone; the panel leaves the closing
-            // parenthesis to Excel, which completes the formula as it does a typed one.
-            Assert.Equal("=galsatoIndexComposition(\"DAX.ETR\",\"D8\"", sheet.Range["D7"].Formula);
+            // No function text: instrument and output cell alone, and the closing parenthesis.
+            Assert.Equal("=galsatoIndexComposition(\"DAX.ETR\",\"D8\")", sheet.Range["D7"].Formula);
         }
     }
 }
