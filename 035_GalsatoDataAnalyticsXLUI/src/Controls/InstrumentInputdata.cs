@@ -89,6 +89,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
             // The timer debounces typing: each keystroke stops it, and only 400 ms without a
             // further change sets Instrument and requests data.
             timer.Interval = 400;
+            timer.SynchronizingObject = this;
 
             //Die Elapsed-Ereignishandler hinzufügen.
             timer.Elapsed += new ElapsedEventHandler(timer_Elapsed);
@@ -96,8 +97,8 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
         #region Eventhandler
         /// <summary>
-        /// Runs on a thread-pool thread, not the UI thread, because this is a System.Timers.Timer
-        /// with no SynchronizingObject set here.
+        /// Runs on the UI thread, because the System.Timers.Timer has this control set as its
+        /// SynchronizingObject.
         /// </summary>
         private void timer_Elapsed(Object source, ElapsedEventArgs e)
         {
