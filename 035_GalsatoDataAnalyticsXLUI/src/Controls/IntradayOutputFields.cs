@@ -89,8 +89,8 @@ namespace Galsato.DataAnalyticsXL.UI.Controls {
             this.ValidateInput();
         }
 
-        public IntradayOutputFields(bool isTickByTick) {
-            this.isTickByTick = isTickByTick;
+        public IntradayOutputFields(bool isTickByTick) : this() {
+            this.IsTickByTick = isTickByTick;
         }
 
         #region Accessors
@@ -547,24 +547,18 @@ namespace Galsato.DataAnalyticsXL.UI.Controls {
         public delegate void InputStateChanged(object sender, System.EventArgs eventArgs);
 
         /// <summary>
-        /// The parent is recomputed from its children only while CB_TRADE reports Checked.
+        /// The parent is recomputed from its children on every child change.
         /// </summary>
         private void tradeOutputChanged(object sender, System.EventArgs e) {
-            if (this.CB_TRADE.Checked) {
-                this.SetCheckStateTrade();
-            }
+            this.SetCheckStateTrade();
         }
 
         private void bidOutputChanged(object sender, System.EventArgs e) {
-            if (this.CB_BID.Checked) {
-                this.SetCheckStateBid();
-            }
+            this.SetCheckStateBid();
         }
 
         private void askOutputChanged(object sender, System.EventArgs e) {
-            if (this.CB_ASK.Checked) {
-                this.SetCheckStateAsk();
-            }
+            this.SetCheckStateAsk();
         }
 
         /// <summary>
