@@ -17,6 +17,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
     public class MessageListControl : UserControl
     {
         private Queue<StatusMessage> messages = new Queue<StatusMessage>();
+        private readonly object messagesLock = new object();
         private List<StatusMessage> filteredMessages = new List<StatusMessage>();
         private int toolTipIndex = -1;
         private int rowHeight = 25;
@@ -60,6 +61,7 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
             timer = new System.Timers.Timer(500);
             timer.Elapsed += timer_Elapsed;
             timer.AutoReset = true;
+            timer.SynchronizingObject = this;
             timer.Enabled = true;
 
             this.parent = parent;
@@ -79,36 +81,39 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread, because System.Timers.Timer raises Elapsed off the UI
-        /// thread. Every 500 ms it rebuilds the filtered, sorted list from the queue, but only when
+        /// Runs on the UI thread, because the timer's SynchronizingObject is this control.
+        /// Every 500 ms it rebuilds the filtered, sorted list from the queue, but only when
         /// something marked it dirty.
         /// </summary>
         private void timer_Elapsed(object sender, ElapsedEventArgs e)
         {
             if (repaintGraphics)
             {
+                repaintGraphics = false;
                 // Messages each type of message give own index from first entry of that type
                 // The index of the sources list queue are deleted oldest entries
                 // The followings timestamps are greater
                 // First entry of some type is the first which satisfied the condition
-                StatusMessage firstMessageMessageType = messages.FirstOrDefault(x => messagesOfType.HasFlag(x.MessageType));
-                // Skipping up to the first matching entry does not change the result, since the
-                // Where below applies the same filter. When nothing matches, the start is 0 and
-                // the filter yields an empty list.
-                int messagesOfTypeStartIndex = firstMessageMessageType == null ? 0 : messages.ToList().IndexOf(firstMessageMessageType);
-                if (sortedDescending)
+                lock (messagesLock)
                 {
-                    filteredMessages = messages.Skip(messagesOfTypeStartIndex).Where(x => messagesOfType.HasFlag(x.MessageType)).OrderByDescending(x => x.MessageTime).ToList();
-                }
-                else
-                {
-                    filteredMessages = messages.Skip(messagesOfTypeStartIndex).Where(x => messagesOfType.HasFlag(x.MessageType)).OrderBy(x => x.MessageTime).ToList();
+                    StatusMessage firstMessageMessageType = messages.FirstOrDefault(x => messagesOfType.HasFlag(x.MessageType));
+                    // Skipping up to the first matching entry does not change the result, since the
+                    // Where below applies the same filter. When nothing matches, the start is 0 and
+                    // the filter yields an empty list.
+                    int messagesOfTypeStartIndex = firstMessageMessageType == null ? 0 : messages.ToList().IndexOf(firstMessageMessageType);
+                    if (sortedDescending)
+                    {
+                        filteredMessages = messages.Skip(messagesOfTypeStartIndex).Where(x => messagesOfType.HasFlag(x.MessageType)).OrderByDescending(x => x.MessageTime).ToList();
+                    }
+                    else
+                    {
+                        filteredMessages = messages.Skip(messagesOfTypeStartIndex).Where(x => messagesOfType.HasFlag(x.MessageType)).OrderBy(x => x.MessageTime).ToList();
+                    }
                 }
 
                 Invalidate();
-                // The flag is cleared after Invalidate. An AddMessage that sets it between the
-                // rebuild and this line is picked up only on a later rebuild.
-                repaintGraphics = false;
+                // The flag is cleared before the rebuild, so an AddMessage that sets it during the
+                // rebuild is picked up on the next tick.
             }
         }
 
@@ -123,13 +128,16 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
         public void AddMessage(StatusMessage message)
         {
-            // Drops the oldest entry, so at most 1000 messages are kept.
-            if (messages.Count >= limitQueue)
-            {                       // Schlange frei machen, um Platz fuer neue Message zu bekommen
-                messages.Dequeue();
-            }
+            lock (messagesLock)
+            {
+                // Drops the oldest entry, so at most 1000 messages are kept.
+                if (messages.Count >= limitQueue)
+                {                       // Schlange frei machen, um Platz fuer neue Message zu bekommen
+                    messages.Dequeue();
+                }
 
-            messages.Enqueue(message);              // Message aufnehmen
+                messages.Enqueue(message);              // Message aufnehmen
+            }
             // Does not invalidate here; the timer picks up the flag, so bursts of messages cost
             // one rebuild per tick.
             repaintGraphics = true;
@@ -137,7 +145,10 @@ namespace Galsato.DataAnalyticsXL.UI.Controls
 
         public void ClearMessages()
         {
-            messages.Clear();
+            lock (messagesLock)
+            {
+                messages.Clear();
+            }
             repaintGraphics = true;
             // The filtered list is emptied only by the next timer rebuild, so the old rows can
             // show until then.
