@@ -264,7 +264,7 @@ namespace Galsato.DataAnalyticsXL.UI.Convensys
                     // The worksheet of each parameter cell is activated before its formula is
                     // parsed, in the same way for every parameter below.
                     ExcelAddin.Instance.InvokeMethod1033(convHistoryRange.Worksheet, "Activate");
-                    try { ParseConvensysHistory(formula, ciData); } catch { ciData.Errors.Add(Resource.ERROR_PARSING_INPUT_PARAMETER); }
+                    try { if (ParseConvensysHistory(formula, ciData)) { ciData.Errors.Add(Resource.ERROR_PARSING_INPUT_PARAMETER); } } catch { ciData.Errors.Add(Resource.ERROR_PARSING_INPUT_PARAMETER); }
                 }
             } else {
                 formula = ExcelAddin.Instance.GetProperty1033(dateFromRange, "Formula") as string;
@@ -337,8 +337,9 @@ namespace Galsato.DataAnalyticsXL.UI.Convensys
         private static bool GetCustomPropertyValueOrDefault(Dictionary<string, Microsoft.Office.Interop.Excel.CustomProperty> properties, string propertyName, bool defaultValue = false)
         {
             if (properties.ContainsKey(propertyName)) {
-                // A property counts as true only when its value is the string "1".
-                return ((string)properties[propertyName].Value).Equals("1");
+                // A property counts as true when its value is the string "1" or the boolean true.
+                var value = (object)properties[propertyName].Value;
+                return value is bool ? (bool)value : "1".Equals(value as string);
             }
             return defaultValue;
         }
@@ -602,8 +603,8 @@ namespace Galsato.DataAnalyticsXL.UI.Convensys
         /// <summary>
         /// Appends one column per field id to the right of the existing field functions in the
         /// symbol row. The top cell holds =galsatoConv(id) and each symbol row below holds the
-        /// matching RTD formula. A protected sheet or a duplicate symbol function stops it without
-        /// writing anything.
+        /// matching RTD formula. A protected sheet or a duplicate or missing symbol function stops
+        /// it without writing anything.
         /// </summary>
         public static void AddFieldFunctions(List<string> fieldIds)
         {
@@ -613,7 +614,7 @@ namespace Galsato.DataAnalyticsXL.UI.Convensys
             bool duplicateError;
             var symbolRange = FindFirstConvensysFuncionOnSheet("=galsatoSymbol", out duplicateError);
 
-            if (duplicateError) {
+            if (duplicateError || symbolRange == null) {
                 return;
             }
 
