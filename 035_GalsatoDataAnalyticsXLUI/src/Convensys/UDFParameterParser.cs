@@ -78,9 +78,13 @@ namespace Galsato.DataAnalyticsXL.UI.Convensys
                 }
 				else
 				{
-					// Any other result is discarded; the raw input text takes its place below and
-					// goes through the string branches.
-					evalobject = null;
+					// Text, a boolean for a bool T and a number for a non-string T are kept for the
+					// typed branches below. Any other result is discarded; the raw input text takes
+					// its place below and goes through the string branches.
+					if (!(evalobject is string || (evalobject is bool && paramType == typeof(bool)) || (evalobject is double && paramType != typeof(string))))
+					{
+						evalobject = null;
+					}
 				}
             }
             catch (Exception ex)
@@ -174,6 +178,7 @@ namespace Galsato.DataAnalyticsXL.UI.Convensys
 			if (!success && evalobject is bool && paramType.Equals(typeof(bool)))
 			{
 				result = (T)evalobject;
+				success = true;
 			}
 
 			if (!success && evalobject is string && paramType.Equals(typeof(bool)))
@@ -259,9 +264,8 @@ namespace Galsato.DataAnalyticsXL.UI.Convensys
 			{
                 try
                 {
-                    // This parses input, not evalobject. The two only differ when a date below 1
-                    // was replaced with its text.
-                    result = (T)(object)Double.Parse(input);
+                    // This parses evalobject, which is the input text unless Evaluate returned text.
+                    result = (T)(object)Double.Parse((string)evalobject);
                     success = true;
 
                 }
