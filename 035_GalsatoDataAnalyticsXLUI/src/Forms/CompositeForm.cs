@@ -377,6 +377,7 @@ namespace Galsato.DataAnalyticsXL.UI.Forms
 
             #region tree
 
+            daxlTree.AfterSelect -= new AfterNodeSelectEventHandler(daxlTree_AfterSelect);
             daxlTree.ExpandAll();
             // Requires at least one node. Search is always added first, so it is the preselected
             // panel. The AfterSelect handler is attached afterwards, so this selection does not
