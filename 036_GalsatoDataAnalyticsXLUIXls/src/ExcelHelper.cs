@@ -127,7 +127,7 @@ namespace Galsato.DataAnalyticsXL.UI.Xls
             } // for
 
             // take the rest to the last index (length) ... this should be the last parameter
-            String lastParam = activeString.Substring(from);
+            String lastParam = activeString.Substring(from == 0 ? subStart : from);
 
             returnArray.Add(lastParam);
 

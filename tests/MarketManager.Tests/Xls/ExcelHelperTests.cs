@@ -24,6 +24,13 @@ namespace MarketManager.Tests.Xls
             Assert.Equal(new List<string> { "A1", "SUM(B1,B2)", "C1" }, ExcelHelper.GetFormulaParams("=F(A1,SUM(B1,B2),C1)"));
         }
 
+        [Fact]
+        public void FormulaParamsOfASingleArgumentCallAreJustThatArgument()
+        {
+            // no top-level comma: the argument alone, without the function name and '('
+            Assert.Equal(new List<string> { "\"10\"" }, ExcelHelper.GetFormulaParams("=galsatoConv(\"10\")"));
+        }
+
 
         [Fact]
         public void LocaleFormatsFollowTheUsersLocale()
