@@ -73,18 +73,23 @@ namespace GALSATO.MarketServer.Core
 				// OK, we're parsing arguments. The following will take a quoted
 				// string with internal spaces as one argument.
 
-				if (thisString == "\"")
+				if (!inString && thisString.StartsWith("\""))
 				{
-					if (inString)
-					{
-						argList.Add(stringArg);
-						inString = false;
-					}
+					inString = true;
+					stringArg = null;
+					thisString = thisString.Substring(1);
 				}
 
 				if (inString)
 				{
-					stringArg = stringArg + " " + astrTokens[i];
+					bool fEnd = thisString.EndsWith("\"");
+					if (fEnd) thisString = thisString.Substring(0, thisString.Length - 1);
+					stringArg = (stringArg == null) ? thisString : stringArg + " " + thisString;
+					if (fEnd)
+					{
+						argList.Add(stringArg);
+						inString = false;
+					}
 				}
 				else
 				{

@@ -238,5 +238,15 @@ namespace MarketManager.Tests.MarketServer
             Assert.NotEqual("E1:pass word 42", strEncrypted);
             Assert.Equal("pass word 42", MarketServerCore.DecryptData("test-key", strEncrypted));
         }
+
+        [Fact]
+        public void AQuotedAdminCommandArgumentWithSpacesIsOneArgument()
+        {
+            AdminCommand cmd = new AdminCommand();
+            string strError = null;
+            Assert.True(cmd.Parse("sub status \"two words\" last", ref strError));
+            Assert.Equal("SUB", cmd.Component);
+            Assert.Equal(new[] { "two words", "last" }, cmd.Args);
+        }
     }
 }
