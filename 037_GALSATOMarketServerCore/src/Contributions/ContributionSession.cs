@@ -48,17 +48,17 @@ namespace GALSATO.MarketServer.Core.Contributions
         }
 
         /// <summary>
-        /// Builds the XML by plain concatenation, so SessionID and UserID are inserted exactly as
-        /// held, without escaping.
+        /// Builds the XML by plain concatenation, with SessionID and UserID escaped for XML before
+        /// they are inserted.
         /// </summary>
         public string AsXml()
         {
-            String strSession = "<ContributionSession sessionid=\"" + this.SessionID + "\">";
+            String strSession = "<ContributionSession sessionid=\"" + System.Security.SecurityElement.Escape(this.SessionID) + "\">";
             // A null UserID also passes this test and writes an empty user element; only the empty
             // string omits it.
             if (UserID != "")
             {
-                strSession += "<user>" + UserID + "</user>";
+                strSession += "<user>" + System.Security.SecurityElement.Escape(UserID) + "</user>";
             }
 
             strSession += "<created>" + DateCreated.ToShortDateString() + " " + DateCreated.ToLongTimeString() + "</created>";
