@@ -112,17 +112,15 @@ namespace GALSATO.MarketServer.Core.Contributions
             Description = dsc;
             PermissionsDocument = nodeContribPerm.OuterXml;
 
-            // The path starts with //, so it searches the whole owner document rather than just
-            // this node, and every PermissionRule in the document is loaded.
-            XmlNodeList pr = nodeContribPerm.SelectNodes("//galsatoContributorPermission/PermissionRule");
+            // The path is relative, so only the PermissionRule children of this node are loaded.
+            XmlNodeList pr = nodeContribPerm.SelectNodes("PermissionRule");
 
             foreach (XmlNode nodePermissionRule in pr)
             {
                 PermissionRule pr2 = new PermissionRule();
                
                  
-                // Entries are upper-cased before they become regexes, so a rule matches only
-                // upper-case input and escapes such as \d turn into \D.
+                // Entries are kept as written and their regexes match without regard to case.
                 AddStringList(nodePermissionRule, pr2.Symbols, "symbols/symbol");
                 AddStringList(nodePermissionRule, pr2.Exchanges, "exchanges/exchange");
                 AddStringList(nodePermissionRule, pr2.Formats, "formats/format");
@@ -180,7 +178,7 @@ namespace GALSATO.MarketServer.Core.Contributions
                 string s = nodeExchange.InnerText;
                 if (!string.IsNullOrEmpty(s))
                 {
-                    sc.Add(s.ToUpper());
+                    sc.Add(s);
                 }
             }
             return true;
@@ -260,7 +258,7 @@ namespace GALSATO.MarketServer.Core.Contributions
             {
                 // Patterns are unanchored, so "ABC" also matches "XABCY"; use ^ and $ in the
                 // permission data for an exact match.
-                al.Add(new Regex(s));
+                al.Add(new Regex(s, RegexOptions.IgnoreCase));
             }
 
             return true;
@@ -273,7 +271,7 @@ namespace GALSATO.MarketServer.Core.Contributions
             foreach (string s in sc)
             {
                 // MapDataFormat may throw on an unknown format, and SynchRegEx then catches that.
-                al.Add(ContributionParameters.MapDataFormat(s));
+                al.Add(ContributionParameters.MapDataFormat(s.ToUpper()));
             }
 
             return true;

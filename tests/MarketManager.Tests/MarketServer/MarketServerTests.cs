@@ -248,5 +248,21 @@ namespace MarketManager.Tests.MarketServer
             Assert.Equal("SUB", cmd.Component);
             Assert.Equal(new[] { "two words", "last" }, cmd.Args);
         }
+
+        [Fact]
+        public void AContributorRuleWithADigitEscapePermitsMatchingInstruments()
+        {
+            GALSATO.MarketServer.Core.Contributions.ContributorPermissions permissions = new GALSATO.MarketServer.Core.Contributions.ContributorPermissions();
+            Assert.True(permissions.SetContributorPermission(
+@"<galsatoContributorPermission userid='alice' desc='own quotes'>
+  <PermissionRule>
+    <symbols><symbol>^MY\d+$</symbol></symbols><exchanges><exchange>^OTC$</exchange></exchanges>
+    <formats><format>QUOTE</format></formats><sectypes><sectype>.*</sectype></sectypes>
+  </PermissionRule>
+  <ThrottleRule><InitialCredits>500</InitialCredits><ReplenishCredits>5</ReplenishCredits></ThrottleRule>
+</galsatoContributorPermission>"));
+            GALSATO.MarketServer.Core.Contributions.ContributionParameters cp = new GALSATO.MarketServer.Core.Contributions.ContributionParameters("fmt=quote;sectype=1");
+            Assert.NotNull(permissions.IsSessionPermissioned("MY42", "OTC", cp));
+        }
     }
 }
