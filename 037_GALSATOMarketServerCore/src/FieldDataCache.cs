@@ -80,9 +80,8 @@ namespace GALSATO.MarketServer.Core
                 }
             }
 
-            // Returns false on every path, including a successful merge, so the result cannot tell
-            // callers whether anything was cached.
-            return false;
+            // Returns true once the update's fields have been merged into the cache.
+            return true;
         }
     }
 

@@ -495,7 +495,7 @@ namespace GALSATO.MarketServer.Core
                     }
                 }
             }
-            return false;
+            return true;
         }
     }
 
