@@ -53,9 +53,9 @@ namespace GALSATO.MarketServer.Core
                 System.Xml.XmlNodeList nlPositiveFilters = nRequestFilter.SelectNodes("Filter");
                 foreach (System.Xml.XmlNode npn in nlPositiveFilters)
                 {
-                    // Patterns are upper-cased before compiling, so a pattern such as "[a-z]"
-                    // becomes "[A-Z]"; requests are not upper-cased in CanPublish.
-                    rf.AddPositiveFilter(npn.InnerText.ToUpper());
+                    // Patterns are compiled as written but match without case, so an escape such as
+                    // "\d" keeps its meaning and a lower-case pattern still matches the upper-cased requests.
+                    rf.AddPositiveFilter("(?i)" + npn.InnerText);
                 }
 
                 log.Debug("Filter Table : " + strFilterName + " : Positive Filter Count : " + nlPositiveFilters.Count, Logging.Component.None);
@@ -65,7 +65,7 @@ namespace GALSATO.MarketServer.Core
                 nlPositiveFilters = nRequestFilter.SelectNodes("NegativeFilter");
                 foreach (System.Xml.XmlNode npn in nlPositiveFilters)
                 {
-                    rf.AddNegativeFilter(npn.InnerText.ToUpper());
+                    rf.AddNegativeFilter("(?i)" + npn.InnerText);
                 }
 
                 log.Debug("Filter Table : " + strFilterName + " : Negative Filter Count : " + nlPositiveFilters.Count, Logging.Component.None);
