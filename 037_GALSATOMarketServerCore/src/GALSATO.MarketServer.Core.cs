@@ -98,6 +98,10 @@ namespace GALSATO.MarketServer.Core
                     {
                         FieldDataCache fdc = null;
                         FastFieldDataSet ffd = ll.Value;
+                        if (ll.Value != null && ll.Value.Permission == null)
+                        {
+                            ll.Value.Permission = new galsatoSelectorPermission("0");
+                        }
                         foreach (System.Collections.Generic.KeyValuePair<uint, FieldDataCache> kvp in m_CacheDelta)
                         {
                             if (kvp.Key == ll.Value.Permission.Selector)
@@ -255,9 +259,11 @@ namespace GALSATO.MarketServer.Core
             int nCurrIdx = 0;
             int nCurrLength = 0;
             int n_Count = 0;
+            System.Collections.Generic.HashSet<string> seenKeys = new System.Collections.Generic.HashSet<string>();
             fdsiRecap.SetFieldDataSet(fdsDest);
             while (fdsiRecap.GetNextField(ref key, ref nCurrIdx, ref nCurrLength))
             {
+                seenKeys.Add(key);
                 byte[] bNewData = null;
                 fdsSrc.m_dictData.TryGetValue(key, out bNewData);
                 if (bNewData != null)
@@ -296,6 +302,15 @@ namespace GALSATO.MarketServer.Core
                     }
                 }
                 n_Count++;
+            }
+            foreach (var kvpNew in fdsSrc.m_dictData)
+            {
+                if (!seenKeys.Contains(kvpNew.Key) && kvpNew.Value != null)
+                {
+                    byte[] bFieldId = MarketServerCore.MarketServerEncoding.GetBytes(kvpNew.Key);
+                    fdsDest.AddField(bFieldId, 0, bFieldId.Length, kvpNew.Value, 0, kvpNew.Value.Length);
+                    n_Count++;
+                }
             }
             return n_Count;
         }
@@ -630,6 +645,7 @@ namespace GALSATO.MarketServer.Core
             {
                 FastFieldDataSet newFfd = new FastFieldDataSet();
                 newFfd.SetData(ffd.Data, 0, ffd.DataLength);
+                newFfd.Permission = ffd.Permission == null ? null : new galsatoSelectorPermission(ffd.Permission.Selector, ffd.Permission.Quality);
                 m_listBody.AddLast(newFfd);
             }
         }
@@ -644,7 +660,7 @@ namespace GALSATO.MarketServer.Core
                     //
                     // Handle one or more chunks surrounded by IS,IE
                     //
-                    fixed (byte* pBase = &abSrc[nStartIdx], pEnd = &abSrc[nStartIdx + nLen])
+                    fixed (byte* pBase = &abSrc[nStartIdx], pEnd = &abSrc[nStartIdx + nLen - 1])
                     {
                         byte* idx = pBase, pStart, pLast;
 
@@ -696,7 +712,7 @@ namespace GALSATO.MarketServer.Core
                     //
                     // Handle one or more chunks surrounded by IS,IE
                     //
-                    byte* pEnd = &pBodyIdx[nLen];
+                    byte* pEnd = &pBodyIdx[nLen - 1];
                     byte* pIdx = pBodyIdx;
                     while (pIdx <= pEnd)
                     {

@@ -1030,13 +1030,15 @@ namespace GALSATO.MarketServer.Core
             int nFieldNo = 0, nFieldPos = 0;
             int nLength = 0;
             int numFields = 0;
+            HashSet<int> seenFields = new HashSet<int>();
             
             fdsiRecap.SetFieldDataSet( fdsDest );
 
-            // Only fields already present in the recap are updated. Fields that appear only in the
-            // delta are never appended.
+            // Fields already present in the recap are updated in place. Fields that appear only
+            // in the delta are appended after the loop.
             while ( fdsiRecap.GetNextField(ref nFieldNo, ref nFieldPos, ref nLength ) )
             {
+                seenFields.Add(nFieldNo);
                 Byte[] update;
 
                 fdsSrc.m_dictData.TryGetValue( nFieldNo, out update );
@@ -1078,6 +1080,15 @@ namespace GALSATO.MarketServer.Core
                     }
                 }
                 numFields++;
+            }
+            foreach (KeyValuePair<int, Byte[]> kvpNew in fdsSrc.m_dictData)
+            {
+                if (!seenFields.Contains(kvpNew.Key) && kvpNew.Value != null)
+                {
+                    Byte[] bFieldId = MarketServerCore.MarketServerEncoding.GetBytes(kvpNew.Key.ToString());
+                    fdsDest.AddField(bFieldId, 0, bFieldId.Length, kvpNew.Value, 0, kvpNew.Value.Length);
+                    numFields++;
+                }
             }
             return numFields;
         }
