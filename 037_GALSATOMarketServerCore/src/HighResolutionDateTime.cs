@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Runtime.InteropServices;
 using GALSATO.MarketServer.Core.Logging;
 
@@ -66,6 +67,11 @@ namespace GALSATO.MarketServer.Core
 				IsAvailable = false;
 				log.Warn("HighResolutionDateTime is not available on this machine!");
 			}
+			catch (DllNotFoundException)
+			{
+				IsAvailable = false;
+				log.Warn("HighResolutionDateTime is not available on this machine!");
+			}
 		}
 
 		public static long GetPerformanceCounterFrequency()
@@ -73,7 +79,8 @@ namespace GALSATO.MarketServer.Core
 			if (m_frequency == 0)
 			{
 				long frequency = 0;
-				QueryPerformanceFrequency(out frequency);
+				if (MarketServerCore.IsMono) frequency = Stopwatch.Frequency;
+				else QueryPerformanceFrequency(out frequency);
 				if (frequency == 0)
 				{
 					log.Error("QueryPerformanceFrequency() returned 0: Not supported on this machine!");
@@ -92,7 +99,7 @@ namespace GALSATO.MarketServer.Core
 			if (MarketServerCore.IsMono)
 			{
 				// Mono is broken! QueryPerformanceCounter returns the wrong value!
-				return DateTime.Now.Ticks;
+				return Stopwatch.GetTimestamp();
 			}
 			else
 			{
