@@ -5,8 +5,8 @@ using System.Text;
 namespace GALSATO.MarketServer.Core.Logging
 {
     /// <summary>
-    /// In-memory ring of recent log lines, with system entries kept separately. The lists have no
-    /// locking.
+    /// In-memory ring of recent log lines, with system entries kept separately. Adding to either
+    /// list is locked; reading the lists has no locking.
     /// </summary>
     public class LoggerCache
     {
@@ -27,13 +27,16 @@ namespace GALSATO.MarketServer.Core.Logging
         {
             string msgWithTime = DateTime.Now.ToShortDateString() + " "
                 + DateTime.Now.ToLongTimeString() + " | " + message;
-            m_messages.Add(msgWithTime);
-
-            // Trims one entry per add, so lowering EntriesInCache shrinks the list by only one per
-            // call rather than at once.
-            if (m_messages.Count > EntriesInCache)
+            lock (m_messages)
             {
-                m_messages.RemoveAt(0);
+                m_messages.Add(msgWithTime);
+
+                // Trims one entry per add, so lowering EntriesInCache shrinks the list by only one per
+                // call rather than at once.
+                if (m_messages.Count > EntriesInCache)
+                {
+                    m_messages.RemoveAt(0);
+                }
             }
 
             if (OnNewLogEntry != null)
@@ -58,11 +61,14 @@ namespace GALSATO.MarketServer.Core.Logging
         {
             string msgWithTime = DateTime.Now.ToShortDateString() + " "
                 + DateTime.Now.ToLongTimeString() + " | " + message;
-            m_systemMessage.Add(msgWithTime);
-
-            if (m_systemMessage.Count > EntriesInCache)
+            lock (m_systemMessage)
             {
-                m_systemMessage.RemoveAt(0);
+                m_systemMessage.Add(msgWithTime);
+
+                if (m_systemMessage.Count > EntriesInCache)
+                {
+                    m_systemMessage.RemoveAt(0);
+                }
             }
 
             if (OnNewLogEntry != null)
