@@ -634,9 +634,10 @@ namespace GALSATO.MarketServer.Core
             }
             else
             {
-                // An entry without a Primary child takes its text as the URL, but that text
-                // includes the text of every child, such as the Timeout.
-                urlPair.PrimaryURL.URL = urlNode.InnerText;
+                // An entry without a Primary child takes its own text as the URL, leaving out
+                // the text of children such as the Timeout.
+                XmlNode urlNodeText = urlNode.SelectSingleNode("text()[normalize-space()]");
+                urlPair.PrimaryURL.URL = (urlNodeText != null) ? urlNodeText.Value.Trim() : "";
             }
 
             // Set the secondary url
