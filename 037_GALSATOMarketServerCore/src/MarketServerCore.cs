@@ -813,8 +813,8 @@ namespace GALSATO.MarketServer.Core
 		{
 			lock(m_objLockID)	{
 				m_lUniqueID++;
+				return m_lUniqueID;
 			}
-			return m_lUniqueID;
 		}	
 
 		/// <summary>
@@ -825,9 +825,9 @@ namespace GALSATO.MarketServer.Core
 		{
 			lock(m_objLockID)	{
 				m_usUniqueSessionID++;	
-			}			
 
-			return  m_MyCredentials.User + "." + m_MyIPAddress + m_UniqueProcessID.ToString() + "." + m_usUniqueSessionID.ToString(); 
+				return  m_MyCredentials.User + "." + m_MyIPAddress + m_UniqueProcessID.ToString() + "." + m_usUniqueSessionID.ToString(); 
+			}			
 		}		
 
 		/// <summary>
@@ -838,8 +838,8 @@ namespace GALSATO.MarketServer.Core
 		{
 			lock(m_objLockID)	{
 				m_usUniqueSessionID++;	
+				return strUser + "." + m_MyIPAddress + m_UniqueProcessID.ToString() + "." + m_usUniqueSessionID.ToString(); 
 			}			
-			return strUser + "." + m_MyIPAddress + m_UniqueProcessID.ToString() + "." + m_usUniqueSessionID.ToString(); 
 		}		
 		
 		/// <summary>
@@ -1513,7 +1513,12 @@ namespace GALSATO.MarketServer.Core
 					int readPosition = 0;
                     using (GZipStream decompress = new GZipStream(inStream, CompressionMode.Decompress))
                     {
-                        readPosition += decompress.Read(m_MyUsageReportBuffer, readPosition, m_MyUsageReportBuffer.Length);
+                        int nRead;
+                        while (readPosition < m_MyUsageReportBuffer.Length &&
+                               (nRead = decompress.Read(m_MyUsageReportBuffer, readPosition, m_MyUsageReportBuffer.Length - readPosition)) > 0)
+                        {
+                            readPosition += nRead;
+                        }
                     }
 
 					// must chop result for string ctor
