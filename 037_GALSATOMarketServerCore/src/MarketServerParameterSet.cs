@@ -57,7 +57,7 @@ namespace GALSATO.MarketServer.Core
 				if(n != null && e != null && e.InnerText != "")
 				{
 					string strParam = n.Value.ToString();
-					string strValue = v.Value.ToString();
+					string strValue = v != null ? v.Value.ToString() : null;
 
 					string strValueExt = null;
 					if(m_Config != null)
@@ -115,7 +115,7 @@ namespace GALSATO.MarketServer.Core
 				if(n != null && e != null && e.InnerText != "")
 				{
 					string strParam = n.Value.ToString();
-					string strValue = v.Value.ToString();
+					string strValue = v != null ? v.Value.ToString() : null;
 
 					string strValueExt = null;
 					if(m_Config != null)
