@@ -230,6 +230,39 @@ namespace GALSATO.MarketServer.Core
                 catch (Exception) { }
             }
 
+            if (this.m_StreamRawIn != null)
+            {
+                try
+                {
+                    this.m_StreamRawIn.Flush();
+                    this.m_StreamRawIn.Close();
+                    this.m_StreamRawIn = null;
+                }
+                catch (Exception) { }
+            }
+
+            if (this.m_StreamRawOut != null)
+            {
+                try
+                {
+                    this.m_StreamRawOut.Flush();
+                    this.m_StreamRawOut.Close();
+                    this.m_StreamRawOut = null;
+                }
+                catch (Exception) { }
+            }
+
+            if (this.m_StreamAudit != null)
+            {
+                try
+                {
+                    this.m_StreamAudit.Flush();
+                    this.m_StreamAudit.Close();
+                    this.m_StreamAudit = null;
+                }
+                catch (Exception) { }
+            }
+
             // Stop our Server port Thread
             if (this.ServerPort != TRACELOG_SERVER_PORT)
             {
@@ -335,6 +368,10 @@ namespace GALSATO.MarketServer.Core
                             break;
                         }
                     }
+                }
+                else
+                {
+                    break;
                 }
             }
             KillThread(realId);
@@ -1369,7 +1406,7 @@ namespace GALSATO.MarketServer.Core
             {
                 try
                 {
-                    this.m_StreamAudit = new StreamWriter(this.m_strBaseDir + Path.DirectorySeparatorChar + "audit.log", false);
+                    this.m_StreamAudit = new StreamWriter(this.m_strBaseDir + Path.DirectorySeparatorChar + "audit.log", true);
                 }
                 catch (Exception)
                 {
@@ -1790,6 +1827,11 @@ namespace GALSATO.MarketServer.Core
                     if (i < nStartIdx)
                     {
                         // skip messages until we reach start
+                        idxCurrentMsg--;
+                        if (idxCurrentMsg == -1)
+                        {
+                            idxCurrentMsg = MAX_TRACELOG_MESSAGE_SIZE - 1;
+                        }
                         continue;
                     }
 
