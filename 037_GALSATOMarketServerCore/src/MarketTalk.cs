@@ -261,7 +261,7 @@ namespace GALSATO.MarketServer.Core
 				// of null, so callers never get null from this getter.
 				if (Header == null || Header.GlobalPermission == null)
 				{
-					log.Error("Internel error: No Permission information set! Message:" + Request, null, Component.None);
+					log.Error("Internel error: No Permission information set! Message:" + (Header == null ? null : Request), null, Component.None);
 					return new galsatoPermission("");
 				}
 				return Header.GlobalPermission ;
