@@ -980,9 +980,9 @@ namespace GALSATO.MarketServer.Core
                                  // the next call.
                                  return;
                               }
-                              // This check counts only the compressed bytes, not the 10-byte
-                              // header placed in front of them.
-                              if (m_uBytesInSendBuffer + nBytesOut > m_bytesToBeSentBuffer.Length)
+                              // This check counts the compressed bytes and the 10-byte header
+                              // placed in front of them.
+                              if (m_uBytesInSendBuffer + bytesMsgHeader.Length + nBytesOut > m_bytesToBeSentBuffer.Length)
                               {
                                  Kill("Buffer overflow while compressing block  : Bytes in buffer : " + m_bytesToBeSentBuffer, true);
                                  m_total_buffer_overflows++;
