@@ -662,17 +662,18 @@ namespace GALSATO.MarketServer.Core
 				m_u64MessageSequence = m_u64MessageSequence + 1;
 
 				bool fSendSucceeded = false;
+				Byte[] bytesRendered = new Byte[nRenderBufferSz];
+				Array.Copy(bytesRenderBuffer, 0, bytesRendered, 0, nRenderBufferSz);
 				if (mtHeader.MessageType != (int)VMT.PARSE_MSG_LIST_SYMBOL_REQUEST && m_CompressionAlgorithm != enumCompressionAlgorithm.None)
 				{
-					// The whole render buffer is passed here, not just the nRenderBufferSz bytes
-					// that were rendered.
-					fSendSucceeded = WriteCompressedDataToEndPoint( bytesRenderBuffer);
+					// Only the nRenderBufferSz bytes that were rendered are passed here.
+					fSendSucceeded = WriteCompressedDataToEndPoint( bytesRendered);
 				}
 				else
 				{
-					fSendSucceeded = m_sockEndPoint.WriteDataToEndPoint( bytesRenderBuffer);
-					m_out_bytes_this_second	+= (ulong)(bytesRenderBuffer.Length);
-					m_out_bytes_total		+= (ulong)(bytesRenderBuffer.Length);
+					fSendSucceeded = m_sockEndPoint.WriteDataToEndPoint( bytesRendered);
+					m_out_bytes_this_second	+= (ulong)(bytesRendered.Length);
+					m_out_bytes_total		+= (ulong)(bytesRendered.Length);
 				}
 
 				return fSendSucceeded;
@@ -698,6 +699,7 @@ namespace GALSATO.MarketServer.Core
 					catch (Exception e)
 					{
 						MarketServerCore.TraceLog.Write( enumTraceLogComponent.Core, enumTraceLogType.dbg, enumTraceLogLevel.Medium, "Error in ProcessIncomingUpdateThread : " + e.Message);
+						fMoreData = false;
 					}
 				}//while
 			}			
