@@ -99,13 +99,13 @@ namespace GALSATO.MarketServer.Core
                 }
                 nIdx2 = nIdx1t;
 
-                nFieldIDLen = (nIdx1 - nIdx0);
+                nFieldIDLen = (nIdx1 - nIdx0 - 1);
                 nFieldDataLen = (nIdx2 - nIdx1 - 1);
 
-                // The ID copy starts at the 30 marker itself, so the byte-array ID includes that
-                // marker; for [30,'A','B',28,'x','y',30] the ID length is 3 and the data length is
+                // The ID copy starts after the 30 marker, so the byte-array ID excludes that
+                // marker; for [30,'A','B',28,'x','y',30] the ID length is 2 and the data length is
                 // 2.
-                Array.Copy(fds.Data, nIdx0, abFieldID, 0, nFieldIDLen);
+                Array.Copy(fds.Data, nIdx0 + 1, abFieldID, 0, nFieldIDLen);
                 Array.Copy(fds.Data, nIdx1 + 1, abFieldData, 0, nFieldDataLen);
 
                 // Resume at the terminator, so the next call finds its 30 marker there directly
@@ -174,7 +174,7 @@ namespace GALSATO.MarketServer.Core
                 }
                 nIdx2 = nIdx1t;
 
-                // Unlike the byte-array overload, this skips the 30 marker, so the same bytes give
+                // Like the byte-array overload, this skips the 30 marker, so the same bytes give
                 // an ID of "AB" and data of "xy".
                 strFieldID = MarketServerCore.MarketServerEncoding.GetString(fds.Data, nIdx0 + 1, nIdx1 - nIdx0 - 1);
                 strFieldData = MarketServerCore.MarketServerEncoding.GetString(fds.Data, nIdx1 + 1, nIdx2 - nIdx1 - 1);
