@@ -41,7 +41,7 @@ namespace GALSATO.MarketServer.Core
                     // the body unchanged.
                     if (mtHeader.Request.StartsWith("NEWS-") || mtHeader.Request.StartsWith("SEARCH"))
                     {
-                        if(mtBody.m_listBody != null && mtBody.m_listBody.Count>0)
+                        if(mtBody != null && mtBody.m_listBody != null && mtBody.m_listBody.Count>0)
                         {
                             string sTag = "";
                             string sVal = "";
