@@ -150,7 +150,7 @@ namespace GALSATO.MarketServer.Core
 
                   if (nstx == -1)
                   {
-                        uBytesToDisgard = m_uBytesInReceiveBuffer - ulParsed + 1;
+                        uBytesToDisgard = m_uBytesInReceiveBuffer - ulParsed;
                      if (OnErrorParsed != null)
                      {
                         byte[] bad = new byte[uBytesToDisgard];
@@ -168,7 +168,7 @@ namespace GALSATO.MarketServer.Core
                      }
 
                      ulParsed += uBytesToDisgard;
-                     uiMessageEnd = ulParsed;
+                     uiMessageEnd = ulParsed - 1;
 
 
                   }
@@ -219,7 +219,7 @@ namespace GALSATO.MarketServer.Core
                      }
 
                      ulParsed += uBytesToDisgard;
-                     uiMessageEnd = ulParsed;
+                     uiMessageEnd = ulParsed - 1;
                      continue;
                   }
 
@@ -354,9 +354,9 @@ namespace GALSATO.MarketServer.Core
             log.Error("MarketTalkParser:ProcessMTMessage:Exception:" + ex.Message, ex, Component.None);
          }
 
-         // The buffer is compacted only when at least one frame was parsed; when none was, all
-         // buffered bytes are kept for the next call.
-         if (usMessagesParsed != 0)
+         // The buffer is compacted when at least one frame was parsed or bytes were discarded;
+         // otherwise all buffered bytes are kept for the next call.
+         if (usMessagesParsed != 0 || ulParsed != 0)
          {
             // We parsed out some messages leaving some extra bytes at the end
             // of the buffer - copy these down leaving only the extra bytes in the buffer

@@ -264,5 +264,27 @@ namespace MarketManager.Tests.MarketServer
             GALSATO.MarketServer.Core.Contributions.ContributionParameters cp = new GALSATO.MarketServer.Core.Contributions.ContributionParameters("fmt=quote;sectype=1");
             Assert.NotNull(permissions.IsSessionPermissioned("MY42", "OTC", cp));
         }
+
+        [Fact]
+        public void AFrameThatFollowsDiscardedBytesInTheSameReadIsStillParsed()
+        {
+            MarketTalkBuilder mtb = new MarketTalkBuilder();
+            mtb.AddField(1, 3);
+            mtb.AddField(8, "SAP.ETR");
+            byte[] frame = new MarketTalk(mtb).AsBytes();
+            List<string> parsed = new List<string>();
+            MarketTalkParser parser = new MarketTalkParser("test", 4096, enumCompressionAlgorithm.None);
+            parser.OnMessageParsed += mt => parsed.Add(mt.Request);
+
+            // A whole frame, two stray bytes ending in ETX, then the first half of the next frame.
+            List<byte> first = new List<byte>(frame);
+            first.AddRange(new byte[] { (byte)'x', 0x03 });
+            first.AddRange(new List<byte>(frame).GetRange(0, 5));
+            byte[] rest = new List<byte>(frame).GetRange(5, frame.Length - 5).ToArray();
+            Assert.True(parser.AddBytes(first.ToArray(), first.Count));
+            Assert.True(parser.AddBytes(rest, rest.Length));
+
+            Assert.Equal(new[] { "SAP.ETR", "SAP.ETR" }, parsed);
+        }
     }
 }
