@@ -293,7 +293,10 @@ namespace GALSATO.MarketServer.Core
                 // A full free count means the output ring is empty, and nothing to send is not an
                 // error. isWriting is cleared so that the next WriteDataToEndPoint or send
                 // completion can start a write.
-                if (m_actualRingSizeOut == m_RingSizeOutData || m_sockEndPoint == null )
+                // A send still in flight also returns here, because its completion starts the
+                // next write and outputBuffer must not be refilled before then.
+                if (m_actualRingSizeOut == m_RingSizeOutData || m_sockEndPoint == null
+                    || ( m_arSend != null && m_arSend.IsCompleted == false ) )
                 {
                     isWriting = false;
                     return false;
@@ -623,12 +626,20 @@ namespace GALSATO.MarketServer.Core
             lock ( m_lockOutBuffer )
             {
                 // If the data does not fit the free space, one send is started and the call waits
-                // up to about 200 ms for it to complete. The copy below then proceeds without
-                // checking the space again.
+                // up to about 200 ms for it to complete, then starts the next send. If the data
+                // still does not fit, nothing is copied and false is returned.
                 if (m_actualRingSizeOut < _data.Length )
                 {
                     // Wait for pending write Async operation to finish
                     Flush();            
+                    if (m_actualRingSizeOut < _data.Length)
+                    {
+                        StartWrite();
+                    }
+                    if (m_actualRingSizeOut < _data.Length)
+                    {
+                        return false;
+                    }
                 }
             }
 
