@@ -56,6 +56,7 @@ namespace GALSATO.MarketServer.Core
 			}
 			else
 			{
+				sw.Reset();
 				sw.Start();
 			}
 		}
