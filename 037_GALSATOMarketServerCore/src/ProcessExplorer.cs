@@ -543,6 +543,9 @@ namespace GALSATO.MarketServer.Core {
         private string OnAdminCommand_AdminCommand(AdminCommand cmd) {
             // Arguments are rejoined with single spaces. For example, ["sub", "status"] becomes
             // "sub status", which is then run as one admin command.
+            if (cmd.Args.Length == 0) {
+                return "<pe_admincommand><content><![CDATA[]]></content></pe_admincommand>";
+            }
             string adminCommand = cmd.Args[0];
             for (int i = 1; i < cmd.Args.Length; ++i) {
                 adminCommand = adminCommand + " " + cmd.Args[i];
