@@ -144,7 +144,7 @@ namespace GALSATO.MarketServer.Core
 			try
 			{
 				// Stop listener thread
-				if( m_threadListener != null && m_threadListener.IsAlive )
+				if( m_threadListener != null && m_threadListener.IsAlive && m_threadListener != Thread.CurrentThread )
 				{
 					m_threadListener.Abort();
 					m_threadListener = null;
@@ -190,9 +190,12 @@ namespace GALSATO.MarketServer.Core
 					try
 					{
 						// Accept incoming connections
-						m_sockClient = m_tcpl.AcceptSocket();
-						// A new accept replaces m_sockClient. The earlier client socket is not
-						// closed here.
+						Socket sockAccepted = m_tcpl.AcceptSocket();
+						// A new accept replaces m_sockClient. The earlier client and proxy sockets
+						// are closed first.
+						CloseConnection( new Socket[] { m_sockProxy, m_sockClient } );
+						m_sockProxy = null;
+						m_sockClient = sockAccepted;
 						log.Debug( "ProxyProxy accepting connection from " + m_sockClient.RemoteEndPoint.ToString() + " on port " + ListenerPort, Logging.Component.Core );
 					}
 					catch ( Exception e )
@@ -204,8 +207,8 @@ namespace GALSATO.MarketServer.Core
 						return;
 					}
 
-					// Any failure to accept or to connect calls Stop, which shuts down the whole
-					// listener, not just this one connection.
+					// A failure to accept calls Stop, which shuts down the whole listener. A failed
+					// connect only drops that one client.
 					if( m_sockClient == null )
 					{
 						// Error
@@ -237,8 +240,7 @@ namespace GALSATO.MarketServer.Core
 							m_sockClient = null;
 						}
 
-						Stop();
-						return;
+						continue;
 					}
 
 
@@ -277,7 +279,7 @@ namespace GALSATO.MarketServer.Core
 		{
 			try
 			{
-				m_sockProxy.BeginReceive( m_bytesProxyReadBuffer, 0, m_bytesProxyReadBuffer.Length, SocketFlags.None, m_callbackOnProxyRead, null);
+				m_sockProxy.BeginReceive( m_bytesProxyReadBuffer, 0, m_bytesProxyReadBuffer.Length, SocketFlags.None, m_callbackOnProxyRead, new Socket[] { m_sockProxy, m_sockClient } );
 			}
 			catch ( Exception e )
 			{
@@ -291,14 +293,16 @@ namespace GALSATO.MarketServer.Core
 			bool fDead = false;
 			int nBytesRead = 0; 
 
+			Socket[] pair = (Socket[])ar.AsyncState;
+
 			try
 			{
-				nBytesRead = m_sockProxy.EndReceive( ar );
+				nBytesRead = pair[0].EndReceive( ar );
 				if( nBytesRead > 0 )
 				{
 					// Sends synchronously from the shared buffer. The next receive is only posted
 					// after Send returns, so the buffer is not overwritten while in use.
-					m_sockClient.Send( m_bytesProxyReadBuffer, 0, nBytesRead, SocketFlags.None );
+					pair[1].Send( m_bytesProxyReadBuffer, 0, nBytesRead, SocketFlags.None );
 				}
 				else
 				{
@@ -311,11 +315,12 @@ namespace GALSATO.MarketServer.Core
 				fDead = true;
 			}
 
-			// A closed or failed connection just stops this read chain. Neither socket is closed
-			// here.
+			// A closed or failed connection stops this read chain and closes both sockets of
+			// the pair.
 			if ( fDead == true )
 			{
 				// Closed
+				CloseConnection( pair );
 				return;
 			}
 
@@ -329,7 +334,8 @@ namespace GALSATO.MarketServer.Core
 			{
 				// After the confirmation text is seen, no further proxy read is posted. Any data
 				// the proxy sends after that is not forwarded to the client.
-				StartProxyRead();
+				if ( pair[0] == m_sockProxy )
+					StartProxyRead();
 			}
 			else
 			{
@@ -341,7 +347,7 @@ namespace GALSATO.MarketServer.Core
 		{
 			try
 			{
-				m_sockClient.BeginReceive( m_bytesClientReadBuffer, 0, m_bytesClientReadBuffer.Length, SocketFlags.None, m_callbackOnClientRead, null);
+				m_sockClient.BeginReceive( m_bytesClientReadBuffer, 0, m_bytesClientReadBuffer.Length, SocketFlags.None, m_callbackOnClientRead, new Socket[] { m_sockProxy, m_sockClient } );
 			}
 			catch ( Exception e )
 			{
@@ -355,12 +361,14 @@ namespace GALSATO.MarketServer.Core
 			bool fDead = false;
 			int nBytesRead = 0; 
 
+			Socket[] pair = (Socket[])ar.AsyncState;
+
 			try
 			{
-				nBytesRead = m_sockClient.EndReceive( ar );
+				nBytesRead = pair[1].EndReceive( ar );
 				if( nBytesRead > 0 )
 				{
-					m_sockProxy.Send( m_bytesClientReadBuffer, 0, nBytesRead, SocketFlags.None );
+					pair[0].Send( m_bytesClientReadBuffer, 0, nBytesRead, SocketFlags.None );
 				}
 				else
 				{
@@ -375,13 +383,24 @@ namespace GALSATO.MarketServer.Core
 
 			if ( fDead == true )
 			{
-				// Closed
+				// Closed. The proxy socket stays open: HTTPConnectSocket takes it over as the
+				// tunnel after StopProxy has closed the client socket.
 				return;
 			}
 
 			// Posts the next receive only after forwarding, so client data reaches the proxy in
 			// the order it arrived.
-			StartClientRead();
+			if ( pair[1] == m_sockClient )
+				StartClientRead();
+		}
+
+		private void CloseConnection( Socket[] pair )
+		{
+			foreach ( Socket sock in pair )
+			{
+				if ( sock != null )
+					sock.Close();
+			}
 		}
 
 		public Socket ProxySocket
