@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using System.Collections.Generic;
+using GALSATO.MarketServer.Core.Logging;
 
 namespace GALSATO.MarketServer.Core.RequestRouting
 {
@@ -11,6 +12,7 @@ namespace GALSATO.MarketServer.Core.RequestRouting
         public string Name;
         public List<ExchangeTableEntry> Entries;
         public int DefaultQuality;
+        private static ILog log = LoggerFactory.GetLogger("ExchangeTable");
         
         public ExchangeTable(string _name, string _strExchangeTable)
         {
@@ -19,8 +21,8 @@ namespace GALSATO.MarketServer.Core.RequestRouting
             // The quality stays 0 and is never changed in this class.
             DefaultQuality = 0; // unsupported
 
-            // Any parse error, a missing attribute or a non-numeric quality stops loading
-            // silently; entries added before the error are kept.
+            // A parse error is logged and leaves the table empty; an entry with a missing
+            // attribute or a non-numeric quality is logged and skipped, and the others load.
             try
             {
                 XmlDocument xmlDoc = new XmlDocument();
@@ -31,6 +33,8 @@ namespace GALSATO.MarketServer.Core.RequestRouting
                 {
                     foreach (XmlNode n in xmnlDocList)
                     {
+                        try
+                        {
                         // Retrieve exchange id and quality for each entry
                         string sExchange = n.Attributes["id"].InnerText;
 
@@ -40,12 +44,17 @@ namespace GALSATO.MarketServer.Core.RequestRouting
                         e.Exchange = sExchange;
                         e.Quality = Convert.ToInt32(sQuality);
                         AddEntry(e);
+                        }
+                        catch (Exception ex)
+                        {
+                            log.Error("Exchange table " + Name + " : entry skipped : " + n.OuterXml + " : " + ex.Message, ex, Component.None);
+                        }
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                log.Error("Exchange table " + Name + " : not loaded : " + ex.Message, ex, Component.None);
             }
         }
 
