@@ -40,7 +40,11 @@ namespace MarketServerStandIn
             string strPath = Path.Combine(Folder, strFile);
             if (!File.Exists(strPath))
                 yield break;
-            foreach (string strLine in File.ReadAllLines(strPath, Encoding.UTF8))
+            // Read while a test may append to the file, so its writes are not refused.
+            string strText;
+            using (StreamReader reader = new StreamReader(new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), Encoding.UTF8))
+                strText = reader.ReadToEnd();
+            foreach (string strLine in strText.Split('\n'))
             {
                 string s = strLine.Trim();
                 if (s.Length > 0 && !s.StartsWith("#"))
@@ -101,6 +105,9 @@ namespace MarketServerStandIn
         /// Reads the instruments file again if it was written since the last reading; returns the
         /// fields whose values changed (or were added), by symbol.
         /// </summary>
+        // One reading at a time: the update timer and a request both reload, and a request must not
+        // be answered from the old instruments while the timer is still reading the new file.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public Dictionary<string, List<KeyValuePair<string, string>>> ReloadInstruments()
         {
             Dictionary<string, List<KeyValuePair<string, string>>> changes = new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
