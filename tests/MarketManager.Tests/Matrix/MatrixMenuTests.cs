@@ -69,11 +69,13 @@ namespace MarketManager.Tests.Matrix
                     Assert.Equal(symbols, new[] { table.Columns[0].Instrument, table.Columns[1].Instrument });
                     Assert.Equal(symbols, new[] { table.Rows[0].Instrument, table.Rows[1].Instrument });
                     Func<int, int, Field> value = (row, column) => table.Rows[row].Cells[table.Columns[column]].Value as Field;
-                    MainFormTests.Pump(() => value(0, 1) != null && value(0, 1).HasValidValue && value(1, 0) != null && value(1, 0).HasValidValue);
+                    // Without a ticker (78) or market symbol (96) in the data, the headers name the instruments
+                    // (after two answers: 78 empty, then 96 empty).
+                    Func<string> header = () => table.HeaderRows[0].Cells[table.Columns[1]].GetCellText();
+                    MainFormTests.Pump(() => value(0, 1) != null && value(0, 1).HasValidValue && value(1, 0) != null && value(1, 0).HasValidValue && header() == "BMW.ETR");
                     Assert.Equal(0.8, value(0, 1).DoubleValue, 6);
                     Assert.Equal(0.8, value(1, 0).DoubleValue, 6);
-                    // Without a ticker (78) or market symbol (96) in the data, the headers name the instruments.
-                    Assert.Equal("BMW.ETR", table.HeaderRows[0].Cells[table.Columns[1]].GetCellText());
+                    Assert.Equal("BMW.ETR", header());
 
                     string[] tools = { "CONFIGURATION", "AUTOSIZE_COLUMNS", "DEFINE_AS_BOOKMARK", "PRINT" };
                     AssertMenu(container, table.Rows[0].Cells[table.Columns[1]], "PM_CORRELATION_MATRIX", tools);
