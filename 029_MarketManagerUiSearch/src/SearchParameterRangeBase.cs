@@ -256,10 +256,6 @@ namespace MarketManager.Ui.Search
                     {
                         return SearchParameterValueValidation.MissingFieldSelection;
                     }
-                    if (this.FieldIndex > -1 && (value.HigherValue == null && value.LowerValue == null))
-                    {
-                        return SearchParameterValueValidation.Empty;
-                    }
                     return SearchParameterValueValidation.Empty;
                 }
             }

@@ -62,12 +62,7 @@ namespace GALSATO.MarketServer.Core
 				IsAvailable = true;
 				log.Info("HighResolutionDateTime is available on this machine and will be used!");
 			}
-			catch (EntryPointNotFoundException)
-			{
-				IsAvailable = false;
-				log.Warn("HighResolutionDateTime is not available on this machine!");
-			}
-			catch (DllNotFoundException)
+			catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
 			{
 				IsAvailable = false;
 				log.Warn("HighResolutionDateTime is not available on this machine!");
