@@ -245,6 +245,11 @@ namespace GALSATO.MarketServer.Core
             return attr.InnerText;
         }
 
+        private static string XmlEscape(object _value)
+        {
+            return _value == null ? null : System.Security.SecurityElement.Escape(_value.ToString());
+        }
+
 
         /// <summary>
         /// Marks every held event as committed or not; this mutates the UsageEvent objects
@@ -458,11 +463,11 @@ namespace GALSATO.MarketServer.Core
             sb.AppendLine("<" + "?xml version=\"1.0\" encoding=\"UTF-8\"?" + ">");
             sb.AppendLine("<UsageReport reporttype=\"" + strReportType + "\" reportid=\"" + ReportID + "\">");
             sb.AppendLine("<ReportMeta>");
-            sb.AppendLine("<Meta name=\"Source\" value=\"" + m_source + "\"/>");
-            sb.AppendLine("<Meta name=\"UserID\" value=\"" + m_userID + "\"/>");
+            sb.AppendLine("<Meta name=\"Source\" value=\"" + XmlEscape(m_source) + "\"/>");
+            sb.AppendLine("<Meta name=\"UserID\" value=\"" + XmlEscape(m_userID) + "\"/>");
             sb.AppendLine("<Meta name=\"Status\" value=\"partial_finalized\"/>");
-            sb.AppendLine("<Meta name=\"GUID\" value=\"" + m_guid + "\"/>");
-            sb.AppendLine("<Meta name=\"UserType\" value=\"" + m_userType + "\"/>");
+            sb.AppendLine("<Meta name=\"GUID\" value=\"" + XmlEscape(m_guid) + "\"/>");
+            sb.AppendLine("<Meta name=\"UserType\" value=\"" + XmlEscape(m_userType) + "\"/>");
             sb.AppendLine("<Meta name=\"ReportIntervalStart\" value=\"" + strStart + "\"/>");
             sb.AppendLine("<Meta name=\"ReportIntervalEnd\" value=\"" + strEnd + "\"/>");
 
@@ -482,7 +487,7 @@ namespace GALSATO.MarketServer.Core
                     {
                         UsageEvent ev = m_dictSelectors[key];
 
-                        sb.AppendLine("<Selector value=\"" + ev.Selector + "\" quality=\"" + ev.Quality + "\" />");
+                        sb.AppendLine("<Selector value=\"" + XmlEscape(ev.Selector) + "\" quality=\"" + XmlEscape(ev.Quality) + "\" />");
                         nDumped++;
                         alKeys.Add(key);
 
@@ -506,8 +511,8 @@ namespace GALSATO.MarketServer.Core
             }
 
 
-            // Unlike the selector list, this list and the following ones are read and trimmed
-            // without taking their lock.
+            // Like the selector list, this list and the following ones are read and trimmed
+            // under their lock.
             if (m_dictSymbols.Count > 0 && nDumped < _nMax)
             {
                 ArrayList alKeys = new ArrayList();
@@ -515,11 +520,13 @@ namespace GALSATO.MarketServer.Core
                 sb.AppendLine("<ReportElement type=\"SymbolList\">");
                 sb.AppendLine("<SymbolList>");
 
+                lock (m_dictSymbols)
+                {
                 foreach (string key in m_dictSymbols.Keys)
                 {
                     UsageEvent ev = m_dictSymbols[key];
 
-                    sb.AppendLine("<Symbol value=\"" + ev.Symbol + "\" selector=\"" + ev.Selector + "\" quality=\"" + ev.Quality + "\" />");
+                    sb.AppendLine("<Symbol value=\"" + XmlEscape(ev.Symbol) + "\" selector=\"" + XmlEscape(ev.Selector) + "\" quality=\"" + XmlEscape(ev.Quality) + "\" />");
                     nDumped++;
                     alKeys.Add(key);
 
@@ -531,6 +538,7 @@ namespace GALSATO.MarketServer.Core
                 {
                     m_dictSymbols.Remove(key);
                     m_usEventCount--;
+                }
                 }
 
                 sb.AppendLine("</SymbolList>");
@@ -544,11 +552,13 @@ namespace GALSATO.MarketServer.Core
                 sb.AppendLine("<ReportElement type=\"PageList\">");
                 sb.AppendLine("<PageList>");
 
+                lock (m_dictPages)
+                {
                 foreach (string key in m_dictPages.Keys)
                 {
                     UsageEvent ev = m_dictPages[key];
 
-                    sb.AppendLine("<Symbol value=\"" + ev.Symbol + "\" selector=\"" + ev.Selector + "\" />");
+                    sb.AppendLine("<Symbol value=\"" + XmlEscape(ev.Symbol) + "\" selector=\"" + XmlEscape(ev.Selector) + "\" />");
                     nDumped++;
                     alKeys.Add(key);
 
@@ -560,6 +570,7 @@ namespace GALSATO.MarketServer.Core
                 {
                     m_dictPages.Remove(key);
                     m_usEventCount--;
+                }
                 }
 
 
@@ -574,11 +585,13 @@ namespace GALSATO.MarketServer.Core
                 sb.AppendLine("<ReportElement type=\"Statistics\">");
                 sb.AppendLine("<Statistics>");
 
+                lock (m_dictStatistics)
+                {
                 foreach (string key in m_dictStatistics.Keys)
                 {
                     UsageEvent ev = m_dictStatistics[key];
 
-                    sb.AppendLine("<s name=\"" + ev.Name + "\" value=\"" + ev.Value + "\" />");
+                    sb.AppendLine("<s name=\"" + XmlEscape(ev.Name) + "\" value=\"" + XmlEscape(ev.Value) + "\" />");
                     nDumped++;
                     alKeys.Add(key);
 
@@ -590,6 +603,7 @@ namespace GALSATO.MarketServer.Core
                 {
                     m_dictStatistics.Remove(key);
                     m_usEventCount--;
+                }
                 }
 
 
@@ -651,13 +665,13 @@ namespace GALSATO.MarketServer.Core
             sb.AppendLine("<" + "?xml version=\"1.0\" encoding=\"UTF-8\"?" + ">");
             sb.AppendLine("<UsageReport reporttype=\"" + strReportType + "\" reportid=\"" + ReportID + "\">");
             sb.AppendLine("<ReportMeta>");
-            sb.AppendLine("<Meta name=\"Source\" value=\"" + m_source + "\"/>");
-            sb.AppendLine("<Meta name=\"UserID\" value=\"" + m_userID + "\"/>");
+            sb.AppendLine("<Meta name=\"Source\" value=\"" + XmlEscape(m_source) + "\"/>");
+            sb.AppendLine("<Meta name=\"UserID\" value=\"" + XmlEscape(m_userID) + "\"/>");
             // Unlike the partial dump, the current m_Status is written here, using the enum names
             // the loading constructor parses.
             sb.AppendLine("<Meta name=\"Status\" value=\"" + m_Status.ToString() + "\"/>");
-            sb.AppendLine("<Meta name=\"GUID\" value=\"" + m_guid + "\"/>");
-            sb.AppendLine("<Meta name=\"UserType\" value=\"" + m_userType + "\"/>");
+            sb.AppendLine("<Meta name=\"GUID\" value=\"" + XmlEscape(m_guid) + "\"/>");
+            sb.AppendLine("<Meta name=\"UserType\" value=\"" + XmlEscape(m_userType) + "\"/>");
             sb.AppendLine("<Meta name=\"ReportIntervalStart\" value=\"" + strStart + "\"/>");
             sb.AppendLine("<Meta name=\"ReportIntervalEnd\" value=\"" + strEnd + "\"/>");
 
@@ -677,12 +691,12 @@ namespace GALSATO.MarketServer.Core
                         {
                             if (!ev.Commited)
                             {
-                                sb.AppendLine("<Selector value=\"" + ev.Selector + "\" quality=\"" + ev.Quality + "\" />");
+                                sb.AppendLine("<Selector value=\"" + XmlEscape(ev.Selector) + "\" quality=\"" + XmlEscape(ev.Quality) + "\" />");
                             }
                         }
                         else
                         {
-                            sb.AppendLine("<Selector value=\"" + ev.Selector + "\" quality=\"" + ev.Quality + "\" />");
+                            sb.AppendLine("<Selector value=\"" + XmlEscape(ev.Selector) + "\" quality=\"" + XmlEscape(ev.Quality) + "\" />");
                         }
                         
                     }
@@ -707,12 +721,12 @@ namespace GALSATO.MarketServer.Core
                         {
                             if (!ev.Commited)
                             {
-                                sb.AppendLine("<Symbol value=\"" + ev.Symbol + "\" selector=\"" + ev.Selector + "\" quality=\"" + ev.Quality + "\" />");
+                                sb.AppendLine("<Symbol value=\"" + XmlEscape(ev.Symbol) + "\" selector=\"" + XmlEscape(ev.Selector) + "\" quality=\"" + XmlEscape(ev.Quality) + "\" />");
                             }
                         }
                         else
                         {
-                            sb.AppendLine("<Symbol value=\"" + ev.Symbol + "\" selector=\"" + ev.Selector + "\" quality=\"" + ev.Quality + "\" />");
+                            sb.AppendLine("<Symbol value=\"" + XmlEscape(ev.Symbol) + "\" selector=\"" + XmlEscape(ev.Selector) + "\" quality=\"" + XmlEscape(ev.Quality) + "\" />");
                         }
                     
                     }
@@ -736,12 +750,12 @@ namespace GALSATO.MarketServer.Core
                         {
                             if (!ev.Commited)
                             {
-                                sb.AppendLine("<Symbol value=\"" + ev.Symbol + "\" selector=\"" + ev.Selector + "\" />");
+                                sb.AppendLine("<Symbol value=\"" + XmlEscape(ev.Symbol) + "\" selector=\"" + XmlEscape(ev.Selector) + "\" />");
                             }
                         }
                         else
                         {
-                            sb.AppendLine("<Symbol value=\"" + ev.Symbol + "\" selector=\"" + ev.Selector + "\" />");
+                            sb.AppendLine("<Symbol value=\"" + XmlEscape(ev.Symbol) + "\" selector=\"" + XmlEscape(ev.Selector) + "\" />");
                         }
                     }
                 }
@@ -763,12 +777,12 @@ namespace GALSATO.MarketServer.Core
                         {
                             if (!ev.Commited)
                             {
-                                sb.AppendLine("<s name=\"" + ev.Name + "\" value=\"" + ev.Value + "\" />");
+                                sb.AppendLine("<s name=\"" + XmlEscape(ev.Name) + "\" value=\"" + XmlEscape(ev.Value) + "\" />");
                             }
                         }
                         else
                         {
-                            sb.AppendLine("<s name=\"" + ev.Name + "\" value=\"" + ev.Value + "\" />");
+                            sb.AppendLine("<s name=\"" + XmlEscape(ev.Name) + "\" value=\"" + XmlEscape(ev.Value) + "\" />");
                         }
                     }
                 }
