@@ -353,7 +353,12 @@ namespace GALSATO.MarketServer.Core
                 return;
             }
 
-            LinkedListNode<MarketServerRequestID> e = this.Subscribers.First;
+            LinkedListNode<MarketServerRequestID> e;
+            lock (this.m_Subscribers)
+            {
+                e = new LinkedList<MarketServerRequestID>(this.m_Subscribers).First;
+            }
+
             while (e != null)
             {
                 MarketServerRequestID rid = e.Value; // deference so we don't repeat it.
@@ -452,7 +457,12 @@ namespace GALSATO.MarketServer.Core
                 this.m_ulUpdateCount++;
             }
 
-            LinkedListNode<MarketServerRequestID> e = this.Subscribers.First;
+            LinkedListNode<MarketServerRequestID> e;
+            lock (this.m_Subscribers)
+            {
+                e = new LinkedList<MarketServerRequestID>(this.m_Subscribers).First;
+            }
+
             while (e != null)
             {
                 // Deference the object. We need to access it several times and it will help with debugging too.
@@ -547,7 +557,13 @@ namespace GALSATO.MarketServer.Core
             this.RequestStatus = msStatus.Status;
             this.RequestStatusMessage = msStatus.StatusMessage;
 
-            foreach (MarketServerRequestID rid in this.Subscribers)
+            List<MarketServerRequestID> subscribers;
+            lock (this.m_Subscribers)
+            {
+                subscribers = new List<MarketServerRequestID>(this.m_Subscribers);
+            }
+
+            foreach (MarketServerRequestID rid in subscribers)
             {
                 try
                 {
@@ -619,7 +635,7 @@ namespace GALSATO.MarketServer.Core
                 // A null recap means nothing to send; the cache hit count is raised only when a
                 // recap was produced or its delivery threw.
                 MarketTalk mtRecap = this.m_MyDataCache.GenerateRecap(rid, nServiceID);
-                if (mtRecap != null)
+                if (mtRecap != null && rid.Subscriber != null)
                 {
                     rid.Subscriber.OnPublishDataUpdate(rid, mtRecap);
                 }
@@ -630,7 +646,7 @@ namespace GALSATO.MarketServer.Core
             }
             catch (Exception ex)
             {
-                log.Error("WLE.GenerateRecap Exception : " + rid.UniqueKey + " Subscriber: " + (rid.Subscriber.GetCredentials() == null ? "unknown" : rid.Subscriber.GetCredentials().User) + ": " + ex.Message, ex, Component.Core);
+                log.Error("WLE.GenerateRecap Exception : " + rid.UniqueKey + " Subscriber: " + (rid.Subscriber == null || rid.Subscriber.GetCredentials() == null ? "unknown" : rid.Subscriber.GetCredentials().User) + ": " + ex.Message, ex, Component.Core);
             }
 
             this.m_ulCacheHits++;
@@ -659,7 +675,7 @@ namespace GALSATO.MarketServer.Core
             try
             {
                 MarketTalk mtRecap = this.m_MyDataCache.GenerateRecap(rid, nServiceID);
-                if (mtRecap != null)
+                if (mtRecap != null && rid.Subscriber != null)
                 {
                     // The recap is sent with message type 63 through the broadcast path instead of
                     // the point-to-point update path.
@@ -673,7 +689,7 @@ namespace GALSATO.MarketServer.Core
             }
             catch (Exception ex)
             {
-                log.Error("WLE.RecapBroadcastCache Exception : " + rid.UniqueKey + " Subscriber: " + (rid.Subscriber.GetCredentials() == null ? "unknown" : rid.Subscriber.GetCredentials().User) + ": " + ex.Message, ex, Component.Core);
+                log.Error("WLE.RecapBroadcastCache Exception : " + rid.UniqueKey + " Subscriber: " + (rid.Subscriber == null || rid.Subscriber.GetCredentials() == null ? "unknown" : rid.Subscriber.GetCredentials().User) + ": " + ex.Message, ex, Component.Core);
             }
 
             this.m_ulCacheHits++;
