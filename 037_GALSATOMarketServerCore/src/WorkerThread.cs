@@ -116,15 +116,16 @@ namespace GALSATO.MarketServer.Core
             // RemoveWorkerThreadEventCallback.
             this.m_nLoadFactor += nLoadFactor;
 
+            int nJobId = Interlocked.Increment(ref m_assignedTimerID) - 1;
             lock (this.m_objectLock)
             {
-                WorkerThreadJob j = new WorkerThreadJob(strName, m_assignedTimerID, interval, nLoadFactor, cb);
+                WorkerThreadJob j = new WorkerThreadJob(strName, nJobId, interval, nLoadFactor, cb);
                 this.m_listJobs.AddLast(j);
             }
 
-            // The id is read and incremented after the lock is released, so the returned value
-            // matches the job only when no other call runs at the same time.
-            return m_assignedTimerID++;
+            // The id is taken atomically before the job is added, so the returned value
+            // matches the job even when other calls run at the same time.
+            return nJobId;
         }
 
         /// <summary>The remove worker thread event callback.</summary>
