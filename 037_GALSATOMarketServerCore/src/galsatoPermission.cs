@@ -147,6 +147,8 @@ namespace GALSATO.MarketServer.Core
                             Selector = System.Convert.ToUInt32(str);
                             string strQuality = strPermissioning.Substring(qual + 1);
                             m_usQuality = System.Convert.ToUInt16(strQuality);
+                            if (Selector == VWDPERM_ALLPERM)
+                                m_fAllPerm = true;
                         }
                         else
                         {
