@@ -482,11 +482,13 @@ namespace GALSATO.MarketServer.Core
                         }
                     }
 
+                }
+
                     //////////////////
                     //Functions
 
 
-                    XmlNodeList nodeFunctions = nodeService.SelectNodes(strXPathFunctions);
+                    XmlNodeList nodeFunctions = docToLoadFrom.SelectNodes(strXPathFunctions);
                     foreach (XmlElement nodeFunction in nodeFunctions)
                     {
                         XmlNodeList nodeSelectors1 = nodeFunction.SelectNodes(strXPathSelectors);
@@ -510,7 +512,7 @@ namespace GALSATO.MarketServer.Core
 
                     ////////////////////
                     // Products
-                    XmlNodeList nodeProducts = nodeService.SelectNodes(strXPathProducts);
+                    XmlNodeList nodeProducts = docToLoadFrom.SelectNodes(strXPathProducts);
                     foreach (XmlElement nodeProduct in nodeProducts)
                     {
                         XmlNodeList nodeSelectors2 = nodeProduct.SelectNodes(strXPathSelectors);
@@ -530,7 +532,6 @@ namespace GALSATO.MarketServer.Core
                             }
                         }
                     }
-                }
 
                 /////////////////////
                 // entity
