@@ -699,7 +699,15 @@ namespace GALSATO.MarketServer.Core
                     // m_htPermissionedTerminals.
                     if(m_fPreCachePermissions == false)
                     {
-                        galsatoTerminalPerms = LoadCacheClientPermissioningDocument(strUser, m_MyPermissionGroups.First.Value);
+                        try
+                        {
+                            galsatoTerminalPerms = LoadCacheClientPermissioningDocument(strUser, m_MyPermissionGroups.First.Value);
+                        }
+                        catch(System.Exception exp)
+                        {
+                            log.Error("Failed to load permissions for user '" + strUser + ": " + exp.Message, exp, GALSATO.MarketServer.Core.Logging.Component.None);
+                            galsatoTerminalPerms = null;
+                        }
                     }
                     else
                     {
@@ -1348,13 +1356,18 @@ namespace GALSATO.MarketServer.Core
                         galsatoTerminalPermissions galsatoTerminalPerms = new galsatoTerminalPermissions();
 
                         string strXML = (string)o;
-                        galsatoTerminalPerms.SetXml(strXML);
-
-                        m_CachedTerminalIndex[strUser] = galsatoTerminalPerms;
-
-                        if(OnPermissionsChanged != null)
+                        if(galsatoTerminalPerms.SetXml(strXML))
                         {
-                            OnPermissionsChanged(strUser, true);
+                            m_CachedTerminalIndex[strUser] = galsatoTerminalPerms;
+
+                            if(OnPermissionsChanged != null)
+                            {
+                                OnPermissionsChanged(strUser, true);
+                            }
+                        }
+                        else if(OnPermissionsChanged != null)
+                        {
+                            OnPermissionsChanged(strUser, false);
                         }
                     }
                 }
