@@ -148,10 +148,8 @@ namespace GALSATO.MarketServer.Core
             if (array.Length - arrayIndex < Count)
                 throw new ArgumentException("Argument_InvalidOffLen");
 
-            // The enumerator yields node values, not nodes, so this cast throws
-            // InvalidCastException unless the stored values are themselves MSLinkedListNode
-            // objects.
-            foreach (MSLinkedListNode nd in this)
+            // The enumerator yields node values, not nodes, so the values are copied.
+            foreach (Object nd in this)
                 array.SetValue(nd, arrayIndex++);
         }
 
@@ -226,14 +224,17 @@ namespace GALSATO.MarketServer.Core
         }
 
         /// <summary>
-        /// Takes no lock, and nodes already handed out keep their links and owner, so they can
+        /// Takes the list lock; nodes already handed out keep their links and owner, so they can
         /// still be passed to RemoveNode afterwards.
         /// </summary>
         public void Clear()
         {
-            m_Count    = 0;
-            m_Head     = null;
-            m_Tail     = null;
+            lock (SyncRoot)
+            {
+                m_Count    = 0;
+                m_Head     = null;
+                m_Tail     = null;
+            }
         }
 
         public bool Contains(Object Value)
