@@ -220,7 +220,7 @@ namespace GALSATO.MarketServer.MSASubscriber
             //
             // first check if this is an admin request
             //
-            if (m_ridAdminServer.Request == requestID.Request)
+            if (m_ridAdminServer != null && m_ridAdminServer.Request == requestID.Request)
 			{
 				// this update was for our admin request
 				string strID = msUpdate.Body.GetField("ADMINREQUESTID", "");
