@@ -95,7 +95,7 @@ namespace GALSATO.MarketServer.MSASubscriber
                 // The session must match a permission rule for this instrument, exchange and
                 // parameter set before any request is sent, so refused sessions never reach the
                 // server.
-                PermissionRule pr = m_MyContributorPermissions.IsSessionPermissioned(strInstrument,strExchange, cp);
+                PermissionRule pr = (m_MyContributorPermissions == null) ? null : m_MyContributorPermissions.IsSessionPermissioned(strInstrument,strExchange, cp);
                 if (pr == null)
                 {
                     throw new MarketServerException("User " + MarketServerCore.Credentials.User + " Not Permissioned to contribute to [" + strInstrument + "]["+strExchange+"][" + strContributionSessionParameters + "]", -40);
