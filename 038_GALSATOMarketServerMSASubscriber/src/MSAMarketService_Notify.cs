@@ -149,7 +149,7 @@ namespace GALSATO.MarketServer.MSASubscriber
         {
 
 
-            if (m_ridPermissionsNotify.Request == requestID.Request)
+            if (m_ridPermissionsNotify != null && m_ridPermissionsNotify.Request == requestID.Request)
             {
                 string strNotifySubject = msUpdate.Body.GetField("NOTIFYDATA", "");
                 if (strNotifySubject.ToUpper() == m_msAPI.Credentials.m_strUser.ToUpper())
