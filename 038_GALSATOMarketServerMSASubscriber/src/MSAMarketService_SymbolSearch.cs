@@ -71,7 +71,7 @@ namespace GALSATO.MarketServer.MSASubscriber
 		}
 
 		/// <summary>
-		/// With "BASE,EXCH" or "BASE.EXCH" input, the query is base symbol wildcard OR exchange
+		/// With "BASE,EXCH" or "BASE.EXCH" input, the query is base symbol wildcard AND exchange
 		/// equal to EXCH; without a separator the whole symbol is searched with wildcards.
 		/// </summary>
 		public MarketServerRequestID QuickSymbolSearchRequest(string strSymbol, string strSecurityList, int nMaxResults, string strUserData)
@@ -100,7 +100,7 @@ namespace GALSATO.MarketServer.MSASubscriber
 
 				// Second criteria on KURSART for supporting symbols (like symbol,exchange)
 				MSASymbolSearchCriteria			criteria2 = new MSASymbolSearchCriteria("(EXCHANGE)");
-				criteria2.LogicalOperator = enumLogicalSearchOperator.Or;
+				criteria2.LogicalOperator = enumLogicalSearchOperator.And;
 				search.AddSearchCriteria( criteria2 );
 				
 				MSASymbolSearchElement elemKursart = new MSASymbolSearchElement( strExchange,
