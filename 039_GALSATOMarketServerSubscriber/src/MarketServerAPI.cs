@@ -186,15 +186,18 @@ namespace GALSATO.MarketServer.Subscriber
 			MarketServerCore.OnSystemEvent += m_MySystemEventDelegate;
 
 			// In the multithreaded model, InitialiseSystem runs on a background thread and Start
-			// continues without waiting for it. SetupAdminCommands below then reads
-			// m_ProviderManager and the service array while they may still be null or empty. An
-			// exception thrown on that thread is not caught by the caller of Start.
+			// waits for it before SetupAdminCommands below reads m_ProviderManager and the
+			// service array. An exception thrown on that thread is passed on to the caller of Start.
 			if (m_ThreadingModel == enumThreadingModel.MT_MULTITHREADED)
 			{
-				m_MainThread = new Thread( new ThreadStart(InitialiseSystem) );
+				Exception initError = null;
+				m_MainThread = new Thread( new ThreadStart(delegate { try { InitialiseSystem(); } catch (Exception e) { initError = e; } }) );
 				m_MainThread.IsBackground = true;
 				m_MainThread.Name = "MarketServerMain";
 				m_MainThread.Start();
+				m_MainThread.Join();
+				if (initError != null)
+					throw initError;
 			}
 			else
 			{
