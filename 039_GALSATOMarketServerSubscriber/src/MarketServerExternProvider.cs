@@ -278,9 +278,12 @@ namespace GALSATO.MarketServer.Subscriber
 			{
 				// Dropping the reference does not unload the plugin assembly, since
 				// Activator.CreateInstanceFrom loads it into the current AppDomain. m_fInitialised
-				// is left true, so a later Start returns early with no plugin.
+				// is cleared and the services removed, so a later Start loads the plugin again.
 				m_PlugInProvider=null;
 			}
+			m_fInitialised = false;
+			RemoveAllSubscriberService();
+			ProviderServices.Clear();
 
 			// unregister me from the status
 			try
@@ -340,8 +343,8 @@ namespace GALSATO.MarketServer.Subscriber
 
 			foreach (XmlElement xmlProviderServiceNode in xl)
 			{
-				// This can return null when the plugin refuses a service, and that null is then
-				// passed to both Add calls below.
+				// This can return null when the plugin refuses a service, and that service is
+				// then skipped.
 				MarketServerExternProviderService msePs = 
 					CreateMarketServerExternProviderService(Name, 
 															nNextServiceID++, 
@@ -349,8 +352,11 @@ namespace GALSATO.MarketServer.Subscriber
 
 				// CreateMarketServerExternProviderService has already added this service as a
 				// subscriber, so it is added a second time here.
-				AddSubscriberService(msePs);
-				AddProviderService(msePs);
+				if (msePs != null)
+				{
+					AddSubscriberService(msePs);
+					AddProviderService(msePs);
+				}
 			}
 
 			return true;
