@@ -1128,6 +1128,10 @@ namespace GALSATO.MarketServer.Subscriber
                     }
                 }
             }
+            if (xmlWatchListEntry == null)
+            {
+                return false;
+            }
             MarketServerRequestStatus  msStatusMessage = new MarketServerRequestStatus(msMessage);
 
             // An already-requested reply releases the request upstream and then tells subscribers
@@ -1246,6 +1250,10 @@ namespace GALSATO.MarketServer.Subscriber
 				}
 			}
 
+            if (xmlWatchListEntry == null)
+            {
+                return false;
+            }
             OnPublishDataUpdate(xmlWatchListEntry.PublishedRequestID, msMessage);
 			return true;
 		}
