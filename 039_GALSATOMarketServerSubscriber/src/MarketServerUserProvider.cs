@@ -287,7 +287,10 @@ namespace GALSATO.MarketServer.Subscriber
 
 		public override void OnMarketServerInitialised()
 		{
-			m_PlugInProvider.OnMarketServerInitialised();
+			if (m_PlugInProvider != null)
+			{
+				m_PlugInProvider.OnMarketServerInitialised();
+			}
 		}
 
 		public override bool Stop()
@@ -321,12 +324,15 @@ namespace GALSATO.MarketServer.Subscriber
         public override void SetupAdminCommands(string strSuperComponent)
         {
             base.SetupAdminCommands(strSuperComponent);
-			m_PlugInProvider.AdminSetupCommands(strSuperComponent);
+			if (m_PlugInProvider != null)
+			{
+				m_PlugInProvider.AdminSetupCommands(strSuperComponent);
+			}
         }
 		
 		public override string AdminGenStatus()
 		{
-			return m_PlugInProvider.AdminGenStatus();
+			return m_PlugInProvider == null ? base.AdminGenStatus() : m_PlugInProvider.AdminGenStatus();
 		}
 
 
@@ -342,6 +348,10 @@ namespace GALSATO.MarketServer.Subscriber
 			foreach(XmlElement provSvc in svcList)
 			{
 				MarketServerUserProviderService pps = CreateMarketServerUserProviderService(Name, nServiceID++, provSvc);
+				if (pps == null)
+				{
+					continue;
+				}
 
 				AddSubscriberService(pps);
 				base.AddProviderService(pps);
@@ -461,7 +471,9 @@ namespace GALSATO.MarketServer.Subscriber
 			// otherwise it joins the queue for the timer.
 			if(m_usMaxUpdateToSendPerSecond != 0)
 			{
-				if(m_usUpdatesThisSecond <= m_usMaxUpdateToSendPerSecond)
+				lock(m_lockUpdateQueue)
+				{
+				if(m_updateQueue.Count == 0 && m_usUpdatesThisSecond <= m_usMaxUpdateToSendPerSecond)
 				{
 					try
 					{
@@ -479,6 +491,7 @@ namespace GALSATO.MarketServer.Subscriber
 					{
 						m_updateQueue.AddLast(msMessage);
 					}
+				}
 				}
 			}
 			else
@@ -502,9 +515,9 @@ namespace GALSATO.MarketServer.Subscriber
 		/// </summary>
 		private void OnTimerProcessUpdates(object o, ElapsedEventArgs eea)
 		{
-			m_usUpdatesThisSecond = 0;
 			lock(m_lockUpdateQueue)
 			{
+				m_usUpdatesThisSecond = 0;
 				if(m_updateQueue.Count == 0)
 					return;
 
