@@ -201,6 +201,13 @@ namespace MarketManager.Tests.MarketServer
             Assert.Equal(1, found.Body.Count);
             Assert.Equal("BMW.ETR", found.Body.GetField("Symbol"));
             Assert.Equal("DE0005190003", found.Body.GetField("ISIN"));
+
+            // A symbol given with its exchange narrows the search to that exchange.
+            found = null;
+            Wait(() => search.QuickSymbolSearchRequest("BMW,ETR", "", 10, "s"));
+            Assert.NotNull(Wait(() => found));
+            Assert.Equal(1, found.Body.Count);
+            Assert.Equal("BMW.ETR", found.Body.GetField("Symbol"));
         }
 
         [Fact]
@@ -219,6 +226,31 @@ namespace MarketManager.Tests.MarketServer
             LogOn("alice", "secret", "Price");
             Assert.Equal(enumPermissionState.Permissioned, MarketServerCore.PermissioningSystem.IsFunctionPermissioned("2278"));
             Assert.Equal(enumPermissionState.NotPermissioned, MarketServerCore.PermissioningSystem.IsFunctionPermissioned("2169"));
+
+            // A document without data services still grants its functions.
+            galsatoTerminalPermissions functionsOnly = new galsatoTerminalPermissions();
+            Assert.True(functionsOnly.SetXml(
+@"<galsatoTerminal><Header><galsatoId>bob</galsatoId><Status>ACTIVE</Status><UserType>Standard</UserType></Header>
+  <galsatoPermissions><galsatoPermission type='Function' subtype='Funktion'><Selectors><Sel id='2278' name='usage'><mq qlt='1' mode='0'/></Sel></Selectors></galsatoPermission></galsatoPermissions>
+</galsatoTerminal>"));
+            Assert.Equal(enumPermissionState.Permissioned, functionsOnly.IsFunctionPermissioned(new galsatoPermission("2278")));
+        }
+
+        [Fact]
+        public void AUsageReportReadsBackFromBothItsDumpsWhenItsValuesHoldXmlCharacters()
+        {
+            UsageReport report = new UsageReport(UsageReport.enumUsageReportType.SUBSCRIBER, "Smith & Co", "MSAPI", "NotDefined", "MMF");
+            UsageEvent ev = new UsageEvent();
+            ev.CreateSymbolUsageEvent("M&A.ETR", "1", "1");
+            report.AddEvent(ev);
+
+            UsageReport full = new UsageReport(report.DumpAsXML());
+            Assert.Equal("Smith & Co", full.UserID);
+            Assert.True(full.Symbols.ContainsKey("M&A.ETR:1"));
+
+            UsageReport chunk = new UsageReport(report.DumpPartialXML(10));
+            Assert.Equal("Smith & Co", chunk.UserID);
+            Assert.True(chunk.Symbols.ContainsKey("M&A.ETR:1"));
         }
 
         [Fact]
