@@ -68,6 +68,8 @@ namespace MarketServerStandIn
             }
             catch (SocketException) { }
             catch (ObjectDisposedException) { }
+            // Stopped before the loop first waited for a client.
+            catch (InvalidOperationException) { }
         }
 
         /// <summary>
