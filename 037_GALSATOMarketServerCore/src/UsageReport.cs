@@ -245,9 +245,9 @@ namespace GALSATO.MarketServer.Core
             return attr.InnerText;
         }
 
-        private static string XmlEscape(object _value)
+        private static string XmlEscape(string _value)
         {
-            return _value == null ? null : System.Security.SecurityElement.Escape(_value.ToString());
+            return System.Security.SecurityElement.Escape(_value);
         }
 
 

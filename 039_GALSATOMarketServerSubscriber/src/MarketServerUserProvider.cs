@@ -487,10 +487,7 @@ namespace GALSATO.MarketServer.Subscriber
 				}
 				else
 				{
-					lock(m_lockUpdateQueue)
-					{
-						m_updateQueue.AddLast(msMessage);
-					}
+					m_updateQueue.AddLast(msMessage);
 				}
 				}
 			}
