@@ -84,7 +84,7 @@ namespace MarketManager.Tests.Pages
                         IndexPage page = Descendants(window).OfType<IndexPage>().Single();
                         Assert.Equal("DZ indices", host.WindowTitles[page]);
                         page.CopyPageDataToClipBoard();
-                        Assert.Equal(new[] { "DZ indices", "Euro Stoxx 50", "DAX" }, Clipboard.GetText().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
+                        Assert.Equal(new[] { "DZ indices", "Euro Stoxx 50", "DAX" }, ClipboardText().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
                     }
                 }
                 finally
@@ -135,7 +135,7 @@ namespace MarketManager.Tests.Pages
                         serving.Wait();
                         Descendants(window).OfType<IndexPage>().Single().CopyPageDataToClipBoard();
                         Assert.Equal(new[] { "DZ quotes", "Euro Stoxx 50  4890.12   +0.5%", "DAX            17800.50  -0.2%" },
-                            Clipboard.GetText().Split('\n').Select(l => l.TrimEnd()).Where(l => l != "").ToArray());
+                            ClipboardText().Split('\n').Select(l => l.TrimEnd()).Where(l => l != "").ToArray());
                     }
                 }
                 finally
@@ -143,6 +143,17 @@ namespace MarketManager.Tests.Pages
                     MainUi.Instance = null;
                 }
             }
+        }
+
+        /// <summary>
+        /// Mono's X11 clipboard waits 4 s for the display to list the formats and then reads as
+        /// empty, which a busy machine can exceed; the text is read again until it comes.
+        /// </summary>
+        internal static string ClipboardText()
+        {
+            string text = "";
+            MarketManager.Tests.Search.SearchWindowTests.Pump(() => (text = Clipboard.GetText()) != "");
+            return text;
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)

@@ -120,7 +120,7 @@ namespace MarketManager.Tests.Pages
                 Assert.Equal("Equities 100", host.WindowTitles[panel]);
 
                 Click(window, "CLIPBOARD");
-                Assert.Equal(page, Clipboard.GetText());
+                Assert.Equal(page, IndexPageTests.ClipboardText());
             });
         }
 
