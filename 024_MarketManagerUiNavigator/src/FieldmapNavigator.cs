@@ -173,12 +173,12 @@ namespace MarketManager.Ui.Navigator
 			{
 				try
 				{
-					var flag = true;
+					var showSecType = true;
 					if (secTypeFilters != null)
 					{
-						flag = secTypeFilters.Contains(fieldMetaType.Id);
+						showSecType = secTypeFilters.Contains(fieldMetaType.Id);
 					}
-					if (flag)
+					if (showSecType)
 					{
 						var ultraExplorerBarGroup = FIELDMAP_BAR.Groups.Add(fieldMetaType.Id.ToString(), fieldMetaType.DisplayName);
 						System.Drawing.Image image = null;

@@ -51,19 +51,18 @@ namespace MarketManager.Ui.Reporting
 
             // Column headers stay visible only when at least one column has a non-empty caption;
             // with repeatTableHeader they are hidden from the grid as well.
-            bool flag = true;
-            int num1 = this.reportingGrid.Columns.Count;
-            int num2 = this.reportingGrid.Rows.Count;
+            bool allCaptionsEmpty = true;
+            int rowCount = this.reportingGrid.Rows.Count;
             foreach (ReportGridColumn column in this.reportingGrid.Columns)
             {
                 if (!column.Caption.Equals(""))
                 {
-                    flag = false;
+                    allCaptionsEmpty = false;
                     break;
                 }
             }
 
-            if (flag)
+            if (allCaptionsEmpty)
             {
                 this.reportingGrid.ColumnHeadersVisible = false;
             }
@@ -106,7 +105,7 @@ namespace MarketManager.Ui.Reporting
 
             // With no data rows there is no row zero to take heights, widths or appearance from,
             // so the data table is left null.
-            if (num2 < 1)
+            if (rowCount < 1)
             {
                 return;
             }

@@ -2718,10 +2718,10 @@ namespace MarketManager.Ui.Search
             // Tab-changed events are suppressed while the panel is made visible, then the previous
             // setting is restored. Otherwise showing the panel could fire
             // SearchResultPanel_TabSelectedChangedHandler and start another search.
-            bool flag = _searchResultPanel.FireTabSelectedChangedEvent;
+            bool fireTabSelectedChangedEvent = _searchResultPanel.FireTabSelectedChangedEvent;
             _searchResultPanel.FireTabSelectedChangedEvent = false;
             _searchResultPanel.Visible = true;
-            _searchResultPanel.FireTabSelectedChangedEvent = flag;
+            _searchResultPanel.FireTabSelectedChangedEvent = fireTabSelectedChangedEvent;
 
             this.printHeaderInfo = null;
 

@@ -141,7 +141,7 @@ namespace MarketManager.Core.Util.Net
         {
             if (!SimpleMode)
             {
-                bool flag = false;
+                bool aliveFound = false;
 
                 int length = stati.Length;
 
@@ -149,11 +149,11 @@ namespace MarketManager.Core.Util.Net
                 {
                     WebResourceStatus status = stati[index];
 
-                    status.Update(flag);
+                    status.Update(aliveFound);
 
                     if (status.CurrentStatus.Status == WebResourceStatus.Status.Alive)
                     {
-                        flag = true;
+                        aliveFound = true;
                     }
                 }
             }
