@@ -91,10 +91,10 @@ namespace ObroVik.RTD
             if (disposing && !this.disposed)
             {
                 this.disposed = true;
-                int num = ADXTopicCollection.Topics.IndexOf(this);
-                if (num >= 0)
+                int topicIndex = ADXTopicCollection.Topics.IndexOf(this);
+                if (topicIndex >= 0)
                 {
-                    ADXTopicCollection.Topics.RemoveAt(num);
+                    ADXTopicCollection.Topics.RemoveAt(topicIndex);
                 }
                 // Every entry in nestedTopics is assumed to be an ADXRTDTopic. Any other entry
                 // makes the cast yield null, and the Dispose call then throws.
@@ -925,34 +925,34 @@ namespace ObroVik.RTD
             object result;
             if (this.RefreshData != null)
             {
-                object obj = this.RefreshData(this);
+                object newValue = this.RefreshData(this);
                 // The value counts as changed when exactly one of the old and new values is null,
                 // or when their runtime types differ, or when Equals reports a difference. As an
                 // example, an old value of 5 (int) and a new value of 5.0 (double) count as
                 // changed because the types differ, even though the numbers match.
                 if (this.oldValue == null)
                 {
-                    if (obj != null)
+                    if (newValue != null)
                     {
                         this.valueChanged = true;
                     }
                 }
-                else if (obj == null)
+                else if (newValue == null)
                 {
                     this.valueChanged = true;
                 }
-                else if (!obj.GetType().Equals(this.oldValue.GetType()))
+                else if (!newValue.GetType().Equals(this.oldValue.GetType()))
                 {
                     this.valueChanged = true;
                 }
-                else if (!obj.Equals(this.oldValue))
+                else if (!newValue.Equals(this.oldValue))
                 {
                     this.valueChanged = true;
                 }
                 // The new value is stored even when it is null, so the next call compares against
                 // it.
-                this.oldValue = obj;
-                result = obj;
+                this.oldValue = newValue;
+                result = newValue;
             }
             else
             {

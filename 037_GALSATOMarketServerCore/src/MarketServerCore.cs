@@ -256,7 +256,7 @@ namespace GALSATO.MarketServer.Core
             m_UniqueProcessID           = System.Diagnostics.Process.GetCurrentProcess().Id;
 
 			// Our Address (up to two IPv4 addresses)
-				int num = 0;
+				int addressCount = 0;
 				System.Net.IPHostEntry hostEntry = Dns.GetHostEntry( Dns.GetHostName());
 				foreach (IPAddress ip in hostEntry.AddressList) 
 				{
@@ -264,8 +264,8 @@ namespace GALSATO.MarketServer.Core
                     	continue;
 				
 				    m_MyIPAddress = m_MyIPAddress + ip.ToString() + ":";
-					++num;
-					if (num > 1)
+					++addressCount;
+					if (addressCount > 1)
 						break;
                 }
 

@@ -207,7 +207,6 @@ namespace MarketManager.Data.Fields
         {
             List<FieldCache.FieldCacheChange> list = new List<FieldCache.FieldCacheChange>();
             List<HistoricFieldProvider.HistoricRequest> userData = xmlInterfaceRequest.UserData;
-            int num = 0;
             string id = "";
             try
             {
@@ -249,7 +248,6 @@ namespace MarketManager.Data.Fields
                             list.Add(new FieldCache.FieldCacheChange(s, fieldId, value, Field.DataQuality.Realtime, Field.DataMode.Pull));
                         }
                     }
-                    num++;
                 }
                 ((ExtendedFieldCache)(FieldCache)).AddInternal(list, FieldCache.FieldCacheChangeType.Update);
                 foreach (FieldCache.FieldCacheChange item in list)

@@ -147,30 +147,30 @@ namespace MarketManager.Data.Fields
 
 		public DateTime ApplyOffset(DateTime date)
 		{
-            int num;
+            int amount;
 			DateTime result = date;
 			// With no period the date is returned unchanged.
 			if (period != 0)
 			{
 				// Offsets always move backwards: with value 2 and Month, 15 March becomes 15
 				// January.
-				num = value * -1;
+				amount = value * -1;
 				switch (period)
 				{
 				case TimePeriod.Day:
-					result = date.AddDays(num);
+					result = date.AddDays(amount);
 					break;
 				case TimePeriod.Month:
-					result = date.AddMonths(num);
+					result = date.AddMonths(amount);
 					break;
 				case TimePeriod.Week:
-					result = date.AddDays(num * 7);
+					result = date.AddDays(amount * 7);
 					break;
 				case TimePeriod.Year:
-					result = date.AddYears(num);
+					result = date.AddYears(amount);
 					break;
 				case TimePeriod.Quarter:
-					result = date.AddMonths(num * 3);
+					result = date.AddMonths(amount * 3);
 					break;
 				}
 			}
