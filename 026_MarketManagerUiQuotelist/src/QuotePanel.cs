@@ -796,21 +796,21 @@ namespace MarketManager.Ui.Quotelist
 
         public event EventHandler WidthChanged;
 
-        // Repeat of the delegate in QuotePanel.10.cs, which compiles.
+        // Repeat of the delegate in QuotePanel.DelegatesAndReport.cs, which compiles.
 #if QUOTEPANEL_REPEATS
         public delegate void OnPanelBackColorChangedHandler(Color color);
 #endif
 
         public event OnPanelBackColorChangedHandler OnPanelBackColorChanged;
 
-        // Repeat of the delegate in QuotePanel.10.cs, which compiles (InitHeaderPanel raises OnRepaintHeader with the panel).
+        // Repeat of the delegate in QuotePanel.DelegatesAndReport.cs, which compiles (InitHeaderPanel raises OnRepaintHeader with the panel).
 #if QUOTEPANEL_REPEATS
         public delegate void RepaintHeader(string hdrSrt);
 #endif
 
         public event RepaintHeader OnRepaintHeader;
 
-        // Repeat of the delegate in QuotePanel.10.cs, which compiles (ExportHelper's handler takes the panel).
+        // Repeat of the delegate in QuotePanel.DelegatesAndReport.cs, which compiles (ExportHelper's handler takes the panel).
 #if QUOTEPANEL_REPEATS
         internal delegate void RecapReceivedHandler(object sender, RecapMessageParametersEventArgs parameters);
 #endif
