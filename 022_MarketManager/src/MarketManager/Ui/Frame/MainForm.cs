@@ -114,7 +114,7 @@ namespace MarketManager.Ui.Frame
 
         #region Private Enum Declarations
 
-        // Repeat of the class in MainForm.11.cs, which compiles (MainForm.4 builds it from row and column).
+        // Repeat of the class in MainForm.Worksheets.cs, which compiles (MainForm.WorksheetFeed builds it from row and column).
 #if MAINFORM_REPEATS
         private enum ToolbarDockPosition
         {
@@ -232,7 +232,7 @@ namespace MarketManager.Ui.Frame
             Genomat
         }
 
-        // Repeat of the class in MainForm.11.cs, which compiles (MainForm.9 registers the dynamic controls with it).
+        // Repeat of the class in MainForm.Worksheets.cs, which compiles (MainForm.WorkspaceSaving registers the dynamic controls with it).
 #if MAINFORM_REPEATS
         private class ControlTypeAssembly
         {
