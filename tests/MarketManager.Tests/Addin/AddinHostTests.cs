@@ -187,6 +187,8 @@ namespace MarketManager.Tests.Addin
             host.Sheet.Range["A3"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"MYQUOTE.OTC\",\"30\")";
             host.Sheet.Range["A4"].Formula = "=RTD(\"marketmanager.rtd\",\"\",\"MYQUOTE.OTC\",\"28\")";
             Assert.True(host.Until(() => host.Addin.DataCore.FieldServer.IsRequestedOnce("MYQUOTE.OTC"), 10000));
+            // The store drops a record put before the contribution service has come up.
+            Assert.True(host.Until(() => host.Addin.ContributionStore.CanContribute, 10000));
 
             host.Sheet.Range["B1"].Formula = "30";
             host.Sheet.Range["C1"].Formula = "28";
