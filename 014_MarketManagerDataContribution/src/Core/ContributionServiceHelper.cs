@@ -203,6 +203,12 @@ namespace MarketManager.Data.Contribution.Core
                     this.Service.OnRequestStatusAvailable += new GALSATO.MarketServer.MSASubscriber.MSAMarketService.RequestStatusHandler(ContribService_OnRequestStatusAvailable);
                     this.Service.OnRequestStatusUnavailable += new MSAMarketService.RequestStatusHandler(ContribService_OnRequestStatusUnavailable);
                     this.Service.OnRequestStatusUnavailableNoRetry += new MSAMarketService.RequestStatusHandler(ContribService_OnRequestStatusUnavailableNoRetry);
+                    // A service that registered before this helper was built raised its status before
+                    // anyone listened; that status is taken as its first notification.
+                    if (this.Service.MyContributionServiceStatus != MSAMarketService_Contrib.ContributionServiceStatus.ContribStatus_Offline)
+                    {
+                        ContribService_OnContributionSystemStatus(this.Service.MyContributionServiceStatus, string.Empty);
+                    }
                 }
                 else
                 {
