@@ -297,8 +297,22 @@ namespace MarketManager.Tests.Addin
             Assert.Equal(new[] { 101.60, 102.40 }, history.High);
         }
 
+        /// <summary>The market-server client's connections to the stand-in.</summary>
+        private System.Collections.Generic.List<GALSATO.MarketServer.Core.MarketTalkEndPoint> Connections()
+        {
+            System.Collections.Generic.List<GALSATO.MarketServer.Core.MarketTalkEndPoint> connections = new System.Collections.Generic.List<GALSATO.MarketServer.Core.MarketTalkEndPoint>();
+            object api = host.Addin.DataCore == null ? null : typeof(MarketManager.Data.DataCore).GetField("marketServer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Addin.DataCore);
+            object providers = api == null ? null : typeof(GALSATO.MarketServer.Subscriber.MarketServerAPI).GetField("m_ProviderManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(api);
+            if (providers != null)
+                foreach (object provider in ((GALSATO.MarketServer.Subscriber.ProviderManager)providers).Providers)
+                    if (provider is GALSATO.MarketServer.Subscriber.MarketServerProvider && ((GALSATO.MarketServer.Subscriber.MarketServerProvider)provider).Connection != null)
+                        connections.Add(((GALSATO.MarketServer.Subscriber.MarketServerProvider)provider).Connection);
+            return connections;
+        }
+
         public void Dispose()
         {
+            System.Collections.Generic.List<GALSATO.MarketServer.Core.MarketTalkEndPoint> connections = Connections();
             host.Dispose();
             if (host.Addin.DataCore != null)
             {
@@ -310,6 +324,13 @@ namespace MarketManager.Tests.Addin
             foreach (string root in new[] { MarketManager.Ui.Addin.Helpers.HelperFunctions.CommonAppDataPath, MarketManager.Ui.Addin.Helpers.HelperFunctions.UserAppDataPath })
                 File.Delete(Path.Combine(root, "Config", "MSApiCustom.xml"));
             server.Stop();
+            // A connection's read that ends after the stop, on a loaded machine while the next test logs
+            // on, killed the new connection (its contribution service went offline): the test ends when
+            // each socket is gone and no read is pending.
+            FieldInfo socket = typeof(GALSATO.MarketServer.Core.MarketTalkEndPoint).GetField("m_sockEndPoint", BindingFlags.NonPublic | BindingFlags.Instance);
+            FieldInfo reading = typeof(GALSATO.MarketServer.Core.MarketTalkEndPoint).GetField("m_fReading", BindingFlags.NonPublic | BindingFlags.Instance);
+            for (int i = 0; i < 200 && connections.Exists(c => socket.GetValue(c) != null || (bool)reading.GetValue(c)); i++)
+                System.Threading.Thread.Sleep(50);
             http.Dispose();
             MarketManager.Ui.MainUi.Instance = null;
             // The add-in takes the data core's events on its UI thread; the other tests on the server's threads.

@@ -146,13 +146,14 @@ namespace MarketManager.Tests.Pages
         }
 
         /// <summary>
-        /// Mono's X11 clipboard waits 4 s for the display to list the formats and then reads as
-        /// empty, which a busy machine can exceed; the text is read again until it comes.
+        /// Mono's X11 clipboard waits 4 s for the display to list each format and then reads as
+        /// empty, which a busy machine can exceed; the text is read again until it comes, for a minute at most.
         /// </summary>
         internal static string ClipboardText()
         {
             string text = "";
-            MarketManager.Tests.Search.SearchWindowTests.Pump(() => (text = Clipboard.GetText()) != "");
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            MarketManager.Tests.Search.SearchWindowTests.Pump(() => (text = Clipboard.GetText()) != "" || watch.Elapsed.TotalSeconds > 60);
             return text;
         }
 
