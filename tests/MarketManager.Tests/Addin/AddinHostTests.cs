@@ -300,14 +300,10 @@ namespace MarketManager.Tests.Addin
         /// <summary>The market-server client's connections to the stand-in.</summary>
         private System.Collections.Generic.List<GALSATO.MarketServer.Core.MarketTalkEndPoint> Connections()
         {
-            System.Collections.Generic.List<GALSATO.MarketServer.Core.MarketTalkEndPoint> connections = new System.Collections.Generic.List<GALSATO.MarketServer.Core.MarketTalkEndPoint>();
             object api = host.Addin.DataCore == null ? null : typeof(MarketManager.Data.DataCore).GetField("marketServer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Addin.DataCore);
-            object providers = api == null ? null : typeof(GALSATO.MarketServer.Subscriber.MarketServerAPI).GetField("m_ProviderManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(api);
-            if (providers != null)
-                foreach (object provider in ((GALSATO.MarketServer.Subscriber.ProviderManager)providers).Providers)
-                    if (provider is GALSATO.MarketServer.Subscriber.MarketServerProvider && ((GALSATO.MarketServer.Subscriber.MarketServerProvider)provider).Connection != null)
-                        connections.Add(((GALSATO.MarketServer.Subscriber.MarketServerProvider)provider).Connection);
-            return connections;
+            GALSATO.MarketServer.Subscriber.ProviderManager providers = api == null ? null : (GALSATO.MarketServer.Subscriber.ProviderManager)typeof(GALSATO.MarketServer.Subscriber.MarketServerAPI).GetField("m_ProviderManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(api);
+            return providers == null ? new System.Collections.Generic.List<GALSATO.MarketServer.Core.MarketTalkEndPoint>()
+                : providers.Providers.OfType<GALSATO.MarketServer.Subscriber.MarketServerProvider>().Select(p => (GALSATO.MarketServer.Core.MarketTalkEndPoint)p.Connection).Where(c => c != null).ToList();
         }
 
         public void Dispose()
