@@ -259,10 +259,6 @@ namespace GALSATO.MarketServer.Core
         {
             try
             {
-                this.m_listJobs.Clear();
-                // The job list is set to null, so any later Add, Remove or status call on this
-                // worker throws or returns an empty string.
-                this.m_listJobs = null;
                 this.m_fClosing = true;
                 if (this.m_WorkerThread != null)
                 {
@@ -272,6 +268,11 @@ namespace GALSATO.MarketServer.Core
                     this.m_WorkerThread.Abort();
                     this.m_WorkerThread = null;
                 }
+                // Only once the thread is aborted: a pass still running would read the null list.
+                this.m_listJobs.Clear();
+                // The job list is set to null, so any later Add, Remove or status call on this
+                // worker throws or returns an empty string.
+                this.m_listJobs = null;
             }
             catch(Exception se)
             {
