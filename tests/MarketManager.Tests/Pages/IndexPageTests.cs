@@ -83,8 +83,7 @@ namespace MarketManager.Tests.Pages
                         serving.Wait();
                         IndexPage page = Descendants(window).OfType<IndexPage>().Single();
                         Assert.Equal("DZ indices", host.WindowTitles[page]);
-                        page.CopyPageDataToClipBoard();
-                        Assert.Equal(new[] { "DZ indices", "Euro Stoxx 50", "DAX" }, ClipboardText().Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
+                        Assert.Equal(new[] { "DZ indices", "Euro Stoxx 50", "DAX" }, ClipboardText(page.CopyPageDataToClipBoard).Split('\n').Select(l => l.Trim()).Where(l => l != "").ToArray());
                     }
                 }
                 finally
@@ -133,9 +132,8 @@ namespace MarketManager.Tests.Pages
                         form.Controls.Add(window);
                         window.PageNumber = "DZ2";
                         serving.Wait();
-                        Descendants(window).OfType<IndexPage>().Single().CopyPageDataToClipBoard();
                         Assert.Equal(new[] { "DZ quotes", "Euro Stoxx 50  4890.12   +0.5%", "DAX            17800.50  -0.2%" },
-                            ClipboardText().Split('\n').Select(l => l.TrimEnd()).Where(l => l != "").ToArray());
+                            ClipboardText(Descendants(window).OfType<IndexPage>().Single().CopyPageDataToClipBoard).Split('\n').Select(l => l.TrimEnd()).Where(l => l != "").ToArray());
                     }
                 }
                 finally
@@ -146,14 +144,20 @@ namespace MarketManager.Tests.Pages
         }
 
         /// <summary>
-        /// Mono's X11 clipboard waits 4 s for the display to list each format and then reads as
-        /// empty, which a busy machine can exceed; the text is read again until it comes, for a minute at most.
+        /// Copies and reads the clipboard's text. Mono's X11 clipboard waits 4 s for the display to
+        /// list each format and then reads as empty, which a busy machine can exceed, and now and
+        /// then no format of a copy is answered at all (one read of 92 s, while the next copy read
+        /// at once): the text is read again for 20 s, and copied again up to three times.
         /// </summary>
-        internal static string ClipboardText()
+        internal static string ClipboardText(System.Action copy)
         {
             string text = "";
-            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-            MarketManager.Tests.Search.SearchWindowTests.Pump(() => (text = Clipboard.GetText()) != "" || watch.Elapsed.TotalSeconds > 60);
+            for (int attempt = 0; attempt < 3 && text == ""; attempt++)
+            {
+                copy();
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+                MarketManager.Tests.Search.SearchWindowTests.Pump(() => (text = Clipboard.GetText()) != "" || watch.Elapsed.TotalSeconds > 20);
+            }
             return text;
         }
 

@@ -119,8 +119,7 @@ namespace MarketManager.Tests.Pages
                 Assert.Contains(written.ToShortDateString() + " " + written.ToLongTimeString(), page);
                 Assert.Equal("Equities 100", host.WindowTitles[panel]);
 
-                Click(window, "CLIPBOARD");
-                Assert.Equal(page, IndexPageTests.ClipboardText());
+                Assert.Equal(page, IndexPageTests.ClipboardText(() => Click(window, "CLIPBOARD")));
             });
         }
 
