@@ -55,9 +55,7 @@ namespace MarketManager.Ui.Frame.Helpers
 
         private void navigatorServer_LoginReceived(object sender, NavigatorServer.LoginReceivedEventArgs e)
         {
-            // The two keys use different prefixes, and both are passed to the translation table
-            // exactly as written.
-            string msg = e.Accepted ? "Anmeldung erfolgreich" : "NAVIGATOR_Anmeldung fehlgeschlagen";
+            string msg = e.Accepted ? "NAVIGATOR_Anmeldung erfolgreich" : "NAVIGATOR_Anmeldung fehlgeschlagen";
             Translations translations = AppUtils.Translations;
             // Without translations, no pop-up is shown and the login result only reaches the log.
             if (translations != null)
