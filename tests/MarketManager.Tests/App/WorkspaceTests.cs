@@ -248,6 +248,18 @@ namespace MarketManager.Tests.App
             }
         }
 
+        /// <summary>
+        /// A tab style given the default's colours but no font follows the default font, as its
+        /// FONT does.
+        /// </summary>
+        [Fact]
+        public void ATabStyleWithTheDefaultColoursAndNoFontIsTheDefault()
+        {
+            MarketManager.Ui.Main.Style.SingleTabStyle style = new MarketManager.Ui.Main.Style.SingleTabStyle("Sheet");
+            style.COLOR = new MarketManager.Ui.Style.ForeBackColor(SystemColors.ControlText, Color.LightSteelBlue);
+            Assert.True(style.IsMMF3Default);
+        }
+
         [Fact]
         public void TheSettingsDialogAndTheAboutBoxOpenFromTheMenu()
         {

@@ -40,11 +40,12 @@ namespace MarketManager.Ui.Main.Style
         public bool IsMMF3Default {
             get
             {
-                // FONT must be assigned first, since fontMmf3 stays null until then.
+                // A FONT never assigned counts as the default's, as the FONT getter falls back to it.
+                XmlFont fontMmf3 = this.fontMmf3 ?? SingleTabStyle.Mmf3Default.fontMmf3;
                 return this.colorMmf3.BackColor == SingleTabStyle.Mmf3Default.ColorMmf4.BackColor
                     && this.colorMmf3.ForeColor == SingleTabStyle.Mmf3Default.ColorMmf4.ForeColor
-                    && this.fontMmf3.Font.Name == SingleTabStyle.Mmf3Default.FontMmf4.Font.Name
-                    && this.fontMmf3.Font.Size == SingleTabStyle.Mmf3Default.FontMmf4.Font.Size;
+                    && fontMmf3.Font.Name == SingleTabStyle.Mmf3Default.FontMmf4.Font.Name
+                    && fontMmf3.Font.Size == SingleTabStyle.Mmf3Default.FontMmf4.Font.Size;
             }
         }
 
