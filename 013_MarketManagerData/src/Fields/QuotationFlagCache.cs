@@ -131,6 +131,8 @@ namespace MarketManager.Data.Fields
                 try
                 {
                     var bytes = Convert.FromBase64String(flagString);
+                    // Each value carries all flags of the quotation, so it replaces those stored.
+                    list.Clear();
                     for (var byteIndex = 0; byteIndex < bytes.Length; byteIndex++)
                     {
                         var _byte = bytes[byteIndex];
@@ -143,8 +145,6 @@ namespace MarketManager.Data.Fields
                                 // bytes 0x01, 0x04 give IsValid (0) and FundMasterData_galsatoBeNl
                                 // (10). Positions with no named member are stored as bare numbers.
                                 var flag = (QuotationFlag)(byteIndex * 8 + i);
-                                // Flags only accumulate across updates; a cleared bit in a later
-                                // value does not remove a flag stored earlier.
                                 if (!list.Contains(flag))
                                 {
                                     list.Add(flag);
