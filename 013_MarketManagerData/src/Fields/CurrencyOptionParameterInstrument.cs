@@ -563,9 +563,9 @@ namespace MarketManager.Data.Fields
                 UpdateDoubleField(fieldList, changes, this.currencyOptionPipsAskBase, fairValueAsk * factor, Field.DataQuality.Realtime);
 
                 // currencyOptionPercentBidBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentBidBase, fairValueBid * factor * this.strikeField.DoubleValue, Field.DataQuality.Realtime);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentBidBase, fairValueBid * factor * this.spotPriceField.DoubleValue * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Realtime);
                 // currencyOptionPercentAskBase
-                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentAskBase, fairValueAsk * factor * this.strikeField.DoubleValue, Field.DataQuality.Realtime);
+                UpdateDoubleField(fieldList, changes, this.currencyOptionPercentAskBase, fairValueAsk * factor * this.spotPriceField.DoubleValue * reciprocalOfSpotPriceTimesStrike, Field.DataQuality.Realtime);
 
                 // currencyOptionPremiumAskBaseBase
                 UpdateDoubleField(fieldList, changes, this.currencyOptionPremiumAskBaseBase, fairValueAsk * this.premium * reciprocalOfSpotPriceTimesStrike * this.spotPriceField.DoubleValue, Field.DataQuality.Realtime);

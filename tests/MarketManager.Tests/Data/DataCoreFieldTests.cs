@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Reflection;
 using MarketManager.Data.Fields;
+using Raldator.Analytics.Options;
 using Xunit;
 
 namespace MarketManager.Tests.Data
@@ -21,6 +23,30 @@ namespace MarketManager.Tests.Data
             cache.GetInfo("FLAGS.IDX", out isKnown, out isSet, QuotationFlagCache.QuotationFlag.IndexWithConstituents);
             Assert.True(isKnown);
             Assert.False(isSet);
+        }
+
+        [Fact]
+        public void ACurrencyOptionsBaseCurrencyPercentIsItsPipsDividedByTheStrike()
+        {
+            FieldServer fieldServer = f.DataCore.FieldServer;
+            object provider = ((IDictionary)typeof(FieldServer).GetField("fieldProviders", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fieldServer))["CurrencyOption"];
+            Type type = typeof(FieldServer).Assembly.GetType("MarketManager.Data.Fields.CurrencyOptionParameterInstrument");
+            // A call on EUR/USD at a fixed strike of 1.2.
+            object option = Activator.CreateInstance(type, "EURUSD.1Y.1_2.C.CO.MMF", provider, fieldServer.GetCurrencyOptionField(13, "DF", "DT", "VB", "VA", "SP", "1"));
+            Func<string, Field> field = name => (Field)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(option);
+            field("spotPriceField").DoubleValue = 1.1;
+            field("volaBidField").DoubleValue = 10;
+            field("volaAskField").DoubleValue = 11;
+            field("depositFromCurrencyField").DoubleValue = 3;
+            field("depositToCurrencyField").DoubleValue = 4;
+            CurrencyOptionAnalytics analytics = new CurrencyOptionAnalytics();
+            analytics.CalculationDate = new DateTime(2024, 1, 2);
+            analytics.MaturityDate = new DateTime(2025, 1, 2);
+            type.GetMethod("CalculateFieldValue").Invoke(option, new object[] { new FieldList(), null, analytics });
+
+            Assert.True(field("currencyOptionPipsBidBase").DoubleValue > 0);
+            Assert.Equal(field("currencyOptionPipsBidBase").DoubleValue / 1.2, field("currencyOptionPercentBidBase").DoubleValue, 10);
+            Assert.Equal(field("currencyOptionPipsAskBase").DoubleValue / 1.2, field("currencyOptionPercentAskBase").DoubleValue, 10);
         }
     }
 }
