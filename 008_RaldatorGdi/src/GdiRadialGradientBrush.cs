@@ -117,7 +117,7 @@ namespace Raldator.Gdi
         }
 
         /// <summary>
-        /// Draws a fan of triangles around the docking point. The region is deleted here.
+        /// Draws a fan of triangles around the docking point. The caller deletes the region.
         /// </summary>
         private void FillGradientRect(IntPtr hdc, GdiRectangle rectangle, IntPtr region)
         {
@@ -241,9 +241,7 @@ namespace Raldator.Gdi
             if (!noClip) Gdi32.SelectClipRgn(hdc, clip);
             else Gdi32.SelectClipRgn(hdc, IntPtr.Zero);
 
-            Gdi32.DeleteObject(reg);
             Gdi32.DeleteObject(clip);
-            Gdi32.DeleteObject(region);
             Gdi32.DeleteObject(comb);
         }
 
