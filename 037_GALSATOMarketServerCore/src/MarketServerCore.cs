@@ -1893,17 +1893,10 @@ namespace GALSATO.MarketServer.Core
                 return "Error. Input Data is not base64 encoded.";
             }
             
-            long  bytesToBeRead = 0;
-            long bytesLen = strData.Length;
-
             try 
             {
-                while(bytesLen >= bytesToBeRead)
-                {
-                    csDecrypt.Write(dataToDec,0,dataToDec.Length);
-                    bytesToBeRead = msDecrypt.Length + 
-                    Convert.ToUInt32(dataToDec.Length / desDecrypt.BlockSize * desDecrypt.BlockSize);
-                }
+                csDecrypt.Write(dataToDec,0,dataToDec.Length);
+                csDecrypt.FlushFinalBlock();
 
                 ASCIIEncoding myASCIIEncoding =new ASCIIEncoding();
 

@@ -269,6 +269,8 @@ namespace MarketManager.Tests.MarketServer
             Assert.StartsWith("E1:", strEncrypted);
             Assert.NotEqual("E1:pass word 42", strEncrypted);
             Assert.Equal("pass word 42", MarketServerCore.DecryptData("test-key", strEncrypted));
+            string strLong = new string('x', 60);
+            Assert.Equal(strLong, MarketServerCore.DecryptData("test-key", MarketServerCore.EncryptData("test-key", strLong)));
         }
 
         [Fact]
