@@ -94,8 +94,9 @@ namespace GALSATO.MarketServer.Core
 
 			try
 			{
-				m_TcpListener = new TcpListener(IPAddress.Any, m_nPort);
+				m_TcpListener = new TcpListener(IPAddress.Loopback, m_nPort);
 				m_TcpListener.Start();
+				m_fShutdown = false;
 				m_AcceptorThread = new Thread(new ThreadStart(WaitForClient));
 				m_AcceptorThread.Name = "AdminMgr";
 				m_AcceptorThread.Start();

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Threading;
 using GALSATO.MarketServer.Core;
 using GALSATO.MarketServer.MSASubscriber;
@@ -271,6 +274,35 @@ namespace MarketManager.Tests.MarketServer
             Assert.Equal("pass word 42", MarketServerCore.DecryptData("test-key", strEncrypted));
             string strLong = new string('x', 60);
             Assert.Equal(strLong, MarketServerCore.DecryptData("test-key", MarketServerCore.EncryptData("test-key", strLong)));
+        }
+
+        [Fact]
+        public void TheAdminConsoleAnswersOnThisHostOnlyAndAgainAfterARestart()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int nPort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            string strPath = Path.Combine(m_Dir, "MSApi.xml");
+            File.WriteAllText(strPath, File.ReadAllText(strPath).Replace("</MarketServerConfig>",
+                "<AdminConsole><ParameterSet><Parameter name='TCPServer' value='true' /><Parameter name='port' value='" + nPort + "' /></ParameterSet></AdminConsole></MarketServerConfig>"));
+            MarketServerCredentials credentials = new MarketServerCredentials("alice", "secret");
+            new MarketServerConfig().Initialise(strPath, credentials);
+            MarketServerCore.Stop();
+            new MarketServerConfig().Initialise(strPath, credentials);
+
+            using (TcpClient client = new TcpClient())
+            {
+                client.Connect(IPAddress.Loopback, nPort);
+                client.ReceiveTimeout = 5000;
+                byte[] prompt = new byte[8];
+                Assert.Equal(8, client.GetStream().Read(prompt, 0, 8));
+                Assert.Equal("pub.api>", System.Text.Encoding.ASCII.GetString(prompt));
+            }
+            foreach (NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces())
+                foreach (UnicastIPAddressInformation ua in ni.GetIPProperties().UnicastAddresses)
+                    if (ua.Address.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(ua.Address))
+                        Assert.Throws<SocketException>(() => new TcpClient().Connect(ua.Address, nPort));
         }
 
         [Fact]
