@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using MarketManager.Core;
 using MarketManager.Data.Common;
 using MarketManager.Data.Web;
 using MarketManager.Data.Web.XmlInterface;
 using MarketManager.Data.Web.XmlInterface.GeneratedByXsd;
+using MarketManager.Tests.Core;
 using Raldator.Common.Data;
 using Xunit;
 
@@ -95,6 +97,36 @@ namespace MarketManager.Tests.DataWeb
                     Assert.Equal(expected[day, 3], series.Value(day, DataValue.Close), 6);
                     Assert.Equal((ulong)expected[day, 4], series[day].Volume);
                 }
+            }
+        }
+
+        [Fact]
+        public void ACrossRateTakenFromOneInvertedRateCountsTheBlockOfThatRate()
+        {
+            // The dollar's rate is quoted indirectly, so EUR/USD is that rate inverted, one block
+            // as EUR/GBP from the pound's direct rate.
+            CoreFolders folders = new CoreFolders();
+            CoreFolders.Write(folders.App, "Properties/Currencies.xml",
+                "<Currencies><Region Id=\"1\" Name=\"EUROPE\" /><Exchange Id=\"7\" Name=\"FXVWD\" Bid=\"30\" Ask=\"28\" Last=\"80\" />" +
+                "<Iso Name=\"EUR\" RegionId=\"1\"><Currency ExchangeId=\"7\" Base=\"EUR\" Direct=\"true\" Instrument=\"EUR.FXVWD\" /></Iso>" +
+                "<Iso Name=\"GBP\" RegionId=\"1\"><Currency ExchangeId=\"7\" Base=\"EUR\" Direct=\"true\" Instrument=\"GBP.FXVWD\" /></Iso>" +
+                "<Iso Name=\"USD\" RegionId=\"1\"><Currency ExchangeId=\"7\" Base=\"EUR\" Direct=\"false\" Instrument=\"USD.FXVWD\" /></Iso></Currencies>");
+            folders.Initialize();
+            // AppUtils keeps the currencies it read first; this test reads its own and leaves none.
+            FieldInfo currencies = typeof(AppUtils).GetField("currencies", BindingFlags.NonPublic | BindingFlags.Static);
+            currencies.SetValue(null, null);
+            try
+            {
+                foreach (string instrument in new[] { "EURGBP.FXVWD.CR.MMF", "EURUSD.FXVWD.CR.MMF" })
+                {
+                    IntradayParameters parameters = new IntradayParameters(null, instrument, SecType.Unknown, DateTime.Today, DateTime.Now,
+                        new Period(TimeUnit.Minute, 1), TimeSeriesValues.Default, true, new DataSeries(), TickType.Bid, false);
+                    Assert.Equal(1, parameters.RequestBlockCount);
+                }
+            }
+            finally
+            {
+                currencies.SetValue(null, null);
             }
         }
     }

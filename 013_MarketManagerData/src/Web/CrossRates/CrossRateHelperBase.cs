@@ -128,6 +128,7 @@ namespace MarketManager.Data.Web.CrossRates
 				case CrossRateUtils.CrossRateCalculationMode.OneCurrencyFromCurrencyAsIt:
 				case CrossRateUtils.CrossRateCalculationMode.OneCurrencyFromCurrencyInverted:
 				case CrossRateUtils.CrossRateCalculationMode.OneCurrencyToCurrencyAsIt:
+				case CrossRateUtils.CrossRateCalculationMode.OneCurrencyToCurrencyInverted:
 					requestCount = 1;
 					break;
 
@@ -137,7 +138,6 @@ namespace MarketManager.Data.Web.CrossRates
 					break;
 
 				case CrossRateUtils.CrossRateCalculationMode.ThreeCurrencies:
-				case CrossRateUtils.CrossRateCalculationMode.OneCurrencyToCurrencyInverted:
 					requestCount = 0;
 					break;
 				}
