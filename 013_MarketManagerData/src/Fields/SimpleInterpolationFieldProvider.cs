@@ -133,8 +133,10 @@ namespace MarketManager.Data.Fields
 			{
 				lock (CacheLock)
 				{
+					// The update and the snapshot consumers share one request, so it goes only with
+					// the last of them.
 					SimpleInterpolationRequest simpleInterpolationRequest;
-					if (simpleInterpolationRequests.TryGetValue(instrument, out simpleInterpolationRequest))
+					if (!GetInstruments(!request.Update).ContainsKey(instrument) && simpleInterpolationRequests.TryGetValue(instrument, out simpleInterpolationRequest))
 					{
 						simpleInterpolationRequest.Dispose();
 						simpleInterpolationRequests.Remove(instrument);

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using MarketManager.Data.Fields;
 using Xunit;
 
@@ -72,6 +73,25 @@ namespace MarketManager.Tests.Data
             Assert.NotNull(DataCoreFixture.Wait(() => cache["USDGBP.FXVWD.CR.MMF", "80"].HasValidValue ? "ok" : null));
             Assert.Equal(0.788038, cache["USDGBP.FXVWD.CR.MMF", "80"].DoubleValue, 6);
             fieldServer.Release(consumer);
+        }
+
+        [Fact]
+        public void AnInterpolatedRateKeepsItsRequestWhileOneOfItsConsumersStays()
+        {
+            // An update and a snapshot consumer of one deposit rate share the provider's request,
+            // which goes only with the last of them.
+            const string rate = "EUR.10Y.DEF.DR.MMF";
+            FieldServer fieldServer = f.DataCore.FieldServer;
+            object update = new object(), snapshot = new object();
+            fieldServer.Request(update, rate, "80", true);
+            fieldServer.Request(snapshot, rate, "80", false);
+            object provider = ((System.Collections.IDictionary)typeof(FieldServer).GetField("fieldProviders", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fieldServer))["SimpleInterpolationProvider"];
+            System.Collections.IDictionary requests = (System.Collections.IDictionary)provider.GetType().GetField("simpleInterpolationRequests", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(provider);
+            Assert.True(requests.Contains(rate));
+            fieldServer.Release(snapshot);
+            Assert.True(requests.Contains(rate));
+            fieldServer.Release(update);
+            Assert.False(requests.Contains(rate));
         }
     }
 }
