@@ -158,9 +158,13 @@ namespace MarketManager.Data.Contribution.Quotes
                 m_instrumentFields.Add(instrument, exchange, secType, destination, instrumentFields);
                 toAddChanged = true;
             }
-            // This keeps the same reference, not a copy, so the restore further down puts back the
-            // already updated fields.
-            InstrumentFieldDict backupFields = instrumentFields;
+            // A copy of the fields as they are before this put, for the restore further down.
+            InstrumentFieldDict backupFields = new InstrumentFieldDict();
+            backupFields.Exchange = instrumentFields.Exchange;
+            backupFields.SecType = instrumentFields.SecType;
+            backupFields.Destination = instrumentFields.Destination;
+            foreach (ContributionField field in instrumentFields.FieldValues.Values)
+                backupFields.PutFieldValue(field.FieldId, field.Value, field.Precision);
 
             for (int index = 0; index < values.Length; index++)
             {
