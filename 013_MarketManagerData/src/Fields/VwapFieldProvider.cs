@@ -240,8 +240,8 @@ namespace MarketManager.Data.Fields
 				if (!HasExcludedExchange())
 				{
 					DataSeries dataSeries = new DataSeries();
-					// The mapping order defines the data point values, so Values[0] in
-					// dataSeries_Changed is the volume.
+					// Whatever the mapping order, the linker's points carry the price at Values[0]
+					// and the volume beside the values, as dataSeries_Changed reads them.
 					dataSeries.InnerValueMapping.Add(DataValue.Volume);
 					dataSeries.InnerValueMapping.Add(DataValue.Last);
 					dataSeries.InnerValueMapping.Add(DataValue.Count);
