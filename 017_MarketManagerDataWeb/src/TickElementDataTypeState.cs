@@ -15,8 +15,8 @@ namespace MarketManager.Data.Web {
         public TickElementDataTypeState() {}
 
         /// <summary>
-        /// Converts a mantissa from one decimal exponent to another, e.g. 12345 at exponent -2 to
-        /// exponent -4 gives 1234500, and back to -2 gives 12345; shrinking truncates toward zero
+        /// Converts a mantissa from one decimal exponent to another, e.g. 12345 at exponent 2 to
+        /// exponent 4 gives 1234500, and back to 2 gives 12345; shrinking truncates toward zero
         /// and growing can overflow long unchecked.
         /// </summary>
         private long Rescale(long value, int oldExponent, int newExponent) {
