@@ -226,7 +226,9 @@ namespace MarketManager.Data.Fields
 				{
 					OutrightRequest outrightRequest;
 
-					if (outrightRequests.TryGetValue(instrument, out outrightRequest))
+					// The update and the snapshot consumers share one request, so it goes only with
+					// the last of them.
+					if (!GetInstruments(!request.Update).ContainsKey(instrument) && outrightRequests.TryGetValue(instrument, out outrightRequest))
 					{
 						outrightRequest.Dispose();
 						outrightRequests.Remove(instrument);
