@@ -35,9 +35,9 @@ namespace MarketManager.Ui
 
         public void RaiseClick(object sender, UIElementEventArgs e)
         {
-            // Forwards the caller's sender and args unchanged, and throws when Click has no
-            // subscribers.
-            this.Click(sender, e);
+            // Forwards the caller's sender and args unchanged; without subscribers nothing is raised.
+            if (this.Click != null)
+                this.Click(sender, e);
         }
 
         #endregion Events
@@ -123,9 +123,10 @@ namespace MarketManager.Ui
 
         protected override bool ButtonClick()
         {
-            // Raises Click directly, so it throws if no handler is attached; returning false
-            // reports the click as not handled by the base button.
-            this.Click(this, new UIElementEventArgs(this));
+            // Raises Click when a handler is attached; returning false reports the click as not
+            // handled by the base button.
+            if (this.Click != null)
+                this.Click(this, new UIElementEventArgs(this));
             return false;
         }
 
