@@ -1,4 +1,5 @@
 using MarketManager.Ui;
+using MarketManager.Ui.Look.Controls;
 using Xunit;
 
 namespace MarketManager.Tests.Ui
@@ -16,6 +17,22 @@ namespace MarketManager.Tests.Ui
         public void AMinMaxButtonWithoutClickHandlerIgnoresTheClick()
         {
             Assert.False(new MinMaxButton().Press());
+        }
+
+        // An item of the same value selects its row, also when the value is a number boxed anew.
+        [Fact]
+        public void ThemeComboSelectsTheRowOfAnItemWithTheSameValue()
+        {
+            using (ThemeCombo combo = new ThemeCombo())
+            {
+                combo.Items.Add(1, "one");
+                combo.Items.Add(2, "two");
+
+                combo.SelectedItem = new ThemeComboItem(2, "two");
+
+                Assert.Equal(1, combo.SelectedIndex);
+                Assert.Equal("two", combo.SelectedItem.Text);
+            }
         }
     }
 }

@@ -84,9 +84,9 @@ namespace MarketManager.Ui.Look.Controls
             {
                 if (value != null)
                 {
-                    // Rows are matched with == on object values, so boxed values compare by
-                    // reference; if no row matches, the selection stays unchanged.
-                    UltraGridRow row = this.Rows.FirstOrDefault(element => element.Cells["Value"].Value == value.Value);
+                    // Rows are matched by the equality of their values; if no row matches, the
+                    // selection stays unchanged.
+                    UltraGridRow row = this.Rows.FirstOrDefault(element => object.Equals(element.Cells["Value"].Value, value.Value));
                     if (row != null)
                     {
                         this.SelectedRow = row;
