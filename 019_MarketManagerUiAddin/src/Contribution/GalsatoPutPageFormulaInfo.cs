@@ -251,9 +251,10 @@ namespace MarketManager.Ui.Addin.Contribution {
                     case 5:
                         string updateFrequencyText = string.Empty;
                         if (parameter.GetStringValue(out updateFrequencyText)) {
-                            // Text that is not a number leaves the frequency at 0, which reads as
-                            // realtime, while a missing value gives -1, manual.
-                            Int32.TryParse(updateFrequencyText, out m_updateFrequency);
+                            // Text that is not a number gives -1, manual, as a missing value does.
+                            if (!Int32.TryParse(updateFrequencyText, out m_updateFrequency)) {
+                                m_updateFrequency = -1;
+                            }
                         } else {
                             m_updateFrequency = -1;
                         }

@@ -239,6 +239,22 @@ namespace MarketManager.Tests.Addin
         }
 
         /// <summary>
+        /// A galsatoPutPage formula whose update frequency is not a number (a typo) is updated manually,
+        /// as one whose frequency cannot be read, not in realtime.
+        /// </summary>
+        [Fact]
+        public void PutPageFormulaWithAFrequencyThatIsNoNumberIsUpdatedManually()
+        {
+            WritePermissions("<Sel id='2147' name='contribution'><mq qlt='1' mode='0'/></Sel>");
+            Assert.True(host.Connect("alice", "secret"));
+            host.Sheet.Range["A1"].Formula = "=galsatoPutPage(\"MYPAGE\",\"OTC\",\"OTC\",B1:C2,\"OnlyChanges\",\"5s\")";
+
+            host.Addin.PageProcessor.ProcessWorksheetChange();
+
+            Assert.Equal("manual", host.Addin.PageProcessor.Pages.Single().UpdateFreqencyDescription);
+        }
+
+        /// <summary>
         /// The ribbon's DDE-to-RTD button (through the command queue, once the user confirms) turns a cell's
         /// DDE link into the RTD formula of its instrument and field, and the cell then shows the price.
         /// </summary>
