@@ -474,7 +474,44 @@ namespace MarketManager.Ui.Addin.Contribution
 			}
 			try
 			{
+				// Kept off for the whole pass, so a pass that arrives meanwhile returns at once.
 				m_pageProcessingEnabled = false;
+
+				// update Contribution
+				if (HelperFunctions.IsAddinOperational && ExcelContributionAddin.ContributionAddinInstance.IsContributionEnabled)
+				{
+
+					foreach (string pageId in m_queuedPagedUpdates.Keys)
+					{
+						GalsatoPutPageFormulaInfoQueueItem item = m_queuedPagedUpdates[pageId];
+
+						// Calculate the NON-VALUE pages
+
+						if (item.NextUpdateTime <= DateTime.Now && item.FormulaInfo.IsValid && item.FormulaInfo.MustValidate)
+						{
+							try
+							{
+								item.FormulaInfo.Refresh();
+
+								ContributePageInternal(item.FormulaInfo.PageId,
+														item.FormulaInfo.Exchange,
+														item.FormulaInfo.Destination,
+														item.FormulaInfo.PageValueArray,
+														item.FormulaInfo.PageFormulaArray,													
+														item.FormulaInfo.Type, item.FormulaInfo.DataMode
+														);
+							}
+							catch (Exception ex)
+							{
+								// A failing page is logged and rescheduled, so it is retried at its
+								// normal interval instead of blocking the other pages.
+								Logger.Instance.Error(ex);
+							}
+
+							item.NextUpdateTime = GetNextUpdateTime(item.FormulaInfo);
+						}
+					}
+				}
 			}
 			catch (Exception ex)
 			{
@@ -483,43 +520,6 @@ namespace MarketManager.Ui.Addin.Contribution
 			finally
 			{
 				m_pageProcessingEnabled = true;
-			}
-
-
-			// update Contribution
-			if (HelperFunctions.IsAddinOperational && ExcelContributionAddin.ContributionAddinInstance.IsContributionEnabled)
-			{
-
-				foreach (string pageId in m_queuedPagedUpdates.Keys)
-				{
-					GalsatoPutPageFormulaInfoQueueItem item = m_queuedPagedUpdates[pageId];
-
-					// Calculate the NON-VALUE pages
-
-					if (item.NextUpdateTime <= DateTime.Now && item.FormulaInfo.IsValid && item.FormulaInfo.MustValidate)
-					{
-						try
-						{
-							item.FormulaInfo.Refresh();
-
-							ContributePageInternal(item.FormulaInfo.PageId,
-													item.FormulaInfo.Exchange,
-													item.FormulaInfo.Destination,
-													item.FormulaInfo.PageValueArray,
-													item.FormulaInfo.PageFormulaArray,													
-													item.FormulaInfo.Type, item.FormulaInfo.DataMode
-													);
-						}
-						catch (Exception ex)
-						{
-							// A failing page is logged and rescheduled, so it is retried at its
-							// normal interval instead of blocking the other pages.
-							Logger.Instance.Error(ex);
-						}
-
-						item.NextUpdateTime = GetNextUpdateTime(item.FormulaInfo);
-					}
-				}
 			}
 		}
 
