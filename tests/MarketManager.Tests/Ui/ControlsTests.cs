@@ -34,5 +34,25 @@ namespace MarketManager.Tests.Ui
                 Assert.Equal("two", combo.SelectedItem.Text);
             }
         }
+
+        // Null clears the selection, so setting the same item again selects it anew (a settlement
+        // window rebuilds its settlement so after a reconnect).
+        [Fact]
+        public void ThemeComboSelectsAnItemAnewAfterNull()
+        {
+            using (ThemeCombo combo = new ThemeCombo())
+            {
+                ThemeComboItem item = combo.Items.Add(1, "one");
+                combo.SelectedItem = item;
+                int selections = 0;
+                combo.ItemSelected += (sender, e) => { if (e.Item == item) selections++; };
+
+                combo.SelectedItem = null;
+                Assert.Null(combo.SelectedItem);
+                combo.SelectedItem = item;
+
+                Assert.Equal(1, selections);
+            }
+        }
     }
 }

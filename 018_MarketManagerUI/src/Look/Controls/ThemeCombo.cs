@@ -92,6 +92,11 @@ namespace MarketManager.Ui.Look.Controls
                         this.SelectedRow = row;
                     }
                 }
+                else
+                {
+                    // Null clears the selection, so the same item set again is selected anew.
+                    this.SelectedRow = null;
+                }
             }
         }
         public int SelectedIndex
