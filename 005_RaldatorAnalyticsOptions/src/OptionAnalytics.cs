@@ -1304,10 +1304,12 @@ namespace Raldator.Analytics.Options
             {
                 if (calculationDate > maturityDate)
                 {
-                    // The derived values are set to NaN before throwing, so a rejected date leaves
-                    // no stale maturity behind.
+                    // The derived values are set to NaN and flagged before throwing, so a rejected
+                    // date leaves no stale maturity or fair value behind.
                     this.maturity = TimeSpan.MinValue;
                     this.maturityYears = double.NaN;
+                    CalculateClassicFiguresRequired = true;
+                    CalculateFairValueRequired = true;
                     throw new ArgumentException("CalculationDate > MaturityDate", "CalculationDate");
                 }
                 else

@@ -1668,6 +1668,9 @@ namespace Raldator.Analytics.Options
                     exception.InvalidParameters.Add("MaturityDate", maturityDate);
                     maturity = TimeSpan.MinValue;
                     maturityYears = double.NaN;
+                    // Flagged, so a fair value read next is not the one of the previous dates.
+                    CalculateClassicFiguresRequired = true;
+                    CalculateFairValueRequired = true;
                     exception.InvalidityMessage = "UpdateMaturityYears: The calculation date has been set after the maturity date.";
                     throw exception;
                 }

@@ -75,6 +75,14 @@ namespace MarketManager.Tests.Analytics
             Assert.Equal(0.054638, fx.FairValue, 5);
             fx.OptionType = OptionType.Put;
             Assert.Equal(0.033073, fx.FairValue, 5);
+            // a calculation date after the maturity is refused, and the put's price goes with it
+            Assert.Throws<InvalidCalculationInputException>(() => fx.CalculationDate = InOneYear.AddDays(1));
+            Assert.Throws<InvalidCalculationInputException>(() => fx.FairValue);
+            OptionAnalytics call = AtTheMoneyCall();
+            call.Volatility = 20;
+            Assert.Equal(10.38627, call.FairValue, 5);
+            Assert.Throws<ArgumentException>(() => call.CalculationDate = InOneYear.AddDays(1));
+            Assert.Throws<InvalidOperationException>(() => call.FairValue);
         }
 
         [Fact]
