@@ -464,7 +464,7 @@ namespace GALSATO.MarketServer.Core
 
                     if (pzFieldIDStart == null)
                     {
-                        return nReturn;
+                        break;
                     }
 
                     // find field ID end
@@ -474,7 +474,7 @@ namespace GALSATO.MarketServer.Core
                     {
                         // Ok to have an empty message with no data - just need to make sure that the 
                         // last character isn't a FIELD_DELIM
-                        return nReturn;
+                        break;
                     }
 
                     pzByte = (pzFieldIDEnd + 1);
@@ -509,7 +509,7 @@ namespace GALSATO.MarketServer.Core
                     }
                     else
                     {
-                        FastPreCacheField(nFieldID, pzFieldIDEnd + 1, 0);
+                        FastPreCacheField(nFieldID, pzFieldIDEnd + 1, (int)(pzByte - pzFieldIDEnd) - 1);
                     }
 
                     nReturn++;

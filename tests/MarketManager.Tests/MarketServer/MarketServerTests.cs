@@ -352,5 +352,15 @@ namespace MarketManager.Tests.MarketServer
 
             Assert.Equal(new[] { "SAP.ETR", "SAP.ETR" }, parsed);
         }
+
+        [Fact]
+        public void AHeaderEndingInEndOfTextKeepsItsLastFieldAndItsKey()
+        {
+            byte[] abHeader = System.Text.Encoding.ASCII.GetBytes("\x1e" + "1\x1c" + "3\x1e" + "8\x1cSAP.ETR\x1e" + "73\x1cU\x1e" + "99\x1cxyz\x03");
+            MarketTalkHeader mth = new MarketTalkHeader();
+            mth.SetData(abHeader, 0, abHeader.Length);
+            Assert.Equal("xyz", mth.GetField(99));
+            Assert.Equal(MarketServerCore.BuildUniqueKey("SAP.ETR", enumDataRequestType.RecapAndUpdates), mth.UniqueKey);
+        }
     }
 }
