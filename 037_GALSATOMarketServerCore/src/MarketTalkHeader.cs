@@ -230,6 +230,10 @@ namespace GALSATO.MarketServer.Core
                 {
                     str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'U');
                 }
+                else if (DataRequestType != enumDataRequestType.Execute)
+                {
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, MarketTalkUtils.EnumToMarketServerDataRequest(DataRequestType));
+                }
                 else // Execute
                 {
                     str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'X');
@@ -378,7 +382,7 @@ namespace GALSATO.MarketServer.Core
                 }
                 else
                 {
-                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, 'U');
+                    str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_DATA_REQUEST_TYPE, RECORD_DELIM, MarketTalkUtils.EnumToMarketServerDataRequest(DataRequestType));
                 }
             }
 

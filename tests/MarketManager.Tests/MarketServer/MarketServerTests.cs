@@ -362,5 +362,24 @@ namespace MarketManager.Tests.MarketServer
             Assert.Equal("xyz", mth.GetField(99));
             Assert.Equal(MarketServerCore.BuildUniqueKey("SAP.ETR", enumDataRequestType.RecapAndUpdates), mth.UniqueKey);
         }
+
+        [Fact]
+        public void AnUpdatesOnlyOrUndefinedRequestHeaderIsRenderedWithItsOwnRequestType()
+        {
+            foreach (char chType in new[] { 'B', 'N' })
+            {
+                MarketTalkBuilder mtb = new MarketTalkBuilder();
+                mtb.AddField(1, 3);
+                mtb.AddField(8, "SAP.ETR");
+                mtb.AddField(73, chType);
+                MarketTalk mt = new MarketTalk(mtb);
+                byte[] ab = new byte[256];
+                MarketTalkHeader back = new MarketTalkHeader();
+                back.SetData(ab, 0, mt.Header.RenderTo(ab, 0, ab.Length));
+                Assert.Equal(mt.DataRequestType, back.DataRequestType);
+                Assert.False(mt.IsRecapComplete());
+                Assert.Contains("\x1e" + "73\x1c" + chType, System.Text.Encoding.ASCII.GetString(mt.Header.AsBytes()));
+            }
+        }
     }
 }
