@@ -351,6 +351,10 @@ namespace GALSATO.MarketServer.Core
                                     m_MyClient.OnProcessContributeData(q.rid, q.mt, q.sub, q.msc);
                                     break;
 
+                                case enumMessageSource.MessageSource_MarketServiceServiceStatus:
+                                    q.ms.ProcessServiceStatus(q.available, false);
+                                    break;
+
                             }
 
                             // The count includes only messages whose handler returned without

@@ -381,5 +381,16 @@ namespace MarketManager.Tests.MarketServer
                 Assert.Contains("\x1e" + "73\x1c" + chType, System.Text.Encoding.ASCII.GetString(mt.Header.AsBytes()));
             }
         }
+
+        [Fact]
+        public void AQueuedMarketServiceStatusChangeReachesTheService()
+        {
+            MSAMarketService price = LogOn("alice", "secret", "Price");
+            Assert.NotNull(Wait(() => price.Available ? price : null));
+            MessagePump pump = new MessagePump(null, 4); // a service status change does not go to the pump's client
+            pump.QueueMarketServiceStatusChange(price, false);
+            pump.Pump();
+            Assert.False(price.Available);
+        }
     }
 }
