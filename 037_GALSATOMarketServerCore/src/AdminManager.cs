@@ -332,11 +332,11 @@ namespace GALSATO.MarketServer.Core
 
 					SendString(client.m_ClientSocket, "\n\r");
 				}
-
-				SendByte(client.m_ClientSocket, ASCII.ASCII_ETX);
-				SendString(client.m_ClientSocket, "\n\r");
-				SendString(client.m_ClientSocket, m_strAdminPrompt);
 			}
+
+			SendByte(client.m_ClientSocket, ASCII.ASCII_ETX);
+			SendString(client.m_ClientSocket, "\n\r");
+			SendString(client.m_ClientSocket, m_strAdminPrompt);
 		}
 
 

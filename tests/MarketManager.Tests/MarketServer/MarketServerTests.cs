@@ -298,6 +298,19 @@ namespace MarketManager.Tests.MarketServer
                 byte[] prompt = new byte[8];
                 Assert.Equal(8, client.GetStream().Read(prompt, 0, 8));
                 Assert.Equal("pub.api>", System.Text.Encoding.ASCII.GetString(prompt));
+
+                // A command that answers nothing still ends its frame and prompts again.
+                MarketServerCore.Admin.RegisterCommand(new AdminCommandDefinition("TEST", "QUIET", "answers nothing", cmd => ""));
+                byte[] command = System.Text.Encoding.ASCII.GetBytes("\x02TEST QUIET\x03");
+                client.GetStream().Write(command, 0, command.Length);
+                string strAnswer = "";
+                while (!strAnswer.EndsWith("pub.api>"))
+                {
+                    int n = client.GetStream().Read(prompt, 0, prompt.Length);
+                    Assert.True(n > 0);
+                    strAnswer += System.Text.Encoding.ASCII.GetString(prompt, 0, n);
+                }
+                Assert.EndsWith("\x1d\x03\n\rpub.api>", strAnswer);
             }
             foreach (NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces())
                 foreach (UnicastIPAddressInformation ua in ni.GetIPProperties().UnicastAddresses)
