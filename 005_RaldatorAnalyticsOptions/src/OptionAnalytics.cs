@@ -1229,7 +1229,7 @@ namespace Raldator.Analytics.Options
             double expThetaFactorD4 = strikePrice * maturityYears * ert * cumDistD2 / 100;
 
             // calc of the values
-            gamma = Math.Exp(rds * maturityYears) * normalDistD1 / (underlyingPrice * sigmaT);          
+            gamma = Math.Exp(-rds * maturityYears) * normalDistD1 / (underlyingPrice * sigmaT);          
             // Vega is divided by 100, so it gives the change in value per one percentage point of
             // volatility.
             vega = underlyingPrice * exprT * normalDistD1 * sqrtT / 100;

@@ -1600,7 +1600,7 @@ namespace Raldator.Analytics.Options
             double thetaDividendPart = yield / 100.0 * underlyingPrice * dividendDiscount * cumDistD1;
             double absoluteRho = strikePrice * maturityYears * interestDiscount * cumDistD2 / 100.0;
 
-            gamma = System.Math.Exp(rds * maturityYears) * densityD1 / (underlyingPrice * sigmaSqrtT);
+            gamma = System.Math.Exp(-rds * maturityYears) * densityD1 / (underlyingPrice * sigmaSqrtT);
             vega = underlyingPrice * dividendDiscount * densityD1 * sqrtT / 100.0;
 
             if (optionType == OptionType.Call)

@@ -21,6 +21,32 @@ namespace MarketManager.Tests.Analytics
             return call;
         }
 
+        static OptionAnalyticsInvalid_JustCurrencyBase BaseOption(OptionType type, double spot, double dividendYield)
+        {
+            OptionAnalyticsInvalid_JustCurrencyBase option = new OptionAnalyticsInvalid_JustCurrencyBase();
+            option.OptionType = type;
+            option.UnderlyingPrice = spot;
+            option.StrikePrice = 100;
+            option.RiskFreeInterest = 5;
+            option.SubscriptionRatio = 1;
+            option.CalculationDate = Today;
+            option.MaturityDate = InOneYear;
+            option.DividendYield = dividendYield;
+            option.Volatility = 20;
+            return option;
+        }
+
+        [Fact]
+        public void GammaIsTheSecondDifferenceOfThePriceUnderADividendYield()
+        {
+            // gamma = e^(-qT) n(d1) / (S sigma sqrt T), checked against (V(S+h) - 2V(S) + V(S-h)) / h²
+            // at S = K = 100, 5 %, dividend 3 %, sigma 20 %, one year: 0.0190 (e^(+qT) gave 0.0202)
+            Func<double, OptionAnalytics> call = s => { OptionAnalytics c = AtTheMoneyCall(); c.Volatility = 20; c.DividendYield = 3; c.UnderlyingPrice = s; return c; };
+            Assert.Equal((call(100.5).FairValue - 2 * call(100).FairValue + call(99.5).FairValue) / 0.25, call(100).Gamma, 4);
+            Func<double, OptionAnalyticsInvalid_JustCurrencyBase> baseCall = s => BaseOption(OptionType.Call, s, 3);
+            Assert.Equal((baseCall(100.5).FairValue - 2 * baseCall(100).FairValue + baseCall(99.5).FairValue) / 0.25, baseCall(100).Gamma, 4);
+        }
+
         [Fact]
         public void KnockedInBarrierOptionIsWorthTheVanillaOption()
         {
