@@ -1606,13 +1606,13 @@ namespace Raldator.Analytics.Options
             if (optionType == OptionType.Call)
             {
                 delta = absoluteDelta;
-                theta = (thetaVolatilityPart - thetaInterestPart + thetaDividendPart) / 365.0;
+                theta = thetaVolatilityPart - thetaInterestPart + thetaDividendPart;
                 rho = absoluteRho;
             }
             else if (optionType == OptionType.Put)
             {
                 delta = -absoluteDelta;
-                theta = (thetaVolatilityPart + thetaInterestPart - thetaDividendPart) / 365.0;
+                theta = thetaVolatilityPart + thetaInterestPart - thetaDividendPart;
                 rho = -absoluteRho;
             }
 

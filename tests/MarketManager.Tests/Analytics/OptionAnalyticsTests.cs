@@ -48,6 +48,18 @@ namespace MarketManager.Tests.Analytics
         }
 
         [Fact]
+        public void ThetaDayIsTheFairValueChangeOfOneDay()
+        {
+            // annual theta / 365 against the fair value one calendar day later: about -0.0122 a day
+            // (theta was divided by 365 twice, giving -0.0000337)
+            OptionAnalyticsInvalid_JustCurrencyBase call = BaseOption(OptionType.Call, 100, 3);
+            OptionAnalyticsInvalid_JustCurrencyBase later = BaseOption(OptionType.Call, 100, 3);
+            later.CalculationDate = Today.AddDays(1);
+            Assert.Equal(later.FairValue - call.FairValue, call.ThetaDay, 3);
+            Assert.Equal(call.ThetaDay * 7 / call.Delta, call.TimeValueMove, 9);
+        }
+
+        [Fact]
         public void KnockedInBarrierOptionIsWorthTheVanillaOption()
         {
             // down-and-in call with the spot 90 already below the barrier 95 is a plain call:
