@@ -1092,7 +1092,7 @@ namespace Raldator.Analytics.Options
             }
             else if (optionType == OptionType.Put)
             {
-                d1 = CalculateD1Put(Sd, X, rs, rds, sigma, T);
+                d1 = CalculateD1Put(S, X, rs, rds, sigma, T);
                 d2 = CalculateD2Put(d1, sigma, T);
                 fairValue = CalculatePutPrice(Sd, d1, X, rs, T, d2);
             }
@@ -1204,7 +1204,7 @@ namespace Raldator.Analytics.Options
         }
 
         /// <summary>
-        /// Returns the negated d1, -(ln(Sd/X) + (σ²/2 + rs - rds)T)/(σ√T), so CalculatePutPrice can
+        /// Returns the negated d1, -(ln(S/X) + (σ²/2 + rs - rds)T)/(σ√T), so CalculatePutPrice can
         /// pass it straight to the cumulative normal and get N(-d1). Put results stored in
         /// fairValueInterimResults therefore carry the negated d1 and d2, and the put branches of
         /// CalculateGreeks rely on this.
@@ -1212,7 +1212,7 @@ namespace Raldator.Analytics.Options
         protected virtual double CalculateD1Put(double Sd, double X, double rs, double rds, double sigma, double T)
         {
             double d1 = (System.Math.Pow(sigma, 2.0) / 2.0 + rs - rds) * -T;
-            d1 -= System.Math.Log(X / Sd);
+            d1 += System.Math.Log(X / Sd);
             d1 /= sigma * System.Math.Sqrt(T);
             return d1;
         }

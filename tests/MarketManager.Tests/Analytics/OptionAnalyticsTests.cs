@@ -60,6 +60,14 @@ namespace MarketManager.Tests.Analytics
         }
 
         [Fact]
+        public void BasePutKeepsThePutCallParityAwayFromTheMoney()
+        {
+            // C - P = S/(1+q)^T - K/(1+r)^T; at S = 80, 3 %, 5 %: 80/1.03 - 100/1.05 = -17.568192
+            // (the put's d1 took ln(Sd/K) for ln(K/S) and the yield twice: the difference was -2.91)
+            Assert.Equal(80 / 1.03 - 100 / 1.05, BaseOption(OptionType.Call, 80, 3).FairValue - BaseOption(OptionType.Put, 80, 3).FairValue, 6);
+        }
+
+        [Fact]
         public void KnockedInBarrierOptionIsWorthTheVanillaOption()
         {
             // down-and-in call with the spot 90 already below the barrier 95 is a plain call:
