@@ -1101,11 +1101,11 @@ namespace Raldator.Analytics.Options
             {
                 if (optionType == OptionType.Call)
                 {
-                    fairValue = CalculateCallPriceAmerican(fairValue, b, r, sigma, T, S, X);
+                    fairValue = CalculateCallPriceAmerican(fairValue, b, rs, sigma, T, S, X);
                 }
                 else if (optionType == OptionType.Put)
                 {
-                    fairValue = CalculatePutPriceAmerican(fairValue, b, r, sigma, T, S, X);
+                    fairValue = CalculatePutPriceAmerican(fairValue, b, rs, sigma, T, S, X);
                 }
             }
 
@@ -1181,10 +1181,10 @@ namespace Raldator.Analytics.Options
                 // it the value is X - S. A NaN critical price also lands in the X - S branch.
                 if (S > criticalPrice)
                 {
-                    double d1 = ((System.Math.Pow(sigma, 2.0) / 2.0 + b) * T + System.Math.Log(S / X)) / sigma / System.Math.Sqrt(T);
+                    double d1 = ((System.Math.Pow(sigma, 2.0) / 2.0 + b) * T + System.Math.Log(criticalPrice / X)) / sigma / System.Math.Sqrt(T);
                     double cumDistMinusD1 = IntegralNormalizedGaussDistribution.Calculate(-1.0 * d1);
-                    double q1 = (System.Math.Sqrt(4.0 * m / k + System.Math.Pow(n - 1.0, 2.0)) - -1.0 * (n - 1.0)) / 2.0;
-                    double a1 = (1.0 - System.Math.Exp((b - r) * T)) * cumDistMinusD1 * -criticalPrice / q1;
+                    double q1 = (-1.0 * (n - 1.0) - System.Math.Sqrt(4.0 * m / k + System.Math.Pow(n - 1.0, 2.0))) / 2.0;
+                    double a1 = (1.0 - System.Math.Exp((b - r) * T) * cumDistMinusD1) * -criticalPrice / q1;
                     putPriceEuropean += a1 * System.Math.Pow(S / criticalPrice, q1);
                 }
                 else
