@@ -1080,7 +1080,7 @@ namespace Raldator.Analytics.Options
             }
             else if (optionType == OptionType.Put)
             {
-                expectation = (1 - Y + Math.Sqrt(Math.Pow(Y - 1, 2) + 4 * X / riskGZ)) / 2;
+                expectation = (1 - Y - Math.Sqrt(Math.Pow(Y - 1, 2) + 4 * X / riskGZ)) / 2;
 
                 GaussCumDF_d1 = IntegralNormalizedGaussDistribution.Calculate(-d1_q1);
                 GaussCumDF_d2 = IntegralNormalizedGaussDistribution.Calculate(-d2_q1);
@@ -1103,7 +1103,10 @@ namespace Raldator.Analytics.Options
             {
                 // This is a Newton update of the trial price, using the slope computed in the
                 // previous pass.
-                q_2 = (K + c_N - GaussDf_d1 * q_2) / (1 - GaussDf_d1);
+                if (optionType == OptionType.Put)
+                    q_2 = (K - c_N + GaussDf_d1 * q_2) / (1 + GaussDf_d1);
+                else
+                    q_2 = (K + c_N - GaussDf_d1 * q_2) / (1 - GaussDf_d1);
                 d1_q1 = (Math.Log(q_2 / K) + (b + sigmaSqrt / 2) * T) / (sigma * sqrtT);
                 d2_q1 = d1_q1 - sigma * sqrtT;
                 // Inside the loop a put uses the same sign flip of d1 and d2 as in its seed step.
@@ -1118,13 +1121,24 @@ namespace Raldator.Analytics.Options
 
                 gauss_d1 = Math.Exp(-0.5 * Math.Pow(d1_q1, 2)) / (Math.Sqrt(2 * Math.PI));
                 c_NN = CalculateBlackScholesFairValue(q_2, erT, ebrT, GaussCumDF_d1, GaussCumDF_d2);
-                // The update here always uses the call form of the exercise value and the slope,
-                // whichever option type started the iteration.
-                c_month = q_2 - K;
-                c_N = c_NN + (1 - ebrT * GaussCumDF_d1) * q_2 / expectation;
+                // The exercise value and the slope take the form of the option type, as in the
+                // seed step.
+                if (optionType == OptionType.Put)
+                {
+                    c_month = K - q_2;
+                    c_N = c_NN - (1 - ebrT * GaussCumDF_d1) * q_2 / expectation;
 
-                GaussDf_d1 = ebrT * GaussCumDF_d1 * (1 - 1 / expectation);
-                GaussDf_d1 += (1 - ebrT * gauss_d1 / (sigma * sqrtT)) / expectation;
+                    GaussDf_d1 = -1 * ebrT * GaussCumDF_d1 * (1 - 1 / expectation);
+                    GaussDf_d1 -= (1 + ebrT * gauss_d1 / (sigma * sqrtT)) / expectation;
+                }
+                else
+                {
+                    c_month = q_2 - K;
+                    c_N = c_NN + (1 - ebrT * GaussCumDF_d1) * q_2 / expectation;
+
+                    GaussDf_d1 = ebrT * GaussCumDF_d1 * (1 - 1 / expectation);
+                    GaussDf_d1 += (1 - ebrT * gauss_d1 / (sigma * sqrtT)) / expectation;
+                }
                 iteration++;
             }
             // Reaching 100 steps is treated as non-convergence, and the caller gets NaN.

@@ -1306,7 +1306,7 @@ namespace Raldator.Analytics.Options
             }
             else if (optionType == OptionType.Put)
             {
-                q = (1.0 - n + System.Math.Sqrt(System.Math.Pow(n - 1.0, 2.0) + 4.0 * m / k)) / 2.0;
+                q = (1.0 - n - System.Math.Sqrt(System.Math.Pow(n - 1.0, 2.0) + 4.0 * m / k)) / 2.0;
                 cumDistD1 = IntegralNormalizedGaussDistribution.Calculate(-1.0 * d1);
                 cumDistD2 = IntegralNormalizedGaussDistribution.Calculate(-1.0 * d2);
                 densityD1 = System.Math.Exp(-1.0 * System.Math.Pow(-1.0 * d1, 2.0) / 2.0) / System.Math.Sqrt(2.0 * System.Math.PI);
@@ -1322,8 +1322,11 @@ namespace Raldator.Analytics.Options
             while (System.Math.Abs(leftSide - rightSide) / X > 1e-06 && iterations < 100)
             {
                 // Newton-type update on leftSide = rightSide using the slope of the right side: S*
-                // = (X + rightSide - slope*S*)/(1 - slope).
-                criticalPrice = (X + rightSide - slope * criticalPrice) / (1.0 - slope);
+                // = (X + rightSide - slope*S*)/(1 - slope), for a put (X - rightSide + slope*S*)/(1 + slope).
+                if (optionType == OptionType.Put)
+                    criticalPrice = (X - rightSide + slope * criticalPrice) / (1.0 + slope);
+                else
+                    criticalPrice = (X + rightSide - slope * criticalPrice) / (1.0 - slope);
                 d1 = (System.Math.Log(criticalPrice / X) + (b + sigmaSquared / 2.0) * T) / (sigma * sqrtT);
                 d2 = d1 - sigma * sqrtT;
                 // Puts need N(-d1) and N(-d2), so the arguments are negated before the cumulative
@@ -1337,10 +1340,20 @@ namespace Raldator.Analytics.Options
                 cumDistD2 = IntegralNormalizedGaussDistribution.Calculate(d2);
                 densityD1 = System.Math.Exp(-1.0 * System.Math.Pow(d1, 2.0) / 2.0) / System.Math.Sqrt(2.0 * System.Math.PI);
                 blackScholesValue = CalculateBlackScholesFairValue(criticalPrice, erT, ebrT, cumDistD1, cumDistD2);
-                leftSide = criticalPrice - X;
-                rightSide = blackScholesValue + (1.0 - ebrT * cumDistD1) * criticalPrice / q;
-                slope = ebrT * cumDistD1 * (1.0 - 1.0 / q);
-                slope += (1.0 - ebrT * densityD1 / (sigma * sqrtT)) / q;
+                if (optionType == OptionType.Put)
+                {
+                    leftSide = X - criticalPrice;
+                    rightSide = blackScholesValue - (1.0 - ebrT * cumDistD1) * criticalPrice / q;
+                    slope = -1.0 * ebrT * cumDistD1 * (1.0 - 1.0 / q);
+                    slope -= (1.0 + ebrT * densityD1 / (sigma * sqrtT)) / q;
+                }
+                else
+                {
+                    leftSide = criticalPrice - X;
+                    rightSide = blackScholesValue + (1.0 - ebrT * cumDistD1) * criticalPrice / q;
+                    slope = ebrT * cumDistD1 * (1.0 - 1.0 / q);
+                    slope += (1.0 - ebrT * densityD1 / (sigma * sqrtT)) / q;
+                }
                 iterations++;
             }
 

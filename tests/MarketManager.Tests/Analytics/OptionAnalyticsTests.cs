@@ -67,6 +67,23 @@ namespace MarketManager.Tests.Analytics
             Assert.Equal(80 / 1.03 - 100 / 1.05, BaseOption(OptionType.Call, 80, 3).FairValue - BaseOption(OptionType.Put, 80, 3).FairValue, 6);
         }
 
+        static OptionAnalyticsInvalid_JustCurrencyBase AmericanOnCarryZero(OptionType type, double spot)
+        {
+            // dividend 5 % against interest 5 % gives the European part the carry 0 the cost of carry rate says
+            OptionAnalyticsInvalid_JustCurrencyBase option = BaseOption(type, spot, 5);
+            option.ExerciseType = ExerciseType.American;
+            return option;
+        }
+
+        [Fact]
+        public void AmericanPutFollowsBaroneAdesiWhaley()
+        {
+            // Barone-Adesi-Whaley (Haug), K 100, r = ln 1.05, b 0, sigma 20 %, T 1: S* = 71.2564,
+            // S 90 gives 13.16751 (a 2000-step binomial tree 13.152), S 60 below S* gives K - S = 40
+            Assert.Equal(13.16751, AmericanOnCarryZero(OptionType.Put, 90).FairValue, 4);
+            Assert.Equal(40, AmericanOnCarryZero(OptionType.Put, 60).FairValue, 6);
+        }
+
         [Fact]
         public void KnockedInBarrierOptionIsWorthTheVanillaOption()
         {
