@@ -1154,7 +1154,7 @@ namespace Raldator.Analytics.Options
                 // the comparison false, so this intrinsic branch is taken.
                 if (S < criticalPrice)
                 {
-                    double d1 = ((System.Math.Pow(sigma, 2.0) / 2.0 + b) * T + System.Math.Log(S / X)) / sigma / System.Math.Sqrt(T);
+                    double d1 = ((System.Math.Pow(sigma, 2.0) / 2.0 + b) * T + System.Math.Log(criticalPrice / X)) / sigma / System.Math.Sqrt(T);
                     double cumDistD1 = IntegralNormalizedGaussDistribution.Calculate(d1);
                     double q2 = (System.Math.Sqrt(4.0 * m / k + System.Math.Pow(n - 1.0, 2.0)) + -1.0 * (n - 1.0)) / 2.0;
                     double a2 = (1.0 - System.Math.Exp((b - r) * T) * cumDistD1) * criticalPrice / q2;

@@ -85,6 +85,13 @@ namespace MarketManager.Tests.Analytics
         }
 
         [Fact]
+        public void AmericanCallFollowsBaroneAdesiWhaley()
+        {
+            // as above: S* = 140.3382, S 110 gives 13.84340 (binomial 13.825)
+            Assert.Equal(13.84340, AmericanOnCarryZero(OptionType.Call, 110).FairValue, 4);
+        }
+
+        [Fact]
         public void KnockedInBarrierOptionIsWorthTheVanillaOption()
         {
             // down-and-in call with the spot 90 already below the barrier 95 is a plain call:
