@@ -84,7 +84,7 @@ namespace Raldator.DataCore.RequestServer.Core
                     Logger.Log.Error("Config - file: '" + m_configFile + "'");
                     Logger.Log.Error("Function Name: '" + function.Name + "'");
                     // Reading the path prefix assumes the duplicate has a handler description; a
-                    // missing one throws here and is caught by ReadConfiguration.
+                    // missing one throws here; ReadConfiguration logs and rethrows it.
                     Logger.Log.Error("Function Path: '" + function.HandlerDescription.HttpHandler.PathPrefix + "'");
                 }
             }
@@ -124,14 +124,15 @@ namespace Raldator.DataCore.RequestServer.Core
             {
                 m_configFile = fileName;
                 m_functions.Clear();
-                // If parsing or Initialize throws, the error is only logged as fatal and not
-                // rethrown; the index may then be empty or partly filled.
+                // If parsing or Initialize throws, the error is logged as fatal and rethrown, so
+                // the caller does not go on with an empty or partly filled index.
                 m_configuration.FromXmlFile(fileName);
                 Initialize();
             }
             catch (Exception e)
             {
                 Logger.Log.Fatal(e);
+                throw;
             }
         }
 
