@@ -105,10 +105,12 @@ namespace GALSATO.MarketServer.Core
             }
 
             // Clear current scheduled jobs if any
+            LinkedList<ScheduledCommandJob> listOldJobs;
             lock (m_listJobs)
             {
                 // Jobs are cleared only when at least one entry exists, so each reload rebuilds
                 // the list from scratch rather than adding duplicate jobs.
+                listOldJobs = new LinkedList<ScheduledCommandJob>(m_listJobs);
                 m_listJobs.Clear();
             }
 
@@ -147,6 +149,12 @@ namespace GALSATO.MarketServer.Core
                 // A missing name, days or command attribute comes through as an empty string, and
                 // an empty days filter means the job runs every day.
                 AddSchedulerJob(strName, nHour, nMinute, strScheduledDaysFilter, strAdminCommand);
+
+                // A job that was loaded before keeps the day it last ran, so a reload does not run
+                // it a second time that day.
+                ScheduledCommandJob jobOld = listOldJobs.FirstOrDefault(j => j.Name == strName && j.Hour == nHour && j.Minute == nMinute && j.Command == strAdminCommand);
+                if (jobOld != null)
+                    m_listJobs.Last.Value.DayOfYearLastExecuted = jobOld.DayOfYearLastExecuted;
             }
 
 
@@ -319,8 +327,12 @@ namespace GALSATO.MarketServer.Core
                 }
 
 
-                foreach (ScheduledCommandJob Job in m_listJobs)
+                // The nodes are walked rather than enumerated: a job's reload command clears the
+                // list, which detaches the node and ends this pass; the reloaded jobs are checked
+                // at the next tick.
+                for (LinkedListNode<ScheduledCommandJob> node = m_listJobs.First; node != null; node = node.Next)
                 {
+                    ScheduledCommandJob Job = node.Value;
                     // The time is read again for each job, so jobs checked across a minute
                     // boundary can compare against different minutes.
                     int nHour = TimeServer.TimeNow.Hour;
@@ -347,10 +359,11 @@ namespace GALSATO.MarketServer.Core
                             continue;
 
                         log.Debug("Start Command Job : " + Job.Command, Component.Core);
-                        string strResult = MarketServerCore.Admin.IssueAdminCommand(Job.Command);
-                        // The job is marked as run after the command returns, so a command that
-                        // takes longer than a tick keeps the lock held until it finishes.
+                        // The job is marked as run before the command, so a reload it issues keeps
+                        // the mark and a command that throws is not run again at the next tick. A
+                        // command that takes longer than a tick keeps the lock held until it finishes.
                         Job.DayOfYearLastExecuted = TimeServer.TimeNow.DayOfYear;
+                        string strResult = MarketServerCore.Admin.IssueAdminCommand(Job.Command);
                         log.Debug("Result : " + strResult, Component.Core);
                     }
                 }

@@ -154,6 +154,35 @@ namespace MarketManager.Tests.MarketServer
         }
 
         [Fact]
+        public void AJobThatReloadsTheScheduleRunsOnceAndTheJobsAfterItRunOnce()
+        {
+            MarketServerCredentials credentials = new MarketServerCredentials("alice", "secret");
+            new MarketServerConfig().Initialise(Path.Combine(m_Dir, "MSApi.xml"), credentials);
+            while (DateTime.Now.Second >= 50) Thread.Sleep(500);
+            string strComponent = "jobtest" + Guid.NewGuid().ToString("N"), strTime = DateTime.Now.ToString("HH:mm");
+            string strJobs = Path.Combine(m_Dir, "jobs.xml");
+            File.WriteAllText(strJobs, File.ReadAllText(Path.Combine(m_Dir, "MSApi.xml")).Replace("</MarketServerConfig>",
+                "<JobScheduler><Job name='reload' time='" + strTime + "' admincommand='" + strComponent + " reload' />" +
+                "<Job name='count' time='" + strTime + "' admincommand='" + strComponent + " count' /></JobScheduler></MarketServerConfig>"));
+            MarketServerConfig config = new MarketServerConfig();
+            config.Initialise(strJobs, credentials);
+            JobScheduler scheduler = new JobScheduler();
+            int nCounted = 0;
+            MarketServerCore.Admin.RegisterCommand(new AdminCommandDefinition(strComponent, "reload", "", scheduler.OnAdminCommand_Reload));
+            MarketServerCore.Admin.RegisterCommand(new AdminCommandDefinition(strComponent, "count", "", c => (++nCounted).ToString()));
+            scheduler.Initialise(config);
+            scheduler.Start();
+            try
+            {
+                // The reload clears the list the check walks; the jobs run once each, the reloaded
+                // ones included.
+                for (int i = 0; i < 3; i++) scheduler.CheckJobs();
+                Assert.Equal(1, nCounted);
+            }
+            finally { scheduler.Stop(); }
+        }
+
+        [Fact]
         public void QuoteRequestForTwoInstrumentsGetsTheirFieldsAndUpdatesUntilReleased()
         {
             MSAMarketService_Price price = (MSAMarketService_Price)LogOn("alice", "secret", "Price");
