@@ -237,7 +237,7 @@ namespace GALSATO.MarketServer.Core
                 return;
 
             // The timer is stopped while jobs run so a slow admin command cannot overlap the next
-            // tick, and it is restarted when they finish.
+            // tick, and it is restarted when they finish or fail.
             try
             {
                 // Ensure no stacking
@@ -251,9 +251,10 @@ namespace GALSATO.MarketServer.Core
             }
             catch (Exception ex)
             {
-                // An exception is thrown before the timer restarts, so after any failure the
-                // scheduler stops checking until Start is called again.
+                // A failed check restarts the timer as well, so the jobs are checked again at
+                // the next tick.
                 log.Error("JobScheduler : CheckJob : Exception : " + ex.Message, ex, Component.None);
+                m_TimerJobScheduler.Start();
                 return;
             }
         }

@@ -183,6 +183,26 @@ namespace MarketManager.Tests.MarketServer
         }
 
         [Fact]
+        public void AJobThatThrowsLeavesTheSchedulerRunningTheJobsAfterIt()
+        {
+            while (DateTime.Now.Second >= 40) Thread.Sleep(500);
+            string strComponent = "jobtest" + Guid.NewGuid().ToString("N");
+            int nCounted = 0;
+            MarketServerCore.Admin.RegisterCommand(new AdminCommandDefinition(strComponent, "count", "", c => (++nCounted).ToString()));
+            JobScheduler scheduler = new JobScheduler();
+            scheduler.Initialise(new MarketServerConfig());
+            scheduler.AddSchedulerJob("throws", DateTime.Now.Hour, DateTime.Now.Minute, "", null);
+            scheduler.AddSchedulerJob("count", DateTime.Now.Hour, DateTime.Now.Minute, "", strComponent + " count");
+            scheduler.Start();
+            try
+            {
+                for (int i = 0; i < 150 && nCounted == 0; i++) Thread.Sleep(100);
+                Assert.Equal(1, nCounted);
+            }
+            finally { scheduler.Stop(); }
+        }
+
+        [Fact]
         public void QuoteRequestForTwoInstrumentsGetsTheirFieldsAndUpdatesUntilReleased()
         {
             MSAMarketService_Price price = (MSAMarketService_Price)LogOn("alice", "secret", "Price");
