@@ -532,7 +532,13 @@ namespace GALSATO.MarketServer.Core
 
 
             string strExchange = msUpdate.Header.GetField(MTProtocol.VMT_FID_EXCHANGE);
-            ExchangeRequestTable rt = m_listExchangeRequests[strExchange];
+            ExchangeRequestTable rt = null;
+            m_listExchangeRequests.TryGetValue(strExchange, out rt);
+            // An exchange without a request table has no request to want the broadcast.
+            if (rt == null)
+            {
+                return false;
+            }
 
             int nMatches = 0;
 

@@ -153,6 +153,34 @@ namespace MarketManager.Tests.MarketServer
             return null;
         }
 
+        /// <summary>
+        /// A broadcast recap of an exchange instrument, as an upstream publisher sends it.
+        /// </summary>
+        private static MarketTalk ExchangeRecap(string strInstrument, string strExchange)
+        {
+            MarketTalkBuilder mtb = new MarketTalkBuilder();
+            mtb.AddField(MTProtocol.VMT_FID_MESSAGE_TYPE, MTProtocol.VMT_MSG_BROADCAST);
+            mtb.AddField(MTProtocol.VMT_FID_OBJECTNAME, strInstrument);
+            mtb.AddField(MTProtocol.VMT_FID_EXCHANGE, strExchange);
+            MarketTalk mt = new MarketTalk(mtb);
+            mt.DataResponseType = enumDataResponseType.Recap;
+            mt.SecurityType = 1;
+            return mt;
+        }
+
+        [Fact]
+        public void ABroadcastOfAnExchangeNoOneRequestedIsDroppedFromTheCache()
+        {
+            MarketServerConfig config = new MarketServerConfig();
+            config.LoadFactor = 1;
+            config.Initialise(Path.Combine(m_Dir, "MSApi.xml"), new MarketServerCredentials("alice", "secret"));
+            DataPublisher publisher = new DataServicePublisher("EXTEST" + Guid.NewGuid().ToString("N"), 90, new MarketServerParameterSet(), 1,
+                enumEventMode.PollMode, true, enumServiceType.Exchange).GetDataPublisher();
+
+            Assert.True(publisher.OnProcessPublishBroadcast(ExchangeRecap("SAP.ETR", "ETR")));
+            Assert.Null(publisher.LocateWatchListEntry("SAP.ETR"));
+        }
+
         [Fact]
         public void AJobThatReloadsTheScheduleRunsOnceAndTheJobsAfterItRunOnce()
         {
