@@ -560,14 +560,14 @@ namespace GALSATO.MarketServer.Core
 
                         if (wle.DataCache.GlobalPermission.Type == PermissionType.Selector)
                         {
-                            fEnter = er.m_selectors[wle.DataCache.GlobalPermission.Selector.ToString()];
+                            fEnter = er.m_selectors.ContainsKey(wle.DataCache.GlobalPermission.Selector.ToString());
                         }
                         else
                         {
 
                             foreach (string strSelector in wle.DataCache.GlobalPermission.SelectorList)
                             {
-                                if (er.m_selectors[strSelector] == true)
+                                if (er.m_selectors.ContainsKey(strSelector))
                                 {
                                     fEnter = true;
                                     break;
