@@ -709,14 +709,14 @@ namespace GALSATO.MarketServer.Core
 
                                 if (wle.DataCache.GlobalPermission.Type == PermissionType.Selector)
                                 {
-                                    fSelectorMatch = erNew.m_selectors[wle.DataCache.GlobalPermission.Selector.ToString()];
+                                    fSelectorMatch = erNew.m_selectors.ContainsKey(wle.DataCache.GlobalPermission.Selector.ToString());
                                 }
                                 else
                                 {
 
                                     foreach (string strSelector in wle.DataCache.GlobalPermission.SelectorList)
                                     {
-                                        if (erExisting.m_selectors[strSelector] == true)
+                                        if (erNew.m_selectors.ContainsKey(strSelector))
                                         {
                                             fSelectorMatch = true;
                                             break;
