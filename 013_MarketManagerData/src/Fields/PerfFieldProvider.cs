@@ -390,9 +390,9 @@ namespace MarketManager.Data.Fields
                     performanceRequestList = new List<PerformanceRequest>();
                     fields.Add(field, performanceRequestList);
                 }
+                performanceRequestList.Add(performanceRequest);
             }
 
-            performanceRequestList.Add(performanceRequest);
             FieldServer.Request(performanceRequest, performanceRequest.FieldRequest.Instrument, field.MetaData.Id, performanceRequest.FieldRequest.Update);
         }
 
