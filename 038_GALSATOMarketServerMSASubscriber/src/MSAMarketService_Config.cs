@@ -292,10 +292,11 @@ namespace GALSATO.MarketServer.MSASubscriber
             //
             if (OnConfigEvent != null)
 			{
-				// convert into MSAQuoteUpdate
-				MSAQuoteUpdate msau = new MSAQuoteUpdate(msUpdate);
+				// convert into MSAConfigUpdate
+				MSAConfigUpdate msau = new MSAConfigUpdate(msUpdate);
 
-				MSAQuoteUpdateEventArgs ea = new MSAQuoteUpdateEventArgs(requestID, msau);
+				MSAConfigEventArgs ea = new MSAConfigEventArgs(requestID, msau);
+				OnConfigEvent(this, ea);
 			}
 
 			return true;

@@ -111,5 +111,21 @@ namespace MarketManager.Tests.Contribution
             MarketServerException e = Assert.Throws<MarketServerException>(() => contrib.RequestContributionSession("SAP.ETR", "ETR", "fmt=quote;sectype=1"));
             Assert.Equal(-160, e.ErrorCode);
         }
+
+        [Fact]
+        public void AConfigUpdateReachesTheConfigEventSubscribers()
+        {
+            LogOn();
+            MSAMarketService_Config config = new MSAMarketService_Config(m_Api, enumServiceType.Config, 7, "Config", new MarketServerParameterSet(), false);
+            MarketServerRequestID rid = new MarketServerRequestID();
+            rid.Request = "VWDCONFIG\\REG\\X";
+            MSAConfigEventArgs received = null;
+            config.OnConfigEvent += (svc, ea) => received = ea;
+            MarketTalkBuilder mtb = new MarketTalkBuilder();
+            mtb.AddField(8, rid.Request);
+            Assert.True(config.ProcessUpdate(rid, new MarketTalk(mtb)));
+            Assert.NotNull(received);
+            Assert.Same(rid, received.GetMarketServerRequestID());
+        }
     }
 }
