@@ -167,11 +167,17 @@ namespace MarketManager.Data.News
                 isSync = SimulateChanged(storyId, searchId, callback);
                 if (!isSync)
                 {
-                    // Removing first keeps a repeated request from subscribing the same handler
-                    // twice, so it is called once per Changed event. The handler stays subscribed
-                    // afterwards and also receives changes for other stories.
-                    this.Changed -= callback;
-                    this.Changed += callback;
+                    // The callback hears only this story: its handler passes over other stories
+                    // and unsubscribes itself when this one arrives.
+                    System.EventHandler<StoryCacheChangedEventArgs> handler = null;
+                    handler = delegate(object sender, StoryCacheChangedEventArgs e)
+                    {
+                        if (e.News.StoryId != storyId)
+                            return;
+                        this.Changed -= handler;
+                        callback(sender, e);
+                    };
+                    this.Changed += handler;
 
                     newsServer.Request(storyId, searchId);
                 }

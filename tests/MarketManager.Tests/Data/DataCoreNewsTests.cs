@@ -35,6 +35,22 @@ namespace MarketManager.Tests.Data
             news.Release(consumer, search);
         }
 
+        [Fact]
+        public void ACallbackOfGetNewsHearsOnlyTheStoryItAskedFor()
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            CoreFolders.Write(f.Data, "news/4.xml", Story("N4", today + "T11:00:00", "Dow im Plus", "Der Dow steigt."));
+            CoreFolders.Write(f.Data, "news/5.xml", Story("N5", today + "T12:00:00", "Gold fest", "Gold steigt."));
+            System.Collections.Generic.List<string> first = new System.Collections.Generic.List<string>(), second = new System.Collections.Generic.List<string>();
+            bool isSync;
+            f.DataCore.NewsServer.StoryCache.GetNews("N4", (sender, e) => { lock (first) first.Add(e.News.StoryId); }, out isSync);
+            f.DataCore.NewsServer.StoryCache.GetNews("N5", (sender, e) => { lock (second) second.Add(e.News.StoryId); }, out isSync);
+            Assert.NotNull(DataCoreFixture.Wait(() => first.Count > 0 && second.Count > 0 ? first : null));
+            System.Threading.Thread.Sleep(500);
+            lock (first) Assert.Equal(new[] { "N4" }, first.ToArray());
+            lock (second) Assert.Equal(new[] { "N5" }, second.ToArray());
+        }
+
         private static string Story(string id, string date, string headline, string text)
         {
             return "<element><newsid>" + id + "</newsid><date>" + date + "</date><provider>dpa</provider><language>de</language>" +
