@@ -178,10 +178,12 @@ namespace MarketManager.Data.News
                         callback(sender, e);
                     };
                     this.Changed += handler;
-
-                    newsServer.Request(storyId, searchId);
                 }
             }
+            // Requested outside the lock: the news server stores an arriving story under its own
+            // lock, which then takes this one, so holding this one here could deadlock.
+            if (!isSync)
+                newsServer.Request(storyId, searchId);
         }
     }
 }
