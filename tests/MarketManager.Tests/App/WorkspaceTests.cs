@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using BRANODOR.Workspace;
 using Infragistics.Win.UltraWinDock;
@@ -240,6 +241,54 @@ namespace MarketManager.Tests.App
                     Assert.Equal(2, panes.Length);
                     Assert.All(panes, p => Assert.Empty(((QuickAccessPanel)p.Control).Controls.OfType<MarketManager.Ui.AllFields.AllFieldsWindow>()));
                     Assert.Equal(2, Windows(Worksheets(form)[0]).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>().Count());
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A worksheet whose first window's assembly is not there (saved by a build with a module
+        /// this one lacks) still gets its other windows when it is loaded.
+        /// </summary>
+        [Fact]
+        public void AWorksheetWithAWindowOfAMissingAssemblyStillGetsItsOtherWindows()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    // Two docked windows on a second worksheet, which is loaded when selected.
+                    Click(form, "ADD_WORKSHEET");
+                    Click(form, "TB_ALL_FIELDS");
+                    Click(form, "TB_ALL_FIELDS");
+                    foreach (DockableControlPane pane in Worksheets(form)[1].GroupForm.UDM.ControlPanes)
+                        pane.Dock(true);
+                    Worksheets(form)[0].Tab.Selected = true;
+                    WithDialogs(() => MainFormTests.Call<object>(form, "SaveApplication", Path.Combine(f.Folders.User, "Two.wss")), open => open.Close());
+                    Click(form, "SET_STANDARD_WORKSPACE");
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+
+                form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    MainFormTests.Pump(() => Worksheets(form).Count == 2);
+                    Worksheet sheet = Worksheets(form)[1];
+                    // The first window as one of a module this build lacks, without settings (as a
+                    // worksheet layout keeps its windows).
+                    PropertyInfo data = typeof(Worksheet).GetProperty("SerializationData", Any);
+                    Regex first = new Regex(@"MarketManager\.Ui\.AllFields, ([^<]*</AssemblyName>\s*<ParentControlName>[^<]*</ParentControlName>\s*)<Stream>[^<]*</Stream>");
+                    data.SetValue(sheet, first.Replace((string)data.GetValue(sheet), "MarketManager.Ui.Gone, $1<Stream />", 1));
+                    sheet.Tab.Selected = true;
+                    Assert.Equal(2, sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().Count(p => p.Control is QuickAccessPanel));
+                    Assert.Single(Windows(sheet).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>());
                 }
                 finally
                 {

@@ -276,8 +276,17 @@ namespace MarketManager.Ui.Frame
                     if (loadByTypeName)
                     {
                         // Type names saved by earlier builds are mapped to their current names
-                        // before the type is looked up.
-                        Assembly controlAssembly = Assembly.Load(element.TranslatedNames.AssemblyName);
+                        // before the type is looked up. An assembly that does not load leaves no
+                        // type, so only this element's control is not created.
+                        Assembly controlAssembly = null;
+                        try
+                        {
+                            controlAssembly = Assembly.Load(element.TranslatedNames.AssemblyName);
+                        }
+                        catch (Exception ex)
+                        {
+                            AppUtils.Logger.Info(ex);
+                        }
                         string typeName = element.TranslatedNames.TypeName;
 
                         if (typeName == "BRANODOR.PortfolioManagement.PortfolioWindow1")
@@ -289,7 +298,7 @@ namespace MarketManager.Ui.Frame
                             typeName = "MarketManager.Ui.Calculator.Bond.Bond.BondCalculatorControl";
                         }
 
-                        Type controlClassType = controlAssembly.GetType(typeName);
+                        Type controlClassType = controlAssembly == null ? null : controlAssembly.GetType(typeName);
 
                         // An element linked to the shared store uses the stored control type when
                         // the entry loaded; otherwise the link is cleared on both the element and
