@@ -526,12 +526,17 @@ namespace MarketManager.Ui
 			{
 				string control = kvp.Key.ToString();
 				// Types with no default file and no custom directory are left out, so they read
-				// back as having no defaults. Style defaults are never written here.
+				// back as having no defaults; likewise types with no default style.
 				if (kvp.Value.HasDefaultFile || !string.IsNullOrEmpty(kvp.Value.DefaultFilesDirectory))
 				{
 					defaultFiles.FileDefault.AddFileDefaultRow(control, kvp.Value.DefaultFile, kvp.Value.DefaultFileAbsolutePath, 
                         kvp.Value.DefaultFilesDirectory, fileDefaults);
 					
+				}
+				if (kvp.Value.HasDefaultStyle)
+				{
+					defaultFiles.StyleDefault.Rows.Add(control, (object)kvp.Value.DefaultStyle ?? DBNull.Value,
+						(object)kvp.Value.DefaultStyleAbsolutePath ?? DBNull.Value, fileDefaults["FileDefaults_Id"]);
 				}
 			}
 

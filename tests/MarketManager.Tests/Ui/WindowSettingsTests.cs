@@ -55,5 +55,28 @@ namespace MarketManager.Tests.Ui
             var old = (SavedWindow)SerializationHelper.DeserializeControl(themeManager.AppearanceManager, typeof(SavedWindow), "<DevControlTheme />");
             Assert.True(((ISerializablePropertiesWithAppearances)old.SerializableProperties).WasDeserializedWithoutAppearances);
         }
+
+        // The standard styles set by the user (one in the type's style folder, kept by its name,
+        // one elsewhere, kept by its path) are read back after the file defaults are saved.
+        [Fact]
+        public void StandardStylesAreKeptWhenTheFileDefaultsAreSaved()
+        {
+            var folders = new CoreFolders();
+            CoreFolders.Write(folders.App, "Properties/ControlFileInfos.xml", "<ControlFileInfos>" +
+                "<ControlFileInfo control=\"Chart\" dir=\"Charts\" fileDir=\"\" fileExt=\"mmc\" styleDir=\"Styles\" styleExt=\"mcs\" />" +
+                "<ControlFileInfo control=\"WatchList\" dir=\"Lists\" fileDir=\"\" fileExt=\"mmw\" styleDir=\"Styles\" styleExt=\"mws\" /></ControlFileInfos>");
+            folders.Initialize();
+            ControlFileInfos infos = new ControlFileInfos();
+            string chartStyle = Path.Combine(infos[ControlType.Chart].StyleDirectory, "Mine.mcs");
+            string listStyle = Path.Combine(folders.User, "Mine.mws");
+            infos[ControlType.Chart].DefaultStyle = chartStyle;
+            infos[ControlType.WatchList].DefaultStyle = listStyle;
+
+            infos.SaveFileDefaults();
+
+            ControlFileInfos read = new ControlFileInfos();
+            Assert.Equal(chartStyle, read[ControlType.Chart].DefaultStyleFileName);
+            Assert.Equal(listStyle, read[ControlType.WatchList].DefaultStyleFileName);
+        }
     }
 }
