@@ -40,7 +40,7 @@ namespace MarketManager.Tests.Ui
             ControlFileInfo info = new ControlFileInfos()[ControlType.WatchList];
             Assert.Equal(Path.Combine(folders.App, "Layouts", "WatchList"), info.FileDirectory.Replace('\\', Path.DirectorySeparatorChar));
             Directory.CreateDirectory(info.FileDirectory);
-            string file = Path.Combine(info.FileDirectory, "Mine" + info.FileExtension);
+            string file = Path.Combine(info.FileDirectory, "Mine." + info.FileExtension);
 
             var window = new SavedWindow(new DevControlThemeSerializableProperties());
             Assert.True(SerializationHelper.SerializeControl(themeManager.AppearanceManager, window, file));
@@ -62,21 +62,21 @@ namespace MarketManager.Tests.Ui
         public void StandardStylesAreKeptWhenTheFileDefaultsAreSaved()
         {
             var folders = new CoreFolders();
-            CoreFolders.Write(folders.App, "Properties/ControlFileInfos.xml", "<ControlFileInfos>" +
-                "<ControlFileInfo control=\"Chart\" dir=\"Charts\" fileDir=\"\" fileExt=\"mmc\" styleDir=\"Styles\" styleExt=\"mcs\" />" +
-                "<ControlFileInfo control=\"WatchList\" dir=\"Lists\" fileDir=\"\" fileExt=\"mmw\" styleDir=\"Styles\" styleExt=\"mws\" /></ControlFileInfos>");
+            // The shipped ControlFileInfos.xml (style files end in ".style"), its folders in this
+            // system's form, so a style in the type's folder is kept by its name.
+            CoreFolders.Write(folders.App, "Properties/ControlFileInfos.xml", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Properties", "ControlFileInfos.xml")).Replace('\\', Path.DirectorySeparatorChar));
             folders.Initialize();
             ControlFileInfos infos = new ControlFileInfos();
-            string chartStyle = Path.Combine(infos[ControlType.Chart].StyleDirectory, "Mine.mcs");
-            string listStyle = Path.Combine(folders.User, "Mine.mws");
-            infos[ControlType.Chart].DefaultStyle = chartStyle;
+            string listStyle = Path.Combine(infos[ControlType.WatchList].StyleDirectory, "Mine.style");
+            string searchStyle = Path.Combine(folders.User, "Mine.style");
             infos[ControlType.WatchList].DefaultStyle = listStyle;
+            infos[ControlType.Search].DefaultStyle = searchStyle;
 
             infos.SaveFileDefaults();
 
             ControlFileInfos read = new ControlFileInfos();
-            Assert.Equal(chartStyle, read[ControlType.Chart].DefaultStyleFileName);
             Assert.Equal(listStyle, read[ControlType.WatchList].DefaultStyleFileName);
+            Assert.Equal(searchStyle, read[ControlType.Search].DefaultStyleFileName);
         }
     }
 }
