@@ -298,6 +298,40 @@ namespace MarketManager.Tests.App
         }
 
         /// <summary>
+        /// Windows taken out of the worksheets, saved as the workspace saves them, of which the
+        /// first's assembly is not there: the others still come back when they are loaded.
+        /// </summary>
+        [Fact]
+        public void UnlinkedWindowsWithOneOfAMissingAssemblyStillGetTheOthers()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                MainForm form = MainFormTests.Start(f, "secret");
+                List<Form> windows = (List<Form>)typeof(MainForm).GetField("externalWindows", Any).GetValue(form);
+                try
+                {
+                    Click(form, "TB_ALL_FIELDS");
+                    Click(form, "TB_ALL_FIELDS");
+                    foreach (DockableControlPane pane in Worksheets(form)[0].GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().ToArray())
+                        form.ShowControlInForm(pane.Control.Controls[0]);
+                    object[] args = { false, false, MarketManager.Ui.Frame.Controls.SaveWorksheetAnswer.Yes };
+                    string data = MainFormTests.Call<MarketManager.Ui.Frame.Workspace.Serialize.SingleWorksheetElement>(form, "SerializeAllUnlinkedControls", args).ControlData;
+                    foreach (Form window in windows.ToArray())
+                        window.Close();
+                    Regex first = new Regex(@"MarketManager\.Ui\.AllFields, (?=[^<]*</AssemblyName>)");
+                    MainFormTests.Call<object>(form, "LoadUnlinkedWorksheetElements", first.Replace(data, "MarketManager.Ui.Gone, ", 1));
+                    Assert.Single(windows.SelectMany(w => w.Controls.Cast<Control>()).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>());
+                }
+                finally
+                {
+                    foreach (Form window in windows.ToArray())
+                        window.Dispose();
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
         /// A tab style given the default's colours but no font follows the default font, as its
         /// FONT does.
         /// </summary>

@@ -838,9 +838,17 @@ namespace MarketManager.Ui.Frame {
                     DeserializedWorksheetElement deserializedElement =
                             new DeserializedWorksheetElement(element, controlCreator, this);
 
-                    Assembly _assembly = Assembly.Load(deserializedElement.TranslatedNames.AssemblyName);
+                    Assembly _assembly = null;
+                    try
+                    {
+                        _assembly = Assembly.Load(deserializedElement.TranslatedNames.AssemblyName);
+                    }
+                    catch (Exception ex)
+                    {
+                        AppUtils.Logger.Info(ex);
+                    }
                     Type _type =
-                        _assembly.GetType(deserializedElement.TranslatedNames.TypeName);
+                        _assembly == null ? null : _assembly.GetType(deserializedElement.TranslatedNames.TypeName);
 
                     if (_type == null || _type.IsAbstract || !typeof(Control).IsAssignableFrom(_type))
                     {
