@@ -281,11 +281,10 @@ namespace MarketManager.Tests.App
                 {
                     MainFormTests.Pump(() => Worksheets(form).Count == 2);
                     Worksheet sheet = Worksheets(form)[1];
-                    // The first window as one of a module this build lacks, without settings (as a
-                    // worksheet layout keeps its windows).
+                    // The first window, with its settings, as one of a module this build lacks.
                     PropertyInfo data = typeof(Worksheet).GetProperty("SerializationData", Any);
-                    Regex first = new Regex(@"MarketManager\.Ui\.AllFields, ([^<]*</AssemblyName>\s*<ParentControlName>[^<]*</ParentControlName>\s*)<Stream>[^<]*</Stream>");
-                    data.SetValue(sheet, first.Replace((string)data.GetValue(sheet), "MarketManager.Ui.Gone, $1<Stream />", 1));
+                    Regex first = new Regex(@"MarketManager\.Ui\.AllFields, (?=[^<]*</AssemblyName>)");
+                    data.SetValue(sheet, first.Replace((string)data.GetValue(sheet), "MarketManager.Ui.Gone, ", 1));
                     sheet.Tab.Selected = true;
                     Assert.Equal(2, sheet.GroupForm.UDM.ControlPanes.Cast<DockableControlPane>().Count(p => p.Control is QuickAccessPanel));
                     Assert.Single(Windows(sheet).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>());

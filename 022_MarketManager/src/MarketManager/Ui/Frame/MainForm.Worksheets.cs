@@ -416,13 +416,14 @@ namespace MarketManager.Ui.Frame
                         }
                     }
 
-                    // An element whose control could not be created still adds its empty panel to
-                    // the group form when its data string is empty.
+                    // An element whose control could not be created (no data, no type, or data that
+                    // does not deserialize) still adds its empty panel to the group form, so its
+                    // pane in the docking layout finds it.
                     if (control != null && newWorksheet != null)
                     {
                         AddControlToWorksheet(newWorksheet, element, control, ref quickAccessPanelNames);
                     }
-                    else if (controlData == string.Empty)
+                    else
                     {
                         newWorksheet.GroupForm.Controls.Add(element.QuickAccessPanel);
                     }
