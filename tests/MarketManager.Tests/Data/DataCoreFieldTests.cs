@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
 using System.Reflection;
+using MarketManager.Data.DataLinking.Chaining;
 using MarketManager.Data.Fields;
 using Raldator.Analytics.Options;
+using Raldator.Common.Data;
 using Xunit;
 
 namespace MarketManager.Tests.Data
@@ -47,6 +49,24 @@ namespace MarketManager.Tests.Data
             Assert.True(field("currencyOptionPipsBidBase").DoubleValue > 0);
             Assert.Equal(field("currencyOptionPipsBidBase").DoubleValue / 1.2, field("currencyOptionPercentBidBase").DoubleValue, 10);
             Assert.Equal(field("currencyOptionPipsAskBase").DoubleValue / 1.2, field("currencyOptionPercentAskBase").DoubleValue, 10);
+        }
+
+        [Fact]
+        public void AnEditablePointWithoutAValueIsNoBasePointOfTheInterpolation()
+        {
+            DateTime day = new DateTime(2024, 1, 1);
+            TimeStampsEditableChainLink empty = new TimeStampsEditableChainLink(day.AddDays(2));
+            using (TimeStampsChainProvider chain = new TimeStampsChainProvider(f.DataCore.DataContext))
+            {
+                chain.Add(new TimeStampsChainLink[] { new TimeStampsEditableChainLink(day, 10), empty, new TimeStampsEditableChainLink(day.AddDays(4), 30), new TimeStampsInterpolateChainLink(day.AddDays(1)) });
+                IDataSeries series = chain.Request("80");
+                Func<int, double> close = days => series[day.AddDays(days), DataSeriesAccessMode.Raw][series.InnerValueMapping[DataValue.Close]];
+                // The point of the empty editor is left out until it has a value: day 1 lies between 10 and 30.
+                Assert.Null(series[day.AddDays(2), DataSeriesAccessMode.Raw]);
+                Assert.Equal(15, close(1));
+                empty.Value = 20;
+                Assert.Equal(20, close(2));
+            }
         }
     }
 }

@@ -1092,11 +1092,16 @@ namespace MarketManager.Data.DataLinking.Chaining
             {
                 IDataPoint dataPoint;
                 var dataPointIsAdded = DataPointAdded(timeStamp, out dataPoint);
-                UpdateDataPointValue(allJobs, dataPoint);
+                var hasValue = UpdateDataPointValue(allJobs, dataPoint);
 
+                // A new point is added only once a job has a value, so an editor without one
+                // leaves no zero point to serve as a base point.
                 if (dataPointIsAdded)
                 {
-                    this.managedDataSeries.Add(dataPoint);
+                    if (hasValue)
+                    {
+                        this.managedDataSeries.Add(dataPoint);
+                    }
                 }
                 else
                 {
@@ -1107,7 +1112,7 @@ namespace MarketManager.Data.DataLinking.Chaining
             ManagedDataSeries.EndUpdate();
         }
 
-        private void UpdateDataPointValue(List<RequestJob> jobs, IDataPoint dataPoint)
+        private bool UpdateDataPointValue(List<RequestJob> jobs, IDataPoint dataPoint)
         {
             double? sum = null;
             double? max = null;
@@ -1138,8 +1143,8 @@ namespace MarketManager.Data.DataLinking.Chaining
                 }
             }
 
-            // When no job has a value, the point keeps the values it started with: zeros for a new
-            // point, or the cloned old values for an existing one.
+            // When no job has a value, the point keeps the values it started with: the cloned old
+            // values for an existing one; a new point is then not added.
             if (sum != null)
             {
                 // The average divides only by the jobs that have a value, so two jobs worth 4 and
@@ -1167,6 +1172,7 @@ namespace MarketManager.Data.DataLinking.Chaining
                     }
                 }
             }
+            return sum != null;
         }
 
         private void EditDataPoint(DateTime timeStamp, double? value)
