@@ -194,14 +194,14 @@ public class IndexPage : FieldsControl, IToolEventHandler, IPageControl, IReport
                                                fontToUse.Font.Style, fontWeight);
                     }
 
-                    // A row's own colours win. Otherwise the text falls back to black and the cell
-                    // to WhiteSmoke, not to the style colours.
+                    // A row's own colours win. Otherwise the style colours are used; only where
+                    // those are empty too does the text fall back to black and the cell to WhiteSmoke.
                     Color textColour = serializeElement.Style.TextColor.ForeColor;
                     if (!rowElement.row.Color.ForeColor.IsEmpty)
                     {
                         textColour = rowElement.row.Color.ForeColor;
                     }
-                    else
+                    else if (textColour.IsEmpty)
                     {
                         textColour = Color.Black;
                     }
@@ -212,7 +212,7 @@ public class IndexPage : FieldsControl, IToolEventHandler, IPageControl, IReport
                     {
                         backColor = rowElement.row.Color.BackColor;
                     }
-                    else
+                    else if (backColor.IsEmpty)
                     {
                         backColor = Color.WhiteSmoke;
                     }

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -17,6 +18,7 @@ using MarketManager.Ui.Pages.DZ;
 using MarketManager.Ui.Pages.DZ.Serialize;
 using MarketManager.Ui.Pages.Style;
 using MarketManager.Ui.Serialization;
+using MarketManager.Ui.Style;
 using Xunit;
 
 namespace MarketManager.Tests.Pages
@@ -134,6 +136,60 @@ namespace MarketManager.Tests.Pages
                         serving.Wait();
                         Assert.Equal(new[] { "DZ quotes", "Euro Stoxx 50  4890.12   +0.5%", "DAX            17800.50  -0.2%" },
                             ClipboardText(Descendants(window).OfType<IndexPage>().Single().CopyPageDataToClipBoard).Split('\n').Select(l => l.TrimEnd()).Where(l => l != "").ToArray());
+                    }
+                }
+                finally
+                {
+                    MainUi.Instance = null;
+                }
+            }
+        }
+
+        // A row with no colour of its own is drawn in the text colours of the page's style.
+        [Fact]
+        public void ARowWithoutItsOwnColourTakesTheStylesTextColours()
+        {
+            var element = new IndexPageElement { Identification = "DZ3", Title = "DZ bonds" };
+            element.Style.TextColor = new ForeBackColor(Color.DarkRed, Color.LightYellow);
+            var column = new Column { ColumnIndex = 0 };
+            column.RowList.Add(new Row { RowIndex = 0, Text = "Bund 10Y", Color = new ForeBackColor(Color.Empty, Color.Empty) });
+            element.ColumnList.Add(column);
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(IndexPageElement)).Serialize(xml, element);
+            byte[] answer = System.Text.Encoding.UTF8.GetBytes(xml.ToString().Replace("utf-16", "utf-8"));
+
+            AppUtils.ApplicationSettings["PAGES_VALID_PAGE_ID_REGEX"] = "^DZ";
+            var theme = new MMF3Theme();
+            using (var server = new HttpListener())
+            using (var form = new Form { Size = new Size(400, 300) })
+            {
+                server.Prefixes.Add(AppUtils.UrlManager.GetUrl("DZ_INDEXPAGES"));
+                server.Start();
+                Task serving = Task.Run(() =>
+                {
+                    HttpListenerContext context = server.GetContext();
+                    context.Response.OutputStream.Write(answer, 0, answer.Length);
+                    context.Response.Close();
+                });
+                MainUi.Instance = new TestMainUi(form, new ThemeManager(new Defaults(), new ThemeManager.Themes(new Theme[] { theme }, theme, theme)), f.DataCore);
+                try
+                {
+                    using (var window = new PDLWindow(new PDLWindowElement(new PDLWindowStyle(), "100")) { Dock = DockStyle.Fill })
+                    {
+                        form.Controls.Add(window);
+                        form.Show();
+                        window.PageNumber = "DZ3";
+                        serving.Wait();
+                        IndexPage page = Descendants(window).OfType<IndexPage>().Single();
+                        page.Refresh();
+                        using (var shown = new Bitmap(page.Width, page.Height))
+                        {
+                            using (Graphics screen = Graphics.FromImage(shown))
+                                screen.CopyFromScreen(page.PointToScreen(Point.Empty), Point.Empty, page.Size);
+                            int[] colours = Enumerable.Range(0, shown.Width).SelectMany(x => Enumerable.Range(0, shown.Height).Select(y => shown.GetPixel(x, y).ToArgb())).Distinct().ToArray();
+                            Assert.Contains(Color.LightYellow.ToArgb(), colours);
+                            Assert.Contains(Color.DarkRed.ToArgb(), colours);
+                        }
                     }
                 }
                 finally
