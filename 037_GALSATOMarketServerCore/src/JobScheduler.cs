@@ -99,8 +99,10 @@ namespace GALSATO.MarketServer.Core
             if (l == null || l.Count == 0)
             {
                 log.Info("MarketServer job Scheduler : No Jobs defined.", Component.None);
-                // When the section is missing or empty the current job list is kept, so a reload
-                // that removes every job leaves the old jobs in place.
+                // When the section is missing or empty the current jobs are cleared, so a reload
+                // that removes every job leaves none in place.
+                lock (m_listJobs)
+                    m_listJobs.Clear();
                 return true;
             }
 

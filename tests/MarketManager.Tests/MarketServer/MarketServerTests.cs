@@ -211,6 +211,31 @@ namespace MarketManager.Tests.MarketServer
         }
 
         [Fact]
+        public void AReloadOfAConfigurationWithoutJobsDropsTheOldJobs()
+        {
+            LogOn("alice", "secret", "Price");
+            while (DateTime.Now.Second >= 50) Thread.Sleep(500);
+            string strComponent = "jobtest" + Guid.NewGuid().ToString("N"), strConfig = Path.Combine(m_Dir, "MSApi.xml");
+            string strWithoutJobs = File.ReadAllText(strConfig);
+            File.WriteAllText(strConfig, strWithoutJobs.Replace("</MarketServerConfig>",
+                "<JobScheduler><Job name='count' time='" + DateTime.Now.ToString("HH:mm") + "' admincommand='" + strComponent + " count' /></JobScheduler></MarketServerConfig>"));
+            MarketServerCore.Config.Reload();
+            JobScheduler scheduler = new JobScheduler();
+            int nCounted = 0;
+            MarketServerCore.Admin.RegisterCommand(new AdminCommandDefinition(strComponent, "count", "", c => (++nCounted).ToString()));
+            scheduler.Initialise(MarketServerCore.Config);
+            File.WriteAllText(strConfig, strWithoutJobs);
+            scheduler.OnAdminCommand_Reload(null);
+            scheduler.Start();
+            try
+            {
+                scheduler.CheckJobs();
+                Assert.Equal(0, nCounted);
+            }
+            finally { scheduler.Stop(); }
+        }
+
+        [Fact]
         public void AJobThatThrowsLeavesTheSchedulerRunningTheJobsAfterIt()
         {
             while (DateTime.Now.Second >= 40) Thread.Sleep(500);
