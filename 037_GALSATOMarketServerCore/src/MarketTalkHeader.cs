@@ -334,7 +334,7 @@ namespace GALSATO.MarketServer.Core
 
             if (GlobalPermission != null)
             {
-                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_PERMISSION, RECORD_DELIM, GlobalPermission.AsString());
+                str.AppendFormat("{0}{1}{2}{3}", FIELD_DELIM, MTProtocol.VMT_FID_PERMISSION, RECORD_DELIM, fVersion2 ? GlobalPermission.AsStringV2() : GlobalPermission.AsString());
             }
 
             if (RequestID != 0)

@@ -498,6 +498,17 @@ namespace MarketManager.Tests.MarketServer
         }
 
         [Fact]
+        public void AVersion2CachedHeaderCarriesItsPermissionInTheVersion2Form()
+        {
+            MarketTalkBuilder mtb = new MarketTalkBuilder();
+            mtb.AddField(1, 3);
+            mtb.AddField(8, "SAP.ETR");
+            MarketTalk mt = new MarketTalk(mtb);
+            mt.Header.GlobalPermission = new galsatoPermission("7:2");
+            Assert.Contains("\x1e" + MTProtocol.VMT_FID_PERMISSION + "\x1c" + "527", System.Text.Encoding.ASCII.GetString(mt.Header.CacheBytes(true)));
+        }
+
+        [Fact]
         public void AQueuedMarketServiceStatusChangeReachesTheService()
         {
             MSAMarketService price = LogOn("alice", "secret", "Price");
