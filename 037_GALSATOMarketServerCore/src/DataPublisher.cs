@@ -961,17 +961,6 @@ namespace GALSATO.MarketServer.Core
                 }
 
                 //
-                // check if we have a exchange cache type
-                //
-
-                if (m_MyDataServicePublisher.CacheActive && m_ServiceType == enumServiceType.Exchange)
-                {
-                    // Exchange broadcast bookkeeping is registered before an upstream publisher is
-                    // chosen, so the request is recorded even if no publisher is found below.
-                    ProcessExchangeSubscribe(wle);
-                }
-
-                //
                 // find the best publisher for that service
                 //
 
@@ -1121,6 +1110,17 @@ namespace GALSATO.MarketServer.Core
                     // immediately.
                     m_WatchList.QueuePreProcessItems.Enqueue(wle);
                     return false;
+                }
+
+                //
+                // check if we have a exchange cache type
+                //
+
+                if (m_MyDataServicePublisher.CacheActive && m_ServiceType == enumServiceType.Exchange)
+                {
+                    // Exchange broadcast bookkeeping is registered once an upstream publisher is
+                    // chosen, so a request requeued for want of one is not recorded again.
+                    ProcessExchangeSubscribe(wle);
                 }
 
 
