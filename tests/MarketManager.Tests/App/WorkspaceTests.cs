@@ -331,6 +331,37 @@ namespace MarketManager.Tests.App
         }
 
         /// <summary>
+        /// A workspace opened again while one of its worksheets was not selected yet: its
+        /// worksheets and windows come back, and no error is shown.
+        /// </summary>
+        [Fact]
+        public void AWorkspaceOpenedAgainWithAWorksheetNotSelectedYetComesBack()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                string wss = Path.Combine(f.Folders.User, "Two.wss");
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    Click(form, "ADD_WORKSHEET");
+                    Click(form, "TB_ALL_FIELDS");
+                    Worksheets(form)[0].Tab.Selected = true;
+                    WithDialogs(() => MainFormTests.Call<object>(form, "SaveApplication", wss), open => open.Close());
+                    MainFormTests.Call<object>(form, "LoadApplication", wss);
+                    MainFormTests.Call<object>(form, "LoadApplication", wss);
+                    Assert.Empty(Application.OpenForms.OfType<MarketManager.Ui.Look.Controls.ThemeMessageBoxNonModal>());
+                    Assert.Equal(2, Worksheets(form).Count);
+                    Worksheets(form)[1].Tab.Selected = true;
+                    Assert.Single(Windows(Worksheets(form)[1]).OfType<MarketManager.Ui.AllFields.AllFieldsWindow>());
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
         /// A tab style given the default's colours but no font follows the default font, as its
         /// FONT does.
         /// </summary>

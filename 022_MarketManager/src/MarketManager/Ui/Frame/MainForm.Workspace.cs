@@ -18,7 +18,7 @@ namespace MarketManager.Ui.Frame
         /// </summary>
         private void LoadLazyWorksheet(Worksheet sheet)
         {
-            if (sheet == null || string.IsNullOrEmpty(sheet.SerializationData))
+            if (sheet == null || sheet.GroupForm == null || string.IsNullOrEmpty(sheet.SerializationData))
             {
                 return;
             }
