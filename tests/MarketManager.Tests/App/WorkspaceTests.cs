@@ -331,6 +331,33 @@ namespace MarketManager.Tests.App
         }
 
         /// <summary>
+        /// A workspace file whose worksheet row has lost its file names fails to load: the user
+        /// is told so, and the workspace no longer counts as loading.
+        /// </summary>
+        [Fact]
+        public void AWorkspaceThatFailsToLoadIsToldAndNoLongerLoading()
+        {
+            using (DataCoreFixture f = new DataCoreFixture())
+            {
+                string txt = Path.Combine(f.Folders.User, "Damaged.txt");
+                WorkspaceFiles workspace = new WorkspaceFiles();
+                workspace.Files.AddFilesRow(null, null, null, null, null, null, "Damaged-1.ctrl", null, null, null, null);
+                workspace.WriteXml(txt);
+                MainForm form = MainFormTests.Start(f, "secret");
+                try
+                {
+                    MainFormTests.Call<object>(form, "LoadApplication", txt);
+                    Application.OpenForms.OfType<MarketManager.Ui.Look.Controls.ThemeMessageBoxNonModal>().Single().Close();
+                    Assert.False((bool)typeof(MainForm).GetField("isWorkspaceLoading", Any).GetValue(form));
+                }
+                finally
+                {
+                    MainFormTests.Close(form);
+                }
+            }
+        }
+
+        /// <summary>
         /// A workspace opened again while one of its worksheets was not selected yet: its
         /// worksheets and windows come back, and no error is shown.
         /// </summary>

@@ -750,6 +750,8 @@ namespace MarketManager.Ui.Frame {
             catch (Exception exception)
             {
                 AppUtils.Logger.Info("LoadApplication: " + exception);
+                isWorkspaceLoading = false;
+                ThemeMessageBoxNonModal.ShowError(this, AppUtils.Translations["FRAME.LOAD_APPLICATION_Eine Datei für die Workspaces"] + _fileName + AppUtils.Translations["FRAME.LOAD_APPLICATION_konnte nicht geladen werden"]);
             }
             finally
             {
