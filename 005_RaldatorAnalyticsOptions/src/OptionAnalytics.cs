@@ -693,8 +693,8 @@ namespace Raldator.Analytics.Options
 		{}
 
 		/// <summary>
-		/// This constructor writes the fields directly. maturityYears therefore stays NaN until a
-		/// date property is set, and all recalculation flags keep their initial value of true.
+		/// This constructor writes the fields directly and then derives the maturity values, and
+		/// all recalculation flags keep their initial value of true.
 		/// </summary>
 		public OptionAnalytics(OptionType optionType, double underlyingPrice, double strikePrice, DateTime calculationDate, DateTime maturityDate, double optionPrice, double subscriptionRatio)
 		{
@@ -706,6 +706,7 @@ namespace Raldator.Analytics.Options
 			this.maturityDate = maturityDate;
 			this.optionPrice=optionPrice;
 			this.subscriptionRatio=subscriptionRatio;	
+			UpdateMaturityValues();
 		}
 		
 		/// <summary>

@@ -112,9 +112,8 @@ namespace Raldator.Analytics.Options
         public OptionAnalyticsInvalid_JustCurrencyBase(OptionType optionType, double underlyingPrice, double strikePrice, DateTime calculationDate, DateTime maturityDate, double optionPrice, double subscriptionRatio)
             : this()
         {
-            // Fields are written directly, so no flags change and UpdateMaturityValues does not
-            // run. MaturityYears stays NaN until a date is assigned through its property, and the
-            // target stays ImpliedVolatility.
+            // Fields are written directly, so no flags change; UpdateMaturityValues derives the
+            // maturity of the two dates, and the target stays ImpliedVolatility.
             this.targetValue = TargetValueType.ImpliedVolatility;
             this.optionType = optionType;
             this.underlyingPrice = underlyingPrice;
@@ -123,6 +122,7 @@ namespace Raldator.Analytics.Options
             this.maturityDate = maturityDate;
             this.optionPrice = optionPrice;
             this.subscriptionRatio = subscriptionRatio;
+            UpdateMaturityValues();
         }
 
         /// <summary>

@@ -176,5 +176,17 @@ namespace MarketManager.Tests.Analytics
             call.Volatility = 20;
             Assert.Equal(4.761905, call.LiquidityBenefit, 5);
         }
+
+        [Fact]
+        public void SevenArgumentOptionsGiveTheFiguresOfTheirDates()
+        {
+            // the market price 10.386279 of the call: premium 0.10386279 a year (the maturity stayed NaN)
+            OptionAnalytics call = new OptionAnalytics(OptionType.Call, 100, 100, Today, InOneYear, 10.386279, 1);
+            call.RiskFreeInterest = 5;
+            Assert.Equal(0.10386279, call.AnnualizedPremium, 6);
+            OptionAnalyticsInvalid_JustCurrencyBase baseCall = new OptionAnalyticsInvalid_JustCurrencyBase(OptionType.Call, 100, 100, Today, InOneYear, 10.386279, 1);
+            baseCall.RiskFreeInterest = 5;
+            Assert.Equal(0.10386279, baseCall.AnnualizedPremium, 6);
+        }
     }
 }
