@@ -1183,7 +1183,7 @@ namespace Raldator.Analytics.Options
             if (calculateFairValueRequired) CalculateFairValue();
             // The stored volatility is used as the start value here, so a NaN start gives a NaN
             // result.
-            if (calculateImpliedVolatilityRequired) volatility = this.GetImpliedVolatility(volatility);
+            if (calculateImpliedVolatilityRequired && targetValue == TargetValueType.ImpliedVolatility) volatility = this.GetImpliedVolatility(volatility);
 
             #region Variablen initialisieren
             gamma = double.NaN;

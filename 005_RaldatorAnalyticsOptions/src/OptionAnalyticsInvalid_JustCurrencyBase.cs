@@ -1564,7 +1564,7 @@ namespace Raldator.Analytics.Options
             {
                 CalculateFairValue();
             }
-            if (calculateImpliedVolatilityRequired)
+            if (calculateImpliedVolatilityRequired && targetValue == TargetValueType.ImpliedVolatility)
             {
                 volatility = GetImpliedVolatility(volatility);
             }

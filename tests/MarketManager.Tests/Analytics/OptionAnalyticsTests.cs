@@ -188,5 +188,21 @@ namespace MarketManager.Tests.Analytics
             baseCall.RiskFreeInterest = 5;
             Assert.Equal(0.10386279, baseCall.AnnualizedPremium, 6);
         }
+
+        [Fact]
+        public void GreeksOfAGivenVolatilityFollowAChangedUnderlying()
+        {
+            // no option price: the Greeks are not searched for an implied volatility (that threw)
+            OptionAnalytics call = AtTheMoneyCall();
+            call.Volatility = 20;
+            call.UnderlyingPrice = 110;
+            OptionAnalytics fresh = AtTheMoneyCall();
+            fresh.UnderlyingPrice = 110;
+            fresh.Volatility = 20;
+            Assert.Equal(fresh.Delta, call.Delta, 9);
+            OptionAnalyticsInvalid_JustCurrencyBase baseCall = BaseOption(OptionType.Call, 100, 0);
+            baseCall.UnderlyingPrice = 110;
+            Assert.Equal(BaseOption(OptionType.Call, 110, 0).Delta, baseCall.Delta, 9);
+        }
     }
 }
