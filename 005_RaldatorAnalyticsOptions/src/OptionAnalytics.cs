@@ -1180,10 +1180,10 @@ namespace Raldator.Analytics.Options
             // omega.
             if (!calculateGreeksRequired) return;
             if(CalculateClassicFiguresRequired) CalculateClassicFigures();
+            // The search goes through Volatility, which starts from its start value when none is
+            // stored and flags the fair value, so the run below uses the new volatility.
+            if (calculateImpliedVolatilityRequired && targetValue == TargetValueType.ImpliedVolatility) volatility = this.Volatility;
             if (calculateFairValueRequired) CalculateFairValue();
-            // The stored volatility is used as the start value here, so a NaN start gives a NaN
-            // result.
-            if (calculateImpliedVolatilityRequired && targetValue == TargetValueType.ImpliedVolatility) volatility = this.GetImpliedVolatility(volatility);
 
             #region Variablen initialisieren
             gamma = double.NaN;

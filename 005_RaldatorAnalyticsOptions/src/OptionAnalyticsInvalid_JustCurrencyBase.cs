@@ -1548,8 +1548,9 @@ namespace Raldator.Analytics.Options
         #region Greeks calculation
 
         /// <summary>
-        /// Order matters here. The classic figures supply the leverage used by omega, and the fair
-        /// value pass fills the fairValueInterimResults that the Greeks read.
+        /// Order matters here. The classic figures supply the leverage used by omega, a pending
+        /// implied volatility is searched (Volatility flags the fair value), and the fair value
+        /// pass then fills the fairValueInterimResults that the Greeks read.
         /// </summary>
         private void CalculateGreeks()
         {
@@ -1560,13 +1561,13 @@ namespace Raldator.Analytics.Options
             {
                 CalculateClassicFigures();
             }
-            if (calculateFairValueRequired)
-            {
-                CalculateFairValue();
-            }
             if (calculateImpliedVolatilityRequired && targetValue == TargetValueType.ImpliedVolatility)
             {
-                volatility = GetImpliedVolatility(volatility);
+                volatility = Volatility;
+            }
+            if (calculateFairValueRequired && !double.IsNaN(volatility))
+            {
+                CalculateFairValue();
             }
 
             gamma = double.NaN;
@@ -1584,8 +1585,9 @@ namespace Raldator.Analytics.Options
             theoreticalHedgePremium = double.NaN;
             hedgePremiumDeviation = double.NaN;
 
-            // A failed implied volatility search leaves volatility NaN. All Greeks then stay NaN,
-            // and the flag is cleared so the failure is not retried until an input changes.
+            // A failed implied volatility search leaves volatility NaN and the fair value pass is
+            // skipped. All Greeks then stay NaN, and the flag is cleared so the failure is not
+            // retried until an input changes.
             if (double.IsNaN(volatility))
             {
                 calculateGreeksRequired = false;

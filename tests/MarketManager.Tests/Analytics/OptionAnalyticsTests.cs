@@ -178,15 +178,35 @@ namespace MarketManager.Tests.Analytics
         }
 
         [Fact]
-        public void SevenArgumentOptionsGiveTheFiguresOfTheirDates()
+        public void SevenArgumentOptionsGiveTheFiguresAndGreeksOfTheImpliedVolatility()
         {
-            // the market price 10.386279 of the call: premium 0.10386279 a year (the maturity stayed NaN)
+            // the market price 10.386279 of the 20 % call: premium 0.10386279 a year, and the Greeks of 20 %
+            // (the maturity stayed NaN, the search started from a NaN bracket and came after the fair value)
+            OptionAnalytics volatility20 = AtTheMoneyCall();
+            volatility20.Volatility = 20;
             OptionAnalytics call = new OptionAnalytics(OptionType.Call, 100, 100, Today, InOneYear, 10.386279, 1);
             call.RiskFreeInterest = 5;
             Assert.Equal(0.10386279, call.AnnualizedPremium, 6);
+            Assert.Equal(volatility20.Delta, call.Delta, 4);
             OptionAnalyticsInvalid_JustCurrencyBase baseCall = new OptionAnalyticsInvalid_JustCurrencyBase(OptionType.Call, 100, 100, Today, InOneYear, 10.386279, 1);
             baseCall.RiskFreeInterest = 5;
             Assert.Equal(0.10386279, baseCall.AnnualizedPremium, 6);
+            Assert.Equal(BaseOption(OptionType.Call, 100, 0).Delta, baseCall.Delta, 4);
+        }
+
+        [Fact]
+        public void GreeksFollowTheImpliedVolatilityOfEachNewOptionPrice()
+        {
+            // a price set after the volatility 20: the Greeks are those of its implied volatility, 25
+            // (they took d1 of the old volatility)
+            Func<double, OptionAnalytics> call = v => { OptionAnalytics c = AtTheMoneyCall(); c.Volatility = v; return c; };
+            OptionAnalytics market = call(20);
+            market.OptionPrice = call(25).FairValue;
+            Assert.Equal(call(25).Delta, market.Delta, 4);
+            Func<double, OptionAnalyticsInvalid_JustCurrencyBase> baseCall = v => { OptionAnalyticsInvalid_JustCurrencyBase c = BaseOption(OptionType.Call, 100, 0); c.Volatility = v; return c; };
+            OptionAnalyticsInvalid_JustCurrencyBase baseMarket = baseCall(20);
+            baseMarket.OptionPrice = baseCall(25).FairValue;
+            Assert.Equal(baseCall(25).Delta, baseMarket.Delta, 4);
         }
 
         [Fact]
