@@ -383,7 +383,7 @@ namespace Raldator.Analytics.Options
 
                     // Retrigger the calculation of the implied volatility.
                     this.calculateImpliedVolatilityRequired = true;
-                    this.calculateClassicFiguresRequired = true;                
+                    CalculateClassicFiguresRequired = true;                
                 }
             }
         }

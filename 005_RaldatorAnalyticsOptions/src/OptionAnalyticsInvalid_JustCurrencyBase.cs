@@ -412,7 +412,7 @@ namespace Raldator.Analytics.Options
                     optionPrice = value;
                     targetValue = TargetValueType.ImpliedVolatility;
                     calculateImpliedVolatilityRequired = true;
-                    calculateClassicFiguresRequired = true;
+                    CalculateClassicFiguresRequired = true;
                 }
             }
         }

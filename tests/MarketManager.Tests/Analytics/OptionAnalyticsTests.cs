@@ -197,16 +197,20 @@ namespace MarketManager.Tests.Analytics
         [Fact]
         public void GreeksFollowTheImpliedVolatilityOfEachNewOptionPrice()
         {
-            // a price set after the volatility 20: the Greeks are those of its implied volatility, 25
-            // (they took d1 of the old volatility)
+            // a price set after the volatility 20: the Greeks are those of its implied volatility, 25 then 30
+            // (they took d1 of the old volatility, and a second price did not mark them stale)
             Func<double, OptionAnalytics> call = v => { OptionAnalytics c = AtTheMoneyCall(); c.Volatility = v; return c; };
             OptionAnalytics market = call(20);
             market.OptionPrice = call(25).FairValue;
             Assert.Equal(call(25).Delta, market.Delta, 4);
+            market.OptionPrice = call(30).FairValue;
+            Assert.Equal(call(30).Delta, market.Delta, 4);
             Func<double, OptionAnalyticsInvalid_JustCurrencyBase> baseCall = v => { OptionAnalyticsInvalid_JustCurrencyBase c = BaseOption(OptionType.Call, 100, 0); c.Volatility = v; return c; };
             OptionAnalyticsInvalid_JustCurrencyBase baseMarket = baseCall(20);
             baseMarket.OptionPrice = baseCall(25).FairValue;
             Assert.Equal(baseCall(25).Delta, baseMarket.Delta, 4);
+            baseMarket.OptionPrice = baseCall(30).FairValue;
+            Assert.Equal(baseCall(30).Delta, baseMarket.Delta, 4);
         }
 
         [Fact]
