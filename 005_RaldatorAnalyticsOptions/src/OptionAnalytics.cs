@@ -323,7 +323,9 @@ namespace Raldator.Analytics.Options
                 if (value != dividendYield)
                 {
                     dividendYield = value;
+                    CalculateClassicFiguresRequired = true;
                     CalculateFairValueRequired = true;
+                    this.calculateImpliedVolatilityRequired = true;
                 }
             }
         }
@@ -1480,7 +1482,7 @@ namespace Raldator.Analytics.Options
             // The dividends object is shared by reference, not copied, so the clone and the
             // original see the same instance.
             clone.dividends = this.dividends;
-            clone.DividendYield = this.dividendYield;
+            clone.dividendYield = this.dividendYield;
             clone.ExerciseType = this.exerciseType;
             clone.CostOfCarryRate = this.costOfCarryRate;
 

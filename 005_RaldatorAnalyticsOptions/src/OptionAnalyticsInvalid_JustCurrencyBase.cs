@@ -355,7 +355,9 @@ namespace Raldator.Analytics.Options
                 if (value != dividendYield)
                 {
                     dividendYield = value;
+                    CalculateClassicFiguresRequired = true;
                     CalculateFairValueRequired = true;
+                    calculateImpliedVolatilityRequired = true;
                 }
             }
         }
@@ -1815,7 +1817,7 @@ namespace Raldator.Analytics.Options
             clone.CalculateImpliedVolatilityRequired = calculateImpliedVolatilityRequired;
             clone.CalculateFairValue_WithZeroVolaRequired = calculateFairValue_WithZeroVolaRequired;
             clone.dividends = dividends;
-            clone.DividendYield = dividendYield;
+            clone.dividendYield = dividendYield;
             clone.ExerciseType = exerciseType;
             clone.CostOfCarryRate = costOfCarryRate;
             return clone;

@@ -214,6 +214,33 @@ namespace MarketManager.Tests.Analytics
         }
 
         [Fact]
+        public void AChangedDividendYieldGivesANewImpliedVolatilityAndFigures()
+        {
+            // the price of the 20 % call under a 3 % yield, first read without the yield, then with it
+            // (the volatility and profit equality of no yield stayed)
+            OptionAnalytics fresh = AtTheMoneyCall();
+            fresh.DividendYield = 3;
+            fresh.Volatility = 20;
+            fresh.OptionPrice = fresh.FairValue;
+            OptionAnalytics market = AtTheMoneyCall();
+            market.OptionPrice = fresh.OptionPrice;
+            Assert.NotEqual(20, market.Volatility, 2);
+            Assert.NotEqual(fresh.ProfitEquality, market.ProfitEquality, 6);
+            market.DividendYield = 3;
+            Assert.Equal(20, market.Volatility, 2);
+            Assert.Equal(fresh.ProfitEquality, market.ProfitEquality, 6);
+            OptionAnalyticsInvalid_JustCurrencyBase baseFresh = BaseOption(OptionType.Call, 100, 3);
+            baseFresh.OptionPrice = baseFresh.FairValue;
+            OptionAnalyticsInvalid_JustCurrencyBase baseMarket = BaseOption(OptionType.Call, 100, 0);
+            baseMarket.OptionPrice = baseFresh.OptionPrice;
+            Assert.NotEqual(20, baseMarket.Volatility, 2);
+            Assert.NotEqual(baseFresh.ProfitEquality, baseMarket.ProfitEquality, 6);
+            baseMarket.DividendYield = 3;
+            Assert.Equal(20, baseMarket.Volatility, 2);
+            Assert.Equal(baseFresh.ProfitEquality, baseMarket.ProfitEquality, 6);
+        }
+
+        [Fact]
         public void GreeksOfAGivenVolatilityFollowAChangedUnderlying()
         {
             // no option price: the Greeks are not searched for an implied volatility (that threw)
