@@ -454,8 +454,8 @@ namespace Raldator.Analytics.Options
                         throw new InvalidCalculationInputException("TargetValue", targetValue, "Volatility(get): Target value is not the implied volatility.");
 
                     // Zero or NaN means there is no usable estimate, so the whole 0..100 range is
-                    // searched. Otherwise the bracket is the current value ±10; for example, 25
-                    // gives 15..35.
+                    // searched. Otherwise the bracket is the current value ±10, from 0 at least; for
+                    // example, 25 gives 15..35 and 5 gives 0..15.
                     if (volatility == 0 || double.IsNaN(volatility))
                     {
                         volatility = GetImpliedVolatility();
@@ -1784,7 +1784,7 @@ namespace Raldator.Analytics.Options
 
         private double GetImpliedVolatility(double volatility, float range)
         {
-            return GetImpliedVolatility(volatility - range, volatility + range);
+            return GetImpliedVolatility(System.Math.Max(volatility - range, IMPLIED_VOLA_CALC_MIN_VALUE), volatility + range);
         }
 
         private double GetImpliedVolatility(double volatility)

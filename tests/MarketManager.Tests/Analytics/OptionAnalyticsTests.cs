@@ -211,6 +211,10 @@ namespace MarketManager.Tests.Analytics
             Assert.Equal(baseCall(25).Delta, baseMarket.Delta, 4);
             baseMarket.OptionPrice = baseCall(30).FairValue;
             Assert.Equal(baseCall(30).Delta, baseMarket.Delta, 4);
+            // a price of 8 % after a volatility of 5 % is searched from 0, not from -5 (which threw)
+            OptionAnalyticsInvalid_JustCurrencyBase low = baseCall(5);
+            low.OptionPrice = baseCall(8).FairValue;
+            Assert.Equal(8, low.Volatility, 2);
         }
 
         [Fact]
