@@ -263,6 +263,7 @@ namespace Raldator.Analytics.Options
                 if (value != riskFreeInterestRate)
                 {
                     riskFreeInterestRate = value;
+                    CalculateClassicFiguresRequired = true;
                     CalculateFairValueRequired = true;
                     this.calculateImpliedVolatilityRequired = true;
                 }

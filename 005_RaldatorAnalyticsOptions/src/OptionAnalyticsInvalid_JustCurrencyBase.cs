@@ -303,6 +303,7 @@ namespace Raldator.Analytics.Options
                 if (value != riskFreeInterestRate)
                 {
                     riskFreeInterestRate = value;
+                    CalculateClassicFiguresRequired = true;
                     CalculateFairValueRequired = true;
                     calculateImpliedVolatilityRequired = true;
                 }

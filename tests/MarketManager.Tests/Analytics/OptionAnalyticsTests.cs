@@ -175,6 +175,13 @@ namespace MarketManager.Tests.Analytics
             OptionAnalytics call = AtTheMoneyCall();
             call.Volatility = 20;
             Assert.Equal(4.761905, call.LiquidityBenefit, 5);
+            // a new rate after the figures were read: 100 - 100 / 1.10 (the figures kept the old rate)
+            call.RiskFreeInterest = 10;
+            Assert.Equal(9.090909, call.LiquidityBenefit, 5);
+            OptionAnalyticsInvalid_JustCurrencyBase baseCall = BaseOption(OptionType.Call, 100, 0);
+            Assert.Equal(4.761905, baseCall.LiquidityBenefit, 5);
+            baseCall.RiskFreeInterest = 10;
+            Assert.Equal(9.090909, baseCall.LiquidityBenefit, 5);
         }
 
         [Fact]
