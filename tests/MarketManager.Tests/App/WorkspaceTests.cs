@@ -349,6 +349,14 @@ namespace MarketManager.Tests.App
                     MainFormTests.Call<object>(form, "LoadApplication", txt);
                     Application.OpenForms.OfType<MarketManager.Ui.Look.Controls.ThemeMessageBoxNonModal>().Single().Close();
                     Assert.False((bool)typeof(MainForm).GetField("isWorkspaceLoading", Any).GetValue(form));
+                    // a worksheet row without its control file: the older version's box, and no longer loading
+                    workspace.Files.Clear();
+                    workspace.Files.AddFilesRow(null, null, "Old-1.xml", "Old-1.style", null, null, null, null, null, null, null);
+                    workspace.WriteXml(txt);
+                    string box = null;
+                    WithDialogs(() => MainFormTests.Call<object>(form, "LoadApplication", txt), open => { box = open.Text + string.Join(" ", Descendants(open).Select(c => c.Text)); open.Close(); });
+                    Assert.NotNull(box);
+                    Assert.False((bool)typeof(MainForm).GetField("isWorkspaceLoading", Any).GetValue(form));
                 }
                 finally
                 {

@@ -750,11 +750,11 @@ namespace MarketManager.Ui.Frame {
             catch (Exception exception)
             {
                 AppUtils.Logger.Info("LoadApplication: " + exception);
-                isWorkspaceLoading = false;
                 ThemeMessageBoxNonModal.ShowError(this, AppUtils.Translations["FRAME.LOAD_APPLICATION_Eine Datei für die Workspaces"] + _fileName + AppUtils.Translations["FRAME.LOAD_APPLICATION_konnte nicht geladen werden"]);
             }
             finally
             {
+                isWorkspaceLoading = false;
                 HideOverlay();
                 MAIN_TAB.Visible = true;
                 AppUtils.Logger.Info("finished loading workspace '" + _fileName + "'...");
